@@ -1,0 +1,374 @@
+using DevExpress.Data.Helpers;
+using DevExpress.Garsator.Charts;
+using DevExpress.Garsator.Ribbon;
+using CalvoMex.EZAnything.Data;
+using CalvoMex.EZAnything.Data.Models;
+using CalvoMex.EZAnything.Data.ViewModels;
+using MoreLinq;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Media3D;
+using Audit.Data.ViewModels;
+
+namespace Audit
+{
+	/// <summary>
+	/// Interaction logic for MainWindow.xaml
+	/// </summary>
+	public partial class MainWindow : DXRibbonWindow
+	{
+		private void UpdatePressureLineValues()
+		{
+		    ConstantLineCollection constantLines = ((Axis2D)pressureDiagram.AxisY).ConstantLinesInFront;
+			// DistinctBy keeps the first entry per measurement id, so each measurement gives one
+			// pair of marker lines. The "Pressure" name test runs after that, so it only sees the
+			// first entry's device name.
+			List<CurveData> list = (from d in mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.DistinctBy((CurveData d) => d.CompleteMeasurementId)
+                where d.DeviceName.Contains("Pressure")
+                select d).ToList();
+            // This is true when no device name repeats across measurements. Then the device name
+            // alone identifies a line and the timestamp is left out. For example, two measurements
+            // from the same pressure device make it false, so both titles get their timestamp.
+            bool flag = list.Count == list.DistinctBy(d => d.DeviceName).Count();
+            // Old lines are removed first so that reloading never stacks duplicate markers.
+            constantLines.Clear();
+            foreach (CurveData pressure in list)
+            {
+                ConstantLine constantLine = new ConstantLine(0.0, "PeakLine");
+                ConstantLine constantLine2 = new ConstantLine(0.0, "VacuumLine");
+                string text = (!flag) ? (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == pressure.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
+                // MoreLINQ MaxBy yields every element that ties for the maximum, and First picks
+                // one of them. The sequence is not empty, because the measurement id was taken
+                // from this same data.
+                double graphValue = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId).MaxBy((CurveData d) => d.GraphValue).First()
+                    .GraphValue;
+                // Same as above for the minimum, which becomes the vacuum line.
+                double graphValue2 = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId).MinBy((CurveData d) => d.GraphValue).First()
+                    .GraphValue;
+                constantLine.Value = graphValue;
+                constantLine2.Value = graphValue2;
+                // Decimals depend on the unit: n0 for maxG, n1 for square inch, n2 for the rest.
+                // For example, 12.345 shows as "12", "12.3" or "12.35", with separators set by the
+                // current culture.
+                if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_maxG)
+                {
+                    ((TitleBase)constantLine.Title).Content = pressure.DeviceName + " " + text + " Peak Pressure: " + $"{graphValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)constantLine2.Title).Content = pressure.DeviceName + " " + text + " Vacuum Pressure: " + $"{graphValue2:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+
+                }
+                else if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_sq_inch)
+                {
+                    ((TitleBase)constantLine.Title).Content = pressure.DeviceName + " " + text + " Peak Pressure: " + $"{graphValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)constantLine2.Title).Content = pressure.DeviceName + " " + text + " Vacuum Pressure: " + $"{graphValue2:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+
+                }
+                else
+                {
+                    ((TitleBase)constantLine.Title).Content = pressure.DeviceName + " " + text + " Peak Pressure: " + $"{graphValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)constantLine2.Title).Content = pressure.DeviceName + " " + text + " Vacuum Pressure: " + $"{graphValue2:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+
+                }
+                // Peak is added before vacuum for each measurement, so the collection alternates
+                // peak and vacuum lines.
+                constantLines.Add(constantLine);
+                constantLines.Add(constantLine2);
+            }
+
+            // The new lines are created visible, so the stored choice is applied again here to
+            // keep hidden lines hidden after a reload.
+            TogglePressureLines(App.SessionSettings.PressureLinesVisible);
+		}
+        private void TogglePressureLines(bool show)
+        {
+
+            ConstantLineCollection constantLineCollection = ((Axis2D)pressureDiagram.AxisY).ConstantLinesInFront;
+
+            foreach (ConstantLine line in constantLineCollection)
+            {
+                line.Visible = show;
+            }
+
+            // The choice is written to the session settings so that later rebuilds of the lines
+            // honour it.
+            App.SessionSettings.PressureLinesVisible = show;
+
+        }
+        private void ezPressureChart_CustomDrawSeries(object sender, CustomDrawSeriesEventArgs e)
+        {
+            // The colour follows the series' position in the diagram, so the same slot keeps the
+            // same colour on every redraw.
+            e.DrawOptions.Color = GetSeriesColor(pressureDiagram.Series.IndexOf(e.Series));
+        }
+
+        private void ezEnergyChart_CustomDrawSeries(object sender, CustomDrawSeriesEventArgs e)
+        {
+            e.DrawOptions.Color = GetSeriesColor(energyForceDiagram.Series.IndexOf(e.Series));
+        }
+
+        /// <summary>
+        /// A negative index, as IndexOf returns for a series that is not found, gets a new random
+        /// colour on each call. An index past the palette gets a colour seeded by the index, which
+        /// stays the same between calls. For example, index 10 with an 8-colour palette always
+        /// draws with Random(10).
+        /// </summary>
+        public Color GetSeriesColor(int seriesIndex)
+		{
+			if (seriesIndex < 0)
+			{
+				return GenerateRandomColor();
+			}
+			Color[] array = Data.SessionSettings.screenComparisonColors;
+			return (seriesIndex < array.Length) ? array[seriesIndex] : GetUndefinedSeriesColor(seriesIndex);
+		}
+
+		public Color GetUndefinedSeriesColor(int seriesIndex)
+		{
+			// Seeding with the index makes the sequence repeatable, so an index beyond the palette
+			// keeps one colour.
+			Random random = new Random(seriesIndex);
+			// Next(256) returns 0 to 255, which always fits in a byte.
+			return Color.FromRgb(Convert.ToByte(random.Next(256)), Convert.ToByte(random.Next(256)), Convert.ToByte(random.Next(256)));
+		}
+
+		public Color GenerateRandomColor()
+		{
+			return Color.FromRgb(Convert.ToByte(_rng.Next(256)), Convert.ToByte(_rng.Next(256)), Convert.ToByte(_rng.Next(256)));
+		}
+
+		private void togglePressureLinesCheckbox_Checked(object sender, RoutedEventArgs e)
+		{
+		    TogglePressureLines(true);
+            // This forces the chart to redraw so the visibility change shows at once.
+            ezPressureChart.UpdateLayout();
+        }
+
+		private void togglePressureLinesCheckbox_Unchecked(object sender, RoutedEventArgs e)
+		{
+		    TogglePressureLines(false);
+            ezPressureChart.UpdateLayout();
+        }
+		public void UpdateEnergyCurveSeries()
+		{
+		    ObservableCollection<CompleteMeasurement> completeMeasurements = mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements;
+			List<CurveData> forceAndSpeedDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentForceAndSpeedGraphData;
+			List<CurveData> forceAverageDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentForceAverageGraphData;
+			List<CurveData> speedAverageDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentSpeedAverageGraphData;
+			List<CurveData> angleDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentAngleGraphData;
+			List<CurveData> forceAngleAverageDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentForceAngleAverageGraphData;
+			List<CurveData> speedAngleAverageDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentSpeedAngleAverageGraphData;
+			// This gives one entry per pair of measurement and device. The key joins the id and
+			// the name as strings.
+			List<CurveData> list = (from d in forceAndSpeedDataSource.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
+                where d.DeviceName.Contains("Energy")
+                select d).ToList();
+			SeriesCollection series = ezenergyEnergyForceChart.Diagram.Series;
+			// Any selection other than the first switches to the angle data sources. The argument
+			// member stays "Time" either way.
+			bool useAngleDatasource = cmbcurvetime.SelectedIndex != 0;
+			int num = list.DistinctBy((CurveData d) => d.DeviceName).Count();
+			// With at most one energy device, the device name is left out of the series names.
+			bool flag = num <= 1;
+			int num2 = list.Count;
+			// When the number of entries equals the number of devices, each device has one
+			// measurement, so the timestamp is left out.
+			bool flag2 = num == num2;
+			series.Clear();
+			foreach (CurveData energy in list)
+			{
+				
+				string str = (!flag) ? (energy.DeviceName ?? string.Empty) : string.Empty;
+				string str2 = (!flag2) ? (completeMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == energy.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
+				string text = str + " " + str2;
+				// With both parts empty, the text is the single space, so the prefix becomes
+				// empty. Otherwise it is trimmed and followed by " - ", for example "Energy A -
+				// Force".
+				text = (string.IsNullOrWhiteSpace(text) ? string.Empty : (text.Trim() + " - "));
+				List<LineSeries2D> list2 = new List<LineSeries2D>();
+				// This tests the whole data source, not this device, so a Force series is added
+				// whenever any force data exists.
+				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Force))
+				{
+					LineSeries2D lineSeries2D = new LineSeries2D();
+					lineSeries2D.DisplayName = text + "Force";
+					lineSeries2D.ArgumentScaleType = ScaleType.Numerical;
+					lineSeries2D.ArgumentDataMember = "Time";
+					lineSeries2D.ValueDataMember = "GraphValue";
+					lineSeries2D.MarkerSize = 5;
+					lineSeries2D.Visible = true;
+					// Each series shares the full list. The filters added below narrow it to one
+					// curve type, one device and one measurement.
+					lineSeries2D.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
+					LineSeries2D item2 = lineSeries2D;
+					item2.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
+					list2.Add(item2);
+				}
+				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
+				{
+					LineSeries2D lineSeries2D2 = new LineSeries2D();
+					lineSeries2D2.DisplayName = text + "Speed";
+					lineSeries2D2.ArgumentScaleType = ScaleType.Numerical;
+					lineSeries2D2.ArgumentDataMember = "Time";
+					lineSeries2D2.ValueDataMember = "GraphValue";
+					lineSeries2D2.MarkerSize = 5;
+					lineSeries2D2.Visible = true;
+					lineSeries2D2.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
+					LineSeries2D lineSeries2D3 = lineSeries2D2;
+					lineSeries2D3.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
+					// Speed is plotted on its own Y axis, since its scale differs from force.
+					XYDiagram2D.SetSeriesAxisY(lineSeries2D3, speedAxis);
+					list2.Add(lineSeries2D3);
+				}
+				if (forceAverageDataSource.Any((CurveData d) => d.Type == CurveType.Force))
+				{
+					LineSeries2D lineSeries2D4 = new LineSeries2D();
+					lineSeries2D4.DisplayName = text + "Averaged Force";
+					lineSeries2D4.ArgumentScaleType = ScaleType.Numerical;
+					lineSeries2D4.ArgumentDataMember = "Time";
+					lineSeries2D4.ValueDataMember = "GraphValue";
+					lineSeries2D4.MarkerSize = 5;
+					lineSeries2D4.Visible = true;
+					lineSeries2D4.DataSource = (useAngleDatasource ? forceAngleAverageDataSource : forceAverageDataSource);
+					LineSeries2D item = lineSeries2D4;
+					item.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
+					list2.Add(item);
+				}
+				if (speedAverageDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
+				{
+					LineSeries2D lineSeries2D5 = new LineSeries2D();
+					lineSeries2D5.DisplayName = text + "Averaged Speed";
+					lineSeries2D5.ArgumentScaleType = ScaleType.Numerical;
+					lineSeries2D5.ArgumentDataMember = "Time";
+					lineSeries2D5.ValueDataMember = "GraphValue";
+					lineSeries2D5.MarkerSize = 5;
+					lineSeries2D5.Visible = true;
+					lineSeries2D5.DataSource = (useAngleDatasource ? speedAngleAverageDataSource : speedAverageDataSource);
+					LineSeries2D lineSeries2D6 = lineSeries2D5;
+					lineSeries2D6.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
+					// Averaged speed shares the speed axis with the raw speed curve.
+					XYDiagram2D.SetSeriesAxisY(lineSeries2D6, speedAxis);
+					list2.Add(lineSeries2D6);
+				}
+
+				foreach (LineSeries2D item3 in list2)
+				{
+					string crosshairLabelPattern = "{S}: {V}";
+					// The test matches "Force" anywhere in the display name, so it covers both raw
+					// and averaged force.
+					if (item3.DisplayName.Contains("Force"))
+					{
+						
+						switch (App.SessionSettings.EnergyForceUnits)
+						{
+						// The 4-digit ounce unit shows whole numbers. Every other force unit shows
+						// two decimals.
+						case UnitsOfMeasurement_Legacy.force_oz_4dig:
+							crosshairLabelPattern = "{S}: {V:F0} ";
+							break;
+						default:
+							crosshairLabelPattern = "{S}: {V:F2} ";
+							break;
+						}
+						crosshairLabelPattern += Utility.GetUnitAbbrevation(App.SessionSettings.EnergyForceUnits);
+					}
+					else if (item3.DisplayName.Contains("Speed"))
+					{
+						switch (App.SessionSettings.EnergySpeedUnits)
+						{
+						// Speed decimals follow the unit: 0 or 1 for the named ips variants, and 3
+						// otherwise.
+						case UnitsOfMeasurement_Legacy.velocity_ips_0dig:
+							crosshairLabelPattern = "{S}: {V:F0} ";
+							break;
+						case UnitsOfMeasurement_Legacy.velocity_ips_1dig:
+							crosshairLabelPattern = "{S}: {V:F1} ";
+							break;
+						default:
+							crosshairLabelPattern = "{S}: {V:F3} ";
+							break;
+						}
+						crosshairLabelPattern += Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits);
+					}
+					item3.CrosshairLabelPattern = crosshairLabelPattern;
+					// Without these two filters, every series would draw the points of all devices
+					// and measurements from the shared source.
+					item3.DataFilters.Add(new DataFilter("DeviceName", "System.String", DataFilterCondition.Equal, energy.DeviceName));
+					item3.DataFilters.Add(new DataFilter("CompleteMeasurementId", "System.Guid", DataFilterCondition.Equal, energy.CompleteMeasurementId));
+				}
+				// All series for one device and measurement are added together, so their colour
+				// indices are consecutive.
+				series.AddRange(list2);
+			}
+
+            // Invoke runs synchronously on the UI thread, so the layout is updated before this
+            // method returns.
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                ezenergyEnergyForceChart.UpdateLayout();
+            });
+
+        }
+		public void UpdatePressureSeries()
+		{
+	        ObservableCollection<CompleteMeasurement> completeMeasurements = mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements;
+			List<CurveData> source = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData;
+			// This gives one series per pair of device and measurement, unlike the marker lines,
+			// which are grouped by measurement only.
+			List<CurveData> list = (from d in source.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
+                where d.DeviceName.Contains("Pressure")
+                select d).ToList();
+			SeriesCollection series = ezPressureChart.Diagram.Series;
+			// This is the same rule as for the marker lines: the timestamp is added only when a
+			// device name repeats.
+			bool flag = list.Count == list.DistinctBy((CurveData d) => d.DeviceName).Count();
+			series.Clear();
+			foreach (CurveData pressure in list)
+			{
+				//Get ready the comleteMeasurementInfo such as DeviceName and comleteMeasurements.TimeStamp of the current pressure
+				string text = (!flag) ? (completeMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == pressure.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
+				LineSeries2D lineSeries2D = new LineSeries2D();
+				lineSeries2D.ArgumentScaleType = ScaleType.Numerical;
+				lineSeries2D.ArgumentDataMember = "Time";
+				lineSeries2D.ValueDataMember = "GraphValue";
+				lineSeries2D.MarkerSize = 5;
+				lineSeries2D.DisplayName = pressure.DeviceName + " " + text;
+				lineSeries2D.Visible = true;
+				lineSeries2D.ShowInLegend = true;
+				LineSeries2D lineSeries2D2 = lineSeries2D;
+                lineSeries2D2.DataFilters.Clear();
+				// The data source is assigned elsewhere. These filters pick one device's curve for
+				// one measurement from it.
+				lineSeries2D2.DataFilters.Add(new DataFilter("DeviceName", "System.String", DataFilterCondition.Equal, pressure.DeviceName));
+				lineSeries2D2.DataFilters.Add(new DataFilter("CompleteMeasurementId", "System.Guid", DataFilterCondition.Equal, pressure.CompleteMeasurementId));
+                if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_maxG)
+                {
+                    // "{V:}" uses the default number format for maxG. The other units use fixed
+                    // decimals, and time always has two.
+                    lineSeries2D2.CrosshairLabelPattern = "{S}: Pressure = {V:} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
+                }
+                else if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_sq_inch)
+                {
+                    lineSeries2D2.CrosshairLabelPattern = "{S}: Pressure = {V:#.0} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
+                }
+                else
+                {
+                    lineSeries2D2.CrosshairLabelPattern = "{S}: Pressure = {V:#.00} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
+                }
+				series.Add(lineSeries2D2);
+			}
+
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                ezPressureChart.UpdateLayout();
+            });
+        }
+
+	}
+}

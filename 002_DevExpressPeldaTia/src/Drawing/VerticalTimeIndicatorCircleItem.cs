@@ -1,0 +1,21 @@
+namespace DevExpress.PeldaTia.Drawing {
+	#region
+	using System.Drawing;
+	using DevExpress.Utils.Drawing;
+	#endregion
+	public class VerticalTimeIndicatorCircleItem : TimeIndicatorCircleBaseItem {
+		internal override Color ForeColor { get; set; }
+		/// <summary>
+		/// Anchored at the top edge at the given horizontal position; the empty content size gives
+		/// a zero-size rectangle.
+		/// </summary>
+		public override Rectangle CalculateBounds(Rectangle availableBounds, int position) {
+			Size contentSize = CalcContentSize(null, availableBounds);
+			Point p = new Point(position, availableBounds.Top);
+			return new Rectangle(p, contentSize);
+		}
+		protected internal override Size CalcContentSize(GraphicsCache cache, Rectangle availableBounds) {
+			return Size.Empty;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using DevExpress.Utils;
+using DevExpress.Utils.Svg;
+using DevExpress.DalratraBars.Docking2010;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Localization;
+#region Using Directives
+
+
+#endregion
+
+namespace DevExpress.PeldaTia.Native {
+	/// <summary>
+	/// Gives access to the view info of scheduler context items.
+	/// </summary>
+	public interface IContextItemViewInfoProvider {
+		SchedulerContextItemViewInfo SchedulerContextItemViewInfo { get; }
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace CalvoMex.Extensions
+{
+    public static class ArraySegmentExtensions
+    {
+        public static ref T At<T>(this in ArraySegment<T> segment, int index)
+        {
+            // Index is relative to the segment; only the underlying array bounds are checked, not
+            // the segment's Count.
+            return ref segment.Array[index + segment.Offset];
+        }
+
+        public static void CopyTo<T>(this in ArraySegment<T> segment, T[] array, int index)
+        {
+            // Local copy of the in-parameter avoids defensive copies when reading its properties.
+            ArraySegment<T> copy = segment;
+            Array.Copy(copy.Array, copy.Offset, array, index, copy.Count);
+        }
+
+        public static void CopyTo<T>(this in ArraySegment<T> segment, T[] array)
+        {
+            CopyTo(in segment, array, 0);
+        }
+
+        public static void CopyTo<T>(this in ArraySegment<T> segment, ArraySegment<T> other)
+        {
+            // Only the destination length is checked; a longer destination keeps its extra
+            // elements unchanged.
+            if (other.Count < segment.Count)
+                throw new ArgumentException("Destination array segment shorter than source segment.", "other");
+
+            segment.CopyTo(other.Array, other.Offset);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace CalvoMex.UI.Controls;
+
+using System.Windows.Controls;
+
+public partial class MyPodVerificationStatusTile : UserControl
+{
+    #region <Constructor>
+    /// <summary>
+    /// Named path figures are laid out in XAML; this class only loads them.
+    /// </summary>
+    public MyPodVerificationStatusTile()
+    {
+        InitializeComponent();
+    }
+    #endregion
+}

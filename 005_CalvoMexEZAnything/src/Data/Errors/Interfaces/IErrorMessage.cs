@@ -1,0 +1,9 @@
+using CalvoMex.EZAnything.Data.Payloads.Interfaces;
+
+namespace CalvoMex.EZAnything.Data.Errors.Interfaces
+{
+    public interface IErrorMessage: IPayloadMessage
+    {
+        IError Error { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using CalvoMex.EZAnything;
+
+namespace CalvoMex.EZAnything.Data.Errors.Messaging.Interfaces
+{
+    public interface IErrorMessageEventArgs
+    {
+        MessageType MessageType { get; }
+    }
+}

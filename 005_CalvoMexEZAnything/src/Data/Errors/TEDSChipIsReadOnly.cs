@@ -1,0 +1,45 @@
+using System;
+
+using CalvoMex.EZAnything.Data.Association;
+using CalvoMex.EZAnything.Data.Errors.Interfaces;
+using CalvoMex.EZAnything.Data.Errors.Abstract;
+using CalvoMex.EZAnything.Data.Payloads;
+using CalvoMex.EZAnything.Data.Payloads.Interfaces;
+
+namespace CalvoMex.EZAnything.Data.Errors
+{
+  /// <summary>
+  /// A reply with this error carries no data beyond its code, so the payload is an EmptyPayload.
+  /// </summary>
+  public abstract class TEDSChipIsReadOnly : SaveToFlash.Error.Base<TEDSChipIsReadOnly.Exception, EmptyPayload>
+  {
+    private TEDSChipIsReadOnly() { ; }
+
+    public class Exception : Abstract.Error.Exception<Error>
+    {
+      public override string Message { get { return string.Format("Failed to save settings: {0}.", Error); } }
+
+      public Exception(Error TEDSChipIsReadOnly) : base(TEDSChipIsReadOnly) { ; }
+    }
+
+    public sealed class Error : TEDSChipIsReadOnly
+    {
+      public sealed override SaveToFlash.Error.Kind Kind { get { return SaveToFlash.Error.Kind.TEDSChipIsReadOnly; } }
+      public sealed override Abstract.Error.Version Version { get { return Abstract.Error.Version.Initial; } }
+
+      public Error(byte[] payload)
+      {
+        if (payload == null) { throw new ArgumentNullException(nameof(payload)); }
+        // The parse result is thrown away; the call is made only so a malformed payload throws
+        // here.
+        Data.Payloads.Interfaces.Payload.GetParsed<EmptyPayload>(payload, 0); /* validates EmptyPayload */
+      }
+
+      public sealed override EmptyPayload CreatePayload() { return new EmptyPayload(); }
+
+      public override Exception CreateException() { return new Exception(this); }
+
+      public override string ToString() { return "TEDS chip is read-only"; }
+    }
+  }
+}

@@ -1,0 +1,8 @@
+namespace CalvoMex.EZAnything.Data.MessageTracking
+{
+    public enum SentOrReceived
+    {
+        Sent,
+        Received
+    }
+}

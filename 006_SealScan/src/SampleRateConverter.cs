@@ -1,0 +1,47 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+using CalvoMex.EZAnything.Data;
+
+namespace SealScan
+{
+	/// <summary>
+	/// Shows SampleRate values as text such as "30 Hz".
+	/// </summary>
+	public class SampleRateConverter : IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			if (value is SampleRate)
+			{
+				SampleRate rate = (SampleRate)value;
+				switch (rate)
+				{
+					case SampleRate.Hz10:
+						return "10 Hz";
+					case SampleRate.Hz20:
+						return "20 Hz";
+					case SampleRate.Hz30:
+						return "30 Hz";
+					case SampleRate.Hz40:
+						return "40 Hz";
+					case SampleRate.Hz50:
+						return "50 Hz";
+					case SampleRate.Hz60:
+						return "60 Hz";
+					default:
+						// Unlisted enum values fall back to their member name.
+						return value.ToString();
+				}
+			}
+			// Non-SampleRate input passes through unchanged.
+			return value;
+		}
+	
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

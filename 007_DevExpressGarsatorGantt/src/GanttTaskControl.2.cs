@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+using DevExpress.Mvvm.UI.Native;
+using DevExpress.Garsator.Gantt.Native;
+using DevExpress.Garsator.Themes;
+using DevExpress.Garsator.Utils;
+
+namespace DevExpress.Garsator.Gantt {
+    /// <summary>
+    /// Plain task bar; adds nothing but its own default style key.
+    /// </summary>
+    public class GanttTaskControl : GanttTaskControlBase {
+        static GanttTaskControl() {
+            var dProp = DependencyPropertyRegistrator<GanttTaskControl>.New()
+                .OverrideDefaultStyleKey()
+                ;
+        }
+    }
+}
