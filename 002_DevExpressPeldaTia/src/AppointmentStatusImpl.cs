@@ -8,7 +8,6 @@ using DevExpress.PeldaTia.Commands;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using DevExpress.Utils.Serializing;
-using DevExpress.PeldaTia.Designer;
 using System.ComponentModel.Design.Serialization;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.Utils.Serializing.Helpers;

@@ -1,8 +1,6 @@
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Drawing;
-using DevExpress.PeldaTia.Drawing.ViewInfoItems;
 using DevExpress.PeldaTia.Native;
-using DevExpress.PeldaTia.AppointmentWindow.ToolBar;
 namespace DevExpress.PeldaTia {
 	/// <summary>
 	/// Band drawer that paints the subject band in the appointment's color, using a colored skin

@@ -20,7 +20,6 @@ namespace DevExpress.PeldaTia {
 	using DevExpress.PeldaTia.Internal;
 	using DevExpress.DalratraEditors.Design;
 	using DevExpress.DalratraEditors.Controls;
-	using DevExpress.PeldaTia.Reporting.Native.Operations;
 
 	#region SchedulerIDataStorage
 	/// <summary>

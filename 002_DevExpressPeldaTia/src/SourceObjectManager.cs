@@ -10,7 +10,6 @@ using DevExpress.PeldaTia.Internal;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using DevExpress.PeldaTia.Utils;
 using DevExpress.Data.Helpers;
 namespace DevExpress.PeldaTia {
 	#region SourceObjectManager<TItem, TItemStorage, TMappings, TCustomFieldMappings, TDataHelper>

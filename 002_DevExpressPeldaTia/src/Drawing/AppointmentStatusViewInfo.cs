@@ -4,7 +4,6 @@ using DevExpress.Skins;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Internal;
-using DevExpress.PeldaTia.Painting;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils;
 

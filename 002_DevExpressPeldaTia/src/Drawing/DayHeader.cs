@@ -4,7 +4,6 @@ using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using System.ComponentModel;
 using DevExpress.PeldaTia.Internal;
-using DevExpress.PeldaTia.Drawing.CommandLayout;
 namespace DevExpress.PeldaTia.Drawing {
 	#region DayHeader
 	public class DayHeader : SchedulerNoWrappedHeader {

@@ -9,7 +9,6 @@ using DevExpress.Utils;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Services.Implementation;
 using DevExpress.PeldaTia.Localization;
-using DevExpress.PeldaTia.Localization.Internal;
 using DevExpress.PeldaTia.Internal.Commands;
 using DevExpress.Utils.Extensions;
 using DevExpress.Utils.Text.Internal;

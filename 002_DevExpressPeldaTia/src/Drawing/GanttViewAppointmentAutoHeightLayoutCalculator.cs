@@ -1,11 +1,9 @@
 using DevExpress.PeldaTia.Internal;
 using DevExpress.Utils.Drawing;
-using DevExpress.PeldaTia.Drawing.CommandLayout;
 using DevExpress.Utils.Drawing.Helpers;
 using DevExpress.Utils;
 using System.Windows.Forms;
 using DevExpress.PeldaTia.Native;
-using DevExpress.PeldaTia.Commands.Native;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region GanttViewAppointmentAutoHeightLayoutCalculator

@@ -1,7 +1,6 @@
 using DevExpress.Utils;
 using DevExpress.Skins;
 using DevExpress.Utils.Drawing;
-using DevExpress.PeldaTia.Drawing.CommandLayout;
 
 namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>

@@ -3,7 +3,6 @@ using DevExpress.Data.Filtering;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
-using DevExpress.PeldaTia.VerticalGrid.Native;
 using DevExpress.PeldaTia.Services;
 using DevExpress.Data.Utils;
 using DevExpress.PeldaTia.Drawing;

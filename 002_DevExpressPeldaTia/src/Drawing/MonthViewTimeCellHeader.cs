@@ -1,7 +1,6 @@
 using DevExpress.Skins;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
-using DevExpress.PeldaTia.States;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region MonthViewTimeCellHeader

@@ -4,7 +4,6 @@ using DevExpress.LookAndFeel;
 using DevExpress.Skins;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Native;
-using DevExpress.PeldaTia.Utils;
 using System.Drawing;
 #endregion
 namespace DevExpress.PeldaTia.Drawing

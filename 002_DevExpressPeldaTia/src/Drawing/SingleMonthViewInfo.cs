@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using DevExpress.Skins;
 using DevExpress.Utils.Drawing;
-using DevExpress.PeldaTia.MailMerging.Native;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Services.Implementation;
@@ -19,10 +18,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	public abstract class SingleMonthViewInfo : SchedulerViewCellContainer {
 		ISupportWeekCells viewInfo;
-		protected internal abstract int GetFirstDayIndex();
 		protected internal abstract bool CalculateCellHeaderAlternate(DateTime date);
-		protected internal abstract void InitializeCellBorders(SingleWeekCellBase cell, bool groupSeparatorBeforeWeek, bool groupSeparatorAfterWeek);
-		protected internal abstract int CalculateCellColumnIndex(SingleWeekCellBase cell);
 		protected SingleMonthViewInfo(ISupportWeekCells viewInfo, Resource resource, TimeInterval interval, SchedulerColorSchema colorSchema)
 			: base(colorSchema) {
 			if (viewInfo == null)

@@ -5,9 +5,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	using DevExpress.Skins;
 	using DevExpress.Utils.Drawing;
 	using DevExpress.DalratraEditors.ButtonPanel;
-	using DevExpress.PeldaTia.ButtonPanelPainters;
 	using DevExpress.PeldaTia.Internal;
-	using DevExpress.PeldaTia.Utils;
 	#endregion
 	/// <summary>
 	/// A flat tab-area painter with fixed, unscaled metrics. The selected tab grows 2 up, 4 down

@@ -4,11 +4,9 @@ namespace DevExpress.PeldaTia.Drawing {
 	using DevExpress.LookAndFeel;
 	using DevExpress.Skins;
 	using DevExpress.Utils.Drawing;
-	using DevExpress.PeldaTia.ButtonPanelPainters;
 	using DevExpress.PeldaTia.Internal;
 	using DevExpress.PeldaTia.Native;
 	using System.Collections.Generic;
-    using DevExpress.PeldaTia.Utils;
 
     #endregion
     /// <summary>

@@ -3,11 +3,8 @@ using DevExpress.Data.Filtering;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
-using DevExpress.PeldaTia.DragDrop;
-using DevExpress.PeldaTia.VerticalGrid.Native;
 using DevExpress.PeldaTia.Drawing;
 namespace DevExpress.PeldaTia.Drawing {
-	using DevExpress.PeldaTia.Drawing.Management;
 	using DevExpress.PeldaTia.Drawing.Internal;
 	internal class WeekViewGroupByResourceCategoryHeadersCellsLayoutCalculator : WeekViewGroupByResourceTabAreaCellsLayoutCalculator {
 		public WeekViewGroupByResourceCategoryHeadersCellsLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, ViewPainterBase painter)

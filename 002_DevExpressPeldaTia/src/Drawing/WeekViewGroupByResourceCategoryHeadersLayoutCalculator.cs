@@ -2,7 +2,6 @@ using DevExpress.Data.Helpers;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Buttons.Internal;
 using DevExpress.PeldaTia.Drawing.Internal;
-using DevExpress.PeldaTia.Drawing.Internal.ElementInfo;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services.Implementation;

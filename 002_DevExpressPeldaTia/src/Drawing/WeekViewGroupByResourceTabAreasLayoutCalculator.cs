@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.PeldaTia.Buttons.Internal;
 using DevExpress.PeldaTia.Drawing.Internal;
-using DevExpress.PeldaTia.Drawing.Internal.ElementInfo;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services.Implementation;

@@ -44,7 +44,7 @@ namespace DevExpress.PeldaTia.Internal {
 			try {
 				// This subscription is undone only in AfterFinalLayoutCalculation.
 				viewInfo.View.Control.SubscribeAppointmentContentLayoutCalculatorEvents(ContentCalculator);
-				Drawing.SchedulerViewCellContainerCollection cellContainers = GetCellContainers();
+				DevExpress.PeldaTia.Drawing.SchedulerViewCellContainerCollection cellContainers = GetCellContainers();
 				ShiftBounds(cellContainers);
 				intermediateViewInfosToCalculateCount = GetAppointmentLayoutInfoCollections().Count;
 				BeforeFinalLayoutCalculation();
@@ -75,10 +75,10 @@ namespace DevExpress.PeldaTia.Internal {
 			return ViewInfo.PreliminaryLayoutResult.AppointmentLayoutInfoCollections;
 		}
 		protected virtual void ShiftBounds(DevExpress.PeldaTia.Drawing.SchedulerViewCellContainerCollection cellContainers) {
-			foreach (Drawing.SchedulerViewCellContainer cellContainer in cellContainers) {
+			foreach (DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer in cellContainers) {
 				if (!cellContainer.IsCalculated)
 					continue;
-				Drawing.ViewBaseItemsBoundsShifter shifter = Drawing.ViewBaseItemsBoundsShifter.CreateShifter(cellContainer);
+				DevExpress.PeldaTia.Drawing.ViewBaseItemsBoundsShifter shifter = DevExpress.PeldaTia.Drawing.ViewBaseItemsBoundsShifter.CreateShifter(cellContainer);
 				shifter.ShiftAppointmentViewInfoBounds();
 				shifter.ShiftMoreButtonsBounds(cellContainer.MoreButtons.SelectMany(entry => entry.Value).ToArray());
 				// Recording the bounds after shifting keeps the next shift relative to this
@@ -147,7 +147,7 @@ namespace DevExpress.PeldaTia.Internal {
 			int firstVisibleIndex = cellContainer.FirstVisibleIndex;
 			int lastVisibleIndex = cellContainer.LastVisibleIndex;
 			DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection viewInfoFinalContainer = CalculateFinalLayoutForCellInfo(intermediateViewInfos, cellContainer);
-			Drawing.MoreButtonCollection moreButtonsFinal = CreateMoreButtons(viewInfoFinalContainer, intermediateViewInfos, cellContainer);
+			DevExpress.PeldaTia.Drawing.MoreButtonCollection moreButtonsFinal = CreateMoreButtons(viewInfoFinalContainer, intermediateViewInfos, cellContainer);
 			if (ViewInfo.CancellationToken.IsCancellationRequested) {
 				// A cancel that arrives after the layout was computed throws the new view infos
 				// away. They are disposed here because they were never handed to the container.
@@ -294,7 +294,7 @@ namespace DevExpress.PeldaTia.Internal {
 			return result;
 		}
 		int CalculateViewInfoContentHeight() {
-			Drawing.ISupportAppointments vi = ViewInfo;
+			DevExpress.PeldaTia.Drawing.ISupportAppointments vi = ViewInfo;
 			object images = vi.AppointmentImages ?? (object)vi.DefaultAppointmentImages ?? vi.DefaultAppointmentSvgImages;
 			GraphicsCache actualCache = GetActualGraphicsCache();
 			// The height of a single space stands for one text line. It is rounded up, so 15.2
@@ -326,7 +326,7 @@ namespace DevExpress.PeldaTia.Internal {
 		/// The content height is the tallest item. No items gives 0.
 		/// </summary>
 		internal int CalculateViewInfoContentHeight(DevExpress.PeldaTia.Drawing.AppointmentViewInfo viewInfo) {
-			Drawing.ViewInfoItemCollection items = viewInfo.Items;
+			DevExpress.PeldaTia.Drawing.ViewInfoItemCollection items = viewInfo.Items;
 			int count = items.Count;
 			int result = 0;
 			for (int i = 0; i < count; i++)
@@ -344,7 +344,7 @@ namespace DevExpress.PeldaTia.Internal {
 			int result = topPadding + bottomPadding + borderSize + (ShowAppointmentStatusVertically ? 0 : ContentCalculator.CalculateAppointmentStatusSize(viewInfo));
 			return result;
 		}
-		protected abstract DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection CalculateFinalLayoutForCellInfo(AppointmentLayoutInfoCollection intermediateViewInfos, Drawing.SchedulerViewCellContainer cellContainer);
+		protected abstract DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection CalculateFinalLayoutForCellInfo(AppointmentLayoutInfoCollection intermediateViewInfos, DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer);
 		internal abstract DevExpress.PeldaTia.Drawing.MoreButtonCollection CreateMoreButtons(DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection appointmentViewInfos, AppointmentLayoutInfoCollection intermediateViewInfos, DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer);
 		protected abstract DevExpress.PeldaTia.Drawing.AppointmentViewInfo CreateAppointmentViewInfo(DevExpress.PeldaTia.Appointment appointment, TimeZoneHelper timeZoneHelper);
 		protected abstract Rectangle CalculateViewInfoBounds(AppointmentLayoutInfo appointment, CellContainerLayoutInfo cellContainerLayoutInfo);
@@ -371,7 +371,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return 0;
 			// A status on the left or right edge is sized by the vertical line width. Any other
 			// alignment uses the horizontal line height.
-			if (ViewInfo.AppointmentDisplayOptions.StatusAlignment == Drawing.ViewInfoItemAlignment.Left || ViewInfo.AppointmentDisplayOptions.StatusAlignment == Drawing.ViewInfoItemAlignment.Right)
+			if (ViewInfo.AppointmentDisplayOptions.StatusAlignment == DevExpress.PeldaTia.Drawing.ViewInfoItemAlignment.Left || ViewInfo.AppointmentDisplayOptions.StatusAlignment == DevExpress.PeldaTia.Drawing.ViewInfoItemAlignment.Right)
 				return Painter.VerticalStatusLineWidth;
 			return Painter.HorizontalStatusLineHeight;
 		}
@@ -380,7 +380,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return GraphicsCachePool.GetCache(ViewInfo.ScaleDPI, ViewInfo?.View?.Control?.DirectXProvider?.DirectXPaint);
 			return cache;
 		}
-		bool IsSingleThread(Drawing.ISupportAppointments viewInfo) {
+		bool IsSingleThread(DevExpress.PeldaTia.Drawing.ISupportAppointments viewInfo) {
 			return viewInfo.UseAsyncMode == SchedulerAsyncMode.Sync;
 		}
 		/// <summary>
@@ -390,7 +390,7 @@ namespace DevExpress.PeldaTia.Internal {
 		bool CanColorizeUnlabeledAppointments() {
 			if (!ViewInfo.ColorizeUnlabeledAppointments || ViewInfo.View.Control.DataStorage == null)
 				return false;
-			if (!Drawing.SkinPainterHelper.GetSkinBooleanProperty(ViewInfo.View.Control.LookAndFeel, DevExpress.Skins.SchedulerSkins.OptUseAppointmentColorization))
+			if (!DevExpress.PeldaTia.Drawing.SkinPainterHelper.GetSkinBooleanProperty(ViewInfo.View.Control.LookAndFeel, DevExpress.Skins.SchedulerSkins.OptUseAppointmentColorization))
 				return false;
 			AppointmentLabel emptyLabel = (AppointmentLabel)ViewInfo.View.Control.DataStorage.Appointments.Labels.FirstOrDefault(l => ((AppointmentLabel)l).ColorId == SchedulerColorId.NoneLabel);
 			if (emptyLabel == null)

@@ -57,7 +57,7 @@ namespace DevExpress.PeldaTia.Internal {
             appointmentLayoutInfo.Start = timeInterval.Start;
             appointmentLayoutInfo.End = timeInterval.End;
 
-            Drawing.AppointmentCellIndexes cellIndexes = CellContainerLayoutInfo.GetCellIndexes(timeInterval);
+            DevExpress.PeldaTia.Drawing.AppointmentCellIndexes cellIndexes = CellContainerLayoutInfo.GetCellIndexes(timeInterval);
             appointmentLayoutInfo.StartCellIndex = cellIndexes.FirstCellIndex;
             appointmentLayoutInfo.EndCellIndex = cellIndexes.LastCellIndex;
             CalculateAppointmentLayoutInfoInterval(appointmentLayoutInfo);
@@ -173,7 +173,7 @@ namespace DevExpress.PeldaTia.Internal {
         public virtual void CalculatePosition(AppointmentLayoutInfoCollection appointmentLayoutInfoCollection, int firstPosition) {
             if (appointmentLayoutInfoCollection.Count == 0)
                 return;
-            Drawing.DateTimeCollection dateTimeCollection = CreateViewInfosDateTimeCollection(appointmentLayoutInfoCollection);
+            DevExpress.PeldaTia.Drawing.DateTimeCollection dateTimeCollection = CreateViewInfosDateTimeCollection(appointmentLayoutInfoCollection);
             // The boundary list holds every start and end, so the BinarySearch calls in the
             // position collection always find an exact match.
             AppointmentPositionCollection appointmentPositionCollection = new AppointmentPositionCollection(dateTimeCollection, 0, false);
@@ -189,12 +189,12 @@ namespace DevExpress.PeldaTia.Internal {
             appointmentLayoutInfoCollection.MaxPosition = appointmentPositionCollection.MaxPosition;
         }
 
-        protected Drawing.DateTimeCollection CreateViewInfosDateTimeCollection(AppointmentLayoutInfoCollection appointmentLayoutInfoCollection) {
+        protected DevExpress.PeldaTia.Drawing.DateTimeCollection CreateViewInfosDateTimeCollection(AppointmentLayoutInfoCollection appointmentLayoutInfoCollection) {
             int count = appointmentLayoutInfoCollection.Count;
-            Drawing.DateTimeCollection result = new Drawing.DateTimeCollection();
+            DevExpress.PeldaTia.Drawing.DateTimeCollection result = new DevExpress.PeldaTia.Drawing.DateTimeCollection();
             for (int i = 0; i < count; i++) {
                 if(Token.IsCancellationRequested)
-                    return new Drawing.DateTimeCollection();
+                    return new DevExpress.PeldaTia.Drawing.DateTimeCollection();
                 IAppointmentLayoutInfo viewInfo = appointmentLayoutInfoCollection[i];
                 result.Add(viewInfo.Start);
                 result.Add(viewInfo.End);
@@ -211,7 +211,7 @@ namespace DevExpress.PeldaTia.Internal {
     /// </summary>
     internal class AppointmentPositionCollection {
         int maxPosition;
-        public AppointmentPositionCollection(Drawing.DateTimeCollection dateTimeCollection, int startPosition, bool canStretched) {
+        public AppointmentPositionCollection(DevExpress.PeldaTia.Drawing.DateTimeCollection dateTimeCollection, int startPosition, bool canStretched) {
             this.DateTimeCollection = dateTimeCollection;
             // The sort is required because every lookup here is a BinarySearch over these
             // boundaries.
@@ -223,10 +223,10 @@ namespace DevExpress.PeldaTia.Internal {
         bool CanStretched { get; set; }
 
         public int MaxPosition { get { return maxPosition; } }
-        Drawing.DateTimeCollection DateTimeCollection { get; set; }
-        Drawing.BusyPositionsCollection[] PositionCollection { get; set; }
+        DevExpress.PeldaTia.Drawing.DateTimeCollection DateTimeCollection { get; set; }
+        DevExpress.PeldaTia.Drawing.BusyPositionsCollection[] PositionCollection { get; set; }
 
-        public void AddPosition(DateTime start, DateTime end, Drawing.BusyPosition position) {
+        public void AddPosition(DateTime start, DateTime end, DevExpress.PeldaTia.Drawing.BusyPosition position) {
             int startIndex = DateTimeCollection.BinarySearch(start);
             int endIndex = DateTimeCollection.BinarySearch(end);
 
@@ -237,8 +237,8 @@ namespace DevExpress.PeldaTia.Internal {
                 return;
 
             for (int i = startIndex + 1; i < endIndex; i++) {
-                Drawing.BusyPositionsCollection item = PositionCollection[i];
-                Drawing.BusyPosition fakePosition = new Drawing.BusyPosition(position.Start, position.End);
+                DevExpress.PeldaTia.Drawing.BusyPositionsCollection item = PositionCollection[i];
+                DevExpress.PeldaTia.Drawing.BusyPosition fakePosition = new DevExpress.PeldaTia.Drawing.BusyPosition(position.Start, position.End);
                 AddPosition(item, fakePosition);
                 // Slices inside an appointment cannot start a new group, which keeps overlapping
                 // appointments in one time group.
@@ -257,7 +257,7 @@ namespace DevExpress.PeldaTia.Internal {
 
             IList<int> maxGrPosCoolection = new List<int>();
             for (int i = 0; i < index; i++) {
-                Drawing.BusyPositionsCollection bpColl = PositionCollection[i];
+                DevExpress.PeldaTia.Drawing.BusyPositionsCollection bpColl = PositionCollection[i];
 
                 if (bpColl.IsGroupBoundary && bpColl.MaxPosition > 0) {
                     if (groupIndex >= 0) {
@@ -273,7 +273,7 @@ namespace DevExpress.PeldaTia.Internal {
             }
             maxGrPosCoolection.Add(maxPosition);
 
-            foreach (Drawing.BusyPositionsCollection bpColl in PositionCollection) {
+            foreach (DevExpress.PeldaTia.Drawing.BusyPositionsCollection bpColl in PositionCollection) {
                 bpColl.MaxPosition = maxGrPosCoolection[bpColl.GroupIndex];
             }
         }
@@ -317,10 +317,10 @@ namespace DevExpress.PeldaTia.Internal {
         /// Each busy list is kept sorted by Start, so a single forward pass finds the first gap of
         /// at least span columns.
         /// </summary>
-        int FindFreePosition(Drawing.BusyPositionsCollection busyPositionCollection, int position, int span) {
+        int FindFreePosition(DevExpress.PeldaTia.Drawing.BusyPositionsCollection busyPositionCollection, int position, int span) {
             int resultPosition = position;
             for (int i = 0; i < busyPositionCollection.Count; i++) {
-                Drawing.BusyPosition bp = busyPositionCollection[i];
+                DevExpress.PeldaTia.Drawing.BusyPosition bp = busyPositionCollection[i];
                 if (bp.End > resultPosition) {
                     if (bp.Start >= resultPosition + span)
                         return resultPosition;
@@ -344,9 +344,9 @@ namespace DevExpress.PeldaTia.Internal {
 
             int span = PositionCollection[startIndex].MaxPosition - position;
             while ((startIndex <= endIndex) && (span > 1)) {
-                Drawing.BusyPositionsCollection busyPositionCollection = PositionCollection[startIndex];
+                DevExpress.PeldaTia.Drawing.BusyPositionsCollection busyPositionCollection = PositionCollection[startIndex];
                 for (int i = 0; i < busyPositionCollection.Count; i++) {
-                    Drawing.BusyPosition bp = busyPositionCollection[i];
+                    DevExpress.PeldaTia.Drawing.BusyPosition bp = busyPositionCollection[i];
                     if (bp.Start > position) {
                         span = Math.Min(span, bp.Start - position);
                         break;
@@ -358,13 +358,13 @@ namespace DevExpress.PeldaTia.Internal {
             return span;
         }
 
-        Drawing.BusyPositionsCollection[] CreatePositionCollection(int startPosition) {
+        DevExpress.PeldaTia.Drawing.BusyPositionsCollection[] CreatePositionCollection(int startPosition) {
             int dateTimeCount = DateTimeCollection.Count;
-            Drawing.BusyPositionsCollection[] positionCollection = new Drawing.BusyPositionsCollection[dateTimeCount];
+            DevExpress.PeldaTia.Drawing.BusyPositionsCollection[] positionCollection = new DevExpress.PeldaTia.Drawing.BusyPositionsCollection[dateTimeCount];
             for (int i = 0; i < dateTimeCount; i++) {
-                positionCollection[i] = new Drawing.BusyPositionsCollection();
+                positionCollection[i] = new DevExpress.PeldaTia.Drawing.BusyPositionsCollection();
                 if (startPosition != 0)
-                    AddPosition(positionCollection[i], new Drawing.BusyPosition(0, startPosition));
+                    AddPosition(positionCollection[i], new DevExpress.PeldaTia.Drawing.BusyPosition(0, startPosition));
             }
             return positionCollection;
         }
@@ -373,7 +373,7 @@ namespace DevExpress.PeldaTia.Internal {
         /// Inserts the position in Start order. Outside stretched mode, adjacent ranges merge into
         /// one. The slice's MaxPosition is set to the latest added End, not the largest.
         /// </summary>
-        void AddPosition(Drawing.BusyPositionsCollection busyPositionCollection, Drawing.BusyPosition busyPosition) {
+        void AddPosition(DevExpress.PeldaTia.Drawing.BusyPositionsCollection busyPositionCollection, DevExpress.PeldaTia.Drawing.BusyPosition busyPosition) {
             int count = busyPositionCollection.Count;
             int index = 0;
             for (; index < count; index++) {
@@ -402,7 +402,7 @@ namespace DevExpress.PeldaTia.Internal {
         public override void CalculatePosition(AppointmentLayoutInfoCollection appointmentLayoutInfoCollection, int firstPosition) {
             if (appointmentLayoutInfoCollection.Count == 0)
                 return;
-            Drawing.DateTimeCollection dateTimeCollection = CreateViewInfosDateTimeCollection(appointmentLayoutInfoCollection);
+            DevExpress.PeldaTia.Drawing.DateTimeCollection dateTimeCollection = CreateViewInfosDateTimeCollection(appointmentLayoutInfoCollection);
             AppointmentPositionCollection appointmentPositionCollection = new AppointmentPositionCollection(dateTimeCollection, 0, true);
             int span = 1;
             foreach (AppointmentLayoutInfo appointmentLayoutInfo in appointmentLayoutInfoCollection) {
@@ -428,7 +428,7 @@ namespace DevExpress.PeldaTia.Internal {
     }
 
     #region AppointmentLayoutInfo
-    internal class AppointmentLayoutInfo : IAppointmentLayoutInfo, Drawing.IAppointmentView {
+    internal class AppointmentLayoutInfo : IAppointmentLayoutInfo, DevExpress.PeldaTia.Drawing.IAppointmentView {
         readonly Appointment appointment;
         public AppointmentLayoutInfo(Appointment appointment, Resource resource) {
             this.appointment = appointment;
@@ -450,7 +450,7 @@ namespace DevExpress.PeldaTia.Internal {
         internal double EndCellOffset { get; set; }
         internal int GroupByTimeIndex { get; set; }
 
-        TimeInterval Drawing.IAppointmentView.Interval {
+        TimeInterval DevExpress.PeldaTia.Drawing.IAppointmentView.Interval {
             get { return new TimeInterval(Start, End); }
             set {
                 Start = value.Start;

@@ -7,29 +7,11 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.PeldaTia.Internal.Native;
 using DevExpress.PeldaTia.Native;
-using DevExpress.PeldaTia.Utils;
 using DevExpress.PeldaTia.Services.Internal;
 using IEnumerableExtensions = DevExpress.PeldaTia.Native.IEnumerableExtensions;
 namespace DevExpress.PeldaTia.Internal {
 	using DevExpress.PeldaTia.Localization;
 	using DevExpress.PeldaTia.Services;
-	interface IDataHelper<T> : IDisposable where T : IPersistentObject {
-		void EndEdit(object sourceObject);
-		bool AreSourceObjectsEquals(object item1, object item2);
-		object AddToSource(object sourceObject);
-		object CreateSourceObject(T item, Type sourceObjectType, out bool addNew);
-		object GetSourceObjectId(object sourceObject, MappingBase mapping);
-		object GetSourceObjectPropertyValue(object sourceObject, string propertyName);
-		object InsertToSource(object sourceObject, int index);
-		int RemoveFromSource(object sourceObject);
-		void SavePropertyValue(T item, MappingBase mapping);
-		void LoadPropertyValue(T item, MappingBase mapping);
-		void SetSourceObjectPropertyValue(object sourceObject, string propertyName, object value);
-		DataFieldInfoCollection GetDataFields(Type sourceObjectType);
-		IEnumerable EnumerableSource { get; }
-		bool SupportsCount { get; }
-		int Count { get; }
-	}
 	#region IEnumerable
 	/// <summary>
 	/// Reads and writes fields of arbitrary objects, trying ICustomTypeDescriptor first and falling

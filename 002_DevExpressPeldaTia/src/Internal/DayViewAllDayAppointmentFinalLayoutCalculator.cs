@@ -28,7 +28,7 @@ namespace DevExpress.PeldaTia.Internal {
 				Headers = DayView.ViewInfo.PreliminaryLayoutResult.DateHeaders;
 		}
 		#region Properties
-		protected override Drawing.AppointmentPainter Painter { get { return DayView.ViewInfo.Painter.AllDayAppointmentPainter; } }
+		protected override DevExpress.PeldaTia.Drawing.AppointmentPainter Painter { get { return DayView.ViewInfo.Painter.AllDayAppointmentPainter; } }
 		protected override int AppointmentOffset { get { return Painter.VerticalInterspacing; } }
 		protected override AppointmentStatusDisplayType StatusDisplayType { get { return AppointmentDisplayOptions.AllDayAppointmentsStatusDisplayType; } }
 		protected DayView DayView { get { return ViewInfo.View as DayView; } }
@@ -69,7 +69,7 @@ namespace DevExpress.PeldaTia.Internal {
 			cellContainer.IsRightToLeft = this.DayView.Control.IsRightToLeft;
 		}
 		protected override DevExpress.PeldaTia.Drawing.AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
-			return new Drawing.DayViewAllDayAppointmentContentLayoutCalculator(ViewInfo, Painter);
+			return new DevExpress.PeldaTia.Drawing.DayViewAllDayAppointmentContentLayoutCalculator(ViewInfo, Painter);
 		}
 		internal override bool ShouldCalculatedLayout(DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer) {
 			return cellContainer.IsCalculated;
@@ -93,7 +93,7 @@ namespace DevExpress.PeldaTia.Internal {
 				// is returned, so the caller never gets a partial layout.
 				if (this.ViewInfo.CancellationToken.IsCancellationRequested) {
 					calcVIs.ForEach(x => x.Dispose());
-					return new Drawing.AppointmentViewInfoCollection();
+					return new DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection();
 				}
 				// The bottom edge in pixels: with a bar height of 20, an offset of 2 and position
 				// 3, (3+1)*22-2 = 86.
@@ -107,7 +107,7 @@ namespace DevExpress.PeldaTia.Internal {
 			}
 			if (this.ViewInfo.CancellationToken.IsCancellationRequested) {
 				calcVIs.ForEach(x => x.Dispose());
-				return new Drawing.AppointmentViewInfoCollection();
+				return new DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection();
 			}
 			return calcVIs;
 		}
@@ -129,15 +129,15 @@ namespace DevExpress.PeldaTia.Internal {
 				DayView.ViewInfo.ScrollMoreButtons.AddRange(moreButtons);
 			}
 		}
-		protected override Drawing.AppointmentViewInfo CreateAppointmentViewInfo(Appointment appointment, TimeZoneHelper timeZoneHelper) {
-			var res = new Drawing.AllDayAppointmentViewInfo(appointment, timeZoneHelper);
+		protected override DevExpress.PeldaTia.Drawing.AppointmentViewInfo CreateAppointmentViewInfo(Appointment appointment, TimeZoneHelper timeZoneHelper) {
+			var res = new DevExpress.PeldaTia.Drawing.AllDayAppointmentViewInfo(appointment, timeZoneHelper);
 			res.HighlightLongAppointments = Painter.HighlightLongAppointments;
 			return res;
 		}
 		protected override Rectangle CalculateViewInfoBounds(AppointmentLayoutInfo appointmentLayoutInfo, CellContainerLayoutInfo cellContainerLayoutInfo) {
-			Drawing.SchedulerViewCellContainer container = cellContainerLayoutInfo.CellContainer;
-			Drawing.SchedulerViewCellBase startCell = container.Cells[appointmentLayoutInfo.StartCellIndex];
-			Drawing.SchedulerViewCellBase endCell = container.Cells[appointmentLayoutInfo.EndCellIndex];
+			DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer container = cellContainerLayoutInfo.CellContainer;
+			DevExpress.PeldaTia.Drawing.SchedulerViewCellBase startCell = container.Cells[appointmentLayoutInfo.StartCellIndex];
+			DevExpress.PeldaTia.Drawing.SchedulerViewCellBase endCell = container.Cells[appointmentLayoutInfo.EndCellIndex];
 			// In right-to-left layout the start cell's leading border is on its right side, so the
 			// borders trade places.
 			int startBorderWidth = Painter.IsRightToLeft ? startCell.RightBorderBounds.Width : startCell.LeftBorderBounds.Width;
@@ -169,7 +169,7 @@ namespace DevExpress.PeldaTia.Internal {
 			int aptBottom = preliminaryBounds.Top + (int)((appointmentLayoutInfo.Position + span) * height) - AppointmentOffset;
 			return Rectangle.FromLTRB(preliminaryBounds.Left, aptTop, preliminaryBounds.Right, Math.Max(aptTop, aptBottom));
 		}
-		protected override void CalculateViewInfoBorders(AppointmentLayoutInfo appointmentLayoutInfo, Drawing.AppointmentViewInfo viewInfo) {
+		protected override void CalculateViewInfoBorders(AppointmentLayoutInfo appointmentLayoutInfo, DevExpress.PeldaTia.Drawing.AppointmentViewInfo viewInfo) {
 			bool shouldShowBorders = ShouldShowBorders(viewInfo);
 			viewInfo.HasTopBorder = true;
 			viewInfo.HasBottomBorder = true;
@@ -191,7 +191,7 @@ namespace DevExpress.PeldaTia.Internal {
 			base.AfterFinalLayoutCalculation();
 		}
 		#endregion
-		bool ShouldShowBorders(Drawing.AppointmentViewInfo viewInfo) {
+		bool ShouldShowBorders(DevExpress.PeldaTia.Drawing.AppointmentViewInfo viewInfo) {
 			return true;
 		}
 		int CalculateAppointmentMaxIndex(int cellHeight) {

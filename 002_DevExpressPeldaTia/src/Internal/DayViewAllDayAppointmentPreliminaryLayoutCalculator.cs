@@ -96,7 +96,7 @@ namespace DevExpress.PeldaTia.Internal {
 				resourceCategory = cellContainer.Cells[0].ResourceCategory;
 			}
 			for (int i = 1; i < count; i++) {
-				Drawing.SchedulerViewCellBase cell = cellContainer.Cells[i];
+				DevExpress.PeldaTia.Drawing.SchedulerViewCellBase cell = cellContainer.Cells[i];
 				// A new run begins when the resource changes; with resource grouping every cell
 				// begins a new run unless the resource is the empty resource.
 				if (!cell.Resource.Equals(priorResource) || (ViewInfo.View.ActualGroupType == SchedulerGroupType.Resource && !priorResource.Equals(ResourceEmpty.Resource))) {

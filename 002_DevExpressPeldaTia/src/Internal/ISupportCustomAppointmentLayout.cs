@@ -1,6 +1,5 @@
 using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia;
-using DevExpress.PeldaTia.Commands.Native;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Internal;
 #region Using Directives

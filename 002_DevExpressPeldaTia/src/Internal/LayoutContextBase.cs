@@ -304,7 +304,6 @@ namespace DevExpress.PeldaTia.Internal {
 		}
 		protected abstract IEnumerable<IntervalObject> GetViewBasedIntervalResources();
 		protected abstract IEnumerable<TimeIntervalWrapper> GetViewBasedIntervals();
-		public abstract void SetRange(DateTime start, DateTime end);
 		protected bool UpdateAppointmentCacheCore(Appointment apt) {
 			if (apt.Type == AppointmentType.Pattern)
 				return AddPatternToCache(apt);

@@ -10,7 +10,7 @@ namespace DevExpress.PeldaTia.Internal {
             : base(view) {
             this.monthPrintView = view;
         }
-        protected override IntervalResource CreateIntervalResource(Drawing.SingleWeekViewInfo week, int startIndex, int endIndex) {
+        protected override IntervalResource CreateIntervalResource(DevExpress.PeldaTia.Drawing.SingleWeekViewInfo week, int startIndex, int endIndex) {
             // Both loops stop while one cell remains (startIndex < endIndex - 1), so the interval
             // never becomes empty even if every cell is hidden.
             while (monthPrintView.ViewInfo.ShouldHideCellContent(week.Cells[startIndex]) && startIndex < endIndex - 1)

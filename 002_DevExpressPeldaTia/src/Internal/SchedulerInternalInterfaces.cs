@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using DevExpress.DalratraEditors.Controls;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Drawing.Internal;
-using DevExpress.PeldaTia.Reporting.Native.Operations;
 using DevExpress.Utils.Menu;
 using System.Diagnostics.CodeAnalysis;
 #endregion

@@ -2,7 +2,6 @@ using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.Utils.Html;
 using DevExpress.Utils.Html.Dom;
-using DevExpress.PeldaTia.Utils;
 using DevExpress.PeldaTia.Html;
 namespace DevExpress.PeldaTia.Internal {
     /// <summary>

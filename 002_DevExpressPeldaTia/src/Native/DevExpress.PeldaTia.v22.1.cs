@@ -21,7 +21,7 @@ namespace DevExpress.PeldaTia.Native
             remove { base.Changed -= value; }
         }
     }
-    public class WinInnerWorkWeekView : DevExpress.PeldaTia.InnerWorkWeekView, DevExpress.PeldaTia.IWinInnerSchedulerView
+    public class WinInnerWorkWeekView : DevExpress.PeldaTia.InnerWorkWeekView, DevExpress.PeldaTia.Native.IWinInnerSchedulerView
     {
         public WinInnerWorkWeekView(DevExpress.PeldaTia.IInnerSchedulerViewOwner owner, DevExpress.PeldaTia.IWorkWeekViewProperties properties)
             : base(owner, properties)
@@ -62,17 +62,17 @@ namespace DevExpress.PeldaTia.Native
                 return System.Math.Min(visibleCount, resourceCount);
             }
         }
-        int DevExpress.PeldaTia.IWinInnerSchedulerView.LastVisibleResourceIndex
+        int DevExpress.PeldaTia.Native.IWinInnerSchedulerView.LastVisibleResourceIndex
         {
             get { return LastVisibleResourceIndex; }
             set { LastVisibleResourceIndex = value; }
         }
-        DevExpress.PeldaTia.Drawing.Internal.IResourceScrollManager DevExpress.PeldaTia.IWinInnerSchedulerView.ResourcePerPixelScrollManager
+        DevExpress.PeldaTia.Drawing.Internal.IResourceScrollManager DevExpress.PeldaTia.Native.IWinInnerSchedulerView.ResourcePerPixelScrollManager
         {
             get { return ResourcePerPixelScrollManager; }
             set { ResourcePerPixelScrollManager = value; }
         }
-        void DevExpress.PeldaTia.IWinInnerSchedulerView.UpdateResourcePerPixelScrollManager()
+        void DevExpress.PeldaTia.Native.IWinInnerSchedulerView.UpdateResourcePerPixelScrollManager()
         {
             UpdateResourcePerPixelScrollManager();
         }

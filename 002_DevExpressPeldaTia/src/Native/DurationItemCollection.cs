@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.DalratraEditors.Repository;
 using DevExpress.DalratraEditors.Controls;
-using DevExpress.PeldaTia.ViewInfo;
 using DevExpress.PeldaTia.Localization;
 using DevExpress.PeldaTia.UI;
 using DevExpress.PeldaTia.Drawing;

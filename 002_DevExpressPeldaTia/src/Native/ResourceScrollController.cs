@@ -6,7 +6,6 @@ using DevExpress.PeldaTia.Localization;
 using DevExpress.PeldaTia.UI;
 using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia.Services;
-using DevExpress.PeldaTia.ViewInfo;
 using DevExpress.PeldaTia.Services.Internal;
 namespace DevExpress.PeldaTia.Native {
 	#region ResourceScrollController

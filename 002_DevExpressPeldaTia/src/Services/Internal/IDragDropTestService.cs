@@ -1,6 +1,5 @@
 namespace DevExpress.PeldaTia.Services.Internal {
 	using System.Drawing;
-	using DevExpress.PeldaTia.Tools;
 	/// <summary>
 	/// Drives a drag in order: StartDrag, any number of DoDrag moves, then CommitDrag.
 	/// </summary>
