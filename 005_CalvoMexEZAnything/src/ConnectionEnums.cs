@@ -14,12 +14,21 @@ namespace CalvoMex.EZAnything
     {
         Normal,
         PowerOff,
-        Unexpected
+        Unexpected,
+        // Names the callers use; one for the same thing as an existing member takes its value.
+        Connection = 3,
+        ConnectionTimeout = 4,
+        Disconnection = 5
     }
 
     public enum ReadyType
     {
         Initialize,
-        Ready
+        Ready,
+        // Names the callers use; one for the same thing as an existing member takes its value.
+        Connected = 2,
+        ConnectionSelected = 3,
+        DeviceConnected = 4,
+        Handshaking = 5
     }
 }
