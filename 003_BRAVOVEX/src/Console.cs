@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CalvoMex.EZAnything.Helper;
 using CalvoMex.EZAnything.Data;
 
 namespace BRAVOVEX

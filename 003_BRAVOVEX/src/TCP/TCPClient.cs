@@ -239,9 +239,15 @@ namespace BRAVOVEX.TCP
                 }
                 catch(Exception ex)
                 {
-                    MessageBox.Show(ex.Message + "\n" + ex.StackTrace);
+                    ShowError(ex);
                 }
             }
+        }
+
+        // The WPF call stays out of OnReceive's body, so receiving also runs where WPF is absent (the tests under Mono).
+        private static void ShowError(Exception ex)
+        {
+            MessageBox.Show(ex.Message + "\n" + ex.StackTrace);
         }
 
         /// <summary>

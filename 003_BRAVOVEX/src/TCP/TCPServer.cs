@@ -60,17 +60,7 @@ namespace BRAVOVEX.TCP
             }
             catch (SocketException ex) when (ex.SocketErrorCode == SocketError.AddressAlreadyInUse)
             {
-                System.Windows.Application.Current.Dispatcher.Invoke(() =>
-                {
-                    System.Windows.MessageBox.Show(
-                        "SealScan could not start because port 5000 is already in use.",
-                        "SealScan — Port Conflict",
-                        System.Windows.MessageBoxButton.OK,
-                        System.Windows.MessageBoxImage.Warning);
-
-                    System.Windows.Application.Current.MainWindow.IsEnabled = false;
-                    System.Windows.Application.Current.Shutdown();
-                });
+                ShutdownOnPortConflict();
                 return;
             }
 
@@ -89,6 +79,22 @@ namespace BRAVOVEX.TCP
                 // socket is started again on the new thread.
                 th.Start(tcpClient);
             }
+        }
+
+        // The WPF calls stay out of StartListen's body, so the listener also runs where WPF is absent (the tests under Mono).
+        private static void ShutdownOnPortConflict()
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                System.Windows.MessageBox.Show(
+                    "SealScan could not start because port 5000 is already in use.",
+                    "SealScan — Port Conflict",
+                    System.Windows.MessageBoxButton.OK,
+                    System.Windows.MessageBoxImage.Warning);
+
+                System.Windows.Application.Current.MainWindow.IsEnabled = false;
+                System.Windows.Application.Current.Shutdown();
+            });
         }
 
         public void StopServer()
