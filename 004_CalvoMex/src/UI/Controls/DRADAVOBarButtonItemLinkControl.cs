@@ -1,5 +1,4 @@
 using DevExpress.Garsator.Bars;
-using DevExpress.Garsator.Utils.UIAutomation;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
