@@ -1,6 +1,4 @@
-using CalvoMex.Devices;
 using CalvoMex.MVVM;
-using CalvoMex.ErrorLogging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

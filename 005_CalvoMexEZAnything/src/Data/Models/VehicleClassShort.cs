@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CalvoMex.EZAnything.Data.Models
+{
+    /// <summary>
+    /// A vehicle as offered in a choice list: its name and the names of its door locations.
+    /// </summary>
+    public class VehicleClassShort
+    {
+        public VehicleClassShort(Vehicle vehicle, IEnumerable<Location> locations = null)
+        {
+            Id = vehicle.Id;
+            Name = vehicle.Name;
+            DoorLocations = (locations ?? Enumerable.Empty<Location>()).Where(l => l.Vehicle == vehicle).Select(l => l.Name).ToList();
+        }
+
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public List<string> DoorLocations { get; set; }
+
+        public override string ToString() => Name;
+    }
+}
