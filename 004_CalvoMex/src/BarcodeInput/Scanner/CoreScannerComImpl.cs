@@ -13,6 +13,12 @@ namespace CalvoMex.BarcodeInput.Scanner
 
         private readonly CCoreScanner _cCoreScanner;
 
+        public CoreScannerComImpl()
+        {
+            _cCoreScanner = new CCoreScannerClass();
+            _cCoreScanner.BarcodeEvent += CCoreScannerOnBarcodeEvent;
+        }
+
         /// <summary>
         /// Only InvalidAppHandle, CommLibUnavailable and OperationFailed throw; every other status,
         /// including unknown values, is let through so callers carry on.

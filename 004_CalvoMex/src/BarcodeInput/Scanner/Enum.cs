@@ -72,7 +72,7 @@ namespace CalvoMex.BarcodeInput.Scanner
     /// <summary>
     /// Bit flags, so values combine with bitwise or.
     /// </summary>
-    public enum SCANNER_EVENTS
+    public enum ScannerEvents
     {
         Barcode = 0x0001,
         Image = 0x0002,
@@ -148,5 +148,84 @@ namespace CalvoMex.BarcodeInput.Scanner
         ErrorRequestFailed = 118,
         ErrorOperationNotSupportedForAuxiliaryScanners = 119,
         ErrorDeviceBusy = 120,
+    }
+    /// <summary>
+    /// Scanner types the service opens; each set flag is sent as one short entry.
+    /// </summary>
+    public enum ScannerTypes : short
+    {
+        All = 1
+    }
+
+    /// <summary>
+    /// Opcodes of the scanner service's ExecCommand.
+    /// </summary>
+    public enum ScannerCommand
+    {
+        RegisterEvents = 1001,
+        UnregisterEvents = 1002,
+        GetAllAttributes = 5000,
+        GetAttribute = 5001
+    }
+
+    /// <summary>
+    /// Status codes the scanner service returns; the numbers it shares with CoreScannerStatus are
+    /// the same.
+    /// </summary>
+    public enum ScannerStatus
+    {
+        Success = 0,
+        AlreadyOpened = 1,
+        AlreadyClosed = 2,
+        Closed = 3,
+        Locked = 10,
+        InvalidAppHandle = 100,
+        CommLibUnavailable = 101,
+        NullBufferPointer = 102,
+        InvalidBufferPointer = 103,
+        IncorrectBufferSize = 104,
+        DuplicateTypes = 105,
+        IncorrectNumberOfTypes = 106,
+        InvalidArg = 107,
+        InvalidScannerId = 108,
+        IncorrectNumberOfEvents = 109,
+        DuplicateClient = 110,
+        InvalidEventId = 111,
+        DeviceUnavailable = 112,
+        InvalidOpcode = 113,
+        InvalidType = 114,
+        AsyncNotSupported = 115,
+        OpcodeNotSupported = 116,
+        OperationFailed = 117,
+        RequestFailed = 118,
+        NullPointer = 119,
+        InvalidXml = 200,
+        XmlInvalidArg = 201,
+        XmlExceedBufferLength = 202,
+        XmlWriteFail = 203,
+        XmlInXmlLengthExceeded = 204,
+        XmlElementCantRead = 205,
+        XmlPropertyNotSet = 206,
+        XmlReaderInputNotSet = 207,
+        XmlWriterOutputNotSet = 208,
+        XmlReaderNotCreated = 209,
+        XmlWriterNotCreated = 210,
+        XmlWriterProprtyNotSet = 211,
+        FirmwareSwCampResident = 300,
+        FirmwareReadFailedDatFile = 301,
+        FirmwareInvalidDatFile = 302,
+        FirmwareUpdateFailedInScanner = 303,
+        FirmwareScannerDetached = 304,
+        FirmwareUpdateInProgress = 305,
+        FirmwareUpdateAborted = 306,
+        FirmwareUpdateAlreadyAborted = 307
+    }
+
+    public enum ScannerLogType
+    {
+        Debug,
+        Info,
+        Warning,
+        Error
     }
 }

@@ -15,12 +15,32 @@ namespace CalvoMex.BarcodeInput.Scanner
         public static extern Panasonic.Toughbook.BCR.BarcodeScanner[] GetBCRDevices();
     }
 
-    public class ZebraScannerManager
+    public class ToughBookManager
     {
         private CoreScanner.CCoreScannerClass _cCoreScannerClass;
         public Panasonic.Toughbook.BCR.BarcodeScanner[] toughScanners;
 
         public bool ApiOpen { get; set; }
+
+        /// <summary>
+        /// Opens the scanner service with its scans hooked, then initializes and enables every
+        /// Toughbook reader; throws when the Toughbook reader library is absent, so callers can
+        /// turn to other scanners.
+        /// </summary>
+        public void InitateScanners()
+        {
+            _cCoreScannerClass = new CoreScanner.CCoreScannerClass();
+            _cCoreScannerClass.BarcodeEvent += MotorolaBarcodeScanned;
+            ApiOpen = OpenApi(ScannerTypes.All);
+
+            toughScanners = Toughbook_wrapper.GetBCRDevices();
+            foreach (var scanner in toughScanners)
+            {
+                scanner.Initialize();
+                scanner.ScanDataReceived += OnPanasonicScanData;
+                scanner.Enable();
+            }
+        }
 
         /// <summary>
         /// Opens a single scanner type; returns true only for Success, Locked included as failure.
@@ -116,14 +136,14 @@ namespace CalvoMex.BarcodeInput.Scanner
             
         }
 
-        public event EventHandler<BarcodeScannedEventArgs> OnBarcodeScanned;
+        public event EventHandler<BarcodeScannedEventArgs> PanasonicBarcodeScanned;
 
         public void FireOnBarcodeScanned(object sender, BarcodeScannedEventArgs e)
         {
-            OnBarcodeScanned?.Invoke(sender, e);
+            PanasonicBarcodeScanned?.Invoke(sender, e);
         }
 
-        private void PanasonicBarcodeScanned(object sender, ScanDataEventArgs scanData)
+        private void OnPanasonicScanData(object sender, ScanDataEventArgs scanData)
         {
             Console.WriteLine("Toughbook Scanner Scanned Barcode ");
             Console.WriteLine($"AimTextData: {scanData.AimTextData}");
@@ -137,7 +157,7 @@ namespace CalvoMex.BarcodeInput.Scanner
             string BinaryDataString = "";
             scanData.BinaryData.ForEach(b => BinaryDataString += (int)b + " ");
             Console.WriteLine("BinaryData(as int): " + BinaryDataString);
-            OnBarcodeScanned?.Invoke(this, new BarcodeScannedEventArgs()
+            PanasonicBarcodeScanned?.Invoke(this, new BarcodeScannedEventArgs()
             {
                 Barcode = scanData.TextData.Substring(3)
             });

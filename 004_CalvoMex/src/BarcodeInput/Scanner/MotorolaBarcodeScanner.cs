@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using DevExpress.Garsator.Core;
 using System.Runtime.InteropServices;
 
 namespace CalvoMex.BarcodeInput.Scanner
