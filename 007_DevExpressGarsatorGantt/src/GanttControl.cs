@@ -135,9 +135,9 @@ namespace DevExpress.Garsator.Gantt {
                 view.PredecessorLinksProcessor.ResetTasksLink();
                 view.ResourceLinksProcessor.ResetTasksLink();
                 view.UseDefaultTaskMappings = null;
-                // The Init flag is masked out, so a source or view change never requests an
+                // The DoRefresh flag is masked out, so a source or view change never requests an
                 // initial refresh from here.
-                var actions = GanttDataFlows.UpdateUseDefaultTaskMappings(view, false, this) & ~GanttRefreshAction.Init;
+                var actions = GanttDataFlows.UpdateUseDefaultTaskMappings(view, false, this) & ~GanttRefreshAction.DoRefresh;
                 view.NavigationController.ResetRange();
                 return actions;
             }, () => GanttRefreshAction.None);

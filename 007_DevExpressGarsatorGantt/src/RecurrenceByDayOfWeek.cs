@@ -53,7 +53,7 @@ namespace DevExpress.Garsator.Gantt {
         /// Counts weeks from the first day of the month for positive values and back from the last
         /// day for zero or below.
         /// </summary>
-        internal sealed override void UpdateCoercedActualStart() { CoercedActualStartBase = ActualWeek <= 0 ? ActualStartMonthLastDay + 7 * ActualWeek : ActualStartMonthFirstDay + 7 * (ActualWeek - 1); }
+        internal override void UpdateCoercedActualStart() { CoercedActualStartBase = ActualWeek <= 0 ? ActualStartMonthLastDay + 7 * ActualWeek : ActualStartMonthFirstDay + 7 * (ActualWeek - 1); }
         internal sealed override IEnumerable<int> DaysInPeriodHeuristic(int periodLength) { return EmptyArray<int>.Instance; }
         internal bool SkipStartMonth(int dayOfWeekIndex) {
             // Locates the selected weekday inside that week; the start month is skipped when that

@@ -11,13 +11,13 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// task.
 		/// </summary>
 		public static object Task(this ConnectorPointType pointType, GanttConnectorData connectorData) {
-			return pointType == ConnectorPointType.Start ? connectorData.PredecessorTask : connectorData.Task;
+			return pointType == ConnectorPointType.Begin ? connectorData.PredecessorTask : connectorData.Task;
 		}
 		public static Either<object, GanttNode> Node(this ConnectorPointType pointType, GanttConnectorData connectorData) {
-			return pointType == ConnectorPointType.Start ? connectorData.BeginNode : connectorData.EndNode;
+			return pointType == ConnectorPointType.Begin ? connectorData.BeginNode : connectorData.EndNode;
 		}
 		public static void SetNode(this ConnectorPointType pointType, GanttConnectorData connectorData, Either<object, GanttNode> node) {
-			if(pointType == ConnectorPointType.Start) {
+			if(pointType == ConnectorPointType.Begin) {
 				connectorData.BeginNode = node;
 			} else {
 				connectorData.EndNode = node;
@@ -26,11 +26,11 @@ namespace DevExpress.Garsator.Gantt.Native {
 		public static IList<GanttConnectorData> NodeConnectors(this ConnectorPointType pointType, GanttNode node) {
 			// A link starts at its predecessor, so the Start end reads outgoing links and the End
 			// end incoming ones.
-			return pointType == ConnectorPointType.Start ? node.OutgoingConnectors : node.IncomingConnectors;
+			return pointType == ConnectorPointType.Begin ? node.OutgoingConnectors : node.IncomingConnectors;
 		}
 		public static void SetNodeConnectors(this ConnectorPointType pointType, GanttNode node,
 			ObservableCollection<GanttConnectorData> connectors) {
-			if(pointType == ConnectorPointType.Start) {
+			if(pointType == ConnectorPointType.Begin) {
 				node.OutgoingConnectors = connectors;
 			} else {
 				// Incoming links are set through the predecessor links processor, not assigned
@@ -39,17 +39,17 @@ namespace DevExpress.Garsator.Gantt.Native {
 			}
 		}
 		public static ItemLinksProcessor<GanttConnectorData, GanttNode> ConnectorsProcessor(this ConnectorPointType pointType, GanttView view) {
-			return pointType == ConnectorPointType.Start ? view.NodeOutgoingConnectorsProcessor : view.NodeIncomingConnectorsProcessor;
+			return pointType == ConnectorPointType.Begin ? view.NodeOutgoingConnectorsProcessor : view.NodeIncomingConnectorsProcessor;
 		}
 		public static void SetPoint(this ConnectorPointType pointType, GanttConnectorData connectorData, GanttAttachmentPoint point) {
-			if(pointType == ConnectorPointType.Start) {
+			if(pointType == ConnectorPointType.Begin) {
 				connectorData.BeginPoint = point;
 			} else {
 				connectorData.EndPoint = point;
 			}
 		}
 		public static void SetPointIsLoaded(this ConnectorPointType pointType, GanttConnectorData connectorData, bool isLoaded) {
-			if(pointType == ConnectorPointType.Start) {
+			if(pointType == ConnectorPointType.Begin) {
 				connectorData.BeginPointIsLoaded = isLoaded;
 			} else {
 				connectorData.EndPointIsLoaded = isLoaded;
@@ -89,7 +89,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 			switch(type) {
 				case PredecessorLinkType.FinishToFinish: return TaskPointType.Finish;
 				case PredecessorLinkType.FinishToStart: return pointType == ConnectorPointType.End ? TaskPointType.Start : TaskPointType.Finish;
-				case PredecessorLinkType.StartToFinish: return pointType == ConnectorPointType.Start ? TaskPointType.Start : TaskPointType.Finish;
+				case PredecessorLinkType.StartToFinish: return pointType == ConnectorPointType.Begin ? TaskPointType.Start : TaskPointType.Finish;
 				case PredecessorLinkType.StartToStart: return TaskPointType.Start;
 				default: throw new InvalidOperationException();
 			}

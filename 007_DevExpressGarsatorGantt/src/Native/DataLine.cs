@@ -179,7 +179,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				}
 				// Walks boundaries backwards from the end; each segment takes the data of the
 				// hanger at or before its start.
-				case TimeDirection.Revert: {
+				case TimeDirection.Backward: {
 					TRange end = range.End;
 					var d = new Hanger { Start = end };
 					var index = hangers.BinarySearch(d, hangerStartComparer);
@@ -204,13 +204,14 @@ namespace DevExpress.Garsator.Gantt.Native {
 		}
 		/// <summary>
 		/// Returns the value in force at the point; a boundary exactly at the point counts as
-		/// already started, because BinarySearch's hit index is then the following element.
+		/// already started, as in Scan.
 		/// </summary>
 		public TData Peek(TRange point) {
 			if(hangers.Count == 0) return defaultValue;
 			var d = new Hanger { Start = point };
 			var index = hangers.BinarySearch(d, hangerStartComparer);
 			if(index < 0) index = ~index;
+			else index++;
 			return index != 0 ? hangers[index - 1].Data : defaultValue;
 		}
 		private sealed class HangerStartComparer : IComparer<Hanger> {		

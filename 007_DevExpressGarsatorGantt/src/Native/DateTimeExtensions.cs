@@ -151,7 +151,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 		public static DayOfWeek IndexToDayOfWeek(int index) {
 			return (DayOfWeek)((index + 1) % 7);
 		}
-		public static DaysOfWeek IndexToDaysOfWeek(int index) {
+		public static DaysOfWeek IndexToDaysOfWeek(this int index) {
 			// Assumes DaysOfWeek flags are laid out with one bit per DayOfWeek value, Sunday as
 			// bit 0.
 			return (DaysOfWeek)(1 << ((index + 1) % 7));
@@ -198,25 +198,25 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// <summary>
 		/// Zero-based month count, e.g. year 1, month 1 gives 0 and year 2, month 3 gives 14.
 		/// </summary>
-		public static int YearMonthToTotalMonth(int year, int month) {
+		public static int YearMonthToTotalMonth(this int year, int month) {
 			return (year - 1) * 12 + (month - 1);
 		}
-		public static void TotalMonthToYearMonth(int totalMonth, out int year, out int month) {
+		public static void TotalMonthToYearMonth(this int totalMonth, out int year, out int month) {
 			year = 1 + totalMonth / 12;
 			month = 1 + totalMonth % 12;
 		}
-		public static void DaysToTotalMonthDay(int days, out int totalMonth, out int day) {
+		public static void DaysToTotalMonthDay(this int days, out int totalMonth, out int day) {
 			var date = DaysToDate(days);
 			totalMonth = YearMonthToTotalMonth(date.Year, date.Month);
 			day = date.Day;
 		}
-		public static void DaysToYearMonthDay(int days, out int year, out int month, out int day) {
+		public static void DaysToYearMonthDay(this int days, out int year, out int month, out int day) {
 			var date = DaysToDate(days);
 			year = date.Year;
 			month = date.Month;
 			day = date.Day;
 		}
-		public static void DaysToYearDay(int days, out int year, out int dayOfYear) {
+		public static void DaysToYearDay(this int days, out int year, out int dayOfYear) {
 			var date = DaysToDate(days);
 			year = date.Year;
 			dayOfYear = date.DayOfYear;
@@ -231,13 +231,13 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// 1-based day within that year; dates before this year's rounded start belong to the
 		/// previous year.
 		/// </summary>
-		public static void DateToWeekRoundedYearStartAndDayOfYear(DateTime date, DayOfWeek firstDayOfWeek, CalendarWeekRule calendarWeekRule, out int yearStartDays, out int dayOfYear) {
+		public static void DateToWeekRoundedYearStartAndDayOfYear(this DateTime date, DayOfWeek firstDayOfWeek, CalendarWeekRule calendarWeekRule, out int yearStartDays, out int dayOfYear) {
 			var year = date.Year;
 			    dayOfYear = date.DayOfYear;
 			var yearStart = WeekRoundedYearStart(year, firstDayOfWeek, calendarWeekRule);
 			if(dayOfYear > yearStart) {
 				dayOfYear -= yearStart;
-				yearStartDays = new DateTime(year, 1, 1 + yearStart).DaysFloor();
+				yearStartDays = new DateTime(year, 1, 1).DaysFloor() + yearStart;
 			} else {
 				year--;
 				// Year 0 is treated as a leap year, matching year 400 in the proleptic cycle.
@@ -246,7 +246,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				dayOfYear -= yearStart;
 				// DateTime cannot hold year 0, so its start is computed from year 400 and moved
 				// back one 400-year cycle.
-				yearStartDays = (year == 0) ? new DateTime(400, 1, 1 + yearStart).DaysFloor() - DaysPer400Years : new DateTime(year, 1, 1 + yearStart).DaysFloor();
+				yearStartDays = (year == 0) ? new DateTime(400, 1, 1).DaysFloor() + yearStart - DaysPer400Years : new DateTime(year, 1, 1).DaysFloor() + yearStart;
 			}
 		}
 		static int WeekRoundedYearStart(int calendarYear, DayOfWeek firstDayOfWeek, CalendarWeekRule calendarWeekRule) {
@@ -262,9 +262,9 @@ namespace DevExpress.Garsator.Gantt.Native {
 				case CalendarWeekRule.FirstFourDayWeek: roundFactor = (weekOffset < 4 ? 0 : -7); break;
 				default: throw new InvalidOperationException();
 			}
-			return weekOffset - roundFactor;
+			return weekOffset + roundFactor;
 		}
-		public static DateTime DaysToDate(int days) {
+		public static DateTime DaysToDate(this int days) {
 			return new DateTime(TimeSpanExtensions.DaysToTicks(days));
 		}
 	}

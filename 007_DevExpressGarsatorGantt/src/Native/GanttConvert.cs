@@ -10,7 +10,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// Null gives null; any other non-DateTime throws InvalidCastException naming the actual
 		/// type.
 		/// </summary>
-		public static DateTime? ToDateTime(object data) {
+		public static DateTime? ToDateTime(this object data) {
 			if(data == null) return null;
 			try {
 				return (DateTime)data;
@@ -18,7 +18,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				throw new InvalidCastException("Invalid cast from '" + data.GetType().Name + "' to 'DateTime'.", e);
 			}
 		}
-		public static TimeSpan? ToTimeSpan(object data) {
+		public static TimeSpan? ToTimeSpan(this object data) {
 			if(data == null) return null;
 			try {
 				return (TimeSpan)data;

@@ -13,7 +13,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// visible column.
 		/// </summary>
 		internal bool GetShowGridElement() {
-			return View.PrintArea != PrintArea.Chart && VisibleColumns.Count > 0;
+			return View.PrintArea != PrintArea.Gantt && VisibleColumns.Count > 0;
 		}
 		/// <summary>
 		/// Row info carries the chart template, width and first date so every row draws the

@@ -52,8 +52,8 @@ namespace DevExpress.Garsator.Gantt.Native {
         }
 
         public static TaskEditActions Task(bool startDate, bool duration, bool progress, bool successors) {
-            // When successors is true, only the Regular thumb kind is enabled.
-            return new TaskEditActions() { StartDate = startDate, Duration = duration, Progress = progress, NewConnection = true, Successors = successors ? ConnectorThumbKind.Regular : 0 };
+            // When successors is true, the thumbs at both ends are enabled.
+            return new TaskEditActions() { StartDate = startDate, Duration = duration, Progress = progress, NewConnection = true, Successors = successors ? ConnectorThumbKind.Both : 0 };
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 
 namespace DevExpress.Garsator.Gantt.Native {

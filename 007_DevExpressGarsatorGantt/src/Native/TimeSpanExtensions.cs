@@ -15,9 +15,9 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// <summary>
 		/// Integer division truncates toward zero, so for negative ticks this is not a true floor.
 		/// </summary>
-		public static int TicksToDaysFloor(long ticks) { return (int)(ticks / TimeSpan.TicksPerDay); }
+		public static int TicksToDaysFloor(this long ticks) { return (int)(ticks / TimeSpan.TicksPerDay); }
 		public static int TicksToDaysCeiling(long ticks) { return (int)((ticks + TimeSpan.TicksPerDay - 1) / TimeSpan.TicksPerDay); }
-		public static TimeSpan DaysToTimeSpan(int days) {
+		public static TimeSpan DaysToTimeSpan(this int days) {
 			return new TimeSpan(DaysToTicks(days));
 		}
 		/// <summary>
