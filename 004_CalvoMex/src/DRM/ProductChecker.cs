@@ -1,6 +1,6 @@
-using DevExpress.DalratraPrinting.Native;
 using CalvoMex.Data;
 using CalvoMex.Debugging;
+using CalvoMex.Extensions;
 using CalvoMex.Utils;
 using System;
 using System.Collections.Generic;

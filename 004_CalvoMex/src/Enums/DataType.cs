@@ -10,6 +10,7 @@ namespace CalvoMex.Enums
 	public enum DataType : sbyte
 	{
 		Unknown = 0,
+		None = Unknown,
 
 		Boolean = TypeCode.Boolean,
 		Char = TypeCode.Char,

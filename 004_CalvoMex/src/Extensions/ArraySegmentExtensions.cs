@@ -4,6 +4,13 @@ namespace CalvoMex.Extensions
 {
     public static class ArraySegmentExtensions
     {
+        /// <summary>
+        /// The part of array from offset to its end.
+        /// </summary>
+        public static ArraySegment<T> Segment<T>(this T[] array, int offset) => new ArraySegment<T>(array, offset, array.Length - offset);
+
+        public static ArraySegment<T> Segment<T>(this T[] array, int offset, int count) => new ArraySegment<T>(array, offset, count);
+
         public static ref T At<T>(this in ArraySegment<T> segment, int index)
         {
             // Index is relative to the segment; only the underlying array bounds are checked, not

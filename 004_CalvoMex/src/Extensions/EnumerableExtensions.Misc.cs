@@ -19,6 +19,10 @@ namespace CalvoMex.Extensions
         }
         #endregion
 
+        #region IsEmpty
+        public static bool IsEmpty<T>(this IEnumerable<T> source) => !source.Any();
+        #endregion
+
         #region DefaultIfEmpty
         /// <summary>
         /// The factory runs only for an empty source, and yields exactly one item. It runs again on

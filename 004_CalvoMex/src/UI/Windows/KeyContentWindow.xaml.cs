@@ -70,7 +70,7 @@ namespace CalvoMex.UI.Windows
                 };
                 SelectedFeatureListString.Items.Add(productItem);
 
-                System.Type test = Enums.ProductFeature[prod];
+                System.Type test = DRM.Enums.ProductFeature[prod];
                 if (!myKeyDataViewModel.KeyData.LicenseData.Licenses.ContainsKey(prod))
                     continue;
 
