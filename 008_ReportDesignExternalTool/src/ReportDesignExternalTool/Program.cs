@@ -11,6 +11,11 @@ using DevExpress.DalratraReports.Security;
 namespace ReportDesignExternalTool {
     public class Program
     {
+        public static void Main(string[] args)
+        {
+            new Program(DxLibNotFound(), args).Run().Wait();
+        }
+
         public static bool DxLibNotFound()
         {
             // A negative timeout is treated as the sign that the DevExpress libraries were not

@@ -10,26 +10,22 @@ using System.Threading.Tasks;
 using DevExpress.DalratraReports.Design;
 using DevExpress.DalratraReports.Design.Communication;
 using DevExpress.DalratraReports.Design.Tool.Services;
-using DevExpress.DalratraReports.UserDesigner;
-using DevExpress.DocumentServices.ServiceModel.Base;
 using DevExpress.DalratraReports.Design.VSCore;
 using DevExpress.DalratraReports.Design.VSCore.DataContracts;
 using DevExpress.DalratraReports.Design.VSCore.TypeInfoDiscovery;
 using DevExpress.DalratraReports.Service.Native;
-using DevExpress.DalratraReports.Native.Services;
-using DevExpress.DataAccess.Native.Download;
 using Newtonsoft.Json;
 using DevExpress.DataAccess.Sql;
 using DevExpress.Xpo.DB;
 using DevExpress.DataAccess.Native;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpo.DB.Helpers;
-using DevExpress.DataAccess.Native.Sql.MongoDB;
 using DevExpress.DocumentServices.ServiceModel.DataContracts;
 using DevExpress.DocumentServices.ServiceModel.DataContracts.Native;
 using ReportDesignExternalTool.ReportService;
 using DevExpress.Xpo;
 using DevExpress.DalratraReports.Design.VSCore.WizardServices;
+using PropertyAttributes = System.Reflection.PropertyAttributes;
 
 namespace ReportDesignExternalTool.Communication {
     class DesignerServerImplementation : IDesignerServer {
@@ -444,8 +440,8 @@ namespace ReportDesignExternalTool.Communication {
             return ExecuteMethod<RemoteMethodInfo[]>(ReportWizardService, new object[] { typeName });
         }
 
-        public Task<RemoteCtorInfo[]> GetTypeDefaultCtor(string typeName) {
-            return ExecuteMethod<RemoteCtorInfo[]>(ReportWizardService, new object[] { typeName });
+        public Task<RemoteCtorInfo> GetTypeDefaultCtor(string typeName) {
+            return ExecuteMethod<RemoteCtorInfo>(ReportWizardService, new object[] { typeName });
         }
 
         public Task<RemoteCtorInfo[]> GetTypeCtors(string typeName) {

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Reflection;
 using DevExpress.DalratraReports.Design.Tool.Services;
-using DevExpress.DalratraReports.Native.Services;
 using DevExpress.DalratraReports.Service.Native.ServiceContainer;
 using DevExpress.DalratraReports.Service.Native.Services.Factories;
 using DevExpress.DalratraReports.Services;

@@ -6,7 +6,6 @@ using DevExpress.DalratraReports.Design.Tool;
 using DevExpress.DalratraReports.Design.Tool.ReportService;
 using DevExpress.DalratraReports.Design.Tool.Services;
 using DevExpress.DalratraReports.Design.VSCore;
-using DevExpress.DalratraReports.Design.VSCore.Communication.RPC;
 using DevExpress.DalratraReports.Service;
 using DevExpress.DalratraReports.Service.Native.ServiceContainer;
 using ReportDesignExternalTool.Communication;

@@ -11,7 +11,6 @@ using DevExpress.DataAccess.Native.Sql;
 using DevExpress.DataAccess.Native.Sql.ConnectionProviders;
 using DevExpress.DataAccess.Native.Sql.ConnectionStrategies;
 using DevExpress.DataAccess.Sql;
-using DevExpress.DataAccess.Sql.DataApi;
 using DevExpress.DataAccess.UI.Wizard;
 using DevExpress.Xpo.DB;
 using DevExpress.Xpo.DB.Helpers;

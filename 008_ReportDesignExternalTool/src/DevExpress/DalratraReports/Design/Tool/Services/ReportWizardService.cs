@@ -6,7 +6,6 @@ using DevExpress.Data.Entity;
 using DevExpress.DataAccess.Native.MongoDB;
 using DevExpress.Entity.ProjectModel;
 using DevExpress.DalratraPrinting.Native;
-using DevExpress.DalratraReports.Design.Services;
 using DevExpress.DalratraReports.Design.VSCore.DataContracts;
 using DevExpress.DalratraReports.Design.VSCore.Helpers;
 using DevExpress.DalratraReports.Design.VSCore.TypeInfoDiscovery;
@@ -27,6 +26,7 @@ using DevExpress.DalratraReports.Design.Tool.Services.LoggerProviders;
 using ReportDesignExternalTool.Services;
 
 using IDataSourceWizardService = DevExpress.DalratraReports.Design.VSCore.WizardServices.IDataSourceWizardService;
+using ServiceContainer = DevExpress.DalratraReports.Service.Native.ServiceContainer;
 
 namespace DevExpress.DalratraReports.Design.Tool.Services {
 	/// <summary>
