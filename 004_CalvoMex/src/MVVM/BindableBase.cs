@@ -68,7 +68,7 @@ namespace CalvoMex.MVVM
             var args = new PropertyChangedEventArgs(propertyName);
             var dispatcher = invokeToUiThread ? UiDispatcher() : null;
             if (dispatcher != null && !dispatcher.CheckAccess())
-                dispatcher.Invoke(() => handler(sender, args));
+                dispatcher.Invoke((Delegate)new Action(() => handler(sender, args)));
             else
                 handler(sender, args);
         }
