@@ -190,10 +190,15 @@ namespace DevExpress.DataAccess.EntityFramework {
         Type ContextType => ConnectionParameters.Source
             ?? SolutionTypesProvider?.ActiveProjectTypes.SelectMany(a => a.TypesInfo).Select(t => t.ResolveType()).FirstOrDefault(t => t.Name == ConnectionParameters.CustomContextName);
 
+        /// <summary>Finds the context type and, for a named connection, its connection string from the provider.</summary>
         public void Open() {
             var context = ContextType;
             if(context == null || !DevExpress.DataAccess.Native.EntityFramework.DataAccessEntityFrameworkModel.IsContext(context))
                 throw new InvalidOperationException("The Entity Framework context type is not found.");
+            string name = ConnectionParameters.ConnectionStringName;
+            if(string.IsNullOrEmpty(ConnectionParameters.ConnectionString) && !string.IsNullOrEmpty(name))
+                ConnectionParameters.ConnectionString = ConnectionStringsProvider?.GetConnectionString(name)
+                    ?? throw new InvalidOperationException("The connection string '" + name + "' is not found.");
             IsConnected = true;
         }
         public void Close() { IsConnected = false; }

@@ -47,7 +47,8 @@ namespace DemoProject {
             public readonly TaskCompletionSource<ErrorDataInfo> PreviewError = new TaskCompletionSource<ErrorDataInfo>();
             public Task<bool> PingAsync() => Task.FromResult(true);
             public Task<string> GetProjectOutputDirectoryAsync() => Task.FromResult(OutputDirectory);
-            public Task<ConnectionStringInformation> GetConnectionStringInfoAsync(string connectionName) => Task.FromResult<ConnectionStringInformation>(null);
+            public Task<ConnectionStringInformation> GetConnectionStringInfoAsync(string connectionName) => Task.FromResult(connectionName != "ShopDb" ? null
+                : new ConnectionStringInformation { Name = connectionName, ProviderName = "System.Data.SqlClient", ConnectionString = "Data Source=localhost;Initial Catalog=Shop" });
             public Task<ConnectionStringInformation[]> GetConfigFileConnectionsAsync() => Task.FromResult(new ConnectionStringInformation[0]);
             public Task AddPreviewErrorAsync(ErrorDataInfo error) => Task.FromResult(PreviewError.TrySetResult(error));
             public Task ClearPreviewErrorsAsync() => Task.CompletedTask;
@@ -102,6 +103,11 @@ namespace DemoProject {
                 Assert.Empty(Call<RemoteCtorInfo>(channel, "GetTypeDefaultCtor", "DemoProject.Customer").Parameters);
                 var level = Call<TypeId>(channel, "GetTypeId", "DemoProject.Level");
                 Assert.Equal(new[] { "1 Low", "5 High" }, Call<List<Tuple<int, string>>>(channel, "GetEnumValues", level).Select(v => v.Item1 + " " + v.Item2));
+
+                // An Entity Framework context whose named connection string the tool asks the host for.
+                var ef = new EFConnectionParametersInfo { SourceTypeName = "DemoProject.ShopContext, DemoProject", ConnectionStringName = "ShopDb" };
+                Assert.True(Call<bool>(channel, "OpenEFConnection", ef));
+                Assert.Contains("Customers", Encoding.UTF8.GetString(Call<byte[]>(channel, "GetEFDBSchema", ef)));
 
                 // A typed list through a member, and a property path into it.
                 int list = Call<int>(channel, "CreateTypedList", new ObjectOptions { TypeName = "DemoProject.ShopContext", DataMember = "Customers" });
