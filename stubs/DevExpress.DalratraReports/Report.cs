@@ -47,7 +47,7 @@ namespace DevExpress.DalratraReports.UI {
     }
 
     /// <summary>
-    /// A report: its layout is XML, &lt;Report Name=".."&gt; holding &lt;Parameter Name Description
+    /// A report: its layout is XML, &lt;Report Name PaperKind Landscape&gt; holding &lt;Parameter Name Description
     /// Value Visible&gt; (with &lt;LookUpValue Value Description/&gt;), &lt;Label Name Text/&gt; and
     /// &lt;PageBreak/&gt;. A label's [Name] is replaced by that parameter's value.
     /// </summary>
@@ -62,6 +62,8 @@ namespace DevExpress.DalratraReports.UI {
         public void LoadLayout(Stream stream) {
             var root = XElement.Load(stream);
             Name = (string)root.Attribute("Name");
+            PaperKind = (string)root.Attribute("PaperKind") ?? "Letter";
+            Landscape = (bool?)root.Attribute("Landscape") ?? false;
             Controls.Clear();
             Parameters.Clear();
             foreach(var element in root.Elements()) {
@@ -102,8 +104,11 @@ namespace DevExpress.DalratraReports.UI {
 
         public IEnumerable<T> GetDataSources<T>(bool includeSubReports) => DataSources.OfType<T>();
 
+        public string PaperKind { get; set; } = "Letter";
+        public bool Landscape { get; set; }
+
         public void ApplyPageSettings(XtraPageSettingsBase pageSettings) {
-            pageSettings.Data = "Letter;Portrait";
+            pageSettings.Data = PaperKind + ";" + (Landscape ? "Landscape" : "Portrait");
         }
 
         public T GetService<T>() => (T)GetService(typeof(T));
