@@ -1,4 +1,3 @@
-using DevExpress.Garsator.Editors.ExpressionEditor;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

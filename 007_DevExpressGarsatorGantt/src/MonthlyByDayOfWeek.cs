@@ -3,7 +3,6 @@ namespace DevExpress.Garsator.Gantt {
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
-    using DevExpress.Garsator.Gantt.PropertyGrid;
     using DevExpress.Mvvm;
     using DevExpress.Mvvm.UI;
     using DevExpress.Mvvm.UI.Native;

@@ -7,7 +7,6 @@ namespace DevExpress.Garsator.Gantt {
     using DevExpress.Mvvm.UI;
     using DevExpress.Mvvm.UI.Native;
     using DevExpress.Garsator.Gantt.Native;
-    using DevExpress.Garsator.Gantt.PropertyGrid;
     using DevExpress.Mvvm;
 
     /// <summary>

@@ -9,7 +9,6 @@ namespace DevExpress.Garsator.Gantt {
     using DevExpress.Mvvm.UI;
     using DevExpress.Mvvm.UI.Native;
     using DevExpress.Garsator.Gantt.Native;
-    using DevExpress.Garsator.Gantt.PropertyGrid;
 
     /// <summary>
     /// Marks one day of the year, every ActualInterval years; non-positive values count back from

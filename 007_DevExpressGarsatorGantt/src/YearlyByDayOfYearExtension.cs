@@ -3,7 +3,6 @@ namespace DevExpress.Garsator.Gantt {
     using DevExpress.Garsator.Gantt.Native;
     using DevExpress.Mvvm;
     using DevExpress.Mvvm.UI;
-    using DevExpress.Garsator.Gantt.PropertyGrid;
     using DevExpress.Garsator.Utils;
 
     /// <summary>

@@ -17,6 +17,8 @@ namespace DevExpress.Mvvm.Native {
         public TResult Match<TResult>(Func<T, TResult> some, Func<TResult> none) => HasValue ? some(value) : none();
         public void Match(Action<T> some, Action none) { if(HasValue) some(value); else none(); }
         public T GetValueOrDefault(T defaultValue = default(T)) => HasValue ? value : defaultValue;
+        public void DoIfHasValue(Action<T> action) { if(HasValue) action(value); }
+        public T GetValueOrDefault(Func<T> defaultValue) => HasValue ? value : defaultValue();
     }
     public static class OptionExtensions {
         public static Option<T> AsOption<T>(this T value) => new Option<T>(value);

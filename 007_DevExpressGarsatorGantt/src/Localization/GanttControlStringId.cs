@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using DevExpress.Garsator.Editors.Settings;
 
 namespace DevExpress.Garsator.Gantt.Localization {
     // String table

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Garsator.Bars;
-using DevExpress.Garsator.Core.ConditionalFormatting;
 using DevExpress.Garsator.Gantt.Themes;
-using DevExpress.Garsator.Grid.Themes;
 using DevExpress.Garsator.Gantt.Native;
 namespace DevExpress.Garsator.Gantt.Native {
 	/// <summary>

@@ -3,10 +3,8 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using System.Runtime.CompilerServices;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Core.Native;
 using System.ComponentModel;
 using DevExpress.Data;
-using DevExpress.Data.Helpers;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
 using TypeDescriptor = System.ComponentModel.TypeDescriptor;
 

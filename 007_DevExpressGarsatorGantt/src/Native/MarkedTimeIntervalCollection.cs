@@ -2,7 +2,6 @@ using DevExpress.Garsator.Core;
 using System;
 using System.Windows;
 using DevExpress.Utils;
-using DevExpress.Garsator.Core.Native;
 namespace DevExpress.Garsator.Gantt.Native {
 	/// <summary>
 	/// Interval value compared by exact Start and End; ToString shows it as half-open.

@@ -1,6 +1,5 @@
 using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI.Native;
-using DevExpress.Garsator.Core.Native;
 using DevExpress.Garsator.Gantt.Native;
 using System.Windows;
 namespace DevExpress.Garsator.Gantt.Native {

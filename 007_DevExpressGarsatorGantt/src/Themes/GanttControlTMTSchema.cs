@@ -1,4 +1,3 @@
-using DevExpress.Garsator.Themes;
 using System.Windows;
 
 namespace DevExpress.Garsator.Gantt.Themes {
