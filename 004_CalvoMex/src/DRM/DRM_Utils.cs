@@ -295,15 +295,25 @@ namespace CalvoMex.DRM
                 Logger.Log("Unable to create a Device ID file", LogType.Error);
                 // The message box and exit run on the UI thread, since this can be called from a
                 // worker thread; the process ends there.
-                Application.Current.Dispatcher.Invoke(() =>
-                {
-                    _ = DXMessageBox.Show("Unable to create temporary file", "File write error", MessageBoxButton.OK, MessageBoxImage.Error);
-                    Environment.Exit(0);
-                });
+                ShowErrorAndExit("Unable to create temporary file", "File write error");
 
                 // Reached only if the exit does not stop the thread first; returns 0.
                 return default;
             }
+        }
+
+        /// <summary>
+        /// The message box and exit run on the UI thread, since file errors can come from a worker
+        /// thread; the process ends there. Kept apart from the file code so that code runs where
+        /// WPF is absent.
+        /// </summary>
+        private static void ShowErrorAndExit(string text, string caption)
+        {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                _ = DXMessageBox.Show(text, caption, MessageBoxButton.OK, MessageBoxImage.Error);
+                Environment.Exit(0);
+            });
         }
 
         /// <summary>
@@ -374,11 +384,7 @@ namespace CalvoMex.DRM
                 catch (Exception)
                 {
                     Logger.Log("Unable to read a Device ID file", LogType.Error);
-                    Application.Current.Dispatcher.Invoke(() =>
-                    {
-                        _ = DXMessageBox.Show("Unable to read a temporary file", "File read error", MessageBoxButton.OK, MessageBoxImage.Error);
-                        Environment.Exit(0);
-                    });
+                    ShowErrorAndExit("Unable to read a temporary file", "File read error");
 
                     // Set so the out parameters are assigned even though the process is exiting.
                     _loginStatus = EzKey.LoginStatusType.BadData;

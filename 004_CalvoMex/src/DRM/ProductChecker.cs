@@ -426,7 +426,17 @@ namespace CalvoMex.DRM
         /// Is a converter from productStatus to ProductFeatures.
         /// </summary>
         /// <returns></returns>
-        public List<int> GetProductFeatures()
+        public List<int> GetProductFeatures() => GetProductFeaturesFor(MyProduct);
+
+        /// <summary>
+        /// Features the key grants to EZAnything, whichever product this checker is for.
+        /// </summary>
+        public List<int> EnabledEZAFeatures => GetProductFeaturesFor(Product.EZAnything);
+
+        /// <summary>
+        /// The features the key grants to product, under the same status and clock rules.
+        /// </summary>
+        public List<int> GetProductFeaturesFor(Product product)
         {
             List<int> features = new List<int>();
 
@@ -449,8 +459,8 @@ namespace CalvoMex.DRM
             var keyLicenses = myKey.KeyData.LicenseData.Licenses;
 
             // A product absent from the key's licence map gets an empty feature list.
-            if (keyLicenses != null && keyLicenses.ContainsKey(MyProduct))
-                features = keyLicenses[MyProduct];
+            if (keyLicenses != null && keyLicenses.ContainsKey(product))
+                features = keyLicenses[product];
 
             //if a time is almost or already over
             if (ProductStatus != EzKey.EzKeyStatus.Ok && ProductStatus != EzKey.EzKeyStatus.TimeNearExpire && ProductStatus != EzKey.EzKeyStatus.UseNearExpired)

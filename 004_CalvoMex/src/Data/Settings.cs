@@ -74,11 +74,21 @@ namespace CalvoMex.Data
             return windowsPath + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>
+        /// The shared folder, or where this platform has none (Mono on Linux gives an empty path
+        /// for CommonDocuments and CommonPictures) the user's local application data folder.
+        /// </summary>
+        private static string CommonFolder(Environment.SpecialFolder folder)
+        {
+            var path = Environment.GetFolderPath(folder);
+            return path.Length != 0 ? path : Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        }
+
         public static string CalvoMexFullPath
         {
             get
             {
-                var fullPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), baseFolder);
+                var fullPath = Path.Combine(CommonFolder(Environment.SpecialFolder.CommonDocuments), baseFolder);
 
                 Directory.CreateDirectory(fullPath);
                 return fullPath;
@@ -89,7 +99,7 @@ namespace CalvoMex.Data
         {
             get
             {
-                var fullPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                var fullPath = CommonFolder(Environment.SpecialFolder.CommonApplicationData);
 
                 Directory.CreateDirectory(fullPath);
                 return fullPath;
@@ -99,7 +109,7 @@ namespace CalvoMex.Data
         {
             get
             {
-                var fullPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonPictures);
+                var fullPath = CommonFolder(Environment.SpecialFolder.CommonPictures);
 
                 Directory.CreateDirectory(fullPath);
                 return fullPath;
@@ -110,7 +120,7 @@ namespace CalvoMex.Data
         {
             get
             {
-                var fullPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), baseFolder, licensingFolder);
+                var fullPath = Path.Combine(CommonFolder(Environment.SpecialFolder.CommonDocuments), baseFolder, licensingFolder);
 
                 Directory.CreateDirectory(fullPath);
                 return fullPath;
