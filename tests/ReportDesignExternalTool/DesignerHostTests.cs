@@ -144,6 +144,7 @@ namespace DemoProject {
                 Assert.True(tool.WaitForExit(30000), "the tool did not end");
             }
             Assert.Contains("Terminate!", File.ReadAllText(log));
+            Directory.Delete(work, true);
         }
 
         [Fact]
@@ -155,6 +156,7 @@ namespace DemoProject {
                 Assert.Equal(0, tool.ExitCode);
             }
             Assert.Contains("NO ARG '-p'!!!", File.ReadAllText(log));
+            Directory.Delete(work, true);
         }
     }
 }
