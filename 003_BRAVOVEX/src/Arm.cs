@@ -15,6 +15,7 @@ using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Dimensions;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Interfaces;
 using CalvoMex.EZAnything.Data.Models;
+using CalvoMex.EZAnything.Data.Messaging;
 using CalvoMex.EZAnything.IO;
 using ConnectionStatus = CalvoMex.EZAnything.Data.ConnectionStatuses;
 using MeasurementStreams = CalvoMex.EZAnything.Data.MeasurementStreams;
@@ -1061,7 +1062,7 @@ namespace BRAVOVEX
         #endregion
 
         //error handler
-        private void Connect_OnError(object sender, ErrorEventArgs e)
+        private void Connect_OnError(object sender, CalvoMex.EZAnything.ErrorEventArgs e)
         {
         }
 
@@ -1135,10 +1136,10 @@ namespace BRAVOVEX
             UpdateDevice?.Invoke(this, new RoutedEventArgs());
         }
 
-        public event EventHandler<ErrorEventArgs> Error;
+        public event EventHandler<CalvoMex.EZAnything.ErrorEventArgs> Error;
         internal void OnError(string title, string message)
         {
-            Error?.Invoke(this, new ErrorEventArgs(title, message, null));
+            Error?.Invoke(this, new CalvoMex.EZAnything.ErrorEventArgs(message, title, null));
         }
         public void TimerStop()
         {

@@ -1,6 +1,7 @@
 using DevExpress.Garsator.Core;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data.Models;
+using CalvoMex.EZAnything.Data.Messaging;
 using CalvoMex.Extensions;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
@@ -17,7 +18,6 @@ using System.Runtime;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
-using BRAVOVEX.Data;
 using ErrorEventArgs = CalvoMex.EZAnything.ErrorEventArgs;
 
 namespace BRAVOVEX
@@ -1989,10 +1989,10 @@ namespace BRAVOVEX
         #endregion
 
         #region Events
-        public event EventHandler<ErrorEventArgs> Error;
+        public event EventHandler<CalvoMex.EZAnything.ErrorEventArgs> Error;
         internal void OnError(string title, string message)
         {
-            Error?.Invoke(this, new ErrorEventArgs(title, message, null));
+            Error?.Invoke(this, new CalvoMex.EZAnything.ErrorEventArgs(message, title, null));
         }
 
         public event EventHandler<MeasurementXYEventArgs> MeasurementXY;

@@ -336,7 +336,7 @@ namespace SealScan
 
         private void btnLoadBaseRef_Click(object sender, RoutedEventArgs e)
         {
-            viewModel.ArmCalculations.LoadEncoderAngles(BRAVOVEX.ArmCalculations.ArmPosition.Home);
+            viewModel.ArmCalculations.LoadEncoderAngles(BRAVOVEX.ArmCalculations.ArmPosition.Base);
         }
 
         private async void btnTakeReference_Click(object sender, RoutedEventArgs e)
@@ -1152,7 +1152,7 @@ namespace SealScan
         private void ExportButton_Click(object sender, RoutedEventArgs e)
         {
             // Call the method that performs the export operation
-            ExportToCSV(viewModel.ArmCalculations.AllCircleAfterCalibration, Settings.AppFullPath);
+            ExportToCSV(viewModel.ArmCalculations.AllCircleAfterCalibration, CalvoMex.Data.Settings.AppFullPath);
         }
         private void ExportToCSV(ObservableCollection<Circle> circles, string filePath)
         {

@@ -18,17 +18,17 @@ namespace SealScan
 				SampleRate rate = (SampleRate)value;
 				switch (rate)
 				{
-					case SampleRate.Hz10:
+					case SampleRate.SR_10HZ:
 						return "10 Hz";
-					case SampleRate.Hz20:
+					case SampleRate.SR_20HZ:
 						return "20 Hz";
-					case SampleRate.Hz30:
+					case SampleRate.SR_30HZ:
 						return "30 Hz";
-					case SampleRate.Hz40:
+					case SampleRate.SR_40HZ:
 						return "40 Hz";
-					case SampleRate.Hz50:
+					case SampleRate.SR_50HZ:
 						return "50 Hz";
-					case SampleRate.Hz60:
+					case SampleRate.SR_60HZ:
 						return "60 Hz";
 					default:
 						// Unlisted enum values fall back to their member name.

@@ -327,7 +327,7 @@ namespace BRAVOVEX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.DefaultSettingValueAttribute("-1")]
         public double ID_PrimaryBase {
             get {
                 return ((double)(this["ID_PrimaryBase"]));
@@ -339,7 +339,7 @@ namespace BRAVOVEX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("1")]
+        [global::System.Configuration.DefaultSettingValueAttribute("-1")]
         public double ID_SecondaryBase {
             get {
                 return ((double)(this["ID_SecondaryBase"]));

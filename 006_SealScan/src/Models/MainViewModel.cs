@@ -571,14 +571,14 @@ namespace SealScan.Models
                         // is OEM. When no reference has been taken, the arm is assumed to be on
                         // the OEM base.
                         if (Arm.SimpleDevice.BaseStatus == SealScanBaseStatus.AtPrimaryBase)
-                            ArmCalculations.ArmBase = ArmCalculations.ID_PrimaryBase == 0d ? Arm.Bases.OEMBase.ToString() : Arm.Bases.CustomerBase.ToString();
+                            ArmCalculations.ArmBase = ArmCalculations.ID_PrimaryBase == 0d ? Arm.Bases.PrimaryBase.ToString() : Arm.Bases.SecondaryBase.ToString();
                         else if (Arm.SimpleDevice.BaseStatus == SealScanBaseStatus.AtSecondaryBase)
-                            ArmCalculations.ArmBase = ArmCalculations.ID_PrimaryBase == 1d ? Arm.Bases.OEMBase.ToString() : Arm.Bases.CustomerBase.ToString();
+                            ArmCalculations.ArmBase = ArmCalculations.ID_PrimaryBase == 1d ? Arm.Bases.PrimaryBase.ToString() : Arm.Bases.SecondaryBase.ToString();
                         else
                             ArmCalculations.ArmBase = "";
                     }
                     else
-                        ArmCalculations.ArmBase = Arm.Bases.OEMBase.ToString();
+                        ArmCalculations.ArmBase = Arm.Bases.PrimaryBase.ToString();
                 }
                 catch
                 {
@@ -1104,7 +1104,7 @@ namespace SealScan.Models
                             ArmCalculations.TakeBaseReference = true;
                             ArmCalculations.HasBaseReferenceInformation = true;
 
-                            bool scanSuccess = await Arm.ScanOneTime(baseCountAgainst: Arm.SimpleDevice.BaseStatus);
+                            bool scanSuccess = await Arm.ScanOneTime(Arm.SimpleDevice.BaseStatus);
                             if (!scanSuccess)
                             {
                                 ArmCalculations.TakeBaseReference = false;
