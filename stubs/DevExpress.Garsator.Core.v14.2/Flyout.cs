@@ -33,7 +33,3 @@ namespace DevExpress.Garsator.Editors.Flyout
         }
     }
 }
-
-namespace DevExpress.Garsator.Editors.Flyout.Native
-{
-}

@@ -101,7 +101,7 @@ namespace CalvoMex.MeasurementHeader.View
             Template template;
             try
 			{
-                template = Template.ReadFromStream(templateStream);
+                template = Model.Template.ReadFromStream(templateStream);
             }
             catch (IOException)
 			{

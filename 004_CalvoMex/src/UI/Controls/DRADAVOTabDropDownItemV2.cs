@@ -1,4 +1,3 @@
-using CalvoMex.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

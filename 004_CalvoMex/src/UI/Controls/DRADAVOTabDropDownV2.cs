@@ -1,5 +1,3 @@
-using DevExpress.Garsator.Editors.Flyout.Native;
-using CalvoMex.Helpers;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using CalvoMex.Helpers;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,5 @@
 using CalvoMex.DRM;
-using CalvoMex.DRM.EzKey;
+using static CalvoMex.DRM.EzKey;
 using CalvoMex.MVVM;
 using CalvoMex.UI.Windows;
 using System;

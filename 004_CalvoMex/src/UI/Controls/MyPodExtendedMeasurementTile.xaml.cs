@@ -2,7 +2,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using CalvoMex.Graphics.Shapes;
 
 namespace CalvoMex.UI.Controls
 {

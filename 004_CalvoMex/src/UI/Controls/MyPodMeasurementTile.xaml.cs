@@ -1,7 +1,6 @@
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using CalvoMex.Graphics.Shapes;
 
 namespace CalvoMex.UI.Controls
 {

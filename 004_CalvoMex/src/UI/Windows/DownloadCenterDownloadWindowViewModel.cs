@@ -6,9 +6,7 @@ using Microsoft.Win32;
 
 
 using CalvoMex.Data;
-using CalvoMex.Imago;
 using CalvoMex.DRM;
-using CalvoMex.Maths;
 using CalvoMex.MVVM;
 using System.Net;
 using System.ComponentModel;

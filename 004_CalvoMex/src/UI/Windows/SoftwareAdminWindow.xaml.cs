@@ -21,6 +21,7 @@ using Window = System.Windows.Window;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
+using KeyProductType = CalvoMex.DRM.EzKey.EzKeyType;
 
 namespace CalvoMex.UI.Windows
 {
