@@ -88,5 +88,37 @@ namespace CalvoMex.Data
                 return false;
             }
         }
+            public void Deconstruct(out DataType dataType, out object value) {
+            dataType = DataType;
+            value = Value;
+        }
+        /// <summary>
+        /// Arrays are copied, so the copy can't be changed through the original.
+        /// </summary>
+        public DataTypeValue Clone() {
+            return new DataTypeValue(DataType, Value is Array array ? array.Clone() : Value);
+        }
+        /// <summary>
+        /// Enum values are converted to the asked enum by their number.
+        /// </summary>
+        public T Get<T>() {
+            return typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), Value) : (T)Value;
+        }
+        /// <summary>
+        /// Equal when of the same data type with equal values; arrays compare element by element.
+        /// </summary>
+        public static bool operator ==(DataTypeValue left, DataTypeValue right) {
+            return left.DataType == right.DataType
+                && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(left.Value, right.Value);
+        }
+        public static bool operator !=(DataTypeValue left, DataTypeValue right) {
+            return !(left == right);
+        }
+        public override bool Equals(object obj) {
+            return obj is DataTypeValue other && this == other;
+        }
+        public override int GetHashCode() {
+            return DataType.GetHashCode();
+        }
     }
 }
