@@ -66,3 +66,13 @@ namespace DevExpress.Mvvm.Gantt {
         public double AllocationPercentage { get => allocationPercentage; set => SetProperty(ref allocationPercentage, value); }
     }
 }
+namespace DevExpress.Mvvm {
+    /// <summary>
+    /// A read-only list; Create builds the derived collection type from new values.
+    /// </summary>
+    public abstract class ImmutableCollectionCore<T, TCollection> : System.Collections.ObjectModel.ReadOnlyCollection<T> where TCollection : ImmutableCollectionCore<T, TCollection> {
+        protected ImmutableCollectionCore() : this(new T[0]) { }
+        protected ImmutableCollectionCore(IEnumerable<T> values) : base(new List<T>(values)) { }
+        protected abstract TCollection Create(IEnumerable<T> values);
+    }
+}
