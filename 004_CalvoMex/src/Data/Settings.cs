@@ -14,7 +14,7 @@ namespace CalvoMex.Data
     /// Named settings for one window, stored as one file of name=value lines under AppFullPath and
     /// held in memory as a list; every Set call rewrites the whole file.
     /// </summary>
-    public class Settings
+    public partial class Settings
     {
         public ReadOnlyCollection<Setting> AllSettings => new ReadOnlyCollection<Setting>(_savedSettings);
         /// <summary>
