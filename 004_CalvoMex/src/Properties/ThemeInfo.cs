@@ -1,0 +1,4 @@
+using System.Windows;
+
+// The V2 controls' default templates are in Themes/Generic.xaml of this assembly.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
