@@ -4044,6 +4044,26 @@ namespace BRAVOVEX
             {
                 if (FileName == null)
                 {
+                    // The dialog stays in a local function, so loading a named file also runs where WPF
+                    // is absent (the tests under Mono).
+                    bool? loadedFromDialog = LoadFromDialog();
+                    if (loadedFromDialog.HasValue) return loadedFromDialog.Value;
+                }
+                else
+                {
+                    DirectoryInfo di = new DirectoryInfo(Settings.CalibFilesPath);
+                    FileInfo[] numberOfFiles = di.GetFiles("*.csv", SearchOption.AllDirectories);
+                    foreach (FileInfo fi in numberOfFiles)
+                    {
+                        if (fi.Name == FileName)
+                        {
+                            FileName = fi.FullName;
+                            break;
+                        }
+                    }
+                }
+                bool? LoadFromDialog()
+                {
                     OpenFileDialog dialog = new OpenFileDialog();
                     dialog.FileName = "";
                     dialog.Filter = "CSV File (*.csv)|*.csv|All files (*.*)|*.*";
@@ -4059,19 +4079,7 @@ namespace BRAVOVEX
                         if (LoadDefaultCalibration(dialog.SafeFileName)) { return true; }
                         return false;
                     }
-                }
-                else
-                {
-                    DirectoryInfo di = new DirectoryInfo(Settings.CalibFilesPath);
-                    FileInfo[] numberOfFiles = di.GetFiles("*.csv", SearchOption.AllDirectories);
-                    foreach (FileInfo fi in numberOfFiles)
-                    {
-                        if (fi.Name == FileName)
-                        {
-                            FileName = fi.FullName;
-                            break;
-                        }
-                    }
+                    return null;
                 }
                 List<string> Prefix = new List<string>() { "" };
                 List<string> Distances = new List<string>() { "" };
