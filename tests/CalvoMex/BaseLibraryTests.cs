@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Security.Cryptography;
+using CalvoMex.Collections;
+using CalvoMex.Utils;
+using Xunit;
+
+namespace Tests.CalvoMex
+{
+    public class BaseLibraryTests
+    {
+        [Fact]
+        public void BulkAddRaisesOneNotificationWithEveryItem()
+        {
+            var collection = new BulkObservableCollection<int> { 1 };
+            var changes = new List<NotifyCollectionChangedEventArgs>();
+            collection.CollectionChanged += (s, e) => changes.Add(e);
+
+            collection.AddRange(new[] { 2, 3 });
+
+            Assert.Equal(new[] { 1, 2, 3 }, collection);
+            var change = Assert.Single(changes);
+            Assert.Equal(1, change.NewStartingIndex);
+            Assert.Equal(new[] { 2, 3 }, change.NewItems);
+        }
+
+        [Fact]
+        public void EncryptedTextReadsBackOnlyWithTheSameSecret()
+        {
+            var encrypted = Crypto.EncryptStringAES("12345:7", "secret");
+
+            Assert.NotEqual(encrypted, Crypto.EncryptStringAES("12345:7", "secret"));
+            Assert.Equal("12345:7", Crypto.DecryptStringAES(encrypted, "secret"));
+            Assert.ThrowsAny<CryptographicException>(() => Crypto.DecryptStringAES(encrypted, "other"));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using CalvoMex.Data;
+using Xunit;
+
+namespace Tests.CalvoMex
+{
+    public class SettingsTests
+    {
+        [Fact]
+        public void SettingsAreSavedToTheAppFileAndReadBack()
+        {
+            var name = "Settings" + Guid.NewGuid().ToString("N");
+            var path = Path.Combine(Settings.AppFullPath, name + ".data");
+            try
+            {
+                var settings = new Settings(new List<string>(), name);
+                settings.SetSetting("DoorCount", 4);
+                Assert.Equal(7.5, settings.GetSetting("Tolerance", 7.5));
+                settings.SetSetting("Mode", "Lab=2");
+
+                Assert.Equal(new[] { "DoorCount=4", "Tolerance=7.5", "Mode=Lab=2" }, File.ReadAllLines(path));
+
+                var reread = new Settings(new List<string>(), name);
+                Assert.Equal(4, reread.GetSetting("DoorCount", 0));
+                Assert.Equal("Lab=2", reread.GetSetting("Mode", ""));
+                Assert.False(reread.GetSetting("Mode", false));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
