@@ -16,13 +16,13 @@ namespace CalvoMex.MVVM
         /// Stores the value and raises PropertyChanged only when it differs under the default
         /// comparer; returns whether that happened.
         /// </summary>
-        protected virtual bool SetValue<T>(ref T storage, T value, bool invokeToUiThread = false, [CallerMemberName] string propertyName = null)
+        protected virtual bool SetValue<T>(ref T storage, T value, bool invokeToUiThread = false, [CallerMemberName] string field = null)
         {
             if (EqualityComparer<T>.Default.Equals(storage, value))
                 return false;
 
             storage = value;
-            OnPropertyChanged(propertyName, invokeToUiThread);
+            OnPropertyChanged(field, invokeToUiThread);
             return true;
         }
 
