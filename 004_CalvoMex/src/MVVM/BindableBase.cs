@@ -16,13 +16,19 @@ namespace CalvoMex.MVVM
         /// Stores the value and raises PropertyChanged only when it differs under the default
         /// comparer; returns whether that happened.
         /// </summary>
-        protected virtual bool SetValue<T>(ref T storage, T value, bool invokeToUiThread = false, [CallerMemberName] string field = null)
+        protected bool SetValue<T>(ref T storage, T value, [CallerMemberName] string field = null)
+            => SetValue(ref storage, value, false, field);
+
+        /// <summary>
+        /// As above; with invokeToUiThread the handlers run on the application's dispatcher.
+        /// </summary>
+        protected virtual bool SetValue<T>(ref T storage, T value, bool invokeToUiThread, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(storage, value))
                 return false;
 
             storage = value;
-            OnPropertyChanged(field, invokeToUiThread);
+            OnPropertyChanged(propertyName, invokeToUiThread);
             return true;
         }
 
