@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Input;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
-using CalvoMex.EZAnything.Data.MeasurementStreams.Dimensions;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Interfaces;
 using CalvoMex.EZAnything.Data.Models;
 using CalvoMex.EZAnything.Data.Messaging;
@@ -36,7 +35,7 @@ namespace BRAVOVEX
         private readonly object LaserLock = new object(); // Lock for laser status
 
         private CalvoMex.EZAnything.Data.MessageRouters.CommandRouterBase MessageRouter { get; set; }
-        private CalvoMex.EZAnything.Data.MessageEvaluators.MessageEvaluatorBase MessageEvaluator { get; set; }
+        private CalvoMex.EZAnything.Data.MessageEvaluators.IMessageEvaluator MessageEvaluator { get; set; }
         private CalvoMex.EZAnything.Data.MessageBuilders.MessageBuilderBase MessageBuilder { get; set; }
         private MessagingService MessagingService { get; set; }
 

@@ -14,10 +14,9 @@ using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.Data.PayloadData.EZSharedData;
 using BRAVOVEX;
-using BRAVOVEX.Data;
 using BRAVOVEX.TCP;
+using CalvoMex.MVVM;
 using Ookii.Dialogs.Wpf;
 using System.Collections.ObjectModel;
 
