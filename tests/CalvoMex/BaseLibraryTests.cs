@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Collections.Specialized;
 using System.Security.Cryptography;
 using CalvoMex.Collections;
+using CalvoMex.Data;
+using CalvoMex.Debugging;
 using CalvoMex.Utils;
 using Xunit;
 
@@ -22,6 +25,28 @@ namespace Tests.CalvoMex
             var change = Assert.Single(changes);
             Assert.Equal(1, change.NewStartingIndex);
             Assert.Equal(new[] { 2, 3 }, change.NewItems);
+        }
+
+        [Fact]
+        public void LogGoesIntoTheLogFileOnlyOnceItExists()
+        {
+            var file = Path.Combine(Settings.CalvoMexLoggingPath, "Metrology.log");
+            File.Delete(file);
+            Logger.Log("not kept");
+            Assert.False(File.Exists(file));
+
+            File.WriteAllText(file, "");
+            try
+            {
+                Logger.Log("door 3 failed", LogType.Error);
+                var text = File.ReadAllText(file);
+                Assert.Contains(" - Error v", text);
+                Assert.Contains("door 3 failed", text);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
