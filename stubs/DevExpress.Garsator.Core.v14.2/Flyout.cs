@@ -17,9 +17,9 @@ namespace DevExpress.Garsator.Editors.Flyout
 
         public UIElement PlacementTarget { get => (UIElement)GetValue(PlacementTargetProperty); set => SetValue(PlacementTargetProperty, value); }
 
-        static FlyoutControl()
+        public FlyoutControl()
         {
-            TemplateProperty.OverrideMetadata(typeof(FlyoutControl), new FrameworkPropertyMetadata(CreateTemplate()));
+            Template = CreateTemplate();
         }
 
         private static ControlTemplate CreateTemplate()
