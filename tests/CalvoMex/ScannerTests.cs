@@ -1,3 +1,4 @@
+using System;
 using CalvoMex.BarcodeInput.Scanner;
 using Xunit;
 
@@ -6,12 +7,17 @@ namespace Tests.CalvoMex
     public class ScannerTests
     {
         /// <summary>
-        /// The scanner service stand-in opens and takes the event registration but has no scanner
-        /// attached, so the list is empty and the program turns to no scanner.
+        /// As Audit connects a barcode reader: the Toughbook reader first, whose library this
+        /// machine lacks, then the scanner service, whose stand-in opens and takes the event
+        /// registration but has no scanner attached.
         /// </summary>
         [Fact]
-        public void ScannerServiceWithNoScannerListsNone()
+        public void NoToughbookReaderAndAScannerServiceWithNoScanner()
         {
+            var toughbook = new ToughBookManager();
+            Assert.ThrowsAny<Exception>(() => toughbook.InitateScanners());
+            Assert.True(toughbook.ApiOpen);
+
             Assert.Empty(MotorolaBarcodeScanner.Scanners);
         }
     }
