@@ -139,9 +139,10 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region Collections
 	/// <summary>Appointments in order, each held once.</summary>
-	public class AppointmentBaseCollection : NotificationCollection<Appointment> {
+	public class AppointmentBaseCollection : PersistentObjectCollection<Appointment> {
 		public AppointmentBaseCollection() { }
 		public AppointmentBaseCollection(DXCollectionUniquenessProviderType uniquenessProviderType) : base(uniquenessProviderType) { }
+		protected AppointmentBaseCollection(ISchedulerStorageBase storage) : base(storage) { }
 	}
 	/// <summary>The ids of the resources an appointment belongs to; the same id may not appear twice.</summary>
 	public class AppointmentResourceIdCollection : NotificationCollection<object> {

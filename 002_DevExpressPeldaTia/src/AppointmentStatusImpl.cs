@@ -4,15 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using DevExpress.PeldaTia.Localization;
 using DevExpress.PeldaTia.Native;
-using DevExpress.PeldaTia.Commands;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using DevExpress.Utils.Serializing;
 using System.ComponentModel.Design.Serialization;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.Utils.Serializing.Helpers;
-using DevExpress.PeldaTia.Services.Implementation;
-using DevExpress.PeldaTia.Internal.Commands;
 using DevExpress.Utils.Drawing;
 namespace DevExpress.PeldaTia {
 	#region AppointmentStatus

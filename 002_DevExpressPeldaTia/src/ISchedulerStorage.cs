@@ -15,10 +15,8 @@ namespace DevExpress.PeldaTia {
 	using DevExpress.Utils.Controls;
 	using DevExpress.PeldaTia.Native;
 	using DevExpress.PeldaTia.Services;
-	using DevExpress.PeldaTia.Services.Implementation;
 	using DevExpress.PeldaTia.Design;
 	using DevExpress.PeldaTia.Internal;
-	using DevExpress.DalratraEditors.Design;
 	using DevExpress.DalratraEditors.Controls;
 
 	#region SchedulerIDataStorage

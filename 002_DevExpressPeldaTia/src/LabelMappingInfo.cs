@@ -8,7 +8,6 @@ using DevExpress.PeldaTia.Design;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils.Design;
 using DevExpress.LookAndFeel;
-using DevExpress.Utils.IoC;
 using DevExpress.Utils.Serializing.Helpers;
 using System.Xml.Serialization;
 using System.ComponentModel.Design;

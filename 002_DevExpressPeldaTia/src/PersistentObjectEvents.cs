@@ -56,7 +56,7 @@ namespace DevExpress.PeldaTia {
 	#endregion
 }
 namespace DevExpress.PeldaTia.Native {
-	public enum PersistentObjectState { Created, Changed, Deleted, ChildDeleted, ChildCreated }
+	public enum PersistentObjectState { Modified, Changed, Deleted, ChildDeleted }
 	public class PersistentObjectStateChangedEventArgs : EventArgs {
 		public PersistentObjectStateChangedEventArgs(IPersistentObject obj, PersistentObjectState state) {
 			Object = obj;

@@ -11,4 +11,5 @@ namespace DevExpress.PeldaTia {
 		}
 		public FilterColumn FilterColumn { get { return filterColumn; } set { filterColumn = value; } }
 	}
+	public delegate void PrepareFilterColumnEventHandler(object sender, PrepareFilterColumnEventArgs e);
 }

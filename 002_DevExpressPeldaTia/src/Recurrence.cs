@@ -30,5 +30,6 @@ namespace DevExpress.PeldaTia {
 		Appointment FindException(int recurrenceIndex);
 		Appointment GetOccurrence(int recurrenceIndex);
 		void RegisterException(Appointment exception);
+		void RegisterOccurrenceCache(DevExpress.PeldaTia.Internal.OccurrenceCache cache);
 	}
 }

@@ -57,6 +57,9 @@ namespace DevExpress.PeldaTia {
 		public void OnAppointmentChanged() {
 			Suspended = false;
 		}
+		public void UpdateAlertInfo() {
+			OnAppointmentChanged();
+		}
 		void RaiseContentChanged() {
 			if (ContentChanged != null)
 				ContentChanged(this, EventArgs.Empty);

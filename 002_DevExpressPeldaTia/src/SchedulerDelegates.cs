@@ -84,7 +84,6 @@ namespace DevExpress.PeldaTia {
 	public enum TimeRegionBrushType { Solid, OutlinedDiamond, ForwardDiagonal, BackwardDiagonal }
 	#endregion
 
-	public delegate void PrepareFilterColumnEventHandler(object sender, PrepareFilterColumnEventArgs e);
 	/// <summary>
 	/// Kept only for compatibility and hidden from IntelliSense; new code should use
 	/// PopupMenuShowingEventHandler.

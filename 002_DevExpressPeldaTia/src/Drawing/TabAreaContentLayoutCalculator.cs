@@ -5,7 +5,6 @@ namespace DevExpress.PeldaTia.Drawing {
 	using System.Collections.Generic;
 	using System.Drawing;
 	using DevExpress.Utils.Drawing;
-	using DevExpress.Utils.IoC;
 	using DevExpress.PeldaTia.Buttons;
 	using DevExpress.PeldaTia.Drawing.Internal;
 	using DevExpress.PeldaTia.Internal;

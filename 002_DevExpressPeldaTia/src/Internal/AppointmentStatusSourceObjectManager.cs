@@ -56,17 +56,17 @@ namespace DevExpress.PeldaTia.Internal {
                 return null;
             switch (name) {
                 case "Id":
-                    return new Native.AppointmentStatusIdMapping();
+                    return new DevExpress.PeldaTia.Native.AppointmentStatusIdMapping();
                 case "DisplayName":
-                    return new Native.AppointmentStatusDisplayNameMapping();
+                    return new DevExpress.PeldaTia.Native.AppointmentStatusDisplayNameMapping();
                 case "MenuCaption":
-                    return new Native.AppointmentStatusMenuCaptionMapping();
+                    return new DevExpress.PeldaTia.Native.AppointmentStatusMenuCaptionMapping();
                 case "Brush":
                     // The brush source type is read from the bound field only once the manager is
                     // ready; otherwise SourceType stays at its default.
-                    Native.AppointmentStatusBrushMapping brushMapping = new Native.AppointmentStatusBrushMapping { BrushSavingType = Mappings.BrushSaving };
+                    DevExpress.PeldaTia.Native.AppointmentStatusBrushMapping brushMapping = new DevExpress.PeldaTia.Native.AppointmentStatusBrushMapping { BrushSavingType = Mappings.BrushSaving };
                     if (IsReady) {
-                        Native.DataFieldInfo info = GetDataFields().FirstOrDefault(f => f.Name == Mappings.Brush);
+                        DevExpress.PeldaTia.Native.DataFieldInfo info = GetDataFields().FirstOrDefault(f => f.Name == Mappings.Brush);
                         if (info != null)
                             brushMapping.SourceType = info.Type;
                     }

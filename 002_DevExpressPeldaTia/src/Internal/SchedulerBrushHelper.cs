@@ -59,7 +59,7 @@ namespace DevExpress.PeldaTia.Internal {
 				// OutOfOffice ignores the colour argument and always uses the default OutOfOffice
 				// status colour at alpha 15.
 				case AppointmentStatusType.OutOfOffice:
-					return new SolidBrush(Color.FromArgb(15, AppointmentStatusCollection.GetDefaultStatusColor(AppointmentStatusType.OutOfOffice)));
+					return new SolidBrush(Color.FromArgb(15, PersistentAppointmentStatusCollection.GetDefaultStatusColor(AppointmentStatusType.OutOfOffice)));
 				default: 
 					return new SolidBrush(Color.FromArgb(60, color));
 			}

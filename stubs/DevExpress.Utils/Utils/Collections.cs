@@ -56,12 +56,11 @@ namespace DevExpress.Utils {
 			return index;
 		}
 		void ICollection<T>.Add(T item) { Add(item); }
-		public virtual void AddRange(ICollection collection) {
+		public virtual void AddRange(IEnumerable collection) {
+			List<T> items = new List<T>();
 			foreach (T item in collection)
-				Add(item);
-		}
-		public void AddRange(IEnumerable<T> collection) {
-			foreach (T item in new List<T>(collection))
+				items.Add(item);
+			foreach (T item in items)
 				Add(item);
 		}
 		public virtual void Insert(int index, T item) {
