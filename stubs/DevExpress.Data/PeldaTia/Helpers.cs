@@ -6,7 +6,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 namespace DevExpress.Data.Helpers {
-	public static class ListDataControllerHelper {
+	public static partial class ListDataControllerHelper {
 		/// <summary>The type of the list a data source stands for (a list source gives its list).</summary>
 		public static Type GetListType(object source) {
 			IListSource listSource = source as IListSource;

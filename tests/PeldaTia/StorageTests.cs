@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using DevExpress.PeldaTia;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class StorageTests {
+		static DataTable CreateAppointmentTable() {
+			DataTable table = new DataTable("Appointments");
+			table.Columns.Add("Id", typeof(int));
+			table.Columns.Add("Subject", typeof(string));
+			table.Columns.Add("Start", typeof(DateTime));
+			table.Columns.Add("End", typeof(DateTime));
+			table.Columns.Add("Room", typeof(int));
+			table.Rows.Add(1, "Door gap audit", new DateTime(2026, 3, 2, 9, 0, 0), new DateTime(2026, 3, 2, 10, 0, 0), 10);
+			table.Rows.Add(2, "Seal scan", new DateTime(2026, 3, 3, 13, 0, 0), new DateTime(2026, 3, 3, 15, 30, 0), 20);
+			return table;
+		}
+		[Fact]
+		public void StorageBindsAppointmentsFromADataTableAndWritesChangesBack() {
+			DataTable table = CreateAppointmentTable();
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Appointments.Mappings.AppointmentId = "Id";
+			storage.Appointments.Mappings.Subject = "Subject";
+			storage.Appointments.Mappings.Start = "Start";
+			storage.Appointments.Mappings.End = "End";
+			storage.Appointments.Mappings.ResourceId = "Room";
+			storage.Appointments.DataSource = table;
+			List<string> changed = new List<string>();
+			storage.AppointmentsChanged += (s, e) => changed.AddRange(e.Objects.Cast<Appointment>().Select(x => x.Subject));
+
+			Assert.Equal(2, storage.Appointments.Count);
+			Appointment scan = storage.Appointments.Items.Single(x => Equals(x.Id, 2));
+			Assert.Equal("Seal scan", scan.Subject);
+			Assert.Equal(TimeSpan.FromMinutes(150), scan.Duration);
+			Assert.Equal(20, scan.ResourceId);
+			Assert.Single(storage.GetAppointments(new DateTime(2026, 3, 3), new DateTime(2026, 3, 4)));
+
+			scan.Subject = "Seal scan, line 2";
+			Assert.Equal("Seal scan, line 2", table.Rows[1]["Subject"]);
+			Assert.Equal(new[] { "Seal scan, line 2" }, changed);
+
+			table.Rows[0]["Subject"] = "Door gap audit (moved)";
+			Assert.Equal("Door gap audit (moved)", storage.Appointments.Items.Single(x => Equals(x.Id, 1)).Subject);
+		}
+		[Fact]
+		public void ReminderOfAnAppointmentDueInThePastRaisesAnAlert() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment past = storage.CreateAppointment(AppointmentType.Normal, DateTime.Now.AddHours(-2), TimeSpan.FromHours(1), "Calibration overdue");
+			past.HasReminder = true;
+			storage.Appointments.Add(past);
+			Appointment later = storage.CreateAppointment(AppointmentType.Normal, DateTime.Now.AddDays(2), TimeSpan.FromHours(1), "Next week");
+			later.HasReminder = true;
+			storage.Appointments.Add(later);
+			List<Appointment> alerted = new List<Appointment>();
+			storage.ReminderAlert += (s, e) => alerted.AddRange(e.AlertNotifications.Select(x => x.ActualAppointment));
+
+			storage.TriggerAlerts();
+			storage.TriggerAlerts();
+
+			Assert.Equal(new[] { past }, alerted);
+		}
+	}
+	public class TimeIntervalTests {
+		[Fact]
+		public void IntervalRulesForStartEndAllDayAndIntersection() {
+			DateTime day = new DateTime(2026, 3, 2);
+			TimeInterval interval = new TimeInterval(day.AddHours(9), TimeSpan.FromHours(2));
+			interval.Start = day.AddHours(10);
+			Assert.Equal(day.AddHours(12), interval.End);
+			interval.AllDay = true;
+			Assert.Equal(day, interval.Start);
+			Assert.Equal(TimeSpan.FromDays(1), interval.Duration);
+			interval.AllDay = false;
+			Assert.Equal(day.AddHours(10), interval.Start);
+
+			TimeInterval touching = new TimeInterval(day.AddHours(12), day.AddHours(13));
+			TimeInterval common = TimeInterval.Intersect(interval, touching);
+			Assert.Equal(day.AddHours(12), common.Start);
+			Assert.Equal(TimeSpan.Zero, common.Duration);
+			Assert.False(interval.IntersectsWithExcludingBounds(touching));
+			Assert.True(TimeInterval.IsEmpty(TimeInterval.Intersect(interval, new TimeInterval(day.AddDays(1), TimeSpan.FromHours(1)))));
+		}
+	}
+}
