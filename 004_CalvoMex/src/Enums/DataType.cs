@@ -64,6 +64,7 @@ namespace CalvoMex.Enums
 		UnionSignedByte = Enum8,
 		UnionByte = UEnum8,
 		Enum = UEnum8,
+		UnsignedByte = UEnum8,
 		Enumeration = UEnum8,
 		ByteEnum = UEnum8,
 		UnionShort = Enum16,
