@@ -9,6 +9,23 @@ using DevExpress.Utils;
 using DevExpress.PeldaTia.Xml;
 using DevExpress.PeldaTia.Drawing;
 namespace DevExpress.PeldaTia {
+	/// <summary>
+	/// Nothing comes first so that the default value of this enum names no label color.
+	/// </summary>
+	public enum SchedulerColorId {
+		Nothing,
+		NoneLabel,
+		ImportantLabel,
+		BusinessLabel,
+		PersonalLabel,
+		VacationLabel,
+		MustAttendLabel,
+		TravelRequiredLabel,
+		NeedsPreparationLabel,
+		BirthdayLabel,
+		AnniversaryLabel,
+		PhoneCallLabel
+	}
 	#region AppointmentLabel
 	public class AppointmentLabel : UserInterfaceObjectWin, IAppointmentLabel {
 		public static string GetSkinElementName(SchedulerColorId colorId) {

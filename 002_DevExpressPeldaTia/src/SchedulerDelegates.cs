@@ -36,23 +36,6 @@ namespace DevExpress.PeldaTia {
 	}
 	#endregion
 	#region SchedulerColor
-	/// <summary>
-	/// Nothing comes first so that the default value of this enum names no label color.
-	/// </summary>
-	public enum SchedulerColorId {
-		Nothing,
-		NoneLabel,
-		ImportantLabel,
-		BusinessLabel,
-		PersonalLabel,
-		VacationLabel,
-		MustAttendLabel,
-		TravelRequiredLabel,
-		NeedsPreparationLabel,
-		BirthdayLabel,
-		AnniversaryLabel,
-		PhoneCallLabel
-	}
 	#endregion
 	public enum SchedulerViewStatusDisplayType { None, StatusLine, TimeCell }
 

@@ -7,8 +7,6 @@ using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Native;
 namespace DevExpress.PeldaTia {
-	/// <summary>The colours of the built-in labels.</summary>
-	public enum SchedulerColorId { Nothing, NoneLabel, ImportantLabel, BusinessLabel, PersonalLabel, VacationLabel, MustAttendLabel, TravelRequiredLabel, NeedsPreparationLabel, BirthdayLabel, AnniversaryLabel, PhoneCallLabel }
 	/// <summary>What a layout of an appointment tells comparers and group handlers.</summary>
 	public interface IAppointmentLayoutInfo {
 	}
