@@ -74,13 +74,13 @@ namespace BRAVOVEX
         public string FirmwareVersion
         {
             get => firmwareVersion;
-            protected set { firmwareVersion = value; OnPropertyChanged("firmwareVersion"); }
+            protected set { firmwareVersion = value; OnPropertyChanged(nameof(FirmwareVersion)); }
         }
         private string batteryLevel = "";
         public string BatteryLevel
         {
             get => batteryLevel;
-            protected set { batteryLevel = value; OnPropertyChanged("batteryLevel"); }
+            protected set { batteryLevel = value; OnPropertyChanged(nameof(BatteryLevel)); }
         }
         internal double laserMeasurement = 0.0;
         public double LaserDistance()
