@@ -9,8 +9,8 @@ namespace DevExpress.PeldaTia.VCalendar {
 	#region VCalendarExporter
 	/// <summary>
 	/// Writes the storage's appointments as a vCalendar 1.0 document: one VEVENT each, a pattern with
-	/// its version 1 RRULE (D, W, MD, YM with #count or an end date), a reminder as an AALARM at its
-	/// alert time.
+	/// its version 1 RRULE (D, W, MD, YM with #count or an end date) and EXDATE (deleted occurrences),
+	/// a reminder as an AALARM at its alert time.
 	/// </summary>
 	public class VCalendarExporter : AppointmentExporter {
 		public VCalendarExporter(SchedulerDataStorage storage) : base(storage) { }
@@ -33,8 +33,13 @@ namespace DevExpress.PeldaTia.VCalendar {
 					CalendarText.WriteLine(writer, "LOCATION:" + CalendarText.EscapeText(apt.Location));
 				if (!String.IsNullOrEmpty(apt.Description))
 					CalendarText.WriteLine(writer, "DESCRIPTION:" + CalendarText.EscapeText(apt.Description));
-				if (apt.Type == AppointmentType.Pattern)
+				if (apt.Type == AppointmentType.Pattern) {
 					CalendarText.WriteLine(writer, "RRULE:" + VCalendarRule.ToRRule((RecurrenceInfo)apt.RecurrenceInfo));
+					OccurrenceCalculator calculator = OccurrenceCalculator.CreateInstance(apt.RecurrenceInfo);
+					string[] deleted = apt.GetExceptions().Where(x => x.Type == AppointmentType.DeletedOccurrence).Select(x => CalendarText.FormatDateTime(calculator.CalcOccurrenceStartByIndex(x.RecurrenceIndex))).ToArray();
+					if (deleted.Length > 0)
+						CalendarText.WriteLine(writer, "EXDATE:" + String.Join(";", deleted));
+				}
 				foreach (Reminder reminder in apt.Reminders)
 					CalendarText.WriteLine(writer, "AALARM:" + CalendarText.FormatDateTime(apt.Start - reminder.TimeBeforeStart));
 				CalendarText.WriteLine(writer, "END:VEVENT");
@@ -71,6 +76,11 @@ namespace DevExpress.PeldaTia.VCalendar {
 					apt.Reminders.Add(reminder);
 				}
 				Storage.Appointments.Add(apt);
+				if (recurring)
+					foreach (CalendarProperty exdate in vevent.All("EXDATE"))
+						foreach (string value in exdate.Value.Split(';', ','))
+							if (value.Trim().Length > 0)
+								DevExpress.PeldaTia.iCalendar.iCalendarImporter.AddException(Storage, apt, CalendarText.ParseDateTime(value), AppointmentType.DeletedOccurrence, null);
 			}
 		}
 	}

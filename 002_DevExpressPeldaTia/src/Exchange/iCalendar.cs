@@ -105,17 +105,18 @@ namespace DevExpress.PeldaTia.iCalendar {
 				if (recurring)
 					foreach (CalendarProperty exdate in vevent.All("EXDATE"))
 						foreach (string value in exdate.Value.Split(','))
-							AddException(apt, CalendarText.ParseDateTime(value), AppointmentType.DeletedOccurrence, null);
+							AddException(Storage, apt, CalendarText.ParseDateTime(value), AppointmentType.DeletedOccurrence, null);
 			}
 			foreach (CalendarComponent vevent in events.Where(x => x["RECURRENCE-ID"] != null)) {
 				CalendarProperty uid = vevent["UID"];
 				Appointment pattern;
 				if (uid == null || !patterns.TryGetValue(CalendarText.UnescapeText(uid.Value), out pattern))
 					continue;
-				AddException(pattern, CalendarText.ParseDateTime(vevent["RECURRENCE-ID"].Value), AppointmentType.ChangedOccurrence, vevent);
+				AddException(Storage, pattern, CalendarText.ParseDateTime(vevent["RECURRENCE-ID"].Value), AppointmentType.ChangedOccurrence, vevent);
 			}
 		}
-		void AddException(Appointment pattern, DateTime originalStart, AppointmentType type, CalendarComponent vevent) {
+		/// <summary>Makes the occurrence of pattern that starts at originalStart an exception of the given type; nothing when there is none.</summary>
+		internal static void AddException(SchedulerDataStorage storage, Appointment pattern, DateTime originalStart, AppointmentType type, CalendarComponent vevent) {
 			int index = 0;
 			bool found = false;
 			foreach (DateTime start in OccurrenceCalculator.CreateInstance(pattern.RecurrenceInfo).EnumerateStarts()) {
@@ -132,7 +133,7 @@ namespace DevExpress.PeldaTia.iCalendar {
 			Appointment exception = pattern.CreateException(type, index);
 			if (vevent != null)
 				Fill(exception, vevent);
-			Storage.Appointments.Add(exception);
+			storage.Appointments.Add(exception);
 		}
 		static void Fill(Appointment apt, CalendarComponent vevent) {
 			CalendarProperty dtStart = vevent["DTSTART"];

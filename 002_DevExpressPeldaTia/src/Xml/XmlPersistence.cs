@@ -59,6 +59,12 @@ namespace DevExpress.PeldaTia.Xml {
 				writer.WriteAttributeString("RecurrenceIndex", apt.RecurrenceIndex.ToString(CultureInfo.InvariantCulture));
 			if (apt.RecurrenceInfo != null)
 				writer.WriteAttributeString("RecurrenceInfo", RecurrenceInfoXmlPersistenceHelper.ToXml(apt.RecurrenceInfo));
+			if (!apt.IsOccurrence)
+				foreach (Reminder reminder in apt.Reminders) {
+					writer.WriteStartElement("Reminder");
+					writer.WriteAttributeString("TimeBeforeStart", reminder.TimeBeforeStart.ToString("c", CultureInfo.InvariantCulture));
+					writer.WriteEndElement();
+				}
 			foreach (object id in apt.ResourceIds)
 				if (!ReferenceEquals(id, EmptyResourceId.Id)) {
 					writer.WriteStartElement("ResourceId");
@@ -102,6 +108,14 @@ namespace DevExpress.PeldaTia.Xml {
 				foreach (XmlNode child in node.ChildNodes)
 					if (child.Name == "ResourceId")
 						apt.ResourceIds.Add(ParseKey(child.InnerText));
+				if (apt.ResourceIds.Count == 0)
+					apt.ResourceIds.Add(EmptyResourceId.Id);
+				foreach (XmlNode child in node.ChildNodes)
+					if (child.Name == "Reminder") {
+						Reminder reminder = apt.CreateNewReminder();
+						reminder.TimeBeforeStart = TimeSpan.Parse(child.Attributes["TimeBeforeStart"].Value, CultureInfo.InvariantCulture);
+						apt.Reminders.Add(reminder);
+					}
 			}
 			finally {
 				apt.EndUpdate();
