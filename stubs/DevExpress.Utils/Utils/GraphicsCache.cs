@@ -1,0 +1,99 @@
+// Stand-in for DevExpress.Utils (outside assembly): a Graphics wrapper that caches brushes and pens;
+// painting hands on to System.Drawing.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+namespace DevExpress.Utils.Drawing {
+	public class GraphicsCache : IDisposable {
+		readonly Dictionary<Color, SolidBrush> brushes = new Dictionary<Color, SolidBrush>();
+		readonly Dictionary<KeyValuePair<Color, float>, Pen> pens = new Dictionary<KeyValuePair<Color, float>, Pen>();
+		readonly Stack<Region> clips = new Stack<Region>();
+		public GraphicsCache(Graphics graphics) {
+			Graphics = graphics;
+		}
+		public GraphicsCache(System.Windows.Forms.PaintEventArgs e) : this(e.Graphics) { }
+		public Graphics Graphics { get; private set; }
+		public SizeF ScaleFactor { get { return new SizeF(1f, 1f); } }
+		public SmoothingMode SmoothingMode { get { return Graphics.SmoothingMode; } set { Graphics.SmoothingMode = value; } }
+		public InterpolationMode InterpolationMode { get { return Graphics.InterpolationMode; } set { Graphics.InterpolationMode = value; } }
+		public SolidBrush GetSolidBrush(Color color) {
+			SolidBrush brush;
+			if (!brushes.TryGetValue(color, out brush))
+				brushes[color] = brush = new SolidBrush(color);
+			return brush;
+		}
+		public Pen GetPen(Color color) {
+			return GetPen(color, 1f);
+		}
+		public Pen GetPen(Color color, float width) {
+			KeyValuePair<Color, float> key = new KeyValuePair<Color, float>(color, width);
+			Pen pen;
+			if (!pens.TryGetValue(key, out pen))
+				pens[key] = pen = new Pen(color, width);
+			return pen;
+		}
+		public void FillRectangle(Brush brush, Rectangle bounds) { Graphics.FillRectangle(brush, bounds); }
+		public void FillRectangle(Brush brush, RectangleF bounds) { Graphics.FillRectangle(brush, bounds); }
+		public void FillRectangle(Color color, Rectangle bounds) { Graphics.FillRectangle(GetSolidBrush(color), bounds); }
+		public void FillRectangle(Color color, RectangleF bounds) { Graphics.FillRectangle(GetSolidBrush(color), bounds); }
+		public void DrawRectangle(Pen pen, Rectangle bounds) { Graphics.DrawRectangle(pen, bounds); }
+		public void DrawRectangle(Color color, Rectangle bounds) { Graphics.DrawRectangle(GetPen(color), bounds); }
+		public void DrawLine(Pen pen, Point start, Point end) { Graphics.DrawLine(pen, start, end); }
+		public void DrawLine(Pen pen, PointF start, PointF end) { Graphics.DrawLine(pen, start, end); }
+		public void DrawImage(Image image, Rectangle bounds) { Graphics.DrawImage(image, bounds); }
+		public void DrawImage(Image image, Point location) { Graphics.DrawImage(image, location); }
+		public void DrawImage(Image image, Rectangle destination, Rectangle source, GraphicsUnit unit) { Graphics.DrawImage(image, destination, source, unit); }
+		public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
+		public void DrawString(string text, Font font, Brush brush, RectangleF bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
+		public void TranslateTransform(float dx, float dy) { Graphics.TranslateTransform(dx, dy); }
+		public void ResetMatrix() { Graphics.ResetTransform(); }
+		public Matrix GetTransform() { return Graphics.Transform; }
+		public void SetTransform(Matrix matrix) { Graphics.Transform = matrix; }
+		/// <summary>Clips to bounds until RestoreClipRelease.</summary>
+		public void SaveAndSetClip(Rectangle bounds) {
+			clips.Push(Graphics.Clip);
+			Graphics.SetClip(bounds);
+		}
+		public void RestoreClipRelease() {
+			if (clips.Count > 0)
+				Graphics.Clip = clips.Pop();
+		}
+		public void Dispose() {
+			foreach (SolidBrush brush in brushes.Values)
+				brush.Dispose();
+			foreach (Pen pen in pens.Values)
+				pen.Dispose();
+			brushes.Clear();
+			pens.Clear();
+		}
+	}
+	/// <summary>What a painter paints: where, in which state, on which cache.</summary>
+	public class ObjectInfoArgs {
+		public ObjectInfoArgs() { }
+		public ObjectInfoArgs(GraphicsCache cache) {
+			Cache = cache;
+		}
+		public ObjectInfoArgs(GraphicsCache cache, Rectangle bounds, ObjectState state) : this(cache) {
+			Bounds = bounds;
+			State = state;
+		}
+		public GraphicsCache Cache { get; set; }
+		public Graphics Graphics { get { return Cache == null ? null : Cache.Graphics; } }
+		public Rectangle Bounds { get; set; }
+		public ObjectState State { get; set; }
+	}
+	/// <summary>Paints one kind of element and says how big it wants to be.</summary>
+	public abstract class ObjectPainter {
+		public abstract void DrawObject(ObjectInfoArgs e);
+		public virtual Rectangle CalcObjectMinBounds(ObjectInfoArgs e) {
+			return Rectangle.Empty;
+		}
+		public virtual Rectangle GetObjectClientRectangle(ObjectInfoArgs e) {
+			return e.Bounds;
+		}
+		public virtual Rectangle CalcBoundsByClientRectangle(ObjectInfoArgs e, Rectangle client) {
+			return client;
+		}
+	}
+}
