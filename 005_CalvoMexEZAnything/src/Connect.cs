@@ -9,12 +9,9 @@ using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Errors;
 using CalvoMex.EZAnything.Data.MeasurementStreams;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.Data.Other;
-using CalvoMex.EZAnything.Data.Protocols;
 using CalvoMex.EZAnything.Data.SettingProfiles;
 using CalvoMex.EZAnything.Data.SettingProfiles.Persistence;
 using CalvoMex.Extensions;
-using CalvoMex.LoggerNameSpace;
 using CalvoMex.MVVM;
 
 namespace CalvoMex.EZAnything

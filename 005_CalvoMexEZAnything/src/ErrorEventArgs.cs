@@ -27,6 +27,13 @@ namespace CalvoMex.EZAnything
         /// <summary>
         /// Use when no exception or function name is available.
         /// </summary>
+        /// <summary>
+        /// For an error whose source is any error source; the device is kept when it is one.
+        /// </summary>
+        public ErrorEventArgs(string msg, string header, string functionName, Exception exc, Data.Errors.Interfaces.IErrorSource sender)
+            : this(msg, header, functionName, exc, sender as EZSimpleDevice)
+        {
+        }
         public ErrorEventArgs(string _ErrorMessage, string _ErrorTitle, EZSimpleDevice _Device = null)
         {
             ErrorTitle = _ErrorTitle;

@@ -104,6 +104,12 @@ namespace CalvoMex.EZAnything.Data
         public static bool CanStreamMeasurements(this DeviceType type) => type.IsPod() && !type.IsBay();
 
         /// <summary>
+        /// Determines if the device keeps the images it sends, so they can be saved: the devices that
+        /// send images.
+        /// </summary>
+        public static bool CanSaveImages(this DeviceType type) => type.CanSendImages();
+
+        /// <summary>
         /// Determines if the device can send images to the PC app.
         /// </summary>
         public static bool CanSendImages(this DeviceType type)

@@ -31,7 +31,7 @@ namespace CalvoMex.EZAnything.Data {
       where TCommand : struct, Enum {
       // Builds the error text only when the enum check fails, e.g. "Must be Enum with underlying
       // type: Byte."
-      string GetTCommandMessage() => $"Must be {nameof(Enum)} with underlying type: {Type.GetTypeCode(typeof(byte))}.";
+      string GetTCommandMessage() => $"Must be {nameof(Enum)} with underlying type: {System.Type.GetTypeCode(typeof(byte))}.";
 
       if (typeof(byte) != Enum.GetUnderlyingType(typeof(TCommand)))
         throw new ArgumentException(GetTCommandMessage(), nameof(TCommand));

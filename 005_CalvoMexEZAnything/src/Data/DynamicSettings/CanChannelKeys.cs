@@ -1,6 +1,3 @@
-using CFETextTable.v2_0;
-using CalvoMex.EZAnything.Data.EZDataStores;
-using CalvoMex.EZAnything.Data.Instrumentation;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings {
   /// <summary>

@@ -1,6 +1,3 @@
-using CFETextTable.v2_0;
-using CalvoMex.EZAnything.Data.EZDataStores;
-using CalvoMex.EZAnything.Data.Instrumentation;
 using System;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings {

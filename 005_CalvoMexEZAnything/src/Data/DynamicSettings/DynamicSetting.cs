@@ -1,6 +1,5 @@
 using CalvoMex.Data;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging;
-using CalvoMex.EZAnything.Data.DynamicSettings.XamlAddons;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.Extensions;
 using CalvoMex.Utils;

@@ -1,5 +1,4 @@
 using CalvoMex.Collections.EventArgs;
-using CalvoMex.Collections.ObjectModel;
 using CalvoMex.Data;
 using CalvoMex.Extensions;
 using CalvoMex.MVVM;

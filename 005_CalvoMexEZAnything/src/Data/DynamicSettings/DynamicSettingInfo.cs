@@ -128,6 +128,37 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
 
             #endregion
 
+            #region Named keys
+
+            // Keys the device code looks up by name. The latch-detect ones are the setting tables'
+            // numbers. The others name settings that no table of this code base defines: they get
+            // numbers no table uses, so no device answers to them and their lookups find nothing.
+            public static Key EDITLOCK_LATCH_SCORE_TOL => DynamicSettingKeys.LATCH_SCORE_TOLERANCE;
+            public static Key EDITLOCK_A_WAVE_UPPER_TOL => DynamicSettingKeys.A_WAVE_UPPER_TOLERANCE;
+            public static Key EDITLOCK_G_WAVE_UPPER_TOL => DynamicSettingKeys.G_WAVE_UPPER_TOLERANCE;
+            public static Key EDITLOCK_V_WAVE_UPPER_TOL => DynamicSettingKeys.V_WAVE_UPPER_TOLERANCE;
+            public static Key EDITLOCK_A_WAVE_LOWER_TOL => DynamicSettingKeys.A_WAVE_LOWER_TOLERANCE;
+            public static Key EDITLOCK_G_WAVE_LOWER_TOL => DynamicSettingKeys.G_WAVE_LOWER_TOLERANCE;
+            public static Key EDITLOCK_V_WAVE_LOWER_TOL => DynamicSettingKeys.V_WAVE_LOWER_TOLERANCE;
+            public static Key EDITLOCK_A_WAVE_WEIGHT => DynamicSettingKeys.A_WAVE_WEIGHT;
+            public static Key EDITLOCK_G_WAVE_WEIGHT => DynamicSettingKeys.G_WAVE_WEIGHT;
+            public static Key EDITLOCK_V_WAVE_WEIGHT => DynamicSettingKeys.V_WAVE_WEIGHT;
+            public static Key EDITLOCK_A_INVERT_MEASURED_WAVE => DynamicSettingKeys.A_WAVE_INVERTED;
+            public static Key EDITLOCK_G_INVERT_MEASURED_WAVE => DynamicSettingKeys.G_WAVE_INVERTED;
+            public static Key EDITLOCK_V_INVERT_MEASURED_WAVE => DynamicSettingKeys.V_WAVE_INVERTED;
+            public static Key EDITLOCK_A_USE_IN_SCORE => DynamicSettingKeys.A_WAVE_ENABLED;
+            public static Key EDITLOCK_G_USE_IN_SCORE => DynamicSettingKeys.G_WAVE_ENABLED;
+            public static Key EDITLOCK_V_USE_IN_SCORE => DynamicSettingKeys.V_WAVE_ENABLED;
+            public static Key LATCH_TABLE => DynamicSettingKeys.LATCH_TABLE;
+            public static Key SENDDATAV => 65530;
+            public static Key LASERMODE => 65531;
+            public static Key BOOLISLATCH => 65532;
+            public static Key MANUAL_MEASUREMENT_FRAMES_TO_AUTO => 65533;
+            public static Key ApplyActiveSettingProfile => 65534;
+            public static Key ImagingGeneralSendImageOnAlignmentCompleted => 65535;
+
+            #endregion
+
             #region Conversion
 
             public static implicit operator Key(UInt16 us) => new Key(us);

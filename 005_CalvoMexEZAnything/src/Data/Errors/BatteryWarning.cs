@@ -2,7 +2,6 @@ using CalvoMex.EZAnything.Data.Errors.Abstract;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
-using CalvoMex.EZAnything.Firmware.Error;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,7 @@ namespace CalvoMex.EZAnything.Data.Errors
     /// Closed hierarchy: the private constructor means only the nested Error can derive from
     /// BatteryWarning.
     /// </summary>
-    public abstract class BatteryWarning : Base<BatteryWarning.Exception, IPayload>
+    public abstract class BatteryWarning : Firmware.Error.Base<BatteryWarning.Exception, IPayload>
     {
         private BatteryWarning() { }
 

@@ -257,7 +257,7 @@ namespace CalvoMex.EZAnything.Data.Errors
               // everything else must be a code special to saving.
               if (code.IsCommon)
               {
-                return Common.Error.GetKind(code).WithSource(this);
+                return Errors.Common.Error.GetKind(code).WithSource(this);
               }
               return GetKind(code);
             }

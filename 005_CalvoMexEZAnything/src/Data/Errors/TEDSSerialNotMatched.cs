@@ -1,6 +1,5 @@
 using System;
 
-using CalvoMex.EZAnything.Data.Association;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.Errors.Abstract;
 using CalvoMex.EZAnything.Data.Payloads;

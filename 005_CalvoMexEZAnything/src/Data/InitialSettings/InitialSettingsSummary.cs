@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.SettingProfiles;
@@ -15,6 +16,13 @@ namespace CalvoMex.EZAnything.Data.InitialSettings
         /// <summary>
         /// No constructor sets these get-only properties, so every instance keeps default values.
         /// </summary>
+        public InitialSettingsSummary(GroupChecksums groupChecksums, SettingProfile.ID activeProfile, IEnumerable<SettingProfileChecksum> profiles)
+        {
+            Checksums = groupChecksums;
+            ActiveProfile = activeProfile;
+            Profiles = profiles?.ToList() ?? throw new ArgumentNullException(nameof(profiles));
+        }
+
         public GroupChecksums Checksums { get; }
 
         public SettingProfile.ID ActiveProfile { get; }

@@ -166,7 +166,7 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
       /// <item><description><see cref="EnoughClosingSpeedRange"/></description></item>
       /// </list>
       /// </summary>
-      public partial struct Report : IReadOnlyList<Item>, IEquatable<Report>
+      public partial struct Report : IReadOnlyList<Report.Item>, IEquatable<Report>
       {
          public const int MIN_COUNT = 5;
          public const int MIN_INGAPTOL = 3;

@@ -1,5 +1,3 @@
-using CalvoMex.Collections.Specialized;
-using CalvoMex.Commands;
 using CalvoMex.DataTypes;
 using CalvoMex.DataTypes.DateTime;
 using CalvoMex.DataTypes.Enum;

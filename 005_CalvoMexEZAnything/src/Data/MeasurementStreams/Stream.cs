@@ -15,7 +15,6 @@ using CalvoMex.EZAnything.Data.Errors.Abstract;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.DynamicSettings.Specialized;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Extensions;
-using CalvoMex.EZAnything.Data.MeasurementStreams.Hardware;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Interfaces;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.EventArgs;
@@ -24,7 +23,6 @@ using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.MessageBuilderArgume
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.Data.DynamicSettings.Interfaces;
 using static System.Reactive.Unit;
 using System.ComponentModel;
 
@@ -376,7 +374,7 @@ namespace CalvoMex.EZAnything.Data.MeasurementStreams
             /// <param name="dimension">The source of the exclusion.</param>
             public Configuration ExcludeDimension(Dimension.Specifier dimension)
             {
-                var configuration = new Dimension.Configuration(excluded: true);
+                var configuration = new Dimension.Configuration(isExcluded: true);
                 // SetItem returns a new dictionary, so this struct and earlier configurations are
                 // left unchanged. Excluding an unknown specifier adds it as a new entry.
                 return new Configuration(Dimensions.Configure(dimension, configuration));

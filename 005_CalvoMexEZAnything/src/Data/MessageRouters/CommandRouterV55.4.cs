@@ -25,9 +25,6 @@ using CalvoMex.EZAnything.Data.SettingProfiles.Messaging.EventArgs;
 using CalvoMex.EZAnything.Data.SettingProfiles.Messaging.Interfaces;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Log;
-using CalvoMex.EZAnything.Utilities;
-using CalvoMex.EZAnything.Data.Models.DeviceDataModel;
-using CalvoMex.EZAnything.Data.MessageRouters.Interfaces;
 using System;
 using System.Buffers.Binary;
 using System.Buffers;
@@ -39,7 +36,6 @@ using System.Net.NetworkInformation;
 using System.Net;
 using System.Text;
 using static CalvoMex.EZAnything.Data.Models.EZDevice;
-using static CalvoMex.EZAnything.Data.Models.EZSimpleDevice;
 
 namespace CalvoMex.EZAnything.Data.MessageRouters
 {

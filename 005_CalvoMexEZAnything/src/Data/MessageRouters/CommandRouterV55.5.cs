@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalvoMex.DataTypes.Enum;
-using CalvoMex.DataTypes.Verdict;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
 using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using static CalvoMex.EZAnything.Data.DynamicSettings.DynamicSettingInfo;
-using CalvoMex.EZAnything.Data.DynamicSettingsMapper;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 
 namespace CalvoMex.EZAnything.Data.MessageRouters

@@ -1,6 +1,6 @@
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
 
-namespace CalvoMex.EZAnything.Data.Messaging
+namespace CalvoMex.EZAnything.Data
 {
     /// <summary>
     /// Generic Command or Response Message.

@@ -1,15 +1,13 @@
-using CalvoMex.EZAnything.Data.Commands;
 using CalvoMex.EZAnything.Data.Models;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
-using CalvoMex.EZAnything.Data.Responses;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
-namespace CalvoMex.EZAnything.Data.Messaging
+namespace CalvoMex.EZAnything.Data
 {
     #region CommonBase
     /// <summary>

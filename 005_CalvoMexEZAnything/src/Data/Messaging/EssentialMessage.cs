@@ -1,7 +1,7 @@
 using CalvoMex.EZAnything.Data.Models;
 using System;
 
-namespace CalvoMex.EZAnything.Data.Messaging
+namespace CalvoMex.EZAnything.Data
 {
     #region Essential Message
     /// <summary>

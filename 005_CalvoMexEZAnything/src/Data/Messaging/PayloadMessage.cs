@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace CalvoMex.EZAnything.Data.Messaging
+namespace CalvoMex.EZAnything.Data
 {
     /// <summary>
     /// Represents a message with a payload

@@ -82,7 +82,7 @@ namespace CalvoMex.EZAnything.Data.Models
                 reporter?.ReportProgress(ProgressEventArgs.ProgressState.Waiting);
                 // A null filter means any BaseStatusReceived event ends the wait, and the wait
                 // gives up after 6000 ms.
-                this.SendMessageThenWaitForResponseEvent(MessageType.BaseStatus, BaseStatusReceivedRef, 6000, checkMessageFilter: null);
+                this.SendMessageThenWaitForResponseEvent(MessageType.BaseStatus, BaseStatusReceivedRef, 6000);
             } 
             catch (Error.Exception e)
             {

@@ -8,7 +8,6 @@ using CalvoMex.EZAnything.Data.Errors;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.IO;
 using CalvoMex.MVVM;
-using static CalvoMex.Tasks.CancellationTokenManager;
 
 namespace CalvoMex.EZAnything.Data.Models
 {
@@ -227,6 +226,34 @@ namespace CalvoMex.EZAnything.Data.Models
             // confirmed count.
             reporter?.ReportProgress(ProgressEventArgs.ProgressState.Done, (ulong)firmwareImage.Length, ProgressEventArgs.ValueCertainty.Estimate);
             Console.WriteLine("FIRMWARE UPDATE SENT!\n");
+
+            // The first reply (ready or not, or out of memory) and the final result both complete
+            // the current wait; byte counts only show that the device is still receiving.
+            void responseAction(object sender, FirmwareUpdateEventArgs e)
+            {
+                if (e.TypeOfEvent == FirmwareUpdateEventArgs.EventType.ByteWriteAmount)
+                    return;
+                this.FirmwareUpdateEvent -= responseAction;
+                this.FirmwareUpdateEvent -= pickupAction;
+                timeoutTimer.Stop();
+                responseTCS.TrySetResult(e);
+            }
+
+            void pickupAction(object sender, FirmwareUpdateEventArgs e)
+            {
+                if (e.TypeOfEvent != FirmwareUpdateEventArgs.EventType.ByteWriteAmount)
+                    return;
+                timeoutTimer.Stop();
+                timeoutTimer.Start();
+                reporter?.ReportProgress(ProgressEventArgs.ProgressState.Working, e.ByteWriteAmount, ProgressEventArgs.ValueCertainty.Known);
+            }
+
+            // A send that does not finish in time closes the channel, which ends the send.
+            void sendMessageTimeoutElapsed(object sender, System.Timers.ElapsedEventArgs e)
+            {
+                Console.WriteLine($"UpdateFirmware(): sending to {this.Name} timed out.");
+                this.messagingService?.NetworkChannel?.Close();
+            }
         }
 
         public event EventHandler<FirmwareUpdateEventArgs> FirmwareUpdateEvent;
@@ -436,7 +463,7 @@ namespace CalvoMex.EZAnything.Data.Models
             // With a handler, current values are requested first on a child task. The reset then
             // runs as a continuation on the device's critical scheduler. CancellationToken.None
             // means this continuation is never cancelled.
-            this.StartChildTask(() => this.GeneralSettings.RequestSettingValues(toDefault, false))
+            this.StartChildTask(() => this.GetDynamicSettingValues(DynamicSettingGroup.GeneralSettings, toDefault.Select(setting => setting.UniqueKey)).ToList())
                 .ContinueWith(delegate
                 {
                     resetToDefaultsInternal(toDefault);

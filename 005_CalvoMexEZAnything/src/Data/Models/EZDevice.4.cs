@@ -1,5 +1,3 @@
-using CalvoMex.AOP;
-using CalvoMex.Communication;
 using CalvoMex.Data;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging;
@@ -22,7 +20,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using System.Web.Script.Serialization;
 using System.Windows.Threading;
 
 namespace CalvoMex.EZAnything.Data.Models

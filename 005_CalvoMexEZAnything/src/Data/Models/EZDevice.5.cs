@@ -2,10 +2,8 @@ using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.Errors;
 using CalvoMex.EZAnything.Data.Errors.Abstract;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
-using CalvoMex.EZAnything.Data.Messaging;
 using CalvoMex.EZAnything.Data.Models;
 using CalvoMex.EZAnything.Data.SettingProfiles;
-using CalvoMex.EZAnything.Data.SettingProfiles.Client;
 using CalvoMex.EZAnything.Data.SettingProfiles.Messaging;
 using CalvoMex.EZAnything.Data.SettingProfiles.Messaging.EventArgs;
 using CalvoMex.EZAnything.Data.SettingProfiles.Messaging.Interfaces;
@@ -13,7 +11,6 @@ using CalvoMex.EZAnything.Data.SettingProfiles.Messaging.MessageBuilderArguments
 using CalvoMex.Events;
 using CalvoMex.Events.Extensions;
 using CalvoMex.MVVM;
-using CalvoMex.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +57,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
                     var arg = new SelectManyArgument(SettingProfileMessage.MessageCommand.DeleteProfiles, requestedProfileIDs);
 
-                    var response = SendMessageThenWaitForResponseEvent(MessageType.CONTROL_PC_TO_CONTROL_DEVICE, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedManyIDsEventArgs;
+                    var response = SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedManyIDsEventArgs;
 
                     foreach (var id in response.UniqueIDs)
                     {
@@ -125,7 +122,7 @@ namespace CalvoMex.EZAnything.Data.Models
                 int timeout = (int)(1.1141 * messageBytes) + 4568 + 10000;
 
                 // The reply is not read further.
-                var response = SendMessageThenWaitForResponseEvent(MessageType.CONTROL_PC_TO_CONTROL_DEVICE, ReceivedSettingProfilesRef, timeout, predicate, uploadArg) as ReceivedDescriptionEventArgs;
+                var response = SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles, ReceivedSettingProfilesRef, timeout, predicate, uploadArg) as ReceivedDescriptionEventArgs;
             }
             catch (Error.Exception ex)
             {
@@ -163,7 +160,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
                 var timeout = 5000;
 
-                var response = SendMessageThenWaitForResponseEvent(MessageType.CONTROL_PC_TO_CONTROL_DEVICE, ReceivedSettingProfilesRef, timeout, out ProfileExcludedSetting.Error[] settingExclusionErrors, arg, predicate, settingExclusionPredicate) as ReceivedProfileEventArgs;
+                var response = SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles, ReceivedSettingProfilesRef, timeout, out ProfileExcludedSetting.Error[] settingExclusionErrors, arg, predicate, settingExclusionPredicate) as ReceivedProfileEventArgs;
 
                 // args lives outside the try so the profile can be returned after the exclusion
                 // checks. It is also needed for the error raised below.
@@ -254,7 +251,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
                     var timeout = 5000;
 
-                    var response = SendMessageThenWaitForResponseEvent(MessageType.CONTROL_PC_TO_CONTROL_DEVICE, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedChecksumsEventArgs;
+                    var response = SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedChecksumsEventArgs;
 
                     foreach (var checksum in response.Checksums)
                     {
@@ -310,7 +307,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
                     var timeout = 5000;
 
-                    var response = SendMessageThenWaitForResponseEvent(MessageType.CONTROL_PC_TO_CONTROL_DEVICE, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedNamesEventArgs;
+                    var response = SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedNamesEventArgs;
 
                     foreach (var name in response.Names)
                     {
@@ -364,7 +361,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
                     var timeout = 5000;
 
-                    var response = SendMessageThenWaitForResponseEvent(MessageType.CONTROL_PC_TO_CONTROL_DEVICE, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedNamesEventArgs;
+                    var response = SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles, ReceivedSettingProfilesRef, timeout, predicate, arg) as ReceivedNamesEventArgs;
 
                     foreach (var name in response.Names)
                     {

@@ -1,26 +1,16 @@
-using CalvoMex.EZAnything.Data.Bluetooth;
-using CalvoMex.EZAnything.Data.Commands;
 using CalvoMex.EZAnything.Data.Diagnostics;
 using CalvoMex.EZAnything.Data.Errors;
-using CalvoMex.EZAnything.Data.Errors.Firmware;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.Errors.Messaging.Interfaces;
-using CalvoMex.EZAnything.Data.Errors.SaveToFlash;
-using CalvoMex.EZAnything.Data.Errors.SettingProfiles;
-using CalvoMex.EZAnything.Data.Errors.USB;
-using CalvoMex.EZAnything.Data.Errors.Wifi;
 using CalvoMex.EZAnything.Data.MeasurementStreams;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.EventArgs;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.Interfaces;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.MessageBuilderArguments;
-using CalvoMex.EZAnything.Data.MeasurementStreams.Model;
 using CalvoMex.EZAnything.IO;
 using CalvoMex.Events;
 using CalvoMex.Events.Extensions;
 using CalvoMex.MVVM;
-using CalvoMex.Threading.Combinators;
-using CalvoMex.Threading.TaskCommand;
 using CalvoMex.Timing;
 using System;
 using System.Collections.Generic;
@@ -174,7 +164,7 @@ namespace CalvoMex.EZAnything.Data.Models
             // Reports the starting Working state before the StartStream request is sent. Without a
             // progress handler, every progress call is skipped.
             progressReporter?.ReportProgress(
-                state: default(ProgressEventArgs.ProgressState?),
+                progressState: default(ProgressEventArgs.ProgressState?),
                 progress: default(ulong?),
                 progressCertainty: default(ProgressEventArgs.ValueCertainty?),
                 total: default(ulong?),
@@ -251,7 +241,7 @@ namespace CalvoMex.EZAnything.Data.Models
                 }
 
                 progressReporter?.ReportProgress(
-                    state: ProgressEventArgs.ProgressState.Done,
+                    progressState: ProgressEventArgs.ProgressState.Done,
                     progressCertainty: ProgressEventArgs.ValueCertainty.Known);
             }
             catch
@@ -260,7 +250,7 @@ namespace CalvoMex.EZAnything.Data.Models
                 // StopStream is sent even when the stream never started. It is sent without
                 // waiting for a reply.
                 progressReporter?.ReportProgress(
-                    state: ProgressEventArgs.ProgressState.Error,
+                    progressState: ProgressEventArgs.ProgressState.Error,
                     progressCertainty: ProgressEventArgs.ValueCertainty.Known);
 
                 SendMessage(MessageType.MeasurementStream, new EmptyArgument(MeasurementStreamMessage.MessageCommand.StopStream)); // Best Effort attempt to cancel stream.
@@ -342,10 +332,10 @@ namespace CalvoMex.EZAnything.Data.Models
             var spacingDeviceClockTimeToDeviceUTCTime = afterRead - halfRoundTrip - response.Stream.Clock.ToTimeSpan();
 
             return new Stream.Description(
-                utcClock: response.Stream.Clock,
-                leadTime: response.Stream.Measurements,
-                spacingBottom: halfRoundTrip,
-                spacingDeviceClockTimeToDeviceUTCTime: spacingDeviceClockTimeToDeviceUTCTime);
+                clock: response.Stream.Clock,
+                measurements: response.Stream.Measurements,
+                delay: halfRoundTrip,
+                offset: spacingDeviceClockTimeToDeviceUTCTime);
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ using CalvoMex.Events;
 using CalvoMex.Extensions;
 using CalvoMex.MVVM.Commands;
 using CalvoMex.Tasks;
-using CalvoMex.Tasks.Abortable;
 using static CalvoMex.EZAnything.Data.DynamicSettings.DynamicSetting;
 
 namespace CalvoMex.EZAnything.Data.Models {
@@ -296,11 +295,11 @@ namespace CalvoMex.EZAnything.Data.Models {
             Assert_SettingProfile_CommonPreconditions();
             ReceivedChecksumsEventArgs response;
             try {
-                response = (ReceivedChecksumsEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfilesMessage,
+                response = (ReceivedChecksumsEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles,
                                                                                             ReceivedSettingProfilesRef,
                                                                                             5000,
                                                                                             e => (e is ReceivedChecksumsEventArgs received && received.Command == SettingProfileMessage.MessageCommand.GetAllProfiles),
-                                                                                            new MessageBuilderArguments.GetArgument(SettingProfileMessage.MessageCommand.GetAllProfiles));
+                                                                                            new SettingProfiles.Messaging.MessageBuilderArguments.GetArgument(SettingProfileMessage.MessageCommand.GetAllProfiles));
 
             } catch (CalvoMex.EZAnything.Data.Errors.Abstract.Error.Exception ex) {
                 Console.WriteLine(ex.ToString());
@@ -327,11 +326,11 @@ namespace CalvoMex.EZAnything.Data.Models {
             Assert_SettingProfile_CommonPreconditions();
             ReceivedUniqueIdEventArgs response;
             try {
-                response = (ReceivedUniqueIdEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfilesMessage,
+                response = (ReceivedUniqueIdEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles,
                                                                                             ReceivedSettingProfilesRef,
                                                                                             5000,
                                                                                             e => (e is ReceivedUniqueIdEventArgs received && received.Command == SettingProfileMessage.MessageCommand.GetActiveProfile),
-                                                                                            new MessageBuilderArguments.GetArgument(SettingProfileMessage.MessageCommand.GetActiveProfile));
+                                                                                            new SettingProfiles.Messaging.MessageBuilderArguments.GetArgument(SettingProfileMessage.MessageCommand.GetActiveProfile));
 
             } catch (CalvoMex.EZAnything.Data.Errors.Abstract.Error.Exception ex) {
                 Console.WriteLine(ex.ToString());
@@ -365,13 +364,13 @@ namespace CalvoMex.EZAnything.Data.Models {
         private void SetActiveProfileByID(SettingProfile.ID? profileID) {
             Assert_SettingProfile_CommonPreconditions();
             try {
-                _ = (ReceivedUniqueIdEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfilesMessage,
+                _ = (ReceivedUniqueIdEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles,
                                                                             ReceivedSettingProfilesRef,
                                                                             5000,
                                                                             e => (e is ReceivedUniqueIdEventArgs received &&
                                                                                     received.Command == SettingProfileMessage.MessageCommand.SetActiveProfile &&
                                                                                     received.UniqueID == (profileID ?? SettingProfile.ID.None)),
-                                                                            new MessageBuilderArguments.SelectArgument(SettingProfileMessage.MessageCommand.SetActiveProfile, profileID ?? SettingProfile.ID.None));
+                                                                            new SettingProfiles.Messaging.MessageBuilderArguments.SelectArgument(SettingProfileMessage.MessageCommand.SetActiveProfile, profileID ?? SettingProfile.ID.None));
 
             } catch (CalvoMex.EZAnything.Data.Errors.Abstract.Error.Exception ex) {
                 Console.WriteLine(ex.ToString());
@@ -399,13 +398,13 @@ namespace CalvoMex.EZAnything.Data.Models {
         private void SaveActiveSettingsAsProfile(SettingProfileDescription profileDescription) {
             Assert_SettingProfile_CommonPreconditions();
             try {
-                _ = (ReceivedDescriptionEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfilesMessage,
+                _ = (ReceivedDescriptionEventArgs)SendMessageThenWaitForResponseEvent(MessageType.SettingProfiles,
                                                                             ReceivedSettingProfilesRef,
                                                                             5000,
                                                                             e => (e is ReceivedDescriptionEventArgs received &&
                                                                                     received.Command == SettingProfileMessage.MessageCommand.SaveProfile &&
                                                                                     received.Description == profileDescription),
-                                                                            new MessageBuilderArguments.SaveArgument(SettingProfileMessage.MessageCommand.SaveProfile, profileDescription));
+                                                                            new SettingProfiles.Messaging.MessageBuilderArguments.SaveArgument(SettingProfileMessage.MessageCommand.SaveProfile, profileDescription));
             } catch (CalvoMex.EZAnything.Data.Errors.Abstract.Error.Exception ex) {
                 Console.WriteLine(ex.ToString());
                 OnError(this, new ErrorEventArgs("EZDevice SaveProfile request failed.",

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using DevExpress.Mvvm;
 using static CalvoMex.EZAnything.Data.DynamicSettings.Messaging.DynamicSettingMessage;
 using static CalvoMex.EZAnything.Data.DynamicSettings.DynamicSettingInfo;
 using CalvoMex.EZAnything.Data.DynamicSettings;
@@ -15,8 +14,6 @@ using CalvoMex.Events;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging.EventArgs;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging.MessageBuilderArguments;
 using CalvoMex.EZAnything.Data.SettingProfiles.Persistence;
-using static CalvoMex.EZAnything.Data.SettingProfiles.Persistence.ActivityLog;
-using CalvoMex.EZAnything.Data.Models.Errors;
 using System.Collections.Concurrent;
 using System.Windows.Threading;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
@@ -25,39 +22,19 @@ using CalvoMex.EZAnything.Data.SettingProfiles.Lazy;
 using CalvoMex.EZAnything.Data.SettingProfiles;
 
 using System.Runtime.Serialization.Json;
-using ManagedWifi;
-using CalvoMex.Concurrency;
-using System.Web.Script.Serialization;
 using CalvoMex.EZAnything.Data.Errors;
 using CalvoMex.EZAnything.Data.Errors.Abstract;
 using FailedAllocation = CalvoMex.EZAnything.Data.Errors.CommonErrors.FailedAllocation;
-using CalvoMex.EZAnything.Data.Errors.CommonErrors.FailedAllocation.Info;
-using CalvoMex.EZAnything.Data.SettingProfiles.Lazy.DurationLogging;
-using CalvoMex.EZAnything.Data.SettingProfiles.Lazy.AllocationParticipationLogging;
-using CalvoMex.EZAnything.Data.Services;
-using CalvoMex.EZAnything.Data.Services.ShadowVariables;
+using static CalvoMex.EZAnything.Data.Errors.CommonErrors.FailedAllocation.Info;
 using CalvoMex.Extensions;
-using CalvoMex.EZAnything.Data.SettingProfiles.Lazy.DependencySorting;
-using CalvoMex.EZAnything.Data.SettingProfiles.Lazy.ApplyImpactAnalysis;
-using CalvoMex.EZAnything.Data.SettingProfiles.Lazy.DependencySorting.Nodes;
-using CalvoMex.EZAnything.Data.SettingProfiles.Lazy.DependencySorting.Edges;
 using System.Net.Sockets;
 using static CalvoMex.EZAnything.Data.DynamicSettings.Messaging.DynamicSettingMessage;
 using DS = CalvoMex.EZAnything.Data.DynamicSettings;
-using static CalvoMex.EZAnything.Data.ExtensionFunctions;
 using System.Runtime.InteropServices.ComTypes;
 using static CalvoMex.Events.Extensions.EventHandlerExtensions;
 using static CalvoMex.EZAnything.Data.SettingProfiles.SettingProfile;
 using InTheHand.Net.Sockets;
 
-using CalvoMex.Diagnostics;
-using static CalvoMex.EZAnything.Data.Settings.Defaults.AnythingSettingProfileRepository;
-using CalvoMex.EZAnything.Data.RepositoryInterfaces;
-using CalvoMex.EZAnything.Data.Settings.Common;
-using CalvoMex.EZAnything.Data.Settings.Stage;
-using static CalvoMex.EZAnything.Data.DynamicSettings.Messaging.Default.DefaultDynamicSettingEventArgsFactory;
-using static CalvoMex.EZAnything.Review.Calculation.Measurement;
-using CalvoMex.EZAnything.Data.ScanEventsLogging;
 
 namespace CalvoMex.EZAnything.Data.Models
 {

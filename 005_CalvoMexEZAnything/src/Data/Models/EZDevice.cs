@@ -4,28 +4,17 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using CalvoMex.EZAnything.Data.Errors.Abstract;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
-using CalvoMex.EZAnything.Data.Reports;
-using ErrorEventArgs = CalvoMex.EZAnything.Data.Errors.ErrorEventArgs;
 using SetSettingArgument = CalvoMex.EZAnything.Data.DynamicSettings.Messaging.MessageBuilderArguments.SetSettingArgument;
-using CalvoMex.EZAnything.Data.Helpers;
-using CalvoMex.EZAnything.Data.Messaging;
 using CalvoMex.Events;
 using CalvoMex.Events.Extensions;
-using CalvoMex.EZAnything.Data.Messaging.Responses;
-using CalvoMex.EZAnything.Hardware.Interfaces;
 using CalvoMex.EZAnything.IO;
 using CalvoMex.EZAnything.Data.Calibration.Messaging;
 using CalvoMex.EZAnything.Data.Calibration.Messaging.Interfaces;
 using CalvoMex.EZAnything.Data.Calibration.Messaging.MessageBuilderArguments;
-using CalvoMex.EZAnything.Data.Calibration.Messaging.Responses;
-using CalvoMex.EZAnything.Data.DynamicSettings.Responses;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging;
-using CalvoMex.EZAnything.Data.DynamicSettings.Responses.DynamicSettingResponse;
 using static CalvoMex.EZAnything.Data.Calibration.Messaging.MessageBuilderArguments.NoArgument;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging.Interfaces;
-using CalvoMex.EZAnything.Data.DynamicSettings.Responses.Interfaces;
-using CalvoMex.EZAnything.Data.DynamicSettings.Responses.UnsolicitedResponseArgs;
 using CalvoMex.MVVM;
 
 namespace CalvoMex.EZAnything.Data.Models
@@ -261,7 +250,7 @@ namespace CalvoMex.EZAnything.Data.Models
         // factory setting, whatever the option is.
         int messageLength =
           ((IDynamicSettingArgument)new SetSettingArgument(
-            DynamicSettingMessage.MessageCommand.SetUserSettingDefault,
+            DynamicSettingMessage.MessageCommand.SetValues,
             GeneralSettings.Concat(FactorySettings).Select(a => (DynamicSettingValue)a)
             )).GetMessageDataBytes().Length;
         // Worked example: a 1,000-byte settings payload gives (int)(3.7699 * 1000) + 7433 + 10000
@@ -337,7 +326,7 @@ namespace CalvoMex.EZAnything.Data.Models
     public bool IsUARTEnabled
     {
       get => this._isUARTEnabled;
-      private set => this.SetValue(ref this._isUARTEnabled, value, field: nameof(IsUARTEnabled));
+      private set => this.SetValue(ref this._isUARTEnabled, value, propertyName: nameof(IsUARTEnabled));
     }
 
     /// <summary>
@@ -630,7 +619,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
         // The local field is updated after the setting, so bound views see the change only once
         // the setting write has succeeded.
-        this.SetValue(ref sendImages, value, field: nameof(SendImages));
+        this.SetValue(ref sendImages, value, propertyName: nameof(SendImages));
       }
     }
 

@@ -1,16 +1,7 @@
 using System;
 using System.Reactive.Linq;
-using Metrology.Stats;
-using Metrology.Utility;
-using Metrology.Utility.Feature_Calc;
 using CalvoMex;
 using CalvoMex.EZAnything;
-using CalvoMex.Machine.Stages;
-using CalvoMex.MathUtil;
-using CalvoMex.Measurements;
-using CalvoMex.Measurements.Responsible.Results;
-using CalvoMex.Nugets;
-using CalvoMex.Points;
 
 namespace CalvoMex.EZAnything.Data.Models
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.Extensions;
 using CalvoMex.MVVM;
-using CalvoMex.Utilities;
 
 namespace CalvoMex.EZAnything.Data.SettingProfiles {
   /// <summary>
@@ -51,7 +50,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles {
       DynamicSettingSet.Meld(ref melded, prime, melded);
 
       // Intersection on the result to ensure nothing is there that isn't in prime:
-      melded.IntersectWith(other.Values);
+      ((ISet<DynamicSettingInfo>)melded).IntersectWith(other.Values);
       // The result keeps canonical ordering, with incidental values wherever keys match.
       return melded;
     }
@@ -113,6 +112,19 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles {
     /// Outside a deferral, Date is stamped and the event raised only when the name or checksum
     /// actually differs; inside a deferral the change is merged and only the date recorded.
     /// </summary>
+    /// <summary>
+    /// Stores a changed value, notifies the property, then hands the old value to onChanged.
+    /// </summary>
+    protected bool SetProperty<T>(ref T storage, T value, Action<T> onChanged = null, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null) {
+      if (EqualityComparer<T>.Default.Equals(storage, value))
+        return false;
+      var old = storage;
+      storage = value;
+      OnPropertyChanged(propertyName);
+      onChanged?.Invoke(old);
+      return true;
+    }
+
     protected void OnIdentityChanged(IdentityChangedEventArgs e, DateTimeOffset? date = null) {
       if (DeferredIdentityChanged != null) {
         DeferredIdentityChanged.OnIdentityChanged(e);

@@ -1,9 +1,9 @@
+using CalvoMex.Collections.EventArgs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.Specialized;
 
-using CalvoMex.Collections.EventArgs;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.MVVM;
 
@@ -119,7 +119,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles
 
             // Only an indexer change is raised. The set of members is unchanged, so no
             // CollectionChanged is sent.
-            this.OnPropertyChanged("Item[]", raiseCollectionChanged: false);
+            this.OnPropertyChanged("Item[]");
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles
 
             // Order of notifications: Count, then the indexer, then CollectionChanged. The
             // dictionary is already updated when any of them fire.
-            this.OnPropertyChanged(nameof(Count), raiseCollectionChanged: false);
-            this.OnPropertyChanged("Item[]", raiseCollectionChanged: false);
+            this.OnPropertyChanged(nameof(Count));
+            this.OnPropertyChanged("Item[]");
             this.OnCollectionAdded(profile);
         }
 
@@ -205,8 +205,8 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles
                 subject.SettingsChanged -= this.Profile_SettingsChanged;
                 subject.IdentityChanged -= this.Profile_IdentityChanged;
                 this._dictionary.Remove(key);
-                this.OnPropertyChanged(nameof(Count), raiseCollectionChanged: false);
-                this.OnPropertyChanged("Item[]", raiseCollectionChanged: false);
+                this.OnPropertyChanged(nameof(Count));
+                this.OnPropertyChanged("Item[]");
                 // The Remove notification carries the instance that was actually stored.
                 this.OnCollectionRemoved(subject);
                 return true;
@@ -267,7 +267,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles
             profile.IdentityChanged += this.Profile_IdentityChanged;
             profile.SettingsChanged += this.Profile_SettingsChanged;
 
-            this.OnPropertyChanged("Item[]", raiseCollectionChanged: false);
+            this.OnPropertyChanged("Item[]");
             this.OnCollectionReplaced(profile, replaced);
 
             return true;
@@ -316,8 +316,8 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles
             }
 
             this._dictionary.Clear();
-            this.OnPropertyChanged(nameof(Count), raiseCollectionChanged: false);
-            this.OnPropertyChanged("Item[]", raiseCollectionChanged: false);
+            this.OnPropertyChanged(nameof(Count));
+            this.OnPropertyChanged("Item[]");
             // Raised even when the collection was already empty. In that case a plain Reset is
             // sent.
             this.OnCollectionReset(removed);

@@ -42,7 +42,7 @@ namespace CalvoMex.EZAnything.Data.Calibration.Messaging
         /// Same parse as above but reports failure through the return value instead of throwing.
         /// </summary>
         public new static bool TryParseMessageDataBytes(
-            byte[] dataBytes, [MaybeNullWhen(false)] out MessageCommand command, out byte[] payload) =>
+            byte[] dataBytes, out MessageCommand command, out byte[] payload) =>
             SubcommandMessage.TryParseMessageDataBytes(dataBytes, 0, out command, out payload);
     }
 }

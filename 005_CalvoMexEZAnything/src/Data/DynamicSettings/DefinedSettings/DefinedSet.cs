@@ -8,6 +8,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
     {
         public DefinedSet() : base() { }
         public DefinedSet(IEnumerable<DynamicSettingInfo> settings) : base(settings) { }
+        public DefinedSet(IEnumerable<DynamicSetDefinition> settings) : base(settings.Select(setting => (DynamicSettingInfo)setting)) { }
 
         public void Add(ushort uniqueKey, Enums.DataType dataType, object
             defaultValue, string name)
@@ -40,7 +41,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
             var ret = new DefinedSet();
             foreach (var i in counter)
             {
-                var (key, type, val, name) = i;
+                var (key, (type, val), name) = i;
                 ret.Add((ushort)key, type, val, name);
             }
             return ret;
@@ -69,9 +70,9 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
         /// records before newer ones and the later record for a key wins. A null group or device
         /// sorts before any value.
         /// </summary>
-        static SortedList<Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, Models.EZDevice.DeviceType?, uint?>, HistoricalRecord> SettingHistory { get; }
-            = new SortedList<Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, Models.EZDevice.DeviceType?, uint?>, HistoricalRecord>(
-                Comparer<Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, Models.EZDevice.DeviceType?, uint?>>
+        static SortedList<Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, DeviceType?, uint?>, HistoricalRecord> SettingHistory { get; }
+            = new SortedList<Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, DeviceType?, uint?>, HistoricalRecord>(
+                Comparer<Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, DeviceType?, uint?>>
                 .Create((k1, k2) =>
                 {
                     // sort by firmware
@@ -95,7 +96,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                         (k2.Item3 is null ?
                             0 : -1) :
                         (k2.Item3 is null ?
-                            1 : ((Models.EZDevice.DeviceType)k1.Item3).CompareTo(k2.Item3));
+                            1 : ((DeviceType)k1.Item3).CompareTo(k2.Item3));
                     return cmp;
                 }));
 
@@ -103,11 +104,11 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
         /// Each setting is stored under its own key together with group, device and firmware; null
         /// parts mean the setting applies to any value of that part.
         /// </summary>
-        internal static void Register(DefinedSet setToRegister, Models.EZDevice.DynamicSettingGroup? group = null, Models.EZDevice.DeviceType? deviceType = null, uint? firmwareNum = null)
+        internal static void Register(DefinedSet setToRegister, Models.EZDevice.DynamicSettingGroup? group = null, DeviceType? deviceType = null, uint? firmwareNum = null)
         {
             foreach (var i in setToRegister.Values)
             {
-                var key = new Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, Models.EZDevice.DeviceType?, uint?>(i.UniqueKey, group, deviceType, firmwareNum);
+                var key = new Tuple<DynamicSettingInfo.Key, Models.EZDevice.DynamicSettingGroup?, DeviceType?, uint?>(i.UniqueKey, group, deviceType, firmwareNum);
                 if (SettingHistory.ContainsKey(key))
                 {
                     // A second registration that is keyed only by group (or by nothing) is
@@ -120,7 +121,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                 SettingHistory.Add(key, new HistoricalRecord(group, deviceType, firmwareNum, i));
             }
         }
-        public static DynamicSettingSet GetSetFor(Models.EZDevice.DynamicSettingGroup group, Models.EZDevice.DeviceType device, uint firmwareNum)
+        public static DynamicSettingSet GetSetFor(Models.EZDevice.DynamicSettingGroup group, DeviceType device, uint firmwareNum)
         {
             var map = new Dictionary<DynamicSettingInfo.Key, HistoricalRecord>();
             foreach (var i in SettingHistory.Values)
@@ -161,12 +162,12 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 
         struct HistoricalRecord
         {
-            public HistoricalRecord(Models.EZDevice.DynamicSettingGroup? group, Models.EZDevice.DeviceType? device, uint? firmware, DynamicSettingInfo setting)
+            public HistoricalRecord(Models.EZDevice.DynamicSettingGroup? group, DeviceType? device, uint? firmware, DynamicSettingInfo setting)
             {
                 Group = group; Device = device; Firmware = firmware; Setting = setting;
             }
             public readonly Models.EZDevice.DynamicSettingGroup? Group;
-            public readonly Models.EZDevice.DeviceType? Device;
+            public readonly DeviceType? Device;
             public readonly uint? Firmware;
             public readonly DynamicSettingInfo Setting;
         }

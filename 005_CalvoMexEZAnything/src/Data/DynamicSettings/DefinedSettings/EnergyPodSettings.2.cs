@@ -1,6 +1,6 @@
 using CalvoMex.DataTypes.DateTime;
 using CalvoMex.DataTypes.Enum;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 {

@@ -1,4 +1,4 @@
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using System;
 using CalvoMex.Enums;
 using CalvoMex.DataTypes.Enum;
@@ -91,7 +91,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                 return new DefinedSet(new DynamicSetDefinition[]
                 {
                     new DynamicSetDefinition(F_SAMPLE_COUNT, DataType.ByteUnsigned,(byte)5, "Number of Measurements"),
-                    new DynamicSetDefinition(KEY_FORCE_MODE, DataType.ByteEnum, new UEnum8(1), "Pinch Mode"),
+                    new DynamicSetDefinition(KEY_FORCE_MODE, DataType.ByteEnum, (UEnum8)1, "Pinch Mode"),
                     new DynamicSetDefinition(FORCE_UPPR_TOL,  DataType.FourByteFloat, 2.0f, "Upper Tolerance"),
                     new DynamicSetDefinition(FORCE_LOWR_TOL,  DataType.FourByteFloat, 1.0f, "Lower Tolerance"),
                     new DynamicSetDefinition(FORCE_UPR_WRNG,  DataType.FourByteFloat, 2.0f, "Upper Warning"),
@@ -102,8 +102,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                     new DynamicSetDefinition(LWR_WRNG_ENBLD,  DataType.Boolean, true, "Lower Warn En"),
                     new DynamicSetDefinition(FORCE_FIN_CNDT,  DataType.Boolean, true, "Finsih Measurement?"),
 
-                    new DynamicSetDefinition(KEY_MMT_METRIC,  DataType.ByteEnum, new UEnum8(1), "Mesurement Metric"),
-                    new DynamicSetDefinition(KEY_FORCE_UNIT,  DataType.ByteEnum, new UEnum8(1), "Force Unit"),
+                    new DynamicSetDefinition(KEY_MMT_METRIC,  DataType.ByteEnum, (UEnum8)1, "Mesurement Metric"),
+                    new DynamicSetDefinition(KEY_FORCE_UNIT,  DataType.ByteEnum, (UEnum8)1, "Force Unit"),
                     new DynamicSetDefinition(FORCE_ADC_FREQ,  DataType.ByteEnum, new UEnum8(), "Sample frequency"),
                 });
             }
@@ -202,7 +202,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
             {
                 return new DefinedSet(new DynamicSetDefinition[]
                 {
-                    new DynamicSetDefinition(KEY_FORCE_MODE, DataType.ByteEnum, new UEnum8(1), "Pinch Mode"),
+                    new DynamicSetDefinition(KEY_FORCE_MODE, DataType.ByteEnum, (UEnum8)1, "Pinch Mode"),
                     new DynamicSetDefinition(FORCE_UPPR_TOL,  DataType.FourByteFloat, 2.0f, "Upper Tolerance"),
                     new DynamicSetDefinition(FORCE_LOWR_TOL,  DataType.FourByteFloat, 1.0f, "Lower Tolerance"),
                     new DynamicSetDefinition(FORCE_UPR_WRNG,  DataType.FourByteFloat, 2.0f, "Upper Warning"),
@@ -213,8 +213,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                     new DynamicSetDefinition(LWR_WRNG_ENBLD,  DataType.Boolean, true, "Lower Warn En"),
                     new DynamicSetDefinition(FORCE_FIN_CNDT,  DataType.Boolean, true, "Finsih Measurement?"),
 
-                    new DynamicSetDefinition(KEY_MMT_METRIC,  DataType.ByteEnum, new UEnum8(1), "Mesurement Metric"),
-                    new DynamicSetDefinition(KEY_FORCE_UNIT,  DataType.ByteEnum, new UEnum8(1), "Force Unit"),
+                    new DynamicSetDefinition(KEY_MMT_METRIC,  DataType.ByteEnum, (UEnum8)1, "Mesurement Metric"),
+                    new DynamicSetDefinition(KEY_FORCE_UNIT,  DataType.ByteEnum, (UEnum8)1, "Force Unit"),
                     new DynamicSetDefinition(FORCE_ADC_FREQ,  DataType.ByteEnum, new UEnum8(), "Sample frequency"),
                 });
             }

@@ -1,7 +1,7 @@
 using CalvoMex.DataTypes.DateTime;
 using CalvoMex.DataTypes.Enum;
 using CalvoMex.DataTypes.String;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 
 using static CalvoMex.Enums.DataType;
 

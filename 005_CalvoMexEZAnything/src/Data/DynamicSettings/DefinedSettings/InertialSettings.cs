@@ -1,5 +1,5 @@
 using CalvoMex.DataTypes.Enum;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 
 using static CalvoMex.Enums.DataType;
 
@@ -37,7 +37,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 
         public static DynamicSettingSet Profile_V27 => new DefinedSet
         {
-            { KEY__GYRO_RANGE, UnsignedByte, UEnum8.DEG500, "Gyro Range"},
+            { KEY__GYRO_RANGE, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)GyroRanges._500, "Gyro Range"},
         };
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
         /// </summary>
         public static DynamicSettingSet Profile_V30 => new DefinedSet
         {
-            { KEY__GYRO_RANGE, UnsignedByte, UEnum8.DEG250, "Gyro Range"}
+            { KEY__GYRO_RANGE, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)GyroRanges._250, "Gyro Range"}
         };
 
         public static DynamicSettingSet ProfileSet => DefinedSet.PatchBaseSet(Profile_V27, Profile_V30);
@@ -58,7 +58,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
         /// </summary>
         public static DynamicSettingSet General_V0 => new DefinedSet
         {
-            { KEY__GYRO_RANGE, UnsignedByte, UEnum8.DEG250, "Gyro Range"},
+            { KEY__GYRO_RANGE, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)GyroRanges._250, "Gyro Range"},
         };
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 
         public static DynamicSettingSet General_InertialPack_V38 => new DefinedSet
         {
-            { KEY_ACCEL_RANGE, UnsignedByte, UEnum8.GRAV4, "Accel Range"}
+            { KEY_ACCEL_RANGE, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)AccelerationRanges._4G, "Accel Range"}
         };
 
         public static DynamicSettingSet GeneralSet => DefinedSet.PatchBaseSet(
@@ -90,9 +90,9 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
             { KEY_GY_XIN_ZERO, Float, 0f, "Inertial Gyro X Offset"},
             { KEY_GY_YIN_ZERO, Float, 0f, "Inertial Gyro Y Offset"},
             { KEY_GY_ZIN_ZERO, Float, 0f, "Inertial Gyro Z Offset"},
-            { FAC_INRTAL_FREQ, UnsignedByte, UEnum8.HZ_100, "Inertial Frequency"},
-            { FAC_ACCEL_RANGE, UnsignedByte, UEnum8.GRAV2, "Accel Range"},
-            { FAC__GYRO_RANGE, UnsignedByte, UEnum8.DEG500, "Gyro Range"},
+            { FAC_INRTAL_FREQ, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)GyroAndAccelFrequencies.ODR_100HZ, "Inertial Frequency"},
+            { FAC_ACCEL_RANGE, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)AccelerationRanges._2G, "Accel Range"},
+            { FAC__GYRO_RANGE, UnsignedByte, (CalvoMex.DataTypes.Enum.UEnum8)GyroRanges._500, "Gyro Range"},
             { KEY_XL_XIN_ZERO, Float, 0f, "Inertial Accel X Offset"},
             { KEY_XL_YIN_ZERO, Float, 0f, "Inertial Accel Y Offset"},
             { KEY_XL_ZIN_ZERO, Float, 0f, "Inertial Accel Z Offset"},

@@ -1,5 +1,5 @@
 using CalvoMex.DataTypes.Enum;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 
 using static CalvoMex.Enums.DataType;
 

@@ -4,11 +4,9 @@ using CalvoMex.DataTypes;
 using CalvoMex.DataTypes.Enum;
 using CalvoMex.DataTypes.String;
 using CalvoMex.DataTypes.DateTime;
-using CalvoMex.EZGeometry;
 using System.Windows.Media.Media3D;
 using System.Collections.Immutable;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
-using CalvoMex.Numerics;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using System.Runtime.CompilerServices;
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 {

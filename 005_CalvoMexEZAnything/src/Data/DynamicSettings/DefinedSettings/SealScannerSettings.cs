@@ -5,7 +5,7 @@ using CalvoMex.DataTypes.Enum;
 using CalvoMex.DataTypes.DateTime;
 using CalvoMex.DataTypes.String;
 using System.Collections.Immutable;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using System.Runtime.CompilerServices;
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 {

@@ -2,13 +2,9 @@ using System;
 using CalvoMex.Enums;
 using CalvoMex.DataTypes;
 using CalvoMex.DataTypes.Enum;
-using CalvoMex.EZLinearAlgebra;
-using CalvoMex.EZGeometry;
 using System.Windows.Media.Media3D;
-using CalvoMex.Graphics;
 using System.Collections.Immutable;
-using CalvoMex.Numerics;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using System.Runtime.CompilerServices;
 using CalvoMex.DataTypes.String;
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings

@@ -2,7 +2,7 @@ using System;
 using CalvoMex.Enums;
 using CalvoMex.DataTypes;
 using CalvoMex.DataTypes.Enum;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using System.Runtime.CompilerServices;
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 {

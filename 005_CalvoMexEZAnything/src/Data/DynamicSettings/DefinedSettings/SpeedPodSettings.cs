@@ -3,7 +3,7 @@ using CalvoMex.DataTypes.DateTime;
 using CalvoMex.DataTypes.Enum;
 using CalvoMex.Enums;
 using CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 {

@@ -1,7 +1,7 @@
 using CalvoMex.Enums;
 using CalvoMex.DataTypes;
 using CalvoMex.DataTypes.String;
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using System.Runtime.CompilerServices;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings

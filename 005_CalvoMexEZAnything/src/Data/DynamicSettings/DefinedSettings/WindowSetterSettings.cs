@@ -46,7 +46,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                 // Registered without a firmware number, so these defaults apply to every
                 // WindowSetter firmware version unless a registration that names a firmware
                 // replaces them.
-                DefinedDynamicSettings.Register((DefinedSet)GeneralBase, Models.EZDevice.DynamicSettingGroup.GeneralSettings, Models.EZDevice.DeviceType.WindowSetter);
+                DefinedDynamicSettings.Register((DefinedSet)GeneralBase, Models.EZDevice.DynamicSettingGroup.GeneralSettings, DeviceType.WindowSetter);
             }
         }
 

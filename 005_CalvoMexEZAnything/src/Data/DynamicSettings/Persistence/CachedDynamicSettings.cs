@@ -7,9 +7,8 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using txt = CalvoMex.EZAnything.Properties.Resources;
 using static CalvoMex.EZAnything.Data.Models.EZDevice;
-using static CalvoMex.EZAnything.Data.Models.EZDevice.DynamicSettingInfo;
+using static CalvoMex.EZAnything.Data.DynamicSettings.DynamicSettingInfo;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
 {

@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using CalvoMex.Data;
-using CalvoMex.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.Models;
 using CalvoMex.Enums;
 

@@ -1,5 +1,4 @@
 using CalvoMex.Data;
-using CalvoMex.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.Models;
 
 

@@ -1,4 +1,4 @@
-using CalvoMex.EZAnything.Data.Models.EZDevice;
+using static CalvoMex.EZAnything.Data.Models.EZDevice;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.Enums;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using CalvoMex.Data;
-using static CalvoMex.Data.DynamicSettingInfo;
+using static CalvoMex.EZAnything.Data.DynamicSettings.DynamicSettingInfo;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence {
     /// <summary>

@@ -1,3 +1,4 @@
+using CalvoMex.EZAnything.Extensions;
 using CalvoMex.EZAnything.Searchers;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.Specialized
@@ -8,7 +9,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Specialized
     public sealed class ChannelFrequencySetting : FrequencyEnumSetting<SensorPodFrequency>
     {
         /// <inheritdoc/>
-        private static readonly GeneralSettingSearcher searcher = new GeneralSettingSearcher(key: 309, dataType: default);
+        private static readonly GeneralSettingSearcher searcher = new GeneralSettingSearcher(uniqueKey: 309, dataType: default);
 
         /// <summary>
         /// <para>A stateless system to be used to get new instances of this specialized setting.</para>

@@ -1,3 +1,4 @@
+using CalvoMex.EZAnything.Extensions;
 using CalvoMex.EZAnything.Searchers;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.Specialized
@@ -8,7 +9,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Specialized
     public sealed class ForceFrequencySetting : FrequencyEnumSetting<ForceFrequency>
     {
         /// <inheritdoc/>
-        private static readonly GeneralSettingSearcher searcher = new GeneralSettingSearcher(key: 215, dataType: default);
+        private static readonly GeneralSettingSearcher searcher = new GeneralSettingSearcher(uniqueKey: 215, dataType: default);
 
         /// <summary>
         /// <para>A stateless system to be used to get new instances of this specialized setting.</para>

@@ -1,3 +1,4 @@
+using CalvoMex.EZAnything.Extensions;
 using System.Linq;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.Extensions;

@@ -1,4 +1,3 @@
-using CalvoMex.EZAnything.Data.Errors.Common.Error;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;

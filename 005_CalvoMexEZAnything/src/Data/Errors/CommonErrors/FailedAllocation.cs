@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CalvoMex.EZAnything.Data.DynamicSettings;
-using CalvoMex.EZAnything.Data.Errors.Abstract.Error.Common;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
@@ -508,7 +507,7 @@ namespace CalvoMex.EZAnything.Data.Errors.CommonErrors
         public sealed class Error : FailedAllocation
         {
             #region data
-            public sealed override Common.Error.Kind Kind => Common.Error.Kind.FailedAllocation;
+            public sealed override Kind Kind => Kind.FailedAllocation;
 
             /// <summary>
             /// Taken from Info, so Initial for Size, 1 for SettingControlled, and the received

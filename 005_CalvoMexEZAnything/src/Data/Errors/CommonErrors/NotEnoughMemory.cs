@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using System.Linq;
 
-using CalvoMex.EZAnything.Data.Errors.Abstract.Error.Common;
 using CalvoMex.EZAnything.Data.Errors.Interfaces;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
@@ -228,7 +227,7 @@ namespace CalvoMex.EZAnything.Data.Errors.CommonErrors
         public sealed class Error : NotEnoughMemory
         {
             #region data
-            public sealed override Common.Error.Kind Kind => Common.Error.Kind.NotEnoughMemory;
+            public sealed override Kind Kind => Kind.NotEnoughMemory;
 
             /// <summary>
             /// Always Initial, even when Info is Unsupported with another version. CreatePayload

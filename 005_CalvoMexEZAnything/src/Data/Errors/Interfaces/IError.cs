@@ -1,6 +1,5 @@
 using System;
 using CalvoMex.EZAnything.Data.Errors.Abstract;
-using CalvoMex.EZAnything.Protocols;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
 
 namespace CalvoMex.EZAnything.Data.Errors.Interfaces

@@ -1,4 +1,3 @@
-using CalvoMex.EZAnything.Data.Interfaces;
 using CalvoMex.EZAnything.Data.Errors.Abstract;
 
 namespace CalvoMex.EZAnything.Data.Errors.Interfaces

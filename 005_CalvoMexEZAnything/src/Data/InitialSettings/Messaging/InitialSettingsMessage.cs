@@ -1,5 +1,3 @@
-using CalvoMex.EZAnything.Data.Messaging;
-using CalvoMex.EZAnything.Data.Messaging.Interfaces;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
 
 namespace CalvoMex.EZAnything.Data.InitialSettings.Messaging

@@ -44,13 +44,13 @@ namespace CalvoMex.EZAnything.Data.MeasurementStreams.Messaging
         /// the payload.
         /// </summary>
         public static (MessageCommand Command, byte[] Payload) ParseMessageDataBytes(byte[] dataBytes)
-            => SubcommandMessage.ParseMessageDataBytes<MessageCommand>(dataBytes, offset: 0);
+            => SubcommandMessage.ParseMessageDataBytes<MessageCommand>(dataBytes, startIndex: 0);
 
         /// <summary>
         /// This is the non-throwing form of ParseMessageDataBytes and uses the same offset 0.
         /// </summary>
         public static bool TryParseMessageDataBytes(byte[] dataBytes, out MessageCommand command, out byte[] payload)
-            => SubcommandMessage.TryParseMessageDataBytes(dataBytes, offset: 0, out command, out payload);
+            => SubcommandMessage.TryParseMessageDataBytes(dataBytes, startIndex: 0, out command, out payload);
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using CalvoMex.EZAnything.Data.DynamicSettings;
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging;
-using CalvoMex.EZAnything.Data.Extensions;
 using CalvoMex.EZAnything.Data.Payloads;
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
 using PayloadSequenceUInts = CalvoMex.EZAnything.Data.Payloads.SequencePayload<

@@ -1,6 +1,4 @@
 using System;
-using CalvoMex.EZAnything.Data.DataContracts;
-using CalvoMex.EZAnything.Data.Extensions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -240,9 +238,9 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Persistence
 				// copied so the saved profile does not share the caller's DynamicSetting objects.
 				template = new PersistentProfile(uniqueID: profile.UniqueID,
 												 name: profile.Name ?? string.Empty,
-												 date: profile.Date,
-												 persistence: profile.Date,
-												 parentDirectory: directory,
+												 dateModified: profile.Date,
+												 dateCreated: profile.Date,
+												 dirInfo: directory,
 												 settings: profile.Settings.Select(ds => new DynamicSetting(ds))
 												);
 			}

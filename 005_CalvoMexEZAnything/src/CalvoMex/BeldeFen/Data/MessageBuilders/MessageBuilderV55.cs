@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
 using System.Text;
-using CalvoMex.BeldeFen.Data.Calibration.Messaging.Interfaces;
-using CalvoMex.BeldeFen.Data.DynamicSettings.Messaging.Interfaces;
-using CalvoMex.BeldeFen.Data.InitialSettings.Messaging;
-using CalvoMex.BeldeFen.Data.MeasurementStreams.Messaging.Interfaces;
-using CalvoMex.BeldeFen.Data.Models;
-using CalvoMex.BeldeFen.Data.SettingProfiles.Messaging.Interfaces;
+using CalvoMex.EZAnything.Data.Calibration.Messaging.Interfaces;
+using CalvoMex.EZAnything.Data.DynamicSettings.Messaging.Interfaces;
+using CalvoMex.EZAnything.Data.InitialSettings.Messaging;
+using CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.Interfaces;
+using CalvoMex.EZAnything.Data.Models;
+using CalvoMex.EZAnything.Data.SettingProfiles.Messaging.Interfaces;
 
-namespace CalvoMex.BeldeFen.Data.MessageBuilders
+namespace CalvoMex.EZAnything.Data.MessageBuilders
 {
     /// <summary>
     /// Frame builder for the V55 protocol. Most commands share one fixed 8-byte layout: start

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CalvoMex.EZAnything.Data.DynamicSettings.Messaging.Interfaces;
+using CalvoMex.EZAnything.Data.Payloads;
 
 namespace CalvoMex.EZAnything.Data.DynamicSettings.Messaging.MessageBuilderArguments
 {
@@ -31,9 +32,9 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Messaging.MessageBuilderArgum
             switch (Command)
             {
                 case DynamicSettingMessage.MessageCommand.GetValues:
-                    return GetValuesCommandMessage.GenerateMessageDataBytes(Keys);
+                    return new GetValuesCommandMessage(Keys.Select(key => (UShortPayload)(ushort)key).ToSequencePayload()).GenerateMessageDataBytes().ToArray();
                 case DynamicSettingMessage.MessageCommand.GetNames:
-                    return GetNamesCommandMessage.GenerateMessageDataBytes(Keys);
+                    return new GetNamesCommandMessage(Keys.Select(key => (UShortPayload)(ushort)key).ToSequencePayload()).GenerateMessageDataBytes().ToArray();
                 default:
                     // Any other command cannot be turned into bytes by this argument, so it fails
                     // at send time.

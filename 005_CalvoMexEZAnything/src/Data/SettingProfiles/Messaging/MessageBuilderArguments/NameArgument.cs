@@ -24,6 +24,12 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging.MessageBuilderArgum
 		{
 		}
 
+		public NameArgument(MessageCommand command, IEnumerable<SettingProfileName> profileNames)
+		{
+			Command = command;
+			Names = profileNames?.ToList() ?? throw new ArgumentNullException(nameof(profileNames));
+		}
+
 		/// <summary>
 		/// Any command other than SetProfileNames throws, but only after the name payloads are
 		/// already built.
