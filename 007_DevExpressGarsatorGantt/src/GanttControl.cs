@@ -12,7 +12,6 @@ namespace DevExpress.Garsator.Gantt {
     using DevExpress.Garsator.Grid;
     using DevExpress.Garsator.Grid.Native;
     using DevExpress.Garsator.Gantt.Native;
-    using DevExpress.Garsator.Utils.About;
     using DevExpress.Mvvm.UI.Native;
     using DevExpress.Mvvm.Native;
     using DevExpress.Garsator.Core.Native;

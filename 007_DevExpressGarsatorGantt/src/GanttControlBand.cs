@@ -2,10 +2,8 @@ using System.Windows.Markup;
 using System.ComponentModel;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.TreeList;
 using DevExpress.Garsator.Gantt.Native;
 using DevExpress.Utils.Serializing;
-using DevExpress.Garsator.Grid.Printing;
 using DevExpress.Garsator.Grid.Native;
 
 namespace DevExpress.Garsator.Gantt {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Themes;
+using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Utils;
 
 namespace DevExpress.Garsator.Gantt {

@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Media;
 using DevExpress.Mvvm.UI.Native;
-using DevExpress.Utils.MVVM;
 using DevExpress.Garsator.Gantt.Native;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.LookUp;
 namespace DevExpress.Garsator.Gantt {
 	/// <summary>
 	/// Shows one resource assigned to a task. Its brushes are derived from the resource color

@@ -13,7 +13,6 @@ using DevExpress.Garsator.Gantt.Native;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Utils;
 using DevExpress.Mvvm.UI.Native;
-using DevExpress.Garsator.Grid.HitTest;
 using DevExpress.Garsator.Bars;
 namespace DevExpress.Garsator.Gantt {
 	[TemplatePart(Name = PARTContent, Type = typeof(FrameworkElement))]

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using DevExpress.Data;
 using DevExpress.Data.TreeList;
-using DevExpress.Garsator.Editors.Helpers;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Gantt.Native;
 using DevExpress.Mvvm;
@@ -12,7 +11,6 @@ using DevExpress.Mvvm.Native;
 using System.Linq;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Grid.Native;
-using DevExpress.Garsator.Core.DataSources;
 namespace DevExpress.Garsator.Gantt {
 	/// <summary>
 	/// Tree node for one task. Holds the computed schedule values (dates, durations, progress,

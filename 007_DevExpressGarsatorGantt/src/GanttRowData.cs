@@ -4,10 +4,8 @@ using System.Windows;
 using DevExpress.Data;
 using DevExpress.Mvvm.Native;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Gantt.Native.TaskDefaults;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Grid.Native;
-using DevExpress.Garsator.Grid.TreeList;
 namespace DevExpress.Garsator.Gantt {
 	/// <summary>
 	/// Per-row state for a Gantt row: thumb and adorner visibility used while editing, the node for

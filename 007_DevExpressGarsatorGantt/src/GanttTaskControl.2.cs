@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Themes;
 using DevExpress.Garsator.Utils;
 
 namespace DevExpress.Garsator.Gantt {

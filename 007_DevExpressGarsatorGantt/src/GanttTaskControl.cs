@@ -3,8 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Themes;
 using DevExpress.Garsator.Utils;
+using DevExpress.Garsator.Grid;
 
 namespace DevExpress.Garsator.Gantt {
     /// <summary>

@@ -10,23 +10,14 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI;
 using DevExpress.Data;
 using DevExpress.Utils;
-using DevExpress.Utils.Threading;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Core.Native;
-using DevExpress.Garsator.Core.Serialization;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Grid.Native;
-using DevExpress.Garsator.Grid.TreeList;
-using DevExpress.Garsator.Grid.TreeList.Native;
 using DependencyObject = System.Windows.DependencyObject;
 using MouseButton = System.Windows.Input.MouseButton;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Gantt.Native.JustificationModes;
-using DevExpress.Garsator.Gantt.Native.TaskDefaults;
 using DevExpress.Garsator.Editors;
-using DevExpress.Garsator.Grid.Native.IncrementalFilters;
-using DevExpress.Garsator.Editors.ValidationRules;
-using DevExpress.Garsator.Editors.ValidationRules.Native;
 using EditorsLocalizationDescriptor = DevExpress.Garsator.Editors.Localization.EditorsLocalizationDescriptor;
 namespace DevExpress.Garsator.Gantt {
 	public partial class GanttView : TreeListView {

@@ -11,14 +11,11 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Utils.Design;
 using DevExpress.Garsator.Editors;
 using DevExpress.Garsator.Grid.Native;
-using DevExpress.Garsator.Themes;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Gantt.UI;
 using DevExpress.DalratraPrinting.DataNodes;
 using System.Collections.ObjectModel;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Printing.Native;
 namespace DevExpress.Garsator.Gantt {
 	public partial class GanttView : TreeListView {
 		public GanttView() {

@@ -10,17 +10,12 @@ using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Gantt.Native;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Grid.Native;
-using DevExpress.Garsator.Grid.Printing;
 using DevExpress.Garsator.Printing;
-using DevExpress.Garsator.Printing.BrickCollection;
 using DevExpress.Garsator.Core.DragDrop.Native;
 using System.Windows.Controls.Primitives;
-using DevExpress.Garsator.Printing.Native;
 using DevExpress.DalratraPrinting;
 using System.Collections;
 using System.Windows.Controls;
-using DevExpress.Garsator.Grid.HitTest;
-using DevExpress.Garsator.Grid.TreeList;
 namespace DevExpress.Garsator.Gantt {
 	public partial class GanttView : TreeListView {
 		/// <summary>

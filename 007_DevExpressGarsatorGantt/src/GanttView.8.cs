@@ -6,7 +6,6 @@ using System.Windows;
 using System.ComponentModel;
 using DevExpress.Garsator.Grid;
 using DevExpress.Data;
-using DevExpress.Garsator.Gantt.UIAutomation;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using DevExpress.Garsator.Core;
@@ -15,12 +14,9 @@ using DevExpress.Garsator.Core.Native;
 using DevExpress.Mvvm;
 using DevExpress.Garsator.Editors;
 using System.Windows.Markup;
-using DevExpress.Internal;
-using DevExpress.Garsator.Gantt.Printing;
 using DevExpress.Garsator.Printing;
 using DevExpress.Data.Utils;
 using DevExpress.Garsator.Bars;
-using DevExpress.Garsator.Gantt.Native.Undo;
 using DevExpress.Garsator.Utils;
 namespace DevExpress.Garsator.Gantt {
 	public partial class GanttView : TreeListView {

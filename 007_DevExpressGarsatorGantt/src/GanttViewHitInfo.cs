@@ -6,7 +6,6 @@ using System.Windows.Input;
 using DevExpress.Mvvm.Native;
 using DevExpress.Garsator.Core.Native;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.TreeList;
 using DevExpress.Garsator.Gantt.Native;
 
 namespace DevExpress.Garsator.Gantt {

@@ -7,8 +7,6 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Garsator.Gantt.Native;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.EditForm;
-using DevExpress.Garsator.Grid.LookUp;
 namespace DevExpress.Garsator.Gantt {
 	/// <summary>
 	/// Adds the items-source behavior when the style is applied, but only if it is not already

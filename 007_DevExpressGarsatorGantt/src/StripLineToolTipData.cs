@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Utils;
-using DevExpress.Utils.Extensions;
 using DevExpress.Garsator.Gantt.Native;
 using System.ComponentModel;
 using DevExpress.Garsator.Core;

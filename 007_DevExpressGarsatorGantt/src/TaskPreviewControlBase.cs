@@ -5,9 +5,7 @@ namespace DevExpress.Garsator.Gantt {
     using DevExpress.Garsator.Grid;
     using DevExpress.Data.Filtering;
     using DevExpress.Data.Helpers;
-    using DevExpress.Data.Async;
     using DevExpress.Garsator.Grid.Native;
-    using DevExpress.Data.Native;
     using DevExpress.Utils.Serializing;
     using DevExpress.Garsator.Utils;
     using DevExpress.Garsator.Core;

@@ -4,8 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Garsator.Gantt.Native;
-using DevExpress.Garsator.Themes;
 using DevExpress.Garsator.Utils;
+using DevExpress.Garsator.Grid;
 
 namespace DevExpress.Garsator.Gantt {
     /// <summary>

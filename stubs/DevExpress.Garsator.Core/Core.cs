@@ -45,15 +45,6 @@ namespace DevExpress.Garsator.Core {
             base.OnCollectionChanged(e);
         }
     }
-    public abstract class FreezableBase : Freezable {
-        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
-        protected void SetValue<T>(ref T storage, T value, string propertyName) {
-            WritePreamble();
-            if(EqualityComparer<T>.Default.Equals(storage, value)) return;
-            storage = value;
-            WritePostscript();
-        }
-    }
     [AttributeUsage(AttributeTargets.All)]
     public sealed class IgnoreDependencyPropertiesConsistencyCheckerAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]
@@ -69,6 +60,21 @@ namespace DevExpress.Garsator.Core {
     }
 }
 namespace DevExpress.Garsator.DXBinding {
+    public abstract class FreezableBase : Freezable {
+        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
+        protected sealed override bool FreezeCore(bool isChecking) {
+            if(!isChecking) FreezeCore();
+            return base.FreezeCore(isChecking);
+        }
+        protected virtual void FreezeCore() { }
+        protected void SetValue<T>(ref T storage, T value, string propertyName) {
+            WritePreamble();
+            if(System.Collections.Generic.EqualityComparer<T>.Default.Equals(storage, value)) return;
+            storage = value;
+            WritePostscript();
+        }
+    }
+
     public abstract class DXMarkupExtensionBase : MarkupExtension {
         public sealed override object ProvideValue(IServiceProvider serviceProvider) => ProvideValueCore();
         protected abstract object ProvideValueCore();

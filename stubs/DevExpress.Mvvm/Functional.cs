@@ -14,13 +14,19 @@ namespace DevExpress.Mvvm.Native {
         public Option(T value) { this.value = value; HasValue = true; }
         public bool HasValue { get; }
         public T Value { get { if(!HasValue) throw new InvalidOperationException("Option has no value."); return value; } }
-        public TResult Match<TResult>(Func<T, TResult> some, Func<TResult> none) => HasValue ? some(value) : none();
+        public TResult Match<TResult>(Func<T, TResult> some, TResult none) => HasValue ? some(value) : none;
+        /// <summary>
+        /// The trailing optional parameter only ranks this overload after the one above, so that a null fallback takes the value form.
+        /// </summary>
+        public TResult Match<TResult>(Func<T, TResult> some, Func<TResult> none, bool evaluateLazily = true) => HasValue ? some(value) : none();
         public void Match(Action<T> some, Action none) { if(HasValue) some(value); else none(); }
         public T GetValueOrDefault(T defaultValue = default(T)) => HasValue ? value : defaultValue;
+        public T ToValue() => Value;
         public void DoIfHasValue(Action<T> action) { if(HasValue) action(value); }
         public T GetValueOrDefault(Func<T> defaultValue) => HasValue ? value : defaultValue();
     }
     public static class OptionExtensions {
+
         public static Option<T> AsOption<T>(this T value) => new Option<T>(value);
         public static Option<T> ToOption<T>(this T value) where T : class => value == null ? Option<T>.Empty : new Option<T>(value);
         public static Option<T> ToOption<T>(this T? value) where T : struct => value.HasValue ? new Option<T>(value.Value) : Option<T>.Empty;

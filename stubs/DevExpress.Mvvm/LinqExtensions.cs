@@ -30,6 +30,12 @@ namespace DevExpress.Mvvm.Native {
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action) {
             foreach(var item in source) action(item);
         }
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T, int> action) {
+            int index = 0;
+            foreach(var item in source) action(item, index++);
+        }
+        public static IOrderedEnumerable<T> OrderBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector, System.ComponentModel.ListSortDirection direction) =>
+            direction == System.ComponentModel.ListSortDirection.Ascending ? source.OrderBy(keySelector) : source.OrderByDescending(keySelector);
         public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> source) => new ReadOnlyCollection<T>(source.ToList());
         public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> create) {
             TValue value;
@@ -76,6 +82,21 @@ namespace DevExpress.Mvvm.Native {
         /// </summary>
         public static void RemoveMultiple(this IList list, IEnumerable<int> indexes) {
             foreach(var index in indexes.OrderByDescending(x => x)) list.RemoveAt(index);
+        }
+    }
+}
+namespace DevExpress.Mvvm.Native {
+    public static class BoxedValues {
+        public static readonly object True = true;
+        public static readonly object False = false;
+    }
+    public static class FrameworkElementExtensions {
+        /// <summary>
+        /// The element's left edge in its window's coordinates; null when it is not in a window.
+        /// </summary>
+        public static double? GetLeftRelativeToWindow(this System.Windows.FrameworkElement element) {
+            var window = System.Windows.Window.GetWindow(element);
+            return window == null ? (double?)null : element.TransformToAncestor(window).Transform(new System.Windows.Point()).X;
         }
     }
 }

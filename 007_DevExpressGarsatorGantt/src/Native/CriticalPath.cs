@@ -297,7 +297,7 @@ namespace DevExpress.Garsator.Gantt.Native {
         /// nodesCount sizes the bit and value arrays, and both grow on demand if a row handle
         /// exceeds it.
         /// </summary>
-        public static void UpdateCriticalPath(GanttNode rootNode, CriticalPathHighlightMode highlightMode, int nodesCount) {
+        public static void UpdateCriticalPath(this GanttNode rootNode, CriticalPathHighlightMode highlightMode, int nodesCount) {
             CalculateLatestNodesAndReset(rootNode, nodesCount, highlightMode).CreateEnumerator()
                 .ForEach((latestNodes, latestNodesByParent) => {
                     new CriticalPathAlgorythm(latestNodes, latestNodesByParent, nodesCount).CalculateCriticalPath().ForEach((node, connector) => {

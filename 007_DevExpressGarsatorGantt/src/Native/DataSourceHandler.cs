@@ -251,7 +251,7 @@ sealed class DataSourceHandler<T> {
 static class DataSourceHandler {
 	public static DataSourceHandler<T> Handle<T>(Func<ObservablePropertySchemeNode[]> observablePropertyScheme, Action<IList> setDataControllerSource, Func<object, T> createItem, Action<T> attach, Action<T> detach, Action<T, string> update, Func<bool> stopProcessing, Func<object, bool> beginAddFirstItem, Action<ObservableCollection<T>> setCollection) => new DataSourceHandler<T>(observablePropertyScheme, setDataControllerSource, createItem, attach, detach, update, stopProcessing, beginAddFirstItem, setCollection);
 	
-	public static object GetFirstItem(object dataSource) {
+	public static object GetFirstItem(this object dataSource) {
 		if (dataSource == null) return null;
 		var listCollection = dataSource as ICollectionView;
 		if (listCollection != null) return listCollection.Cast<object>().FirstOrDefault();

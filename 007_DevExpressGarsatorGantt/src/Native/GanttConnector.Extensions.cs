@@ -4,7 +4,6 @@ namespace DevExpress.Garsator.Gantt.Native {
     using System.Linq;
     using System.Windows;
     using System.Windows.Media;
-    using DevExpress.Data.Extensions;
     using DevExpress.Mvvm.Gantt;
     using DevExpress.Mvvm.Native;
     using DevExpress.Utils;

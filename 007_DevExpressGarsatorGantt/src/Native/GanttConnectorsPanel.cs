@@ -2,7 +2,6 @@ namespace DevExpress.Garsator.Gantt.Native {
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using DevExpress.Data.Extensions;
     using DevExpress.Mvvm.UI.Native;
     using DevExpress.Utils;
     using DevExpress.Garsator.Gantt;

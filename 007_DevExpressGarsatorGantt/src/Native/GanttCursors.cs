@@ -9,7 +9,6 @@ namespace DevExpress.Garsator.Gantt.Native {
     using DevExpress.Utils;
     using DevExpress.Garsator.Gantt;
     using DevExpress.Garsator.Gantt.Native;
-    using DevExpress.Utils.About;
     public sealed class GanttCursors : ImmutableObject {
         static Cursor LoadCursor(string name) {
             // The cursor is read from an embedded .cur resource named after the cursor.

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Threading;
-using DevExpress.Data.Linq;
 using DevExpress.Data.TreeList;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Gantt;

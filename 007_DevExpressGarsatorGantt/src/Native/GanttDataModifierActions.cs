@@ -8,7 +8,6 @@ namespace DevExpress.Garsator.Gantt.Native {
     using System.Windows.Threading;
     using DevExpress.Data;
     using DevExpress.Mvvm.Native;
-    using DevExpress.Utils.DragDrop.Native;
     using DevExpress.Garsator.Core;
     using DevExpress.Garsator.Grid;
     using DevExpress.Garsator.Core.DragDrop.Native;

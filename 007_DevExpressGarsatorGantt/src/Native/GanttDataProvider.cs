@@ -4,7 +4,6 @@ using DevExpress.Data.TreeList;
 using DevExpress.Data.TreeList.DataHelpers;
 using DevExpress.Mvvm.Native;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.TreeList;
 namespace DevExpress.Garsator.Gantt.Native {
 	/// <summary>
 	/// Tree-list data provider for the Gantt view; it adds mapped nested paths as complex columns

@@ -1,7 +1,6 @@
 using DevExpress.Data;
 using DevExpress.Data.TreeList;
 using DevExpress.Data.TreeList.DataHelpers;
-using DevExpress.Garsator.Grid.TreeList;
 
 namespace DevExpress.Garsator.Gantt.Native;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.TreeList;
 namespace DevExpress.Garsator.Gantt.Native {
 	/// <summary>
 	/// Setters raise change notifications only when the value actually changes, keeping bound print

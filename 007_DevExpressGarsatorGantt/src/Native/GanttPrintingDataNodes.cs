@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using DevExpress.Mvvm.Native;
 using DevExpress.Garsator.Printing;
-using DevExpress.Garsator.Grid.Printing;
 using DevExpress.Garsator.Grid;
 using DevExpress.DalratraPrinting.DataNodes;
 namespace DevExpress.Garsator.Gantt.Native {

@@ -1,5 +1,4 @@
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.TreeList;
 namespace DevExpress.Garsator.Gantt.Native {
 	public sealed class GanttPrintingDataTreeBuilder : TreeListPrintingDataTreeBuilder {
 		public new GanttView View => (GanttView)base.View;

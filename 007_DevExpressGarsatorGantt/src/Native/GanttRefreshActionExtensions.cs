@@ -1,9 +1,7 @@
 namespace DevExpress.Garsator.Gantt.Native {
-	using DevExpress.Data.Async;
 	using DevExpress.Garsator.Editors;
 	using DevExpress.Garsator.Grid;
 	using DevExpress.Garsator.Gantt;
-	using DevExpress.Garsator.Gantt.UI;
 	static class GanttRefreshActionExtensions {
 		public static void Refresh(this GanttRefreshAction action, GanttView view) {
 			// DoRefresh runs before the link sources are updated, so they read the refreshed view.

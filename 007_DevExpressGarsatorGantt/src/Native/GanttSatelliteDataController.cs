@@ -2,7 +2,6 @@ using DevExpress.Data;
 using DevExpress.Data.Access;
 using DevExpress.Mvvm.Native;
 using DevExpress.Utils;
-using DevExpress.Garsator.Data;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Grid.Native;
 using System;

@@ -1,5 +1,4 @@
 using DevExpress.Garsator.Bars;
-using DevExpress.Garsator.Grid.Themes;
 using DevExpress.Mvvm.UI.Native;
 using System;
 using System.Linq;

@@ -158,8 +158,8 @@ namespace DevExpress.Garsator.Gantt.Native {
         /// <summary>
         /// With no limits given, rounding is bounded only by the full DateTime range.
         /// </summary>
-        public static DateTime RoundDateTimeToWorkingTime(this GanttView view, DateTime dateTime, TimeDirection shiftingDirectionIfDurationIsZero, DurationKind? durationKind = null, DateTimeRange? limits = null) {
-            return view.DurationCalculator.RoundDateTimeToWorkingTime(dateTime, shiftingDirectionIfDurationIsZero, durationKind ?? view.TimescaleController.DurationKind, limits ?? new DateTimeRange(DateTime.MinValue, DateTime.MaxValue));
+        public static DateTime RoundDateTimeToWorkingTime(this GanttView view, DateTime dateTime, TimeDirection shiftingDirectionIfDurationIsZero, DurationKind? durationKind = null, DateTimeRange? range = null) {
+            return view.DurationCalculator.RoundDateTimeToWorkingTime(dateTime, shiftingDirectionIfDurationIsZero, durationKind ?? view.TimescaleController.DurationKind, range ?? new DateTimeRange(DateTime.MinValue, DateTime.MaxValue));
         }
 
         // Convenient wrap over `DurationCalculator`.

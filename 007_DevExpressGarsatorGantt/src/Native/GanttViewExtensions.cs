@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
-using DevExpress.Garsator.Data;
 using DevExpress.Garsator.Grid;
 namespace DevExpress.Garsator.Gantt.Native {
 	internal static class GanttViewExtensions {

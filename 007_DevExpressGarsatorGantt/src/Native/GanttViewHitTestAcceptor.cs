@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Garsator.Core.HitTesting;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.HitTest;
 
 namespace DevExpress.Garsator.Gantt.Native {
     static class GanttViewHitTestVisibilityExtensions {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Grid.TreeList;
 
 namespace DevExpress.Garsator.Gantt.Native {
     /// <summary>

@@ -2,7 +2,6 @@ namespace DevExpress.Garsator.Gantt.Native {
 	using System;
 	using System.Windows;
 	using DevExpress.Garsator.Grid;
-	using DevExpress.Garsator.Gantt.UI;
 	static class MappingExtensions {
 		public static string AsPath(this Mapping mapping) {
 			// A converter or empty/dot path cannot be expressed as a plain property path, so null

@@ -10,7 +10,6 @@ namespace DevExpress.Garsator.Gantt.Native {
 	using DevExpress.Utils;
 	using DevExpress.Garsator.Editors;
 	using DevExpress.Garsator.Printing;
-	using DevExpress.Garsator.Printing.BrickCollection;
 
 	using DateTimeRange = DevExpress.Mvvm.DateTimeRange;
 	#endregion

@@ -17,7 +17,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 		public static readonly DependencyProperty IsPrintingProperty;
 		static StripLinesControl() {
 			DependencyPropertyRegistrator<StripLinesControl>.New()
-				.Register(() => IsPrinting, out IsPrintingProperty, false)
+				.Register(d => d.IsPrinting, out IsPrintingProperty, false)
 				;
 		}
 		GanttView View { get { return this.View(); } }
@@ -97,8 +97,8 @@ namespace DevExpress.Garsator.Gantt.Native {
 		public static readonly DependencyProperty ZoomProperty;
 		static StripLinesPanel() {
 			DependencyPropertyRegistrator<StripLinesPanel>.New()
-				.Register(() => FirstVisibleDate, out FirstVisibleDateProperty, default(DateTime), FrameworkPropertyMetadataOptions.AffectsArrange)
-				.Register(() => Zoom, out ZoomProperty, default(TimeSpan), FrameworkPropertyMetadataOptions.AffectsMeasure);
+				.Register(d => d.FirstVisibleDate, out FirstVisibleDateProperty, default(DateTime), FrameworkPropertyMetadataOptions.AffectsArrange)
+				.Register(d => d.Zoom, out ZoomProperty, default(TimeSpan), FrameworkPropertyMetadataOptions.AffectsMeasure);
 		}
 		protected override Size MeasureOverride(Size availableSize) {
 			foreach(StripLineControl child in Children)

@@ -59,12 +59,12 @@ namespace DevExpress.Garsator.Gantt.Native {
 			DependencyPropertyRegistrator<TimescaleRulerControl>.New()
 				.AddOwner(ref TextAlignmentProperty, System.Windows.Controls.TextBlock.TextAlignmentProperty, TextAlignment.Left)
 				.AddOwner(ref StartDateProperty, TimescaleControl.StartDateProperty)
-				.Register(() => TextMargin, out TextMarginProperty)
-				.Register(() => Timescale, out TimescaleProperty, x => x.UpdateVisibility())
-				.Register(() => ShowTicks, out ShowTicksProperty, true)
-				.Register(() => TickBrush, out TickBrushProperty)
-				.Register(() => TickWidth, out TickWidthProperty)
-				.Register(() => TickHeight, out TickHeightProperty)
+				.Register(d => d.TextMargin, out TextMarginProperty)
+				.Register(d => d.Timescale, out TimescaleProperty, x => x.UpdateVisibility())
+				.Register(d => d.ShowTicks, out ShowTicksProperty, true)
+				.Register(d => d.TickBrush, out TickBrushProperty)
+				.Register(d => d.TickWidth, out TickWidthProperty)
+				.Register(d => d.TickHeight, out TickHeightProperty)
 				.OverrideMetadata<DataViewBase>(DataControlBase.ActiveViewProperty, (x, a, newValue) => x.OnActiveViewChanged(newValue));
 		}
 		void OnActiveViewChanged(DataViewBase newValue) {

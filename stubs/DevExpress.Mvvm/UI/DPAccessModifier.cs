@@ -2,7 +2,7 @@
 using System;
 
 namespace DevExpress.Mvvm.UI.Native {
-    public enum MemberVisibility { Public, Internal, Private, Never, NotVisible }
+    public enum MemberVisibility { Public, Internal, Protected, Private, Never, NotVisible }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class DPAccessModifierAttribute : Attribute {
         public DPAccessModifierAttribute() { }

@@ -45,6 +45,35 @@ namespace DevExpress.Mvvm.UI.Native {
         public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<TProperty>> getter, out DependencyProperty property, Action<T> changed) =>
             RegisterCore(NameOf(getter), out property, default(TProperty), Callback(changed), FrameworkPropertyMetadataOptions.None);
 
+        public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> getter, out DependencyProperty property, Action<T> changed) =>
+            RegisterCore(NameOf(getter), out property, default(TProperty), Callback(changed), FrameworkPropertyMetadataOptions.None);
+        static CoerceValueCallback Coerce<TProperty>(Func<T, TProperty, TProperty> coerce) =>
+            coerce == null ? null : new CoerceValueCallback((d, v) => coerce(d as T, (TProperty)v));
+        DependencyPropertyRegistrator<T> RegisterCore<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, PropertyChangedCallback changed, CoerceValueCallback coerce, FrameworkPropertyMetadataOptions options) {
+            property = DependencyProperty.Register(name, typeof(TProperty), typeof(T), new FrameworkPropertyMetadata(defaultValue, options, changed, coerce));
+            return this;
+        }
+        public DependencyPropertyRegistrator<T> Register<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, Action<T> changed, Func<T, TProperty, TProperty> coerce, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) =>
+            RegisterCore(name, out property, defaultValue, Callback(changed), Coerce(coerce), options);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, Action<T, TProperty, TProperty> changed, Func<T, TProperty, TProperty> coerce, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) =>
+            RegisterCore(name, out property, defaultValue, Callback(changed), Coerce(coerce), options);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> getter, out DependencyProperty property, TProperty defaultValue, Action<T, TProperty, TProperty> changed, Func<T, TProperty, TProperty> coerce, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) =>
+            RegisterCore(NameOf(getter), out property, defaultValue, Callback(changed), Coerce(coerce), options);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(Expression<Func<T, TProperty>> getter, out DependencyProperty property, TProperty defaultValue, Action<T> changed, Func<T, TProperty, TProperty> coerce, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) =>
+            RegisterCore(NameOf(getter), out property, defaultValue, Callback(changed), Coerce(coerce), options);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, Func<T, TProperty, TProperty> coerce) =>
+            RegisterCore(name, out property, defaultValue, null, Coerce(coerce), FrameworkPropertyMetadataOptions.None);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, PropertyChangedCallback changed) =>
+            RegisterCore(name, out property, defaultValue, changed, null, FrameworkPropertyMetadataOptions.None);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, PropertyChangedCallback changed, Func<T, TProperty, TProperty> coerce) =>
+            RegisterCore(name, out property, defaultValue, changed, Coerce(coerce), FrameworkPropertyMetadataOptions.None);
+        public DependencyPropertyRegistrator<T> Register<TProperty>(string name, out DependencyProperty property, TProperty defaultValue, PropertyChangedCallback changed, CoerceValueCallback coerce) =>
+            RegisterCore(name, out property, defaultValue, changed, coerce, FrameworkPropertyMetadataOptions.None);
+        public DependencyPropertyRegistrator<T> AddOwner(ref DependencyProperty property, DependencyProperty source) {
+            property = source.AddOwner(typeof(T));
+            return this;
+        }
+
         DependencyPropertyRegistrator<T> RegisterReadOnlyCore<TProperty>(string name, out DependencyPropertyKey key, out DependencyProperty property, TProperty defaultValue, PropertyChangedCallback changed, FrameworkPropertyMetadataOptions options) {
             key = DependencyProperty.RegisterReadOnly(name, typeof(TProperty), typeof(T), Metadata(defaultValue, changed, options));
             property = key.DependencyProperty;
@@ -101,6 +130,13 @@ namespace DevExpress.Mvvm.UI.Native {
         }
         public DependencyPropertyRegistrator<T> OverrideMetadata<TProperty>(DependencyProperty property, TProperty defaultValue, Action<T, TProperty, TProperty> changed, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
             property.OverrideMetadata(typeof(T), Metadata(defaultValue, Callback(changed), options));
+            return this;
+        }
+        /// <summary>
+        /// Fixes the property's default for this type; the value can still be set.
+        /// </summary>
+        public DependencyPropertyRegistrator<T> FixPropertyValue(DependencyProperty property, object value) {
+            property.OverrideMetadata(typeof(T), new FrameworkPropertyMetadata(value));
             return this;
         }
         public DependencyPropertyRegistrator<T> OverrideDefaultStyleKey() {

@@ -6,5 +6,10 @@ namespace DevExpress.Utils {
             unchecked { return (hash1 * 397) ^ hash2; }
         }
         public static int Calculate(int hash1, int hash2, int hash3) => Calculate(Calculate(hash1, hash2), hash3);
+        public static int CalculateGeneric(params object[] values) {
+            int result = 0;
+            foreach(var value in values) result = Calculate(result, value != null ? value.GetHashCode() : NullHash);
+            return result;
+        }
     }
 }

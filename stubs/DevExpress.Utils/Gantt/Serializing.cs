@@ -13,6 +13,7 @@ namespace DevExpress.Utils.Serializing {
     public sealed class DalratraSerializablePropertyAttribute : Attribute {
         public DalratraSerializablePropertyAttribute() : this(DalratraSerializationVisibility.Visible) { }
         public DalratraSerializablePropertyAttribute(DalratraSerializationVisibility visibility) { Visibility = visibility; }
+        public DalratraSerializablePropertyAttribute(bool mergeCollection, bool clearCollection, bool useCreateItem) : this(DalratraSerializationVisibility.Collection) { }
         public DalratraSerializationVisibility Visibility { get; }
     }
     [AttributeUsage(AttributeTargets.Property)]
