@@ -4,17 +4,11 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Aladdin.HASP;
-using Audit.ComponentModel.ObjectBuilder;
 using Audit.Data;
-using Audit.Data.Repositories;
-using Audit.Extensions;
 using DevExpress.Garsator.Core;
 using CalvoMex;
 using CalvoMex.Data;
 using CalvoMex.DRM;
-using CalvoMex.ErrorHandling;
-using CalvoMex.License;
-using MahApps.Metro.Controls;
 using Path = System.IO.Path;
 
 namespace Audit

@@ -1,6 +1,5 @@
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

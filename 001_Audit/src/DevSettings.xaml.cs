@@ -1,23 +1,15 @@
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
-using CalvoMex.EZAnything.Data.Services;
 using System.Windows;
 using DevExpress.Garsator.Core;
-using DevExpress.Garsator.Docking;
 using System;
 using System.Windows.Controls;
 using System.Security.Cryptography.X509Certificates;
 using DevExpress.Garsator.Grid;
 using System.IO.Pipes;
-using CalvoMex.EZAnything.Firmware;
 using MoreLinq;
 using DevExpress.Mvvm;
 using System.Net.Configuration;
-using DevExpress.Garsator.Utils;
-using DevExpress.Mvvm.POCO;
-using Audit.Editors.PropertyGrid;
-using Audit.Editors.PropertyGrid.Types;
-using Audit.Editors.PropertyGrid.View.Interfaces;
 
 namespace Audit
 {

@@ -2,7 +2,6 @@ using Audit.Data.ViewModels;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
 using CalvoMex.EZAnything.Utils;
-using MahApps.Metro;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

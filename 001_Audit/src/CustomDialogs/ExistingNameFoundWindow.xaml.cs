@@ -1,5 +1,4 @@
 using DevExpress.Garsator.Core;
-using MahApps.Metro;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -8,9 +8,6 @@ using CalvoMex.Data;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.DTDAnything;
-using CalvoMex.EZAnything.EZAnything;
-using CalvoMex.Network;
 
 namespace Audit.Data
 {
@@ -68,6 +65,8 @@ namespace Audit.Data
         /// </summary>
         public AuditDataContext(string filepath) : base("Database")
         {
+            // The "Database" connection names data.mdf in |DataDirectory|: the folder of the given file.
+            AppDomain.CurrentDomain.SetData("DataDirectory", Path.GetDirectoryName(Path.GetFullPath(filepath)));
             try
             {
                 // MigrationFlags is static shared state read during migration; the finally block

@@ -5,7 +5,6 @@ using System.Resources;
 using System.Windows;
 using Audit.Data.ImportHolders.Abstract;
 using Audit.Migrations.Interfaces;
-using Audit.Utils;
 using System.Collections.Generic;
 using Audit.Data.ImportHolders;
 

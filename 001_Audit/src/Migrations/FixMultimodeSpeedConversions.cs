@@ -10,9 +10,9 @@ using System.Windows.Controls;
 using Audit.Data.ImportHolders;
 using Audit.Data.ImportHolders.Abstract;
 using Audit.Data;
+using CalvoMex.EZAnything.Data;
 using Audit.Migrations.CustomDialogs;
 using Audit.Migrations.Interfaces;
-using Audit.Utils;
 
 namespace Audit.Migrations
 {
@@ -106,7 +106,7 @@ namespace Audit.Migrations
                 string type = holder["EZDevice_Type"].Value;
                 string typeStr = holder["Type"].Value;
 
-                if (type == nameof(EZTrackType.EZEnergy) && typeStr == nameof(Measurement.MeasurementType.Speed))
+                if (type == nameof(DeviceType.EZEnergy) && typeStr == nameof(MeasurementType.Speed))
                 {
                     if (updateStrategy == FixMultimodeSpeedConversionDialog.SelectionResult.UseThreshold)
                     {
@@ -114,7 +114,7 @@ namespace Audit.Migrations
                         if (Convert.ToDouble(rawValue) > maxAngle)
                             continue;   //Skip this change, since it's probably a true linear speed
                     }
-                    holder["Type"].Value = nameof(Measurement.MeasurementType.AngularSpeed); //We apply the update
+                    holder["Type"].Value = nameof(MeasurementType.AngularSpeed); //We apply the update
                 }
             }
         }

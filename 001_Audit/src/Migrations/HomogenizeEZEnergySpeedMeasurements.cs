@@ -8,10 +8,10 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using Audit.Data;
+using CalvoMex.EZAnything.Data;
 using Audit.Data.ImportHolders.Abstract;
 using Audit.Data.Constants;
 using Audit.Data.ImportHolders;
-using Audit.Utils;
 using Audit.Migrations.Interfaces;
 using Audit.Migrations.CustomDialogs;
 
@@ -89,8 +89,8 @@ namespace Audit.Migrations
             {
                 if (!(holder is MeasurementHolder))
                     continue;
-                if (holder["Type"].Value == nameof(Measurement.MeasurementType.Speed))
-                    holder["Type"].Value = nameof(Measurement.MeasurementType.LinearSpeed);
+                if (holder["Type"].Value == nameof(MeasurementType.Speed))
+                    holder["Type"].Value = nameof(MeasurementType.LinearSpeed);
             }
             #endregion
             #region Homogenize
@@ -99,22 +99,22 @@ namespace Audit.Migrations
             {
                 if (!(holder is MeasurementHolder))
                     continue;
-                if (holder["EZDevice_Type"].Value != nameof(EZTrackType.EZEnergy))
+                if (holder["EZDevice_Type"].Value != nameof(DeviceType.EZEnergy))
                     continue;
 
                 //Neither older databases nor INSPECTION log imports have the radius, manually set to 1.  The radius field may be present and set to null.
                 switch (holder["Type"].Value)
                 {
-                    case nameof(Measurement.MeasurementType.LinearSpeed):
-                    case nameof(Measurement.MeasurementType.Energy):
-                    case nameof(Measurement.MeasurementType.AngularSpeed):
-                    case nameof(Measurement.MeasurementType.Angle):
+                    case nameof(MeasurementType.LinearSpeed):
+                    case nameof(MeasurementType.Energy):
+                    case nameof(MeasurementType.AngularSpeed):
+                    case nameof(MeasurementType.Angle):
                         if (string.IsNullOrEmpty(holder["Radius"].Value))
                             holder["Radius"].Value = $"{1.0}";
                         break;
                 }
 
-                if (holder["Type"].Value != nameof(Measurement.MeasurementType.LinearSpeed))
+                if (holder["Type"].Value != nameof(MeasurementType.LinearSpeed))
                     continue;
 
                 //Scale Speeds
@@ -132,7 +132,7 @@ namespace Audit.Migrations
                 if (rawLowestClosedValue.Value != $"{MeasurementConstants.DefaultSpeedLowestClosedValue}")
                     rawLowestClosedValue.Value = $"{Math.Round(double.Parse(rawLowestClosedValue.Value) * coeff, 1)}";
 
-                holder["Type"].Value = nameof(Measurement.MeasurementType.AngularSpeed);
+                holder["Type"].Value = nameof(MeasurementType.AngularSpeed);
             }
             #endregion
             #endregion
@@ -145,8 +145,8 @@ namespace Audit.Migrations
             {
                 if (!(holder is MeasurementHolder))
                     continue;
-                if (holder["Type"].Value == nameof(Measurement.MeasurementType.LinearSpeed))
-                    holder["Type"].Value = nameof(Measurement.MeasurementType.Speed);
+                if (holder["Type"].Value == nameof(MeasurementType.LinearSpeed))
+                    holder["Type"].Value = nameof(MeasurementType.Speed);
             }
             #endregion
         }

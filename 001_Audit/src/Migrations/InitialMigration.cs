@@ -49,9 +49,9 @@ namespace Audit.Migrations
                     Id = c.Guid(nullable: false, identity: false),
                     CompleteMeasurementId = c.Guid(nullable: false),
                     RawValue = c.Double(nullable: false),
-                    EvaluationValue = c.Double(nullable: false),
+                    Time = c.Double(nullable: false),
                     DeviceName = c.String(maxLength: 4000),
-                    DeviceType = c.Int(nullable: false),
+                    Type = c.Int(nullable: false),
                 })
                 .PrimaryKey(t => t.Id)
                 .ForeignKey("dbo.CompleteMeasurements", t => t.CompleteMeasurementId, cascadeDelete: true)
@@ -73,8 +73,8 @@ namespace Audit.Migrations
                     IsAssumedClosed = c.Boolean(nullable: false),
                     EZDevice_Serial = c.String(maxLength: 4000),
                     EZDevice_Type = c.Int(nullable: false),
-                    RawHighestUnclosedAverageValue = c.Double(nullable: false),
-                    RawLowestClosedAverageValue = c.Double(nullable: false),
+                    RawHighestUnclosedValue = c.Double(nullable: false),
+                    RawLowestClosedValue = c.Double(nullable: false),
                     Location_Id = c.Guid(),
                 })
                 .PrimaryKey(t => t.Id)

@@ -6,7 +6,6 @@ using Audit.Data.Constants;
 using Audit.Data.ImportHolders;
 using Audit.Data.ImportHolders.Abstract;
 using Audit.Migrations.Interfaces;
-using Audit.Utils;
 
 namespace Audit.Migrations
 {

@@ -43,7 +43,7 @@ namespace Audit.Templetes
                     units = App.SessionSettings.PressureUnits;
                 }
                 double Value;
-                string strUnits = Utility.GetUnitAbbrevation(units);
+                string strUnits = Audit.Utility.GetUnitAbbrevation(units);
                 deviceMode = (DeviceMode) values [ 2 ];
                 // A failed parse leaves Value at 0, so an unparsable reading shows as zero in the
                 // chosen unit rather than blank.

@@ -2,7 +2,6 @@ using Audit.Data.ViewModels;
 using DevExpress.Mvvm;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
-using CalvoMex.EZAnything.Util;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

@@ -13,7 +13,6 @@ namespace Audit.Data.ViewModels
     using DevExpress.Garsator.Core;
     using CalvoMex.EZAnything.Data;
     using CalvoMex.EZAnything.Data.Models;
-    using CalvoMex.EZAnything.Data.ViewModels;
     using CalvoMex.MVVM;
 
     /// <summary>
@@ -680,7 +679,7 @@ namespace Audit.Data.ViewModels
             {
                 if (exp != null)
                 {
-                    result = Result.RESULT_SUCCESS;
+                    result = Result.Ok;
                 }
                 else
                 {
@@ -695,13 +694,13 @@ namespace Audit.Data.ViewModels
                         Locations.Add(l); 
                         OnPropertyChanged("UpdateDatabase");
                     });
-                    result = Result.RESULT_SUCCESS;
+                    result = Result.Ok;
                 }
 
             }
             catch
             {
-                result = Result.RESULT_FAILURE;
+                result = Result.Fail;
             }
 
             return result;
@@ -774,7 +773,7 @@ namespace Audit.Data.ViewModels
                             // that changes should be saved. No property of that name exists here.
                             this.OnPropertyChanged("UpdateDatabase");
                         });
-                        return Result.RESULT_SUCCESS;
+                        return Result.Ok;
                     }
                     else
                     {
@@ -812,26 +811,26 @@ namespace Audit.Data.ViewModels
 
                                 }));
 
-                                return Result.RESULT_SUCCESS;
+                                return Result.Ok;
 
                             }
                             else
                             {
                                 Application.Current.Dispatcher.Invoke(() => { DXMessageBox.Show("Please add a vehicle to proceed.", "No Active Vehicle (01)", MessageBoxButton.OK, MessageBoxImage.Hand); });
-                                return Result.RESULT_FAILURE;
+                                return Result.Fail;
                             }
                         }
                         else
                         {
                             Application.Current.Dispatcher.Invoke(() => { DXMessageBox.Show("Please add a vehicle to proceed.", "No Active Vehicle (01)", MessageBoxButton.OK, MessageBoxImage.Hand); });
-                            return Result.RESULT_FAILURE;
+                            return Result.Fail;
                         }
                     }
                 }
                 else
                 {
                     Application.Current.Dispatcher.Invoke(() => { DXMessageBox.Show("Please add a vehicle to proceed.", "No Active Vehicle (02)", MessageBoxButton.OK, MessageBoxImage.Hand); });
-                    return Result.RESULT_FAILURE;
+                    return Result.Fail;
                 }
             });
         }

@@ -28,7 +28,6 @@ using DevExpress.Garsator.Editors;
 using CalvoMex.Data;
 using Audit.Data.Events;
 using System.Diagnostics;
-using MahApps.Metro.Controls;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Data.Entity;
-using CalvoMex.EZAnything.Data.Context;
 using CalvoMex.EZAnything.Data.Models;
 
 namespace Audit.Data.ViewModels

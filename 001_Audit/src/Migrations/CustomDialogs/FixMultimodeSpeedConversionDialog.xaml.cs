@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using DevExpress.Garsator.Core;
-using Audit.DXSplashScreen;
 
 namespace Audit.Migrations.CustomDialogs
 {

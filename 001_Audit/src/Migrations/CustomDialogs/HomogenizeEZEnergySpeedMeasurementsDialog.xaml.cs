@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Navigation;
 using DevExpress.Garsator.Core;
-using Audit.DXSplashScreen;
 
 namespace Audit.Migrations.CustomDialogs
 {

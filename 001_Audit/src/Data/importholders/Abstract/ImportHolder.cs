@@ -117,6 +117,33 @@ namespace Audit.Data.ImportHolders.Abstract
 
         #endregion Private Classes
 
+        #region Field Indexes
+
+        /// <summary>
+        /// Import columns that migrations add to every holder, after the columns named in InitialMigration.
+        /// </summary>
+        public enum GenericFieldIndex
+        {
+            Radius = 17,
+        }
+
+        /// <summary>
+        /// Import columns that migrations add to location holders, after the columns named in InitialMigration.
+        /// </summary>
+        public enum LocationFieldIndex
+        {
+            LowestClosedEnergySpeed = 9,
+        }
+
+        /// <summary>
+        /// The field index member with this id; its name is the holder field it fills.
+        /// </summary>
+        public static FieldInfo GetFieldById(int id) =>
+            new[] { typeof(GenericFieldIndex), typeof(LocationFieldIndex) }.SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static))
+                                                                          .First(f => (int)f.GetValue(null) == id);
+
+        #endregion Field Indexes
+
         #region Private Properties
 
         private Dictionary<int, ImportValue> ImportedData { get; } = new Dictionary<int, ImportValue>();
