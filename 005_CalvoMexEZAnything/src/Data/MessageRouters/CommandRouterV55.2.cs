@@ -486,7 +486,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                     Measurement meas = Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
                     // Dispatcher.Invoke blocks until the UI thread has applied the raw values and
                     // raised "DoorClosed", so DoorClosed is set to true before the reset below.
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                    OnUiThread(new Action(() =>
                     {
                         meas.RawAverageValue = averageGapValue;
                         meas.RawHighestUnclosedValue = closedSpeedValueHighest;
@@ -652,7 +652,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                     // Dispatcher.Invoke blocks this thread until the UI thread has run the update,
                     // so DoorClosed is true while listeners handle the "DoorClosed" event and only
                     // then reset below.
-                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    OnUiThread(() =>
                     {
                         meas.RawAverageValue = averageGapValue;
                         meas.RawHighestUnclosedValue = closedSpeedValueHighest;

@@ -1,14 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.ObjectModel;
-using System.Windows;
-using CalvoMex.EZAnything.Data.DataAccess.SQLite;
-using CalvoMex.EZAnything.Data.MessageRouters.Messages;
 using CalvoMex.EZAnything.Data.Models;
 using CalvoMex.EZAnything.Log;
-using CalvoMex.EZAnything.Utils.Conversions;
-using CalvoMex.EZAnything.Utils.Events;
-using CalvoMex.EZAnything.Utils.Extensions;
 using System.Runtime.Remoting.Channels;
 
 namespace CalvoMex.EZAnything.Data.MessageRouters
@@ -120,7 +114,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                             // In Manual mode the session ends as soon as the reading arrives,
                             // without waiting for a door-closed message.
                             Device.OnDownloadDataReady(this, new DownloadDataReadyArgs(measure, true, new EZSimpleDevice(ref Device)));
-                            Application.Current.Dispatcher.Invoke(delegate
+                            OnUiThread(delegate
                             {
                             });
                             Device.FirePropertyChanged("SessionEnd");
@@ -134,7 +128,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                     Measurement meas = (Measurement)Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
                     // The fields are updated on the UI thread, probably because listeners are
                     // bound to them. This runs outside measurementLock.
-                    Application.Current.Dispatcher.Invoke(delegate
+                    OnUiThread(delegate
                     {
                         meas.RawAverageValue = AGValue;
 
@@ -165,7 +159,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                     {
                         
                         Device.OnDownloadDataReady(this, new DownloadDataReadyArgs(meas, true, new EZSimpleDevice(ref Device)));
-                        Application.Current.Dispatcher.Invoke(delegate
+                        OnUiThread(delegate
                         {
                            Device.SessionActive= false;
                         });
@@ -278,7 +272,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                 {
                     //Door has closed, take the last measurement and update it
                     Measurement meas = (Measurement)Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
-                    Application.Current.Dispatcher.Invoke(delegate
+                    OnUiThread(delegate
                     {
                         meas.RawAverageValue = AverageGapValue;
 

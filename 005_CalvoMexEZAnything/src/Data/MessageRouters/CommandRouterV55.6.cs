@@ -113,29 +113,36 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                 return;
             device.DeviceUnits = (EZUnits)message.DataBytes[0];
             device.DeviceUnitsMode = message.DataBytes[1];
+            device.UnitsOfMeasurement = Utils.Utility.GetUnitOfMeasurementFromEZUnit(device.DeviceUnits, device.Type);
         }
 
         /// <summary>
         /// A tolerance or angle the device reports, in the form the message builder sends it:
-        /// hundredths for EZEnergy outside Speed mode and for EZKinetic, whole numbers otherwise.
+        /// limits in hundredths for EZEnergy outside Speed mode and for EZKinetic; gap tolerance
+        /// and radius in hundredths for both in any mode; the speed angle in hundredths for
+        /// EZEnergy; the maximum angle in tenths or, before that firmware, hundredths; whole
+        /// numbers otherwise.
         /// </summary>
         public void ParseDeviceChangeOfSettings(EssentialMessage message, EZDevice device)
         {
             if (message.MesType == MessageType.Reply)
                 return;
             double value = BitConverter.ToInt16(message.DataBytes, 0);
-            if ((device.Type == DeviceType.EZEnergy && device.Mode != DeviceMode.Speed) || device.Type == DeviceType.EZKinetic)
-                value /= 100.0;
+            bool energy = device.Type == DeviceType.EZEnergy || device.Type == DeviceType.EZKinetic;
+            double limits = (device.Type == DeviceType.EZEnergy && device.Mode != DeviceMode.Speed) || device.Type == DeviceType.EZKinetic ? 100.0 : 1.0;
             switch (message.Command)
             {
-                case "UT": device.UpperTolerance = value; break;
-                case "UW": device.UpperWarning = value; break;
-                case "LT": device.LowerTolerance = value; break;
-                case "LW": device.LowerWarning = value; break;
-                case "GT": device.GapTolerance = value; break;
-                case "MA": device.MaxAngle = value; break;
-                case "CR": device.RadiusofCurvature = value; break;
-                case "AS": device.AngleForSpeed = value; break;
+                case "UT": device.UpperTolerance = value / limits; break;
+                case "UW": device.UpperWarning = value / limits; break;
+                case "LT": device.LowerTolerance = value / limits; break;
+                case "LW": device.LowerWarning = value / limits; break;
+                case "GT": device.GapTolerance = energy ? value / 100.0 : value; break;
+                case "CR": device.RadiusofCurvature = energy ? value / 100.0 : value; break;
+                case "AS": device.AngleForSpeed = device.Type == DeviceType.EZEnergy ? value / 100.0 : value; break;
+                case "MA":
+                    device.MaxAngle = !energy ? value
+                        : value / (device.FirmwareAt(FirmwareMilestone.ToleranceData_SentAsInt32X100) ? 10.0 : 100.0);
+                    break;
             }
         }
 
@@ -145,7 +152,9 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
 
         /// <summary>
         /// A speed measurement: current speed, highest and lowest closing speed and average gap
-        /// (16-bit values at 8, 12, 16 and 20), then the LEDs at 24.
+        /// (16-bit values at 8, 12, 16 and 20), then the LEDs at 24 (1 green, 10 yellow, 100 red,
+        /// 111 all, each also plus 1000). A zero speed tells that the door closed: the gap values
+        /// go to the last reading, as in the other value parsers.
         /// </summary>
         public void ParseSpeedValue(EssentialMessage message, EZDevice device)
         {
@@ -156,9 +165,30 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
             short gap = BitConverter.ToInt16(data, 20);
             if (gap == 999)
                 gap = 0;
+            switch (BitConverter.ToInt16(data, 24) % 1000)
+            {
+                case 0: device.Leds = LedState.None; break;
+                case 1: device.Leds = LedState.Green; break;
+                case 10: device.Leds = LedState.Yellow; break;
+                case 100: device.Leds = LedState.Red; break;
+                case 111: device.Leds = LedState.All; break;
+            }
             device.IsCurrentlyMeasuring = false;
             if (current == 0)
+            {
+                var closed = device.Measurements.LastOrDefault(m => m.Id == device.lastSpeedMeasurementId);
+                if (closed == null)
+                    return;
+                closed.RawAverageValue = gap;
+                closed.RawHighestUnclosedValue = highest;
+                closed.RawLowestClosedValue = lowest;
+                closed.Leds = device.Leds;
+                closed.IsClosed = true;
+                device.DoorClosed = true;
+                device.OnMeasurement(this, new CalvoMex.EZAnything.MeasurementEventArgs(closed, "DoorClosed", new EZSimpleDevice(device)));
+                device.DoorClosed = false;
                 return;
+            }
             lock (EZDevice.measurementLock)
             {
                 var measurement = new Measurement(current, highest, lowest, gap, MeasurementType.Speed, new EZSimpleDevice(device),
@@ -192,13 +222,26 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
         }
 
         /// <summary>
-        /// Arm encoders: logged for the arm driver, which reads them from the log stream.
+        /// Arm encoders: the three joint angles in radians (floats from data byte 0) and the base
+        /// the arm sits on (byte 12); the long form adds the laser distance (float from byte 13).
+        /// The arm driver takes them as a measurement.
         /// </summary>
         public void ParseArmEncoders(EssentialMessage message, EZDevice device)
         {
             if (message.MesType == MessageType.Reply)
                 return;
-            EZLogger.LogIt(EZLogger.EZLoggerTypes.MeasurementMessage, $"{device.Name} encoders", message.DataBytes);
+            var data = message.DataBytes;
+            var measurement = new Measurement(0, MeasurementType.Position, new EZSimpleDevice(device), device.Location, Guid.Empty, 0, device.Leds, null, null)
+            {
+                Encoder1 = BitConverter.ToSingle(data, 0),
+                Encoder2 = BitConverter.ToSingle(data, 4),
+                Encoder3 = BitConverter.ToSingle(data, 8),
+                BaseID = data[12],
+                LaserDistance = data.Length >= 17 ? BitConverter.ToSingle(data, 13) : double.NaN,
+            };
+            EZLogger.LogIt(EZLogger.EZLoggerTypes.MeasurementMessage, $"{device.Name} encoders", data);
+            device.MostRecentMeas = measurement;
+            device.OnMeasurement(this, new CalvoMex.EZAnything.MeasurementEventArgs(measurement, "New", new EZSimpleDevice(device)));
         }
 
         #endregion

@@ -326,7 +326,7 @@ namespace CalvoMex.EZAnything.Data.Models
     public bool IsUARTEnabled
     {
       get => this._isUARTEnabled;
-      private set => this.SetValue(ref this._isUARTEnabled, value, propertyName: nameof(IsUARTEnabled));
+      private set => this.SetValue(ref this._isUARTEnabled, value, field: nameof(IsUARTEnabled));
     }
 
     /// <summary>
@@ -619,7 +619,7 @@ namespace CalvoMex.EZAnything.Data.Models
 
         // The local field is updated after the setting, so bound views see the change only once
         // the setting write has succeeded.
-        this.SetValue(ref sendImages, value, propertyName: nameof(SendImages));
+        this.SetValue(ref sendImages, value, field: nameof(SendImages));
       }
     }
 

@@ -85,7 +85,7 @@ namespace CalvoMex.EZAnything.Data.Models
         [NotMapped]
         public double Encoder3 { get; set; }
         [NotMapped]
-        public int BaseID { get; set; }
+        public double BaseID { get; set; }
 
         // Window friction readings.
         [NotMapped]
