@@ -75,13 +75,41 @@ namespace DevExpress.Data.TreeList.DataHelpers {
     public partial class TreeListUnboundDataHelper : TreeListDataHelperBase { }
 }
 namespace DevExpress.Garsator.Grid {
+    /// <summary>
+    /// A node's children; adding a node makes this node its parent.
+    /// </summary>
+    public class TreeListNodeCollection : Collection<TreeListNode> {
+        readonly TreeListNode owner;
+        public TreeListNodeCollection(TreeListNode owner) { this.owner = owner; }
+        protected override void InsertItem(int index, TreeListNode item) {
+            base.InsertItem(index, item);
+            owner.NodesCore.Insert(index, item);
+            item.ParentNodeCore = owner;
+            item.Level = owner.Level + 1;
+        }
+        protected override void RemoveItem(int index) {
+            this[index].ParentNodeCore = null;
+            owner.NodesCore.RemoveAt(index);
+            base.RemoveItem(index);
+        }
+        protected override void SetItem(int index, TreeListNode item) {
+            RemoveItem(index);
+            InsertItem(index, item);
+        }
+        protected override void ClearItems() {
+            foreach(var item in this) item.ParentNodeCore = null;
+            owner.NodesCore.Clear();
+            base.ClearItems();
+        }
+    }
     public struct RowHandle {
         public RowHandle(int value) { Value = value; }
         public int Value { get; }
     }
     public partial class TreeListNode {
         public TreeListDataControllerBase Controller { get; protected set; }
-        public IList<TreeListNode> Nodes => NodesCore.Cast<TreeListNode>().ToList();
+        TreeListNodeCollection nodes;
+        public TreeListNodeCollection Nodes => nodes ?? (nodes = new TreeListNodeCollection(this));
         public TreeListNode ParentNode => ParentNodeCore as TreeListNode;
         public int RowHandle => RowHandleCore;
         public int VisibleIndex => VisibleIndexCore;
