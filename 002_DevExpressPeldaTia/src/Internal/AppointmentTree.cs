@@ -41,14 +41,13 @@ namespace DevExpress.PeldaTia.Internal {
 				OccurrenceAdded(this, new OccurrenceCacheEventArgs(occurrence));
 		}
 		public void RemoveOccurrence(Appointment occurrence) {
-			foreach (Dictionary<int, Appointment> series in cache.Values) {
-				int key = series.FirstOrDefault(x => ReferenceEquals(x.Value, occurrence)).Key;
-				if (series.ContainsKey(key) && ReferenceEquals(series[key], occurrence)) {
-					series.Remove(key);
-					RaiseRemoved(occurrence);
-					return;
-				}
-			}
+			foreach (Dictionary<int, Appointment> series in cache.Values)
+				foreach (KeyValuePair<int, Appointment> pair in series)
+					if (ReferenceEquals(pair.Value, occurrence)) {
+						series.Remove(pair.Key);
+						RaiseRemoved(occurrence);
+						return;
+					}
 		}
 		public void RemoveOccurrences(object recurrenceInfoId) {
 			Dictionary<int, Appointment> series;
