@@ -103,6 +103,10 @@ namespace DevExpress.PeldaTia {
 			System.Reflection.PropertyInfo property = obj.GetType().GetProperty(propertyName);
 			if (property == null || !property.CanWrite)
 				return;
+			if (value is DBNull)
+				value = null;
+			if (value == null && property.PropertyType.IsValueType && Nullable.GetUnderlyingType(property.PropertyType) == null)
+				value = Activator.CreateInstance(property.PropertyType);
 			if (value != null && !property.PropertyType.IsInstanceOfType(value)) {
 				Type target = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
 				value = target.IsEnum ? Enum.ToObject(target, value) : Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);

@@ -45,6 +45,33 @@ namespace Tests.PeldaTia {
 			table.Rows[0]["Subject"] = "Door gap audit (moved)";
 			Assert.Equal("Door gap audit (moved)", storage.Appointments.Items.Single(x => Equals(x.Id, 1)).Subject);
 		}
+		public class AuditRow {
+			public int Id { get; set; }
+			public string Subject { get; set; }
+			public DateTime Start { get; set; }
+			public DateTime End { get; set; }
+		}
+		[Fact]
+		public void StorageBoundToAListAddsAndRemovesTheRowsOfItsAppointments() {
+			DateTime day = new DateTime(2026, 3, 2);
+			System.ComponentModel.BindingList<AuditRow> rows = new System.ComponentModel.BindingList<AuditRow> {
+				new AuditRow { Id = 1, Subject = "Door 1", Start = day.AddHours(8), End = day.AddHours(9) }
+			};
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Appointments.Mappings.AppointmentId = "Id";
+			storage.Appointments.Mappings.Subject = "Subject";
+			storage.Appointments.Mappings.Start = "Start";
+			storage.Appointments.Mappings.End = "End";
+			storage.Appointments.DataSource = rows;
+
+			rows.Add(new AuditRow { Id = 2, Subject = "Door 2", Start = day.AddHours(10), End = day.AddHours(11) });
+			storage.Appointments.Add(storage.CreateAppointment(AppointmentType.Normal, day.AddHours(14), TimeSpan.FromHours(1), "Door 3"));
+			storage.Appointments.Remove(storage.Appointments.Items.Single(x => Equals(x.Id, 1)));
+
+			Assert.Equal(new[] { "Door 2", "Door 3" }, rows.Select(x => x.Subject).ToArray());
+			Assert.Equal(new[] { "Door 2", "Door 3" }, storage.Appointments.Items.Select(x => x.Subject).ToArray());
+			Assert.Equal(day.AddHours(15), rows[1].End);
+		}
 		[Fact]
 		public void ReminderOfAnAppointmentDueInThePastRaisesAnAlert() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
