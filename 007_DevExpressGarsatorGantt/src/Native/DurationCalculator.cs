@@ -16,16 +16,30 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// </summary>
 		const int MaxSearchDays = 366 * 100;
 		static readonly TimeSpanRange[] WholeDay = { new TimeSpanRange(TimeSpan.Zero, TimeSpanExtensions.OneDay) };
-		readonly WorkdayRule[] workdayRules;
-		readonly KeyValuePair<RecurrenceBase, TimeSpanRange[]>[] workingTimeRules;
+		readonly Func<int, bool> isWorkday;
+		readonly Func<int, TimeSpanRange[]> workingTime;
 		readonly int minDay = DateTime.MinValue.DaysFloor();
 		readonly int maxDay = DateTime.MaxValue.DaysFloor();
 
-		public DurationCalculator(IEnumerable<WorkdayRule> workdayRules, IEnumerable<WorkingTimeRule> workingTimeRules) {
-			this.workdayRules = workdayRules.ToArray();
-			this.workingTimeRules = workingTimeRules
-				.Select(x => new KeyValuePair<RecurrenceBase, TimeSpanRange[]>(x.CoercedRecurrence(), ToIntervals(x.WorkingTime)))
-				.ToArray();
+		public DurationCalculator(IEnumerable<WorkdayRule> workdayRules, IEnumerable<WorkingTimeRule> workingTimeRules)
+			: this(workdayRules.Select(x => new KeyValuePair<RecurrenceBase, bool>(x.CoercedRecurrence(), x.IsWorkday)).ToArray(),
+				   workingTimeRules.Select(x => new KeyValuePair<RecurrenceBase, TimeSpanRange[]>(x.CoercedRecurrence(), ToIntervals(x.WorkingTime))).ToArray()) {
+		}
+		DurationCalculator(KeyValuePair<RecurrenceBase, bool>[] workdayRules, KeyValuePair<RecurrenceBase, TimeSpanRange[]>[] workingTimeRules)
+			: this(day => LastMatch(workdayRules, day, true), day => LastMatch(workingTimeRules, day, WholeDay)) {
+		}
+		/// <summary>
+		/// Takes the day rules as functions of the day number (see DateTimeExtensions.DaysFloor).
+		/// </summary>
+		internal DurationCalculator(Func<int, bool> isWorkday, Func<int, IEnumerable<TimeSpanRange>> workingTime) {
+			this.isWorkday = isWorkday;
+			this.workingTime = day => ToIntervals(workingTime(day));
+		}
+		static T LastMatch<T>(KeyValuePair<RecurrenceBase, T>[] rules, int day, T defaultValue) {
+			var result = defaultValue;
+			foreach(var rule in rules)
+				if(rule.Key.ContainsDay(day)) result = rule.Value;
+			return result;
 		}
 		/// <summary>
 		/// Merges overlapping ranges through the time line, so each hour counts once.
@@ -38,18 +52,8 @@ namespace DevExpress.Garsator.Gantt.Native {
 				.Select(x => new TimeSpanRange(x.Range.Start, x.Range.End))
 				.ToArray();
 		}
-		bool IsWorkday(int day) {
-			bool result = true;
-			foreach(var rule in workdayRules)
-				if(rule.CoercedRecurrence().ContainsDay(day)) result = rule.IsWorkday;
-			return result;
-		}
-		TimeSpanRange[] WorkingTime(int day) {
-			var result = WholeDay;
-			foreach(var rule in workingTimeRules)
-				if(rule.Key.ContainsDay(day)) result = rule.Value;
-			return result;
-		}
+		bool IsWorkday(int day) => isWorkday(day);
+		TimeSpanRange[] WorkingTime(int day) => workingTime(day);
 		/// <summary>
 		/// The parts of the day that count under the kind, as absolute ranges in order.
 		/// </summary>

@@ -205,14 +205,15 @@ namespace DevExpress.Garsator.Gantt.Native {
 		/// start-to-finish give the finish, and the start is found back from the duration. With
 		/// several links the latest wins; with none the node keeps its start.
 		/// </summary>
-		internal static DateTime? ScheduledStart(GanttView view, GanttNode node) {
+		internal static DateTime? ScheduledStart(DurationCalculator calculator, GanttNode node) {
 			DateTime? result = null;
 			foreach(var link in node.IncomingConnectors.Where(x => x.IsLoaded)) {
 				var predecessor = link.BeginNode.Match(_ => null, x => x);
 				if(predecessor?.StartDate == null || predecessor.FinishDate == null) continue;
 				var from = link.LinkType.MatchFrom(predecessor.StartDate.Value, predecessor.FinishDate.Value);
-				var bound = view.AddDuration(from, link.Lag, TimeDirection.Forward, false, DurationKind.WithoutHolidaysAndNonworkingTime);
-				var start = link.LinkType.MatchTo(bound, view.TaskStartDate(node.Duration, bound));
+				var bound = calculator.AddDuration(from, link.Lag, TimeDirection.Forward, false, DurationKind.WithoutHolidaysAndNonworkingTime);
+				// A bound finish gives the start the way TaskStartDate does: the duration back from it.
+				var start = link.LinkType.MatchTo(bound, calculator.AddDuration(bound, -node.Duration, TimeDirection.Forward, false, DurationKind.WithoutHolidaysAndNonworkingTime));
 				result = result == null ? start : result.Value.Max(start);
 			}
 			return result;
@@ -237,7 +238,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				if(!Visit(node)) return false;
 			order.Reverse();
 			foreach(var node in order) {
-				var start = ScheduledStart(view, node);
+				var start = ScheduledStart(view.DurationCalculator, node);
 				if(start == null || start == node.StartDate) continue;
 				bool allow = true;
 				view.RaiseQueryAllowScheduleTask(node, ref allow);
