@@ -25,10 +25,13 @@ namespace Tests.PeldaTia {
 			source.Appointments.Add(daily.FindException(2));
 
 			SchedulerDataStorage target = SchedulerDataStorage.CreateWithoutTimers();
-			using (MemoryStream stream = new MemoryStream()) {
-				source.ExportToICalendar(stream);
-				stream.Position = 0;
-				target.ImportFromICalendar(stream);
+			string path = Path.GetTempFileName();
+			try {
+				source.ExportToICalendar(path);
+				target.ImportFromICalendar(path);
+			}
+			finally {
+				File.Delete(path);
 			}
 
 			Appointment copy = target.Appointments.Items.Single(x => x.Type == AppointmentType.Normal);
