@@ -298,9 +298,22 @@ namespace DevExpress.Garsator.Grid {
         public int TotalNodesCount => DataProviderBase?.Controller?.TotalNodesCount ?? 0;
         public object HeadersData { get; set; }
         public static readonly DependencyProperty PrintAutoWidthProperty = DependencyProperty.Register("PrintAutoWidth", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
-        public TreeListNode GetNodeByRowHandle(int rowHandle) => null;
-        public TreeListNode GetNodeByVisibleIndex(int visibleIndex) => null;
-        public TreeListNode GetNodeByContent(object content) => null;
+        /// <summary>
+        /// Every node under the data provider's root, depth first.
+        /// </summary>
+        IEnumerable<TreeListNode> AllNodes() {
+            var root = DataProviderBase?.RootNode;
+            if(root == null) yield break;
+            var stack = new Stack<TreeListNode>(root.Nodes.Reverse());
+            while(stack.Count > 0) {
+                var node = stack.Pop();
+                yield return node;
+                foreach(var child in node.Nodes.Reverse()) stack.Push(child);
+            }
+        }
+        public TreeListNode GetNodeByRowHandle(int rowHandle) => AllNodes().FirstOrDefault(x => x.RowHandleCore == rowHandle);
+        public TreeListNode GetNodeByVisibleIndex(int visibleIndex) => AllNodes().FirstOrDefault(x => x.VisibleIndexCore == visibleIndex);
+        public TreeListNode GetNodeByContent(object content) => AllNodes().FirstOrDefault(x => Equals(x.Content, content));
         public RowData GetRowData(int rowHandle) => null;
         public FrameworkElement GetRowElementByRowHandle(int rowHandle) => null;
         public virtual bool CanDeleteFocusedRow() => FocusedNode != null;

@@ -39,6 +39,8 @@ namespace Tests.Gantt {
             Assert.Equal(Monday.AddHours(10), calculator.AddDuration(Friday.AddHours(15), TimeSpan.FromHours(4), TimeDirection.Backward, false, Working));
             Assert.Equal(Monday.AddHours(8), calculator.AddDuration(Monday.AddHours(12), TimeSpan.FromHours(-4), TimeDirection.Forward, false, Working));
             Assert.Equal(Friday.AddHours(16), calculator.AddDuration(Monday.AddHours(12), TimeSpan.FromHours(-5), TimeDirection.Forward, false, Working));
+            // Counting whole workdays, Monday's end is Tuesday's start: no gap to jump.
+            Assert.Equal(Monday.AddDays(1), calculator.AddDuration(Monday, TimeSpan.FromHours(24), TimeDirection.Forward, false, DurationKind.WithNonWorkingTime));
         }
 
         [Fact]

@@ -106,8 +106,9 @@ namespace DevExpress.Garsator.Gantt.Native {
 			DateTime? result = null;
 			foreach(var interval in forward ? ForwardIntervals(dateTime, kind) : BackwardIntervals(dateTime, kind)) {
 				if(result != null) {
-					// The target lies on an edge: the next period decides it, if the shift goes that way.
-					if(forward ? interval.Start == result.Value : interval.End == result.Value) continue;
+					// The target lies on an edge. When the next period follows without a gap there is
+					// nothing to jump; otherwise the shift decides the side.
+					if(forward ? interval.Start == result.Value : interval.End == result.Value) return result.Value;
 					return (forward == (shiftingDirection == TimeDirection.Forward)) ? (forward ? interval.Start : interval.End) : result.Value;
 				}
 				var length = interval.End - interval.Start;
