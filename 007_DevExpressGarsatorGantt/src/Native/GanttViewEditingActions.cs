@@ -153,8 +153,20 @@ namespace DevExpress.Garsator.Gantt.Native {
 		public static object GetEditableResourceLinks(GanttView view, GanttNode node) {
 			return node.ResourceLinks.Select(x => x.Content).ToList();
 		}
+		/// <summary>
+		/// The editor gives the rows it keeps: a row of a resource not yet linked gets a new link
+		/// through AddingNewResourceLink.
+		/// </summary>
 		public static void SetEditableResourceLinks(GanttView view, GanttNode node, object value) {
-			SetLinks(view.ResourceLinksSource as IList, node.ResourceLinks.Select(x => x.Content).ToList(), value as IEnumerable);
+			var rows = (value as IEnumerable)?.Cast<object>().Select(x => {
+				var row = x as EditableResourceLinkData;
+				if(row == null) return x;
+				if(row.IsAssigned) return row.ResourceLink.Content;
+				object link = null;
+				view.RaiseAddingNewResourceLink(ref link, node.Content, row.ResourceData?.Content, row.AllocationPercentage);
+				return link;
+			}).Where(x => x != null).ToList();
+			SetLinks(view.ResourceLinksSource as IList, node.ResourceLinks.Select(x => x.Content).ToList(), rows);
 		}
 		static void SetLinks(IList source, List<object> current, IEnumerable value) {
 			if(source == null || value == null) return;
@@ -219,8 +231,11 @@ namespace DevExpress.Garsator.Gantt.Native {
 			return result;
 		}
 		/// <summary>
-		/// Schedules the tasks and, in link order, every task after them. Returns false, changing
-		/// nothing, when the links among them form a cycle.
+		/// Schedules the tasks and, in link order, every task after them. Links into a task that
+		/// QueryAllowScheduleTask keeps in place and that starts too early stay invalid; they go to
+		/// TasksScheduled, whose handler may ask for a rollback. Returns false, changing nothing,
+		/// when the links among the tasks form a cycle, and false after the changes when a
+		/// rollback is asked for.
 		/// </summary>
 		public static bool Schedule(GanttView view, IEnumerable<GanttNode> nodes) {
 			var order = new List<GanttNode>();
@@ -237,14 +252,18 @@ namespace DevExpress.Garsator.Gantt.Native {
 			foreach(var node in nodes.SelectMany(x => x.GetLeafs()))
 				if(!Visit(node)) return false;
 			order.Reverse();
+			var invalidLinks = new List<object>();
 			foreach(var node in order) {
 				var start = ScheduledStart(view.DurationCalculator, node);
 				if(start == null || start == node.StartDate) continue;
 				bool allow = true;
 				view.RaiseQueryAllowScheduleTask(node, ref allow);
 				if(allow) SetStart(view, node, start.Value, node.Duration);
+				else if(node.StartDate < start) invalidLinks.AddRange(node.IncomingConnectors.Select(x => x.Content));
 			}
-			return true;
+			bool rollback = false;
+			view.RaiseTasksScheduled(new ReadOnlyCollection<object>(invalidLinks), ref rollback);
+			return !rollback;
 		}
 		#endregion
 	}
