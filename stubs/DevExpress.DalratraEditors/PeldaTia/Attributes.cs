@@ -5,3 +5,14 @@ namespace DevExpress.DalratraEditors {
 		public DXCategoryAttribute(string category) : base(category) { }
 	}
 }
+namespace DevExpress.DalratraEditors {
+	/// <summary>Supplies the culture dates are shown in.</summary>
+	public interface IPreferredDateTimeCultureProvider {
+		System.Globalization.CultureInfo CultureInfo { get; }
+	}
+	public enum DateTimeCulture { Default, CurrentCulture, CurrentUICulture }
+	/// <summary>Application-wide settings of the editors.</summary>
+	public static class WindowsFormsSettings {
+		public static DateTimeCulture PreferredDateTimeCulture { get; set; }
+	}
+}

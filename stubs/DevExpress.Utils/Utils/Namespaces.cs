@@ -20,3 +20,40 @@ namespace DevExpress.Utils.Controls {
 namespace DevExpress.Utils.Drawing {
 	public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
 }
+namespace DevExpress.Utils.Controls {
+	/// <summary>A group of options that reports its changes.</summary>
+	public class BaseOptions {
+		public event BaseOptionChangedEventHandler Changed;
+		protected virtual void OnChanged(BaseOptionChangedEventArgs e) {
+			if (Changed != null)
+				Changed(this, e);
+		}
+		public virtual void Assign(BaseOptions options) { }
+	}
+	public class BaseOptionChangedEventArgs : EventArgs {
+		public BaseOptionChangedEventArgs() { }
+		public BaseOptionChangedEventArgs(string name, object oldValue, object newValue) {
+			Name = name;
+			OldValue = oldValue;
+			NewValue = newValue;
+		}
+		public string Name { get; private set; }
+		public object OldValue { get; private set; }
+		public object NewValue { get; private set; }
+	}
+	public delegate void BaseOptionChangedEventHandler(object sender, BaseOptionChangedEventArgs e);
+}
+namespace DevExpress.Utils.Drawing {
+	/// <summary>Paint arguments carrying a graphics cache.</summary>
+	public class BasePaintEventArgs : EventArgs {
+		public BasePaintEventArgs(GraphicsCache cache) {
+			Cache = cache;
+		}
+		public GraphicsCache Cache { get; private set; }
+		public Graphics Graphics { get { return Cache.Graphics; } }
+	}
+	/// <summary>A graphics cache made for measuring or painting outside a paint event.</summary>
+	public class GraphicsInfoArgs : ObjectInfoArgs {
+		public GraphicsInfoArgs(GraphicsCache cache, Rectangle bounds) : base(cache, bounds, ObjectState.Normal) { }
+	}
+}
