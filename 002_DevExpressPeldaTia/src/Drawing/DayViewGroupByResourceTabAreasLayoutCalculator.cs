@@ -269,7 +269,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// and 1 give a width of 5.
 		/// </summary>
 		protected override void CalculateInitialGroupSeparatorsBounds(SchedulerHeaderCollection headers, SchedulerHeaderCollection groupSeparators, int groupSeparatorWidth, int groupSeparatorHeight) {
-			Native.SchedulerCoordConverter converter = CoordConverter;
+			DevExpress.PeldaTia.Native.SchedulerCoordConverter converter = CoordConverter;
 			int horizontalOverlap = Painter.HorizontalOverlap;
 			int overlappedGroupSeparatorWidth = groupSeparatorWidth + horizontalOverlap;
 			int count = groupSeparators.Count;
@@ -291,7 +291,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// overlapped width. It sits at the right edge of header i.
 		/// </summary>
 		private void CalculateInitialHeaderGroupAreaSeparatorsBounds(SchedulerHeaderCollection headers, SchedulerHeaderCollection groupSeparators, int groupSeparatorWidth) {
-			Native.SchedulerCoordConverter converter = CoordConverter;
+			DevExpress.PeldaTia.Native.SchedulerCoordConverter converter = CoordConverter;
 			int horizontalOverlap = Painter.HorizontalOverlap;
 			int overlappedGroupSeparatorWidth = groupSeparatorWidth + horizontalOverlap;
 			int count = groupSeparators.Count;

@@ -11,7 +11,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// Base data for any element with bounds that maps to a time interval and resource, and takes
 	/// part in hit testing.
 	/// </summary>
-	public abstract class SelectableIntervalViewInfo : ObjectInfoArgs, Native.ISelectableIntervalViewInfo {
+	public abstract class SelectableIntervalViewInfo : ObjectInfoArgs, DevExpress.PeldaTia.Native.ISelectableIntervalViewInfo {
 		#region Fields
 		static readonly EmptySelectableIntervalViewInfo emptyViewInfo = new EmptySelectableIntervalViewInfo();
 		TimeInterval interval = TimeInterval.Empty;
@@ -40,14 +40,14 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>
 		/// Null is rejected; resource defaults to the empty resource, never null.
 		/// </summary>
-		public virtual Resource Resource { get { return resource; } set { if (value == null) Native.Exceptions.ThrowArgumentException("Resource", resource); resource = value; } }
+		public virtual Resource Resource { get { return resource; } set { if (value == null) DevExpress.PeldaTia.Native.Exceptions.ThrowArgumentException("Resource", resource); resource = value; } }
 		public bool ShouldShowToolTip { get; set; }
 		internal bool HotTrackedInternal { get; set; }
 		internal ResourceCategory ResourceCategory { get; set; }
 		protected internal Rectangle OriginalBounds { get; set; }
 		protected internal virtual bool AllowHotTrack { get { return false; } }
 		#endregion
-		SchedulerHitTest Native.ISelectableIntervalViewInfo.HitTestType { get { return HitTestType; } }
+		SchedulerHitTest DevExpress.PeldaTia.Native.ISelectableIntervalViewInfo.HitTestType { get { return HitTestType; } }
 		public static SelectableIntervalViewInfo Empty { get { return emptyViewInfo; } }
 		public abstract SchedulerHitTest HitTestType { get; }
 		/// <summary>

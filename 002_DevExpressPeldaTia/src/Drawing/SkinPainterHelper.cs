@@ -94,10 +94,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// darker color is returned.
 		/// </summary>
 		internal static Color CalculateForeColor(Color backColor, Color foreColor, Color alternateForeColor, int threshold) {
-			bool firstPass = Native.ColorHelper.ToGrayscale(ref foreColor) < Native.ColorHelper.ToGrayscale(ref alternateForeColor);
+			bool firstPass = DevExpress.PeldaTia.Native.ColorHelper.ToGrayscale(ref foreColor) < DevExpress.PeldaTia.Native.ColorHelper.ToGrayscale(ref alternateForeColor);
 			Color firstElementForeColor = firstPass ? foreColor : alternateForeColor;
 			Color secondElementForeColor = firstPass ? alternateForeColor : foreColor;
-			int bg = Native.ColorHelper.ToGrayscale(ref backColor);
+			int bg = DevExpress.PeldaTia.Native.ColorHelper.ToGrayscale(ref backColor);
 			if (bg > threshold)
 				return firstElementForeColor;
 			return secondElementForeColor;
@@ -112,13 +112,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// foreColor is inverted, or White is used when foreColor is Empty.
 		/// </summary>
 		internal static Color CalculateForeColor(Color backgroundColor, Color foreColor) {
-			int backGround = Native.ColorHelper.ToGrayscale(ref backgroundColor);
-			int foreGround = Native.ColorHelper.ToGrayscale(ref foreColor);
+			int backGround = DevExpress.PeldaTia.Native.ColorHelper.ToGrayscale(ref backgroundColor);
+			int foreGround = DevExpress.PeldaTia.Native.ColorHelper.ToGrayscale(ref foreColor);
 			if ((backGround >= 127 && foreGround >= 127) || (backGround < 127 && foreGround < 127)) {
 				if (foreColor == Color.Empty)
 					return Color.White;
 				else
-					return Native.ColorHelper.Invert(ref foreColor);
+					return DevExpress.PeldaTia.Native.ColorHelper.Invert(ref foreColor);
 			}
 			return Color.Empty;
 		}

@@ -18,7 +18,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public YearViewPainterSkin(bool isRightToLeft, DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel)
 			: base(isRightToLeft) {
 			if(lookAndFeel == null)
-				Native.Exceptions.ThrowArgumentException("lookAndFeel", lookAndFeel);
+				DevExpress.PeldaTia.Native.Exceptions.ThrowArgumentException("lookAndFeel", lookAndFeel);
 			this.LookAndFeel = lookAndFeel;
 		}
 		/// <summary>
@@ -87,8 +87,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// lacks either one, the timeline skin painter is used instead.
 		/// </summary>
 		protected internal override AppointmentPainter CreateAppointmentPainter() {
-			SkinElement skinAppointmentLeftGradientArea = Native.SchedulerSkinManager.GetOrLoadSkinValue<SkinElement>(LookAndFeel, SchedulerSkins.SkinAppointmentLeftGradientArea, (skin) => skin[SchedulerSkins.SkinAppointmentLeftGradientArea]);
-			SkinElement skinAppointmentRightGradientArea = Native.SchedulerSkinManager.GetOrLoadSkinValue<SkinElement>(LookAndFeel, SchedulerSkins.SkinAppointmentRightGradientArea, (skin) => skin[SchedulerSkins.SkinAppointmentRightGradientArea]);
+			SkinElement skinAppointmentLeftGradientArea = DevExpress.PeldaTia.Native.SchedulerSkinManager.GetOrLoadSkinValue<SkinElement>(LookAndFeel, SchedulerSkins.SkinAppointmentLeftGradientArea, (skin) => skin[SchedulerSkins.SkinAppointmentLeftGradientArea]);
+			SkinElement skinAppointmentRightGradientArea = DevExpress.PeldaTia.Native.SchedulerSkinManager.GetOrLoadSkinValue<SkinElement>(LookAndFeel, SchedulerSkins.SkinAppointmentRightGradientArea, (skin) => skin[SchedulerSkins.SkinAppointmentRightGradientArea]);
 			if(skinAppointmentLeftGradientArea != null && skinAppointmentRightGradientArea != null)
 				return new YearViewAppointmentSkinPainter(IsRightToLeft, LookAndFeel);
 			return new TimelineAppointmentSkinPainter(IsRightToLeft, LookAndFeel);
