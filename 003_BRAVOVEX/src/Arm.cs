@@ -14,7 +14,6 @@ using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.MeasurementStreams.Interfaces;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.Data.Messaging;
 using CalvoMex.EZAnything.IO;
 using ConnectionStatus = CalvoMex.EZAnything.Data.ConnectionStatuses;
 using MeasurementStreams = CalvoMex.EZAnything.Data.MeasurementStreams;
@@ -27,7 +26,7 @@ namespace BRAVOVEX
     /// Wraps one measuring arm behind the host application: connection, sessions, single scans and
     /// device info, reported through the events below and through QCAD messages.
     /// </summary>
-    public class Arm : CommonBase
+    public partial class Arm : CommonBase
     {
         #region Private Variables
 
@@ -43,12 +42,6 @@ namespace BRAVOVEX
 
         public enum Modes { Calibrating, Normal }
         public Modes Mode { get; set; }
-
-        public enum Bases
-        {
-            PrimaryBase,
-            SecondaryBase
-        }
 
         private ConnectionStatus _connectionStatus = ConnectionStatus.Uninitialized;
         public ConnectionStatus ConnectionStatus

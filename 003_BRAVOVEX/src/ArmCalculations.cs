@@ -1,7 +1,7 @@
 using DevExpress.Garsator.Core;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.Data.Messaging;
+using CalvoMex.EZAnything.Data;
 using CalvoMex.Extensions;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;

@@ -1,0 +1,11 @@
+namespace BRAVOVEX
+{
+    public partial class Arm
+    {
+        public enum Bases
+        {
+            PrimaryBase,
+            SecondaryBase
+        }
+    }
+}
