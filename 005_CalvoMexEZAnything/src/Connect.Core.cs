@@ -37,7 +37,6 @@ namespace CalvoMex.EZAnything
         public Connect(ProductChecker masterChecker = null)
         {
             _productChecker = masterChecker;
-            EZLogger.Live += EZLogger_Live;
             SerialPortService.PortsChanged += (sender, e) => Listener_ComPortChanged(this, new ComPortChangedEventArgs(null, null, ComType.Unknown));
         }
 
@@ -218,7 +217,25 @@ namespace CalvoMex.EZAnything
         public event EventHandler<EZDevice.FirmwareUpdateEventArgs> FirmwareUpdate;
         public event EventHandler<ComPortChangedEventArgs> COMPortChanged;
         public event EventHandler<CurrentlySendingAndReceivingChangedArgs> CurrentlySendingAndReceivingChanged;
-        public event EventHandler<LiveEventArgs> LiveView;
+        private EventHandler<LiveEventArgs> _liveView;
+
+        /// <summary>
+        /// The live log, relayed on the UI thread; the log is listened to only while someone
+        /// watches it.
+        /// </summary>
+        public event EventHandler<LiveEventArgs> LiveView
+        {
+            add
+            {
+                if (_liveView == null) EZLogger.Live += EZLogger_Live;
+                _liveView += value;
+            }
+            remove
+            {
+                _liveView -= value;
+                if (_liveView == null) EZLogger.Live -= EZLogger_Live;
+            }
+        }
         public event NotifyCollectionChangedEventHandler MeasurementsOnCollectionChanged;
 
         #endregion

@@ -155,7 +155,7 @@ namespace CalvoMex.EZAnything
         /// </summary>
         private void EZLogger_Live(object sender, LiveEventArgs e)
         {
-            var handlerCopy = LiveView;
+            var handlerCopy = _liveView;
             if (handlerCopy == null)
                 return;
             EventHandler<LiveEventArgs> handler = handlerCopy;

@@ -11,7 +11,8 @@ namespace CalvoMex.EZAnything.Data.MessageEvaluators
     /// Frames the V55 protocol: '*', serial (LE16), two command characters, data, '~' (or '}').
     /// Commands with fixed lengths take them from MessageTable; the others carry their data length:
     /// sub-command messages after their command byte, the rest at the start of the data. A 7-byte
-    /// frame whose single data byte is 0 is the device's reply to a command.
+    /// frame whose single data byte is 0 is the device's reply to a command (unless a whole longer
+    /// frame of that command is there).
     /// </summary>
     public class MessageEvaluatorV55 : IMessageEvaluator
     {
@@ -24,7 +25,7 @@ namespace CalvoMex.EZAnything.Data.MessageEvaluators
         private static readonly Dictionary<string, int> LengthOffsets = new Dictionary<string, int>
         {
             ["GS"] = 1, ["FS"] = 1, ["SP"] = 1, ["MS"] = 1, ["PM"] = 1,
-            ["IS"] = 0, ["JS"] = 0, ["!!"] = 0, ["RR"] = 0, ["WM"] = 0,
+            ["IS"] = 0, ["JS"] = 0, ["!!"] = 4, ["RR"] = 0, ["WM"] = 0,
         };
 
         private readonly MessageDefinitionV55 _definition = new MessageDefinitionV55();
@@ -81,12 +82,14 @@ namespace CalvoMex.EZAnything.Data.MessageEvaluators
                 }
 
                 var (length, complete) = FrameLength(definition);
+                if (IsReplyFrame())
+                    return complete && length > REPLY_LENGTH
+                        ? TakeFrame(definition, length, isReply: false)
+                        : TakeFrame(definition, REPLY_LENGTH, isReply: true);
                 if (!complete)
                     return null;
                 if (length > 0)
                     return TakeFrame(definition, length, isReply: false);
-                if (IsReplyFrame())
-                    return TakeFrame(definition, REPLY_LENGTH, isReply: true);
                 Drop($"No valid \"{definition.Command}\" frame.");
             }
         }
@@ -113,8 +116,6 @@ namespace CalvoMex.EZAnything.Data.MessageEvaluators
                 if (IsEndChar(_buffer[candidate - 1]))
                     return (candidate, true);
             }
-            if (!IsReplyFrame() && _buffer.Count < REPLY_LENGTH)
-                waiting = true;
             return (0, !waiting);
         }
 

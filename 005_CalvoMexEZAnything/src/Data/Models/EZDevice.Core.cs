@@ -323,8 +323,9 @@ namespace CalvoMex.EZAnything.Data.Models
         }
 
         /// <summary>
-        /// Answers a message that asks for a reply, then routes it to its parser. A message with
-        /// another serial number than this device's is not for it.
+        /// Routes a message to its parser, then answers it when it asks for a reply (after the
+        /// parser, so a serial-number message has given the serial the reply carries). A message
+        /// with another serial number than this device's is not for it.
         /// </summary>
         private void MessagingService_MessageReceived(object sender, EssentialMessage message)
         {
@@ -333,9 +334,9 @@ namespace CalvoMex.EZAnything.Data.Models
                 Console.WriteLine($"{Name}: unpaired message \"{message.Command}\" from serial {message.SerialNumber}.");
                 return;
             }
+            message.ParseAction?.Invoke(message, this);
             if (message.ExpectsReply)
                 SendMessage(MessageType.Reply, message);
-            message.ParseAction?.Invoke(message, this);
             CurrentlySendingAndReceivingChanged?.Invoke(this, new CurrentlySendingAndReceivingChangedArgs(false, new EZSimpleDevice(this)));
         }
 

@@ -186,7 +186,7 @@ namespace CalvoMex.EZAnything.Data.Payloads
                     DataType.ULong or DataType.UnionULong => new ULongPayload { Value = (ulong)value },
                     DataType.UShort or DataType.UnionUShort => new UShortPayload { Value = (ushort)value },
                     DataType.AsciiChar => new CharPayload { Value = (char)(CharASCII)value },
-                    DataType.DateTime => new IntPayload { Value = (int)(UnixTime32)value },  // For now, only UnixTime32 is implemented
+                    DataType.DateTime or DataType.UnixTime32 => new IntPayload { Value = (int)(UnixTime32)value },  // For now, only UnixTime32 is implemented
                     DataType.NullTerminatedStringAscii => new StringASCIIPayload { Value = (string)(NullTerminatedStringASCII)value },
                     _ => throw new NotImplementedException($"Byte conversion of {dataType} not implemented yet."),
                 };
@@ -279,7 +279,7 @@ namespace CalvoMex.EZAnything.Data.Payloads
                     DataType.UnionLong => (Enum64)GetParsed<LongPayload>(payload, ref index).Value,
                     DataType.AsciiChar => (CharASCII)GetParsed<CharPayload>(payload, ref index).Value,
                     DataType.NullTerminatedStringAscii => (NullTerminatedStringASCII)GetParsed<StringASCIIPayload>(payload, ref index).Value,
-                    DataType.DateTime => (UnixTime32)GetParsed<IntPayload>(payload, ref index).Value,
+                    DataType.DateTime or DataType.UnixTime32 => (UnixTime32)GetParsed<IntPayload>(payload, ref index).Value,
                     _ => throw new NotImplementedException($"Conversion of byte to {dataType} not implemented yet."),
                 };
             }

@@ -13,10 +13,29 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
         public void Add(ushort uniqueKey, Enums.DataType dataType, object
             defaultValue, string name)
             => ((ISet<DynamicSettingInfo>)this).Add(new DynamicSettingInfo(new DynamicSettingInfo.Key(uniqueKey),
-                new CalvoMex.Data.DataTypeValue(dataType, defaultValue), name));
+                Typed(dataType, defaultValue), name));
         /// <summary>
         /// Throws or fails through the indexer if the key is not present.
         /// </summary>
+        /// <summary>
+        /// A table's default as a value of the setting's type. A number literal of another type
+        /// (1800u for a UInt16 setting) is converted; any other value keeps its own type, which
+        /// the table names by an older name (String for a null-terminated ASCII string).
+        /// </summary>
+        internal static CalvoMex.Data.DataTypeValue Typed(Enums.DataType dataType, object value)
+        {
+            try
+            {
+                return new CalvoMex.Data.DataTypeValue(dataType, value);
+            }
+            catch (ArgumentException)
+            {
+                if (value is IConvertible && !(value is Enum) && dataType >= Enums.DataType.Boolean && dataType <= Enums.DataType.Double)
+                    return new CalvoMex.Data.DataTypeValue(dataType, Convert.ChangeType(value, (TypeCode)dataType));
+                return new CalvoMex.Data.DataTypeValue(value);
+            }
+        }
+
         public void Remove(ushort uniqueKey)
             => ((ICollection<DynamicSettingInfo>)this).Remove(this[(DynamicSettingInfo.Key)uniqueKey]);
 
@@ -51,13 +70,15 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
     public static class DefinedDynamicSettings
     {
         /// <summary>
-        /// Creates every class in this assembly that implements IDefineSettingSets and lets it
-        /// register its sets, so each definer needs a public parameterless constructor.
+        /// Creates every class of this namespace that implements IDefineSettingSets and lets it
+        /// register its sets, so each definer needs a public parameterless constructor. Only this
+        /// namespace is searched, so types of other namespaces that a runtime can't load (WPF
+        /// images under Mono) are never touched.
         /// </summary>
         static DefinedDynamicSettings()
         {
             var definers = System.Reflection.Assembly.GetExecutingAssembly()
-                .GetTypes().Where(t => typeof(IDefineSettingSets).IsAssignableFrom(t) && t.IsClass)
+                .GetTypes().Where(t => t.Namespace == typeof(DefinedDynamicSettings).Namespace && t.IsClass && typeof(IDefineSettingSets).IsAssignableFrom(t))
                 .Select(t => (IDefineSettingSets)Activator.CreateInstance(t));
             foreach (var definer in definers)
             {

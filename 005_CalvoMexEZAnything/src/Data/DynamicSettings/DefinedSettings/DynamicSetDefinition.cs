@@ -9,7 +9,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 
         public DynamicSetDefinition(ushort uniqueKey, Enums.DataType dataType, object defaultValue, string name)
         {
-            Info = new DynamicSettingInfo(new DynamicSettingInfo.Key(uniqueKey), new CalvoMex.Data.DataTypeValue(dataType, defaultValue), name);
+            Info = new DynamicSettingInfo(new DynamicSettingInfo.Key(uniqueKey), DefinedSet.Typed(dataType, defaultValue), name);
         }
 
         public static implicit operator DynamicSettingInfo(DynamicSetDefinition definition) => definition.Info;

@@ -259,7 +259,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Messaging
         /// <summary>
         /// <para>Sets the properties of this instance to the nuance of this message command type and to make a sequence out of the given payload.</para>
         /// </summary>
-        public GetDefaultsResponseMessage(SequencePayload<SettingValuePayload> payload) : base(MessageCommand.GetValues, MessageType.Response, payload)
+        public GetDefaultsResponseMessage(SequencePayload<SettingValuePayload> payload) : base(MessageCommand.GetDefaults, MessageType.Response, payload)
         {
         }
     }

@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using CalvoMex.EZAnything;
+using CalvoMex.EZAnything.Data;
+using CalvoMex.EZAnything.Data.DynamicSettings;
+using CalvoMex.EZAnything.Data.SettingProfiles;
+using EZDeviceSimulator;
+using Xunit;
+
+namespace Tests.EZAnything
+{
+    /// <summary>
+    /// The device jobs run as the programs run them - through Connect, over TCP on this machine -
+    /// against a simulated SpeedPod (device letter 'I', serial 4321, firmware 20).
+    /// </summary>
+    public class DeviceCoreTests : IDisposable
+    {
+        private readonly SimulatedEZDevice _simulator = new SimulatedEZDevice('I', 4321, 20);
+        private readonly Connect _connect = new Connect();
+
+        public void Dispose()
+        {
+            foreach (var device in _connect.Devices.ToList())
+                _connect.Select(device).DisconnectFromDevice(true);
+            _simulator.Dispose();
+        }
+
+        private Task<EZSimpleDevice> ConnectAsync() => _connect.ConnectToAddressAsync(_simulator.Address, ConnectionType.Wifi);
+
+        private static async Task Eventually(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                await Task.Delay(50);
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public async Task ConnectByAddressIdentifiesTheDevice()
+        {
+            var device = await ConnectAsync();
+
+            Assert.Equal("4321", device.SerialNumber);
+            Assert.Equal(DeviceType.SpeedPod, device.Type);
+            Assert.Equal(20, device.FirmwareNum);
+            Assert.Equal(InitializationStatus.Initialized, device.Status);
+            Assert.Equal(ConnectionStatuses.Connected, device.ConnectionStatus);
+        }
+
+        [Fact]
+        public async Task DeviceThatDoesNotAnswerFailsTheConnection()
+        {
+            _simulator.Mute = true;
+
+            await Assert.ThrowsAnyAsync<Exception>(ConnectAsync);
+            Assert.NotEqual(InitializationStatus.Initialized, _connect.Devices.Single().Status);
+        }
+
+        [Fact]
+        public async Task ConfigureLoadsSettingsAndChangesAndResetsGoBackToTheDevice()
+        {
+            var device = await ConnectAsync();
+            await _connect.ConfigureDeviceAsync(device);
+
+            Assert.Equal(DeviceReadyStatus.Ready, device.DeviceReady);
+            Assert.Equal(_simulator.GeneralSettings.Checksum, device.GeneralSettings.Checksum);
+            Assert.Equal(_simulator.FactorySettings.Checksum, device.FactorySettings.Checksum);
+
+            var setting = device.GeneralSettings.First(s => s.DataType == CalvoMex.Enums.DataType.Single);
+            setting.Value = (float)setting.Default + 1f;
+            await Eventually(() => _simulator.GeneralSettings[setting.UniqueKey].Value.Equals(setting.Value));
+
+            _connect.GetEZDevice(device).ResetToDefaults();
+            await Eventually(() => _simulator.GeneralSettings[setting.UniqueKey].Value.Equals(setting.Default));
+        }
+
+        [Fact]
+        public async Task ProfilesAreUploadedAndDeleted()
+        {
+            var device = await ConnectAsync();
+            await _connect.ConfigureDeviceAsync(device);
+            var setting = device.ProfileSettings.First();
+            var profile = new SettingProfile(77u, DateTimeOffset.Now, "Front doors",
+                new[] { new DynamicSetting(setting) });
+
+            device.Profiles.Add(profile);
+            await Eventually(() => _simulator.Profiles.ContainsKey(77));
+            Assert.Equal("Front doors", _simulator.Profiles[77].Name);
+
+            device.Profiles.Remove(profile);
+            await Eventually(() => !_simulator.Profiles.ContainsKey(77));
+        }
+
+        [Fact]
+        public async Task MaintenanceCommandsReachTheDevice()
+        {
+            var device = await ConnectAsync();
+
+            await _connect.SaveToFlashAsync(device, SaveToFlashOption.General);
+            Assert.Equal((byte)1, _simulator.SavedToFlash);
+
+            _connect.Select(device).ConfigureUART(true, out var uart);
+            await Task.WhenAll(uart);
+            Assert.True(_simulator.UartEnabled);
+
+            await _connect.RebootDeviceAsync(device);
+            Assert.Equal(1, _simulator.Reboots);
+        }
+
+        [Fact]
+        public async Task DeviceErrorFrameFailsTheCommandWithItsTypedError()
+        {
+            var device = await ConnectAsync();
+            ErrorEventArgs raised = null;
+            _connect.Error += (sender, e) => raised = e;
+            _simulator.SaveToFlashErrorCode = 0x81; // special code 1 of saving: TEDS chip not detected
+
+            var thrown = await Assert.ThrowsAnyAsync<Exception>(() => _connect.SaveToFlashAsync(device));
+
+            Assert.IsAssignableFrom<CalvoMex.EZAnything.Data.Errors.TEDSChipNotDetected.Exception>(thrown);
+            Assert.NotNull(raised);
+        }
+
+        [Fact]
+        public async Task LostLinkRaisesDisconnected()
+        {
+            var device = await ConnectAsync();
+            var disconnected = new TaskCompletionSource<DisconnectedEventArgs>();
+            _connect.Disconnected += (sender, e) => disconnected.TrySetResult(e);
+
+            _simulator.DropLink();
+
+            var e = await disconnected.Task.TimeoutAfter(TimeSpan.FromSeconds(5));
+            Assert.Equal(DisconnectType.Unexpected, e.Type);
+            Assert.Equal(device, e.Device);
+            Assert.Equal(ConnectionStatuses.Disconnected, device.ConnectionStatus);
+        }
+    }
+
+    internal static class TaskTimeoutExtensions
+    {
+        public static async Task<T> TimeoutAfter<T>(this Task<T> task, TimeSpan timeout)
+        {
+            if (await Task.WhenAny(task, Task.Delay(timeout)) != task)
+                throw new TimeoutException();
+            return await task;
+        }
+    }
+}
