@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.MessageEvaluators;
 using CalvoMex.EZAnything.Data.Models;
+using EZDeviceSimulator;
 using Xunit;
 
 namespace Tests.EZAnything
@@ -53,94 +56,136 @@ namespace Tests.EZAnything
         }
 
         [Fact]
-        public void SpeedReadingThenClosingGoesIntoOneMeasurement()
+        public void ReadingsOutsideTheirModeAreNotRecorded()
         {
-            var device = Gauge(DeviceType.EZSpeed);
-            var seen = new List<string>();
-            device.Measurement += (s, e) => seen.Add(e.Action);
-
-            Receive(device, "SV", Reading(1200));
-            Receive(device, "SV", Reading(0, highestUnclosed: 900, lowestClosed: 1100, average: 1000, leds: 1001));
-
-            var measurement = Assert.Single(device.Measurements);
-            Assert.Equal((MeasurementType.Speed, 1200.0, "1234", DeviceType.EZSpeed), (measurement.Type, measurement.RawValue, measurement.EZDevice_Serial, measurement.EZDevice_Type));
-            Assert.True(measurement.IsClosed);
-            Assert.Equal((900.0, 1100.0, 1000.0), (measurement.RawHighestUnclosedValue, measurement.RawLowestClosedValue, measurement.RawAverageValue));
-            Assert.Equal(LedState.Green, measurement.Leds);
-            Assert.Equal(new[] { "New", "DoorClosed" }, seen);
-        }
-
-        [Fact]
-        public void EnergyAndPressureReadingsAreScaledAndClosed()
-        {
-            var energy = Gauge(DeviceType.EZEnergy, DeviceMode.Energy);
-            Receive(energy, "JV", Reading(1234));
-            Receive(energy, "JV", Reading(0, 1000, 1200, 1100));
-            var joules = Assert.Single(energy.Measurements);
-            Assert.Equal((MeasurementType.Energy, 12.34, 11.0, 12.0), (joules.Type, joules.RawValue, joules.RawAverageValue, joules.RawLowestClosedValue));
-            Assert.True(joules.IsClosed);
-
             var pressure = Gauge(DeviceType.EZPressure, DeviceMode.Pressure);
-            Receive(pressure, "PV", Reading(350, highestUnclosed: 120));
-            var peak = Assert.Single(pressure.Measurements);
-            Assert.Equal((MeasurementType.PeakPressure, 3.5, -1.2), (peak.Type, peak.RawValue, peak.RawHighestUnclosedValue));
-
+            var errors = 0;
+            pressure.Error += (s, e) => errors++;
             Receive(pressure, "JV", Reading(500));
-            Assert.Single(pressure.Measurements);
+            Receive(pressure, "AV", Reading(300));
+            Assert.Empty(pressure.Measurements);
+            Assert.Equal(2, errors);
         }
 
         [Fact]
-        public void CurvesDownloadIntoCurveData()
+        public void GyroCurveKeepsItsKindAndTimeAxis()
         {
             var device = Gauge(DeviceType.EZEnergy, DeviceMode.Energy);
             device.SampleRate = 500;
-            DownloadDataEventArgs downloaded = null;
-            device.DataDownloaded += (s, e) => downloaded = e;
-
-            Receive(device, "RF", Curve(1200, i => (short)(i - 600)));
-            Assert.Equal(1200, downloaded.Data.Count);
-            Assert.Equal((CurveType.Force, -600.0, 0.002), (downloaded.Data[0].Type, downloaded.Data[0].RawValue, downloaded.Data[1].Time));
-            Assert.Equal(599.0, downloaded.Data.Last().RawValue);
-
-            Receive(device, "RG", Curve(1200, i => 7));
-            Assert.Equal(CurveType.Gyro, device.CurveData[0].Type);
-
-            var pressure = Gauge(DeviceType.EZPressure, DeviceMode.Pressure);
-            Receive(pressure, "RP", Curve(4000, i => (short)i));
-            Assert.Equal((4000, 39.99), (pressure.CurveData.Count, pressure.CurveData.Last().RawValue));
+            Receive(device, "RG", Curve(1200, i => (short)(i - 600)));
+            Assert.Equal((1200, CurveType.Gyro, -600.0, 0.002, 599.0),
+                (device.CurveData.Count, device.CurveData[0].Type, device.CurveData[0].RawValue, device.CurveData[1].Time, device.CurveData.Last().RawValue));
         }
 
         [Fact]
-        public void SettingsTheGaugeEchoesAreReadBackInTheirUnits()
+        public void SettingEchoesAreScaledByKindAndMode()
         {
-            var energy = Gauge(DeviceType.EZEnergy, DeviceMode.Energy);
-            Receive(energy, "UT", BitConverter.GetBytes((short)1234));
-            Receive(energy, "GT", BitConverter.GetBytes((short)250));
-            Receive(energy, "CM", new byte[] { 0, (byte)DeviceMode.Angle });
-            Assert.Equal((12.34, 2.5, DeviceMode.Angle), (energy.UpperTolerance, energy.GapTolerance, energy.Mode));
+            var energyInSpeedMode = Gauge(DeviceType.EZEnergy, DeviceMode.Speed);
+            Receive(energyInSpeedMode, "UT", BitConverter.GetBytes((short)1234));
+            Receive(energyInSpeedMode, "GT", BitConverter.GetBytes((short)250));
+            Assert.Equal((1234.0, 2.5), (energyInSpeedMode.UpperTolerance, energyInSpeedMode.GapTolerance));
 
-            var speed = Gauge(DeviceType.EZEnergy, DeviceMode.Speed);
+            var speed = Gauge(DeviceType.EZSpeed);
             Receive(speed, "GT", BitConverter.GetBytes((short)250));
-            Assert.Equal(2.5, speed.GapTolerance);
+            Receive(speed, "CU", new byte[] { (byte)EZUnits.ThirdUnit, 1 });
+            Assert.Equal((250.0, UnitsOfMeasurement_Legacy.feetPerSecond_SpeedUnit), (speed.GapTolerance, speed.UnitsOfMeasurement));
+        }
 
-            var ezSpeed = Gauge(DeviceType.EZSpeed);
-            Receive(ezSpeed, "CU", new byte[] { (byte)EZUnits.ThirdUnit, 1 });
-            Assert.Equal(UnitsOfMeasurement_Legacy.feetPerSecond_SpeedUnit, ezSpeed.UnitsOfMeasurement);
+        // Against the device stand-in, through Connect as Audit and SealScan use it.
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var until = DateTime.Now.AddSeconds(10);
+            while (!condition())
+            {
+                if (DateTime.Now > until)
+                    throw new TimeoutException();
+                Thread.Sleep(20);
+            }
+        }
+
+        private static async Task<(Connect, EZSimpleDevice)> Connected(SimulatedEZDevice simulator)
+        {
+            var connect = new Connect();
+            var device = await connect.ConnectToAddressAsync(simulator.Address, ConnectionType.Wifi);
+            return (connect, device);
         }
 
         [Fact]
-        public void ArmEncodersAndBaseStatusReachTheArm()
+        public async Task GaugeSettingsAreSentAndReadBack()
         {
-            var arm = Gauge(DeviceType.SealScan, DeviceMode.Standard);
-            Measurement reading = null;
-            arm.Measurement += (s, e) => reading = e.Measurement;
+            using (var simulator = new SimulatedEZDevice('E', 4321, 47))
+            {
+                var (connect, device) = await Connected(simulator);
+                connect.Select(device).SetMode(DeviceMode.Energy).SetUnitsOfMeasurement(UnitsOfMeasurement_Legacy.lbs_ForceUnits)
+                       .SetUpperTolerance(12.5).SetUpperWarning(10).SetLowerWarning(2).SetLowerTolerance(1).SetGapTolerance(3)
+                       .SetMaxAngle(45.5).SetRadiusofCurvature(0.8).ConfigureDevice();
+                var ezDevice = connect.Devices.Single();
+                WaitFor(() => simulator.GaugeSetting("CR") != 0);
 
-            var data = new[] { 0.5f, -1.25f, 2f }.SelectMany(BitConverter.GetBytes).Concat(new byte[] { 2 }).Concat(BitConverter.GetBytes(120.5f)).Concat(new byte[5]).ToArray();
-            Receive(arm, "EN", data);
-            Assert.Equal((0.5, -1.25, 2.0, 2.0, 120.5), (reading.Encoder1, reading.Encoder2, reading.Encoder3, reading.BaseID, reading.LaserDistance));
+                Assert.Equal(((byte)DeviceMode.Energy, (byte)EZUnits.SecondUnit), (simulator.Mode, simulator.Units));
+                Assert.Equal(new short[] { 1250, 1000, 200, 100, 300, 455, 80 }, new[] { "UT", "UW", "LW", "LT", "GT", "MA", "CR" }.Select(simulator.GaugeSetting));
+                WaitFor(() => device.RadiusofCurvature == 0.8);
+                Assert.Equal((12.5, 10.0, 2.0, 1.0, 3.0, 45.5), (device.UpperTolerance, device.UpperWarning, device.LowerWarning, device.LowerTolerance, device.GapTolerance, device.MaxAngle));
+                Assert.Equal((DeviceMode.Energy, UnitsOfMeasurement_Legacy.lbs_ForceUnits), (device.Mode, device.UnitsOfMeasurement));
+            }
+        }
 
-            Receive(arm, "BS", new byte[] { 2, 0 });
-            Assert.Equal(SealScanBaseStatus.SecondaryBase, arm.BaseStatus);
+        [Theory]
+        [InlineData('S', DeviceMode.Speed, 1250.0, MeasurementType.Speed, null)]
+        [InlineData('E', DeviceMode.Energy, 3.25, MeasurementType.Energy, "RF")]
+        [InlineData('P', DeviceMode.Pressure, 4.0, MeasurementType.PeakPressure, "RP")]
+        [InlineData('N', DeviceMode.Force, 120.0, MeasurementType.Force, "RF")]
+        public async Task SessionMeasurementsAndCurvesDownload(char code, DeviceMode mode, double reading, MeasurementType type, string curve)
+        {
+            using (var simulator = new SimulatedEZDevice(code, 4321, 47))
+            {
+                var (connect, device) = await Connected(simulator);
+                var downloads = new List<DownloadDataEventArgs>();
+                connect.DataDownloaded += (s, e) => downloads.Add(e);
+                connect.Select(device).SetMode(mode).ChangeMode().StartSession();
+                WaitFor(() => device.SessionActive && simulator.Mode == (byte)mode);
+
+                simulator.CloseDoor(reading * 0.8, latched: false);
+                simulator.CloseDoor(reading, latched: true);
+                WaitFor(() => device.Measurements.Count == 2 && device.Measurements[1].IsClosed);
+                connect.Select(device).EndSession();
+                WaitFor(() => !device.SessionActive);
+
+                var closed = device.Measurements[1];
+                Assert.Equal((type, reading, reading, LedState.Green), (closed.Type, closed.RawValue, closed.RawLowestClosedValue, closed.Leds));
+                Assert.Equal(device.SerialNumber, closed.EZDevice_Serial);
+                if (curve == null)
+                    return;
+                if (curve == "RF")
+                    connect.Select(device).DownloadForceData();
+                else
+                    connect.Select(device).DownloadPressureData();
+                WaitFor(() => downloads.Count == 1);
+                Assert.Equal(reading, downloads[0].Data.Max(c => c.RawValue), 0);
+            }
+        }
+
+        [Fact]
+        public async Task ArmEncodersAndBaseStatusAreRead()
+        {
+            using (var simulator = new SimulatedEZDevice('C', 4321, 47))
+            {
+                simulator.Encoders[0] = 0.25f;
+                simulator.Encoders[2] = -1.5f;
+                simulator.Laser = 88.5f;
+                simulator.BaseStatus = 1;
+                var (connect, device) = await Connected(simulator);
+                Measurement encoders = null;
+                connect.Measurement += (s, e) => encoders = e.Measurement;
+
+                connect.Select(device).RequestEncoders();
+                WaitFor(() => encoders != null);
+                Assert.Equal((0.25, 0.0, -1.5, 88.5, 1.0), (encoders.Encoder1, encoders.Encoder2, encoders.Encoder3, encoders.LaserDistance, encoders.BaseID));
+
+                await connect.GetBaseStatusAsync(device);
+                Assert.Equal(SealScanBaseStatus.PrimaryBase, device.BaseStatus);
+            }
         }
     }
 }
