@@ -191,15 +191,6 @@ namespace DevExpress.PeldaTia.Native {
 		public static DateTime Now { get { return DateTime.Now; } }
 	}
 }
-namespace DevExpress.PeldaTia.Drawing {
-	/// <summary>The drawn box of one appointment (its layout and painting belong to the views).</summary>
-	public class AppointmentViewInfo {
-		public AppointmentViewInfo(Appointment appointment) {
-			Appointment = appointment;
-		}
-		public Appointment Appointment { get; private set; }
-	}
-}
 namespace DevExpress.PeldaTia.Design {
 	/// <summary>Offers the data source's column names for a mapping in the property grid.</summary>
 	public class ColumnNameConverterBase : StringConverter {

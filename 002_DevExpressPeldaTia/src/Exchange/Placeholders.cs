@@ -6,11 +6,3 @@ namespace DevExpress.PeldaTia.Exchange {
 	public class ReminderEngine {
 	}
 }
-namespace DevExpress.PeldaTia {
-	/// <summary>
-	/// The scheduler control's core (its views and layout). It belongs to the control layer, which is
-	/// not in the build yet; storages only keep a register of the controls showing them.
-	/// </summary>
-	public class InnerSchedulerControl : IStorageVisualClient {
-	}
-}

@@ -1,0 +1,345 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DevExpress.PeldaTia.Native;
+
+namespace DevExpress.PeldaTia {
+	#region IInnerSchedulerControlOwner
+	/// <summary>The control that hosts an inner scheduler control; it repaints when the inner control changes.</summary>
+	public interface IInnerSchedulerControlOwner {
+		void OnInnerControlChanged();
+	}
+	#endregion
+	#region IInnerSchedulerViewOwner
+	/// <summary>The view object that owns an inner view.</summary>
+	public interface IInnerSchedulerViewOwner {
+		InnerSchedulerControl InnerControl { get; }
+	}
+	#endregion
+	#region TimeOfDayInterval
+	/// <summary>A span of the day, such as the visible time 0:00-24:00 or the work time 8:00-17:00.</summary>
+	public class TimeOfDayInterval {
+		public TimeOfDayInterval() : this(TimeSpan.Zero, TimeSpan.FromDays(1)) {
+		}
+		public TimeOfDayInterval(TimeSpan start, TimeSpan end) {
+			if (end < start)
+				throw new ArgumentException("end");
+			Start = start;
+			End = end;
+		}
+		public TimeSpan Start { get; private set; }
+		public TimeSpan End { get; private set; }
+		public TimeSpan Duration { get { return End - Start; } }
+	}
+	#endregion
+	#region WorkDaysCollection
+	/// <summary>The days of the week that are work days; Monday to Friday at first.</summary>
+	public class WorkDaysCollection {
+		WeekDays weekDays = WeekDays.WorkDays;
+		public WeekDays GetWeekDays() {
+			return weekDays;
+		}
+		public void SetWeekDays(WeekDays value) {
+			weekDays = value;
+		}
+		public bool IsWorkDay(DateTime date) {
+			return (weekDays & RecurrenceInfo.DayOfWeekToWeekDay(date.DayOfWeek)) != 0;
+		}
+	}
+	#endregion
+	#region TimeZoneHelper
+	/// <summary>
+	/// Converts between the storage's operation time zone, in which appointments are kept, and the
+	/// client time zone in which the control shows them.
+	/// </summary>
+	public class TimeZoneHelper {
+		public TimeZoneHelper(TimeZoneInfo operationTimeZone, TimeZoneInfo clientTimeZone) {
+			OperationTimeZone = operationTimeZone ?? TimeZoneEngine.Local;
+			ClientTimeZone = clientTimeZone ?? TimeZoneEngine.Local;
+		}
+		public TimeZoneInfo OperationTimeZone { get; private set; }
+		public TimeZoneInfo ClientTimeZone { get; private set; }
+		public DateTime ToClientTime(DateTime dateTime) {
+			return TimeZoneEngineBase.ConvertTime(dateTime, OperationTimeZone, ClientTimeZone);
+		}
+		public DateTime FromClientTime(DateTime dateTime) {
+			return TimeZoneEngineBase.ConvertTime(dateTime, ClientTimeZone, OperationTimeZone);
+		}
+		public TimeInterval ToClientTime(TimeInterval interval) {
+			return ToClientTime(interval, false);
+		}
+		/// <summary>An all-day interval keeps its dates when keepAllDay is set; it is converted otherwise.</summary>
+		public TimeInterval ToClientTime(TimeInterval interval, bool keepAllDay) {
+			if (keepAllDay && interval.AllDay)
+				return interval.Clone();
+			return new TimeInterval(ToClientTime(interval.Start), ToClientTime(interval.End));
+		}
+		public TimeInterval FromClientTime(TimeInterval interval) {
+			return new TimeInterval(FromClientTime(interval.Start), FromClientTime(interval.End));
+		}
+	}
+	#endregion
+	#region InnerSchedulerControl
+	/// <summary>
+	/// The scheduler control's core, free of WinForms: the storage it shows (it registers itself as
+	/// one of the storage's visual clients and listens to its changes), the start date, the active
+	/// view type, the grouping and the views. Changes are reported to the owner, batched between
+	/// BeginUpdate and EndUpdate.
+	/// </summary>
+	public class InnerSchedulerControl : IStorageVisualClient, ITimeZoneHost, IDisposable {
+		readonly IInnerSchedulerControlOwner owner;
+		readonly List<InnerSchedulerViewBase> views = new List<InnerSchedulerViewBase>();
+		readonly WorkDaysCollection workDays = new WorkDaysCollection();
+		ISchedulerStorageBase storage;
+		DateTime start = DateTime.Today;
+		SchedulerViewType activeViewType = SchedulerViewType.Day;
+		SchedulerGroupType groupType = SchedulerGroupType.None;
+		TimeZoneInfo clientTimeZone = TimeZoneEngine.Local;
+		int updateCount;
+		bool changedWhileLocked;
+		public InnerSchedulerControl(IInnerSchedulerControlOwner owner) {
+			this.owner = owner;
+		}
+		public IInnerSchedulerControlOwner Owner { get { return owner; } }
+		public bool IsDisposed { get; private set; }
+		public bool IsUpdateLocked { get { return updateCount > 0; } }
+		public WorkDaysCollection WorkDays { get { return workDays; } }
+		public IList<InnerSchedulerViewBase> Views { get { return views; } }
+		public ISchedulerStorageBase Storage {
+			get { return storage; }
+			set {
+				if (storage == value)
+					return;
+				UnsubscribeStorage();
+				storage = value;
+				SubscribeStorage();
+				RaiseChanged();
+			}
+		}
+		public DateTime Start {
+			get { return start; }
+			set {
+				if (start == value.Date)
+					return;
+				start = value.Date;
+				RaiseChanged();
+			}
+		}
+		public SchedulerViewType ActiveViewType {
+			get { return activeViewType; }
+			set {
+				if (activeViewType == value)
+					return;
+				if (!views.Any(v => v.Type == value))
+					throw new ArgumentException("The control has no " + value + " view.", "value");
+				activeViewType = value;
+				RaiseChanged();
+			}
+		}
+		public InnerSchedulerViewBase ActiveView { get { return views.FirstOrDefault(v => v.Type == activeViewType); } }
+		public SchedulerGroupType GroupType {
+			get { return groupType; }
+			set {
+				if (groupType == value)
+					return;
+				groupType = value;
+				RaiseChanged();
+			}
+		}
+		/// <summary>The time zone the control shows appointments in; the local one at first.</summary>
+		public TimeZoneInfo ClientTimeZone {
+			get { return clientTimeZone; }
+			set {
+				clientTimeZone = value ?? TimeZoneEngine.Local;
+				RaiseChanged();
+			}
+		}
+		TimeZoneInfo ITimeZoneHost.TimeZone { get { return clientTimeZone; } }
+		public TimeZoneHelper TimeZoneHelper {
+			get {
+				ISupportTimeZoneEngine engine = storage as ISupportTimeZoneEngine;
+				TimeZoneInfo operation = engine != null ? engine.TimeZoneEngine.OperationTimeZone : TimeZoneEngine.Local;
+				return new TimeZoneHelper(operation, clientTimeZone);
+			}
+		}
+		public void RegisterView(InnerSchedulerViewBase view) {
+			if (!views.Contains(view))
+				views.Add(view);
+		}
+		/// <summary>The storage's appointments that meet the client-time interval (none without a storage).</summary>
+		public AppointmentBaseCollection GetAppointments(TimeInterval interval) {
+			if (storage == null)
+				return new AppointmentBaseCollection();
+			return storage.GetAppointmentsCore(TimeZoneHelper.FromClientTime(interval), this);
+		}
+		/// <summary>The storage's visible resources, in order (none without a storage).</summary>
+		public ResourceBaseCollection GetFilteredResources() {
+			ResourceDataStorage resources = storage == null ? null : storage.Resources as ResourceDataStorage;
+			if (resources == null)
+				return new ResourceBaseCollection();
+			return resources.GetFilteredResources(true);
+		}
+		public virtual void BeginUpdate() {
+			updateCount++;
+		}
+		public virtual void EndUpdate() {
+			if (updateCount == 0)
+				return;
+			updateCount--;
+			if (updateCount == 0 && changedWhileLocked)
+				RaiseChanged();
+		}
+		public virtual void CancelUpdate() {
+			if (updateCount == 0)
+				return;
+			updateCount--;
+			if (updateCount == 0)
+				changedWhileLocked = false;
+		}
+		public event EventHandler Changed;
+		protected internal void RaiseChanged() {
+			if (IsUpdateLocked) {
+				changedWhileLocked = true;
+				return;
+			}
+			changedWhileLocked = false;
+			if (Changed != null)
+				Changed(this, EventArgs.Empty);
+			if (owner != null)
+				owner.OnInnerControlChanged();
+		}
+		void SubscribeStorage() {
+			IInternalSchedulerStorageBase internalStorage = storage as IInternalSchedulerStorageBase;
+			if (internalStorage != null)
+				internalStorage.RegisterClientControl(this);
+			SchedulerDataStorage dataStorage = storage as SchedulerDataStorage;
+			if (dataStorage == null)
+				return;
+			dataStorage.AppointmentsInserted += OnStorageObjectsChanged;
+			dataStorage.AppointmentsChanged += OnStorageObjectsChanged;
+			dataStorage.AppointmentsDeleted += OnStorageObjectsChanged;
+			dataStorage.AppointmentCollectionLoaded += OnStorageChanged;
+			dataStorage.AppointmentCollectionCleared += OnStorageChanged;
+			dataStorage.ResourcesInserted += OnStorageObjectsChanged;
+			dataStorage.ResourcesChanged += OnStorageObjectsChanged;
+			dataStorage.ResourcesDeleted += OnStorageObjectsChanged;
+			dataStorage.ResourceCollectionLoaded += OnStorageChanged;
+			dataStorage.ResourceCollectionCleared += OnStorageChanged;
+		}
+		void UnsubscribeStorage() {
+			IInternalSchedulerStorageBase internalStorage = storage as IInternalSchedulerStorageBase;
+			if (internalStorage != null)
+				internalStorage.UnregisterClientControl(this);
+			SchedulerDataStorage dataStorage = storage as SchedulerDataStorage;
+			if (dataStorage == null)
+				return;
+			dataStorage.AppointmentsInserted -= OnStorageObjectsChanged;
+			dataStorage.AppointmentsChanged -= OnStorageObjectsChanged;
+			dataStorage.AppointmentsDeleted -= OnStorageObjectsChanged;
+			dataStorage.AppointmentCollectionLoaded -= OnStorageChanged;
+			dataStorage.AppointmentCollectionCleared -= OnStorageChanged;
+			dataStorage.ResourcesInserted -= OnStorageObjectsChanged;
+			dataStorage.ResourcesChanged -= OnStorageObjectsChanged;
+			dataStorage.ResourcesDeleted -= OnStorageObjectsChanged;
+			dataStorage.ResourceCollectionLoaded -= OnStorageChanged;
+			dataStorage.ResourceCollectionCleared -= OnStorageChanged;
+		}
+		void OnStorageObjectsChanged(object sender, PersistentObjectsEventArgs e) {
+			RaiseChanged();
+		}
+		void OnStorageChanged(object sender, EventArgs e) {
+			RaiseChanged();
+		}
+		public void Dispose() {
+			if (IsDisposed)
+				return;
+			UnsubscribeStorage();
+			storage = null;
+			IsDisposed = true;
+		}
+	}
+	#endregion
+	#region InnerSchedulerViewBase
+	/// <summary>A view's logic free of WinForms: its type and the days and resources it shows.</summary>
+	public abstract class InnerSchedulerViewBase {
+		protected InnerSchedulerViewBase(IInnerSchedulerViewOwner owner) {
+			Owner = owner;
+			Control.RegisterView(this);
+		}
+		public IInnerSchedulerViewOwner Owner { get; private set; }
+		public InnerSchedulerControl Control { get { return Owner.InnerControl; } }
+		public abstract SchedulerViewType Type { get; }
+		public ResourceBaseCollection FilteredResources { get { return Control.GetFilteredResources(); } }
+		/// <summary>The days shown, from the control's start date on.</summary>
+		public abstract List<TimeInterval> GetVisibleDays();
+		public TimeInterval GetVisibleInterval() {
+			List<TimeInterval> days = GetVisibleDays();
+			return new TimeInterval(days[0].Start, days[days.Count - 1].End);
+		}
+	}
+	#endregion
+	#region InnerDayView
+	/// <summary>The day view's logic: how many days it shows from the start date, at what time scale, over which time of day.</summary>
+	public class InnerDayView : InnerSchedulerViewBase {
+		int dayCount = 1;
+		TimeSpan timeScale = TimeSpan.FromMinutes(30);
+		TimeSpan topRowTime = TimeSpan.Zero;
+		TimeOfDayInterval visibleTime = new TimeOfDayInterval();
+		TimeOfDayInterval workTime = new TimeOfDayInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(17));
+		public InnerDayView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Day; } }
+		public int DayCount {
+			get { return dayCount; }
+			set {
+				if (value < 1)
+					throw new ArgumentOutOfRangeException("value");
+				dayCount = value;
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>The length of one row; it must divide an hour or a day evenly.</summary>
+		public TimeSpan TimeScale {
+			get { return timeScale; }
+			set {
+				if (value <= TimeSpan.Zero || TimeSpan.FromDays(1).Ticks % value.Ticks != 0)
+					throw new ArgumentOutOfRangeException("value");
+				timeScale = value;
+				Control.RaiseChanged();
+			}
+		}
+		public TimeOfDayInterval VisibleTime {
+			get { return visibleTime; }
+			set {
+				visibleTime = value ?? new TimeOfDayInterval();
+				TopRowTime = topRowTime;
+			}
+		}
+		public TimeOfDayInterval WorkTime {
+			get { return workTime; }
+			set {
+				workTime = value ?? new TimeOfDayInterval();
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>The time of the first row in sight, kept within the visible time and on a row's start.</summary>
+		public TimeSpan TopRowTime {
+			get { return topRowTime; }
+			set {
+				if (value < visibleTime.Start)
+					value = visibleTime.Start;
+				if (value > visibleTime.End)
+					value = visibleTime.End;
+				topRowTime = visibleTime.Start + TimeSpan.FromTicks((value - visibleTime.Start).Ticks / timeScale.Ticks * timeScale.Ticks);
+				Control.RaiseChanged();
+			}
+		}
+		public override List<TimeInterval> GetVisibleDays() {
+			List<TimeInterval> days = new List<TimeInterval>();
+			for (int i = 0; i < dayCount; i++)
+				days.Add(new TimeInterval(Control.Start.AddDays(i), TimeSpan.FromDays(1)));
+			return days;
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Drawing;
+
+namespace DevExpress.PeldaTia {
+	#region SchedulerControl
+	/// <summary>
+	/// The scheduler control a form hosts: it shows the appointments and resources of its
+	/// DataStorage in the active view, lays the view out when its size or data change, and paints it.
+	/// </summary>
+	[ToolboxItem(true)]
+	public class SchedulerControl : Control, IInnerSchedulerControlOwner {
+		readonly InnerSchedulerControl innerControl;
+		readonly List<SchedulerViewBase> views = new List<SchedulerViewBase>();
+		readonly SchedulerColorSchema baseColorScheme = new SchedulerColorSchema();
+		readonly List<SchedulerColorSchema> resourceColorSchemas = new List<SchedulerColorSchema> {
+			new SchedulerColorSchema(Color.FromArgb(255, 244, 188), Color.FromArgb(255, 255, 213)),
+			new SchedulerColorSchema(Color.FromArgb(193, 244, 156), Color.FromArgb(230, 255, 213)),
+			new SchedulerColorSchema(Color.FromArgb(244, 206, 147), Color.FromArgb(255, 237, 213)),
+			new SchedulerColorSchema(Color.FromArgb(181, 167, 213), Color.FromArgb(234, 228, 255)),
+		};
+		bool layoutValid;
+		public SchedulerControl() {
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+			innerControl = new InnerSchedulerControl(this);
+			DayView = new DayView(this);
+			views.Add(DayView);
+		}
+		[Browsable(false)]
+		public InnerSchedulerControl InnerControl { get { return innerControl; } }
+		[Category("Scheduler"), DefaultValue(null)]
+		public SchedulerDataStorage DataStorage {
+			get { return innerControl.Storage as SchedulerDataStorage; }
+			set { innerControl.Storage = value; }
+		}
+		[Browsable(false)]
+		public DayView DayView { get; private set; }
+		[Browsable(false)]
+		public IList<SchedulerViewBase> Views { get { return views; } }
+		[Browsable(false)]
+		public SchedulerViewBase ActiveView { get { return views.First(v => v.Type == innerControl.ActiveViewType); } }
+		[Category("Scheduler"), DefaultValue(SchedulerViewType.Day)]
+		public SchedulerViewType ActiveViewType { get { return innerControl.ActiveViewType; } set { innerControl.ActiveViewType = value; } }
+		[Category("Scheduler"), DefaultValue(SchedulerGroupType.None)]
+		public SchedulerGroupType GroupType { get { return innerControl.GroupType; } set { innerControl.GroupType = value; } }
+		[Category("Scheduler")]
+		public DateTime Start { get { return innerControl.Start; } set { innerControl.Start = value; } }
+		[Browsable(false)]
+		public WorkDaysCollection WorkDays { get { return innerControl.WorkDays; } }
+		[Browsable(false)]
+		public TimeZoneHelper TimeZoneHelper { get { return innerControl.TimeZoneHelper; } }
+		[Browsable(false)]
+		public SchedulerColorSchema BaseColorScheme { get { return baseColorScheme; } }
+		[Browsable(false)]
+		public CultureInfo Culture { get { return CultureInfo.CurrentCulture; } }
+		[Browsable(false)]
+		public bool IsRightToLeft { get { return RightToLeft == RightToLeft.Yes; } }
+		/// <summary>The bounds the active view is laid out in: the client area.</summary>
+		[Browsable(false)]
+		public Rectangle ViewBounds { get { return ClientRectangle; } }
+		/// <summary>The resource colour schemas repeat once every resource has had one.</summary>
+		public SchedulerColorSchema GetResourceColorSchema(int visibleResourceIndex) {
+			if (visibleResourceIndex < 0 || GroupType != SchedulerGroupType.Resource)
+				return baseColorScheme;
+			return resourceColorSchemas[visibleResourceIndex % resourceColorSchemas.Count];
+		}
+		public void BeginUpdate() {
+			innerControl.BeginUpdate();
+		}
+		public void EndUpdate() {
+			innerControl.EndUpdate();
+		}
+		/// <summary>Lays the active view out now if its layout is out of date.</summary>
+		public void RefreshLayout() {
+			if (layoutValid)
+				return;
+			ActiveView.ViewInfo.CalcLayout(ViewBounds);
+			layoutValid = true;
+		}
+		void IInnerSchedulerControlOwner.OnInnerControlChanged() {
+			layoutValid = false;
+			Invalidate();
+		}
+		protected override void OnSizeChanged(EventArgs e) {
+			layoutValid = false;
+			base.OnSizeChanged(e);
+		}
+		protected override void OnFontChanged(EventArgs e) {
+			layoutValid = false;
+			base.OnFontChanged(e);
+		}
+		protected override void OnPaint(PaintEventArgs e) {
+			base.OnPaint(e);
+			RefreshLayout();
+			using (GraphicsCache cache = new GraphicsCache(e)) {
+				cache.FillRectangle(SystemColors.Window, ClientRectangle);
+				ActiveView.ViewInfo.Paint(cache);
+			}
+		}
+		protected override void Dispose(bool disposing) {
+			if (disposing)
+				innerControl.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+	#endregion
+	#region SchedulerViewBase
+	/// <summary>A view of the control: its inner logic, its layout (ViewInfo) and its appearance.</summary>
+	public abstract class SchedulerViewBase : IInnerSchedulerViewOwner {
+		SchedulerViewInfoBase viewInfo;
+		BaseViewAppearance appearance;
+		protected SchedulerViewBase(SchedulerControl control) {
+			Control = control;
+			InnerView = CreateInnerView();
+		}
+		[Browsable(false)]
+		public SchedulerControl Control { get; private set; }
+		[Browsable(false)]
+		public InnerSchedulerViewBase InnerView { get; private set; }
+		InnerSchedulerControl IInnerSchedulerViewOwner.InnerControl { get { return Control.InnerControl; } }
+		public abstract SchedulerViewType Type { get; }
+		[Browsable(false)]
+		public SchedulerViewInfoBase ViewInfo {
+			get {
+				if (viewInfo == null)
+					viewInfo = CreateViewInfoCore();
+				return viewInfo;
+			}
+		}
+		[Category("Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public BaseViewAppearance Appearance {
+			get {
+				if (appearance == null)
+					appearance = CreateAppearance();
+				return appearance;
+			}
+		}
+		[Browsable(false)]
+		public ResourceBaseCollection FilteredResources { get { return InnerView.FilteredResources; } }
+		/// <summary>The resources the view lays out: the filtered ones when grouped by resource, else one column of any resource.</summary>
+		public List<Resource> GetVisibleResources() {
+			if (Control.GroupType == SchedulerGroupType.Resource) {
+				List<Resource> resources = FilteredResources.ToList();
+				if (resources.Count > 0)
+					return resources;
+			}
+			return new List<Resource> { DevExpress.PeldaTia.Internal.Implementations.ResourceBase.Empty };
+		}
+		protected internal abstract InnerSchedulerViewBase CreateInnerView();
+		protected internal abstract SchedulerViewInfoBase CreateViewInfoCore();
+		protected internal abstract BaseViewAppearance CreateAppearance();
+	}
+	#endregion
+	#region DayView
+	/// <summary>Shows one or more days as columns of time cells.</summary>
+	public class DayView : SchedulerViewBase {
+		public DayView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Day; } }
+		public new InnerDayView InnerView { get { return (InnerDayView)base.InnerView; } }
+		public new DayViewAppearance Appearance { get { return (DayViewAppearance)base.Appearance; } }
+		[DefaultValue(1)]
+		public int DayCount { get { return InnerView.DayCount; } set { InnerView.DayCount = value; } }
+		public TimeSpan TimeScale { get { return InnerView.TimeScale; } set { InnerView.TimeScale = value; } }
+		public TimeOfDayInterval VisibleTime { get { return InnerView.VisibleTime; } set { InnerView.VisibleTime = value; } }
+		public TimeOfDayInterval WorkTime { get { return InnerView.WorkTime; } set { InnerView.WorkTime = value; } }
+		public TimeSpan TopRowTime { get { return InnerView.TopRowTime; } set { InnerView.TopRowTime = value; } }
+		[DefaultValue(true)]
+		public bool ShowAllDayArea { get; set; } = true;
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerDayView(this);
+		}
+		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
+			return new DayViewInfo(this);
+		}
+		protected internal override BaseViewAppearance CreateAppearance() {
+			return new DayViewAppearance();
+		}
+	}
+	#endregion
+}
