@@ -33,6 +33,7 @@ namespace CalvoMex.EZAnything
 
         #region Identity and state
 
+        public Guid Id => EZDevice.Id;
         public string Name { get => EZDevice.Name; set => EZDevice.Name = value; }
         public string SerialNumber { get => EZDevice.SerialNumber; set => EZDevice.SerialNumber = value; }
         public DeviceType Type => EZDevice.Type;
@@ -44,7 +45,7 @@ namespace CalvoMex.EZAnything
         public ConnectionType ConnectionType => EZDevice.ConnectionType;
         public bool PreviouslyConnected => EZDevice.PreviouslyConnected;
         public string UserMessage => EZDevice.UserMessage;
-        public bool SessionActive => EZDevice.SessionActive;
+        public bool SessionActive { get => EZDevice.SessionActive; set => EZDevice.SessionActive = value; }
         public DeviceMode Mode => EZDevice.Mode;
         public TimeSpan RebootTime => EZDevice.RebootTime;
 

@@ -66,7 +66,7 @@ namespace Tests.EZAnything
             Assert.Equal(_simulator.GeneralSettings.Checksum, device.GeneralSettings.Checksum);
             Assert.Equal(_simulator.FactorySettings.Checksum, device.FactorySettings.Checksum);
 
-            var setting = device.GeneralSettings.First(s => s.DataType == CalvoMex.Enums.DataType.Single);
+            var setting = device.GeneralSettings.First(s => s.DataType == global::CalvoMex.Enums.DataType.Single);
             setting.Value = (float)setting.Default + 1f;
             await Eventually(() => _simulator.GeneralSettings[setting.UniqueKey].Value.Equals(setting.Value));
 
@@ -117,7 +117,7 @@ namespace Tests.EZAnything
 
             var thrown = await Assert.ThrowsAnyAsync<Exception>(() => _connect.SaveToFlashAsync(device));
 
-            Assert.IsAssignableFrom<CalvoMex.EZAnything.Data.Errors.TEDSChipNotDetected.Exception>(thrown);
+            Assert.IsAssignableFrom<global::CalvoMex.EZAnything.Data.Errors.TEDSChipNotDetected.Exception>(thrown);
             Assert.NotNull(raised);
         }
 

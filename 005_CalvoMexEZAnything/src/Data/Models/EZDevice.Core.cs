@@ -88,6 +88,11 @@ namespace CalvoMex.EZAnything.Data.Models
         private int _firmwareNum;
         private string _macAddress;
 
+        /// <summary>
+        /// Tells this device object apart from every other, whatever its name or serial.
+        /// </summary>
+        public Guid Id { get; } = Guid.NewGuid();
+
         public string Name { get => _name; set => SetValue(ref _name, value); }
 
         /// <summary>

@@ -144,6 +144,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Persistence
                     this.DateCreated = profileFile.DateCreated;
                     IEnumerable<DynamicSetting> dynamicSettings = profileFile.Settings.Select(ps => new DynamicSetting(new DynamicSettingInfo(ps.UniqueKey, new DataTypeValue(ps.DataType, ps.Value))));
                     this.Definition = new SettingProfile((SettingProfile.ID)profileFile.UniqueID, profileFile.DateModified, profileFile.Name, dynamicSettings);
+                    this._settingLookup = new DynamicSettingLookup(this.Definition.Settings);
 
                     this.Definition.IdentityChanged += this.Definition_IdentityChanged;
                     this.Definition.PropertyChanged += this.Definition_PropertyChanged;
@@ -195,6 +196,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Persistence
             }
 
             this.Definition = new SettingProfile(uniqueID, dateModified, name, settings);
+            this._settingLookup = new DynamicSettingLookup(this.Definition.Settings);
             this.Definition.IdentityChanged += this.Definition_IdentityChanged;
             this.Definition.PropertyChanged += this.Definition_PropertyChanged;
             this.DateCreated = dateCreated;
