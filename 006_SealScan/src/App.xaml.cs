@@ -79,7 +79,7 @@ namespace SealScan
 			for (int i = 0; i < filesToDelete.Length; i++)
 			{
 				// Each entry starts with a backslash, so AppFullPath must not end with one.
-				string FileName = CalvoMex.Data.Settings.AppFullPath + filesToDelete[i];
+				string FileName = Settings.AppFullPath + filesToDelete[i];
 				if (File.Exists(FileName))
 				{
 					// Files are emptied, not deleted; files that do not exist are left uncreated.

@@ -34,6 +34,7 @@ using System.Windows.Media.Animation;
 using System.Xml.Linq;
 using Ookii.Dialogs.Wpf;
 using CalvoMex.EZAnything.Data.DynamicSettings;
+using Settings = BRAVOVEX.Settings;
 
 namespace SealScan
 {

@@ -175,8 +175,8 @@ namespace Tests.BRAVOVEX
             File.WriteAllLines(file, CalibrationCsv("SS0042", 300.01));
             // LoadCalibration first looks for the name in the calibration folder, which the program creates; its
             // Windows path stays relative here: taken literally, or with MONO_IOMAP with '/' for '\\'.
-            Directory.CreateDirectory(global::Settings.CalibFilesPath);
-            Directory.CreateDirectory(global::Settings.CalibFilesPath.Replace('\\', '/'));
+            Directory.CreateDirectory(global::BRAVOVEX.Settings.CalibFilesPath);
+            Directory.CreateDirectory(global::BRAVOVEX.Settings.CalibFilesPath.Replace('\\', '/'));
             try
             {
                 var calc = new ArmCalculations { B0 = 7 };

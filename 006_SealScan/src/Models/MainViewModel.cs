@@ -25,6 +25,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 using ErrorEventArgs = CalvoMex.EZAnything.ErrorEventArgs;
+using Settings = BRAVOVEX.Settings;
 
 
 
