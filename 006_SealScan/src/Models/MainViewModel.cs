@@ -465,6 +465,22 @@ namespace SealScan.Models
         /// </summary>
         private T DetermineComboBoxItem<T>(ObservableCollection<T> comboBoxItems, int index) where T : Enum => index >= 0 && index < comboBoxItems.Count ? comboBoxItems[index] : default;
 
+        /// <summary>
+        /// Writes a Device Info choice to the connected arm. The general setting that DeviceReady reads
+        /// back (502 surface type, 504 averaging, 505 sample rate, 506 max speed) takes the choice's index
+        /// in its option list, the reverse of DetermineComboBoxItem; the device's setting collection sends
+        /// the changed value on. Without a connected arm nothing is written.
+        /// </summary>
+        private void HandleSettingsComboBoxSelectionChange<T>(T selection) where T : Enum
+        {
+            if (Arm?.SimpleDevice == null || Arm.ConnectionStatus != ConnectionStatuses.Connected)
+                return;
+
+            ushort key = selection is SurfaceType ? (ushort)502 : selection is Averaging ? (ushort)504 : selection is SampleRate ? (ushort)505 : (ushort)506;
+            int index = Array.IndexOf(Enum.GetValues(typeof(T)), selection);
+            Arm.SimpleDevice.GeneralSettings[(DynamicSettingInfo.Key)key].Value = (UEnum8)index;
+        }
+
         private void UpdateConStatus(object sender, ConnectionStatusChangedEventArgs e)
         {
             ConnectionStatusString = e.Status.ToString();
