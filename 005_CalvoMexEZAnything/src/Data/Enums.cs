@@ -52,7 +52,15 @@ namespace CalvoMex.EZAnything.Data
     {
         Ok,
         NoScanners,
-        Error
+        Error,
+        // Names the callers use; one for the same thing as an existing member takes its value.
+        Cancelled = 3,
+        ConnectFailed = 4,
+        Failed = 5,
+        Found = 6,
+        NotFound = 7,
+        Unknown = 8,
+        Success = Ok
     }
 
     public enum BrakeTempPackTransmissionFrequency
@@ -149,7 +157,13 @@ namespace CalvoMex.EZAnything.Data
     {
         ForceUnit,
         SpeedUnit,
-        PressureUnit
+        PressureUnit,
+        // Names the callers use; one for the same thing as an existing member takes its value.
+        Energy = 3,
+        Position = 4,
+        Time = 5,
+        Force = ForceUnit,
+        Speed = SpeedUnit
     }
 
     public enum ChannelReferenceVoltage : byte
@@ -206,6 +220,9 @@ namespace CalvoMex.EZAnything.Data
         Wireless = Bluetooth | Wifi,
         Wired = ComPort,
         Real = Wireless | Wired,
+        // Names the callers use; one for the same thing as an existing member takes its value.
+        Serial = ComPort,
+        WIFI = Wifi,
         /// <summary>
         /// -1 sets every bit, so it also covers any member added later.
         /// </summary>
@@ -956,6 +973,7 @@ namespace CalvoMex.EZAnything.Data
         UL1740 = 51,
         UL2589 = 52,
         UL648 = 53,
+        Curve = 54,
         ANGLE = Angle,
         ENERGY = Energy,
         ENERGYSPEED = ClosingSpeed,
@@ -1085,7 +1103,11 @@ namespace CalvoMex.EZAnything.Data
     public enum Result
     {
         Fail = -1,
-        Ok = 0
+        Ok = 0,
+        // Names the callers use; one for the same thing as an existing member takes its value.
+        FatalError = -2,
+        Success = Ok,
+        Failure = Fail
     }
 
     public enum SampleRate : byte

@@ -1,10 +1,11 @@
 using CalvoMex.MVVM;
 using System;
+using System.Collections.Generic;
 
 namespace CalvoMex.EZAnything.Data.Models
 {
     /// <summary>
-    /// A vehicle under test, stored in the Vehicles table. Its locations refer to it.
+    /// A vehicle under test, stored in the Vehicles table, with its locations (their Vehicle_Id).
     /// </summary>
     public partial class Vehicle : BindableBase
     {
@@ -31,6 +32,7 @@ namespace CalvoMex.EZAnything.Data.Models
         public string DateCreated { get; set; }
         /// <summary>Number of sessions since the vehicle was created; picks tolerances by age.</summary>
         public int Age { get; set; }
+        public virtual ICollection<Location> Locations { get; set; } = new HashSet<Location>();
 
         public override string ToString() => Name;
     }

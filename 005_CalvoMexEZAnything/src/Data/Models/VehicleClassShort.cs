@@ -9,14 +9,14 @@ namespace CalvoMex.EZAnything.Data.Models
     /// </summary>
     public class VehicleClassShort
     {
-        public VehicleClassShort(Vehicle vehicle, IEnumerable<Location> locations = null)
+        public VehicleClassShort(Vehicle vehicle)
         {
-            Id = vehicle.Id;
+            ID = vehicle.Id;
             Name = vehicle.Name;
-            DoorLocations = (locations ?? Enumerable.Empty<Location>()).Where(l => l.Vehicle == vehicle).Select(l => l.Name).ToList();
+            DoorLocations = vehicle.Locations.Select(l => l.Name).ToList();
         }
 
-        public Guid Id { get; set; }
+        public Guid ID { get; set; }
         public string Name { get; set; }
         public List<string> DoorLocations { get; set; }
 
