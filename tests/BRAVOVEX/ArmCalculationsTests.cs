@@ -169,6 +169,23 @@ namespace Tests.BRAVOVEX
         }
 
         [Fact]
+        public void CalibrationWaitsForScansAndTheTrianglePose()
+        {
+            var calc = NewCalc();
+            var errors = new List<string>();
+            calc.Error += (s, e) => errors.Add(e.ErrorTitle + ": " + e.ErrorMessage);
+
+            Assert.False(calc.ReadyToCalibrate());
+            calc.AllLinesData.Add(new Line { LineName = "Floor", Recordings = new List<string>() });
+            Assert.False(calc.ReadyToCalibrate());
+            calc.E1Rad_Triangle = calc.E2Rad_Triangle = calc.E3Rad_Triangle = 1;
+            calc.O2Rad = 0;
+            Assert.False(calc.ReadyToCalibrate());
+
+            Assert.Equal(new[] { "Calibration Error: Please load circle/line scans to calibrate.", "Calibration Error: Missing values Triangle position.", "Calibration Error: Missing values in O2" }, errors);
+        }
+
+        [Fact]
         public void CalibrationCsvLoadsTheCalibratedAndTheInitialGeometry()
         {
             string file = Path.Combine(Path.GetTempPath(), "Calibration_SS0042_240703_1405.csv");

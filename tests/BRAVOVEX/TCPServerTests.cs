@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -64,6 +65,22 @@ namespace Tests.BRAVOVEX
                 TCPServer.ClientChanged -= onClient;
                 server.StopServer();
             }
+        }
+
+        [Fact]
+        public void FramesSplitAcrossReadsAreJoinedAndOverlongOnesDropped()
+        {
+            var client = new TCPClient();
+            var received = new List<string>();
+            client.Message += (s, m) => received.Add(m.Message);
+
+            client.AccumulateMessage("*12^Session$Sc");
+            client.AccumulateMessage("an");
+            client.AccumulateMessage("*4^Lo");
+            client.AccumulateMessage("adXY");
+            client.AccumulateMessage("*7^Refresh");
+
+            Assert.Equal(new[] { "Session$Scan", "Refresh" }, received);
         }
 
         private static TcpClient Connect()
