@@ -48,6 +48,31 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task SavedDeviceFallsBackFromDeadWifiToBluetooth()
+        {
+            Environment.SetEnvironmentVariable(InTheHand.Net.Sockets.BluetoothClient.DevicesSetting, $"SpeedPod 4321=00EE00004321@{_simulator.Address}");
+            var folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ezdevices-" + Guid.NewGuid()));
+            using (var file = System.IO.File.Create(System.IO.Path.Combine(folder.FullName, "EZDevices.json")))
+                new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(System.Collections.Generic.List<CalvoMex.EZAnything.Data.Models.EZDeviceJSON>))
+                    .WriteObject(file, new System.Collections.Generic.List<CalvoMex.EZAnything.Data.Models.EZDeviceJSON>
+                    {
+                        new CalvoMex.EZAnything.Data.Models.EZDeviceJSON
+                        {
+                            Name = "SpeedPod 4321", SerialNumber = "4321", Type = DeviceType.SpeedPod, ConnectionType = ConnectionType.Wifi,
+                            IpAddress = SimulatedEZDevice.Host + ":1", BluetoothAddress = 0x00EE00004321,
+                        },
+                    });
+            _connect.SavedDevicesLoad(folder.FullName);
+            var device = _connect.Devices.Single();
+
+            await _connect.ConnectToDeviceAsync(device);
+
+            Assert.Equal(ConnectionType.Bluetooth, device.ConnectionType);
+            Assert.Equal(InitializationStatus.Initialized, device.Status);
+            folder.Delete(true);
+        }
+
+        [Fact]
         public async Task DeviceThatDoesNotAnswerFailsTheConnection()
         {
             _simulator.Mute = true;
