@@ -133,6 +133,17 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task FirmwareImageIsSentAndTheDeviceReportsSuccess()
+        {
+            var device = await ConnectAsync();
+            var image = Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray();
+
+            await _connect.UpdateFirmwareAsync(device, image, new Progress<CalvoMex.EZAnything.Data.Models.ProgressEventArgs>());
+
+            Assert.Equal(image.Length, _simulator.FirmwareReceived);
+        }
+
+        [Fact]
         public async Task DeviceErrorFrameFailsTheCommandWithItsTypedError()
         {
             var device = await ConnectAsync();
