@@ -57,5 +57,36 @@ namespace Tests.PeldaTia {
 				Assert.Equal(auditBox.Top + viewInfo.RowHeight * 10, viewInfo.CellContainers[1].AppointmentViewInfos.Single().Bounds.Top);
 			}
 		}
+		// The view shows storage times in the control's time zone, expands a daily rule into one
+		// occurrence per visible day, and lays all-day appointments across the all-day area.
+		[Fact]
+		public void DayViewShowsClientTimesOccurrencesAndAllDayAppointments() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.TimeZoneId = "UTC";
+			Appointment daily = storage.CreateAppointment(AppointmentType.Pattern, Day.AddHours(7), TimeSpan.FromHours(1), "Calibration");
+			RecurrenceInfo rule = (RecurrenceInfo)daily.RecurrenceInfo;
+			rule.Type = RecurrenceType.Daily;
+			rule.Range = RecurrenceRange.OccurrenceCount;
+			rule.OccurrenceCount = 2;
+			storage.Appointments.Add(daily);
+			Appointment trip = storage.CreateAppointment(AppointmentType.Normal, Day, TimeSpan.FromDays(2), "Plant visit");
+			trip.AllDay = true;
+			storage.Appointments.Add(trip);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
+				scheduler.InnerControl.ClientTimeZone = TimeZoneInfo.CreateCustomTimeZone("UTC+2", TimeSpan.FromHours(2), "UTC+2", "UTC+2");
+				scheduler.DayView.DayCount = 3;
+				scheduler.DayView.TopRowTime = TimeSpan.FromMinutes(6 * 60 + 45);
+				scheduler.RefreshLayout();
+
+				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				Assert.Equal(TimeSpan.FromHours(6.5), viewInfo.FirstVisibleTime);
+				Assert.Equal(new[] { 1, 1, 0 }, viewInfo.CellContainers.Select(c => c.AppointmentViewInfos.Count));
+				AppointmentViewInfo first = viewInfo.CellContainers[0].AppointmentViewInfos[0];
+				Assert.Equal(Day.AddHours(9), first.Interval.Start);
+				Assert.Equal(viewInfo.CellContainers[0].Bounds.Top + viewInfo.RowHeight * 5, first.Bounds.Top);
+				Rectangle tripBox = viewInfo.AllDayAppointmentViewInfos.Single().Bounds;
+				Assert.True(tripBox.Left < viewInfo.CellContainers[0].Bounds.Right && tripBox.Right > viewInfo.CellContainers[1].Bounds.Left && tripBox.Right <= viewInfo.CellContainers[2].Bounds.Left);
+			}
+		}
 	}
 }

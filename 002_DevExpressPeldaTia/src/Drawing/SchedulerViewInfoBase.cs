@@ -60,8 +60,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>A run of cells of one resource (a day column, a week): its cells and the appointments drawn over them.</summary>
 	public class SchedulerViewCellContainer {
 		readonly List<SchedulerViewCellBase> cells = new List<SchedulerViewCellBase>();
-		readonly List<AppointmentViewInfo> appointmentViewInfos = new List<AppointmentViewInfo>();
-		readonly List<MoreButton> moreButtons = new List<MoreButton>();
+		readonly AppointmentViewInfoCollection appointmentViewInfos = new AppointmentViewInfoCollection();
+		readonly MoreButtonCollection moreButtons = new MoreButtonCollection();
 		public SchedulerViewCellContainer(TimeInterval interval, Resource resource) {
 			Interval = interval;
 			Resource = resource;
@@ -70,14 +70,26 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Resource Resource { get; private set; }
 		public Rectangle Bounds { get; set; }
 		public List<SchedulerViewCellBase> Cells { get { return cells; } }
-		public List<AppointmentViewInfo> AppointmentViewInfos { get { return appointmentViewInfos; } }
-		public List<MoreButton> MoreButtons { get { return moreButtons; } }
+		public AppointmentViewInfoCollection AppointmentViewInfos { get { return appointmentViewInfos; } }
+		public MoreButtonCollection MoreButtons { get { return moreButtons; } }
 	}
 	#endregion
 	#region DayViewColumn
 	/// <summary>One day of one resource in the day view.</summary>
 	public class DayViewColumn : SchedulerViewCellContainer {
 		public DayViewColumn(TimeInterval interval, Resource resource) : base(interval, resource) {
+		}
+	}
+	#endregion
+	#region SchedulerHeaderCollection
+	public class SchedulerHeaderCollection : DXCollection<SchedulerHeader> {
+		public SchedulerHeaderCollection() : base(DXCollectionUniquenessProviderType.PerReferenceUniqueness) {
+		}
+	}
+	#endregion
+	#region AppointmentViewInfoCollection
+	public class AppointmentViewInfoCollection : DXCollection<AppointmentViewInfo> {
+		public AppointmentViewInfoCollection() : base(DXCollectionUniquenessProviderType.PerReferenceUniqueness) {
 		}
 	}
 	#endregion
@@ -120,8 +132,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AppointmentViewInfo(Appointment appointment, TimeZoneHelper timeZoneHelper) {
 			Appointment = appointment;
 			TimeZoneHelper = timeZoneHelper;
-			TimeInterval storageInterval = new TimeInterval(appointment.Start, appointment.End);
-			Interval = timeZoneHelper != null ? timeZoneHelper.ToClientTime(storageInterval) : storageInterval;
+			TimeInterval storageInterval = ((IInternalAppointment)appointment).CreateInterval();
+			Interval = timeZoneHelper != null ? timeZoneHelper.ToClientTime(storageInterval, true) : storageInterval;
 		}
 		public Appointment Appointment { get; private set; }
 		public TimeZoneHelper TimeZoneHelper { get; private set; }
@@ -139,16 +151,16 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	public abstract class SchedulerViewInfoBase {
 		readonly SchedulerViewCellContainerCollection cellContainers = new SchedulerViewCellContainerCollection();
-		readonly List<SchedulerHeader> resourceHeaders = new List<SchedulerHeader>();
-		readonly List<SchedulerHeader> dateHeaders = new List<SchedulerHeader>();
+		readonly SchedulerHeaderCollection resourceHeaders = new SchedulerHeaderCollection();
+		readonly SchedulerHeaderCollection dateHeaders = new SchedulerHeaderCollection();
 		protected SchedulerViewInfoBase(SchedulerViewBase view) {
 			View = view;
 		}
 		public SchedulerViewBase View { get; private set; }
 		public Rectangle Bounds { get; private set; }
 		public SchedulerViewCellContainerCollection CellContainers { get { return cellContainers; } }
-		public List<SchedulerHeader> ResourceHeaders { get { return resourceHeaders; } }
-		public List<SchedulerHeader> DateHeaders { get { return dateHeaders; } }
+		public SchedulerHeaderCollection ResourceHeaders { get { return resourceHeaders; } }
+		public SchedulerHeaderCollection DateHeaders { get { return dateHeaders; } }
 		public TimeZoneHelper TimeZoneHelper { get { return View.Control.InnerControl.TimeZoneHelper; } }
 		public IEnumerable<AppointmentViewInfo> AppointmentViewInfos { get { return CellContainers.SelectMany(c => c.AppointmentViewInfos); } }
 		public IEnumerable<MoreButton> MoreButtons { get { return CellContainers.SelectMany(c => c.MoreButtons); } }
@@ -246,7 +258,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class DayViewInfo : SchedulerViewInfoBase {
 		public const int TimeRulerWidth = 60;
 		public const int MoreButtonSize = 10;
-		readonly List<AppointmentViewInfo> allDayAppointmentViewInfos = new List<AppointmentViewInfo>();
+		readonly AppointmentViewInfoCollection allDayAppointmentViewInfos = new AppointmentViewInfoCollection();
 		public DayViewInfo(DayView view) : base(view) {
 		}
 		public new DayView View { get { return (DayView)base.View; } }
@@ -254,7 +266,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Rectangle TimeRulerBounds { get; private set; }
 		public int RowHeight { get { return Font.Height + 6; } }
 		/// <summary>Appointments of a day or longer, drawn across the all-day area.</summary>
-		public List<AppointmentViewInfo> AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
+		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
 		/// <summary>The times of the rows in sight, from the top row time on.</summary>
 		public TimeSpan FirstVisibleTime { get; private set; }
 		public TimeSpan LastVisibleTime { get; private set; }
