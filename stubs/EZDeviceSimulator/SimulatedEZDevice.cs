@@ -88,6 +88,7 @@ namespace EZDeviceSimulator
             FirmwareNumber = firmwareNumber;
             InitializeState();
             AddCoreHandlers();
+            AddStreamHandlers();
             AddGaugeHandlers();
             var address = Dns.GetHostAddresses(Host).First(a => a.AddressFamily == AddressFamily.InterNetwork);
             _listener = new TcpListener(address, 0);
@@ -96,6 +97,7 @@ namespace EZDeviceSimulator
         }
 
         partial void AddGaugeHandlers();
+        partial void AddStreamHandlers();
 
         private async Task AcceptLoop()
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
@@ -114,6 +116,23 @@ namespace Tests.EZAnything
 
             device.Profiles.Remove(profile);
             await Eventually(() => !_simulator.Profiles.ContainsKey(77));
+        }
+
+        [Fact]
+        public async Task StreamedSamplesArriveWithTheirDimensions()
+        {
+            var device = await ConnectAsync();
+
+            var (stream, implied) = await _connect.StreamMeasurementsAsync(device);
+            var values = await stream.Values.Take(3).ToList().ToTask().TimeoutAfter(TimeSpan.FromSeconds(5));
+            stream.Dispose();
+            await Task.WhenAny(implied, Task.Delay(TimeSpan.FromSeconds(10)));
+            Assert.True(implied.IsCompleted);
+
+            var speed = stream.Measurements.Definitions.Single();
+            Assert.Equal(new[] { "Closing Speed", "Door Angle" }, speed.Dimensions.Definitions.Select(d => d.Name));
+            Assert.All(values, value => Assert.Equal(2, value.Samples.Count));
+            Assert.Contains(_simulator.StreamedSamples, sample => sample[0] == values[0].Samples.Values.First().ToSingle());
         }
 
         [Fact]
