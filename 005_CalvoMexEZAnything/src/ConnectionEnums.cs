@@ -18,7 +18,8 @@ namespace CalvoMex.EZAnything
         // Names the callers use; one for the same thing as an existing member takes its value.
         Connection = 3,
         ConnectionTimeout = 4,
-        Disconnection = 5
+        Disconnection = 5,
+        Undetermined = 6
     }
 
     public enum ReadyType

@@ -275,7 +275,17 @@ namespace CalvoMex.EZAnything.Data
         EzPressure = Pressure,
         FORCE = Force,
         GYRO = Gyro,
-        PRESSURE = Pressure
+        PRESSURE = Pressure,
+        Energy = 39,
+        PinchForce = 40,
+        PinchForceMagnitude = 41,
+        PinchHallForce = 42,
+        XAccel = AccelX,
+        YAccel = AccelY,
+        ZAccel = AccelZ,
+        XGyro = GyroX,
+        YGyro = GyroY,
+        ZGyro = GyroZ
     }
 
     public enum DeviceMode
@@ -359,7 +369,10 @@ namespace CalvoMex.EZAnything.Data
         Two = 75,
         Unlatch = 76,
         MultiMode = Multi,
-        Multimode = Multi
+        Multimode = Multi,
+        EnergyProfile = 77,
+        Measure = 78,
+        Measurement = 79
     }
 
     public enum DeviceReadyStatus
@@ -518,7 +531,11 @@ namespace CalvoMex.EZAnything.Data
         Pinch = ForcePod,
         Pressure = EZPressure,
         SPEED = EZSpeed,
-        Speed = EZSpeed
+        Speed = EZSpeed,
+        EZRemote = 109,
+        EnergyReceiver = 110,
+        SpeedGap = 111,
+        EZSpeedDevice = EZSpeed
     }
 
     public enum DisplacementUnitsOfMeasurement
@@ -595,7 +612,10 @@ namespace CalvoMex.EZAnything.Data
         Right_Rear = RightRear,
         Rr = RightRear,
         TRUNK = Trunk,
-        Tr = Trunk
+        Tr = Trunk,
+        A1_DriverCorner = 82,
+        BackDoor = 83,
+        FrontDoor = 84
     }
 
     public enum DoorMode
@@ -827,7 +847,8 @@ namespace CalvoMex.EZAnything.Data
         Working = 15,
         Complete = Initialized,
         Ready = Initialized,
-        Success = Initialized
+        Success = Initialized,
+        None = 16
     }
 
     public enum JerkUnitsOfMeasurement
@@ -1392,7 +1413,11 @@ namespace CalvoMex.EZAnything.Data
         Newtons = newtons_ForceUnits,
         Pascals = pascal_PressureUnits,
         Pounds = lbs_ForceUnits,
-        Psi = psi_PressureUnits
+        Psi = psi_PressureUnits,
+        Atm = 97,
+        CM_SEC = 98,
+        Metric = 99,
+        mb = mbar_PressureUnits
     }
 
     public enum Verdict

@@ -11,12 +11,12 @@ namespace CalvoMex.EZAnything.Data.Models
     {
         public VehicleClassShort(Vehicle vehicle)
         {
-            ID = vehicle.Id;
+            ID = vehicle.Id.ToString();
             Name = vehicle.Name;
             DoorLocations = vehicle.Locations.Select(l => l.Name).ToList();
         }
 
-        public Guid ID { get; set; }
+        public string ID { get; set; }
         public string Name { get; set; }
         public List<string> DoorLocations { get; set; }
 
