@@ -7,14 +7,8 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Audit.Commands;
 using Audit.Data;
-using Audit.Data.Events.EventArgs;
-using Audit.Data.UserControls;
-using Audit.Data.MyClasses.UserControls;
 using Audit.Data.ViewModels;
-using Audit.Data.WpfWindows;
-using Audit.Data.WpfWindows.DataTableWindows;
 using DevExpress.Garsator.Bars;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Grid;
@@ -24,17 +18,13 @@ using CalvoMex.EZAnything.Data;
 using MoreLinq;
 
 using CalvoMex.EZAnything.Data.Models;
-using Audit.Data.MyClasses;
 using System.Threading;
 using System.IO.Ports;
 using DevExpress.DalratraPrinting.Native;
-using Audit.Data.WpfWindows.DataTableWindows.LogCaptureHistoryWindow;
 using DevExpress.Garsator.Editors;
 using Color = System.Drawing.Color;
 using CalvoMex;
-using CalvoMex.EZAnything.Data.ViewModels;
 using System.Windows.Threading;
-using Audit.DataProcessing.GridControl.Summary;
 using DevExpress.Garsator.Charts;
 
 namespace Audit

@@ -8,7 +8,7 @@ namespace DevExpress.Garsator.Core
     {
         public Theme(string name) { Name = name; }
 
-        public Theme(string name, string fullName, string category, System.Uri smallGlyph, System.Uri largeGlyph) : this(name)
+        public Theme(string name, string fullName = null, string category = null, System.Uri smallGlyph = null, System.Uri largeGlyph = null) : this(name)
         {
             FullName = fullName;
             Category = category;
