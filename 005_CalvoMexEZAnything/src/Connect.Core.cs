@@ -84,7 +84,8 @@ namespace CalvoMex.EZAnything
             device.DownloadDataReady += Listener_DownloadDataReady;
             device.FirmwareUpdateEvent += (sender, e) => FirmwareUpdate?.Invoke(this, e);
             device.SaveDevices += Listener_SaveDevices;
-            device.SerialNumberReceived += Device_SerialNumberReceived;
+            if (_productChecker != null)
+                device.HasLicenceSlot = HasLicenceSlot;
             device.CurrentlySendingAndReceivingChanged += (sender, e) => CurrentlySendingAndReceivingChanged?.Invoke(this, e);
             device.Measurements.CollectionChanged += (sender, e) => MeasurementsOnCollectionChanged?.Invoke(sender, e);
             var simple = new EZSimpleDevice(device);
@@ -93,17 +94,19 @@ namespace CalvoMex.EZAnything
         }
 
         /// <summary>
-        /// The licence slot is taken as soon as the serial number is known; without one the
-        /// device does not go on to initialize.
+        /// A device takes a licence slot by its serial number before it initializes. A check that
+        /// cannot be made (no key could be read) counts as a refusal.
         /// </summary>
-        private void Device_SerialNumberReceived(object sender, EZDevice.SerialNumberReceivedEventArgs e)
+        private bool HasLicenceSlot(string serialNumber)
         {
-            if (_productChecker != null && !_productChecker.SaveSerialBeforeInit(e.SerialNumber))
+            try
             {
-                var device = (EZDevice)sender;
-                device.OnError(this, new ErrorEventArgs($"No licence for device {e.SerialNumber}.", "Licence", nameof(Device_SerialNumberReceived),
-                    new UnauthorizedAccessException("No licence for this device."), new EZSimpleDevice(device)));
-                Task.Run(() => device.Disconnect(DisconnectType.Normal));
+                return _productChecker.SaveSerialBeforeInit(serialNumber);
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine($"Licence check for device {serialNumber} failed: {exception.Message}");
+                return false;
             }
         }
 

@@ -75,6 +75,16 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task WithoutALicenceSlotTheDeviceIsNotInitialized()
+        {
+            var licensed = new Connect(new global::CalvoMex.DRM.ProductChecker(global::CalvoMex.DRM.Product.EZAnything));
+
+            var thrown = await Assert.ThrowsAnyAsync<Exception>(() => licensed.ConnectToAddressAsync(_simulator.Address, ConnectionType.Wifi));
+            Assert.IsType<UnauthorizedAccessException>(thrown);
+            Assert.NotEqual(InitializationStatus.Initialized, licensed.Devices.Single().Status);
+        }
+
+        [Fact]
         public async Task DeviceThatDoesNotAnswerFailsTheConnection()
         {
             _simulator.Mute = true;
@@ -146,6 +156,9 @@ namespace Tests.EZAnything
             _connect.Select(device).ConfigureUART(true, out var uart);
             await Task.WhenAll(uart);
             Assert.True(_simulator.UartEnabled);
+
+            await _connect.SaveToFlashAsync(device, SaveToFlashOption.Factory);
+            Assert.Equal(DateTime.UtcNow.Date, _simulator.Clock?.Date);
 
             await _connect.RebootDeviceAsync(device);
             Assert.Equal(1, _simulator.Reboots);

@@ -221,6 +221,12 @@ namespace CalvoMex.EZAnything.Data.Models
         /// </summary>
         public bool InitializeBool { get; private set; }
 
+        /// <summary>
+        /// Set by a Connect that checks licences: whether the device with this serial number may
+        /// be used. Without one the device initializes.
+        /// </summary>
+        internal Func<string, bool> HasLicenceSlot { get; set; }
+
         private int _reconnectCountdownTime = 5;
         private TimeSpan InitializeOpenChannelDelay { get; } = TimeSpan.FromSeconds(1);
 
@@ -233,7 +239,7 @@ namespace CalvoMex.EZAnything.Data.Models
         {
             InitializeBool = true;
             AttemptingReconnect = AttemptingReconnect && !userInitiated;
-            StartTask(() => ConnectAndInitialize().Wait(), aex =>
+            StartTask(() => ConnectAndInitialize().GetAwaiter().GetResult(), aex =>
             {
                 Status = InitializationStatus.Uninitialized;
                 OnError(this, new ErrorEventArgs($"Could not connect to {Name}.", "Connect Error", nameof(UpdateStatusToConnecting),
@@ -273,6 +279,8 @@ namespace CalvoMex.EZAnything.Data.Models
             MarkAsInitializing();
             SerialNumber = "";
             SendMessageThenWaitForResponseEvent(MessageType.RequestSerialNumber, SerialNumberReceivedRef, 5000);
+            if (HasLicenceSlot != null && !HasLicenceSlot(SerialNumber))
+                throw new UnauthorizedAccessException($"No licence for device {SerialNumber}.");
             SendMessageThenWaitForResponseEvent(MessageType.DeviceInfo, DeviceInfoReceivedRef, 5000);
             CanReceiveData = true;
             IsFirstConnect = false;
