@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using BRAVOVEX;
@@ -11,7 +12,7 @@ using Xunit;
 namespace Tests.BRAVOVEX
 {
     /// <summary>
-    /// Plays the CAD program against SealScan's TCP server on the loopback address the server listens on.
+    /// Plays the CAD program against SealScan's TCP server, on the loopback address and port the server listens on.
     /// </summary>
     public class TCPServerTests
     {
@@ -83,11 +84,15 @@ namespace Tests.BRAVOVEX
             Assert.Equal(new[] { "Session$Scan", "Refresh" }, received);
         }
 
+        // The address and port the server listens on, from its own settings (loopback, 5000).
+        private static readonly string Address = (string)typeof(TCPServer).GetField("SERVER_IP", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        private static readonly int Port = (int)typeof(TCPServer).GetField("PORT_NO", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
         private static TcpClient Connect()
         {
             for (int attempt = 0; ; attempt++)
             {
-                try { return new TcpClient("127.0.0.1", 5000) { ReceiveTimeout = 5000 }; }
+                try { return new TcpClient(Address, Port) { ReceiveTimeout = 5000 }; }
                 catch (SocketException) when (attempt < 50) { Thread.Sleep(100); }
             }
         }
