@@ -55,10 +55,10 @@ namespace Tests.EZAnything
             Environment.SetEnvironmentVariable(InTheHand.Net.Sockets.BluetoothClient.DevicesSetting, $"SpeedPod 4321=00EE00004321@{_simulator.Address}");
             var folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ezdevices-" + Guid.NewGuid()));
             using (var file = System.IO.File.Create(System.IO.Path.Combine(folder.FullName, "EZDevices.json")))
-                new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(System.Collections.Generic.List<CalvoMex.EZAnything.Data.Models.EZDeviceJSON>))
-                    .WriteObject(file, new System.Collections.Generic.List<CalvoMex.EZAnything.Data.Models.EZDeviceJSON>
+                new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(System.Collections.Generic.List<global::CalvoMex.EZAnything.Data.Models.EZDeviceJSON>))
+                    .WriteObject(file, new System.Collections.Generic.List<global::CalvoMex.EZAnything.Data.Models.EZDeviceJSON>
                     {
-                        new CalvoMex.EZAnything.Data.Models.EZDeviceJSON
+                        new global::CalvoMex.EZAnything.Data.Models.EZDeviceJSON
                         {
                             Name = "SpeedPod 4321", SerialNumber = "4321", Type = DeviceType.SpeedPod, ConnectionType = ConnectionType.Wifi,
                             IpAddress = SimulatedEZDevice.Host + ":1", BluetoothAddress = 0x00EE00004321,
@@ -170,7 +170,7 @@ namespace Tests.EZAnything
             var device = await ConnectAsync();
             var image = Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray();
 
-            await _connect.UpdateFirmwareAsync(device, image, new Progress<CalvoMex.EZAnything.Data.Models.ProgressEventArgs>());
+            await _connect.UpdateFirmwareAsync(device, image, new Progress<global::CalvoMex.EZAnything.Data.Models.ProgressEventArgs>());
 
             Assert.Equal(image.Length, _simulator.FirmwareReceived);
         }
