@@ -21,6 +21,10 @@ namespace CalvoMex.EZAnything
         public double AngleForSpeed => EZDevice.AngleForSpeed;
         public DoorLocation CurrentDoorLocation => EZDevice.CurrentDoorLocation;
         public SealScanBaseStatus BaseStatus => EZDevice.BaseStatus;
+        public int BatteryLevel => EZDevice.BatteryLevel;
+        public ushort EncoderTimeout => EZDevice.EncoderTimeout;
+        public float EncoderTimeoutSamplePercentage => EZDevice.EncoderTimeoutSamplePercentage;
+        public bool MotionDetected => EZDevice.MotionDetected;
         public double SampleRate => EZDevice.SampleRate;
         public int DownloadBufferSize => EZDevice.DownloadBufferSize;
         public bool IsMeasuring => EZDevice.IsCurrentlyMeasuring;

@@ -114,7 +114,7 @@ namespace Tests.EZAnything
         [Fact]
         public async Task GaugeSettingsAreSentAndReadBack()
         {
-            using (var simulator = new SimulatedEZDevice('E', 4321, 47))
+            using (var simulator = new SimulatedEZDevice('E', 5101, 47))
             {
                 var (connect, device) = await Connected(simulator);
                 connect.Select(device).SetMode(DeviceMode.Energy).SetUnitsOfMeasurement(UnitsOfMeasurement_Legacy.lbs_ForceUnits)
@@ -138,7 +138,7 @@ namespace Tests.EZAnything
         [InlineData('N', DeviceMode.Force, 120.0, MeasurementType.Force, "RF")]
         public async Task SessionMeasurementsAndCurvesDownload(char code, DeviceMode mode, double reading, MeasurementType type, string curve)
         {
-            using (var simulator = new SimulatedEZDevice(code, 4321, 47))
+            using (var simulator = new SimulatedEZDevice(code, (ushort)(5200 + code), 47))
             {
                 var (connect, device) = await Connected(simulator);
                 var downloads = new List<DownloadDataEventArgs>();
@@ -167,14 +167,15 @@ namespace Tests.EZAnything
         }
 
         [Fact]
-        public async Task ArmEncodersAndBaseStatusAreRead()
+        public async Task ArmEncodersBaseStatusAndBatteryAreRead()
         {
-            using (var simulator = new SimulatedEZDevice('C', 4321, 47))
+            using (var simulator = new SimulatedEZDevice('C', 5301, 47))
             {
                 simulator.Encoders[0] = 0.25f;
                 simulator.Encoders[2] = -1.5f;
                 simulator.Laser = 88.5f;
                 simulator.BaseStatus = 1;
+                simulator.Battery = 64;
                 var (connect, device) = await Connected(simulator);
                 Measurement encoders = null;
                 connect.Measurement += (s, e) => encoders = e.Measurement;
@@ -185,6 +186,9 @@ namespace Tests.EZAnything
 
                 await connect.GetBaseStatusAsync(device);
                 Assert.Equal(SealScanBaseStatus.PrimaryBase, device.BaseStatus);
+
+                connect.Select(device).InquireDeviceInfo();
+                WaitFor(() => device.BatteryLevel == 64);
             }
         }
     }

@@ -2,7 +2,7 @@
 // arm): it keeps and echoes the settings it is sent (mode, units, limits, gap, angles, radius,
 // doors), turns the door closings a test gives it into readings as the gauge does (the reading,
 // then after a latched closing the gap it now knows), keeps the last closing's curve for download,
-// and reports the arm's encoders. See SimulatedEZDevice.cs.
+// and reports the arm's encoders and its battery. See SimulatedEZDevice.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,7 @@ namespace EZDeviceSimulator
         /// <summary>The arm's joint angles in radians, and its laser distance in mm.</summary>
         public float[] Encoders { get; } = new float[3];
         public float Laser { get; set; }
+        public byte Battery { get; set; } = 87;
 
         /// <summary>A limit, gap, angle or radius as the program sent it (two command letters).</summary>
         public short GaugeSetting(string command) => _gaugeSettings.TryGetValue(command, out short value) ? value : (short)0;
@@ -45,6 +46,8 @@ namespace EZDeviceSimulator
             foreach (var command in new[] { "RF", "RG", "RP" })
                 Handlers[command] = frame => Send(frame.Command, Curve(_curve.Length > 0 ? _curve : new short[frame.Command == "RP" ? 4000 : 1200]));
             Handlers["RR"] = frame => Send("RR", BitConverter.GetBytes((ushort)(_curve.Length * 2)).Concat(_curve.SelectMany(BitConverter.GetBytes)).ToArray());
+            // The device info asked again: the battery in its first status byte, and two bytes more (23-byte frame).
+            Handlers["KA"] = frame => { var info = DeviceInfo(); info[0] = Battery; Send("KA", info.Concat(new byte[2]).ToArray()); };
             Handlers["EN"] = frame => Send("EN", Encoders.SelectMany(BitConverter.GetBytes).Concat(new[] { BaseStatus }).Concat(BitConverter.GetBytes(Laser)).Concat(new byte[5]).ToArray());
         }
 

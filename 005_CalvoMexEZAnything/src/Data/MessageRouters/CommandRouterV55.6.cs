@@ -55,7 +55,16 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
             device.FireDeviceInfoReceived(new DeviceInfoReceivedEventArgs(type, firmwareNum));
         }
 
-        public void ParseInquireDeviceInfo(EssentialMessage message, EZDevice device) => ParseDeviceInfo(message, device);
+        /// <summary>
+        /// The device info the device gives when asked again (every minute while the arm runs),
+        /// its first status byte being the battery charge in percent.
+        /// </summary>
+        public void ParseInquireDeviceInfo(EssentialMessage message, EZDevice device)
+        {
+            ParseDeviceInfo(message, device);
+            if (message.MesType != MessageType.Reply && message.DataBytes.Length > 0)
+                device.BatteryLevel = message.DataBytes[0];
+        }
 
         public void ParseCheckSum(EssentialMessage message, EZDevice device)
         {

@@ -14,10 +14,13 @@ namespace CalvoMex.EZAnything.Data.Models
     {
         private UnitsOfMeasurement_Legacy unitsOfMeasurement;
         private int sessionStart;
+        private int batteryLevel;
 
         /// <summary>The unit the readings are shown in; DeviceUnits is the device's number for it.</summary>
         public UnitsOfMeasurement_Legacy UnitsOfMeasurement { get => unitsOfMeasurement; set => SetValue(ref unitsOfMeasurement, value); }
         public double WindowRadius { get; set; }
+        /// <summary>Battery charge in percent, as the device last reported it (device info).</summary>
+        public int BatteryLevel { get => batteryLevel; set => SetValue(ref batteryLevel, value); }
         /// <summary>How many curve samples the device keeps.</summary>
         public int DownloadBufferSize { get; set; } = 1200;
 
