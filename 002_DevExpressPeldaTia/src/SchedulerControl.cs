@@ -152,6 +152,12 @@ namespace DevExpress.PeldaTia {
 			}
 			return new List<Resource> { DevExpress.PeldaTia.Internal.Implementations.ResourceBase.Empty };
 		}
+		/// <summary>What the client point hits in the view, laid out first if need be (see SchedulerViewInfoBase.CalcHitInfo).</summary>
+		public SchedulerHitInfo CalcHitInfo(Point pt, bool layoutOnly) {
+			if (Control.ActiveView == this)
+				Control.RefreshLayout();
+			return ViewInfo.CalcHitInfo(pt, layoutOnly);
+		}
 		protected internal abstract InnerSchedulerViewBase CreateInnerView();
 		protected internal abstract SchedulerViewInfoBase CreateViewInfoCore();
 		protected internal abstract BaseViewAppearance CreateAppearance();

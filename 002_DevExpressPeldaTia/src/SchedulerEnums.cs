@@ -1,7 +1,21 @@
 using System;
 namespace DevExpress.PeldaTia {
-	/// <summary>What a point of the scheduler control is over.</summary>
-	public enum SchedulerHitTest { None, Undefined, AppointmentContent, AppointmentStatus, AgendaViewAppointment, ContextItem, DalratraBarsToolbarButton, DayOfWeek, GroupSeparator, HeaderCell, HeaderTab, HeaderTabArea, HeaderTabCloseButton, ResourceGroup, ScrollContainerMoreButton, SelectionBar, SelectionBarCell, TabAreaSeparator, TimeIndicator, UpperLeftCorner, YearViewMonthHeader }
+	/// <summary>
+	/// What a point of the scheduler control is over; flags, so that a hit-info chain can be searched for several kinds at
+	/// once. The layout elements (cells, headers, the selection bar's cells) are the bits of
+	/// SchedulerHitInfo.FindFirstLayoutHitInfo's mask 0x18101E.
+	/// </summary>
+	[Flags]
+	public enum SchedulerHitTest {
+		None = 0, Undefined = 0x1,
+		Cell = 0x2, AllDayArea = 0x4, HeaderCell = 0x8, ResourceHeader = 0x10,
+		AppointmentContent = 0x20, AppointmentStatus = 0x40, AgendaViewAppointment = 0x80, ContextItem = 0x100,
+		DalratraBarsToolbarButton = 0x200, GroupSeparator = 0x400, HeaderTab = 0x800,
+		SelectionBarCell = 0x1000,
+		HeaderTabArea = 0x2000, HeaderTabCloseButton = 0x4000, ResourceGroup = 0x8000, ScrollContainerMoreButton = 0x10000, SelectionBar = 0x20000, TabAreaSeparator = 0x40000,
+		DayOfWeek = 0x80000, YearViewMonthHeader = 0x100000,
+		TimeIndicator = 0x200000, UpperLeftCorner = 0x400000, MoreButton = 0x800000
+	}
 	public enum SchedulerMenuItemId { None, Custom, AgendaView, ViewYear, NavigateScrollMoreButton }
 	public enum SchedulerCommandId { None, AgendaViewMoveNextInterval, AgendaViewMovePrevInterval, AgendaViewSelectNextAppointment, AgendaViewSelectPrevAppointment, CloseResourceTab, CollapseResource, DecrementResourcePerPageCount, ExpandResource, GotoToday, IncrementResourcePerPageCount, MoreResourcesMenu, MoveFocusNext, MoveFocusPrev, NavigateFirstResource, NavigateLastResource, NavigateNextResource, NavigatePrevResource, NavigateResourcePageBackward, NavigateResourcePageForward, NavigateViewBackward, NavigateViewForward, ScrollHorizontallyByPhysicalOffset, ScrollVerticallyByPhysicalOffset, SelectNextAppointment, SelectPrevAppointment, ShowCategoryResourceSelector, SplitAppointment, SwitchActiveTab, YearViewExtendMoveDown, YearViewExtendMoveNextDay, YearViewExtendMovePrevDay, YearViewExtendMoveUp, YearViewMoveDown, YearViewMoveNextDay, YearViewMovePrevDay, YearViewMoveUp }
 	public enum SchedulerViewType { Day, WorkWeek, Week, Month, Timeline, FullWeek, Gantt, Agenda, Year }

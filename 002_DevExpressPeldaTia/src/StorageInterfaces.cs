@@ -88,6 +88,7 @@ namespace DevExpress.PeldaTia {
 		void SetResourceFactory(IResourceFactory factory);
 	}
 	public interface IResourceStorage : IResourceStorageBase {
+		Resource GetResourceById(object resourceId);
 	}
 	public interface IInternalResourceStorage : IInternalPersistentObjectStorage<Resource> {
 		IResourceFactory ResourceFactory { get; }

@@ -9,6 +9,10 @@ using DevExpress.PeldaTia.Native;
 namespace DevExpress.PeldaTia {
 	/// <summary>What a layout of an appointment tells comparers and group handlers.</summary>
 	public interface IAppointmentLayoutInfo {
+		Appointment Appointment { get; }
+		DateTime Start { get; }
+		DateTime End { get; }
+		Resource Resource { get; }
 	}
 	/// <summary>Keeps the appointments that belong to one of the given resources (or to none, which matches all).</summary>
 	public class AppointmentResourcesMatchFilter : IPredicate<Appointment> {

@@ -48,6 +48,15 @@ namespace Tests.PeldaTia {
 				Assert.False(more.IsUp);
 				Assert.Equal(Day.AddHours(22), more.Interval.Start);
 
+				SchedulerHitInfo hit = scheduler.ActiveView.CalcHitInfo(new Point(scanBox.Left + 2, scanBox.Top + 2), false);
+				Assert.Equal(SchedulerHitTest.AppointmentContent, hit.HitTest);
+				Assert.Same(scan, ((AppointmentViewInfo)hit.ViewInfo).Appointment);
+				SchedulerHitInfo cell = hit.FindFirstLayoutHitInfo();
+				Assert.Equal(SchedulerHitTest.Cell, cell.HitTest);
+				Assert.Equal(new TimeInterval(Day.AddHours(4), TimeSpan.FromMinutes(30)), cell.ViewInfo.Interval);
+				Assert.Equal(2, cell.ViewInfo.Resource.Id);
+				Assert.Equal(SchedulerHitTest.ResourceHeader, scheduler.ActiveView.CalcHitInfo(new Point(line.Bounds.Left + 5, 3), false).HitTest);
+
 				scan.Start = Day.AddHours(6);
 				scan.End = Day.AddHours(7);
 				audit.Delete();

@@ -36,16 +36,12 @@ namespace DevExpress.PeldaTia.Drawing {
 	#endregion
 	#region SchedulerViewCellBase
 	/// <summary>One cell of a view: an interval of one resource at its bounds.</summary>
-	public class SchedulerViewCellBase {
-		public SchedulerViewCellBase(TimeInterval interval, Resource resource) {
+	public abstract class SchedulerViewCellBase : SelectableIntervalViewInfo {
+		protected SchedulerViewCellBase(TimeInterval interval, Resource resource) {
 			Interval = interval;
 			Resource = resource;
 		}
-		public TimeInterval Interval { get; private set; }
-		public Resource Resource { get; private set; }
-		public Rectangle Bounds { get; set; }
 		public SchedulerColorSchema ColorSchema { get; set; }
-		public bool Selected { get; set; }
 	}
 	#endregion
 	#region TimeCell
@@ -53,6 +49,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class TimeCell : SchedulerViewCellBase {
 		public TimeCell(TimeInterval interval, Resource resource) : base(interval, resource) {
 		}
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
 		public bool IsWorkTime { get; set; }
 	}
 	#endregion
@@ -94,17 +91,23 @@ namespace DevExpress.PeldaTia.Drawing {
 	}
 	#endregion
 	#region SchedulerHeader
-	/// <summary>A header over cells: a date or a resource caption.</summary>
-	public class SchedulerHeader {
+	/// <summary>A header over cells: a date caption.</summary>
+	public class SchedulerHeader : SelectableIntervalViewInfo {
 		public SchedulerHeader(TimeInterval interval, Resource resource, string caption) {
 			Interval = interval;
 			Resource = resource;
 			Caption = caption;
 		}
-		public TimeInterval Interval { get; private set; }
-		public Resource Resource { get; private set; }
 		public string Caption { get; set; }
-		public Rectangle Bounds { get; set; }
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.HeaderCell; } }
+	}
+	#endregion
+	#region ResourceHeader
+	/// <summary>The header over a resource's cells, showing its caption.</summary>
+	public class ResourceHeader : SchedulerHeader {
+		public ResourceHeader(TimeInterval interval, Resource resource) : base(interval, resource, resource.Caption) {
+		}
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.ResourceHeader; } }
 	}
 	#endregion
 	#region MoreButton
@@ -112,21 +115,26 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// Shows that a column holds appointments out of sight; Interval's start is the time to scroll to
 	/// so that the nearest hidden appointment comes into view.
 	/// </summary>
-	public class MoreButton {
+	public class MoreButton : SelectableIntervalViewInfo {
 		public MoreButton(TimeInterval interval, Resource resource, bool isUp) {
 			Interval = interval;
 			Resource = resource;
 			IsUp = isUp;
 		}
-		public TimeInterval Interval { get; private set; }
-		public Resource Resource { get; private set; }
 		public bool IsUp { get; private set; }
-		public Rectangle Bounds { get; set; }
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.MoreButton; } }
+	}
+	#endregion
+	#region IAppointmentView
+	/// <summary>An appointment as a view shows it: over which client-time interval.</summary>
+	public interface IAppointmentView {
+		Appointment Appointment { get; }
+		TimeInterval Interval { get; set; }
 	}
 	#endregion
 	#region AppointmentViewInfo
 	/// <summary>The drawn box of one appointment: its client-time interval, resource and bounds.</summary>
-	public class AppointmentViewInfo {
+	public class AppointmentViewInfo : SelectableIntervalViewInfo, IAppointmentView {
 		public AppointmentViewInfo(Appointment appointment) : this(appointment, null) {
 		}
 		public AppointmentViewInfo(Appointment appointment, TimeZoneHelper timeZoneHelper) {
@@ -137,10 +145,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public Appointment Appointment { get; private set; }
 		public TimeZoneHelper TimeZoneHelper { get; private set; }
-		public TimeInterval Interval { get; private set; }
-		public Resource Resource { get; set; }
-		public Rectangle Bounds { get; set; }
-		public bool Selected { get; set; }
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.AppointmentContent; } }
 		public string DisplayText { get { return Appointment.Subject ?? string.Empty; } }
 	}
 	#endregion
@@ -175,6 +180,26 @@ namespace DevExpress.PeldaTia.Drawing {
 			CalcLayoutCore(bounds);
 		}
 		protected abstract void CalcLayoutCore(Rectangle bounds);
+		/// <summary>
+		/// What the point hits, innermost first: an appointment or more button, then the cell
+		/// under it; or a header. With layoutOnly, appointments and more buttons are passed over.
+		/// </summary>
+		public SchedulerHitInfo CalcHitInfo(Point pt, bool layoutOnly) {
+			SchedulerHitInfo result = SchedulerHitInfo.None;
+			foreach (SchedulerHeader header in ResourceHeaders.Concat(DateHeaders))
+				result = header.CalculateHitInfo(pt, result);
+			foreach (SchedulerViewCellContainer container in CellContainers)
+				foreach (SchedulerViewCellBase cell in container.Cells)
+					result = cell.CalculateHitInfo(pt, result);
+			if (layoutOnly)
+				return result;
+			foreach (SelectableIntervalViewInfo item in GetAppointmentLayerItems())
+				result = item.CalculateHitInfo(pt, result);
+			return result;
+		}
+		protected virtual IEnumerable<SelectableIntervalViewInfo> GetAppointmentLayerItems() {
+			return AppointmentViewInfos.Cast<SelectableIntervalViewInfo>().Concat(MoreButtons);
+		}
 		/// <summary>
 		/// The appointments the view shows for a container: those of its resource (an appointment of
 		/// no resource shows in every resource) whose client interval meets the container's.
@@ -281,7 +306,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
 			if (groupByResource) {
 				for (int i = 0; i < resources.Count; i++) {
-					SchedulerHeader header = new SchedulerHeader(View.InnerView.GetVisibleInterval(), resources[i], resources[i].Caption);
+					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[i]);
 					header.Bounds = new Rectangle(ColumnLeft(columnsLeft, columnsWidth, columnCount, i * days.Count), top, ColumnLeft(columnsLeft, columnsWidth, columnCount, (i + 1) * days.Count) - ColumnLeft(columnsLeft, columnsWidth, columnCount, i * days.Count), HeaderHeight);
 					ResourceHeaders.Add(header);
 				}
@@ -433,6 +458,9 @@ namespace DevExpress.PeldaTia.Drawing {
 				rows = Math.Max(rows, rowEnds.Count + 1);
 			}
 			return rows * RowHeight;
+		}
+		protected override IEnumerable<SelectableIntervalViewInfo> GetAppointmentLayerItems() {
+			return base.GetAppointmentLayerItems().Concat(AllDayAppointmentViewInfos);
 		}
 		public override void Paint(GraphicsCache cache) {
 			base.Paint(cache);

@@ -15,7 +15,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		#region Fields
 		static readonly EmptySelectableIntervalViewInfo emptyViewInfo = new EmptySelectableIntervalViewInfo();
 		TimeInterval interval = TimeInterval.Empty;
-		Resource resource = Internal.Implementations.ResourceBase.Empty;
+		Resource resource = DevExpress.PeldaTia.Internal.Implementations.ResourceBase.Empty;
 		bool selected;
 		#endregion
 		string toolTipText = String.Empty;

@@ -80,7 +80,7 @@ namespace DevExpress.Utils.Drawing {
 		}
 		public GraphicsCache Cache { get; set; }
 		public Graphics Graphics { get { return Cache == null ? null : Cache.Graphics; } }
-		public Rectangle Bounds { get; set; }
+		public virtual Rectangle Bounds { get; set; }
 		public ObjectState State { get; set; }
 	}
 	/// <summary>Paints one kind of element and says how big it wants to be.</summary>
