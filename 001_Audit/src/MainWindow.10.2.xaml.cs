@@ -1,12 +1,6 @@
-using Audit.CustomControls;
-using Audit.CustomControls.DetailsTableView;
 using Audit.Data;
 using Audit.Data.Models;
 using Audit.Data.ViewModels;
-using Audit.Dialogs.DiagnosticLog;
-using Audit.ReportDesigns;
-using Audit.Resx;
-using Audit.Services;
 using DevExpress.Mvvm;
 using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Docking;
@@ -33,9 +27,7 @@ using DevExpress.DalratraReports.UI;
 using DevExpress.DalratraPrinting.Preview;
 using ReportView = Audit.Dialogs.ReportView;
 using CalvoMex.EZAnything.Data;
-using Audit.Data.ViewModels.DialogsViewModels;
 using System.Windows.Documents;
-using Audit.Dialogs;
 using Hardware.Library;
 
 namespace Audit

@@ -9,7 +9,6 @@ using CalvoMex.DRM;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Utils;
-using CalvoMex.EZAnything.WarningsViewer;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System;
@@ -19,19 +18,15 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CalvoMex.EZAnything.TransitionCurves;
-using Audit.UserControls;
 using DevExpress.DalratraPrintingLinks;
 using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Core;
-using CalvoMex.EZAnything.PrintReport;
 using Point = System.Windows.Point;
 using Button = System.Windows.Controls.Button;
 using Application = System.Windows.Application;
 using ListView = System.Windows.Controls.ListView;
 using MessageBox = System.Windows.MessageBox;
 using System.Windows.Threading;
-using CalvoMex.AUDIT.EZWarningsViewer;
 
 namespace Audit
 {

@@ -5,7 +5,6 @@ using DevExpress.Garsator.Grid;
 using CalvoMex.DRM;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
-using CalvoMex.EZAnything.MeasurementModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -13,13 +13,7 @@ using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
 using Audit;
-using Audit.DataAccess;
-using Audit.Places;
-using Audit.Reports;
 using Audit.Converters;
-using Audit.Reports.Converters;
-using CalvoMex.Ex2Threshold.RevisionLock;
-using CalvoMex.Ex2Threshold.DAL.Repositories;
 using Helper = CalvoMex.EZAnything.Helper;
 using DevExpress.Garsator.Bars;
 using DevExpress.Garsator.Charts;
@@ -32,19 +26,15 @@ using DevExpress.Garsator.Ribbon;
 using DevExpress.Garsator.Ribbon.Internal;
 using MahApps.Metro.Controls.Dialogs;
 using MoreLinq;
-using CalvoMex.EZAnything.Data.Drivers.ReaderAccess.X300;
 using System.Data.SqlServerCe;
 using System.Data.SqlClient;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Data;
-using CalvoMex.Global.Helpers;
 using AuditTools;
 using EF6 = System.Data.Entity;
-using CalvoMex.Ex2Threshold.DAL;
 using System.Windows.Documents;
 using System.ComponentModel;
-using CalvoMex.EZAnything.Data.Drivers.WiFi.X300;
 
 namespace Audit
 {

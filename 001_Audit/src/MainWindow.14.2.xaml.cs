@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Audit.ModifyWindows;
 using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Editors;
@@ -17,14 +16,9 @@ using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using Audit.Data;
 using Audit.Data.ViewModels;
-using Audit.Devices;
 using DevExpress.Garsator.LayoutControl;
 using Microsoft.Win32;
 using MoreLinq;
-using Audit.SpecialCaseWindow;
-using CalvoMex.LargeFile;
-using CalvoMex.Measurements;
-using CalvoMex.Settings;
 
 namespace Audit
 {

@@ -13,7 +13,6 @@ using Audit.Converters;
 using Audit.Data.ViewModels;
 using MoreLinq;
 using CalvoMex.EZAnything.Data.Models;
-using Audit.Settings;
 
 namespace Audit
 {

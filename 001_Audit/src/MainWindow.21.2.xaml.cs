@@ -8,8 +8,6 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using DevExpress.Data.Filtering;
 using System.Data.Entity;
-using Audit.ViewModels;
-using Audit.ServiceReference;
 using String = System.String;
 using Type = System.Type;
 using System.Runtime.Remoting.Messaging;

@@ -8,8 +8,6 @@ using DevExpress.DalratraReports.UI;
 using CalvoMex.DRM;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.EZNet;
-using CalvoMex.EZAnything.Visualization;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

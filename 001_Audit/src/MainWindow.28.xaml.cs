@@ -24,7 +24,6 @@ using DevExpress.Garsator.Ribbon;
 using CalvoMex.DRM;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
-using CalvoMex.EZAnything.Data.Extensions;
 using CalvoMex.EZAnything.Data.Models;
 
 namespace Audit

@@ -11,7 +11,6 @@ namespace Audit
     using CalvoMex.EZAnything;
     using CalvoMex.EZAnything.Data;
     using CalvoMex.EZAnything.Data.Models;
-    using CalvoMex.Windows;
     using MahApps.Metro.Controls;
     using MahApps.Metro.Controls.Dialogs;
     using System;

@@ -3,7 +3,6 @@ using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Ribbon;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
-using CalvoMex.EZAnything.Data.ViewModels;
 using MoreLinq;
 using System;
 using System.Collections.Generic;

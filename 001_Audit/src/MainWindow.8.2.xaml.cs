@@ -1,4 +1,3 @@
-using Audit.Models;
 using Audit.Data.ViewModels;
 using System;
 using System.Windows;
@@ -15,7 +14,6 @@ using Audit.Data;
 using System.Data.SqlClient;
 using System.Xml.Serialization;
 using System.Runtime.Remoting.Channels;
-using Audit.Data.ViewModels.ToolKit;
 using DevExpress.Garsator.Bars;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,25 +23,14 @@ using MoreLinq;
 using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Docking;
 using DevExpress.Garsator.Grid.Hierarchy;
-using Audit.Data.Helpers;
 using Audit.Converters;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Printing;
-using Audit.Data.ViewModels.ViewModelControls;
-using Audit.Data.ViewModels.ViewModelWindows;
 using System.Windows.Media.Media3D;
-using Audit.Views.Controls;
 using Microsoft.VisualBasic;
 using ClosedXML.Excel;
-using Audit.Views;
-using Audit.Views.DataEntry;
-using Audit.Data.WCFClient;
 using DevExpress.Spreadsheet;
-using Audit.Reports;
-using Audit.Data.Services;
-using Audit.Data.ViewModels.ViewModelPages;
 using Microsoft.Win32.SafeHandles;
-using Audit.Data.Helpers.Notifications;
 using Audit.Data.ViewModels.Resurrect;
 using System.Data.Entity;
 using Audit.Helpers;
@@ -58,7 +45,6 @@ using DevExpress.DalratraExport.Native.Implementation;
 using DevExpress.Data.PivotGrid;
 using Audit.Data.ViewModels.ViewModelControls.ResurrectControls;
 using MessageBox = System.Windows.MessageBox;
-using Audit.Data.ViewModels.ViewModelControls.ResurrectControls.TranscoverControls;
 
 namespace Audit
 {
