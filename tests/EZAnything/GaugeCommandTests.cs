@@ -68,6 +68,17 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public void SessionMeasurementsStartWithTheSession()
+        {
+            var speed = Gauge(DeviceType.EZSpeed);
+            Receive(speed, "SV", Reading(800));
+            Receive(speed, "SS", new byte[] { 0, 0 });
+            Receive(speed, "SV", Reading(900));
+            Assert.True(speed.SessionActive);
+            Assert.Equal(900.0, Assert.Single(speed.CurSessionMeasurements).RawValue);
+        }
+
+        [Fact]
         public void GyroCurveKeepsItsKindAndTimeAxis()
         {
             var device = Gauge(DeviceType.EZEnergy, DeviceMode.Energy);

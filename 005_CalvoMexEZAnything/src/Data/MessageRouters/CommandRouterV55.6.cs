@@ -82,6 +82,8 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
             device.SessionActive = message.Command == "SS";
             if (!device.SessionActive)
                 device.OnSessionEnd();
+            else
+                device.StartSessionMeasurements();
         }
 
         /// <summary>
