@@ -8,8 +8,8 @@ using DevExpress.Utils.Drawing;
 namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerColorSchema
 	/// <summary>
-	/// The colours of one resource's cells: Cell for the work time, CellLight for the rest, and the
-	/// border colours of each.
+	/// The colours of one resource's cells: CellLight for the usual cells (work time), Cell for the
+	/// alternate ones (time off, days out of scope), and the border colours of each.
 	/// </summary>
 	public class SchedulerColorSchema : ICloneable {
 		public SchedulerColorSchema() : this(Color.FromArgb(255, 244, 188), Color.FromArgb(255, 255, 213)) {
@@ -45,7 +45,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	}
 	#endregion
 	#region TimeCell
-	/// <summary>A cell of the day view's time grid; work-time cells are painted with the schema's Cell colour.</summary>
+	/// <summary>A cell of the day view's time grid; work-time cells are painted with the schema's CellLight colour.</summary>
 	public class TimeCell : SchedulerViewCellBase {
 		public TimeCell(TimeInterval interval, Resource resource) : base(interval, resource) {
 		}
@@ -229,7 +229,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				foreach (SchedulerViewCellBase cell in container.Cells) {
 					SchedulerColorSchema schema = cell.ColorSchema ?? View.Control.BaseColorScheme;
 					TimeCell timeCell = cell as TimeCell;
-					cache.FillRectangle(timeCell == null || timeCell.IsWorkTime ? schema.Cell : schema.CellLight, cell.Bounds);
+					cache.FillRectangle(timeCell == null || timeCell.IsWorkTime ? schema.CellLight : schema.Cell, cell.Bounds);
 					cache.DrawRectangle(schema.CellBorderDark, cell.Bounds);
 				}
 			}
