@@ -31,6 +31,7 @@ namespace CalvoMex.EZAnything
         public ObservableCollection<Measurement> Measurements => EZDevice.Measurements;
         public List<Measurement> CurSessionMeasurements => EZDevice.CurSessionMeasurements;
         public Location Location { get => EZDevice.Location; set => EZDevice.Location = value; }
+        public bool IsActive { get => EZDevice.IsActive; set => EZDevice.IsActive = value; }
 
         public void SetDisplayValueone(double value) => EZDevice.DisplayValueOne = value;
     }

@@ -21,6 +21,8 @@ namespace CalvoMex.EZAnything.Data.Models
         public double WindowRadius { get; set; }
         /// <summary>Battery charge in percent, as the device last reported it (device info).</summary>
         public int BatteryLevel { get => batteryLevel; set => SetValue(ref batteryLevel, value); }
+        /// <summary>Whether the program is using the device now (its settings shown, a manual download asked).</summary>
+        public bool IsActive { get; set; }
         /// <summary>How many curve samples the device keeps.</summary>
         public int DownloadBufferSize { get; set; } = 1200;
 
