@@ -30,7 +30,9 @@ namespace DevExpress.PeldaTia {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
 			innerControl = new InnerSchedulerControl(this);
 			DayView = new DayView(this);
+			WorkWeekView = new WorkWeekView(this);
 			views.Add(DayView);
+			views.Add(WorkWeekView);
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }
@@ -42,6 +44,8 @@ namespace DevExpress.PeldaTia {
 		[Browsable(false)]
 		public DayView DayView { get; private set; }
 		[Browsable(false)]
+		public WorkWeekView WorkWeekView { get; private set; }
+		[Browsable(false)]
 		public IList<SchedulerViewBase> Views { get { return views; } }
 		[Browsable(false)]
 		public SchedulerViewBase ActiveView { get { return views.First(v => v.Type == innerControl.ActiveViewType); } }
@@ -51,6 +55,8 @@ namespace DevExpress.PeldaTia {
 		public SchedulerGroupType GroupType { get { return innerControl.GroupType; } set { innerControl.GroupType = value; } }
 		[Category("Scheduler")]
 		public DateTime Start { get { return innerControl.Start; } set { innerControl.Start = value; } }
+		[Category("Scheduler")]
+		public DayOfWeek FirstDayOfWeek { get { return innerControl.FirstDayOfWeek; } set { innerControl.FirstDayOfWeek = value; } }
 		[Browsable(false)]
 		public WorkDaysCollection WorkDays { get { return innerControl.WorkDays; } }
 		[Browsable(false)]
@@ -187,6 +193,21 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new DayViewAppearance();
+		}
+	}
+	#endregion
+	#region WorkWeekView
+	/// <summary>Shows the work days of the week that holds the control's start date, as day columns.</summary>
+	public class WorkWeekView : DayView {
+		public WorkWeekView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.WorkWeek; } }
+		public new WorkWeekViewAppearance Appearance { get { return (WorkWeekViewAppearance)base.Appearance; } }
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerWorkWeekView(this);
+		}
+		protected internal override BaseViewAppearance CreateAppearance() {
+			return new WorkWeekViewAppearance();
 		}
 	}
 	#endregion

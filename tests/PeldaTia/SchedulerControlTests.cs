@@ -11,7 +11,8 @@ namespace Tests.PeldaTia {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
 		static Appointment Add(SchedulerDataStorage storage, string subject, double fromHour, double toHour, object resourceId) {
 			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(fromHour), Day.AddHours(toHour), subject);
-			appointment.ResourceId = resourceId;
+			if (resourceId != null)
+				appointment.ResourceId = resourceId;
 			storage.Appointments.Add(appointment);
 			return appointment;
 		}
@@ -95,6 +96,21 @@ namespace Tests.PeldaTia {
 				Assert.Equal(viewInfo.CellContainers[0].Bounds.Top + viewInfo.RowHeight * 5, first.Bounds.Top);
 				Rectangle tripBox = viewInfo.AllDayAppointmentViewInfos.Single().Bounds;
 				Assert.True(tripBox.Left < viewInfo.CellContainers[0].Bounds.Right && tripBox.Right > viewInfo.CellContainers[1].Bounds.Left && tripBox.Right <= viewInfo.CellContainers[2].Bounds.Left);
+			}
+		}
+		// Switching the active view to the work week lays out the work days of the start date's week.
+		[Fact]
+		public void WorkWeekViewShowsTheWorkDaysOfTheStartWeek() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Add(storage, "Seal scan", 24 * 3 + 9, 24 * 3 + 10, null);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(900, 700), DataStorage = storage, Start = Day.AddDays(2), FirstDayOfWeek = DayOfWeek.Monday }) {
+				scheduler.ActiveViewType = SchedulerViewType.WorkWeek;
+				scheduler.RefreshLayout();
+
+				SchedulerViewInfoBase viewInfo = scheduler.ActiveView.ViewInfo;
+				Assert.Same(scheduler.WorkWeekView, scheduler.ActiveView);
+				Assert.Equal(Enumerable.Range(0, 5).Select(i => Day.AddDays(i)), viewInfo.CellContainers.Select(c => c.Interval.Start));
+				Assert.Equal(new[] { 0, 0, 0, 1, 0 }, viewInfo.CellContainers.Select(c => c.AppointmentViewInfos.Count));
 			}
 		}
 	}

@@ -95,6 +95,7 @@ namespace DevExpress.PeldaTia {
 		SchedulerViewType activeViewType = SchedulerViewType.Day;
 		SchedulerGroupType groupType = SchedulerGroupType.None;
 		TimeZoneInfo clientTimeZone = TimeZoneEngine.Local;
+		DayOfWeek firstDayOfWeek = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
 		int updateCount;
 		bool changedWhileLocked;
 		public InnerSchedulerControl(IInnerSchedulerControlOwner owner) {
@@ -143,6 +144,16 @@ namespace DevExpress.PeldaTia {
 				if (groupType == value)
 					return;
 				groupType = value;
+				RaiseChanged();
+			}
+		}
+		/// <summary>The day weeks start on; the culture's at first.</summary>
+		public DayOfWeek FirstDayOfWeek {
+			get { return firstDayOfWeek; }
+			set {
+				if (firstDayOfWeek == value)
+					return;
+				firstDayOfWeek = value;
 				RaiseChanged();
 			}
 		}
@@ -339,6 +350,20 @@ namespace DevExpress.PeldaTia {
 			for (int i = 0; i < dayCount; i++)
 				days.Add(new TimeInterval(Control.Start.AddDays(i), TimeSpan.FromDays(1)));
 			return days;
+		}
+	}
+	#endregion
+	#region InnerWorkWeekView
+	/// <summary>The work-week view's logic: the work days of the week that holds the start date (the whole week when none is a work day).</summary>
+	public class InnerWorkWeekView : InnerDayView {
+		public InnerWorkWeekView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.WorkWeek; } }
+		public override List<TimeInterval> GetVisibleDays() {
+			DateTime weekStart = Control.Start.AddDays(-(((int)Control.Start.DayOfWeek - (int)Control.FirstDayOfWeek + 7) % 7));
+			List<TimeInterval> week = Enumerable.Range(0, 7).Select(i => new TimeInterval(weekStart.AddDays(i), TimeSpan.FromDays(1))).ToList();
+			List<TimeInterval> workDays = week.Where(d => Control.WorkDays.IsWorkDay(d.Start)).ToList();
+			return workDays.Count > 0 ? workDays : week;
 		}
 	}
 	#endregion
