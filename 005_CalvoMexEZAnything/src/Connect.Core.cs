@@ -88,6 +88,7 @@ namespace CalvoMex.EZAnything
                 device.HasLicenceSlot = HasLicenceSlot;
             device.CurrentlySendingAndReceivingChanged += (sender, e) => CurrentlySendingAndReceivingChanged?.Invoke(this, e);
             device.Measurements.CollectionChanged += (sender, e) => MeasurementsOnCollectionChanged?.Invoke(sender, e);
+            device.PropertyChanged += (sender, e) => RelayDeviceChange(device, e.PropertyName);
             var simple = new EZSimpleDevice(device);
             Devices.Add(simple);
             return simple;
@@ -161,6 +162,55 @@ namespace CalvoMex.EZAnything
                     }
                 }
             });
+        }
+
+        #endregion
+
+        #region Device state as property changes
+
+        public bool DeviceConnecting => Devices.Any(d => d.ConnectionStatus == ConnectionStatuses.Connecting);
+        public bool DeviceConnected => DevicesConnected.Any();
+        public bool DeviceDisconnected => Devices.Any(d => d.ConnectionStatus == ConnectionStatuses.Disconnected);
+        public bool DeviceDisconnect => DeviceDisconnected;
+        public bool DeviceReady => DevicesConnected.Any(d => d.DeviceReady == DeviceReadyStatus.Ready);
+
+        /// <summary>
+        /// The device that initialized last.
+        /// </summary>
+        public EZSimpleDevice SetSimpleDevice { get; private set; }
+
+        /// <summary>
+        /// A device's state shows on Connect as a property change: connecting, connected,
+        /// disconnected, ready, initialized (SetSimpleDevice); its other properties pass under
+        /// their own names.
+        /// </summary>
+        private void RelayDeviceChange(EZDevice device, string propertyName)
+        {
+            switch (propertyName)
+            {
+                case nameof(EZDevice.ConnectionStatus):
+                    switch (device.ConnectionStatus)
+                    {
+                        case ConnectionStatuses.Connecting: OnPropertyChanged(nameof(DeviceConnecting)); break;
+                        case ConnectionStatuses.Connected: OnPropertyChanged(nameof(DeviceConnected)); break;
+                        case ConnectionStatuses.Disconnected: OnPropertyChanged(nameof(DeviceDisconnected)); break;
+                    }
+                    break;
+                case nameof(EZDevice.DeviceReady):
+                    if (device.DeviceReady == DeviceReadyStatus.Ready)
+                        OnPropertyChanged(nameof(DeviceReady));
+                    break;
+                case nameof(EZDevice.Status):
+                    if (device.Status == InitializationStatus.Initialized)
+                    {
+                        SetSimpleDevice = new EZSimpleDevice(device);
+                        OnPropertyChanged(nameof(SetSimpleDevice));
+                    }
+                    break;
+                default:
+                    OnPropertyChanged(propertyName);
+                    break;
+            }
         }
 
         #endregion
@@ -298,8 +348,17 @@ namespace CalvoMex.EZAnything
 
             public SelectedDevices ChangeConnectionType(ConnectionType connectionType) => ForEach(device => device.ConnectionType = connectionType);
 
-            public SelectedDevices DisconnectFromDevice(bool userInitiatedDisconnect = false)
-                => ForEach(device => device.Disconnect(userInitiatedDisconnect ? DisconnectType.Normal : DisconnectType.Connection));
+            /// <summary>
+            /// The program disconnects; without rememberPairing the device is also no longer
+            /// one to reconnect to.
+            /// </summary>
+            public SelectedDevices DisconnectFromDevice(bool rememberPairing = false)
+                => ForEach(device =>
+                {
+                    device.Disconnect(DisconnectType.Normal);
+                    if (!rememberPairing)
+                        device.PreviouslyConnected = false;
+                });
 
             public SelectedDevices DisconnectFromDevice(out Task[] tasks, bool userInitiatedDisconnect = false)
             {

@@ -38,6 +38,8 @@ namespace CalvoMex.EZAnything
         public string SerialNumber { get => EZDevice.SerialNumber; set => EZDevice.SerialNumber = value; }
         public DeviceType Type => EZDevice.Type;
         public int FirmwareNum => EZDevice.FirmwareNum;
+        public string FirmwareVersion => EZDevice.FirmwareVersion;
+        public Measurement SessionMeasurement { get => EZDevice.SessionMeasurement; set => EZDevice.SessionMeasurement = value; }
         public string MacAddress => EZDevice.MacAddress;
         public InitializationStatus Status => EZDevice.Status;
         public ConnectionStatuses ConnectionStatus => EZDevice.ConnectionStatus;
@@ -54,8 +56,8 @@ namespace CalvoMex.EZAnything
         #region Addresses
 
         public string IpAddress => EZDevice.IpAddress;
-        public string COMPortAddress => EZDevice.COMPortAddress;
-        public long BluetoothAddress => EZDevice.BluetoothAddress;
+        public string COMPortAddress { get => EZDevice.COMPortAddress; set => EZDevice.COMPortAddress = value; }
+        public long BluetoothAddress { get => EZDevice.BluetoothAddress; set => EZDevice.BluetoothAddress = value; }
         public bool IsWifiEnabled => EZDevice.IsWifiEnabled;
         public bool IsUARTEnabled => EZDevice.IsUARTEnabled;
 

@@ -108,6 +108,16 @@ namespace CalvoMex.EZAnything.Data.Models
 
         public bool FirmwareAt(FirmwareMilestone milestone) => FirmwareNum >= (int)milestone;
 
+        /// <summary>
+        /// The firmware as the device shows it: its two version digits, "4.7" for firmware 47.
+        /// </summary>
+        public string FirmwareVersion => $"{FirmwareNum / 10}.{FirmwareNum % 10}";
+
+        /// <summary>
+        /// The latest sample of the session that is running.
+        /// </summary>
+        public Measurement SessionMeasurement { get; set; }
+
         public bool IsLegacy => Type.IsLegacy();
         public bool IsContemporary => Type.IsContemporary();
         public bool IsPod => Type.IsPod();
@@ -600,7 +610,8 @@ namespace CalvoMex.EZAnything.Data.Models
         private bool _isLaserEnabled;
         private Stream _currentStream;
 
-        public bool MotionDetected { get; set; }
+        private bool _motionDetected;
+        public bool MotionDetected { get => _motionDetected; set => SetValue(ref _motionDetected, value); }
 
         // The gauge settings the message builder sends (mode, units, tolerances, angles).
         public DeviceMode Mode { get; set; }
@@ -616,8 +627,10 @@ namespace CalvoMex.EZAnything.Data.Models
         public double RadiusofCurvature { get; set; }
         public DoorLocation CurrentDoorLocation { get; set; }
         public byte LaserStatusByte { get; set; }
-        public ushort EncoderTimeout { get; set; }
-        public float EncoderTimeoutSamplePercentage { get; set; }
+        private ushort _encoderTimeout;
+        private float _encoderTimeoutSamplePercentage;
+        public ushort EncoderTimeout { get => _encoderTimeout; set => SetValue(ref _encoderTimeout, value); }
+        public float EncoderTimeoutSamplePercentage { get => _encoderTimeoutSamplePercentage; set => SetValue(ref _encoderTimeoutSamplePercentage, value); }
 
         #endregion
     }
