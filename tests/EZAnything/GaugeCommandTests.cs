@@ -79,6 +79,19 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public void PodForcePacketBecomesAMeasurementWithItsVerdict()
+        {
+            var pod = Gauge(DeviceType.ForcePod, DeviceMode.Force);
+            var payload = new[] { 41.5f, 50f, 2f, 40f, 39f }.SelectMany(BitConverter.GetBytes).Concat(new byte[] { 2 })
+                .Concat(new[] { 1f, -2f, 3f }.SelectMany(BitConverter.GetBytes)).ToArray();
+            Receive(pod, "PM", Encoding.ASCII.GetBytes("FF").Concat(BitConverter.GetBytes((ushort)payload.Length)).Concat(payload).ToArray());
+
+            var force = Assert.Single(pod.Measurements);
+            Assert.Equal((MeasurementType.Force, 41.5, 39.0, Verdict.Passed, LedState.Green, -2.0),
+                (force.Type, force.RawValue, force.RawAverageValue, force.Verdict, force.Leds, force.Details["ForceY"]));
+        }
+
+        [Fact]
         public void GyroCurveKeepsItsKindAndTimeAxis()
         {
             var device = Gauge(DeviceType.EZEnergy, DeviceMode.Energy);

@@ -24,7 +24,9 @@ namespace CalvoMex.EZAnything.Data.MessageEvaluators
         /// </summary>
         private static readonly Dictionary<string, int> LengthOffsets = new Dictionary<string, int>
         {
-            ["GS"] = 1, ["FS"] = 1, ["SP"] = 1, ["MS"] = 1, ["PM"] = 1,
+            ["GS"] = 1, ["FS"] = 1, ["SP"] = 1, ["MS"] = 1,
+            // A pod measurement starts with its two-letter kind ("FF", "PC"...), then the length.
+            ["PM"] = 2,
             ["IS"] = 0, ["JS"] = 0, ["!!"] = 4, ["RR"] = 0, ["WM"] = 0,
         };
 
