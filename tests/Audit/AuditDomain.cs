@@ -40,12 +40,21 @@ namespace Tests.Audit
             {
                 throw new Exception(e.InnerException.ToString());
             }
+            finally
+            {
+                foreach (var folder in folders)
+                    try { Directory.Delete(folder, true); } catch (IOException) { }
+                folders.Clear();
+            }
         }
+
+        private static readonly System.Collections.Generic.List<string> folders = new System.Collections.Generic.List<string>();
 
         /// <summary>A new, empty folder under the temp folder; the database file in it is data.mdf, as Audit names it.</summary>
         public static string NewDatabaseFile()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "AuditTests", Guid.NewGuid().ToString("N"))).FullName;
+            folders.Add(folder);
             return Path.Combine(folder, "data.mdf");
         }
     }
