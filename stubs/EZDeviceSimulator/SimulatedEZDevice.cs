@@ -89,6 +89,7 @@ namespace EZDeviceSimulator
             InitializeState();
             AddCoreHandlers();
             AddStreamHandlers();
+            AddCalibratorHandlers();
             AddGaugeHandlers();
             var address = Dns.GetHostAddresses(Host).First(a => a.AddressFamily == AddressFamily.InterNetwork);
             _listener = new TcpListener(address, 0);
@@ -98,6 +99,7 @@ namespace EZDeviceSimulator
 
         partial void AddGaugeHandlers();
         partial void AddStreamHandlers();
+        partial void AddCalibratorHandlers();
 
         private async Task AcceptLoop()
         {
@@ -172,7 +174,7 @@ namespace EZDeviceSimulator
             {
                 switch (command)
                 {
-                    case "GS": case "SP": case "MS": case "SB": case "PM":
+                    case "GS": case "SP": case "MS": case "PM":
                         if (buffer.Count < 8) return null;
                         length = 5 + 1 + 2 + (buffer[6] | buffer[7] << 8) + 1;
                         break;

@@ -176,6 +176,21 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task CalibratorIsHomedAndGivenItsVerificationRun()
+        {
+            using (var bay = new SimulatedEZDevice('H', 2468, 20))
+            {
+                var device = _connect.GetEZDevice(await _connect.ConnectToAddressAsync(bay.Address, ConnectionType.Wifi));
+
+                device.SetCalibratorHomePosition();
+                device.SetCalibratorVerificationTest(VerificationTest._50DPS);
+
+                Assert.True(bay.CalibratorHomed);
+                Assert.Equal((byte)3, bay.CalibratorRunType);
+            }
+        }
+
+        [Fact]
         public async Task DeviceErrorFrameFailsTheCommandWithItsTypedError()
         {
             var device = await ConnectAsync();
