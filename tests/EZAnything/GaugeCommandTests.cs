@@ -92,6 +92,23 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public void ManualRecordingIsOfferedForStorageAndEndsTheSession()
+        {
+            var energy = Gauge(DeviceType.EZEnergy, DeviceMode.Manual);
+            var ready = new List<DownloadDataReadyArgs>();
+            var sessionEnds = 0;
+            energy.DownloadDataReady += (s, e) => ready.Add(e);
+            energy.PropertyChanged += (s, e) => sessionEnds += e.PropertyName == "SessionEnd" ? 1 : 0;
+
+            Receive(energy, "JV", Reading(0));
+
+            var manual = Assert.Single(energy.Measurements);
+            Assert.Equal((MeasurementType.Energy, true), (manual.Type, ready.Single().Ready));
+            Assert.Same(manual, ready.Single().Measurement);
+            Assert.Equal(1, sessionEnds);
+        }
+
+        [Fact]
         public void GyroCurveKeepsItsKindAndTimeAxis()
         {
             var device = Gauge(DeviceType.EZEnergy, DeviceMode.Energy);
