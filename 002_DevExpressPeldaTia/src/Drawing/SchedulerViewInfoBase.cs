@@ -5,7 +5,7 @@ using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 
-namespace DevExpress.PeldaTia.Drawing {
+namespace DevExpress.PeldaTia {
 	#region SchedulerColorSchema
 	/// <summary>
 	/// The colours of one resource's cells: CellLight for the usual cells (work time), Cell for the
@@ -34,6 +34,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 	}
 	#endregion
+}
+namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellBase
 	/// <summary>One cell of a view: an interval of one resource at its bounds.</summary>
 	public abstract class SchedulerViewCellBase : SelectableIntervalViewInfo {
