@@ -216,7 +216,7 @@ namespace Tests.BRAVOVEX
         /// A calibration file as SaveCalibration writes it, with the calibrated D1 given; its "After" B0 is
         /// empty, which keeps the current B0.
         /// </summary>
-        internal static string[] CalibrationCsv(string serial, double d1) => new[]
+        private static string[] CalibrationCsv(string serial, double d1) => new[]
         {
             $"Serial No:,{serial},Calibration Date:,240703_1405,,,,,,,", ",,,,,,,,,,", "Before Calibration,,,,,,,,,,", "Distances (mm),,,Offsets,,,,,,,",
             "D0,82,,,Deg,Rad,,,,,,", "D1,300,,O1,1,0.0175,,,,,", "D2,250,,O2,2,0.035,,,,,", "B0,0.5,,O3,3,0.052,,,,,", "DL1,2.5,,O3_T,3,0.052,,,,,",

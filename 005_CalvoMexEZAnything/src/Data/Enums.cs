@@ -1138,14 +1138,7 @@ namespace CalvoMex.EZAnything.Data
         SR_30HZ,
         SR_40HZ,
         SR_50HZ,
-        SR_60HZ,
-        // Names the callers use; one for the same thing as an existing member takes its value.
-        Hz10 = SR_10HZ,
-        Hz20 = SR_20HZ,
-        Hz30 = SR_30HZ,
-        Hz40 = SR_40HZ,
-        Hz50 = SR_50HZ,
-        Hz60 = SR_60HZ
+        SR_60HZ
     }
 
     /// <summary>
