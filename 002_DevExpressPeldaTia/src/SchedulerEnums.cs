@@ -43,3 +43,15 @@ namespace DevExpress.PeldaTia.Localization {
 namespace DevExpress.PeldaTia.Drawing {
 	public enum ViewInfoItemAlignment { Left }
 }
+namespace DevExpress.PeldaTia {
+	/// <summary>
+	/// How appointment layout runs: on the calling thread (Disabled, and the names the calculators
+	/// use for it), on worker threads (Async and its names), or on worker threads with one update
+	/// at the end; EnableSyncMode and DisableAsyncMode are the requests a drag makes to force it.
+	/// </summary>
+	public enum SchedulerAsyncMode {
+		Disabled = 0, Sync = Disabled, Off = Disabled, Sequential = Disabled,
+		Async = 1, Asynchronously = Async, Threaded = Async,
+		AsyncWithOptimizedUpdate = 2, EnableSyncMode = 3, DisableAsyncMode = 4
+	}
+}

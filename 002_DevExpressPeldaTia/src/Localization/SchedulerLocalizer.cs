@@ -57,3 +57,10 @@ namespace DevExpress.PeldaTia.Localization {
 		}
 	}
 }
+namespace DevExpress.PeldaTia {
+	/// <summary>A property's description, named by a string id of the scheduler's strings.</summary>
+	[AttributeUsage(AttributeTargets.All)]
+	public class SchedulerLocalizedDescriptionAttribute : System.ComponentModel.DescriptionAttribute {
+		public SchedulerLocalizedDescriptionAttribute(object id) : base(id == null ? string.Empty : id.ToString()) { }
+	}
+}

@@ -14,5 +14,7 @@ namespace DevExpress.DalratraEditors {
 	/// <summary>Application-wide settings of the editors.</summary>
 	public static class WindowsFormsSettings {
 		public static DateTimeCulture PreferredDateTimeCulture { get; set; }
+		/// <summary>Whether menus show the commands' SVG images (no SVG renderer here: no).</summary>
+		public static bool GetAllowDefaultSvgImages() { return false; }
 	}
 }
