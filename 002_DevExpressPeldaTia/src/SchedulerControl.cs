@@ -93,6 +93,10 @@ namespace DevExpress.PeldaTia {
 			layoutValid = false;
 			Invalidate();
 		}
+		/// <summary>Runs the control's dialog-key handling (Tab moves the focus), as the focus commands need.</summary>
+		internal bool ProcessDialogKeyInternal(Keys keyData) {
+			return ProcessDialogKey(keyData);
+		}
 		protected override void OnSizeChanged(EventArgs e) {
 			layoutValid = false;
 			base.OnSizeChanged(e);
@@ -129,6 +133,10 @@ namespace DevExpress.PeldaTia {
 		public SchedulerControl Control { get; private set; }
 		[Browsable(false)]
 		public InnerSchedulerViewBase InnerView { get; private set; }
+		/// <summary>The colour schema of the resource shown at the given visible index.</summary>
+		public SchedulerColorSchema GetResourceColorSchema(Resource resource, int visibleResourceIndex) {
+			return Control.GetResourceColorSchema(visibleResourceIndex);
+		}
 		InnerSchedulerControl IInnerSchedulerViewOwner.InnerControl { get { return Control.InnerControl; } }
 		public abstract SchedulerViewType Type { get; }
 		[Browsable(false)]

@@ -55,3 +55,7 @@ namespace DevExpress.PeldaTia {
 		AsyncWithOptimizedUpdate = 2, EnableSyncMode = 3, DisableAsyncMode = 4
 	}
 }
+namespace DevExpress.PeldaTia {
+	/// <summary>Draws an element the default way; a custom-draw handler may call it before or after its own drawing.</summary>
+	public delegate void DefaultDrawDelegate();
+}

@@ -63,9 +63,18 @@ namespace DevExpress.Utils {
 		public AppearanceDefault(Color foreColor, Color backColor, Color borderColor, Font font) : this(foreColor, backColor, borderColor) {
 			Font = font;
 		}
+		public AppearanceDefault(Color foreColor, Color backColor, Color borderColor, Color backColor2, HorzAlignment hAlignment, VertAlignment vAlignment) : this(foreColor, backColor, borderColor, backColor2) {
+			HAlignment = hAlignment;
+			VAlignment = vAlignment;
+		}
+		public AppearanceDefault(Color foreColor, Color backColor, Color borderColor, Color backColor2, System.Drawing.Drawing2D.LinearGradientMode gradientMode, HorzAlignment hAlignment, VertAlignment vAlignment) : this(foreColor, backColor, borderColor, backColor2, hAlignment, vAlignment) {
+			GradientMode = gradientMode;
+		}
 		public Color ForeColor { get; set; }
 		public Color BackColor { get; set; }
 		public Color BackColor2 { get; set; }
+		public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
+		public VertAlignment VAlignment { get; set; }
 		public Color BorderColor { get; set; }
 		public Font Font { get; set; }
 		public HorzAlignment HAlignment { get; set; }

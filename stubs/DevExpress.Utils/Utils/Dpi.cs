@@ -7,8 +7,12 @@ using DevExpress.Utils;
 namespace DevExpress.Utils.DPI {
 	/// <summary>How a fore colour is adjusted against its back colour.</summary>
 	public enum AdjustColorMode { Auto, None }
-	/// <summary>A user action a scale applies to.</summary>
-	public enum InputOperation { None, Mouse, Keyboard, Touch }
+	/// <summary>An operation driven by user input on a control that holds its services.</summary>
+	public class InputOperation : DevExpress.Utils.Commands.IOperation {
+		public InputOperation(object serviceContainer) { ServiceContainer = serviceContainer; }
+		public object ServiceContainer { get; private set; }
+		public virtual void Start() { }
+	}
 	/// <summary>Scales sizes by a horizontal and a vertical factor (1 at 96 dpi).</summary>
 	public class ScaleHelper {
 		public static readonly ScaleHelper DefaultDpiScale = new ScaleHelper(new SizeF(1f, 1f));
@@ -98,5 +102,24 @@ namespace DevExpress.Utils.Svg {
 	/// <summary>Named colours an SVG image is painted with.</summary>
 	public class SvgPalette {
 		public System.Collections.Generic.List<SvgColor> Colors { get; } = new System.Collections.Generic.List<SvgColor>();
+	}
+}
+namespace DevExpress.Utils.Drawing {
+	public enum Office2003Color { Border, Button1, Button2, Checked, ControllBorder1, ControllBorder2, DarkBorder, Gray, Header, Header2, Light, MenuSplitLine, Pressed, Selected, SelectedDown, Separator }
+	/// <summary>The Office 2003 style colours, taken from the system colours.</summary>
+	public class Office2003Colors {
+		public static readonly Office2003Colors Default = new Office2003Colors();
+		public Color this[Office2003Color color] {
+			get {
+				switch (color) {
+					case Office2003Color.Border: case Office2003Color.DarkBorder: case Office2003Color.ControllBorder1: return SystemColors.ControlDark;
+					case Office2003Color.ControllBorder2: case Office2003Color.Separator: case Office2003Color.MenuSplitLine: return SystemColors.ControlDarkDark;
+					case Office2003Color.Button1: case Office2003Color.Header: case Office2003Color.Light: return SystemColors.ControlLightLight;
+					case Office2003Color.Button2: case Office2003Color.Header2: case Office2003Color.Gray: return SystemColors.Control;
+					case Office2003Color.Checked: case Office2003Color.Selected: return SystemColors.GradientInactiveCaption;
+					default: return SystemColors.GradientActiveCaption;
+				}
+			}
+		}
 	}
 }

@@ -49,6 +49,10 @@ namespace DevExpress.Utils.Drawing {
 		public BasePaintEventArgs(GraphicsCache cache) {
 			Cache = cache;
 		}
+		public BasePaintEventArgs(GraphicsCache cache, System.Windows.Forms.PaintEventArgs e) : this(cache) {
+			ClipRectangle = e == null ? Rectangle.Empty : e.ClipRectangle;
+		}
+		public Rectangle ClipRectangle { get; private set; }
 		public GraphicsCache Cache { get; private set; }
 		public Graphics Graphics { get { return Cache.Graphics; } }
 	}
