@@ -37,6 +37,8 @@ namespace Audit
             AppDomain.CurrentDomain.UnhandledException += CurrentDomainOnUnhandledException;
             base.OnStartup(e);
             MyProductChecker = new ProductChecker(Product.Audit, 0);
+            // MainWindow builds its view in code (no MainWindow.xaml), so it is started here rather than by StartupUri.
+            new MainWindow().Show();
         }
 
         private void CurrentDomainOnUnhandledException(object sender, UnhandledExceptionEventArgs e)

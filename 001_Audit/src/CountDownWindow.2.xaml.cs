@@ -422,7 +422,7 @@ namespace Audit
             // forever.
             while (mainViewModel.Downloading)
             {
-                if (mainViewModel.Connect.DevicesConnected.Count == 0)
+                if (mainViewModel.Connect.DevicesConnected.Count() == 0)
                     mainViewModel.Downloading = false;
             }
 

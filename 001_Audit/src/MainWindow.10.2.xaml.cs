@@ -7,7 +7,6 @@ using DevExpress.Garsator.Docking;
 using DevExpress.Garsator.Grid;
 using CalvoMex.EZAnything.Data.Models;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using MoreLinq;
 using System;
@@ -22,13 +21,9 @@ using System.IO.Compression;
 using System.Timers;
 using Location = CalvoMex.EZAnything.Data.Models.Location;
 using DevExpress.Garsator.Ribbon;
-using DevExpress.Charts.Native;
 using DevExpress.DalratraReports.UI;
-using DevExpress.DalratraPrinting.Preview;
-using ReportView = Audit.Dialogs.ReportView;
 using CalvoMex.EZAnything.Data;
 using System.Windows.Documents;
-using Hardware.Library;
 
 namespace Audit
 {
@@ -48,7 +43,7 @@ namespace Audit
             {
                 // The location list is read off the UI thread. A failed read leaves locList null,
                 // which falls through to hiding all lines.
-                await Task.Run(() => locList = mainViewModel.LocationsViewModel.DataModel.Read());
+                await Task.Run(() => locList = mainViewModel.LocationViewModel.LocationsAsList);
             }
             catch { }
 
@@ -158,7 +153,7 @@ namespace Audit
 
             try
             {
-                await Task.Run(() => locList = mainViewModel.LocationsViewModel.DataModel.Read());
+                await Task.Run(() => locList = mainViewModel.LocationViewModel.LocationsAsList);
             }
             catch (Exception ex)
             {
@@ -249,7 +244,7 @@ namespace Audit
 
             try
             {
-                await Task.Run(() => locList = mainViewModel.LocationsViewModel.DataModel.Read());
+                await Task.Run(() => locList = mainViewModel.LocationViewModel.LocationsAsList);
             }
             catch (Exception ex)
             {

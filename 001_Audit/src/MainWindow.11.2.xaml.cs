@@ -1,15 +1,12 @@
 using DevExpress.Garsator.Editors;
-using DevExpress.Garsator.Editors.Popups;
 using DevExpress.Garsator.Grid;
 using DevExpress.Garsator.Ribbon;
-using DevExpress.Garsator.Ribbon.Customization;
 using DevExpress.DalratraPrinting;
 using DevExpress.DalratraReports.UI;
 using CalvoMex.DRM;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Utils;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -18,7 +15,6 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.DalratraPrintingLinks;
 using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Core;
 using Point = System.Windows.Point;
@@ -366,7 +362,7 @@ namespace Audit
                         // Speed tolerances are kept twice: the base value is converted from the
                         // device units, and the Actual value keeps the device's own units. The
                         // editor and chart line show the Actual value.
-                        App.SessionSettings.EzSpeedUtBase = device.UpperTolerance.ConvertLinearSpeedUnitsToBase(device.UnitsOfMeasurement);
+                        App.SessionSettings.EzSpeedUtBase = CalvoMex.EZAnything.Utils.Converter.ConvertLinearSpeedUnitsToBase(device.UpperTolerance, device.UnitsOfMeasurement);
                         App.SessionSettings.ActualEzSpeedUpperTolerance = device.UpperTolerance;
 
                         SetSpeedUTEditor();
@@ -395,7 +391,7 @@ namespace Audit
                 {
                     if (device.UpperWarning != App.SessionSettings.EzSpeedUwBase)
                     {
-                        App.SessionSettings.EzSpeedUwBase = device.UpperWarning.ConvertLinearSpeedUnitsToBase(device.UnitsOfMeasurement);
+                        App.SessionSettings.EzSpeedUwBase = CalvoMex.EZAnything.Utils.Converter.ConvertLinearSpeedUnitsToBase(device.UpperWarning, device.UnitsOfMeasurement);
                         App.SessionSettings.ActualEzSpeedUpperWarning = device.UpperWarning;
 
                         SetSpeedUWEditor();
@@ -424,7 +420,7 @@ namespace Audit
                 {
                     if (device.LowerTolerance != App.SessionSettings.EzSpeedLtBase)
                     {
-                        App.SessionSettings.EzSpeedLtBase = device.LowerTolerance.ConvertLinearSpeedUnitsToBase(device.UnitsOfMeasurement);
+                        App.SessionSettings.EzSpeedLtBase = CalvoMex.EZAnything.Utils.Converter.ConvertLinearSpeedUnitsToBase(device.LowerTolerance, device.UnitsOfMeasurement);
                         App.SessionSettings.ActualEzSpeedLowerTolerance = device.LowerTolerance;
 
                         SetSpeedLTEditor();
@@ -452,7 +448,7 @@ namespace Audit
                 {
                     if (device.LowerWarning != App.SessionSettings.EzSpeedLwBase)
                     {
-                        App.SessionSettings.EzSpeedLwBase = device.LowerWarning.ConvertLinearSpeedUnitsToBase(device.UnitsOfMeasurement);
+                        App.SessionSettings.EzSpeedLwBase = CalvoMex.EZAnything.Utils.Converter.ConvertLinearSpeedUnitsToBase(device.LowerWarning, device.UnitsOfMeasurement);
                         App.SessionSettings.ActualEzSpeedLowerWarning = device.LowerWarning;
 
                         SetSpeedLWEditor();

@@ -17,8 +17,6 @@ using Audit.Data.ViewModels;
 using Audit.Data.Models;
 using Audit.Data.Constants;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
-using ThemeManager = MahApps.Metro.ThemeManager;
 
 namespace Audit
 {

@@ -16,7 +16,6 @@ using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using Audit.Data;
 using Audit.Data.ViewModels;
-using DevExpress.Garsator.LayoutControl;
 using Microsoft.Win32;
 using MoreLinq;
 

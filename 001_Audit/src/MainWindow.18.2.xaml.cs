@@ -18,11 +18,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
-using AuditTableAdapters;
 using DevExpress.Garsator.Grid;
 using System.IO.Compression;
 using DevExpress.Mvvm.Native;
-using DevExpress.Garsator.Charts.Native;
 
 namespace Audit
 {

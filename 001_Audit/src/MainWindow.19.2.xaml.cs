@@ -2,7 +2,6 @@ using Audit.Converters;
 using Audit.Data.ViewModels;
 using DevExpress.Garsator.Bars;
 using DevExpress.Garsator.Core;
-using DevExpress.Garsator.Printing.Native;
 using DevExpress.Garsator.Ribbon;
 using Audit.Data;
 using CalvoMex.EZAnything.Data;

@@ -6,7 +6,6 @@ using Audit.Data;
 using Audit.Data.Events;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using DevExpress.Data.Filtering;
 using System.Data.Entity;
 using String = System.String;
 using Type = System.Type;
@@ -16,18 +15,14 @@ using System.Windows.Media.Animation;
 using CalvoMex.DRM;
 using DevExpress.Garsator.Ribbon;
 using DevExpress.Garsator.Grid;
-using MahApps.Metro.Controls.Dialogs;
 using System.Windows.Threading;
 using System.Data;
-using DevExpress.Garsator.Core.Serialization;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
 using Microsoft.Win32;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
-using SdsService.Models;
-using DevExpress.Data.ChartDataSources;
 
 namespace Audit
 {

@@ -2,7 +2,6 @@ using DevExpress.Garsator;
 using DevExpress.Garsator.Bars;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Grid;
-using DevExpress.Garsator.Printing;
 using DevExpress.Garsator.Ribbon;
 using CalvoMex.DRM;
 using CalvoMex.EZAnything;
@@ -21,15 +20,13 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using JsonRpc;
-using EZDevice5;
 using System.Media;
 using System.Web;
 using MahApps.Metro;
 
 namespace Audit
 {
-    public partial class MainWindow : DXRibbonWindow, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : DXRibbonWindow
     {
 
         #region Main Window Construction

@@ -7,29 +7,23 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using mainData = CalvoMex.EZAnything.Data;
-using DevExpress.Printing.Core;
 using DevExpress.DalratraPrinting;
 using DevExpress.Garsator.Editors;
-using DevExpress.Garsator.Printing;
-using DevExpress.Garsator.Printing.Native;
 using System.Windows.Media;
 using DevExpress.Garsator.Grid;
 using System.Data.SqlServerCe;
 using System.Threading;
 using ClosedXML.Excel;
-using DevExpress.Data.Filtering;
 using DevExpress.DalratraReports.UI;
 using DevExpress.Garsator.Bars;
 using DevExpress.Garsator.Core;
 using DevExpress.Garsator.Docking;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Dou.Misc.Mail;
 using System.Data.Entity;
 using System.Data.Entity.Validation;
 using System.ComponentModel.DataAnnotations;
 using DevExpress.Mvvm.Native;
-using DevExpress.Garsator.LayoutControl;
 using DevExpress.Garsator.Charts;
 using Microsoft.Win32;
 using System.Drawing;
@@ -38,7 +32,6 @@ using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
 using Point = System.Windows.Point;
 using ZipFile = System.IO.Compression.ZipFile;
-using ZipStorer = DevExpress.DalratraReports.Native.Services.ZipStorer;
 
 namespace Audit
 {

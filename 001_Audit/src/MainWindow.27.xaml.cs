@@ -33,7 +33,6 @@ namespace Audit
 	using CalvoMex.Extensions;
 	using CalvoMex.UI.Windows;
 	using CalvoMex.Utils;
-	using global::Audit.Windows;
 	using MoreLinq;
 	using Path = System.IO.Path;
 	using Timer = System.Windows.Forms.Timer;

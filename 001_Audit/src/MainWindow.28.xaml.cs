@@ -11,6 +11,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 using Audit.CustomDialogs;
+using Audit.Data;
 using Audit.Data.ViewModels;
 
 using DevExpress.Garsator.Bars;
@@ -100,6 +101,153 @@ namespace Audit
         public void SetUpBottomRightLicense()
         {
             Application.Current.Dispatcher.Invoke(LicenseStatusPanel);
+        }
+
+        /// <summary>
+        /// Shows the licence state (icon and licensed modules) in the right of the status bar.
+        /// </summary>
+        private void LicenseStatusPanel()
+        {
+            var SoftwareLicenseIcon = new BarStaticItem();
+            string MessageStatus = "";
+            RibbonControl.RightItems.Clear();
+            Dispatcher.Invoke(new Action(() =>
+            {
+                SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Off.ico", UriKind.Absolute));
+                MessageStatus = "No License Found";
+            }));
+
+            var status = EzKey.EzKeyStatus.Empty_Key;
+            
+            if (App.MyProductChecker != null)
+                status = App.MyProductChecker.CheckProductLicense();
+            switch (status)
+            {
+                default:
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Yellow.ico", UriKind.Absolute));
+                        SoftwareLicenseIcon.Content = "License is being checked...";
+                    }));
+
+                    if (status == EzKey.EzKeyStatus.Ok)
+                    {
+                        Logger.Log("License Ok", LogType.Info);
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Green.ico", UriKind.Absolute));
+                            MessageStatus = "Licensed Audit Modules: ";
+                        }));
+                        string strLicLimits = "";
+                        
+                        foreach (AuditFeature ft in listLicTypes)
+                        {
+                            strLicLimits += " " + ft.ToString() + ",";
+                        }
+
+                        foreach (EZAnythingFeature eza in ezaLicTypes)
+                        {
+                            strLicLimits += " " + eza.ToString() + ",";
+                        }
+
+                        if (strLicLimits.Length > 0)
+                        {
+                            int i = strLicLimits.Length;
+                            strLicLimits = strLicLimits.Remove(i - 1, 1);
+                        }
+
+                        SoftwareLicenseIcon.Content = MessageStatus + strLicLimits;
+                    }
+
+
+                    if (status == EzKey.EzKeyStatus.Near_Expire_Time)
+                    {
+                        Logger.Log("Time Near Expire", LogType.Warning);
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Yellow.ico", UriKind.Absolute));
+                            MessageStatus = "License Date is about to expire!";
+                        }));
+                    }
+                    else if (status == EzKey.EzKeyStatus.Near_Expire_Use)
+                    {
+                        Logger.Log("Use Near Expired", LogType.Warning);
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Yellow.ico", UriKind.Absolute));
+                            MessageStatus = "License Usage Count near limit!";
+                        }));
+                    }
+                    else if (App.MyProductChecker?.InstancesNumberStatus == EzKey.InstancesNumberVerificationStatus.Undefined)
+                    {
+                        Logger.Log("InstancesNumberStatus = Undefined", LogType.Warning);
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Yellow.ico", UriKind.Absolute));
+                            SoftwareLicenseIcon.Content = "License is being checked...";
+                        }));
+                    }
+                    break;
+
+                case EzKey.EzKeyStatus.Invalid:
+                    Logger.Log("Invalid License", LogType.Fatal);
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        SoftwareLicenseIcon.LargeGlyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Red.ico", UriKind.Absolute));
+                        MessageStatus = "Invalid License!";
+
+                        DXMessageBox.Show("Invalid License. (EZS0001)", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+
+                    }));
+                    App.MyProductChecker.StopContinuousCheck();
+                    App.MyProductChecker.RemoveRecordFromKey("");
+                    Environment.Exit(0);
+                    break;
+                case EzKey.EzKeyStatus.Empty_Key:
+                    Logger.Log("Empty Key", LogType.Warning);
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Off.ico", UriKind.Absolute));
+                        MessageStatus = "Unregistered Base License.";
+
+                    }));
+                    break;
+                case EzKey.EzKeyStatus.Accepted:
+                    Logger.Log("The key was changed or removed and the app will be closed. Please start the EZSlam-X again.", LogType.Fatal);
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Red.ico", UriKind.Absolute));
+                        MessageStatus = "Invalid License!";
+                    }));
+                    break;
+                case EzKey.EzKeyStatus.Too_Many_Instances:
+                    Dispatcher.Invoke(() => DXMessageBox.Show("License limit exceeded. Please check if there are any other instances of this software running. For further assistance, contact support@vendor.example.", "Too many instances", MessageBoxButton.OK, MessageBoxImage.Hand));
+                    if (App.MyProductChecker != null)
+                        App.MyProductChecker.StopContinuousCheck();
+                    Environment.Exit(0);
+                    break;
+                case EzKey.EzKeyStatus.Expired_Time:
+                    Logger.Log("Time Expired", LogType.Error);
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Red.ico", UriKind.Absolute));
+                        MessageStatus = "Expired license date.";
+                    }));
+
+                    break;
+                case EzKey.EzKeyStatus.Expired_Use:
+                    Logger.Log("Use Expired", LogType.Error);
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        SoftwareLicenseIcon.Glyph = new BitmapImage(new Uri("pack://application:,,,/Resources/License_Red.ico", UriKind.Absolute));
+                        MessageStatus = "Exceeded usage count.";
+                    }));
+                    break;
+            }
+
+            RibbonControl.RightItems.Add(SoftwareLicenseIcon);
+
+            SetStatusChangeLocationsButton();
         }
         #endregion
 

@@ -356,6 +356,31 @@ namespace Audit
         internal ProgressBar manualProgressBar = new ProgressBar();
         internal TextBlock manualBarTextBlock = new TextBlock();
 
+        /// <summary>
+        /// The window's view: MainWindow.xaml is not shipped, so the layout built in code stands in for it.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            InitializeLayout();
+            // The parts are put together as the XAML would: the ribbon above the dock layout and
+            // the status bar below, with the loading overlay over all of them.
+            foreach (RibbonPage page in new[] { pgDevices, deviceRibbonPage, pgReporting, pgDatabase, pgView, pgSettings })
+                mainRibbonControl.Pages.Add(page);
+            foreach (Docking.BaseLayoutItem panel in new Docking.BaseLayoutItem[] { ezDevicesDock, graphDock, ActiveVehicleDock, measurementsDock, vehiclesDock })
+                DockLayout.Items.Add(panel);
+            DockPanel layout = new DockPanel();
+            DockPanel.SetDock(mainRibbonControl, Dock.Top);
+            DockPanel.SetDock(StatusBarControl, Dock.Bottom);
+            layout.Children.Add(mainRibbonControl);
+            layout.Children.Add(StatusBarControl);
+            layout.Children.Add(dockManager);
+            RealAuditGrid.Children.Add(layout);
+            Grid root = new Grid();
+            root.Children.Add(RealAuditGrid);
+            root.Children.Add(LoadingGrid);
+            Content = root;
+        }
+
         private void InitializeLayout()
         {
             // The window keeps a reference to itself in mainWindow, so code that reaches the

@@ -8,7 +8,6 @@ using CalvoMex;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
-using MahApps.Metro.Controls.Dialogs;
 using System.Collections.Generic;
 using Audit.Data.ViewModels;
 using CalvoMex.Collections;

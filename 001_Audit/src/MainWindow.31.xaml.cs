@@ -444,58 +444,6 @@ namespace Audit
         #endregion Custom Methods - Startup
 
 
-        /// <summary>
-        /// Gets the radius from a string in the device name.
-        /// </summary>
-        /// <param name="deviceName">Name of the device.</param>
-        private double GetRadiusFromString(Guid completeMeasId, string deviceName)
-        {
-            // Radii are cached per (complete measurement id, device name) pair, so the database is
-            // searched only on the first lookup for a pair.
-            var radiusDict = mainViewModel.LocationViewModel.RadiusDict;
-            if (radiusDict.TryGetValue((completeMeasId, deviceName), out var radius))
-            {
-                return radius;
-            }
-
-            // The device name is expected as space-separated words, with the type in the second
-            // word and the serial in the third. Anything shorter cannot be matched, so the default
-            // radius is returned.
-            var deviceNameSplitted = deviceName.Split(' ');
-            if (deviceNameSplitted.Length < 3)
-            {
-                return 1d;
-            }
-
-            var deviceType = Utility.DeviceTypeFromString(deviceNameSplitted[1]);
-            var deviceSerial = deviceNameSplitted[2];
-
-            // Get complete measurement with the same ID as the selected one, and cycle through
-            // all measurements to see if there are any which contain a radiusized device.
-            var unsearchedCMs = mainViewModel.DataBase.CompleteMeasurements.ToList();
-            // Expects a complete measurement with this id to exist; First throws if none matches.
-            var completeMeasurement = unsearchedCMs.First(cm => cm.Id == completeMeasId);
-            // Fills the cache for every radius-bearing measurement in this complete measurement,
-            // not only the one asked for, so later lookups for sibling devices are answered from
-            // the dictionary.
-            foreach (var m in completeMeasurement.Measurements.Where(m => Measurement.ShouldHaveRadius(m.Type)))
-            {
-                // The key rebuilds the device-name format parsed above. A type whose text is
-                // "EZTool" with serial "42" gives "EZ Tool 42". A missing radius is stored as 1,
-                // the same default returned below.
-                radiusDict[(completeMeasId, "EZ " + m.EZDevice_Type.ToString().Replace("EZ", "") + " " + m.EZDevice_Serial)] = m.Radius ?? 1;
-            }
-            unsearchedCMs.Remove(completeMeasurement);
-
-            // If the radius has been found then return.
-            if (radiusDict.TryGetValue((completeMeasId, deviceName), out radius))
-            {
-                return radius;
-            }
-
-            // Return the default radius.
-            return 1d;
-        }
 
         void tileShowInDropSlcroll()
         {

@@ -338,7 +338,7 @@ namespace Audit
         {
 
             toggleSessionButton.IsEnabled = false;
-            if (mainViewModel.Connect.DevicesConnected.Count > 0)
+            if (mainViewModel.Connect.DevicesConnected.Count() > 0)
             {
                 EnableSpinnyGif(true);
                 await Application.Current.Dispatcher.Invoke(() => mainViewModel.ToggleSession(toggleSessionButton.IsChecked ?? false));

@@ -12,7 +12,6 @@ namespace Audit
     using CalvoMex.EZAnything.Data;
     using CalvoMex.EZAnything.Data.Models;
     using MahApps.Metro.Controls;
-    using MahApps.Metro.Controls.Dialogs;
     using System;
     using System.Collections.Generic;
     using System.Data.SqlClient;

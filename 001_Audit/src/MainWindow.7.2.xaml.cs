@@ -1,4 +1,3 @@
-using DevExpress.Data.Helpers;
 using DevExpress.Garsator.Charts;
 using DevExpress.Garsator.Ribbon;
 using CalvoMex.EZAnything.Data;

@@ -1,7 +1,7 @@
 using DevExpress.Garsator.Bars;
 using DevExpress.Garsator.Ribbon;
 using CalvoMex.DRM;
-using CalvoMex.DRM.EzKey;
+using static CalvoMex.DRM.EzKey;
 using CalvoMex.EZAnything.Data;
 using MoreLinq;
 using System;

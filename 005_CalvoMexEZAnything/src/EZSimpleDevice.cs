@@ -41,7 +41,7 @@ namespace CalvoMex.EZAnything
         public string FirmwareVersion => EZDevice.FirmwareVersion;
         public Measurement SessionMeasurement { get => EZDevice.SessionMeasurement; set => EZDevice.SessionMeasurement = value; }
         public string MacAddress => EZDevice.MacAddress;
-        public InitializationStatus Status => EZDevice.Status;
+        public InitializationStatus Status { get => EZDevice.Status; set => EZDevice.Status = value; }
         public ConnectionStatuses ConnectionStatus => EZDevice.ConnectionStatus;
         public DeviceReadyStatus DeviceReady => EZDevice.DeviceReady;
         public ConnectionType ConnectionType => EZDevice.ConnectionType;
@@ -55,7 +55,7 @@ namespace CalvoMex.EZAnything
 
         #region Addresses
 
-        public string IpAddress => EZDevice.IpAddress;
+        public string IpAddress { get => EZDevice.IpAddress; set => EZDevice.IpAddress = value; }
         public string COMPortAddress { get => EZDevice.COMPortAddress; set => EZDevice.COMPortAddress = value; }
         public long BluetoothAddress { get => EZDevice.BluetoothAddress; set => EZDevice.BluetoothAddress = value; }
         public bool IsWifiEnabled => EZDevice.IsWifiEnabled;

@@ -51,7 +51,7 @@ namespace DevExpress.DalratraReports.UI {
     /// Value Visible&gt; (with &lt;LookUpValue Value Description/&gt;), &lt;Label Name Text/&gt; and
     /// &lt;PageBreak/&gt;. A label's [Name] is replaced by that parameter's value.
     /// </summary>
-    public class DalratraReport : XRControl, IServiceContainer, IReport, IDisposable {
+    public partial class DalratraReport : XRControl, IServiceContainer, IReport, IDisposable {
         readonly ServiceContainer services = new ServiceContainer();
         public List<XRControl> Controls { get; } = new List<XRControl>();
         public List<DevExpress.DalratraReports.Parameters.Parameter> Parameters { get; } = new List<DevExpress.DalratraReports.Parameters.Parameter>();

@@ -10,35 +10,35 @@ using System.Windows.Markup;
 namespace DevExpress.Garsator.Charts
 {
     [ContentProperty("Diagram")]
-    public class ChartControl : Control
+    public partial class ChartControl : Control
     {
         public XYDiagram2D Diagram { get; set; }
         public Legend Legend { get; set; }
     }
 
-    public class Legend : FrameworkElement { }
+    public partial class Legend : FrameworkElement { }
 
     [ContentProperty("Series")]
-    public class XYDiagram2D : FrameworkElement
+    public partial class XYDiagram2D : FrameworkElement
     {
         public AxisX2D AxisX { get; set; }
         public AxisY2D AxisY { get; set; }
-        public Collection<Series> Series { get; } = new Collection<Series>();
+        public SeriesCollection Series { get; } = new SeriesCollection();
     }
 
-    public class AxisX2D : FrameworkElement
+    public partial class AxisX2D : Axis2D
     {
         public AxisTitle Title { get; set; }
     }
 
-    public class AxisY2D : FrameworkElement
+    public partial class AxisY2D : Axis2D
     {
         public AxisTitle Title { get; set; }
     }
 
     public class AxisTitle : ContentControl { }
 
-    public abstract class Series : FrameworkElement
+    public abstract partial class Series : FrameworkElement
     {
         public string DisplayName { get; set; }
         public bool ShowInLegend { get; set; } = true;
@@ -48,7 +48,7 @@ namespace DevExpress.Garsator.Charts
         public string ValueDataMember { get; set; }
     }
 
-    public class PointSeries2D : Series { }
+    public partial class PointSeries2D : Series { }
 
-    public class LineSeries2D : Series { }
+    public partial class LineSeries2D : Series { }
 }

@@ -10,7 +10,7 @@ namespace DevExpress.Garsator.Bars
         BarItemLink Link { get; }
     }
 
-    public abstract class BarItem : System.Windows.DependencyObject
+    public abstract partial class BarItem : System.Windows.DependencyObject
     {
         protected virtual Type GetLinkType() => typeof(BarItemLink);
 

@@ -14,6 +14,7 @@ namespace DevExpress.Garsator.Ribbon
     public class RibbonPageGroup : FrameworkContentElement
     {
         public string Caption { get; set; }
+        public ObservableCollection<Bars.BarItem> Items { get; } = new ObservableCollection<Bars.BarItem>();
     }
 
     public class RibbonPage : FrameworkContentElement
@@ -25,8 +26,35 @@ namespace DevExpress.Garsator.Ribbon
     public class RibbonControl : Control
     {
         public ObservableCollection<RibbonPage> Pages { get; } = new ObservableCollection<RibbonPage>();
-        public RibbonPage SelectedPage { get; set; }
+        public bool AllowMinimizeRibbon { get; set; }
+        public RibbonPage SelectedPage
+        {
+            get => selectedPage;
+            set { var old = selectedPage; selectedPage = value; SelectedPageChanged?.Invoke(this, new RibbonPropertyChangedEventArgs { OldValue = old, NewValue = value }); }
+        }
+        private RibbonPage selectedPage;
+
+        public event System.EventHandler<RibbonPropertyChangedEventArgs> SelectedPageChanged;
+        public event System.EventHandler<RibbonPopupMenuShowingEventArgs> RibbonPopupMenuShowing;
     }
 
-    public class RibbonStatusBarControl : Control { }
+    public class RibbonStatusBarControl : Control
+    {
+        public ObservableCollection<Bars.BarItem> LeftItems { get; } = new ObservableCollection<Bars.BarItem>();
+        public ObservableCollection<Bars.BarItem> RightItems { get; } = new ObservableCollection<Bars.BarItem>();
+    }
+}
+
+namespace DevExpress.Garsator.Ribbon
+{
+    public class RibbonPropertyChangedEventArgs : RoutedEventArgs
+    {
+        public object OldValue { get; set; }
+        public object NewValue { get; set; }
+    }
+
+    public class RibbonPopupMenuShowingEventArgs : RoutedEventArgs
+    {
+        public Bars.PopupMenu Menu { get; set; }
+    }
 }

@@ -144,5 +144,17 @@ namespace Audit.Properties {
                 this["HideDeviceSettings"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool Permasplashscreen {
+            get {
+                return ((bool)(this["Permasplashscreen"]));
+            }
+            set {
+                this["Permasplashscreen"] = value;
+            }
+        }
     }
 }

@@ -55,6 +55,9 @@ namespace CalvoMex.EZAnything.IO
             }
         }
 
+        /// <summary>Drops the bytes received so far that make no whole frame yet.</summary>
+        public void ClearBuffer() { lock (_evaluator) _evaluator.Reset(); }
+
         public void Send(byte[] frame)
         {
             if (ShouldLogAccumulatedBytesToFile)

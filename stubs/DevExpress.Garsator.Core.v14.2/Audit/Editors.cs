@@ -18,6 +18,7 @@ namespace DevExpress.Garsator.Editors
     public class CustomDisplayTextEventArgs : RoutedEventArgs
     {
         public object Value { get; set; }
+        public object EditValue { get => Value; set => Value = value; }
         public string DisplayText { get; set; }
     }
 
@@ -54,6 +55,8 @@ namespace DevExpress.Garsator.Editors
         public string DisplayMember { get => DisplayMemberPath; set => DisplayMemberPath = value; }
         public string ValueMember { get => SelectedValuePath; set => SelectedValuePath = value; }
         public object EditValue { get => SelectedItem; set => SelectedItem = value; }
+        public object SelectedItemValue => SelectedValue ?? SelectedItem;
+        public void ShowPopup() => IsDropDownOpen = true;
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {

@@ -106,6 +106,8 @@ namespace Audit.Data.ViewModels
         }
         #endregion
         #region Properties
+        /// <summary>Measurements updated since the graphs were last drawn; null when there are none.</summary>
+        public List<Measurement> UpdatedMeasurements { get; set; }
         public List<CurveData> CurrentEZPressureGraphData { get; private set; }
         public List<CurveData> CurrentForceAndSpeedGraphData { get; private set; }
         public List<CurveData> CurrentForceAverageGraphData { get; private set; }
@@ -1102,7 +1104,7 @@ namespace Audit.Data.ViewModels
             }
         }
 
-        public Task CalcEnergyAngleAverageCurveAsync(Guid id, bool? flag = null)
+        public Task CalcEnergyAngleAverageCurveAsync(Guid id = default, bool? flag = null)
         {
             return Task.Run(() =>
             {
@@ -1220,7 +1222,7 @@ namespace Audit.Data.ViewModels
             }
         }
 
-        public Task CalcEnergyAverageCurveAsync(Guid id, bool? flag = null)
+        public Task CalcEnergyAverageCurveAsync(Guid id = default, bool? flag = null)
         {
             return Task.Run(() =>
             {
@@ -1332,7 +1334,7 @@ namespace Audit.Data.ViewModels
                 }
             }
         }
-        public Task CalcPinchAverageCurveAsync(Guid id, bool? flag = null)
+        public Task CalcPinchAverageCurveAsync(Guid id = default, bool? flag = null)
         {
             return Task.Run(() =>
             {
@@ -1412,7 +1414,7 @@ namespace Audit.Data.ViewModels
                 }
             }
         }
-        public Task CalcPinchMagnitudeCurveAsync(Guid id, bool? flag = null)
+        public Task CalcPinchMagnitudeCurveAsync(Guid id = default, bool? flag = null)
         {
             return Task.Run(() =>
             {
@@ -1690,6 +1692,19 @@ namespace Audit.Data.ViewModels
         /// <summary>
         /// Marks all measurements as selected
         /// </summary>
+        /// <summary>
+        /// Empties the curve graphs (pressure, force and speed, pinch, NextGen, angle and their averages) unless they
+        /// are to stay visible.
+        /// </summary>
+        public void HideAllGraphElements(bool visible)
+        {
+            if (visible) return;
+            foreach (List<CurveData> curves in new[] { CurrentEZPressureGraphData, CurrentForceAndSpeedGraphData, CurrentForceAverageGraphData, CurrentSpeedAverageGraphData,
+                CurrentEZPinchGraphData, CurrentEZPinchMagnitudeGraphData, CurrentEZPinchAverageGraphData, CurrentEZPinchMagnitudeAverageGraphData, CurrentNextGenGraphData,
+                CurrentForceAngleAverageGraphData, CurrentSpeedAngleAverageGraphData, CurrentAngleGraphData })
+                curves?.Clear();
+        }
+
         public void SelectAllMeasurements()
         {
             foreach (CompleteMeasurement measurement in FilteredMeasurements)

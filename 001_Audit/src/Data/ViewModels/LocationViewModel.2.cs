@@ -30,6 +30,9 @@ namespace Audit.Data.ViewModels
 
         public object LocationsLockObj = new object();
 
+        /// <summary>Radii found for (complete measurement id, device name), so the database is searched once per pair.</summary>
+        public Dictionary<(Guid, string), double> RadiusDict { get; } = new Dictionary<(Guid, string), double>();
+
         public DbSet<Vehicle> Vehicles;
         public ObservableCollection<ExpVehicle> ExpVehicles;
 
