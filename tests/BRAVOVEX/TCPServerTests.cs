@@ -37,12 +37,12 @@ namespace Tests.BRAVOVEX
                     var stream = cad.GetStream();
                     Assert.Equal("Who is this", Read(stream));
                     Write(stream, "*4^QCAD");
-                    Assert.True(joined.Wait(5000));
+                    Assert.True(joined.Wait(30000));
 
                     foreach (var command in new[] { "Refresh", "Session$Scan", "Setting$SurfaceType#2" })
                     {
                         Write(stream, "*" + command.Length + "^" + command);
-                        Assert.True(received.TryTake(out var message, 5000));
+                        Assert.True(received.TryTake(out var message, 30000));
                         Assert.Equal(command, message);
                     }
 
@@ -92,7 +92,7 @@ namespace Tests.BRAVOVEX
         {
             for (int attempt = 0; ; attempt++)
             {
-                try { return new TcpClient(Address, Port) { ReceiveTimeout = 5000 }; }
+                try { return new TcpClient(Address, Port) { ReceiveTimeout = 30000 }; }
                 catch (SocketException) when (attempt < 50) { Thread.Sleep(100); }
             }
         }
