@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Commands;
 using DevExpress.Utils.Drawing;
-using DevExpress.Utils.Internal;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Native;
 using DevExpress.DalratraEditors.Filtering;

@@ -1,4 +1,3 @@
-using DevExpress.Utils.Diagnostics;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Internal.Implementations;
 

@@ -1,4 +1,3 @@
-using DevExpress.Utils.Diagnostics;
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Localization;
 using DevExpress.Skins;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DevExpress.Utils;
-using DevExpress.Utils.Internal;
 using DevExpress.Utils.Controls;
 using DevExpress.Utils.Drawing;
 using DevExpress.DalratraEditors.Drawing;

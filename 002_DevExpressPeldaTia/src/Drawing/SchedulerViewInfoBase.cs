@@ -136,7 +136,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	#endregion
 	#region AppointmentViewInfo
 	/// <summary>The drawn box of one appointment: its client-time interval, resource and bounds.</summary>
-	public class AppointmentViewInfo : SelectableIntervalViewInfo, IAppointmentView {
+	public class AppointmentViewInfo : SelectableIntervalViewInfo, IAppointmentView, IAppointmentViewInfo {
 		public AppointmentViewInfo(Appointment appointment) : this(appointment, null) {
 		}
 		public AppointmentViewInfo(Appointment appointment, TimeZoneHelper timeZoneHelper) {

@@ -1,4 +1,3 @@
-using DevExpress.Utils.Diagnostics;
 using DevExpress.Data.Filtering;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils;

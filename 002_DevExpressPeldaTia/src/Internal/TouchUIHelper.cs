@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.DalratraEditors;
 using DevExpress.LookAndFeel.Helpers;
-using DevExpress.Utils.Internal;
 
 namespace DevExpress.PeldaTia.Internal {
 	internal static class TouchUIHelper {
