@@ -11,8 +11,10 @@ namespace Tests.BRAVOVEX
 {
     /// <summary>
     /// The arm maths as SealScan drives it: samples reach ArmCalculations.OnMeasurement, scans are saved with
-    /// SaveCircle/SaveLine, and the calibration solves the geometry from them.
+    /// SaveCircle/SaveLine, and the calibration solves the geometry from them. ArmCalculations reads and saves
+    /// BRAVOVEX's user settings file, so the test classes that make one share a collection and run one at a time.
     /// </summary>
+    [Collection("BRAVOVEX user settings")]
     public class ArmCalculationsTests
     {
         // The arm the samples come from: lengths in mm, joint offsets in radians.

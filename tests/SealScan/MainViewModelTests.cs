@@ -13,6 +13,7 @@ namespace Tests.SealScan
     /// the TCP server, and its Arm holds WPF types, none of which loads here, so each test builds the view
     /// model without its constructor and hands it the parts the tab uses.
     /// </summary>
+    [Collection("BRAVOVEX user settings")]
     public class MainViewModelTests
     {
         private static MainViewModel ViewModel()
