@@ -93,6 +93,10 @@ namespace DevExpress.PeldaTia {
 			layoutValid = false;
 			Invalidate();
 		}
+		/// <summary>A service of the control (commands, selection...), held by the inner control.</summary>
+		public T GetService<T>() where T : class {
+			return innerControl.GetService<T>();
+		}
 		/// <summary>Runs the control's dialog-key handling (Tab moves the focus), as the focus commands need.</summary>
 		internal bool ProcessDialogKeyInternal(Keys keyData) {
 			return ProcessDialogKey(keyData);

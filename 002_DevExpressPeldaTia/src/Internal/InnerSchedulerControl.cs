@@ -101,6 +101,25 @@ namespace DevExpress.PeldaTia {
 		public InnerSchedulerControl(IInnerSchedulerControlOwner owner) {
 			this.owner = owner;
 		}
+		readonly System.ComponentModel.Design.ServiceContainer services = new System.ComponentModel.Design.ServiceContainer();
+		/// <summary>The control's services; the command factory is made on first request.</summary>
+		public object GetService(Type serviceType) {
+			if (serviceType == typeof(DevExpress.PeldaTia.Services.ISchedulerCommandFactoryService) && services.GetService(serviceType) == null)
+				services.AddService(serviceType, CreateSchedulerCommandFactoryService());
+			return services.GetService(serviceType);
+		}
+		public T GetService<T>() where T : class {
+			return GetService(typeof(T)) as T;
+		}
+		public void AddService(Type serviceType, object service) {
+			services.RemoveService(serviceType);
+			services.AddService(serviceType, service);
+		}
+		/// <summary>What commands run against: the hosting control.</summary>
+		protected internal virtual DevExpress.PeldaTia.Commands.ISchedulerCommandTarget ISchedulerCommandTarget { get { return owner as DevExpress.PeldaTia.Commands.ISchedulerCommandTarget; } }
+		protected virtual object CreateSchedulerCommandFactoryService() {
+			return new DevExpress.PeldaTia.Services.SchedulerCommandFactoryService(ISchedulerCommandTarget);
+		}
 		public IInnerSchedulerControlOwner Owner { get { return owner; } }
 		public bool IsDisposed { get; private set; }
 		public bool IsUpdateLocked { get { return updateCount > 0; } }
