@@ -26,7 +26,7 @@ namespace BRAVOVEX
     /// Wraps one measuring arm behind the host application: connection, sessions, single scans and
     /// device info, reported through the events below and through QCAD messages.
     /// </summary>
-    public partial class Arm : CommonBase
+    public class Arm : CommonBase
     {
         #region Private Variables
 
@@ -42,6 +42,12 @@ namespace BRAVOVEX
 
         public enum Modes { Calibrating, Normal }
         public Modes Mode { get; set; }
+
+        public enum Bases
+        {
+            PrimaryBase,
+            SecondaryBase
+        }
 
         private ConnectionStatus _connectionStatus = ConnectionStatus.Uninitialized;
         public ConnectionStatus ConnectionStatus
