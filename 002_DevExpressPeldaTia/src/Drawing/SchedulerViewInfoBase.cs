@@ -39,6 +39,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellBase
 	/// <summary>One cell of a view: an interval of one resource at its bounds.</summary>
 	public abstract class SchedulerViewCellBase : SelectableIntervalViewInfo {
+		protected SchedulerViewCellBase() {
+		}
 		protected SchedulerViewCellBase(TimeInterval interval, Resource resource) {
 			Interval = interval;
 			Resource = resource;
@@ -49,6 +51,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region TimeCell
 	/// <summary>A cell of the day view's time grid; work-time cells are painted with the schema's CellLight colour.</summary>
 	public class TimeCell : SchedulerViewCellBase {
+		public TimeCell() {
+		}
 		public TimeCell(TimeInterval interval, Resource resource) : base(interval, resource) {
 		}
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
@@ -123,6 +127,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			Resource = resource;
 			IsUp = isUp;
 		}
+		/// <summary>A more button drawn with the given appearances, normal and hovered.</summary>
+		public MoreButton(AppearanceObject appearance, AppearanceObject appearanceHovered) {
+			Appearance = appearance;
+			AppearanceHovered = appearanceHovered;
+		}
+		public AppearanceObject Appearance { get; private set; }
+		public AppearanceObject AppearanceHovered { get; private set; }
 		public bool IsUp { get; private set; }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.MoreButton; } }
 	}
