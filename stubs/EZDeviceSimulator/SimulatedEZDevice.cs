@@ -53,7 +53,7 @@ namespace EZDeviceSimulator
 
         private readonly TcpListener _listener;
         private readonly CancellationTokenSource _stopping = new CancellationTokenSource();
-        private NetworkStream _stream;
+        private Stream _stream;
         private TcpClient _client;
         private readonly object _sendLock = new object();
 
@@ -126,7 +126,7 @@ namespace EZDeviceSimulator
             }
         }
 
-        private void ReadLoop(NetworkStream stream)
+        private void ReadLoop(Stream stream)
         {
             var buffer = new List<byte>();
             var chunk = new byte[4096];
@@ -230,7 +230,7 @@ namespace EZDeviceSimulator
         /// </summary>
         public void DropLink()
         {
-            try { _client?.Close(); } catch (ObjectDisposedException) { }
+            try { _client?.Close(); _stream?.Dispose(); } catch (ObjectDisposedException) { }
             _client = null;
             _stream = null;
         }

@@ -186,6 +186,9 @@ namespace Tests.EZAnything
                 device.SetCalibratorVerificationTest(VerificationTest._50DPS);
 
                 Assert.True(bay.CalibratorHomed);
+                // The run type is sent without awaiting a reply (the device's unsolicited status
+                // frames tell the host later), so give the simulator a moment to take it.
+                await Eventually(() => bay.CalibratorRunType != null);
                 Assert.Equal((byte)3, bay.CalibratorRunType);
             }
         }

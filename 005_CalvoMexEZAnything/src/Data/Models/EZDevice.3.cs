@@ -54,6 +54,9 @@ namespace CalvoMex.EZAnything.Data.Models
                 AutoReset = false,
                 Enabled = false
             };
+            // The device's replies stop and restart this timer on the receiving thread while this
+            // thread changes it, and a stopped System.Timers.Timer drops its inner timer: every
+            // change is made under a lock on the timer so none lands on a disposed inner timer.
             timeoutTimer.Elapsed += delegate
             {
                 // The lambda captures the variable, not the object, so once responseTCS is
@@ -75,11 +78,11 @@ namespace CalvoMex.EZAnything.Data.Models
 
             try
             {
-                timeoutTimer.Start();
+                lock (timeoutTimer) timeoutTimer.Start();
                 // A timeout makes Wait throw an AggregateException wrapping a cancellation. The
                 // IsCanceled check below tells a timeout apart from a fault set on the task.
                 responseTCS.Task.Wait();
-                timeoutTimer.Stop();
+                lock (timeoutTimer) timeoutTimer.Stop();
             }
             catch (AggregateException ex)
             {
@@ -130,8 +133,8 @@ namespace CalvoMex.EZAnything.Data.Models
             reporter?.ReportProgress(ProgressEventArgs.ProgressState.Working, null, ProgressEventArgs.ValueCertainty.Unknown, null, null);
             // The send phase and the result wait each get 5 s, compared with 20 s for the initial
             // reply.
-            timeoutTimer.Interval = 5000;
-            timeoutTimer.Start();
+            lock (timeoutTimer) timeoutTimer.Interval = 5000;
+            lock (timeoutTimer) timeoutTimer.Start();
             try
             {
                 timeoutTimer.Elapsed += sendMessageTimeoutElapsed;
@@ -163,12 +166,12 @@ namespace CalvoMex.EZAnything.Data.Models
             }
             try
             {
-                timeoutTimer.Interval = 5000;
-                timeoutTimer.Start();
+                lock (timeoutTimer) timeoutTimer.Interval = 5000;
+                lock (timeoutTimer) timeoutTimer.Start();
                 // Waits for the device's final report after the transfer. The timer started here
                 // replaces the run started before the send loop.
                 responseTCS.Task.Wait();
-                timeoutTimer.Stop();
+                lock (timeoutTimer) timeoutTimer.Stop();
             }
             catch (AggregateException ex)
             {
@@ -235,7 +238,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     return;
                 this.FirmwareUpdateEvent -= responseAction;
                 this.FirmwareUpdateEvent -= pickupAction;
-                timeoutTimer.Stop();
+                lock (timeoutTimer) timeoutTimer.Stop();
                 responseTCS.TrySetResult(e);
             }
 
@@ -243,8 +246,8 @@ namespace CalvoMex.EZAnything.Data.Models
             {
                 if (e.TypeOfEvent != FirmwareUpdateEventArgs.EventType.ByteWriteAmount)
                     return;
-                timeoutTimer.Stop();
-                timeoutTimer.Start();
+                lock (timeoutTimer) timeoutTimer.Stop();
+                lock (timeoutTimer) timeoutTimer.Start();
                 reporter?.ReportProgress(ProgressEventArgs.ProgressState.Working, e.ByteWriteAmount, ProgressEventArgs.ValueCertainty.Known);
             }
 

@@ -179,21 +179,26 @@ namespace CalvoMex.EZAnything.Data.Models
         }
 
         /// <summary>
-        /// COM needs the device's UART switched on; Wi-Fi needs a device that has Wi-Fi (a pack)
-        /// and knows its address; Bluetooth is always there.
+        /// COM needs the device's UART switched on; Wi-Fi needs a pack (its own Wi-Fi) or a known
+        /// network address; Bluetooth is always there.
         /// </summary>
         public bool IsConnectionTypeEnabled(ConnectionType connectionType)
         {
             switch (connectionType)
             {
                 case ConnectionType.Bluetooth: return true;
-                case ConnectionType.Wifi: return IsWifiEnabled || (Type == DeviceType.NotEzDevice && HasAddress(ConnectionType.Wifi));
+                case ConnectionType.Wifi: return IsWifiEnabled || HasAddress(ConnectionType.Wifi);
                 case ConnectionType.ComPort: return IsUARTEnabled || !IsPod;
                 default: return false;
             }
         }
 
-        public bool IsWifiEnabled => IsPack || HasAddress(ConnectionType.Wifi);
+        /// <summary>
+        /// Only packs carry a Wi-Fi module of their own (the same rule as CanInquireIPAddress, so
+        /// ConfigureDeviceAsync asks packs alone for their IP address); any other device reached
+        /// over a network address is still connectable, see IsConnectionTypeEnabled.
+        /// </summary>
+        public bool IsWifiEnabled => IsPack;
 
         /// <summary>
         /// How long a device takes to restart after its port was opened and closed.
