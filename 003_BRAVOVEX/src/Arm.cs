@@ -427,7 +427,7 @@ namespace BRAVOVEX
                     }
                     catch { return this; }
 
-                    if (SimpleDevice.BaseStatus == SealScanBaseStatus.Uninitialized)
+                    if (SimpleDevice.BaseStatus == SealScanBaseStatus.OutOfBase)
                     {
                         OnError("Device Out Of Base", "Please put it into a base before start streaming.");
                         return this;
@@ -890,7 +890,7 @@ namespace BRAVOVEX
                     break;
                 case nameof(SimpleDevice.BaseStatus):
                     // Handle base board state change.
-                    if (SimpleDevice.BaseStatus == SealScanBaseStatus.Uninitialized)
+                    if (SimpleDevice.BaseStatus == SealScanBaseStatus.OutOfBase)
                     {
                         CurrentBase = "Out of base";
                         LaserStatus = null;

@@ -24,6 +24,9 @@ namespace EZDeviceSimulator
         /// </summary>
         public List<float[]> StreamedSamples { get; } = new List<float[]>();
 
+        // The SealScan arm streams its own dimensions and values (Arm/).
+        partial void ArmStream(ref (string Units, string Name)[] dimensions, ref float[] sample);
+
         partial void AddStreamHandlers()
         {
             Handlers["MS"] = frame =>
@@ -51,8 +54,10 @@ namespace EZDeviceSimulator
         /// </summary>
         private byte[] Description()
         {
-            var bytes = new List<byte>(BitConverter.GetBytes(Microseconds)) { (byte)StreamDimensions.Length };
-            foreach (var (units, name) in StreamDimensions)
+            var dimensions = StreamDimensions; float[] none = null;
+            ArmStream(ref dimensions, ref none);
+            var bytes = new List<byte>(BitConverter.GetBytes(Microseconds)) { (byte)dimensions.Length };
+            foreach (var (units, name) in dimensions)
             {
                 bytes.AddRange(Encoding.UTF8.GetBytes(units)); bytes.Add(0);
                 bytes.AddRange(Encoding.UTF8.GetBytes(name)); bytes.Add(0);
@@ -67,6 +72,8 @@ namespace EZDeviceSimulator
         {
             var time = Microseconds;
             var sample = new[] { 1000f + time % 1000, (float)(time / 1000 % 90) };
+            var dimensions = StreamDimensions;
+            ArmStream(ref dimensions, ref sample);
             lock (StreamedSamples) StreamedSamples.Add(sample);
             SendStream(StreamValue, BitConverter.GetBytes(time).Concat(new byte[] { 0 }).Concat(sample.SelectMany(BitConverter.GetBytes)).ToArray());
         }
