@@ -19,7 +19,7 @@ namespace Audit.DXSplashScreen
             versionText.Text = $"Version: {Assembly.GetExecutingAssembly().GetName().Version}";
             BuildText.Text = $"Build: {Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(7)}";
 
-            if (App.SessionSettings.SoftwareType != AccessControl.SoftwareType.Audit)
+            if (App.SessionSettings.SoftwareType != CalvoMex.DRM.AuditFeature.Audit)
             {
                 splashImage.Source = BitmapSourceFromImage(Properties.Resources.softsplash_Audit_02);
             }

@@ -2,7 +2,6 @@ using CalvoMex;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Linq;
 using System.Windows.Controls;
@@ -14,7 +13,6 @@ using DevExpress.Garsator.Docking;
 using System.Windows.Media.Effects;
 using System.Diagnostics.CodeAnalysis;
 using System.Resources;
-using Audit.Classes;
 using Audit.Data;
 
 namespace Audit.Templetes
