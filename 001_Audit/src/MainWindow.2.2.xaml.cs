@@ -24,6 +24,15 @@ namespace Audit
         /// </summary>
         public MainWindow()
         {
+            // The readonly layout paths, delete commands and export options are set here, before
+            // anything reads them.
+            locationGridLayoutPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "\\CalvoMex\\Audit\\location_grid_layout.data";
+            measurementGridLayoutPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "\\CalvoMex\\Audit\\measurement_grid_layout.data";
+            dockLayoutPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "\\CalvoMex\\Audit\\dock_layout.xml";
+            deleteMeasurementCommand = new RoutedCommand();
+            deleteLocationCommand = new RoutedCommand();
+            xlsxPrintOptions = new DevExpress.DalratraPrinting.XlsxExportOptions(DevExpress.DalratraPrinting.TextExportMode.Text, false);
+            csvPrintOptions = new DevExpress.DalratraPrinting.CsvExportOptions() { Separator = ",", TextExportMode = DevExpress.DalratraPrinting.TextExportMode.Text };
             InitializeComponent();
             try
             {
