@@ -382,7 +382,8 @@ namespace CalvoMex.EZAnything.Data
         Ready,
         // Names the callers use; one for the same thing as an existing member takes its value.
         BaseReady = 3,
-        DeviceReady = Ready
+        DeviceReady = Ready,
+        NotProgrammed = 4
     }
 
     /// <summary>

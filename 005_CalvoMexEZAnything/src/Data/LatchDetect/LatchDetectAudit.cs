@@ -54,7 +54,7 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
          if (removed)
          {
             CurrentReport = new Report(
-               this.Split(record).SelectMany(r => r).ToArray());
+               this.Split(record, int.MaxValue).SelectMany(r => r).ToArray());
          }
          return removed;
       }
@@ -287,6 +287,13 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
             : this(records.Distinct().ToArray(), LatchDetectSettings.OptimalityCases.NotApplicable)
          { }
 
+         /// <summary>
+         /// The settings' source records, with the settings' optimality.
+         /// </summary>
+         public Report(LatchDetectSettings settings)
+            : this(settings.SourceMeasurements.ToArray(), settings.Optimality)
+         { }
+
          public override string ToString()
          {
             return $"Count = {Items.Length} | {nameof(IsValid)} = {IsValid}";
@@ -356,6 +363,19 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
             public bool? HasGoodPrediction { get; }
             public bool LatchStateMismatch { get; }
             public bool OverlapsWithGap { get; }
+
+            /// <summary>
+            /// A prediction is judged only against optimized settings; a record is questionable when
+            /// it lies in the overlap or its prediction misses the user's input.
+            /// </summary>
+            public Item(LatchDetectRecord record, LatchDetectSettings.OptimalityCases optimality, bool overlapsWithGap)
+            {
+               Record = record;
+               OverlapsWithGap = overlapsWithGap;
+               HasGoodPrediction = optimality == LatchDetectSettings.OptimalityCases.NotApplicable ? (bool?)null : record.UserInput == record.SystemOutput;
+               LatchStateMismatch = HasGoodPrediction == false;
+               IsQuestionable = overlapsWithGap || LatchStateMismatch;
+            }
 
             #region Object Overrides
             public override string ToString()

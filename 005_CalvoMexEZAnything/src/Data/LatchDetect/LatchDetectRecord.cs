@@ -21,6 +21,22 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
         }
 
         /// <summary>
+        /// SystemOutput is what the given settings predict for the measurement.
+        /// </summary>
+        public LatchDetectRecord(LatchDetectMeasurement measurement, LatchState userInput, LatchDetectSettings systemSettings)
+            : this(measurement, userInput, LatchDetectBlackBox.IsLatched(measurement.G_Wave, measurement.A_Wave, measurement.V_Wave, new LatchDetectBlackBox.Mode
+            {
+                G_Upper = systemSettings.G_Wave.UpperTolerance, G_Lower = systemSettings.G_Wave.LowerTolerance, G_Weight = systemSettings.G_Wave.Weight,
+                G_Inverted = systemSettings.G_Wave.Inverted ? 1 : 0, G_Enabled = systemSettings.G_Wave.Enabled ? 1 : 0,
+                A_Upper = systemSettings.A_Wave.UpperTolerance, A_Lower = systemSettings.A_Wave.LowerTolerance, A_Weight = systemSettings.A_Wave.Weight,
+                A_Inverted = systemSettings.A_Wave.Inverted ? 1 : 0, A_Enabled = systemSettings.A_Wave.Enabled ? 1 : 0,
+                V_Upper = systemSettings.V_Wave.UpperTolerance, V_Lower = systemSettings.V_Wave.LowerTolerance, V_Weight = systemSettings.V_Wave.Weight,
+                V_Inverted = systemSettings.V_Wave.Inverted ? 1 : 0, V_Enabled = systemSettings.V_Wave.Enabled ? 1 : 0,
+                LatchScoreTolerance = systemSettings.LatchScoreTolerance,
+            }) ? LatchState.Latched : LatchState.NotLatched)
+        { }
+
+        /// <summary>
         /// Keeps the measurement and user input and recomputes SystemOutput from the given
         /// settings.
         /// </summary>

@@ -231,7 +231,7 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
                     nameof(device));
             }
 
-            if (device.DeviceReady == DeviceReady.NotProgrammed)
+            if (device.DeviceReady == DeviceReadyStatus.NotProgrammed)
             {
                 throw new ArgumentException(
                     $"{device} has not gone through initial configuration.",
@@ -280,6 +280,8 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
         /// Updates <see cref="OptimalSettings"/> and <see cref="RecordReport"/> from the 
         /// latch data of <see cref="_eZDevice"/>, restoring that latch data if it is invalid.
         /// </summary>
+        private void RefreshRecordsAndSettings(Object sender, DynamicSetting.ValueChangedEventArgs e) => RefreshRecordsAndSettings();
+
         private void RefreshRecordsAndSettings()
         {
             try

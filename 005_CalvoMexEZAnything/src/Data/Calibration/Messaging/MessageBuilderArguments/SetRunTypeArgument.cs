@@ -11,6 +11,7 @@ namespace CalvoMex.EZAnything.Data.Calibration.Messaging.MessageBuilderArguments
     public struct SetRunTypeArgument : ICalibrationMessageArgument
     {
         public CalibrationMessage.MessageCommand Command { get; }
+        CalibratorCommand ICalibrationMessageArgument.Command => (CalibratorCommand)Command;
 
         public ushort RunType { get; }
 
