@@ -36,6 +36,10 @@ namespace DevExpress.PeldaTia {
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }
+		/// <summary>The look and feel the control's painters ask skins with; skin lookups find the control through it.</summary>
+		[Browsable(false)]
+		public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get { return lookAndFeel ?? (lookAndFeel = new DevExpress.LookAndFeel.UserLookAndFeel(this)); } }
+		DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel;
 		[Category("Scheduler"), DefaultValue(null)]
 		public SchedulerDataStorage DataStorage {
 			get { return innerControl.Storage as SchedulerDataStorage; }

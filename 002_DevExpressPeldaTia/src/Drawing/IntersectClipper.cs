@@ -63,7 +63,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			Rectangle newClip = Rectangle.Empty;
 			if (options == IntersectClipperOptions.ApplyCurrentClip)
 				newClip = Rectangle.Intersect(oldMaxBounds, clipBounds);
-			if (options == IntersectClipperOptions.DoNotApplyCurrentClip)
+			if (options == IntersectClipperOptions.SkipCurrentClip)
 				newClip = clipBounds;
 			SetNewClip(clipInfo, newClip);
 		}

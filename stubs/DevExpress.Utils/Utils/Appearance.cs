@@ -77,6 +77,8 @@ namespace DevExpress.Utils {
 		public VertAlignment VAlignment { get; set; }
 		public Color BorderColor { get; set; }
 		public Font Font { get; set; }
+		/// <summary>Points added to the font size.</summary>
+		public int FontSizeDelta { get; set; }
 		public HorzAlignment HAlignment { get; set; }
 	}
 	/// <summary>The default of the appearance with the given name.</summary>

@@ -59,6 +59,8 @@ namespace DevExpress.Utils.Drawing {
 			if (clips.Count > 0)
 				Graphics.Clip = clips.Pop();
 		}
+		GraphicsClip clipInfo;
+		public GraphicsClip ClipInfo { get { return clipInfo ?? (clipInfo = new GraphicsClip(this)); } }
 		public void Dispose() {
 			foreach (SolidBrush brush in brushes.Values)
 				brush.Dispose();
@@ -66,6 +68,31 @@ namespace DevExpress.Utils.Drawing {
 				pen.Dispose();
 			brushes.Clear();
 			pens.Clear();
+		}
+	}
+	/// <summary>The clip saved by GraphicsClip.SaveAndSetClip, for RestoreClipRelease.</summary>
+	public class GraphicsClipState {
+		internal Region Clip { get; set; }
+	}
+	/// <summary>The clip of a cache: painting code keeps its own bounds in MaximumBounds (unbounded at first).</summary>
+	public class GraphicsClip {
+		readonly GraphicsCache cache;
+		public GraphicsClip(GraphicsCache cache) {
+			this.cache = cache;
+			MaximumBounds = new Rectangle(-100000, -100000, 200000, 200000);
+		}
+		public Rectangle MaximumBounds { get; set; }
+		public GraphicsClipState SaveAndSetClip(Rectangle bounds) {
+			GraphicsClipState state = new GraphicsClipState { Clip = cache.Graphics.Clip };
+			cache.Graphics.SetClip(bounds);
+			return state;
+		}
+		public void RestoreClipRelease(GraphicsClipState state) {
+			if (state == null || state.Clip == null)
+				return;
+			cache.Graphics.Clip = state.Clip;
+			state.Clip.Dispose();
+			state.Clip = null;
 		}
 	}
 	/// <summary>What a painter paints: where, in which state, on which cache.</summary>

@@ -9,7 +9,12 @@ namespace DevExpress.Utils.Serializing.Helpers {
 }
 namespace DevExpress.LookAndFeel {
 	/// <summary>The look and feel settings a control paints with (skins are not drawn here).</summary>
-	public class UserLookAndFeel {
+	public class UserLookAndFeel : DevExpress.Skins.ISkinProvider {
+		public UserLookAndFeel() { }
+		public UserLookAndFeel(object ownerControl) { OwnerControl = ownerControl; }
+		public string SkinName { get; set; }
+		public UserLookAndFeel ParentLookAndFeel { get; set; }
+		public object OwnerControl { get; set; }
 	}
 }
 namespace DevExpress.Utils.Controls {
