@@ -145,6 +145,20 @@ namespace DevExpress.PeldaTia {
 		public SchedulerColorSchema GetResourceColorSchema(Resource resource, int visibleResourceIndex) {
 			return Control.GetResourceColorSchema(visibleResourceIndex);
 		}
+		readonly Dictionary<object, Color> resourceColors = new Dictionary<object, Color>();
+		/// <summary>Keeps the cell colour the layout gave a resource, for painters that colour its items.</summary>
+		public void CacheResourceColor(object resourceId, Color color) {
+			resourceColors[resourceId ?? DBNull.Value] = color;
+		}
+		/// <summary>The colour cached for the resource, or Color.Empty.</summary>
+		public Color GetResourceColor(object resourceId) {
+			Color color;
+			return resourceColors.TryGetValue(resourceId ?? DBNull.Value, out color) ? color : Color.Empty;
+		}
+		/// <summary>Repaints the given client area of the control.</summary>
+		public void Invalidate(Rectangle bounds) {
+			Control.Invalidate(bounds);
+		}
 		InnerSchedulerControl IInnerSchedulerViewOwner.InnerControl { get { return Control.InnerControl; } }
 		public abstract SchedulerViewType Type { get; }
 		[Browsable(false)]

@@ -98,7 +98,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	#endregion
 	#region SchedulerHeader
 	/// <summary>A header over cells: a date caption.</summary>
-	public class SchedulerHeader : SelectableIntervalViewInfo {
+	public class SchedulerHeader : SelectableIntervalViewInfo, IDisposable {
 		public SchedulerHeader(TimeInterval interval, Resource resource, string caption) {
 			Interval = interval;
 			Resource = resource;
@@ -106,6 +106,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public string Caption { get; set; }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.HeaderCell; } }
+		/// <summary>A header holds no unmanaged resources; subclasses that do free them here.</summary>
+		public virtual void Dispose() {
+		}
 	}
 	#endregion
 	#region ResourceHeader
@@ -197,6 +200,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// What the point hits, innermost first: an appointment or more button, then the cell
 		/// under it; or a header. With layoutOnly, appointments and more buttons are passed over.
 		/// </summary>
+		/// <summary>Where the item is shown: its bounds moved by its scroll offset.</summary>
+		public Rectangle GetItemScrollBounds(SelectableIntervalViewInfo item) {
+			return item.ScrollBounds;
+		}
 		public SchedulerHitInfo CalcHitInfo(Point pt, bool layoutOnly) {
 			SchedulerHitInfo result = SchedulerHitInfo.None;
 			foreach (SchedulerHeader header in ResourceHeaders.Concat(DateHeaders))

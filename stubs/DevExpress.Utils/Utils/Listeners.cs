@@ -2,6 +2,7 @@
 using System;
 namespace DevExpress.Utils {
 	public interface ICollectionChangedListener {
+		event System.ComponentModel.CancelEventHandler Changing;
 		event EventHandler Changed;
 	}
 	/// <summary>Raises Changed when the collection changes; subclasses also watch each item.</summary>
@@ -9,11 +10,21 @@ namespace DevExpress.Utils {
 		NotificationCollection<T> collection;
 		public NotificationCollectionChangedListener(NotificationCollection<T> collection) {
 			this.collection = collection;
+			collection.CollectionChanging += OnCollectionChanging;
 			collection.CollectionChanged += OnCollectionChanged;
 			foreach (T item in collection)
 				SubscribeObjectEvents(item);
 		}
+		/// <summary>Raised before the collection changes; a handler that cancels it keeps the collection as it is.</summary>
+		public event System.ComponentModel.CancelEventHandler Changing;
 		public event EventHandler Changed;
+		void OnCollectionChanging(object sender, CollectionChangingEventArgs<T> e) {
+			if (Changing == null)
+				return;
+			System.ComponentModel.CancelEventArgs args = new System.ComponentModel.CancelEventArgs(e.Cancel);
+			Changing(this, args);
+			e.Cancel = args.Cancel;
+		}
 		protected NotificationCollection<T> Collection { get { return collection; } }
 		protected virtual void SubscribeObjectEvents(T obj) { }
 		protected virtual void UnsubscribeObjectEvents(T obj) { }
@@ -31,6 +42,7 @@ namespace DevExpress.Utils {
 		public virtual void Dispose() {
 			if (collection == null)
 				return;
+			collection.CollectionChanging -= OnCollectionChanging;
 			collection.CollectionChanged -= OnCollectionChanged;
 			foreach (T item in collection)
 				UnsubscribeObjectEvents(item);
