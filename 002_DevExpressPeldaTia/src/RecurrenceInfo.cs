@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Xml;
 using DevExpress.PeldaTia.Internal.Implementations;
 namespace DevExpress.PeldaTia {
@@ -163,13 +164,20 @@ namespace DevExpress.PeldaTia {
 		}
 		/// <summary>From the first occurrence to the end of the last (far future for a series without end).</summary>
 		public TimeInterval CalcSequenceInterval(Appointment pattern) {
-			TimeSpan duration = pattern.Duration;
+			return CalcSequenceInterval(info, pattern.Duration);
+		}
+		/// <summary>The same for occurrences of the given duration (a time region's); recurrence is the rule the calculator was made for.</summary>
+		public TimeInterval CalcSequenceInterval(IRecurrenceInfo recurrence, TimeSpan duration) {
 			if (info.Range == RecurrenceRange.NoEndDate)
 				return new TimeInterval(info.Start, DateTime.MaxValue.Date);
 			DateTime last = info.Start;
 			foreach (DateTime occurrenceStart in EnumerateStarts())
 				last = occurrenceStart;
 			return new TimeInterval(info.Start, last + duration);
+		}
+		/// <summary>The start of every occurrence of the given duration that overlaps interval.</summary>
+		public IEnumerable<DateTime> CalcOccurrences(TimeInterval interval, IRecurrenceInfo recurrence, TimeSpan duration) {
+			return CalcOccurrences(interval, duration).Select(occurrence => occurrence.Value);
 		}
 		/// <summary>The index and start of every occurrence that overlaps interval.</summary>
 		public IEnumerable<KeyValuePair<int, DateTime>> CalcOccurrences(TimeInterval interval, TimeSpan duration) {

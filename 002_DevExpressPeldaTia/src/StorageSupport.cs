@@ -193,6 +193,8 @@ namespace DevExpress.PeldaTia.Native {
 	/// <summary>Date and time helpers of the scheduler.</summary>
 	public static class DateTimeHelper {
 		public static DateTime Now { get { return DateTime.Now; } }
+		public static DateTime Min(DateTime value1, DateTime value2) { return value1 < value2 ? value1 : value2; }
+		public static TimeSpan Min(TimeSpan value1, TimeSpan value2) { return value1 < value2 ? value1 : value2; }
 	}
 }
 namespace DevExpress.PeldaTia.Design {
