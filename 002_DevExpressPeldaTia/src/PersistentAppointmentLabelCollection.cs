@@ -87,7 +87,7 @@ namespace DevExpress.PeldaTia {
 	}
 	#endregion
 }
-namespace DevExpress.PeldaTia.Native {
+namespace DevExpress.PeldaTia {
 	/// <summary>Writes a colour as its name when it has one (Red), else as ARGB hex (#FF102030), and reads either back.</summary>
 	public static class WinColorToStringSerializer {
 		public static string ColorToString(Color color) {
