@@ -152,6 +152,7 @@ namespace DevExpress.PeldaTia {
 	/// <summary>A group of resources shown as one: its id, and lookups among its resources.</summary>
 	public interface IResourceCategory {
 		object Id { get; }
+		IList<Resource> Resources { get; }
 		bool Intersect(ResourceIdCollection ids);
 		Resource GetResourceById(object id);
 	}

@@ -2,7 +2,6 @@
 using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.Utils.Svg;
-using DevExpress.PeldaTia.Events;
 
 #endregion
 

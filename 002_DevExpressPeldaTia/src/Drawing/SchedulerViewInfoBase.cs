@@ -38,7 +38,7 @@ namespace DevExpress.PeldaTia {
 namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellBase
 	/// <summary>One cell of a view: an interval of one resource at its bounds.</summary>
-	public abstract class SchedulerViewCellBase : SelectableIntervalViewInfo {
+	public abstract class SchedulerViewCellBase : SelectableIntervalViewInfo, ISchedulerObjectAnchor {
 		protected SchedulerViewCellBase() {
 		}
 		protected SchedulerViewCellBase(TimeInterval interval, Resource resource) {
@@ -62,7 +62,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellContainer
 	/// <summary>A run of cells of one resource (a day column, a week): its cells and the appointments drawn over them.</summary>
 	public class SchedulerViewCellContainer {
-		readonly List<SchedulerViewCellBase> cells = new List<SchedulerViewCellBase>();
+		readonly SchedulerViewCellBaseCollection cells = new SchedulerViewCellBaseCollection();
 		readonly AppointmentViewInfoCollection appointmentViewInfos = new AppointmentViewInfoCollection();
 		readonly MoreButtonCollection moreButtons = new MoreButtonCollection();
 		public SchedulerViewCellContainer(TimeInterval interval, Resource resource) {
@@ -71,8 +71,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public TimeInterval Interval { get; private set; }
 		public Resource Resource { get; private set; }
+		/// <summary>The resource category the container shows, when resources are grouped by category.</summary>
+		public IResourceCategory ResourceCategory { get; set; }
 		public Rectangle Bounds { get; set; }
-		public List<SchedulerViewCellBase> Cells { get { return cells; } }
+		public SchedulerViewCellBaseCollection Cells { get { return cells; } }
 		public AppointmentViewInfoCollection AppointmentViewInfos { get { return appointmentViewInfos; } }
 		public MoreButtonCollection MoreButtons { get { return moreButtons; } }
 	}
