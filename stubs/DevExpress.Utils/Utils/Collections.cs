@@ -126,6 +126,11 @@ namespace DevExpress.Utils {
 	public class DXCollection<T> : DXCollectionBase<T> {
 		public DXCollection() { }
 		public DXCollection(DXCollectionUniquenessProviderType uniquenessProviderType) : base(uniquenessProviderType) { }
+		public DXCollection(IEnumerable<T> collection) : this(DXCollectionUniquenessProviderType.None) {
+			AddRange(collection);
+		}
+		/// <summary>Puts value at index, replacing what is there.</summary>
+		protected void SetItem(int index, T value) { this[index] = value; }
 	}
 
 	/// <summary>
