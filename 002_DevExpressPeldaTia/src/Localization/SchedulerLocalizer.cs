@@ -64,3 +64,9 @@ namespace DevExpress.PeldaTia {
 		public SchedulerLocalizedDescriptionAttribute(object id) : base(id == null ? string.Empty : id.ToString()) { }
 	}
 }
+namespace DevExpress.PeldaTia {
+	/// <summary>Description ids of the HTML templates every view holds.</summary>
+	public enum ViewBaseTemplatesDescriptionStrings { Appointment }
+	/// <summary>Description ids of the day view's HTML templates.</summary>
+	public enum DayViewTemplatesDescriptionStrings { AllDayAppointment }
+}

@@ -2,6 +2,7 @@
 namespace DevExpress.Utils {
     public static class HashCodeHelper {
         public const int NullHash = 0;
+        public static int Calculate(int hash) => Calculate(NullHash, hash);
         public static int Calculate(int hash1, int hash2) {
             unchecked { return (hash1 * 397) ^ hash2; }
         }

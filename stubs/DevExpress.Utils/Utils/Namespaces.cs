@@ -33,6 +33,9 @@ namespace DevExpress.Utils.Controls {
 			if (Changed != null)
 				Changed(this, e);
 		}
+		protected void OnChanged(string name, object oldValue, object newValue) {
+			OnChanged(new BaseOptionChangedEventArgs(name, oldValue, newValue));
+		}
 		public virtual void Assign(BaseOptions options) { }
 	}
 	public class BaseOptionChangedEventArgs : EventArgs {
