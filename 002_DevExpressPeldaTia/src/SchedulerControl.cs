@@ -197,6 +197,11 @@ namespace DevExpress.PeldaTia {
 		protected internal abstract InnerSchedulerViewBase CreateInnerView();
 		protected internal abstract SchedulerViewInfoBase CreateViewInfoCore();
 		protected internal abstract BaseViewAppearance CreateAppearance();
+		protected internal virtual bool SupportHighlightTodayDate { get { return true; } }
+		protected internal virtual bool CanUseResourceColorForHighlightTodayDate { get { return true; } }
+		protected internal virtual Rectangle GetHighlightTodayDateClipBounds(BorderObjectViewInfo cell) {
+			return cell.Bounds;
+		}
 	}
 	#endregion
 	#region DayView

@@ -243,6 +243,25 @@ namespace DevExpress.PeldaTia.Drawing {
 			return appointment.ResourceIds.HasDefaultId() || appointment.ResourceIds.Contains(resource.Id);
 		}
 		#region Painting
+		// Each today border is a strip two scaled pixels thick along its side of the bounds the cell gives.
+		protected internal virtual Rectangle CalcHighlightTodayLeftBorderBounds(BorderObjectViewInfo cell, BorderObjectPainter painter) {
+			Rectangle bounds = cell.GetHighlightTodayLeftBorderBounds(painter);
+			return new Rectangle(bounds.Left, bounds.Top, painter.ScaleDPI.ScaleHorizontal(2), bounds.Height);
+		}
+		protected internal virtual Rectangle CalcHighlightTodayTopBorderBounds(BorderObjectViewInfo cell, BorderObjectPainter painter) {
+			Rectangle bounds = cell.GetHighlightTodayTopBorderBounds(painter);
+			return new Rectangle(bounds.Left, bounds.Top, bounds.Width, painter.ScaleDPI.ScaleVertical(2));
+		}
+		protected internal virtual Rectangle CalcHighlightTodayRightBorderBounds(BorderObjectViewInfo cell, BorderObjectPainter painter) {
+			Rectangle bounds = cell.GetHighlightTodayRightBorderBounds(painter);
+			int width = painter.ScaleDPI.ScaleHorizontal(2);
+			return new Rectangle(bounds.Right - width, bounds.Top, width, bounds.Height);
+		}
+		protected internal virtual Rectangle CalcHighlightTodayBottomBorderBounds(BorderObjectViewInfo cell, BorderObjectPainter painter) {
+			Rectangle bounds = cell.GetHighlightTodayBottomBorderBounds(painter);
+			int height = painter.ScaleDPI.ScaleVertical(2);
+			return new Rectangle(bounds.Left, bounds.Bottom - height, bounds.Width, height);
+		}
 		public virtual void Paint(GraphicsCache cache) {
 			BaseViewAppearance appearance = View.Appearance;
 			foreach (SchedulerHeader header in ResourceHeaders.Concat(DateHeaders))

@@ -44,11 +44,21 @@ namespace DevExpress.Utils {
 	/// <summary>The screen's scale factor.</summary>
 	public static class ScaleUtils {
 		public static SizeF GetScaleFactor() { return new SizeF(1f, 1f); }
+		public static Padding ScalePadding(Padding padding, float scaleFactor) {
+			Func<int, int> scale = value => (int)Math.Round(value * scaleFactor);
+			return new Padding(scale(padding.Left), scale(padding.Top), scale(padding.Right), scale(padding.Bottom));
+		}
+		/// <summary>The scale factor rounded to the nearest quarter (100%, 125%, 150% ...).</summary>
+		public static float Round(float scaleFactor) {
+			return (float)Math.Round(scaleFactor * 4) / 4;
+		}
 	}
 }
 namespace DevExpress.Utils.Paint {
 	/// <summary>Colour helpers for painting.</summary>
-	public static class XPaint {
+	public class XPaint {
+		/// <summary>Adds the offset to the transform of graphics in the given order.</summary>
+		public void TranslateTransform(Graphics graphics, float dx, float dy, System.Drawing.Drawing2D.MatrixOrder order) { graphics.TranslateTransform(dx, dy, order); }
 		/// <summary>A matrix that tints an image drawn in baseColor so that it shows in color.</summary>
 		public static ColorMatrix GetColorMatrix(Color baseColor, Color color) {
 			float r = color.R / 255f, g = color.G / 255f, b = color.B / 255f;

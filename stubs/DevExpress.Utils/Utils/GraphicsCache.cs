@@ -12,9 +12,16 @@ namespace DevExpress.Utils.Drawing {
 		public GraphicsCache(Graphics graphics) {
 			Graphics = graphics;
 		}
+		public GraphicsCache(Graphics graphics, DevExpress.Utils.DPI.ScaleHelper scaleDPI) : this(graphics) {
+			ScaleDPI = scaleDPI;
+		}
 		public GraphicsCache(System.Windows.Forms.PaintEventArgs e) : this(e.Graphics) { }
 		public Graphics Graphics { get; private set; }
-		public SizeF ScaleFactor { get { return new SizeF(1f, 1f); } }
+		public DevExpress.Utils.DPI.ScaleHelper ScaleDPI { get; private set; }
+		/// <summary>The horizontal factor of ScaleDPI, or null while the cache has none.</summary>
+		public float? ScaleFactor { get { return ScaleDPI?.ScaleFactorHorz; } }
+		readonly DevExpress.Utils.Paint.XPaint paint = new DevExpress.Utils.Paint.XPaint();
+		public DevExpress.Utils.Paint.XPaint Paint { get { return paint; } }
 		public SmoothingMode SmoothingMode { get { return Graphics.SmoothingMode; } set { Graphics.SmoothingMode = value; } }
 		public InterpolationMode InterpolationMode { get { return Graphics.InterpolationMode; } set { Graphics.InterpolationMode = value; } }
 		public SolidBrush GetSolidBrush(Color color) {
@@ -59,6 +66,9 @@ namespace DevExpress.Utils.Drawing {
 			if (clips.Count > 0)
 				Graphics.Clip = clips.Pop();
 		}
+		/// <summary>Clips to bounds (within the current clip when intersect is set) until RestoreClipRelease(state).</summary>
+		public GraphicsClipState SaveAndSetClip(Rectangle bounds, bool intersect) { return ClipInfo.SaveAndSetClip(bounds, intersect); }
+		public void RestoreClipRelease(GraphicsClipState state) { ClipInfo.RestoreClipRelease(state); }
 		GraphicsClip clipInfo;
 		public GraphicsClip ClipInfo { get { return clipInfo ?? (clipInfo = new GraphicsClip(this)); } }
 		public void Dispose() {
@@ -83,10 +93,15 @@ namespace DevExpress.Utils.Drawing {
 		}
 		public Rectangle MaximumBounds { get; set; }
 		public GraphicsClipState SaveAndSetClip(Rectangle bounds) {
+			return SaveAndSetClip(bounds, false);
+		}
+		public GraphicsClipState SaveAndSetClip(Rectangle bounds, bool intersect) {
 			GraphicsClipState state = new GraphicsClipState { Clip = cache.Graphics.Clip };
-			cache.Graphics.SetClip(bounds);
+			cache.Graphics.SetClip(bounds, intersect ? CombineMode.Intersect : CombineMode.Replace);
 			return state;
 		}
+		/// <summary>Leaves bounds out of the current clip.</summary>
+		public void ExcludeClip(Rectangle bounds) { cache.Graphics.ExcludeClip(bounds); }
 		public void RestoreClipRelease(GraphicsClipState state) {
 			if (state == null || state.Clip == null)
 				return;
