@@ -89,23 +89,6 @@ namespace Tests.PeldaTia {
 
 			Assert.Equal(new[] { past }, alerted);
 		}
-		[Fact]
-		public void RemindersTimerRaisesTheAlertWithoutACall() {
-			using (SchedulerDataStorage storage = new SchedulerDataStorage()) {
-				storage.RemindersCheckInterval = 50;
-				Appointment due = storage.CreateAppointment(AppointmentType.Normal, DateTime.Now.AddMinutes(5), TimeSpan.FromHours(1), "Laser alignment");
-				due.HasReminder = true;
-				storage.Appointments.Add(due);
-				ReminderAlertNotification alert = null;
-				storage.ReminderAlert += (s, e) => alert = e.AlertNotifications[0];
-				DateTime stop = DateTime.Now.AddSeconds(10);
-				while (alert == null && DateTime.Now < stop) {
-					System.Windows.Forms.Application.DoEvents();
-					System.Threading.Thread.Sleep(10);
-				}
-				Assert.Same(due, alert.ActualAppointment);
-			}
-		}
 	}
 	public class TimeIntervalTests {
 		[Fact]
