@@ -143,30 +143,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.MoreButton; } }
 	}
 	#endregion
-	#region IAppointmentView
-	/// <summary>An appointment as a view shows it: over which client-time interval.</summary>
-	public interface IAppointmentView {
-		Appointment Appointment { get; }
-		TimeInterval Interval { get; set; }
-	}
-	#endregion
-	#region AppointmentViewInfo
-	/// <summary>The drawn box of one appointment: its client-time interval, resource and bounds.</summary>
-	public class AppointmentViewInfo : SelectableIntervalViewInfo, IAppointmentView, IAppointmentViewInfo {
-		public AppointmentViewInfo(Appointment appointment) : this(appointment, null) {
-		}
-		public AppointmentViewInfo(Appointment appointment, TimeZoneHelper timeZoneHelper) {
-			Appointment = appointment;
-			TimeZoneHelper = timeZoneHelper;
-			TimeInterval storageInterval = ((IInternalAppointment)appointment).CreateInterval();
-			Interval = timeZoneHelper != null ? timeZoneHelper.ToClientTime(storageInterval, true) : storageInterval;
-		}
-		public Appointment Appointment { get; private set; }
-		public TimeZoneHelper TimeZoneHelper { get; private set; }
-		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.AppointmentContent; } }
-		public string DisplayText { get { return Appointment.Subject ?? string.Empty; } }
-	}
-	#endregion
 	#region SchedulerViewInfoBase
 	/// <summary>
 	/// The laid-out state of a view: cell containers, headers, appointment boxes and more buttons,
