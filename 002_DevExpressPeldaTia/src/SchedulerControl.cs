@@ -31,8 +31,18 @@ namespace DevExpress.PeldaTia {
 			innerControl = new InnerSchedulerControl(this);
 			DayView = new DayView(this);
 			WorkWeekView = new WorkWeekView(this);
+			FullWeekView = new FullWeekView(this);
+			WeekView = new WeekView(this);
+			MonthView = new MonthView(this);
+			TimelineView = new TimelineView(this);
+			GanttView = new GanttView(this);
 			views.Add(DayView);
 			views.Add(WorkWeekView);
+			views.Add(FullWeekView);
+			views.Add(WeekView);
+			views.Add(MonthView);
+			views.Add(TimelineView);
+			views.Add(GanttView);
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }
@@ -49,6 +59,16 @@ namespace DevExpress.PeldaTia {
 		public DayView DayView { get; private set; }
 		[Browsable(false)]
 		public WorkWeekView WorkWeekView { get; private set; }
+		[Browsable(false)]
+		public FullWeekView FullWeekView { get; private set; }
+		[Browsable(false)]
+		public WeekView WeekView { get; private set; }
+		[Browsable(false)]
+		public MonthView MonthView { get; private set; }
+		[Browsable(false)]
+		public TimelineView TimelineView { get; private set; }
+		[Browsable(false)]
+		public GanttView GanttView { get; private set; }
 		[Browsable(false)]
 		public IList<SchedulerViewBase> Views { get { return views; } }
 		[Browsable(false)]

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+
+namespace DevExpress.PeldaTia.Drawing {
+	#region TimelineViewInfo
+	/// <summary>
+	/// The timeline's layout: one header row per actual time scale, coarsest on top, over one row
+	/// of cells per resource (resource headers at the left when grouped by resource). As many cells
+	/// of the base scale are shown as fit at the scale's width. Appointments are drawn from the x of
+	/// their start to the x of their end, each in the first line of its row that is free over that
+	/// span; one that finds no line in the row's height is left out and the cell where it starts
+	/// gets a more button.
+	/// </summary>
+	public class TimelineViewInfo : SchedulerViewInfoBase {
+		public const int ResourceHeaderWidth = 100;
+		public const int MoreButtonSize = 10;
+		readonly SchedulerHeaderCollection scaleHeaders = new SchedulerHeaderCollection();
+		public TimelineViewInfo(TimelineView view) : base(view) {
+		}
+		public new TimelineView View { get { return (TimelineView)base.View; } }
+		/// <summary>The height of one appointment line.</summary>
+		public int RowHeight { get { return Font.Height + 6; } }
+		/// <summary>The cells of the base scale that the last layout showed.</summary>
+		public TimeScaleIntervalCollection VisibleIntervals { get; private set; }
+		protected override void CalcLayoutCore(Rectangle bounds) {
+			List<Resource> resources = View.GetVisibleResources();
+			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
+			int cellsLeft = bounds.Left + (groupByResource ? ResourceHeaderWidth : 0);
+			int cellsWidth = Math.Max(1, bounds.Right - cellsLeft);
+			TimeScale baseScale = View.InnerView.BaseScale;
+			View.InnerView.VisibleIntervalCount = Math.Max(1, cellsWidth / baseScale.Width);
+			VisibleIntervals = View.InnerView.GetVisibleIntervals();
+			int count = VisibleIntervals.Count;
+			int[] lefts = Enumerable.Range(0, count + 1).Select(i => cellsLeft + (int)((long)cellsWidth * i / count)).ToArray();
+			int top = bounds.Top;
+			TimeInterval visible = VisibleIntervals.Interval;
+			foreach (TimeScale scale in View.ActualScales) {
+				for (DateTime start = scale.Floor(visible.Start); start < visible.End; start = scale.GetNextDate(start)) {
+					DateTime end = scale.GetNextDate(start);
+					int left = TimeToX(lefts, start), right = TimeToX(lefts, end);
+					if (right <= left || !scale.IsDateVisible(start))
+						continue;
+					SchedulerHeader header = new SchedulerHeader(new TimeInterval(start, end), resources[0], scale.FormatCaption(start, end));
+					header.Bounds = new Rectangle(left, top, right - left, HeaderHeight);
+					DateHeaders.Add(header);
+				}
+				top += HeaderHeight;
+			}
+			int height = Math.Max(resources.Count, bounds.Bottom - top);
+			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(visible);
+			for (int r = 0; r < resources.Count; r++) {
+				int rowTop = top + (int)((long)height * r / resources.Count);
+				int rowBottom = top + (int)((long)height * (r + 1) / resources.Count);
+				if (groupByResource) {
+					SchedulerHeader header = new ResourceHeader(visible, resources[r]);
+					header.Bounds = Rectangle.FromLTRB(bounds.Left, rowTop, cellsLeft, rowBottom);
+					ResourceHeaders.Add(header);
+				}
+				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
+				SchedulerViewCellContainer row = new SchedulerViewCellContainer(visible, resources[r]);
+				row.Bounds = Rectangle.FromLTRB(cellsLeft, rowTop, lefts[count], rowBottom);
+				for (int i = 0; i < count; i++) {
+					TimeCell cell = new TimeCell(VisibleIntervals[i], resources[r]);
+					cell.Bounds = Rectangle.FromLTRB(lefts[i], rowTop, lefts[i + 1], rowBottom);
+					cell.ColorSchema = schema;
+					cell.IsWorkTime = IsWorkTime(VisibleIntervals[i]);
+					row.Cells.Add(cell);
+				}
+				LayoutRowAppointments(row, lefts, appointments);
+				CellContainers.Add(row);
+			}
+		}
+		/// <summary>A cell of a day or longer is work time on a work day; a shorter one when it starts within the work time too.</summary>
+		bool IsWorkTime(TimeInterval interval) {
+			if (!View.Control.WorkDays.IsWorkDay(interval.Start))
+				return false;
+			if (interval.Duration >= TimeSpan.FromDays(1))
+				return true;
+			TimeSpan time = interval.Start.TimeOfDay;
+			return time >= View.WorkTime.Start && time < View.WorkTime.End;
+		}
+		/// <summary>The x of a time: within the cell holding it in proportion; a time no cell holds goes to the left of the next cell.</summary>
+		int TimeToX(int[] lefts, DateTime time) {
+			for (int i = 0; i < VisibleIntervals.Count; i++) {
+				TimeInterval cell = VisibleIntervals[i];
+				if (time < cell.Start)
+					return lefts[i];
+				if (time < cell.End)
+					return lefts[i] + (int)Math.Round((lefts[i + 1] - lefts[i]) * (double)(time - cell.Start).Ticks / cell.Duration.Ticks);
+			}
+			return lefts[VisibleIntervals.Count];
+		}
+		void LayoutRowAppointments(SchedulerViewCellContainer row, int[] lefts, AppointmentBaseCollection appointments) {
+			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, row.Interval, row.Resource)
+				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.Duration).ToList();
+			int lineCount = Math.Max(0, (row.Bounds.Height - 4) / RowHeight);
+			List<int> lineEnds = new List<int>();
+			HashSet<int> cellsWithMoreButton = new HashSet<int>();
+			foreach (AppointmentViewInfo viewInfo in viewInfos) {
+				int left = TimeToX(lefts, viewInfo.Interval.Start);
+				int right = Math.Max(TimeToX(lefts, viewInfo.Interval.End), left + 4);
+				int line = lineEnds.FindIndex(end => end <= left);
+				if (line < 0) {
+					line = lineEnds.Count;
+					lineEnds.Add(right);
+				}
+				else
+					lineEnds[line] = right;
+				if (line >= lineCount) {
+					int cellIndex = Math.Max(0, row.Cells.FindLastIndex(c => c.Interval.Start <= viewInfo.Interval.Start));
+					if (cellsWithMoreButton.Add(cellIndex)) {
+						Rectangle cell = row.Cells[cellIndex].Bounds;
+						row.MoreButtons.Add(new MoreButton(viewInfo.Interval, row.Resource, false) { Bounds = new Rectangle(cell.Right - MoreButtonSize - 2, cell.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize) });
+					}
+					continue;
+				}
+				int top = row.Bounds.Top + 2 + line * RowHeight;
+				viewInfo.Bounds = Rectangle.FromLTRB(left + 1, top, right - 1, top + RowHeight - 2);
+				row.AppointmentViewInfos.Add(viewInfo);
+			}
+		}
+	}
+	#endregion
+	#region GanttViewInfo
+	/// <summary>
+	/// The Gantt view's layout: the timeline's, and a connector for each dependency between two
+	/// appointments in sight, from the parent's box to the dependent's.
+	/// </summary>
+	public class GanttViewInfo : TimelineViewInfo {
+		readonly DependencyViewInfoCollection dependencyViewInfos = new DependencyViewInfoCollection();
+		public GanttViewInfo(GanttView view) : base(view) {
+		}
+		public new GanttView View { get { return (GanttView)base.View; } }
+		public DependencyViewInfoCollection DependencyViewInfos { get { return dependencyViewInfos; } }
+		protected override void CalcLayoutCore(Rectangle bounds) {
+			dependencyViewInfos.Clear();
+			base.CalcLayoutCore(bounds);
+			SchedulerDataStorage storage = View.Control.DataStorage;
+			if (storage == null)
+				return;
+			List<AppointmentViewInfo> boxes = AppointmentViewInfos.ToList();
+			foreach (AppointmentDependency dependency in storage.AppointmentDependencies.Items) {
+				if (dependency.ParentId == null || dependency.DependentId == null)
+					continue;
+				AppointmentViewInfo parent = boxes.FirstOrDefault(x => Object.Equals(x.Appointment.Id, dependency.ParentId));
+				AppointmentViewInfo dependent = boxes.FirstOrDefault(x => Object.Equals(x.Appointment.Id, dependency.DependentId));
+				if (parent != null && dependent != null)
+					dependencyViewInfos.Add(new DependencyViewInfo(dependency, parent, dependent));
+			}
+			dependencyViewInfos.CalculateBounds(System.Threading.CancellationToken.None);
+		}
+		public override void Paint(GraphicsCache cache) {
+			base.Paint(cache);
+			foreach (DependencyViewInfo dependency in dependencyViewInfos)
+				cache.Graphics.DrawLines(cache.GetPen(SystemColors.ControlDarkDark), dependency.Points);
+		}
+	}
+	#endregion
+	#region DependencyViewInfo
+	/// <summary>A drawn dependency: a connector from the end of the parent's box to the start of the dependent's.</summary>
+	public class DependencyViewInfo {
+		public DependencyViewInfo(AppointmentDependency dependency, AppointmentViewInfo parent, AppointmentViewInfo dependent) {
+			Dependency = dependency;
+			Parent = parent;
+			Dependent = dependent;
+		}
+		public AppointmentDependency Dependency { get; private set; }
+		public AppointmentViewInfo Parent { get; private set; }
+		public AppointmentViewInfo Dependent { get; private set; }
+		public Point[] Points { get; private set; }
+		/// <summary>Routes the connector between the two boxes as they are laid out now.</summary>
+		protected internal virtual void CalculateBounds() {
+			Point from = new Point(Parent.Bounds.Right, Parent.Bounds.Top + Parent.Bounds.Height / 2);
+			Point to = new Point(Dependent.Bounds.Left, Dependent.Bounds.Top + Dependent.Bounds.Height / 2);
+			int middle = Math.Max(from.X + 4, Math.Min(to.X - 4, (from.X + to.X) / 2));
+			Points = new[] { from, new Point(middle, from.Y), new Point(middle, to.Y), to };
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+
+namespace DevExpress.PeldaTia.Drawing {
+	#region SingleWeekCellBase
+	/// <summary>A day cell of a week: its date caption is drawn in a strip at its top, appointments below it.</summary>
+	public abstract class SingleWeekCellBase : SchedulerViewCellBase {
+		protected SingleWeekCellBase(TimeInterval interval, Resource resource) : base(interval, resource) {
+		}
+		public DateTime Date { get { return Interval.Start.Date; } }
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
+		/// <summary>The strip at the top of the cell that shows its date.</summary>
+		public Rectangle HeaderBounds { get; set; }
+		/// <summary>Where the cell's appointments go: below the date strip.</summary>
+		public Rectangle ContentBounds { get { return Rectangle.FromLTRB(Bounds.Left, HeaderBounds.Bottom, Bounds.Right, Bounds.Bottom); } }
+	}
+	#endregion
+	#region HorizontalSingleWeekCell
+	/// <summary>A day cell of a week laid out as a row of days.</summary>
+	public class HorizontalSingleWeekCell : SingleWeekCellBase {
+		public HorizontalSingleWeekCell(TimeInterval interval, Resource resource) : base(interval, resource) {
+		}
+	}
+	#endregion
+	#region SingleWeekViewInfo
+	/// <summary>One week of one resource: its day cells, and the appointments laid across them.</summary>
+	public class SingleWeekViewInfo : SchedulerViewCellContainer {
+		public SingleWeekViewInfo(TimeInterval interval, Resource resource) : base(interval, resource) {
+		}
+	}
+	#endregion
+	#region WeekViewInfo
+	/// <summary>
+	/// The week and month views' layout: a row of day-of-week headers (under resource headers when
+	/// grouped by resource, resources side by side), then one row per week of day cells. A cell
+	/// shows its date at its top; appointments are laid below it, each across the days it covers
+	/// within the week, in the lowest line free on all those days. An appointment that finds no
+	/// line in the cell's height is left out, and the days it covers get a more button.
+	/// </summary>
+	public class WeekViewInfo : SchedulerViewInfoBase {
+		public const int MoreButtonSize = 10;
+		public WeekViewInfo(WeekView view) : base(view) {
+		}
+		public new WeekView View { get { return (WeekView)base.View; } }
+		/// <summary>The height of one appointment line.</summary>
+		public int RowHeight { get { return Font.Height + 4; } }
+		/// <summary>The height of the date strip at the top of each cell.</summary>
+		public int CellHeaderHeight { get { return Font.Height + 2; } }
+		protected override void CalcLayoutCore(Rectangle bounds) {
+			List<Resource> resources = View.GetVisibleResources();
+			List<TimeInterval> days = View.InnerView.GetVisibleDays();
+			int weekCount = days.Count / 7;
+			int top = bounds.Top;
+			int columnCount = resources.Count * 7;
+			int width = Math.Max(columnCount, bounds.Width);
+			if (IsGroupedByResource(resources)) {
+				for (int r = 0; r < resources.Count; r++) {
+					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7);
+					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[r]);
+					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, (r + 1) * 7) - left, HeaderHeight);
+					ResourceHeaders.Add(header);
+				}
+				top += HeaderHeight;
+			}
+			for (int r = 0; r < resources.Count; r++) {
+				for (int d = 0; d < 7; d++) {
+					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
+					SchedulerHeader header = new SchedulerHeader(days[d], resources[r], days[d].Start.ToString("dddd", View.Control.Culture));
+					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1) - left, HeaderHeight);
+					DateHeaders.Add(header);
+				}
+			}
+			top += HeaderHeight;
+			int height = Math.Max(weekCount, bounds.Bottom - top);
+			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
+			for (int r = 0; r < resources.Count; r++) {
+				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
+				for (int w = 0; w < weekCount; w++) {
+					int weekTop = top + (int)((long)height * w / weekCount);
+					int weekBottom = top + (int)((long)height * (w + 1) / weekCount);
+					int weekLeft = ColumnLeft(bounds.Left, width, columnCount, r * 7);
+					SingleWeekViewInfo week = new SingleWeekViewInfo(new TimeInterval(days[w * 7].Start, days[w * 7 + 6].End), resources[r]);
+					week.Bounds = Rectangle.FromLTRB(weekLeft, weekTop, ColumnLeft(bounds.Left, width, columnCount, (r + 1) * 7), weekBottom);
+					for (int d = 0; d < 7; d++) {
+						int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
+						HorizontalSingleWeekCell cell = new HorizontalSingleWeekCell(days[w * 7 + d], resources[r]);
+						cell.Bounds = Rectangle.FromLTRB(left, weekTop, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1), weekBottom);
+						cell.HeaderBounds = new Rectangle(cell.Bounds.Left, cell.Bounds.Top, cell.Bounds.Width, Math.Min(CellHeaderHeight, cell.Bounds.Height));
+						cell.ColorSchema = schema;
+						week.Cells.Add(cell);
+					}
+					LayoutWeekAppointments(week, appointments);
+					CellContainers.Add(week);
+				}
+			}
+		}
+		bool IsGroupedByResource(List<Resource> resources) {
+			return View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
+		}
+		static int ColumnLeft(int left, int width, int count, int index) {
+			return left + (int)((long)width * index / count);
+		}
+		/// <summary>
+		/// Places the week's appointments, earliest and then longest first, each in the lowest line
+		/// free on every day it covers; those past the last line that fits get more buttons instead.
+		/// </summary>
+		void LayoutWeekAppointments(SingleWeekViewInfo week, AppointmentBaseCollection appointments) {
+			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, week.Interval, week.Resource)
+				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.Duration).ToList();
+			int dayCount = week.Cells.Count;
+			List<bool[]> lines = new List<bool[]>();
+			SingleWeekCellBase firstCell = (SingleWeekCellBase)week.Cells[0];
+			int lineCount = Math.Max(0, (firstCell.ContentBounds.Height - 2) / RowHeight);
+			bool[] hasMoreButton = new bool[dayCount];
+			foreach (AppointmentViewInfo viewInfo in viewInfos) {
+				int first = Math.Max(0, week.Cells.FindIndex(c => c.Interval.End > viewInfo.Interval.Start));
+				int last = week.Cells.FindLastIndex(c => c.Interval.Start < viewInfo.Interval.End || c.Interval.Start == viewInfo.Interval.Start);
+				if (last < first)
+					last = first;
+				int line = lines.FindIndex(used => !used.Skip(first).Take(last - first + 1).Any(x => x));
+				if (line < 0) {
+					line = lines.Count;
+					lines.Add(new bool[dayCount]);
+				}
+				if (line >= lineCount) {
+					for (int d = first; d <= last; d++) {
+						if (hasMoreButton[d])
+							continue;
+						hasMoreButton[d] = true;
+						Rectangle cell = week.Cells[d].Bounds;
+						week.MoreButtons.Add(new MoreButton(viewInfo.Interval, week.Resource, false) { Bounds = new Rectangle(cell.Right - MoreButtonSize - 2, cell.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize) });
+					}
+					continue;
+				}
+				for (int d = first; d <= last; d++)
+					lines[line][d] = true;
+				Rectangle firstBounds = ((SingleWeekCellBase)week.Cells[first]).ContentBounds;
+				Rectangle lastBounds = week.Cells[last].Bounds;
+				viewInfo.Bounds = Rectangle.FromLTRB(firstBounds.Left + 2, firstBounds.Top + 1 + line * RowHeight, lastBounds.Right - 2, firstBounds.Top + (line + 1) * RowHeight - 1);
+				week.AppointmentViewInfos.Add(viewInfo);
+			}
+		}
+		public override void Paint(GraphicsCache cache) {
+			base.Paint(cache);
+			foreach (SchedulerViewCellContainer week in CellContainers)
+				foreach (SingleWeekCellBase cell in week.Cells.OfType<SingleWeekCellBase>()) {
+					string caption = cell.Date.Day == 1 || cell == week.Cells[0] && week == CellContainers[0] ? cell.Date.ToString("MMM d", View.Control.Culture) : cell.Date.Day.ToString(View.Control.Culture);
+					DrawText(cache, caption, View.Appearance.HeaderCaption, cell.HeaderBounds, StringAlignment.Far);
+				}
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DevExpress.PeldaTia {
+	#region InnerFullWeekView
+	/// <summary>The full-week view's logic: the seven days of the week that holds the start date, as day columns.</summary>
+	public class InnerFullWeekView : InnerDayView {
+		public InnerFullWeekView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.FullWeek; } }
+		public override List<TimeInterval> GetVisibleDays() {
+			DateTime weekStart = InnerWeekView.GetWeekStart(Control.Start, Control.FirstDayOfWeek);
+			return Enumerable.Range(0, 7).Select(i => new TimeInterval(weekStart.AddDays(i), TimeSpan.FromDays(1))).ToList();
+		}
+	}
+	#endregion
+	#region InnerWeekView
+	/// <summary>The week view's logic: whole weeks of day cells, from the week that holds the start date on.</summary>
+	public class InnerWeekView : InnerSchedulerViewBase {
+		int weekCount = 1;
+		public InnerWeekView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Week; } }
+		/// <summary>How many weeks are shown, one row each.</summary>
+		public virtual int WeekCount {
+			get { return weekCount; }
+			set {
+				if (value < 1)
+					throw new ArgumentOutOfRangeException("value");
+				weekCount = value;
+				Control.RaiseChanged();
+			}
+		}
+		public static DateTime GetWeekStart(DateTime date, DayOfWeek firstDayOfWeek) {
+			return date.Date.AddDays(-(((int)date.DayOfWeek - (int)firstDayOfWeek + 7) % 7));
+		}
+		/// <summary>The days of WeekCount weeks, week by week.</summary>
+		public override List<TimeInterval> GetVisibleDays() {
+			DateTime weekStart = GetWeekStart(Control.Start, Control.FirstDayOfWeek);
+			return Enumerable.Range(0, WeekCount * 7).Select(i => new TimeInterval(weekStart.AddDays(i), TimeSpan.FromDays(1))).ToList();
+		}
+	}
+	#endregion
+	#region InnerMonthView
+	/// <summary>The month view's logic: five weeks at first, from the week that holds the start date.</summary>
+	public class InnerMonthView : InnerWeekView {
+		public InnerMonthView(IInnerSchedulerViewOwner owner) : base(owner) {
+			WeekCount = 5;
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
+	}
+	#endregion
+	#region InnerTimelineView
+	/// <summary>
+	/// The timeline's logic: its time scales and the cells of the finest enabled one (the base
+	/// scale), from the interval that holds the start date on. The view's layout sets how many
+	/// cells fit (VisibleIntervalCount).
+	/// </summary>
+	public class InnerTimelineView : InnerSchedulerViewBase {
+		readonly TimeScaleCollection scales = new TimeScaleCollection();
+		TimeOfDayInterval workTime = new TimeOfDayInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(17));
+		int visibleIntervalCount = 10;
+		public InnerTimelineView(IInnerSchedulerViewOwner owner) : base(owner) {
+			scales.Add(new TimeScaleMonth { Enabled = false });
+			scales.Add(new TimeScaleWeek { Enabled = false });
+			scales.Add(new TimeScaleDay());
+			scales.Add(new TimeScaleHour { Enabled = false });
+			scales.CollectionChanged += (s, e) => Control.RaiseChanged();
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Timeline; } }
+		public TimeScaleCollection Scales { get { return scales; } }
+		/// <summary>The enabled, visible scales, coarsest first: the header levels.</summary>
+		public TimeScaleCollection ActualScales { get { return scales.GetVisibleEnabledScales(); } }
+		/// <summary>The finest of the actual scales; it gives the cells. A day scale when none is enabled.</summary>
+		public TimeScale BaseScale {
+			get {
+				TimeScaleCollection actual = ActualScales;
+				return actual.Count > 0 ? actual[actual.Count - 1] : new TimeScaleDay();
+			}
+		}
+		public TimeOfDayInterval WorkTime {
+			get { return workTime; }
+			set {
+				workTime = value ?? new TimeOfDayInterval();
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>How many base-scale cells are shown; the layout sets it from the width the cells get.</summary>
+		public int VisibleIntervalCount {
+			get { return visibleIntervalCount; }
+			set { visibleIntervalCount = Math.Max(1, value); }
+		}
+		/// <summary>The base-scale cells shown: VisibleIntervalCount visible ones from the one holding the start date.</summary>
+		public TimeScaleIntervalCollection GetVisibleIntervals() {
+			TimeScaleIntervalCollection intervals = new TimeScaleIntervalCollection(BaseScale);
+			intervals.Populate(Control.Start, VisibleIntervalCount);
+			return intervals;
+		}
+		/// <summary>The cells shown (named for the base member; a timeline cell need not be a day).</summary>
+		public override List<TimeInterval> GetVisibleDays() {
+			return GetVisibleIntervals().ToList();
+		}
+	}
+	#endregion
+	#region InnerGanttView
+	/// <summary>The Gantt view's logic: a timeline whose appointments show their dependencies.</summary>
+	public class InnerGanttView : InnerTimelineView {
+		public InnerGanttView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Gantt; } }
+	}
+	#endregion
+}

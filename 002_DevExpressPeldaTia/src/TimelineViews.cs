@@ -1,0 +1,57 @@
+using System;
+using System.ComponentModel;
+using DevExpress.PeldaTia.Drawing;
+
+namespace DevExpress.PeldaTia {
+	#region TimelineView
+	/// <summary>
+	/// Shows time along a horizontal axis: header rows for the enabled time scales over a row of
+	/// cells of the finest one, per resource when grouped by resource, with appointments drawn
+	/// across the cells they cover.
+	/// </summary>
+	public class TimelineView : SchedulerViewBase {
+		public TimelineView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Timeline; } }
+		public new InnerTimelineView InnerView { get { return (InnerTimelineView)base.InnerView; } }
+		public new TimelineViewAppearance Appearance { get { return (TimelineViewAppearance)base.Appearance; } }
+		[Browsable(false)]
+		public new TimelineViewInfo ViewInfo { get { return (TimelineViewInfo)base.ViewInfo; } }
+		/// <summary>The time scales; enabled ones make the header levels, the finest enabled one the cells.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public TimeScaleCollection Scales { get { return InnerView.Scales; } }
+		[Browsable(false)]
+		public TimeScaleCollection ActualScales { get { return InnerView.ActualScales; } }
+		public TimeOfDayInterval WorkTime { get { return InnerView.WorkTime; } set { InnerView.WorkTime = value; } }
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerTimelineView(this);
+		}
+		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
+			return new TimelineViewInfo(this);
+		}
+		protected internal override BaseViewAppearance CreateAppearance() {
+			return new TimelineViewAppearance();
+		}
+	}
+	#endregion
+	#region GanttView
+	/// <summary>A timeline of the control's own (not a task Gantt chart) whose appointments are joined by their dependencies.</summary>
+	public class GanttView : TimelineView {
+		public GanttView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Gantt; } }
+		public new GanttViewAppearance Appearance { get { return (GanttViewAppearance)base.Appearance; } }
+		[Browsable(false)]
+		public new GanttViewInfo ViewInfo { get { return (GanttViewInfo)base.ViewInfo; } }
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerGanttView(this);
+		}
+		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
+			return new GanttViewInfo(this);
+		}
+		protected internal override BaseViewAppearance CreateAppearance() {
+			return new GanttViewAppearance();
+		}
+	}
+	#endregion
+}

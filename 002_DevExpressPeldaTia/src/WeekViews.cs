@@ -1,0 +1,63 @@
+using System;
+using System.ComponentModel;
+using DevExpress.PeldaTia.Drawing;
+
+namespace DevExpress.PeldaTia {
+	#region FullWeekView
+	/// <summary>Shows the seven days of the week that holds the control's start date, as day columns.</summary>
+	public class FullWeekView : DayView {
+		public FullWeekView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.FullWeek; } }
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerFullWeekView(this);
+		}
+		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
+			return new FullWeekViewInfo(this);
+		}
+	}
+	#endregion
+	#region WeekView
+	/// <summary>Shows whole weeks as rows of day cells, each cell listing the appointments of its day.</summary>
+	public class WeekView : SchedulerViewBase {
+		public WeekView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Week; } }
+		public new InnerWeekView InnerView { get { return (InnerWeekView)base.InnerView; } }
+		public new WeekViewAppearance Appearance { get { return (WeekViewAppearance)base.Appearance; } }
+		[Browsable(false)]
+		public new WeekViewInfo ViewInfo { get { return (WeekViewInfo)base.ViewInfo; } }
+		/// <summary>How many weeks the view shows.</summary>
+		public virtual int WeekCount { get { return InnerView.WeekCount; } set { InnerView.WeekCount = value; } }
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerWeekView(this);
+		}
+		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
+			return new WeekViewInfo(this);
+		}
+		protected internal override BaseViewAppearance CreateAppearance() {
+			return new WeekViewAppearance();
+		}
+	}
+	#endregion
+	#region MonthView
+	/// <summary>
+	/// Shows several weeks (five at first) as rows of day cells. Its layout is the week view's:
+	/// the month view info (Drawing/MonthViewInfo.cs) builds on the layout calculators, which are not in the build yet.
+	/// </summary>
+	public class MonthView : WeekView {
+		public MonthView(SchedulerControl control) : base(control) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
+		public new MonthViewAppearance Appearance { get { return (MonthViewAppearance)base.Appearance; } }
+		[DefaultValue(5)]
+		public override int WeekCount { get { return base.WeekCount; } set { base.WeekCount = value; } }
+		protected internal override InnerSchedulerViewBase CreateInnerView() {
+			return new InnerMonthView(this);
+		}
+		protected internal override BaseViewAppearance CreateAppearance() {
+			return new MonthViewAppearance();
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class MonthTimelineViewTests {
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		static Appointment Add(SchedulerDataStorage storage, string subject, DateTime start, DateTime end, object resourceId = null) {
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, start, end, subject);
+			if (resourceId != null)
+				appointment.ResourceId = resourceId;
+			storage.Appointments.Add(appointment);
+			return appointment;
+		}
+		static SchedulerDataStorage StorageWithResources() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Resources.Add(1, "Gauge bench");
+			storage.Resources.Add(2, "Seal line");
+			return storage;
+		}
+		// A form hosts the control on the storage, switched to the view, and lays it out.
+		static void Host(SchedulerDataStorage storage, SchedulerViewType viewType, DateTime start, SchedulerGroupType groupType, Action<SchedulerControl> check) {
+			using (Form form = new Form { ClientSize = new Size(840, 600) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = start, FirstDayOfWeek = DayOfWeek.Monday, GroupType = groupType };
+				scheduler.ActiveViewType = viewType;
+				form.Controls.Add(scheduler);
+				form.Show();
+				Application.DoEvents();
+				scheduler.Refresh();
+				check(scheduler);
+			}
+		}
+		// The subjects of the container's appointment boxes that lie over the cell.
+		static string[] Held(SchedulerViewCellContainer container, int cellIndex) {
+			Rectangle cell = container.Cells[cellIndex].Bounds;
+			return container.AppointmentViewInfos.Where(a => a.Bounds.Left < cell.Right && a.Bounds.Right > cell.Left).Select(a => a.DisplayText).ToArray();
+		}
+		static IEnumerable<DateTime> Days(DateTime from, int count) {
+			return Enumerable.Range(0, count).Select(i => from.AddDays(i));
+		}
+		// The month view shows five weeks from the start date's week, one row of day cells each;
+		// appointments lie across the days they cover, broken at the week's end, and a day with
+		// more appointments than lines gets a more button.
+		[Fact]
+		public void MonthViewPlacesAppointmentsInTheirDayCells() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Add(storage, "Door gap audit", Day.AddDays(1).AddHours(9), Day.AddDays(1).AddHours(10));
+			Add(storage, "Plant visit", Day.AddDays(3), Day.AddDays(6));
+			Add(storage, "Line trip", Day.AddDays(5).AddHours(10), Day.AddDays(8).AddHours(12));
+			for (int i = 0; i < 8; i++)
+				Add(storage, "Check " + i, Day.AddDays(10).AddHours(8 + i), Day.AddDays(10).AddHours(9 + i));
+			Host(storage, SchedulerViewType.Month, Day.AddDays(2), SchedulerGroupType.None, scheduler => {
+				Assert.Same(scheduler.MonthView, scheduler.ActiveView);
+				SchedulerViewCellContainerCollection weeks = scheduler.MonthView.ViewInfo.CellContainers;
+				Assert.Equal(Enumerable.Range(0, 5).Select(w => Day.AddDays(7 * w)), weeks.Select(w => w.Interval.Start));
+				Assert.Equal(Days(Day, 7).Select(d => new TimeInterval(d, TimeSpan.FromDays(1))), weeks[0].Cells.Select(c => c.Interval));
+				Assert.Equal(new[] { "Door gap audit" }, Held(weeks[0], 1));
+				Assert.Equal(new[] { "Plant visit" }, Held(weeks[0], 3));
+				Assert.Equal(new[] { "Plant visit", "Line trip" }, Held(weeks[0], 5));
+				Assert.Equal(new[] { "Line trip" }, Held(weeks[0], 6));
+				Assert.Equal(new[] { "Line trip" }, Held(weeks[1], 0));
+				Assert.Equal(new[] { "Line trip" }, Held(weeks[1], 1));
+				Assert.Empty(Held(weeks[1], 2));
+				string[] checks = Held(weeks[1], 3);
+				Assert.InRange(checks.Length, 1, 7);
+				Assert.Equal(Enumerable.Range(0, checks.Length).Select(i => "Check " + i), checks);
+				MoreButton more = weeks[1].MoreButtons.Single();
+				Assert.True(weeks[1].Cells[3].Bounds.Contains(more.Bounds));
+				Assert.Equal(Day.AddDays(10).AddHours(8 + checks.Length), more.Interval.Start);
+			});
+		}
+		// The week view, grouped by resource, shows the start date's week per resource side by side;
+		// an appointment of no resource shows in each.
+		[Fact]
+		public void WeekViewGroupedByResourcePlacesAppointmentsInTheirResourcesDays() {
+			SchedulerDataStorage storage = StorageWithResources();
+			Add(storage, "Door gap audit", Day.AddDays(1).AddHours(9), Day.AddDays(1).AddHours(10), 1);
+			Add(storage, "Seal scan", Day.AddDays(4).AddHours(14), Day.AddDays(4).AddHours(15), 2);
+			Add(storage, "Shift briefing", Day.AddHours(8), Day.AddHours(9));
+			Host(storage, SchedulerViewType.Week, Day.AddDays(3), SchedulerGroupType.Resource, scheduler => {
+				WeekViewInfo viewInfo = scheduler.WeekView.ViewInfo;
+				Assert.Equal(new[] { "Gauge bench", "Seal line" }, viewInfo.ResourceHeaders.Select(h => h.Caption));
+				SchedulerViewCellContainer bench = viewInfo.CellContainers[0], line = viewInfo.CellContainers[1];
+				Assert.Equal(2, viewInfo.CellContainers.Count);
+				Assert.Equal(Days(Day, 7), line.Cells.Select(c => c.Interval.Start));
+				Assert.Equal(new object[] { 1, 2 }, new[] { bench.Cells[0].Resource.Id, line.Cells[6].Resource.Id });
+				Assert.True(bench.Bounds.Right <= line.Bounds.Left);
+				Assert.Equal(new[] { "Shift briefing" }, Held(bench, 0));
+				Assert.Equal(new[] { "Door gap audit" }, Held(bench, 1));
+				Assert.Empty(Held(bench, 4));
+				Assert.Equal(new[] { "Shift briefing" }, Held(line, 0));
+				Assert.Empty(Held(line, 1));
+				Assert.Equal(new[] { "Seal scan" }, Held(line, 4));
+			});
+		}
+		// The full-week view lays the seven days of the start date's week out as day columns.
+		[Fact]
+		public void FullWeekViewShowsTheWholeStartWeek() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Add(storage, "Weekend scan", Day.AddDays(5).AddHours(9), Day.AddDays(5).AddHours(10));
+			Host(storage, SchedulerViewType.FullWeek, Day.AddDays(2), SchedulerGroupType.None, scheduler => {
+				SchedulerViewInfoBase viewInfo = scheduler.FullWeekView.ViewInfo;
+				Assert.IsType<FullWeekViewInfo>(viewInfo);
+				Assert.Equal(Days(Day, 7), viewInfo.CellContainers.Select(c => c.Interval.Start));
+				Assert.Equal(new[] { 0, 0, 0, 0, 0, 1, 0 }, viewInfo.CellContainers.Select(c => c.AppointmentViewInfos.Count));
+			});
+		}
+		// The timeline shows as many day cells as fit from the start date, a row per resource, and
+		// draws an appointment from its start to its end; overlapping ones take the next line.
+		[Fact]
+		public void TimelineViewLaysAppointmentsAlongTheDayCellsOfTheirResource() {
+			SchedulerDataStorage storage = StorageWithResources();
+			Add(storage, "Plant visit", Day.AddDays(1), Day.AddDays(3), 1);
+			Add(storage, "Door gap audit", Day.AddDays(1).AddHours(12), Day.AddDays(2), 1);
+			Add(storage, "Seal scan", Day.AddDays(5), Day.AddDays(6), 2);
+			Host(storage, SchedulerViewType.Timeline, Day, SchedulerGroupType.Resource, scheduler => {
+				TimelineViewInfo viewInfo = scheduler.TimelineView.ViewInfo;
+				int count = (scheduler.ClientSize.Width - TimelineViewInfo.ResourceHeaderWidth) / scheduler.TimelineView.ActualScales.Single().Width;
+				Assert.Equal(new[] { "Gauge bench", "Seal line" }, viewInfo.ResourceHeaders.Select(h => h.Caption));
+				SchedulerViewCellContainer bench = viewInfo.CellContainers[0], line = viewInfo.CellContainers[1];
+				Assert.Equal(Days(Day, count), bench.Cells.Select(c => c.Interval.Start));
+				Assert.Equal(new TimeInterval(Day, TimeSpan.FromDays(count)), line.Interval);
+				Assert.Equal(new[] { "Plant visit", "Door gap audit" }, Held(bench, 1));
+				Assert.Equal(new[] { "Plant visit" }, Held(bench, 2));
+				Assert.Empty(Held(bench, 3));
+				Rectangle visit = bench.AppointmentViewInfos[0].Bounds, audit = bench.AppointmentViewInfos[1].Bounds;
+				Assert.Equal(bench.Cells[1].Bounds.Left + 1, visit.Left);
+				Assert.Equal(bench.Cells[3].Bounds.Left - 1, visit.Right);
+				Assert.True(audit.Top >= visit.Bottom, "an overlapping appointment takes the next line");
+				Assert.Equal(new[] { "Seal scan" }, Held(line, 5));
+				Assert.Single(line.AppointmentViewInfos);
+			});
+		}
+		// The Gantt view lays out as the timeline and joins the boxes of a dependency's parent and
+		// dependent appointments with a connector.
+		[Fact]
+		public void GanttViewConnectsDependentAppointments() {
+			SchedulerDataStorage storage = StorageWithResources();
+			Appointment calibration = Add(storage, "Calibration", Day.AddDays(1), Day.AddDays(2), 1);
+			Appointment scan = Add(storage, "Seal scan", Day.AddDays(3), Day.AddDays(5), 2);
+			storage.SetAppointmentId(calibration, 10);
+			storage.SetAppointmentId(scan, 11);
+			storage.AppointmentDependencies.Add(10, 11);
+			Host(storage, SchedulerViewType.Gantt, Day, SchedulerGroupType.Resource, scheduler => {
+				GanttViewInfo viewInfo = scheduler.GanttView.ViewInfo;
+				Assert.Equal(new[] { "Calibration" }, Held(viewInfo.CellContainers[0], 1));
+				Assert.Equal(new[] { "Seal scan" }, Held(viewInfo.CellContainers[1], 4));
+				DependencyViewInfo dependency = viewInfo.DependencyViewInfos.Single();
+				Rectangle from = dependency.Parent.Bounds, to = dependency.Dependent.Bounds;
+				Assert.Same(calibration, dependency.Parent.Appointment);
+				Assert.Equal(new Point(from.Right, from.Top + from.Height / 2), dependency.Points.First());
+				Assert.Equal(new Point(to.Left, to.Top + to.Height / 2), dependency.Points.Last());
+			});
+		}
+	}
+}
