@@ -100,9 +100,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The appointments of each of the view's cell containers that match the selection kind.</summary>
 		protected internal virtual void DrawAppointments(GraphicsCache cache, SchedulerViewInfoBase viewInfo, ProcessAppointmentType selection) {
+			ISupportCustomDraw customDrawProvider = viewInfo.View.Control as ISupportCustomDraw;
 			foreach (SchedulerViewCellContainer container in viewInfo.CellContainers) {
 				lock (container.AppointmentViewInfos)
-					DrawAppointmentsWithoutScrolling(cache, FilterBySelection(container.AppointmentViewInfos, selection));
+					DrawAppointmentsWithoutScrolling(cache, FilterBySelection(container.AppointmentViewInfos, selection), customDrawProvider);
 			}
 		}
 		protected static AppointmentViewInfoCollection FilterBySelection(AppointmentViewInfoCollection viewInfos, ProcessAppointmentType selection) {
@@ -116,16 +117,22 @@ namespace DevExpress.PeldaTia.Drawing {
 			return result;
 		}
 		/// <summary>Draws the appointments at their bounds as laid out, each clipped to its box.</summary>
-		protected internal virtual void DrawAppointmentsWithoutScrolling(GraphicsCache cache, AppointmentViewInfoCollection viewInfos) {
+		protected internal virtual void DrawAppointmentsWithoutScrolling(GraphicsCache cache, AppointmentViewInfoCollection viewInfos, ISupportCustomDraw customDrawProvider) {
 			int count = viewInfos.Count;
 			for (int i = 0; i < count; i++)
-				DrawAppointment(cache, viewInfos[i]);
+				DrawAppointment(cache, viewInfos[i], customDrawProvider);
 		}
-		/// <summary>Paints the appointment's background, borders and items; a box of no size is skipped.</summary>
-		public virtual void DrawAppointment(GraphicsCache cache, AppointmentViewInfo viewInfo) {
+		/// <summary>
+		/// Raises the custom draw event first; where no handler draws the appointment, paints its
+		/// background, borders and items. A box of no size is skipped.
+		/// </summary>
+		public virtual void DrawAppointment(GraphicsCache cache, AppointmentViewInfo viewInfo, ISupportCustomDraw customDrawProvider) {
 			if (viewInfo.Bounds.Width <= 0 || viewInfo.Bounds.Height <= 0)
 				return;
-			DrawAppointmentCore(cache, viewInfo);
+			DefaultDrawDelegate defaultDraw = () => DrawAppointmentCore(cache, viewInfo);
+			if (viewInfo.RaiseCustomDrawEvent(cache, customDrawProvider, defaultDraw))
+				return;
+			defaultDraw();
 		}
 		protected virtual void DrawAppointmentCore(GraphicsCache cache, AppointmentViewInfo viewInfo) {
 			GraphicsClipState clipState = cache.SaveAndSetClip(viewInfo.Bounds, true);

@@ -48,6 +48,19 @@ namespace DevExpress.PeldaTia.Drawing {
 			int bottom = bounds.Bottom - BottomBorderBounds.Height - painter.GetBottomContentPadding(this);
 			return Rectangle.FromLTRB(left, top, Math.Max(left, right), Math.Max(top, bottom));
 		}
+		protected internal override bool RaiseCustomDrawEvent(DevExpress.Utils.Drawing.GraphicsCache cache, ISupportCustomDraw customDrawProvider, DefaultDrawDelegate defaultDrawDelegate) {
+			if (customDrawProvider == null)
+				return false;
+			Cache = cache;
+			try {
+				CustomDrawObjectEventArgs e = new CustomDrawObjectEventArgs(this, Bounds, defaultDrawDelegate);
+				customDrawProvider.RaiseCustomDrawAppointment(e);
+				return e.Handled;
+			}
+			finally {
+				Cache = null;
+			}
+		}
 		protected override void Dispose(bool disposing) {
 			try {
 				if (disposing && appearance != null) {

@@ -38,7 +38,9 @@ namespace DevExpress.PeldaTia {
 namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellBase
 	/// <summary>One cell of a view: an interval of one resource at its bounds.</summary>
-	public abstract class SchedulerViewCellBase : SelectableIntervalViewInfo, ISchedulerObjectAnchor {
+	public abstract class SchedulerViewCellBase : BorderObjectViewInfo, ISchedulerObjectAnchor {
+		AppearanceObject appearance = new AppearanceObject();
+		AppearanceObject selectionAppearance = new AppearanceObject();
 		protected SchedulerViewCellBase() {
 		}
 		protected SchedulerViewCellBase(TimeInterval interval, Resource resource) {
@@ -46,6 +48,9 @@ namespace DevExpress.PeldaTia.Drawing {
 			Resource = resource;
 		}
 		public SchedulerColorSchema ColorSchema { get; set; }
+		/// <summary>The cell's colours (back and border) when it is not selected, and when it is.</summary>
+		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
+		public AppearanceObject SelectionAppearance { get { return selectionAppearance; } set { selectionAppearance = value; } }
 	}
 	#endregion
 	#region TimeCell
@@ -57,6 +62,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
 		public bool IsWorkTime { get; set; }
+		/// <summary>Whether the cell ends at a full hour (its bottom border is drawn solid).</summary>
+		public bool EndOfHour { get { return Interval.End.TimeOfDay.Ticks % TimeSpan.TicksPerHour == 0; } }
 	}
 	#endregion
 	#region SchedulerViewCellContainer

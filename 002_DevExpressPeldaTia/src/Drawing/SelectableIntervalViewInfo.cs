@@ -68,6 +68,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		protected virtual void OnSelectionChanged() {
 		}
+		/// <summary>
+		/// Raises the element's custom draw event with the default drawing handed in; true when a
+		/// handler drew the element. Elements with no such event draw by default.
+		/// </summary>
+		protected internal virtual bool RaiseCustomDrawEvent(GraphicsCache cache, ISupportCustomDraw customDrawProvider, DefaultDrawDelegate defaultDrawDelegate) {
+			return false;
+		}
 		#region Inner Classes
 		/// <summary>
 		/// Shared instance returned by Empty; its hit test type is Undefined.

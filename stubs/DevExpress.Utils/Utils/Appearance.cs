@@ -124,6 +124,7 @@ namespace DevExpress.Utils {
 		public float FontSizeDelta { get; set; }
 		public FontStyle FontStyleDelta { get; set; }
 		public Color GetBackColor() { return options.UseBackColor || ParentAppearance == null ? backColor : ParentAppearance.GetBackColor(); }
+		public Color GetBackColor2() { return backColor2; }
 		public Color GetForeColor() { return options.UseForeColor || ParentAppearance == null ? foreColor : ParentAppearance.GetForeColor(); }
 		public Color GetBorderColor() { return options.UseBorderColor || ParentAppearance == null ? borderColor : ParentAppearance.GetBorderColor(); }
 		public Font GetFont() {
