@@ -36,8 +36,10 @@ namespace DevExpress.PeldaTia.Native {
 	[Flags]
 	public enum SchedulerControlChangeType { None = 0, OptionsView = 1, DayCount = 2, ResourceCategories = 4, AppointmentDisplaySelect = 8, AppointmentViewInfosCalculated = 16, All = OptionsView | DayCount | ResourceCategories | AppointmentDisplaySelect | AppointmentViewInfosCalculated }
 }
-namespace DevExpress.PeldaTia.Localization {
+namespace DevExpress.PeldaTia {
 	public enum AppointmentContinueArrowDisplayType { None, Never }
+}
+namespace DevExpress.PeldaTia.Localization {
 	public enum AppointmentImageType { Custom }
 }
 namespace DevExpress.PeldaTia.Drawing {

@@ -6,7 +6,6 @@ using DevExpress.DalratraEditors;
 using DevExpress.PeldaTia.UI;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Drawing;
-using DevExpress.PeldaTia.Native.Holidays;
 namespace DevExpress.PeldaTia.Native {
 	#region DayViewProperties
 	/// <summary>
