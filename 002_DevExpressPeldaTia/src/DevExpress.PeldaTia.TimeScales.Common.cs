@@ -1,6 +1,5 @@
 using System;
 using DevExpress.Data.Helpers;
-using DevExpress.Data.Internal;
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Localization;
 using DevExpress.PeldaTia.Native;

@@ -42,6 +42,10 @@ namespace DevExpress.PeldaTia {
 		public void SetWeekDays(WeekDays value) {
 			weekDays = value;
 		}
+		/// <summary>Makes the given days work days too.</summary>
+		public void Add(WeekDays value) {
+			weekDays |= value;
+		}
 		public bool IsWorkDay(DateTime date) {
 			return (weekDays & RecurrenceInfo.DayOfWeekToWeekDay(date.DayOfWeek)) != 0;
 		}
