@@ -161,6 +161,8 @@ namespace DevExpress.PeldaTia {
 		public SchedulerControl Control { get; private set; }
 		[Browsable(false)]
 		public InnerSchedulerViewBase InnerView { get; private set; }
+		/// <summary>Whether the control can show this view; a disabled view cannot be made the active one.</summary>
+		public virtual bool Enabled { get { return InnerView.Enabled; } set { InnerView.Enabled = value; } }
 		/// <summary>The colour schema of the resource shown at the given visible index.</summary>
 		public SchedulerColorSchema GetResourceColorSchema(Resource resource, int visibleResourceIndex) {
 			return Control.GetResourceColorSchema(visibleResourceIndex);

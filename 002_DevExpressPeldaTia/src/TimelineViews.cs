@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Native;
 
 namespace DevExpress.PeldaTia {
 	#region TimelineView
@@ -24,7 +25,7 @@ namespace DevExpress.PeldaTia {
 		public TimeScaleCollection ActualScales { get { return InnerView.ActualScales; } }
 		public TimeOfDayInterval WorkTime { get { return InnerView.WorkTime; } set { InnerView.WorkTime = value; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerTimelineView(this);
+			return new InnerTimelineView(this, new TimelineViewProperties());
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new TimelineViewInfo(this);
@@ -44,7 +45,7 @@ namespace DevExpress.PeldaTia {
 		[Browsable(false)]
 		public new GanttViewInfo ViewInfo { get { return (GanttViewInfo)base.ViewInfo; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerGanttView(this);
+			return new InnerGanttView(this, new GanttViewProperties());
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new GanttViewInfo(this);

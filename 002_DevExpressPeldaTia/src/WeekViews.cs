@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Native;
 
 namespace DevExpress.PeldaTia {
 	#region FullWeekView
@@ -10,7 +11,7 @@ namespace DevExpress.PeldaTia {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.FullWeek; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerFullWeekView(this);
+			return new InnerFullWeekView(this, new FullWeekViewProperties());
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new FullWeekViewInfo(this);
@@ -30,7 +31,7 @@ namespace DevExpress.PeldaTia {
 		/// <summary>How many weeks the view shows.</summary>
 		public virtual int WeekCount { get { return InnerView.WeekCount; } set { InnerView.WeekCount = value; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerWeekView(this);
+			return new InnerWeekView(this, new WeekViewProperties());
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new WeekViewInfo(this);
@@ -53,7 +54,7 @@ namespace DevExpress.PeldaTia {
 		[DefaultValue(5)]
 		public override int WeekCount { get { return base.WeekCount; } set { base.WeekCount = value; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerMonthView(this);
+			return new InnerMonthView(this, new MonthViewProperties());
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new MonthViewAppearance();

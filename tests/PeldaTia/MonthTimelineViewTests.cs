@@ -98,12 +98,17 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { "Seal scan" }, Held(line, 4));
 			});
 		}
-		// The full-week view lays the seven days of the start date's week out as day columns.
+		// The full-week view starts disabled and cannot be switched to until enabled; it lays the
+		// seven days of the start date's week out as day columns.
 		[Fact]
-		public void FullWeekViewShowsTheWholeStartWeek() {
+		public void FullWeekViewOnceEnabledShowsTheWholeStartWeek() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
 			Add(storage, "Weekend scan", Day.AddDays(5).AddHours(9), Day.AddDays(5).AddHours(10));
-			Host(storage, SchedulerViewType.FullWeek, Day.AddDays(2), SchedulerGroupType.None, scheduler => {
+			Host(storage, SchedulerViewType.Day, Day.AddDays(2), SchedulerGroupType.None, scheduler => {
+				Assert.Throws<InvalidOperationException>(() => scheduler.ActiveViewType = SchedulerViewType.FullWeek);
+				scheduler.FullWeekView.Enabled = true;
+				scheduler.ActiveViewType = SchedulerViewType.FullWeek;
+				scheduler.RefreshLayout();
 				SchedulerViewInfoBase viewInfo = scheduler.FullWeekView.ViewInfo;
 				Assert.IsType<FullWeekViewInfo>(viewInfo);
 				Assert.Equal(Days(Day, 7), viewInfo.CellContainers.Select(c => c.Interval.Start));

@@ -156,6 +156,8 @@ namespace DevExpress.PeldaTia {
 					return;
 				if (!views.Any(v => v.Type == value))
 					throw new ArgumentException("The control has no " + value + " view.", "value");
+				if (!views.First(v => v.Type == value).Enabled)
+					throw new InvalidOperationException("The " + value + " view is not enabled.");
 				activeViewType = value;
 				RaiseChanged();
 			}
@@ -300,7 +302,22 @@ namespace DevExpress.PeldaTia {
 			Owner = owner;
 			Control.RegisterView(this);
 		}
+		/// <summary>A view whose settings live in the properties given; their changes reach the control.</summary>
+		protected InnerSchedulerViewBase(IInnerSchedulerViewOwner owner, ISchedulerViewPropertiesBase properties) : this(owner) {
+			Properties = properties;
+			if (properties != null)
+				properties.Changed += (sender, e) => Control.RaiseChanged();
+		}
 		public IInnerSchedulerViewOwner Owner { get; private set; }
+		public ISchedulerViewPropertiesBase Properties { get; private set; }
+		/// <summary>Whether the view can be made the active one; a view without properties always can.</summary>
+		public bool Enabled {
+			get { return Properties == null || Properties.Enabled; }
+			set {
+				if (Properties != null)
+					Properties.Enabled = value;
+			}
+		}
 		public InnerSchedulerControl Control { get { return Owner.InnerControl; } }
 		public abstract SchedulerViewType Type { get; }
 		public ResourceBaseCollection FilteredResources { get { return Control.GetFilteredResources(); } }
@@ -321,6 +338,8 @@ namespace DevExpress.PeldaTia {
 		TimeOfDayInterval visibleTime = new TimeOfDayInterval();
 		TimeOfDayInterval workTime = new TimeOfDayInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(17));
 		public InnerDayView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public InnerDayView(IInnerSchedulerViewOwner owner, IDayViewProperties properties) : base(owner, properties) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Day; } }
 		public int DayCount {

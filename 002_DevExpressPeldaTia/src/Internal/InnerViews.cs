@@ -6,7 +6,7 @@ namespace DevExpress.PeldaTia {
 	#region InnerFullWeekView
 	/// <summary>The full-week view's logic: the seven days of the week that holds the start date, as day columns.</summary>
 	public class InnerFullWeekView : InnerDayView {
-		public InnerFullWeekView(IInnerSchedulerViewOwner owner) : base(owner) {
+		public InnerFullWeekView(IInnerSchedulerViewOwner owner, IFullWeekViewProperties properties) : base(owner, properties) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.FullWeek; } }
 		public override List<TimeInterval> GetVisibleDays() {
@@ -19,7 +19,7 @@ namespace DevExpress.PeldaTia {
 	/// <summary>The week view's logic: whole weeks of day cells, from the week that holds the start date on.</summary>
 	public class InnerWeekView : InnerSchedulerViewBase {
 		int weekCount = 1;
-		public InnerWeekView(IInnerSchedulerViewOwner owner) : base(owner) {
+		public InnerWeekView(IInnerSchedulerViewOwner owner, IWeekViewProperties properties) : base(owner, properties) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Week; } }
 		/// <summary>How many weeks are shown, one row each.</summary>
@@ -45,7 +45,7 @@ namespace DevExpress.PeldaTia {
 	#region InnerMonthView
 	/// <summary>The month view's logic: five weeks at first, from the week that holds the start date.</summary>
 	public class InnerMonthView : InnerWeekView {
-		public InnerMonthView(IInnerSchedulerViewOwner owner) : base(owner) {
+		public InnerMonthView(IInnerSchedulerViewOwner owner, IMonthViewProperties properties) : base(owner, properties) {
 			WeekCount = 5;
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
@@ -61,7 +61,7 @@ namespace DevExpress.PeldaTia {
 		readonly TimeScaleCollection scales = new TimeScaleCollection();
 		TimeOfDayInterval workTime = new TimeOfDayInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(17));
 		int visibleIntervalCount = 10;
-		public InnerTimelineView(IInnerSchedulerViewOwner owner) : base(owner) {
+		public InnerTimelineView(IInnerSchedulerViewOwner owner, ITimelineViewProperties properties) : base(owner, properties) {
 			scales.Add(new TimeScaleMonth { Enabled = false });
 			scales.Add(new TimeScaleWeek { Enabled = false });
 			scales.Add(new TimeScaleDay());
@@ -106,7 +106,7 @@ namespace DevExpress.PeldaTia {
 	#region InnerGanttView
 	/// <summary>The Gantt view's logic: a timeline whose appointments show their dependencies.</summary>
 	public class InnerGanttView : InnerTimelineView {
-		public InnerGanttView(IInnerSchedulerViewOwner owner) : base(owner) {
+		public InnerGanttView(IInnerSchedulerViewOwner owner, IGanttViewProperties properties) : base(owner, properties) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Gantt; } }
 	}
