@@ -141,6 +141,25 @@ namespace Tests.PeldaTia {
 				Assert.Single(line.AppointmentViewInfos);
 			});
 		}
+		// On a work-day scale the timeline's cells pass over the weekend: an appointment across it
+		// runs from its Friday to its Monday, one wholly in it is not shown.
+		[Fact]
+		public void TimelineViewOnAWorkDayScalePassesOverTheWeekend() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Add(storage, "Line trip", Day.AddDays(4).AddHours(12), Day.AddDays(7).AddHours(12));
+			Add(storage, "Weekend scan", Day.AddDays(5).AddHours(9), Day.AddDays(5).AddHours(10));
+			Host(storage, SchedulerViewType.Timeline, Day, SchedulerGroupType.None, scheduler => {
+				scheduler.TimelineView.Scales.OfType<TimeScaleDay>().Single().Enabled = false;
+				scheduler.TimelineView.Scales.Add(new TimeScaleWorkDay(scheduler));
+				scheduler.RefreshLayout();
+				SchedulerViewCellContainer row = scheduler.TimelineView.ViewInfo.CellContainers.Single();
+				Assert.Equal(new[] { 2, 3, 4, 5, 6, 9, 10 }, row.Cells.Take(7).Select(c => c.Interval.Start.Day));
+				Assert.Equal(new[] { "Line trip" }, row.AppointmentViewInfos.Select(a => a.DisplayText));
+				Rectangle trip = row.AppointmentViewInfos[0].Bounds;
+				Assert.Equal(row.Cells[4].Bounds.Left + row.Cells[4].Bounds.Width / 2 + 1, trip.Left);
+				Assert.Equal(row.Cells[5].Bounds.Left + row.Cells[5].Bounds.Width / 2 - 1, trip.Right);
+			});
+		}
 		// The Gantt view lays out as the timeline and joins the boxes of a dependency's parent and
 		// dependent appointments with a connector.
 		[Fact]

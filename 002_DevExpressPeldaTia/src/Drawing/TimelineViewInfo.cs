@@ -101,6 +101,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			List<int> lineEnds = new List<int>();
 			HashSet<int> cellsWithMoreButton = new HashSet<int>();
 			foreach (AppointmentViewInfo viewInfo in viewInfos) {
+				if (!row.Cells.Any(c => c.Interval.IntersectsWithExcludingBounds(viewInfo.Interval) || c.Interval.Start == viewInfo.Interval.Start))
+					continue;
 				int left = TimeToX(lefts, viewInfo.Interval.Start);
 				int right = Math.Max(TimeToX(lefts, viewInfo.Interval.End), left + 4);
 				int line = lineEnds.FindIndex(end => end <= left);
