@@ -15,7 +15,7 @@ namespace DevExpress.PeldaTia {
 	/// DataStorage in the active view, lays the view out when its size or data change, and paints it.
 	/// </summary>
 	[ToolboxItem(true)]
-	public class SchedulerControl : Control, IInnerSchedulerControlOwner, DevExpress.PeldaTia.Commands.ISchedulerCommandTarget {
+	public partial class SchedulerControl : Control, IInnerSchedulerControlOwner, DevExpress.PeldaTia.Commands.ISchedulerCommandTarget {
 		readonly InnerSchedulerControl innerControl;
 		readonly List<SchedulerViewBase> views = new List<SchedulerViewBase>();
 		readonly SchedulerColorSchema baseColorScheme = new SchedulerColorSchema();

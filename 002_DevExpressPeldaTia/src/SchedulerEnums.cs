@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia {
 		SelectionBarCell = 0x1000,
 		HeaderTabArea = 0x2000, HeaderTabCloseButton = 0x4000, ResourceGroup = 0x8000, ScrollContainerMoreButton = 0x10000, SelectionBar = 0x20000, TabAreaSeparator = 0x40000,
 		DayOfWeek = 0x80000, YearViewMonthHeader = 0x100000,
-		TimeIndicator = 0x200000, UpperLeftCorner = 0x400000, MoreButton = 0x800000
+		TimeIndicator = 0x200000, UpperLeftCorner = 0x400000, MoreButton = 0x800000, NavigationButton = 0x1000000
 	}
 	public enum SchedulerMenuItemId { None, Custom, AgendaView, ViewYear, NavigateScrollMoreButton }
 	public enum SchedulerCommandId { None, AgendaViewMoveNextInterval, AgendaViewMovePrevInterval, AgendaViewSelectNextAppointment, AgendaViewSelectPrevAppointment, CloseResourceTab, CollapseResource, DecrementResourcePerPageCount, ExpandResource, GotoToday, IncrementResourcePerPageCount, MoreResourcesMenu, MoveFocusNext, MoveFocusPrev, NavigateFirstResource, NavigateLastResource, NavigateNextResource, NavigatePrevResource, NavigateResourcePageBackward, NavigateResourcePageForward, NavigateViewBackward, NavigateViewForward, ScrollHorizontallyByPhysicalOffset, ScrollVerticallyByPhysicalOffset, SelectNextAppointment, SelectPrevAppointment, ShowCategoryResourceSelector, SplitAppointment, SwitchActiveTab, YearViewExtendMoveDown, YearViewExtendMoveNextDay, YearViewExtendMovePrevDay, YearViewExtendMoveUp, YearViewMoveDown, YearViewMoveNextDay, YearViewMovePrevDay, YearViewMoveUp }

@@ -134,19 +134,53 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// so that the nearest hidden appointment comes into view.
 	/// </summary>
 	public class MoreButton : SelectableIntervalViewInfo {
-		public MoreButton(TimeInterval interval, Resource resource, bool isUp) {
+		static Image moreButtonUp;
+		static Image moreButtonDown;
+		static readonly MoreButton empty = new MoreButton(null, null) { Visible = false };
+		public MoreButton(TimeInterval interval, Resource resource, bool isUp) : this(null, null) {
 			Interval = interval;
 			Resource = resource;
-			IsUp = isUp;
+			DirectionUp = isUp;
 		}
 		/// <summary>A more button drawn with the given appearances, normal and hovered.</summary>
 		public MoreButton(AppearanceObject appearance, AppearanceObject appearanceHovered) {
-			Appearance = appearance;
-			AppearanceHovered = appearanceHovered;
+			Appearance = appearance ?? new AppearanceObject();
+			AppearanceHovered = appearanceHovered ?? Appearance;
+			Visible = true;
+		}
+		/// <summary>The placeholder of a place that has no more button.</summary>
+		public static MoreButton Empty { get { return empty; } }
+		/// <summary>The arrows drawn where the look and feel gives no more button image.</summary>
+		public static Image MoreButtonUp { get { return moreButtonUp ?? (moreButtonUp = CreateArrowImage(true)); } }
+		public static Image MoreButtonDown { get { return moreButtonDown ?? (moreButtonDown = CreateArrowImage(false)); } }
+		static Image CreateArrowImage(bool up) {
+			Bitmap bitmap = new Bitmap(10, 10);
+			using (Graphics graphics = Graphics.FromImage(bitmap)) {
+				Point[] arrow = up
+					? new[] { new Point(0, 9), new Point(9, 9), new Point(5, 1) }
+					: new[] { new Point(0, 1), new Point(9, 1), new Point(5, 9) };
+				graphics.FillPolygon(new SolidBrush(SystemColors.ControlDarkDark), arrow);
+			}
+			return bitmap;
 		}
 		public AppearanceObject Appearance { get; private set; }
 		public AppearanceObject AppearanceHovered { get; private set; }
-		public bool IsUp { get; private set; }
+		/// <summary>Whether the hidden appointments lie above (true) or below the visible area.</summary>
+		public bool DirectionUp { get; set; }
+		public bool IsUp { get { return DirectionUp; } }
+		public bool Visible { get; set; }
+		public bool HotTracked { get { return HotTrackedInternal; } }
+		/// <summary>How many appointments are out of sight; shown as the button's text where it is more than zero.</summary>
+		public int AppointmentCount { get; set; }
+		public string Text { get { return AppointmentCount > 0 ? AppointmentCount.ToString() : null; } }
+		public bool HasContent { get { return !String.IsNullOrEmpty(Text); } }
+		/// <summary>Where the text is drawn within the button.</summary>
+		public Rectangle ContentBounds { get; set; }
+		/// <summary>Which image of the skin element shows the state: 0 normal, 1 hot-tracked.</summary>
+		public int CalculateImageIndex() {
+			return HotTracked ? 1 : 0;
+		}
+		protected internal override bool AllowHotTrack { get { return true; } }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.MoreButton; } }
 	}
 	#endregion

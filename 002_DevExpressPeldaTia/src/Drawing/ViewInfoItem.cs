@@ -12,6 +12,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		bool canClip = true;
 		bool wasClipped;
 		public virtual Rectangle Bounds { get { return bounds; } set { bounds = value; } }
+		/// <summary>How far the item's container is scrolled; ScrollBounds is where the item is shown.</summary>
+		public virtual int ScrollOffset { get; set; }
+		public Rectangle ScrollBounds { get { Rectangle result = Bounds; result.Offset(0, -ScrollOffset); return result; } }
 		/// <summary>False for items that keep their measured size even where it does not fit.</summary>
 		public bool CanClip { get { return canClip; } set { canClip = value; } }
 		/// <summary>Whether the last layout cut the item to the bounds it had.</summary>

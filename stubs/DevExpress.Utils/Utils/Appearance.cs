@@ -137,6 +137,13 @@ namespace DevExpress.Utils {
 		public Brush GetForeBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetForeColor()); }
 		public Brush GetBorderBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetBorderColor()); }
 		public StringFormat GetStringFormat() { return TextOptions.GetStringFormat(); }
+		/// <summary>The string format of the given options (used where this appearance sets none of its own).</summary>
+		public StringFormat GetStringFormat(TextOptions defaultOptions) { return options.UseTextOptions || defaultOptions == null ? GetStringFormat() : defaultOptions.GetStringFormat(); }
+		public void DrawBackground(GraphicsCache cache, Rectangle bounds) { FillRectangle(cache, bounds); }
+		/// <summary>Draws the text turned by angle degrees (90 or 270) about the centre of bounds.</summary>
+		public void DrawVString(GraphicsCache cache, string text, Font font, Brush brush, Rectangle bounds, StringFormat format, int angle) {
+			cache.DrawVString(text, font, brush, bounds, format, angle);
+		}
 		public void FillRectangle(GraphicsCache cache, Rectangle bounds) {
 			Color color = GetBackColor();
 			if (!color.IsEmpty)
@@ -194,11 +201,22 @@ namespace DevExpress.Utils {
 			AppearanceObject result = new AppearanceObject();
 			for (int i = appearances.Length - 1; i >= 0; i--)
 				if (appearances[i] != null)
-					result.Combine(appearances[i]);
+					result.TakeSetValues(appearances[i]);
 			result.AssignDefault(appearanceDefault);
 			return result;
 		}
-		void Combine(AppearanceObject source) {
+		/// <summary>Takes from source each setting that this appearance does not set itself.</summary>
+		public void Combine(AppearanceObject source) {
+			if (source == null)
+				return;
+			if (!options.UseBackColor && source.GetBackColor() != Color.Empty) BackColor = source.GetBackColor();
+			if (backColor2.IsEmpty) backColor2 = source.backColor2;
+			if (!options.UseForeColor && source.GetForeColor() != Color.Empty) ForeColor = source.GetForeColor();
+			if (!options.UseBorderColor && source.GetBorderColor() != Color.Empty) BorderColor = source.GetBorderColor();
+			if (!options.UseFont && source.options.UseFont) Font = source.font;
+			if (!options.UseTextOptions && source.options.UseTextOptions) { textOptions.Assign(source.textOptions); options.UseTextOptions = true; }
+		}
+		void TakeSetValues(AppearanceObject source) {
 			if (source.options.UseBackColor) BackColor = source.backColor;
 			if (source.options.UseForeColor) ForeColor = source.foreColor;
 			if (source.options.UseBorderColor) BorderColor = source.borderColor;

@@ -5,7 +5,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 namespace DevExpress.Utils.Drawing {
-	public class GraphicsCache : IDisposable {
+	public class GraphicsCache : IDisposable, DevExpress.Skins.ISkinProvider {
+		/// <summary>The skin the cache paints with; null where it is given none (the default look and feel's then).</summary>
+		public string ActiveSkinName { get; set; }
+		string DevExpress.Skins.ISkinProvider.SkinName { get { return ActiveSkinName; } }
 		readonly Dictionary<Color, SolidBrush> brushes = new Dictionary<Color, SolidBrush>();
 		readonly Dictionary<KeyValuePair<Color, float>, Pen> pens = new Dictionary<KeyValuePair<Color, float>, Pen>();
 		readonly Stack<Region> clips = new Stack<Region>();
@@ -53,6 +56,21 @@ namespace DevExpress.Utils.Drawing {
 		public void DrawImage(Image image, Rectangle destination, Rectangle source, GraphicsUnit unit) { Graphics.DrawImage(image, destination, source, unit); }
 		public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
 		public void DrawString(string text, Font font, Brush brush, RectangleF bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
+		/// <summary>Draws the text turned by angle degrees about the centre of bounds, laid out in bounds turned likewise.</summary>
+		public void DrawVString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format, int angle) {
+			System.Drawing.Drawing2D.GraphicsState state = Graphics.Save();
+			try {
+				Graphics.TranslateTransform(bounds.Left + bounds.Width / 2f, bounds.Top + bounds.Height / 2f);
+				Graphics.RotateTransform(angle);
+				bool quarterTurn = angle % 180 != 0;
+				float width = quarterTurn ? bounds.Height : bounds.Width;
+				float height = quarterTurn ? bounds.Width : bounds.Height;
+				Graphics.DrawString(text, font, brush, new RectangleF(-width / 2, -height / 2, width, height), format);
+			}
+			finally {
+				Graphics.Restore(state);
+			}
+		}
 		public void TranslateTransform(float dx, float dy) { Graphics.TranslateTransform(dx, dy); }
 		public void ResetMatrix() { Graphics.ResetTransform(); }
 		public Matrix GetTransform() { return Graphics.Transform; }
@@ -128,6 +146,20 @@ namespace DevExpress.Utils.Drawing {
 	/// <summary>Paints one kind of element and says how big it wants to be.</summary>
 	public abstract class ObjectPainter {
 		public abstract void DrawObject(ObjectInfoArgs e);
+		/// <summary>Draws e with the painter on the cache (e is given the cache while it is drawn).</summary>
+		public static void DrawObject(GraphicsCache cache, ObjectPainter painter, ObjectInfoArgs e) {
+			GraphicsCache oldCache = e.Cache;
+			e.Cache = cache;
+			try {
+				painter.DrawObject(e);
+			}
+			finally {
+				e.Cache = oldCache;
+			}
+		}
+		public static Rectangle CalcObjectMinBounds(GraphicsCache cache, ObjectPainter painter, ObjectInfoArgs e) {
+			return e == null ? Rectangle.Empty : painter.CalcObjectMinBounds(e);
+		}
 		public virtual Rectangle CalcObjectMinBounds(ObjectInfoArgs e) {
 			return Rectangle.Empty;
 		}

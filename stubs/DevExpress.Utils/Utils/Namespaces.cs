@@ -12,6 +12,8 @@ namespace DevExpress.LookAndFeel {
 	public class UserLookAndFeel : DevExpress.Skins.ISkinProvider {
 		public UserLookAndFeel() { }
 		public UserLookAndFeel(object ownerControl) { OwnerControl = ownerControl; }
+		/// <summary>The look and feel of controls that are given none of their own.</summary>
+		public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
 		public string SkinName { get; set; }
 		public UserLookAndFeel ParentLookAndFeel { get; set; }
 		public object OwnerControl { get; set; }

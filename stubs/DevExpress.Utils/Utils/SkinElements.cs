@@ -31,6 +31,7 @@ namespace DevExpress.Skins {
 			set { values[name] = value; }
 		}
 		T Get<T>(string name, T defaultValue) { object value = this[name]; return value is T ? (T)value : defaultValue; }
+		public bool ContainsProperty(string name) { return this[name] != null; }
 		public Color GetColor(string name) { return Get(name, Color.Empty); }
 		public Color GetColor(string name, Color defaultValue) { return Get(name, defaultValue); }
 		public int GetInteger(string name) { return Get(name, 0); }
@@ -55,6 +56,11 @@ namespace DevExpress.Skins {
 	public class SkinImage {
 		public Image Image { get; set; }
 		public int ImageCount { get; set; } = 1;
+		/// <summary>Where the image part of the index lies in the image.</summary>
+		public Rectangle GetImageBounds(int index) {
+			Size part = ImagePartSize;
+			return Layout == SkinImageLayout.Horizontal ? new Rectangle(new Point(part.Width * index, 0), part) : new Rectangle(new Point(0, part.Height * index), part);
+		}
 		public SkinImageLayout Layout { get; set; }
 		/// <summary>The size of one of the ImageCount parts the image is cut into.</summary>
 		public Size ImagePartSize {
@@ -82,6 +88,11 @@ namespace DevExpress.Skins {
 		public SkinColor Color { get; set; } = new SkinColor();
 		public SkinProperties Properties { get; } = new SkinProperties();
 		public SkinPaddingEdges ContentMargins { get; set; } = new SkinPaddingEdges();
+		/// <summary>The element's sizes: the least it is drawn at is the size of one image part.</summary>
+		public SkinElementSize Size { get { return new SkinElementSize(Image == null ? System.Drawing.Size.Empty : Image.ImagePartSize); } }
+		public SkinElement Info { get { return this; } }
+		/// <summary>How far the element's content is shifted.</summary>
+		public SkinOffset Offset { get; set; } = new SkinOffset();
 		public Image GetActualImage() { return Image == null ? null : Image.Image; }
 		public Color GetForeColor(ObjectState state, bool useDefault) { return Color.GetForeColor(); }
 	}
@@ -96,11 +107,47 @@ namespace DevExpress.Skins {
 		public int ImageIndex { get; set; }
 		public bool RightToLeft { get; set; }
 		public ColorMatrix ColorMatrix { get; set; }
+		/// <summary>Whether the element's glyph is drawn over its image.</summary>
+		public bool AllowDrawGlyph { get; set; } = true;
+		public bool UseBorderLeft { get; set; } = true;
+		public bool UseBorderRight { get; set; } = true;
 		public Image GetActualImage() { return Element == null ? null : Element.GetActualImage(); }
+	}
+	public class SkinElementSize {
+		public SkinElementSize(Size minSize) { MinSize = minSize; }
+		public Size MinSize { get; private set; }
+	}
+	public class SkinOffset {
+		public Point Offset { get; set; }
+	}
+	/// <summary>Paints a skin element: its back colour, then the image part of ImageIndex stretched over the bounds.</summary>
+	public class SkinElementPainter : ObjectPainter {
+		public static readonly SkinElementPainter Default = new SkinElementPainter();
+		public override void DrawObject(ObjectInfoArgs e) {
+			SkinElementInfo info = e as SkinElementInfo;
+			if (info == null || info.Element == null || e.Cache == null)
+				return;
+			if (!info.Element.Color.BackColor.IsEmpty)
+				e.Cache.FillRectangle(info.Element.Color.BackColor, info.Bounds);
+			SkinImage image = info.Element.Image;
+			if (image == null || image.Image == null)
+				return;
+			Size part = image.ImagePartSize;
+			Point location = image.Layout == SkinImageLayout.Horizontal ? new Point(part.Width * info.ImageIndex, 0) : new Point(0, part.Height * info.ImageIndex);
+			e.Cache.Graphics.DrawImage(image.Image, info.Bounds, new Rectangle(location, part), GraphicsUnit.Pixel);
+		}
+		/// <summary>The size of one image part of the element; empty where it has none.</summary>
+		public override Rectangle CalcObjectMinBounds(ObjectInfoArgs e) {
+			SkinElementInfo info = e as SkinElementInfo;
+			if (info == null || info.Element == null || info.Element.Image == null)
+				return Rectangle.Empty;
+			return new Rectangle(Point.Empty, info.Element.Image.ImagePartSize);
+		}
 	}
 	public class SkinPaddingEdges {
 		public SkinPaddingEdges() { }
 		public SkinPaddingEdges(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+		public static SkinPaddingEdges Empty { get { return new SkinPaddingEdges(); } }
 		public SkinPaddingEdges(Padding padding) : this(padding.Left, padding.Top, padding.Right, padding.Bottom) { }
 		public int Left { get; set; }
 		public int Top { get; set; }
@@ -147,6 +194,7 @@ namespace DevExpress.Skins {
 	/// <summary>Scales an element to a DPI while it is in use (the stand-in's elements carry no DPI, so nothing changes).</summary>
 	public sealed class SafeForcedSkinElementDpiChange : IDisposable {
 		public static SafeForcedSkinElementDpiChange Create(SkinElement element, DevExpress.Utils.DPI.ScaleHelper scaleDPI, bool forceChange) { return new SafeForcedSkinElementDpiChange(); }
+		public static SafeForcedSkinElementDpiChange Create(SkinElement element, float? scaleFactor) { return new SafeForcedSkinElementDpiChange(); }
 		public void Dispose() { }
 	}
 }

@@ -98,6 +98,8 @@ namespace DevExpress.Skins {
 		public const string SkinMoreResourcesButton = "SkinMoreResourcesButton";
 		public const string SkinNavigationButtonNext = "SkinNavigationButtonNext";
 		public const string SkinNavigationButtonPrev = "SkinNavigationButtonPrev";
+		public const string SkinNavigationButtonNextArrow = "SkinNavigationButtonNextArrow";
+		public const string SkinNavigationButtonPrevArrow = "SkinNavigationButtonPrevArrow";
 		public const string SkinTabArea = "SkinTabArea";
 		public const string SkinTabAreaButton = "SkinTabAreaButton";
 		public const string SkinTabAreaSeparator = "SkinTabAreaSeparator";
