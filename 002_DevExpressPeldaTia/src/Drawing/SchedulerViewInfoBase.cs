@@ -105,29 +105,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 	}
 	#endregion
-	#region SchedulerHeader
-	/// <summary>A header over cells: a date caption.</summary>
-	public class SchedulerHeader : SelectableIntervalViewInfo, IDisposable {
-		public SchedulerHeader(TimeInterval interval, Resource resource, string caption) {
-			Interval = interval;
-			Resource = resource;
-			Caption = caption;
-		}
-		public string Caption { get; set; }
-		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.HeaderCell; } }
-		/// <summary>A header holds no unmanaged resources; subclasses that do free them here.</summary>
-		public virtual void Dispose() {
-		}
-	}
-	#endregion
-	#region ResourceHeader
-	/// <summary>The header over a resource's cells, showing its caption.</summary>
-	public class ResourceHeader : SchedulerHeader {
-		public ResourceHeader(TimeInterval interval, Resource resource) : base(interval, resource, resource.Caption) {
-		}
-		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.ResourceHeader; } }
-	}
-	#endregion
 	#region MoreButton
 	/// <summary>
 	/// Shows that a column holds appointments out of sight; Interval's start is the time to scroll to
@@ -352,6 +329,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
 		/// <summary>The times of the rows in sight, from the top row time on.</summary>
 		public TimeSpan FirstVisibleTime { get; private set; }
+		/// <summary>The headers of the days shown.</summary>
+		public SchedulerHeaderCollection DayHeaders { get { return DateHeaders; } }
 		public TimeSpan LastVisibleTime { get; private set; }
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			allDayAppointmentViewInfos.Clear();

@@ -112,6 +112,7 @@ namespace DevExpress.Utils.Svg {
 	/// <summary>Named colours an SVG image is painted with.</summary>
 	public class SvgPalette {
 		public System.Collections.Generic.List<SvgColor> Colors { get; } = new System.Collections.Generic.List<SvgColor>();
+		public double Opacity { get; set; } = 1;
 	}
 }
 namespace DevExpress.Utils.Drawing {

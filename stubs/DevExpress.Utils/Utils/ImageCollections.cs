@@ -59,3 +59,20 @@ namespace DevExpress.Utils {
 		public void Dispose() { collection.ScaleFactor = oldScaleFactor; }
 	}
 }
+namespace DevExpress.Utils.Svg {
+	public static class ImageHelper {
+		/// <summary>The images of a strip embedded in the assembly, cut into tiles of imageSize; empty where the assembly holds no such resource.</summary>
+		public static ImageCollection CreateImageCollectionFromResources(string resourceName, System.Reflection.Assembly assembly, Size imageSize) {
+			ImageCollection result = new ImageCollection { ImageSize = imageSize };
+			using (System.IO.Stream stream = assembly.GetManifestResourceStream(resourceName)) {
+				if (stream == null)
+					return result;
+				using (Bitmap strip = new Bitmap(stream)) {
+					for (int x = 0; x + imageSize.Width <= strip.Width; x += imageSize.Width)
+						result.AddImage(strip.Clone(new Rectangle(new Point(x, 0), imageSize), strip.PixelFormat));
+				}
+			}
+			return result;
+		}
+	}
+}

@@ -37,6 +37,7 @@ namespace DevExpress.Skins {
 		public int GetInteger(string name) { return Get(name, 0); }
 		public int GetInteger(string name, int defaultValue) { return Get(name, defaultValue); }
 		public bool GetBoolean(string name) { return Get(name, false); }
+		public bool GetBoolean(string name, bool defaultValue) { return Get(name, defaultValue); }
 		public SkinPaddingEdges GetPadding(string name, SkinPaddingEdges defaultValue) { return Get(name, defaultValue); }
 		public int GetRoundScaledInteger(string name, float scaleFactor) { return (int)Math.Round(GetInteger(name) * scaleFactor); }
 		public int GetRoundScaledIntegerOrDefault(string name, int defaultValue, float scaleFactor) {
@@ -56,6 +57,8 @@ namespace DevExpress.Skins {
 	public class SkinImage {
 		public Image Image { get; set; }
 		public int ImageCount { get; set; } = 1;
+		/// <summary>The margins of the image that are not stretched; the stand-in's images stretch whole.</summary>
+		public SkinPaddingEdges GetSizingMargins(bool rightToLeft) { return new SkinPaddingEdges(); }
 		/// <summary>Where the image part of the index lies in the image.</summary>
 		public Rectangle GetImageBounds(int index) {
 			Size part = ImagePartSize;
@@ -91,6 +94,12 @@ namespace DevExpress.Skins {
 		/// <summary>The element's sizes: the least it is drawn at is the size of one image part.</summary>
 		public SkinElementSize Size { get { return new SkinElementSize(Image == null ? System.Drawing.Size.Empty : Image.ImagePartSize); } }
 		public SkinElement Info { get { return this; } }
+		/// <summary>Replaces the element's image (a recoloured copy of it).</summary>
+		public void SetActualImage(Image image, bool keepImageCount, bool keepLayout) {
+			SkinImage source = Image ?? new SkinImage();
+			Image = new SkinImage { Image = image, ImageCount = keepImageCount ? source.ImageCount : 1, Layout = keepLayout ? source.Layout : SkinImageLayout.Vertical };
+		}
+		public SkinBorder Border { get; set; } = new SkinBorder();
 		/// <summary>How far the element's content is shifted.</summary>
 		public SkinOffset Offset { get; set; } = new SkinOffset();
 		public Image GetActualImage() { return Image == null ? null : Image.Image; }
@@ -195,6 +204,7 @@ namespace DevExpress.Skins {
 	public sealed class SafeForcedSkinElementDpiChange : IDisposable {
 		public static SafeForcedSkinElementDpiChange Create(SkinElement element, DevExpress.Utils.DPI.ScaleHelper scaleDPI, bool forceChange) { return new SafeForcedSkinElementDpiChange(); }
 		public static SafeForcedSkinElementDpiChange Create(SkinElement element, float? scaleFactor) { return new SafeForcedSkinElementDpiChange(); }
+		public static SafeForcedSkinElementDpiChange Create(SkinElement element, float scaleFactor, bool forceChange) { return new SafeForcedSkinElementDpiChange(); }
 		public void Dispose() { }
 	}
 }
