@@ -134,19 +134,21 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { "Plant visit" }, Held(bench, 2));
 				Assert.Empty(Held(bench, 3));
 				Rectangle visit = bench.AppointmentViewInfos[0].Bounds, audit = bench.AppointmentViewInfos[1].Bounds;
-				Assert.Equal(bench.Cells[1].Bounds.Left + 1, visit.Left);
-				Assert.Equal(bench.Cells[3].Bounds.Left - 1, visit.Right);
+				Assert.Equal(bench.Cells[1].Bounds.Left + 2, visit.Left);
+				Assert.Equal(bench.Cells[2].Bounds.Right - 2, visit.Right);
+				Assert.Equal(new[] { visit.Left, bench.Cells[1].Bounds.Right - 2 }, new[] { audit.Left, audit.Right });
 				Assert.True(audit.Top >= visit.Bottom, "an overlapping appointment takes the next line");
 				Assert.Equal(new[] { "Seal scan" }, Held(line, 5));
 				Assert.Single(line.AppointmentViewInfos);
 			});
 		}
 		// On a work-day scale the timeline's cells pass over the weekend: an appointment across it
-		// runs from its Friday to its Monday, one wholly in it is not shown.
+		// runs from the middle of its Thursday to the middle of its Monday (it covers three cells,
+		// so it does not snap to them), one wholly in the weekend is not shown.
 		[Fact]
 		public void TimelineViewOnAWorkDayScalePassesOverTheWeekend() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
-			Add(storage, "Line trip", Day.AddDays(4).AddHours(12), Day.AddDays(7).AddHours(12));
+			Add(storage, "Line trip", Day.AddDays(3).AddHours(12), Day.AddDays(7).AddHours(12));
 			Add(storage, "Weekend scan", Day.AddDays(5).AddHours(9), Day.AddDays(5).AddHours(10));
 			Host(storage, SchedulerViewType.Timeline, Day, SchedulerGroupType.None, scheduler => {
 				scheduler.TimelineView.Scales.OfType<TimeScaleDay>().Single().Enabled = false;
@@ -156,8 +158,8 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { 2, 3, 4, 5, 6, 9, 10 }, row.Cells.Take(7).Select(c => c.Interval.Start.Day));
 				Assert.Equal(new[] { "Line trip" }, row.AppointmentViewInfos.Select(a => a.DisplayText));
 				Rectangle trip = row.AppointmentViewInfos[0].Bounds;
-				Assert.Equal(row.Cells[4].Bounds.Left + row.Cells[4].Bounds.Width / 2 + 1, trip.Left);
-				Assert.Equal(row.Cells[5].Bounds.Left + row.Cells[5].Bounds.Width / 2 - 1, trip.Right);
+				Assert.Equal(row.Cells[3].Bounds.Left + row.Cells[3].Bounds.Width / 2 + 2, trip.Left);
+				Assert.Equal(row.Cells[5].Bounds.Left + row.Cells[5].Bounds.Width / 2 - 2, trip.Right);
 			});
 		}
 		// The Gantt view lays out as the timeline and joins the boxes of a dependency's parent and

@@ -3,6 +3,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	using System.Drawing;
 	using System.Collections.Generic;
 	using System.Threading;
+	using DevExpress.Utils;
 	using DevExpress.Utils.Html;
 	using DevExpress.PeldaTia.Internal;
 	#region AppointmentIntermediateViewInfo

@@ -39,6 +39,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Rectangle InnerBounds { get; set; }
 		/// <summary>The container whose cells the box was laid out over.</summary>
 		public SchedulerViewCellContainer ScrollContainer { get; set; }
+		/// <summary>The HTML template element the box is drawn with, when the view uses one.</summary>
+		internal DevExpress.Utils.Html.DxHtmlRootElement HtmlElement { get; set; }
 		/// <summary>The box less its borders and the painter's content paddings.</summary>
 		public Rectangle CalcContentBounds(AppointmentPainter painter) {
 			Rectangle bounds = Bounds;

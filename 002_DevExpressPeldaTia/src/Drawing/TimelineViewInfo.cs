@@ -10,14 +10,12 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>
 	/// The timeline's layout: one header row per actual time scale, coarsest on top, over one row
 	/// of cells per resource (resource headers at the left when grouped by resource). As many cells
-	/// of the base scale are shown as fit at the scale's width. Appointments are drawn from the x of
-	/// their start to the x of their end, each in the first line of its row that is free over that
-	/// span; one that finds no line in the row's height is left out and the cell where it starts
-	/// gets a more button.
+	/// of the base scale are shown as fit at the scale's width. Appointments are laid across the
+	/// cells they cover (see CellRunAppointmentLayout); one wholly in time the scale hides is not
+	/// shown.
 	/// </summary>
 	public class TimelineViewInfo : SchedulerViewInfoBase {
 		public const int ResourceHeaderWidth = 100;
-		public const int MoreButtonSize = 10;
 		readonly SchedulerHeaderCollection scaleHeaders = new SchedulerHeaderCollection();
 		public TimelineViewInfo(TimelineView view) : base(view) {
 		}
@@ -70,7 +68,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					cell.IsWorkTime = IsWorkTime(VisibleIntervals[i]);
 					row.Cells.Add(cell);
 				}
-				LayoutRowAppointments(row, lefts, appointments);
+				CellRunAppointmentLayout.Layout(this, row, appointments, baseScale, RowHeight);
 				CellContainers.Add(row);
 			}
 		}
@@ -93,37 +91,6 @@ namespace DevExpress.PeldaTia.Drawing {
 					return lefts[i] + (int)Math.Round((lefts[i + 1] - lefts[i]) * (double)(time - cell.Start).Ticks / cell.Duration.Ticks);
 			}
 			return lefts[VisibleIntervals.Count];
-		}
-		void LayoutRowAppointments(SchedulerViewCellContainer row, int[] lefts, AppointmentBaseCollection appointments) {
-			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, row.Interval, row.Resource)
-				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.Duration).ToList();
-			int lineCount = Math.Max(0, (row.Bounds.Height - 4) / RowHeight);
-			List<int> lineEnds = new List<int>();
-			HashSet<int> cellsWithMoreButton = new HashSet<int>();
-			foreach (AppointmentViewInfo viewInfo in viewInfos) {
-				if (!row.Cells.Any(c => c.Interval.IntersectsWithExcludingBounds(viewInfo.Interval) || c.Interval.Start == viewInfo.Interval.Start))
-					continue;
-				int left = TimeToX(lefts, viewInfo.Interval.Start);
-				int right = Math.Max(TimeToX(lefts, viewInfo.Interval.End), left + 4);
-				int line = lineEnds.FindIndex(end => end <= left);
-				if (line < 0) {
-					line = lineEnds.Count;
-					lineEnds.Add(right);
-				}
-				else
-					lineEnds[line] = right;
-				if (line >= lineCount) {
-					int cellIndex = Math.Max(0, row.Cells.FindLastIndex(c => c.Interval.Start <= viewInfo.Interval.Start));
-					if (cellsWithMoreButton.Add(cellIndex)) {
-						Rectangle cell = row.Cells[cellIndex].Bounds;
-						row.MoreButtons.Add(new MoreButton(viewInfo.Interval, row.Resource, false) { Bounds = new Rectangle(cell.Right - MoreButtonSize - 2, cell.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize) });
-					}
-					continue;
-				}
-				int top = row.Bounds.Top + 2 + line * RowHeight;
-				viewInfo.Bounds = Rectangle.FromLTRB(left + 1, top, right - 1, top + RowHeight - 2);
-				row.AppointmentViewInfos.Add(viewInfo);
-			}
 		}
 	}
 	#endregion

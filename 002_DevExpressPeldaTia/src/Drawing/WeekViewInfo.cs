@@ -37,12 +37,10 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>
 	/// The week and month views' layout: a row of day-of-week headers (under resource headers when
 	/// grouped by resource, resources side by side), then one row per week of day cells. A cell
-	/// shows its date at its top; appointments are laid below it, each across the days it covers
-	/// within the week, in the lowest line free on all those days. An appointment that finds no
-	/// line in the cell's height is left out, and the days it covers get a more button.
+	/// shows its date at its top; appointments are laid below it across the days they cover within
+	/// the week (see CellRunAppointmentLayout), with more buttons where they do not all fit.
 	/// </summary>
 	public class WeekViewInfo : SchedulerViewInfoBase {
-		public const int MoreButtonSize = 10;
 		public WeekViewInfo(WeekView view) : base(view) {
 		}
 		public new WeekView View { get { return (WeekView)base.View; } }
@@ -77,6 +75,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			top += HeaderHeight;
 			int height = Math.Max(weekCount, bounds.Bottom - top);
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
+			TimeScale dayScale = new TimeScaleDay();
 			for (int r = 0; r < resources.Count; r++) {
 				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
 				for (int w = 0; w < weekCount; w++) {
@@ -93,7 +92,7 @@ namespace DevExpress.PeldaTia.Drawing {
 						cell.ColorSchema = schema;
 						week.Cells.Add(cell);
 					}
-					LayoutWeekAppointments(week, appointments);
+					CellRunAppointmentLayout.Layout(this, week, appointments, dayScale, RowHeight);
 					CellContainers.Add(week);
 				}
 			}
@@ -103,46 +102,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		static int ColumnLeft(int left, int width, int count, int index) {
 			return left + (int)((long)width * index / count);
-		}
-		/// <summary>
-		/// Places the week's appointments, earliest and then longest first, each in the lowest line
-		/// free on every day it covers; those past the last line that fits get more buttons instead.
-		/// </summary>
-		void LayoutWeekAppointments(SingleWeekViewInfo week, AppointmentBaseCollection appointments) {
-			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, week.Interval, week.Resource)
-				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.Duration).ToList();
-			int dayCount = week.Cells.Count;
-			List<bool[]> lines = new List<bool[]>();
-			SingleWeekCellBase firstCell = (SingleWeekCellBase)week.Cells[0];
-			int lineCount = Math.Max(0, (firstCell.ContentBounds.Height - 2) / RowHeight);
-			bool[] hasMoreButton = new bool[dayCount];
-			foreach (AppointmentViewInfo viewInfo in viewInfos) {
-				int first = Math.Max(0, week.Cells.FindIndex(c => c.Interval.End > viewInfo.Interval.Start));
-				int last = week.Cells.FindLastIndex(c => c.Interval.Start < viewInfo.Interval.End || c.Interval.Start == viewInfo.Interval.Start);
-				if (last < first)
-					last = first;
-				int line = lines.FindIndex(used => !used.Skip(first).Take(last - first + 1).Any(x => x));
-				if (line < 0) {
-					line = lines.Count;
-					lines.Add(new bool[dayCount]);
-				}
-				if (line >= lineCount) {
-					for (int d = first; d <= last; d++) {
-						if (hasMoreButton[d])
-							continue;
-						hasMoreButton[d] = true;
-						Rectangle cell = week.Cells[d].Bounds;
-						week.MoreButtons.Add(new MoreButton(viewInfo.Interval, week.Resource, false) { Bounds = new Rectangle(cell.Right - MoreButtonSize - 2, cell.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize) });
-					}
-					continue;
-				}
-				for (int d = first; d <= last; d++)
-					lines[line][d] = true;
-				Rectangle firstBounds = ((SingleWeekCellBase)week.Cells[first]).ContentBounds;
-				Rectangle lastBounds = week.Cells[last].Bounds;
-				viewInfo.Bounds = Rectangle.FromLTRB(firstBounds.Left + 2, firstBounds.Top + 1 + line * RowHeight, lastBounds.Right - 2, firstBounds.Top + (line + 1) * RowHeight - 1);
-				week.AppointmentViewInfos.Add(viewInfo);
-			}
 		}
 		public override void Paint(GraphicsCache cache) {
 			base.Paint(cache);
