@@ -2,9 +2,9 @@
 // opens PortName with System.IO.Ports.SerialPort as it opens a COM port; Device is the far end,
 // whose reads and writes are what the device receives and sends.
 // A pty has no modem lines: Mono 6.8's SerialPort.Open sets DTR and RTS through ioctls that a pty
-// refuses on current kernels (later Mono versions treat that refusal as success). Through Mono's
-// own dll map, SerialPort's modem-line call (set_signal in MonoPosixHelper) is answered by
-// isatty, which gives 1 (success) for the pty and sets nothing.
+// refuses on current kernels, so Open throws. Through Mono's own dll map, SerialPort's modem-line
+// call (set_signal in MonoPosixHelper) is answered by isatty, which gives 1 (success) for the pty
+// and sets nothing.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
