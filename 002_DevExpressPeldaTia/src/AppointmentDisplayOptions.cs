@@ -14,6 +14,7 @@ namespace DevExpress.PeldaTia {
 		AppointmentTimeVisibility startTimeVisibility;
 		AppointmentTimeVisibility endTimeVisibility;
 		AppointmentContinueArrowDisplayType continueArrowDisplayType;
+		bool appointmentAutoHeight;
 		[DefaultValue(AppointmentTimeVisibility.Auto), NotifyParentProperty(true)]
 		public AppointmentTimeVisibility StartTimeVisibility {
 			get { return startTimeVisibility; }
@@ -28,6 +29,12 @@ namespace DevExpress.PeldaTia {
 		public AppointmentContinueArrowDisplayType ContinueArrowDisplayType {
 			get { return continueArrowDisplayType; }
 			set { SetValue(ref continueArrowDisplayType, value, "ContinueArrowDisplayType"); }
+		}
+		/// <summary>Whether appointments grow to show all of their content.</summary>
+		[DefaultValue(false), NotifyParentProperty(true)]
+		public bool AppointmentAutoHeight {
+			get { return appointmentAutoHeight; }
+			set { SetValue(ref appointmentAutoHeight, value, "AppointmentAutoHeight"); }
 		}
 		protected void SetValue<T>(ref T field, T value, string name) {
 			if (Equals(field, value))

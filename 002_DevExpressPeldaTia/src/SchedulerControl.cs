@@ -150,7 +150,7 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region SchedulerViewBase
 	/// <summary>A view of the control: its inner logic, its layout (ViewInfo) and its appearance.</summary>
-	public abstract class SchedulerViewBase : IInnerSchedulerViewOwner {
+	public abstract partial class SchedulerViewBase : IInnerSchedulerViewOwner {
 		SchedulerViewInfoBase viewInfo;
 		BaseViewAppearance appearance;
 		protected SchedulerViewBase(SchedulerControl control) {
@@ -178,7 +178,7 @@ namespace DevExpress.PeldaTia {
 			return resourceColors.TryGetValue(resourceId ?? DBNull.Value, out color) ? color : Color.Empty;
 		}
 		/// <summary>Repaints the given client area of the control.</summary>
-		public void Invalidate(Rectangle bounds) {
+		public virtual void Invalidate(Rectangle bounds) {
 			Control.Invalidate(bounds);
 		}
 		InnerSchedulerControl IInnerSchedulerViewOwner.InnerControl { get { return Control.InnerControl; } }

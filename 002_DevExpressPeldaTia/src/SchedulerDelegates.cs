@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.ComponentModel;
 using DevExpress.Utils.Menu;
 using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia.Drawing;
@@ -22,6 +23,20 @@ namespace DevExpress.PeldaTia {
 	/// Internal only; the sender is the clicked button rather than the control.
 	/// </summary>
 	internal delegate void SchedulerButtonClickEventHandler(object button, SchedulerButtonClickEventArgs args);
+	#endregion
+	#region SchedulerButtonClickEventArgs
+	/// <summary>
+	/// Carries the resource and category of a clicked navigator button. Because it derives from
+	/// CancelEventArgs, a handler can cancel the click.
+	/// </summary>
+	internal class SchedulerButtonClickEventArgs : CancelEventArgs {
+		internal SchedulerButtonClickEventArgs(Resource resource, ResourceCategory category) {
+			this.Resource = resource;
+			this.ResourceCategory = category;
+		}
+		public Resource Resource { get; }
+		public ResourceCategory ResourceCategory { get; }
+	}
 	#endregion
 
 	#region StretchAppointmentsMode

@@ -13,18 +13,6 @@ using DevExpress.Data;
 using DevExpress.DalratraEditors.ViewInfo;
 using DevExpress.DalratraEditors.Registrator;
 namespace DevExpress.PeldaTia {
-	/// <summary>
-	/// Carries the resource and category of a clicked navigator button. Because it derives from
-	/// CancelEventArgs, a handler can cancel the click.
-	/// </summary>
-	internal class SchedulerButtonClickEventArgs : CancelEventArgs {
-		internal SchedulerButtonClickEventArgs(Resource resource, ResourceCategory category) {
-			this.Resource = resource;
-			this.ResourceCategory = category;
-		}
-		public Resource Resource { get; }
-		public ResourceCategory ResourceCategory { get; }
-	}
 	[TypeConverter("System.ComponentModel.ExpandableObjectConverter, System")]
 	public class SchedulerResourceNavigatorButtons : ControlNavigatorButtons {
 		public SchedulerResourceNavigatorButtons(SchedulerResourceNavigator navigator) : base(navigator) {

@@ -70,7 +70,7 @@ namespace DevExpress.DalratraGrid {
 		}
 		protected virtual void RemoveFromDefaultTooltipController() {
 		}
-		protected virtual void OnLookAndFeelChanged(DevExpress.LookAndFeel.LookAndFeelChangedEventArgs args) {
+		protected virtual void OnLookAndFeelChanged(DevExpress.DalratraEditors.DXErrorProvider.LookAndFeelChangedEventArgs args) {
 		}
 		protected override void OnHandleCreated(EventArgs e) {
 			base.OnHandleCreated(e);
@@ -80,6 +80,12 @@ namespace DevExpress.DalratraGrid {
 		protected override void OnHandleDestroyed(EventArgs e) {
 			RemoveFromDefaultTooltipController();
 			base.OnHandleDestroyed(e);
+		}
+		protected override void OnSizeChanged(EventArgs e) {
+			base.OnSizeChanged(e);
+			GridView view = mainView as GridView;
+			if (view != null)
+				view.LayoutChanged();
 		}
 		protected override void OnPaint(PaintEventArgs e) {
 			base.OnPaint(e);
@@ -420,6 +426,9 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 				focusedRowHandle = dataIndexes.Count - 1;
 			Invalidate();
 		}
+		internal void LayoutChanged() {
+			Invalidate();
+		}
 		void Invalidate() {
 			viewInfo = null;
 			if (updateCount == 0 && GridControl != null)
@@ -445,7 +454,7 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 				int handle = visibleRows[i];
 				bool group = handle < 0;
 				int height = group ? font.Height + 8 : GetRowHeight(handle, font);
-				GridRowInfo row = group ? (GridRowInfo)new GridGroupRowInfo(viewInfo, handle, 0) : CreateDataRowInfo(viewInfo, handle, 1);
+				GridRowInfo row = group ? (GridRowInfo)CreateGroupRowInfo(viewInfo, handle, 0) : CreateDataRowInfo(viewInfo, handle, 1);
 				row.TotalBounds = new Rectangle(client.Left, top, client.Width, height);
 				viewInfo.RowsInfo.Add(row);
 				top += height;
@@ -468,6 +477,9 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 		}
 		protected virtual GridDataRowInfo CreateDataRowInfo(GridViewInfo viewInfo, int rowHandle, int level) {
 			return new GridDataRowInfo(viewInfo, rowHandle, level);
+		}
+		protected virtual GridGroupRowInfo CreateGroupRowInfo(GridViewInfo viewInfo, int rowHandle, int level) {
+			return new GridGroupRowInfo(viewInfo, rowHandle, level);
 		}
 		internal void Draw(GraphicsCache cache, Rectangle bounds) {
 			GridViewInfo info = CalcViewInfo();
@@ -585,7 +597,7 @@ namespace DevExpress.Skins {
 	}
 }
 
-namespace DevExpress.LookAndFeel {
+namespace DevExpress.DalratraEditors.DXErrorProvider {
 	public class LookAndFeelChangedEventArgs : EventArgs {
 	}
 }

@@ -21,7 +21,6 @@ using DevExpress.Utils.Html;
 using DevExpress.Skins;
 using DevExpress.Utils.Text.Internal;
 using System.Threading;
-using DevExpress.Utils.Html.Core;
 using DevExpress.Utils.Svg;
 using System.Linq;
 using DevExpress.Utils.Drawing.DirectX;

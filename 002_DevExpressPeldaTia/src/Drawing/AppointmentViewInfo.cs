@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// The drawn box of one appointment: its client-time interval, resource and bounds, the
 	/// appearance it is painted with and the items (text, images) laid out inside it.
 	/// </summary>
-	public class AppointmentViewInfo : ViewInfoItemContainer, IAppointmentView, IAppointmentViewInfo {
+	public partial class AppointmentViewInfo : ViewInfoItemContainer, IAppointmentView, IAppointmentViewInfo {
 		AppearanceObject appearance = new AppearanceObject();
 		public AppointmentViewInfo(Appointment appointment) : this(appointment, null) {
 		}

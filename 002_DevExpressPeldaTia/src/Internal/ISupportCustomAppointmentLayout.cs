@@ -5,7 +5,6 @@ using DevExpress.PeldaTia.Internal;
 #region Using Directives
 
 using System.Diagnostics.CodeAnalysis;
-using DevExpress.Data.Linq.Helpers;
 using DevExpress.Utils.Serializing;
 
 #endregion

@@ -164,6 +164,7 @@ namespace DevExpress.Skins {
 		public int Bottom { get; set; }
 		public int Width { get { return Left + Right; } }
 		public int Height { get { return Top + Bottom; } }
+		public bool IsEmpty { get { return Left == 0 && Top == 0 && Right == 0 && Bottom == 0; } }
 		public Padding ToPadding() { return new Padding(Left, Top, Right, Bottom); }
 		public SkinPaddingEdges Clone() { return new SkinPaddingEdges(Left, Top, Right, Bottom); }
 		/// <summary>Left and right swapped when rightToLeft.</summary>

@@ -1,0 +1,131 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Internal;
+using DevExpress.PeldaTia.Native;
+namespace DevExpress.PeldaTia {
+	#region SchedulerViewBase
+	/// <summary>
+	/// The settings every view shares and the points where a view differs: its menu entry, its
+	/// display options and HTML templates, the controls it hosts while active, and how it scrolls.
+	/// </summary>
+	public abstract partial class SchedulerViewBase {
+		string menuCaption;
+		AppointmentDisplayOptions appointmentDisplayOptions;
+		ViewBaseHtmlTemplates htmlTemplates;
+		SchedulerViewStatusDisplayType statusDisplayType = SchedulerViewStatusDisplayType.StatusLine;
+		[Browsable(false)]
+		public virtual SchedulerMenuItemId MenuItemId { get { return SchedulerMenuItemId.None; } }
+		/// <summary>The caption of the view's menu item; the view type's name until one is set.</summary>
+		public virtual string MenuCaption { get { return menuCaption ?? Type.ToString(); } set { menuCaption = value; } }
+		[DefaultValue(0)]
+		public virtual int GroupSeparatorWidth { get; set; }
+		[DefaultValue(0)]
+		public int ResourcesPerPage { get; set; }
+		[DefaultValue(true)]
+		public bool ShowMoreButtons { get; set; } = true;
+		[DefaultValue(true)]
+		public virtual bool DateTimeScrollbarVisible { get; set; } = true;
+		public virtual SchedulerViewStatusDisplayType StatusDisplayType { get { return statusDisplayType; } set { statusDisplayType = value; } }
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public AppointmentDisplayOptions AppointmentDisplayOptions {
+			get {
+				if (appointmentDisplayOptions == null)
+					appointmentDisplayOptions = CreateAppointmentDisplayOptionsCore();
+				return appointmentDisplayOptions;
+			}
+		}
+		[Browsable(false)]
+		protected ViewBaseHtmlTemplates HtmlTemplatesBase {
+			get {
+				if (htmlTemplates == null)
+					htmlTemplates = CreateHtmlTemplates();
+				return htmlTemplates;
+			}
+		}
+		/// <summary>The grouping the view lays out by; the control's unless the view cannot group.</summary>
+		protected internal virtual SchedulerGroupType ActualGroupType { get { return Control.GroupType; } }
+		/// <summary>Whether the view shows itself through child controls it hosts while it is active.</summary>
+		internal virtual bool IsControlContainer { get { return false; } }
+		/// <summary>Raised when a handled part of the view is drawn, with the area it covers.</summary>
+		public event EventHandler<CustomDrawObjectEventArgs> CustomDraw;
+		/// <summary>Creates the child controls the view shows itself through, as it becomes active.</summary>
+		public virtual void InitializeViewControls() {
+		}
+		/// <summary>Removes the child controls the view hosted, as another view becomes active.</summary>
+		public virtual void DisposeViewControls() {
+		}
+		protected internal virtual bool ChangeDateTimeScrollBarOrientationIfNeeded(DateTimeScrollBar scrollBar) {
+			return false;
+		}
+		protected internal virtual bool ChangeResourceScrollBarOrientationIfNeeded(ResourceNavigator navigator) {
+			return false;
+		}
+		protected internal virtual BaseViewAppearance CreateFrozenAppearance() {
+			return CreateAppearance();
+		}
+		protected internal virtual ViewDateTimeScrollController CreateDateTimeScrollController() {
+			return new ViewDateTimeScrollController(this);
+		}
+		protected internal virtual void InitializeViewInfo(SchedulerViewInfoBase viewInfo) {
+		}
+		protected internal virtual double ConstrainScrollValue(double value) {
+			return value;
+		}
+		protected internal virtual double GetScrollValue() {
+			return 0;
+		}
+		protected virtual ViewBaseHtmlTemplates CreateHtmlTemplates() {
+			return null;
+		}
+		protected internal virtual AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
+			return new AppointmentDisplayOptions();
+		}
+		protected internal virtual bool GetAllowHtmlText() {
+			return false;
+		}
+		protected internal virtual Point PointToScreen(Point point) {
+			return Control.PointToScreen(point);
+		}
+		/// <summary>The appointments that meet the visible days, in start order (longer first for equal starts).</summary>
+		public AppointmentBaseCollection GetAppointments() {
+			AppointmentBaseCollection appointments = Control.InnerControl.GetAppointments(InnerView.GetVisibleInterval());
+			AppointmentBaseCollection result = new AppointmentBaseCollection();
+			foreach (Appointment appointment in appointments.Cast<Appointment>().OrderBy(a => a.Start).ThenByDescending(a => a.End))
+				result.Add(appointment);
+			return result;
+		}
+		/// <summary>Whether text rows cut by the bottom of their area are drawn.</summary>
+		protected internal virtual bool GetAllowPartiallyVisibleTextRows() {
+			return false;
+		}
+		protected internal void RaiseCustomDraw(object sender, CustomDrawObjectEventArgs e) {
+			if (CustomDraw != null)
+				CustomDraw(sender, e);
+		}
+	}
+	#endregion
+	#region ViewDateTimeScrollController
+	/// <summary>Moves a view's dates as its date-time scroll bar is scrolled.</summary>
+	public class ViewDateTimeScrollController {
+		public ViewDateTimeScrollController(SchedulerViewBase view) {
+			View = view;
+		}
+		public SchedulerViewBase View { get; private set; }
+	}
+	#endregion
+	#region ResourceNavigator
+	/// <summary>The control's resource scroll bar and its buttons.</summary>
+	public class ResourceNavigator {
+	}
+	#endregion
+}
+namespace DevExpress.PeldaTia.Native {
+	#region DateTimeScrollBar
+	/// <summary>The control's scroll bar that moves the visible dates.</summary>
+	public class DateTimeScrollBar {
+	}
+	#endregion
+}
