@@ -1,10 +1,14 @@
 using System;
 using System.IO;
+using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using BRAVOVEX;
+using BRAVOVEX.TCP;
 using SealScan.Models;
 using Xunit;
+using Measurement = CalvoMex.EZAnything.Data.Models.Measurement;
 
 namespace Tests.SealScan
 {
@@ -40,6 +44,46 @@ namespace Tests.SealScan
                 Assert.EndsWith("Scan2.csv", first);
                 Assert.EndsWith("Scan2(1).csv", vm.ScanFilePath);
                 Assert.Equal(new[] { "E1,E2,E3,LD,X,Y", ",,,,," }, File.ReadAllLines(vm.ScanFilePath));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+                foreach (var stray in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(folder) + "*")) File.Delete(stray);
+            }
+        }
+
+        [Fact]
+        public void MeasurementsTabSavesAScanFromLaserOnToLaserOff() => global::Tests.Audit.AuditDomain.Run(typeof(MainViewModelTests), nameof(ScanFromLaserOnToLaserOff));
+
+        /// <summary>
+        /// The arm's laser status drives the scan file, as the view model's constructor joins it. Arm holds WPF
+        /// types, so this runs where tests/Audit installs their stand-ins.
+        /// </summary>
+        private static void ScanFromLaserOnToLaserOff()
+        {
+            var vm = ViewModel();
+            vm.Arm = new Arm();
+            vm.TCPServer = new TCPServer();
+            vm.Arm.PropertyChanged += (PropertyChangedEventHandler)Delegate.CreateDelegate(typeof(PropertyChangedEventHandler), vm,
+                typeof(MainViewModel).GetMethod("Arm_PropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic));
+            vm.ArmCalculations = new ArmCalculations { B0 = 0, D0 = 82, D1 = 300, D2 = 250, DL1 = 2.5, DL2 = 79 };
+            string folder = Path.Combine(Path.GetTempPath(), "SealScan_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            vm.SessionPath = folder;
+            vm.SaveFilesSetting = true;
+            vm.ScanNo = 1;
+            try
+            {
+                vm.ArmCalculations.Csv.Add("an earlier scan's row");
+                vm.Arm.LaserStatus = "On Measurement";
+                vm.ArmCalculations.OnMeasurement(null, new Measurement { Encoder1 = Math.PI / 2, LaserDistance = 10 });
+                vm.Arm.LaserStatus = "Out Of Range";
+                vm.Arm.LaserStatus = "Power Off";
+
+                Assert.Equal(2, vm.ScanNo);
+                var lines = File.ReadAllLines(vm.ScanFilePath);
+                Assert.Equal(3, lines.Length);
+                Assert.StartsWith($"{Math.PI / 2},0,0,10,", lines[2]);
             }
             finally
             {
