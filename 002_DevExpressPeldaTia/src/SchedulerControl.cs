@@ -242,6 +242,9 @@ namespace DevExpress.PeldaTia {
 		public TimeSpan TopRowTime { get { return InnerView.TopRowTime; } set { InnerView.TopRowTime = value; } }
 		[DefaultValue(true)]
 		public bool ShowAllDayArea { get; set; } = true;
+		/// <summary>When the line marking the current time shows, and whether over the appointments.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public TimeIndicatorDisplayOptions TimeIndicatorDisplayOptions { get; } = new TimeIndicatorDisplayOptions();
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerDayView(this);
 		}

@@ -1,0 +1,398 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+
+namespace DevExpress.PeldaTia.Drawing {
+	#region DayViewInfo
+	/// <summary>
+	/// The day view's layout: a time ruler at the left, a header row of resources (grouped by
+	/// resource) and of days, an all-day area for appointments of a day or longer, and a column of
+	/// time cells per day and resource, starting at the view's top row time. Appointments are placed
+	/// by time; overlapping ones share their column side by side. Columns whose appointments lie
+	/// outside the visible rows get a more button at the top or bottom. Headers are laid out by
+	/// their own content calculators; headers, cells, appointments (with their text items), more
+	/// buttons and the time indicator are drawn by their painters.
+	/// </summary>
+	public class DayViewInfo : SchedulerViewInfoBase {
+		public const int TimeRulerWidth = 60;
+		public const int MoreButtonSize = 10;
+		static readonly Color AppointmentBorderColor = Color.FromArgb(93, 140, 201);
+		static readonly Color TodayHeaderColor = Color.FromArgb(250, 227, 170);
+		readonly AppointmentViewInfoCollection allDayAppointmentViewInfos = new AppointmentViewInfoCollection();
+		readonly SchedulerHeaderPainter headerPainter = new SchedulerHeaderUltraFlatPainter(false);
+		readonly TimeCellPainter cellPainter = new TimeCellPainter(false);
+		readonly AppointmentPainter appointmentPainter = new AppointmentPainter(false);
+		readonly MoreButtonPainter moreButtonPainter = new MoreButtonPainter(false);
+		readonly TimeIndicatorPainter timeIndicatorPainter = new TimeIndicatorPainter(false);
+		BaseHeaderAppearance headerAppearance;
+		public DayViewInfo(DayView view) : base(view) {
+		}
+		public new DayView View { get { return (DayView)base.View; } }
+		public Rectangle AllDayAreaBounds { get; private set; }
+		public Rectangle TimeRulerBounds { get; private set; }
+		public int RowHeight { get { return Font.Height + 6; } }
+		/// <summary>The height of the header rows, as the headers' layout measured their captions.</summary>
+		public int ActualHeaderHeight { get; private set; }
+		/// <summary>Appointments of a day or longer, drawn across the all-day area.</summary>
+		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
+		/// <summary>The headers of the days shown.</summary>
+		public SchedulerHeaderCollection DayHeaders { get { return DateHeaders; } }
+		/// <summary>The line and circle marking the current time, where it is in sight; null otherwise.</summary>
+		public TimeIndicatorViewInfo TimeIndicator { get; private set; }
+		/// <summary>The times of the rows in sight, from the top row time on.</summary>
+		public TimeSpan FirstVisibleTime { get; private set; }
+		public TimeSpan LastVisibleTime { get; private set; }
+		public SchedulerHeaderPainter HeaderPainter { get { return headerPainter; } }
+		public TimeCellPainter CellPainter { get { return cellPainter; } }
+		public AppointmentPainter AppointmentPainter { get { return appointmentPainter; } }
+		public MoreButtonPainter MoreButtonPainter { get { return moreButtonPainter; } }
+		public TimeIndicatorPainter TimeIndicatorPainter { get { return timeIndicatorPainter; } }
+		ISupportCustomDraw CustomDrawProvider { get { return View.Control; } }
+		/// <summary>A cache on a bitmap, for measuring texts while laying out.</summary>
+		static void Measure(Action<GraphicsCache> measure) {
+			using (Bitmap bitmap = new Bitmap(1, 1))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (GraphicsCache cache = new GraphicsCache(graphics))
+				measure(cache);
+		}
+		protected override void CalcLayoutCore(Rectangle bounds) {
+			allDayAppointmentViewInfos.Clear();
+			TimeIndicator = null;
+			headerAppearance = CreateHeaderAppearance();
+			Measure(cache => CalcLayoutCore(cache, bounds));
+		}
+		void CalcLayoutCore(GraphicsCache cache, Rectangle bounds) {
+			List<Resource> resources = View.GetVisibleResources();
+			List<TimeInterval> days = View.InnerView.GetVisibleDays();
+			int top = bounds.Top;
+			int columnsLeft = bounds.Left + TimeRulerWidth;
+			int columnCount = Math.Max(1, resources.Count * days.Count);
+			int columnsWidth = Math.Max(columnCount, bounds.Right - columnsLeft);
+			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
+			for (int r = 0; r < resources.Count; r++) {
+				for (int d = 0; d < days.Count; d++) {
+					DayHeader header = new DayHeader(headerAppearance) { Interval = days[d], Resource = resources[r], Caption = days[d].Start.ToString("dddd, MMMM d", View.Control.Culture) };
+					header.Alternate = days[d].Start.Date == View.Control.InnerControl.TimeZoneHelper.ToClientTime(DevExpress.PeldaTia.Native.DateTimeHelper.Now).Date;
+					DateHeaders.Add(header);
+				}
+			}
+			if (groupByResource) {
+				for (int i = 0; i < resources.Count; i++)
+					ResourceHeaders.Add(new HorizontalResourceHeader(headerAppearance, null) { Interval = View.InnerView.GetVisibleInterval(), Resource = resources[i], Caption = resources[i].Caption });
+			}
+			ActualHeaderHeight = CalculateHeadersHeight(cache, ResourceHeaders.Concat(DateHeaders));
+			if (groupByResource) {
+				for (int i = 0; i < resources.Count; i++) {
+					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, i * days.Count);
+					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, (i + 1) * days.Count);
+					LayoutHeader(cache, ResourceHeaders[i], new Rectangle(left, top, right - left, ActualHeaderHeight));
+				}
+				top += ActualHeaderHeight;
+			}
+			for (int index = 0; index < DateHeaders.Count; index++) {
+				int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
+				int width = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1) - left;
+				LayoutHeader(cache, DateHeaders[index], new Rectangle(left, top, width, ActualHeaderHeight));
+			}
+			top += ActualHeaderHeight;
+			int allDayHeight = 0;
+			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
+			if (View.ShowAllDayArea) {
+				allDayHeight = LayoutAllDayArea(cache, appointments, resources, days, columnsLeft, columnsWidth, columnCount, top);
+				AllDayAreaBounds = new Rectangle(columnsLeft, top, columnsWidth, allDayHeight);
+			}
+			top += allDayHeight;
+			int rowCount = Math.Max(1, (bounds.Bottom - top) / RowHeight);
+			TimeSpan scale = View.TimeScale;
+			TimeSpan firstTime = View.TopRowTime;
+			int visibleRows = Math.Min(rowCount, (int)Math.Ceiling((View.VisibleTime.End - firstTime).Ticks / (double)scale.Ticks));
+			visibleRows = Math.Max(visibleRows, 0);
+			FirstVisibleTime = firstTime;
+			LastVisibleTime = firstTime + TimeSpan.FromTicks(scale.Ticks * visibleRows);
+			if (LastVisibleTime > View.VisibleTime.End)
+				LastVisibleTime = View.VisibleTime.End;
+			TimeRulerBounds = new Rectangle(bounds.Left, top, TimeRulerWidth, visibleRows * RowHeight);
+			for (int r = 0; r < resources.Count; r++) {
+				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
+				for (int d = 0; d < days.Count; d++) {
+					int index = r * days.Count + d;
+					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
+					int width = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1) - left;
+					DayViewColumn column = new DayViewColumn(days[d], resources[r]);
+					column.Bounds = new Rectangle(left, top, width, visibleRows * RowHeight);
+					for (int i = 0; i < visibleRows; i++) {
+						DateTime start = days[d].Start + firstTime + TimeSpan.FromTicks(scale.Ticks * i);
+						TimeCell cell = new TimeCell(new TimeInterval(start, scale), resources[r]);
+						cell.Bounds = new Rectangle(left, top + i * RowHeight, width, RowHeight);
+						cell.ColorSchema = schema;
+						cell.IsWorkTime = start.TimeOfDay >= View.WorkTime.Start && start.TimeOfDay < View.WorkTime.End && View.Control.WorkDays.IsWorkDay(start);
+						InitializeCell(cell, schema);
+						column.Cells.Add(cell);
+					}
+					LayoutColumnAppointments(cache, column, appointments);
+					CellContainers.Add(column);
+				}
+			}
+			CalculateTimeIndicator(cache);
+		}
+		static int ColumnLeft(int left, int width, int count, int index) {
+			return left + (int)((long)width * index / count);
+		}
+		int TimeToY(DayViewColumn column, DateTime time) {
+			TimeSpan fromTop = time - (column.Interval.Start + FirstVisibleTime);
+			return column.Bounds.Top + (int)Math.Round(fromTop.Ticks * (double)RowHeight / View.TimeScale.Ticks);
+		}
+		#region Headers
+		/// <summary>
+		/// The view's header appearances, with the control's font and plain colours for what they
+		/// leave unset (the current day's header in a warm colour).
+		/// </summary>
+		BaseHeaderAppearance CreateHeaderAppearance() {
+			BaseViewAppearance viewAppearance = View.Appearance;
+			BaseHeaderAppearance result = new BaseHeaderAppearance();
+			Assign(result.HeaderCaption, viewAppearance.HeaderCaption, new AppearanceDefault(SystemColors.ControlText, SystemColors.Control, SystemColors.ControlDark, Font) { HAlignment = HorzAlignment.Center });
+			Assign(result.AlternateHeaderCaption, viewAppearance.AlternateHeaderCaption, new AppearanceDefault(SystemColors.ControlText, TodayHeaderColor, SystemColors.ControlDark, Font) { HAlignment = HorzAlignment.Center });
+			Assign(result.HeaderCaptionLine, viewAppearance.HeaderCaptionLine, new AppearanceDefault(SystemColors.ControlDark, SystemColors.ControlDark));
+			Assign(result.AlternateHeaderCaptionLine, viewAppearance.AlternateHeaderCaptionLine, new AppearanceDefault(SystemColors.ControlDark, Color.FromArgb(235, 137, 0)));
+			Assign(result.Selection, viewAppearance.Selection, new AppearanceDefault(SystemColors.HighlightText, SystemColors.Highlight, SystemColors.ControlDark, Font) { HAlignment = HorzAlignment.Center });
+			foreach (AppearanceObject caption in new[] { result.HeaderCaption, result.AlternateHeaderCaption, result.Selection }) {
+				caption.TextOptions.Trimming = Trimming.EllipsisCharacter;
+				caption.TextOptions.VAlignment = VertAlignment.Center;
+			}
+			return result;
+		}
+		static void Assign(AppearanceObject target, AppearanceObject source, AppearanceDefault defaults) {
+			target.Assign(source);
+			target.AssignDefault(defaults);
+		}
+		/// <summary>The height of the tallest header, as each header's first layout pass measures it.</summary>
+		int CalculateHeadersHeight(GraphicsCache cache, IEnumerable<SchedulerHeader> headers) {
+			int height = 0;
+			foreach (SchedulerHeader header in headers) {
+				header.Bounds = new Rectangle(0, 0, int.MaxValue / 2, 0);
+				height = Math.Max(height, header.CalculateHeaderPreliminaryLayout(cache, HeaderPainter).Size.Height);
+			}
+			return height;
+		}
+		void LayoutHeader(GraphicsCache cache, SchedulerHeader header, Rectangle bounds) {
+			header.Bounds = bounds;
+			header.AnchorBounds = bounds;
+			SchedulerHeaderPreliminaryLayoutResult preliminaryResult = header.CalculateHeaderPreliminaryLayout(cache, HeaderPainter);
+			header.CalcLayout(cache, preliminaryResult);
+		}
+		#endregion
+		#region Cells
+		/// <summary>A cell in its resource's colours (work-time cells light), with borders at its right and bottom.</summary>
+		void InitializeCell(TimeCell cell, SchedulerColorSchema schema) {
+			cell.Appearance.BackColor = cell.IsWorkTime ? schema.CellLight : schema.Cell;
+			cell.Appearance.BorderColor = cell.IsWorkTime ? schema.CellLightBorderDark : schema.CellBorderDark;
+			cell.SelectionAppearance.BackColor = SystemColors.Highlight;
+			cell.SelectionAppearance.BorderColor = schema.CellBorderDark;
+			cell.HasRightBorder = true;
+			cell.HasBottomBorder = true;
+			cell.CalcBorderBounds(CellPainter);
+		}
+		#endregion
+		#region Appointments
+		/// <summary>
+		/// Places the column's appointments shorter than a day by time, each overlapping group
+		/// splitting the width into as many lanes as it needs at most.
+		/// </summary>
+		void LayoutColumnAppointments(GraphicsCache cache, DayViewColumn column, AppointmentBaseCollection appointments) {
+			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, column.Interval, column.Resource)
+				.Where(x => !IsAllDayAreaAppointment(x))
+				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.End).ToList();
+			DateTime visibleStart = column.Interval.Start + FirstVisibleTime;
+			DateTime visibleEnd = column.Interval.Start + LastVisibleTime;
+			int lastGroupStart = 0;
+			DateTime groupEnd = DateTime.MinValue;
+			List<DateTime> laneEnds = new List<DateTime>();
+			int[] lanes = new int[viewInfos.Count];
+			for (int i = 0; i <= viewInfos.Count; i++) {
+				if (i == viewInfos.Count || viewInfos[i].Interval.Start >= groupEnd) {
+					PlaceGroup(column, viewInfos, lanes, lastGroupStart, i, laneEnds.Count);
+					if (i == viewInfos.Count)
+						break;
+					lastGroupStart = i;
+					laneEnds.Clear();
+				}
+				AppointmentViewInfo viewInfo = viewInfos[i];
+				int lane = laneEnds.FindIndex(end => end <= viewInfo.Interval.Start);
+				if (lane < 0) {
+					lane = laneEnds.Count;
+					laneEnds.Add(viewInfo.Interval.End);
+				}
+				else
+					laneEnds[lane] = viewInfo.Interval.End;
+				lanes[i] = lane;
+				if (viewInfo.Interval.End > groupEnd)
+					groupEnd = viewInfo.Interval.End;
+			}
+			AppointmentViewInfo above = viewInfos.Where(x => x.Interval.End <= visibleStart).OrderByDescending(x => x.Interval.Start).FirstOrDefault();
+			AppointmentViewInfo below = viewInfos.Where(x => x.Interval.Start >= visibleEnd).OrderBy(x => x.Interval.Start).FirstOrDefault();
+			Rectangle b = column.Bounds;
+			if (above != null)
+				column.MoreButtons.Add(CreateMoreButton(above, column, true, new Rectangle(b.Right - MoreButtonSize - 2, b.Top + 2, MoreButtonSize, MoreButtonSize)));
+			if (below != null)
+				column.MoreButtons.Add(CreateMoreButton(below, column, false, new Rectangle(b.Right - MoreButtonSize - 2, b.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize)));
+			foreach (AppointmentViewInfo viewInfo in viewInfos.Where(x => x.Interval.End > visibleStart && x.Interval.Start < visibleEnd)) {
+				CalculateAppointmentContent(cache, viewInfo);
+				column.AppointmentViewInfos.Add(viewInfo);
+			}
+		}
+		MoreButton CreateMoreButton(AppointmentViewInfo nearest, DayViewColumn column, bool up, Rectangle bounds) {
+			MoreButton button = new MoreButton(View.Appearance.MoreButton, View.Appearance.MoreButtonHovered);
+			button.Interval = nearest.Interval;
+			button.Resource = column.Resource;
+			button.DirectionUp = up;
+			button.Bounds = bounds;
+			button.ContentBounds = bounds;
+			return button;
+		}
+		void PlaceGroup(DayViewColumn column, List<AppointmentViewInfo> viewInfos, int[] lanes, int from, int to, int laneCount) {
+			if (laneCount == 0)
+				return;
+			Rectangle b = column.Bounds;
+			int usable = b.Width - MoreButtonSize - 4;
+			for (int i = from; i < to; i++) {
+				AppointmentViewInfo viewInfo = viewInfos[i];
+				int left = b.Left + usable * lanes[i] / laneCount;
+				int right = b.Left + usable * (lanes[i] + 1) / laneCount;
+				DateTime start = viewInfo.Interval.Start < column.Interval.Start ? column.Interval.Start : viewInfo.Interval.Start;
+				DateTime end = viewInfo.Interval.End > column.Interval.End ? column.Interval.End : viewInfo.Interval.End;
+				int top = Math.Max(TimeToY(column, start), b.Top);
+				int bottom = Math.Min(TimeToY(column, end), b.Bottom);
+				viewInfo.Bounds = new Rectangle(left, top, right - left, Math.Max(bottom - top, RowHeight / 2));
+			}
+		}
+		static bool IsAllDayAreaAppointment(AppointmentViewInfo viewInfo) {
+			return viewInfo.Appointment.AllDay || viewInfo.Interval.Duration >= TimeSpan.FromDays(1);
+		}
+		/// <summary>
+		/// The box's appearance (the view's appointment appearance, white with a blue border where
+		/// unset), its borders as the appointment painter draws them, and its subject as a text item
+		/// laid out in the content bounds.
+		/// </summary>
+		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo) {
+			viewInfo.Appearance.Assign(View.Appearance.Appointment);
+			viewInfo.Appearance.AssignDefault(new AppearanceDefault(SystemColors.WindowText, Color.White, AppointmentBorderColor, Font));
+			viewInfo.HasLeftBorder = viewInfo.HasTopBorder = viewInfo.HasRightBorder = viewInfo.HasBottomBorder = true;
+			viewInfo.CalcBorderBounds(AppointmentPainter);
+			viewInfo.InnerBounds = Rectangle.FromLTRB(viewInfo.LeftBorderBounds.Right, viewInfo.TopBorderBounds.Bottom, viewInfo.RightBorderBounds.Left, viewInfo.BottomBorderBounds.Top);
+			ViewInfoHorizontalTextItem subject = new ViewInfoHorizontalTextItem { Text = viewInfo.DisplayText };
+			subject.Appearance.Assign(viewInfo.Appearance);
+			subject.Appearance.TextOptions.WordWrap = WordWrap.Wrap;
+			subject.Appearance.TextOptions.Trimming = Trimming.EllipsisCharacter;
+			subject.ApplyLayout(subject.CalculateLayout(cache, viewInfo.CalcContentBounds(AppointmentPainter)));
+			viewInfo.Items.Add(subject);
+		}
+		/// <summary>
+		/// Lays appointments of a day or longer across the days they cover, one row each where they
+		/// overlap; returns the area's height (one empty row when there are none).
+		/// </summary>
+		int LayoutAllDayArea(GraphicsCache cache, AppointmentBaseCollection appointments, List<Resource> resources, List<TimeInterval> days, int columnsLeft, int columnsWidth, int columnCount, int top) {
+			int rows = 1;
+			for (int r = 0; r < resources.Count; r++) {
+				TimeInterval all = new TimeInterval(days[0].Start, days[days.Count - 1].End);
+				List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, all, resources[r]).Where(IsAllDayAreaAppointment).OrderBy(x => x.Interval.Start).ToList();
+				List<DateTime> rowEnds = new List<DateTime>();
+				foreach (AppointmentViewInfo viewInfo in viewInfos) {
+					int row = rowEnds.FindIndex(end => end <= viewInfo.Interval.Start);
+					if (row < 0) {
+						row = rowEnds.Count;
+						rowEnds.Add(viewInfo.Interval.End);
+					}
+					else
+						rowEnds[row] = viewInfo.Interval.End;
+					int first = days.FindIndex(d => d.End > viewInfo.Interval.Start);
+					int last = days.FindLastIndex(d => d.Start < viewInfo.Interval.End);
+					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, r * days.Count + Math.Max(first, 0));
+					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, r * days.Count + Math.Max(last, 0) + 1);
+					viewInfo.Bounds = new Rectangle(left + 2, top + 2 + row * RowHeight, right - left - 4, RowHeight - 2);
+					CalculateAppointmentContent(cache, viewInfo);
+					allDayAppointmentViewInfos.Add(viewInfo);
+				}
+				rows = Math.Max(rows, rowEnds.Count + 1);
+			}
+			return rows * RowHeight;
+		}
+		protected override IEnumerable<SelectableIntervalViewInfo> GetAppointmentLayerItems() {
+			return base.GetAppointmentLayerItems().Concat(AllDayAppointmentViewInfos);
+		}
+		#endregion
+		#region Time indicator
+		/// <summary>
+		/// Where the current client time lies within the rows in sight of a day shown (and the
+		/// options let it show), a line across that day's columns and a circle at the ruler's edge.
+		/// </summary>
+		void CalculateTimeIndicator(GraphicsCache cache) {
+			if (View.TimeIndicatorDisplayOptions.Visibility == TimeIndicatorVisibility.Never)
+				return;
+			DateTime now = TimeZoneHelper.ToClientTime(DevExpress.PeldaTia.Native.DateTimeHelper.Now);
+			List<DayViewColumn> columns = CellContainers.OfType<DayViewColumn>().Where(c => c.Interval.Start.Date == now.Date).ToList();
+			if (columns.Count == 0 || now.TimeOfDay < FirstVisibleTime || now.TimeOfDay >= LastVisibleTime)
+				return;
+			int y = TimeToY(columns[0], now);
+			TimeIndicatorViewInfo indicator = new TimeIndicatorViewInfo();
+			foreach (DayViewColumn column in columns) {
+				HorisontalTimeIndicatorItem line = new HorisontalTimeIndicatorItem(2);
+				line.Bounds = line.CalculateBounds(column.Bounds, y, cache);
+				indicator.Items.Add(line);
+			}
+			HorizontalTimeIndicatorCircleItem circle = new HorizontalTimeIndicatorCircleItem();
+			circle.Bounds = circle.CalculateBounds(TimeRulerBounds, y);
+			indicator.Items.Add(circle);
+			indicator.Bounds = new Rectangle(TimeRulerBounds.Left, y - 3, columns.Max(c => c.Bounds.Right) - TimeRulerBounds.Left, 6);
+			TimeIndicator = indicator;
+		}
+		#endregion
+		#region Painting
+		/// <summary>
+		/// Headers, then the time cells and the ruler, the all-day area, the appointments (all-day
+		/// ones, then those of each column, selected ones over the rest), the more buttons and, over
+		/// or under the appointments as the options say, the time indicator.
+		/// </summary>
+		public override void Paint(GraphicsCache cache) {
+			ISupportCustomDraw customDraw = CustomDrawProvider;
+			HeaderPainter.DrawHeaders(cache, ResourceHeaders, customDraw);
+			HeaderPainter.DrawHeaders(cache, DateHeaders, customDraw);
+			foreach (SchedulerViewCellContainer container in CellContainers)
+				CellPainter.DrawCells(cache, container.Cells, customDraw);
+			PaintTimeRuler(cache);
+			if (!AllDayAreaBounds.IsEmpty) {
+				cache.FillRectangle(SystemColors.ControlLight, AllDayAreaBounds);
+				cache.DrawRectangle(SystemColors.ControlDark, AllDayAreaBounds);
+			}
+			bool indicatorOverAppointments = View.TimeIndicatorDisplayOptions.ShowOverAppointment;
+			if (!indicatorOverAppointments)
+				PaintTimeIndicator(cache, customDraw);
+			AppointmentPainter.DrawAppointmentsWithoutScrolling(cache, AllDayAppointmentViewInfos, customDraw);
+			AppointmentPainter.DrawAppointments(cache, this);
+			foreach (SchedulerViewCellContainer container in CellContainers)
+				foreach (MoreButton button in container.MoreButtons)
+					MoreButtonPainter.Draw(cache, button);
+			if (indicatorOverAppointments)
+				PaintTimeIndicator(cache, customDraw);
+		}
+		void PaintTimeIndicator(GraphicsCache cache, ISupportCustomDraw customDraw) {
+			if (TimeIndicator != null)
+				TimeIndicatorPainter.Draw(cache, TimeIndicator, customDraw);
+		}
+		protected override void PaintTimeRuler(GraphicsCache cache) {
+			cache.FillRectangle(SystemColors.Control, TimeRulerBounds);
+			int rows = TimeRulerBounds.Height / RowHeight;
+			for (int i = 0; i < rows; i++) {
+				TimeSpan time = FirstVisibleTime + TimeSpan.FromTicks(View.TimeScale.Ticks * i);
+				Rectangle row = new Rectangle(TimeRulerBounds.Left, TimeRulerBounds.Top + i * RowHeight, TimeRulerWidth - 4, RowHeight);
+				if (time.Minutes == 0 || View.TimeScale >= TimeSpan.FromHours(1))
+					DrawText(cache, DateTime.Today.Add(time).ToString("t", View.Control.Culture), View.Appearance.HeaderCaption, row, StringAlignment.Far);
+				cache.DrawLine(cache.GetPen(SystemColors.ControlDark), new Point(row.Right - 12, row.Top), new Point(row.Right + 4, row.Top));
+			}
+		}
+		#endregion
+	}
+	#endregion
+}
