@@ -49,7 +49,7 @@ namespace CalvoMex.Data
 
         public static DataTypeValue ConvertToDataType(object value, DataType convertType) {
 			TypeCode convertTypeCode;
-            if (convertType.TryToTypeCode(out convertTypeCode) && value is IConvertible) {
+            if (convertType.TryToTypeCode(out convertTypeCode) && Enum.IsDefined(typeof(TypeCode), convertTypeCode) && value is IConvertible) {
                 return new DataTypeValue(convertType, Convert.ChangeType(value, convertTypeCode));
             }
             else {
