@@ -57,6 +57,7 @@ namespace Tests.PeldaTia {
 			Host(storage, SchedulerViewType.Month, Day.AddDays(2), SchedulerGroupType.None, scheduler => {
 				Assert.Same(scheduler.MonthView, scheduler.ActiveView);
 				SchedulerViewCellContainerCollection weeks = scheduler.MonthView.ViewInfo.CellContainers;
+				Assert.Equal(Days(Day, 7).Select(d => d.DayOfWeek), scheduler.MonthView.ViewInfo.DateHeaders.Cast<DayOfWeekHeader>().Select(h => h.DayOfWeek));
 				Assert.Equal(Enumerable.Range(0, 5).Select(w => Day.AddDays(7 * w)), weeks.Select(w => w.Interval.Start));
 				Assert.Equal(Days(Day, 7).Select(d => new TimeInterval(d, TimeSpan.FromDays(1))), weeks[0].Cells.Select(c => c.Interval));
 				Assert.Equal(new[] { "Door gap audit" }, Held(weeks[0], 1));

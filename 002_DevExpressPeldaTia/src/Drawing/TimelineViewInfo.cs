@@ -42,7 +42,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					int left = TimeToX(lefts, start), right = TimeToX(lefts, end);
 					if (right <= left || !scale.IsDateVisible(start))
 						continue;
-					SchedulerHeader header = new SchedulerHeader(new TimeInterval(start, end), resources[0], scale.FormatCaption(start, end));
+					SchedulerHeader header = new TimeScaleHeader(scale, new TimeInterval(start, end), resources[0]);
 					header.Bounds = new Rectangle(left, top, right - left, HeaderHeight);
 					DateHeaders.Add(header);
 				}
@@ -92,6 +92,15 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			return lefts[VisibleIntervals.Count];
 		}
+	}
+	#endregion
+	#region TimeScaleHeader
+	/// <summary>The header over one interval of a time scale, in the timeline's header row of that scale.</summary>
+	public class TimeScaleHeader : SchedulerHeader, DevExpress.PeldaTia.Services.Internal.ITimeScaleHeaderCaptionServiceObject {
+		public TimeScaleHeader(TimeScale scale, TimeInterval interval, Resource resource) : base(interval, resource, scale.FormatCaption(interval.Start, interval.End)) {
+			Scale = scale;
+		}
+		public TimeScale Scale { get; private set; }
 	}
 	#endregion
 	#region GanttViewInfo

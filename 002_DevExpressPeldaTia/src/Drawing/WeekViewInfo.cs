@@ -67,7 +67,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			for (int r = 0; r < resources.Count; r++) {
 				for (int d = 0; d < 7; d++) {
 					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
-					SchedulerHeader header = new SchedulerHeader(days[d], resources[r], days[d].Start.ToString("dddd", View.Control.Culture));
+					SchedulerHeader header = new DayOfWeekHeader(null, days[d].Start.DayOfWeek) { Interval = days[d], Resource = resources[r], Caption = View.Control.Culture.DateTimeFormat.GetDayName(days[d].Start.DayOfWeek) };
 					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1) - left, HeaderHeight);
 					DateHeaders.Add(header);
 				}
