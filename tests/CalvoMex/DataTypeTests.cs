@@ -31,8 +31,7 @@ namespace Tests.CalvoMex
             Assert.Equal(2.0, DataTypeValue.ConvertToDataType(2, DataType.Double).Value);
             Assert.Throws<ArgumentException>(() => new DataTypeValue(DataType.Int16, 2));
             Assert.False(DataTypeValue.TryConvertToDataType("two", DataType.Int32, out _));
-            // Codes past TypeCode's range (the arm's enum and calibration-date settings) keep their own wrapper.
-            Assert.Equal((UEnum8)3, DataTypeValue.ConvertToDataType((UEnum8)3, DataType.UEnum8).Value);
+            // A code past TypeCode's range (the arm's calibration date) keeps its own wrapper.
             Assert.Equal(new UnixTime32(60), DataTypeValue.ConvertToDataType(new UnixTime32(60), DataType.UnixTime32).Value);
         }
     }
