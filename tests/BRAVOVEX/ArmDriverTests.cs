@@ -33,7 +33,7 @@ namespace Tests.BRAVOVEX
         /// connects it and InitialConfigureDevice makes it ready. The connection starts behind the licence check
         /// (the program's checker refuses without a dongle).
         /// </summary>
-        private static async Task<Arm> ConnectedArm(SimulatedEZDevice simulator)
+        internal static async Task<Arm> ConnectedArm(SimulatedEZDevice simulator)
         {
             Environment.SetEnvironmentVariable(InTheHand.Net.Sockets.BluetoothClient.DevicesSetting, $"SealScan 1357=00EE00001357@{simulator.Address}");
             var arm = new Arm { ScanConnect = new Connect() };

@@ -4,8 +4,13 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading.Tasks;
 using BRAVOVEX;
 using BRAVOVEX.TCP;
+using CalvoMex.EZAnything;
+using CalvoMex.EZAnything.Data;
+using CalvoMex.EZAnything.Data.DynamicSettings;
+using EZDeviceSimulator;
 using SealScan.Models;
 using Xunit;
 using Measurement = CalvoMex.EZAnything.Data.Models.Measurement;
@@ -89,6 +94,38 @@ namespace Tests.SealScan
             {
                 Directory.Delete(folder, true);
                 foreach (var stray in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(folder) + "*")) File.Delete(stray);
+            }
+        }
+
+        [Fact]
+        public void CalibrationTabSavesTheCalibrationToTheArm() => global::Tests.Audit.AuditDomain.Run(typeof(MainViewModelTests), nameof(SaveToDevice));
+
+        /// <summary>Save To Device: the view model writes the calibration into the arm's factory settings, then the arm saves them to flash.</summary>
+        private static void SaveToDevice() => SaveToDeviceAsync().GetAwaiter().GetResult();
+
+        private static async Task SaveToDeviceAsync()
+        {
+            // Arm firmware 23 on has the calibration among its factory settings.
+            using (var simulator = new SimulatedEZDevice('C', 1357, 23))
+            {
+                var vm = ViewModel();
+                vm.Arm = await global::Tests.BRAVOVEX.ArmDriverTests.ConnectedArm(simulator);
+                vm.ArmCalculations = new ArmCalculations { D0 = 81.5, D1 = 301.25, D2 = 249.5, DL1 = 2.5, DL2 = 79.75, DT1 = 0.5, DT2 = 80.25, B0 = 0.125 };
+                vm.ArmCalculations.O2Deg = -0.75;
+                try
+                {
+                    Assert.True(vm.SaveCalibrationDataToDevice());
+                    await vm.Arm.ScanConnect.SaveToFlashAsync(vm.Arm.SimpleDevice, SaveToFlashOption.SaveAll);
+                }
+                finally
+                {
+                    vm.Arm.ScanConnect.Select(vm.Arm.SimpleDevice).DisconnectFromDevice(true);
+                }
+
+                Assert.Equal((byte)SaveToFlashOption.SaveAll, simulator.SavedToFlash);
+                object Stored(ushort key) => simulator.FactorySettings[(DynamicSettingInfo.Key)key].Value;
+                Assert.Equal(new object[] { 81.5f, 301.25f, 249.5f, 2.5f, 79.75f, 0.5f, 80.25f, -0.75f, 0.125f },
+                             new ushort[] { 1507, 1508, 1509, 1510, 1511, 1512, 1513, 1515, 1518 }.Select(Stored));
             }
         }
 
