@@ -198,8 +198,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		#endregion
 		#region Appointments
 		/// <summary>
-		/// Places the column's appointments shorter than a day by time, each overlapping group
-		/// splitting the width into as many lanes as it needs at most.
+		/// Lays the column's appointments shorter than a day down its time cells through the day
+		/// view's intermediate calculator: each takes the first lane free over the cells it covers
+		/// and widens into the lanes to its right that stay free; one covering at most two cells
+		/// fills them (Auto snapping), a longer one starts and ends where its times fall within its
+		/// cells. A side whose time lies past the cells in sight has no border. Appointments out of
+		/// sight get a more button at the top or bottom.
 		/// </summary>
 		void LayoutColumnAppointments(GraphicsCache cache, DayViewColumn column, AppointmentBaseCollection appointments) {
 			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, column.Interval, column.Resource)
@@ -207,30 +211,6 @@ namespace DevExpress.PeldaTia.Drawing {
 				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.End).ToList();
 			DateTime visibleStart = column.Interval.Start + FirstVisibleTime;
 			DateTime visibleEnd = column.Interval.Start + LastVisibleTime;
-			int lastGroupStart = 0;
-			DateTime groupEnd = DateTime.MinValue;
-			List<DateTime> laneEnds = new List<DateTime>();
-			int[] lanes = new int[viewInfos.Count];
-			for (int i = 0; i <= viewInfos.Count; i++) {
-				if (i == viewInfos.Count || viewInfos[i].Interval.Start >= groupEnd) {
-					PlaceGroup(column, viewInfos, lanes, lastGroupStart, i, laneEnds.Count);
-					if (i == viewInfos.Count)
-						break;
-					lastGroupStart = i;
-					laneEnds.Clear();
-				}
-				AppointmentViewInfo viewInfo = viewInfos[i];
-				int lane = laneEnds.FindIndex(end => end <= viewInfo.Interval.Start);
-				if (lane < 0) {
-					lane = laneEnds.Count;
-					laneEnds.Add(viewInfo.Interval.End);
-				}
-				else
-					laneEnds[lane] = viewInfo.Interval.End;
-				lanes[i] = lane;
-				if (viewInfo.Interval.End > groupEnd)
-					groupEnd = viewInfo.Interval.End;
-			}
 			AppointmentViewInfo above = viewInfos.Where(x => x.Interval.End <= visibleStart).OrderByDescending(x => x.Interval.Start).FirstOrDefault();
 			AppointmentViewInfo below = viewInfos.Where(x => x.Interval.Start >= visibleEnd).OrderBy(x => x.Interval.Start).FirstOrDefault();
 			Rectangle b = column.Bounds;
@@ -238,10 +218,47 @@ namespace DevExpress.PeldaTia.Drawing {
 				column.MoreButtons.Add(CreateMoreButton(above, column, true, new Rectangle(b.Right - MoreButtonSize - 2, b.Top + 2, MoreButtonSize, MoreButtonSize)));
 			if (below != null)
 				column.MoreButtons.Add(CreateMoreButton(below, column, false, new Rectangle(b.Right - MoreButtonSize - 2, b.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize)));
-			foreach (AppointmentViewInfo viewInfo in viewInfos.Where(x => x.Interval.End > visibleStart && x.Interval.Start < visibleEnd)) {
+			List<AppointmentViewInfo> inSight = viewInfos.Where(x => x.Interval.End > visibleStart && x.Interval.Start < visibleEnd).ToList();
+			if (inSight.Count == 0 || column.Cells.Count == 0)
+				return;
+			VisuallyContinuousCellsInfo cellsInfo = new VisuallyContinuousCellsInfo(column);
+			VerticalAppointmentIntermediateLayoutCalculator intermediateCalculator = new VerticalAppointmentIntermediateLayoutCalculator(new TimeScaleFixedInterval(View.TimeScale), AppointmentSnapToCellsMode.Auto, TimeZoneHelper, false);
+			DayViewAppointmentIntermediateViewInfosCalculator calculator = new DayViewAppointmentIntermediateViewInfosCalculator(AppointmentSnapToCellsMode.Auto, 0, 0, intermediateCalculator, System.Threading.CancellationToken.None);
+			AppointmentIntermediateViewInfoCollection result = (AppointmentIntermediateViewInfoCollection)intermediateCalculator.CreateIntermediateViewInfoCollection(column.Resource, column.Interval);
+			calculator.CalculateAppointmentIntermediateViewInfos(res => {
+				AppointmentBaseCollection cellAppointments = new AppointmentBaseCollection();
+				foreach (AppointmentViewInfo viewInfo in inSight)
+					if (viewInfo.Interval.IntersectsWithExcludingBounds(res.Interval) || (viewInfo.Interval.Duration == TimeSpan.Zero && res.Interval.Contains(viewInfo.Interval.Start)))
+						cellAppointments.Add(viewInfo.Appointment);
+				return cellAppointments;
+			}, cellsInfo, result, int.MaxValue, false);
+			foreach (AppointmentIntermediateViewInfo info in result) {
+				AppointmentViewInfo viewInfo = (AppointmentViewInfo)info.ViewInfo;
+				viewInfo.Resource = column.Resource;
+				viewInfo.ScrollContainer = column;
+				viewInfo.Bounds = CalculateAppointmentBounds(column, info);
+				viewInfo.HasLeftBorder = viewInfo.HasRightBorder = true;
+				viewInfo.HasTopBorder = info.HasStartBorder;
+				viewInfo.HasBottomBorder = info.HasEndBorder;
 				CalculateAppointmentContent(cache, viewInfo);
 				column.AppointmentViewInfos.Add(viewInfo);
 			}
+		}
+		/// <summary>
+		/// Across: the lanes from the first to the last position the appointment takes, of the
+		/// group's lanes, within the column less room for the more buttons. Down: from its start
+		/// offset within its first cell to its end offset within its last.
+		/// </summary>
+		Rectangle CalculateAppointmentBounds(DayViewColumn column, AppointmentIntermediateViewInfo info) {
+			Rectangle b = column.Bounds;
+			int usable = b.Width - MoreButtonSize - 4;
+			int lanes = info.MaxIndexInGroup + 1;
+			int left = b.Left + usable * info.FirstIndexPosition / lanes;
+			int right = b.Left + usable * (info.LastIndexPosition + 1) / lanes;
+			Rectangle first = column.Cells[info.FirstCellIndex].Bounds, last = column.Cells[info.LastCellIndex].Bounds;
+			int top = first.Top + (int)Math.Round(first.Height * info.StartRelativeOffset);
+			int bottom = last.Bottom - (int)Math.Round(last.Height * info.EndRelativeOffset);
+			return Rectangle.FromLTRB(left, top, right, Math.Max(bottom, top + RowHeight / 2));
 		}
 		MoreButton CreateMoreButton(AppointmentViewInfo nearest, DayViewColumn column, bool up, Rectangle bounds) {
 			MoreButton button = new MoreButton(View.Appearance.MoreButton, View.Appearance.MoreButtonHovered);
@@ -251,22 +268,6 @@ namespace DevExpress.PeldaTia.Drawing {
 			button.Bounds = bounds;
 			button.ContentBounds = bounds;
 			return button;
-		}
-		void PlaceGroup(DayViewColumn column, List<AppointmentViewInfo> viewInfos, int[] lanes, int from, int to, int laneCount) {
-			if (laneCount == 0)
-				return;
-			Rectangle b = column.Bounds;
-			int usable = b.Width - MoreButtonSize - 4;
-			for (int i = from; i < to; i++) {
-				AppointmentViewInfo viewInfo = viewInfos[i];
-				int left = b.Left + usable * lanes[i] / laneCount;
-				int right = b.Left + usable * (lanes[i] + 1) / laneCount;
-				DateTime start = viewInfo.Interval.Start < column.Interval.Start ? column.Interval.Start : viewInfo.Interval.Start;
-				DateTime end = viewInfo.Interval.End > column.Interval.End ? column.Interval.End : viewInfo.Interval.End;
-				int top = Math.Max(TimeToY(column, start), b.Top);
-				int bottom = Math.Min(TimeToY(column, end), b.Bottom);
-				viewInfo.Bounds = new Rectangle(left, top, right - left, Math.Max(bottom - top, RowHeight / 2));
-			}
 		}
 		static bool IsAllDayAreaAppointment(AppointmentViewInfo viewInfo) {
 			return viewInfo.Appointment.AllDay || viewInfo.Interval.Duration >= TimeSpan.FromDays(1);
@@ -279,7 +280,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo) {
 			viewInfo.Appearance.Assign(View.Appearance.Appointment);
 			viewInfo.Appearance.AssignDefault(new AppearanceDefault(SystemColors.WindowText, Color.White, AppointmentBorderColor, Font));
-			viewInfo.HasLeftBorder = viewInfo.HasTopBorder = viewInfo.HasRightBorder = viewInfo.HasBottomBorder = true;
 			viewInfo.CalcBorderBounds(AppointmentPainter);
 			viewInfo.InnerBounds = Rectangle.FromLTRB(viewInfo.LeftBorderBounds.Right, viewInfo.TopBorderBounds.Bottom, viewInfo.RightBorderBounds.Left, viewInfo.BottomBorderBounds.Top);
 			ViewInfoHorizontalTextItem subject = new ViewInfoHorizontalTextItem { Text = viewInfo.DisplayText };
@@ -312,6 +312,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, r * days.Count + Math.Max(first, 0));
 					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, r * days.Count + Math.Max(last, 0) + 1);
 					viewInfo.Bounds = new Rectangle(left + 2, top + 2 + row * RowHeight, right - left - 4, RowHeight - 2);
+					viewInfo.HasLeftBorder = viewInfo.HasTopBorder = viewInfo.HasRightBorder = viewInfo.HasBottomBorder = true;
 					CalculateAppointmentContent(cache, viewInfo);
 					allDayAppointmentViewInfos.Add(viewInfo);
 				}

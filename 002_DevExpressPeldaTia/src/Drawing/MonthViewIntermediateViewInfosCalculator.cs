@@ -45,12 +45,12 @@ namespace DevExpress.PeldaTia.Drawing {
 				foreach (Appointment appointment in appointments) {
 					if (token.IsCancellationRequested)
 						return;
-					// Appointments starting before the end of the previous resource interval are
-					// skipped here.
-					if (appointment.Start < minResourceStart)
-						continue;
 					// Passing the last first-cell index lets the cell search resume from there.
 					AppointmentIntermediateViewInfo viewInfo = CalculateIntermediateViewInfo(appointment, cellsInfo, firstCellIndex);
+					// Appointments starting (in client time, as the cells are) before the end of
+					// the previous resource interval are skipped here.
+					if (viewInfo.AppointmentInterval.Start < minResourceStart)
+						continue;
 					TimeInterval appointmentInterval = viewInfo.Interval;
 					firstCellIndex = viewInfo.FirstCellIndex;
 					// A new group begins once an appointment starts after the running maximum end,
@@ -106,8 +106,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			result.EndRelativeOffset = (float)(1.0 - endOffset);
 			// A side gets a border only when the appointment does not continue past the computed
 			// interval.
-			result.HasStartBorder = appointment.Start >= interval.Start;
-			result.HasEndBorder = appointment.End <= interval.End;
+			result.HasStartBorder = appointmentInterval.Start >= interval.Start;
+			result.HasEndBorder = appointmentInterval.End <= interval.End;
 			return result;
 		}
 		/// <summary>
@@ -122,8 +122,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			TimeInterval cellsInterval = new TimeInterval(firstInterval.Start, lastInterval.End);
 			if (ShouldSnapToCells(intermediateViewInfo))
 				return cellsInterval;
-			Appointment appointment = intermediateViewInfo.Appointment;
-			TimeInterval initialInterval = new TimeInterval(appointment.Start, appointment.End);
+			TimeInterval initialInterval = intermediateViewInfo.AppointmentInterval.Clone();
 			TimeInterval resultInterval = initialInterval.Intersect(cellsInterval);
 			startOffset = CalculateOffset(resultInterval.Start, firstInterval);
 			endOffset = CalculateOffset(resultInterval.End, lastInterval);
