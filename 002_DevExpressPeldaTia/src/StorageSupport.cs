@@ -193,6 +193,7 @@ namespace DevExpress.PeldaTia.Native {
 	/// <summary>Date and time helpers of the scheduler.</summary>
 	public static class DateTimeHelper {
 		public static DateTime Now { get { return DateTime.Now; } }
+		public static DateTime Today { get { return DateTime.Today; } }
 		public static DateTime Min(DateTime value1, DateTime value2) { return value1 < value2 ? value1 : value2; }
 		public static DateTime Max(DateTime value1, DateTime value2) { return value1 > value2 ? value1 : value2; }
 		public static TimeSpan Min(TimeSpan value1, TimeSpan value2) { return value1 < value2 ? value1 : value2; }

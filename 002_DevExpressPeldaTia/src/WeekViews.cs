@@ -53,6 +53,16 @@ namespace DevExpress.PeldaTia {
 		public new MonthViewAppearance Appearance { get { return (MonthViewAppearance)base.Appearance; } }
 		[DefaultValue(5)]
 		public override int WeekCount { get { return base.WeekCount; } set { base.WeekCount = value; } }
+		TimeCellHighlightMode timeCellHighlightMode = TimeCellHighlightMode.OddWeeks;
+		/// <summary>Which day cells are shaded: those of odd months (OddWeeks), past days, or none.</summary>
+		[DefaultValue(TimeCellHighlightMode.OddWeeks)]
+		public TimeCellHighlightMode TimeCellHighlightMode {
+			get { return timeCellHighlightMode; }
+			set {
+				timeCellHighlightMode = value;
+				InnerView.Control.RaiseChanged();
+			}
+		}
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerMonthView(this, new MonthViewProperties());
 		}

@@ -18,7 +18,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				if (TimeCellHighlightMode == TimeCellHighlightMode.OddWeeks)
 					return Date.Month % 2 != 0;
 				// Any other mode shades only days before today, so today's cell stays light.
-				return TimeCellHighlightMode == TimeCellHighlightMode.Past && Date < DateTimeHelper.Today;
+				return TimeCellHighlightMode == TimeCellHighlightMode.PastDays && Date < DateTimeHelper.Today;
 			}
 		}
 		protected internal override Color CalculateAppearanceBackColor(SchedulerColorSchema colorSchema) {

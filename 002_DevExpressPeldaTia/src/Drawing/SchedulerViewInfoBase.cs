@@ -51,6 +51,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The cell's colours (back and border) when it is not selected, and when it is.</summary>
 		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
 		public AppearanceObject SelectionAppearance { get { return selectionAppearance; } set { selectionAppearance = value; } }
+		/// <summary>The colour the cell is filled with: the schema's CellLight unless the cell says otherwise.</summary>
+		protected internal virtual Color CalculateAppearanceBackColor(SchedulerColorSchema colorSchema) {
+			return colorSchema.CellLight;
+		}
+		protected internal virtual Color CalculateAppearanceBorderColor(SchedulerColorSchema colorSchema) {
+			return colorSchema.CellBorderDark;
+		}
 	}
 	#endregion
 	#region TimeCell
@@ -62,6 +69,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
 		public bool IsWorkTime { get; set; }
+		protected internal override Color CalculateAppearanceBackColor(SchedulerColorSchema colorSchema) {
+			return IsWorkTime ? colorSchema.CellLight : colorSchema.Cell;
+		}
 		/// <summary>Whether the cell ends at a full hour (its bottom border is drawn solid).</summary>
 		public bool EndOfHour { get { return Interval.End.TimeOfDay.Ticks % TimeSpan.TicksPerHour == 0; } }
 	}
@@ -263,9 +273,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			foreach (SchedulerViewCellContainer container in CellContainers) {
 				foreach (SchedulerViewCellBase cell in container.Cells) {
 					SchedulerColorSchema schema = cell.ColorSchema ?? View.Control.BaseColorScheme;
-					TimeCell timeCell = cell as TimeCell;
-					cache.FillRectangle(timeCell == null || timeCell.IsWorkTime ? schema.CellLight : schema.Cell, cell.Bounds);
-					cache.DrawRectangle(schema.CellBorderDark, cell.Bounds);
+					cache.FillRectangle(cell.CalculateAppearanceBackColor(schema), cell.Bounds);
+					cache.DrawRectangle(cell.CalculateAppearanceBorderColor(schema), cell.Bounds);
 				}
 			}
 			PaintTimeRuler(cache);

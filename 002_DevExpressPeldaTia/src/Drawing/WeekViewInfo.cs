@@ -7,22 +7,38 @@ using DevExpress.Utils.Drawing;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region SingleWeekCellBase
-	/// <summary>A day cell of a week: its date caption is drawn in a strip at its top, appointments below it.</summary>
+	/// <summary>
+	/// A day cell of a week: a header strip at its top shows its date (Header, made by
+	/// CreateHeaderInstance with the cell header appearances), appointments go below it.
+	/// </summary>
 	public abstract class SingleWeekCellBase : SchedulerViewCellBase {
-		protected SingleWeekCellBase(TimeInterval interval, Resource resource) : base(interval, resource) {
+		readonly DayHeader header;
+		protected SingleWeekCellBase(BaseHeaderAppearanceContainer headerAppearance, bool enhancedBorderCalculation) {
+			header = CreateHeaderInstance(headerAppearance, enhancedBorderCalculation);
 		}
+		public DayHeader Header { get { return header; } }
 		public DateTime Date { get { return Interval.Start.Date; } }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
-		/// <summary>The strip at the top of the cell that shows its date.</summary>
-		public Rectangle HeaderBounds { get; set; }
+		public override TimeInterval Interval {
+			get { return base.Interval; }
+			set {
+				base.Interval = value;
+				header.Interval = value;
+			}
+		}
+		/// <summary>The strip at the top of the cell that shows its date: the header's bounds.</summary>
+		public Rectangle HeaderBounds { get { return header.Bounds; } set { header.Bounds = value; } }
 		/// <summary>Where the cell's appointments go: below the date strip.</summary>
 		public Rectangle ContentBounds { get { return Rectangle.FromLTRB(Bounds.Left, HeaderBounds.Bottom, Bounds.Right, Bounds.Bottom); } }
+		protected internal virtual DayHeader CreateHeaderInstance(BaseHeaderAppearance appearance, bool enhancedBorderCalculation) {
+			return new DayHeader(appearance);
+		}
 	}
 	#endregion
 	#region HorizontalSingleWeekCell
 	/// <summary>A day cell of a week laid out as a row of days.</summary>
 	public class HorizontalSingleWeekCell : SingleWeekCellBase {
-		public HorizontalSingleWeekCell(TimeInterval interval, Resource resource) : base(interval, resource) {
+		public HorizontalSingleWeekCell(BaseHeaderAppearanceContainer headerAppearance, bool enhancedBorderCalculation) : base(headerAppearance, enhancedBorderCalculation) {
 		}
 	}
 	#endregion
@@ -76,6 +92,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			int height = Math.Max(weekCount, bounds.Bottom - top);
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 			TimeScale dayScale = new TimeScaleDay();
+			BaseHeaderAppearanceContainer headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
 			for (int r = 0; r < resources.Count; r++) {
 				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
 				for (int w = 0; w < weekCount; w++) {
@@ -86,9 +103,13 @@ namespace DevExpress.PeldaTia.Drawing {
 					week.Bounds = Rectangle.FromLTRB(weekLeft, weekTop, ColumnLeft(bounds.Left, width, columnCount, (r + 1) * 7), weekBottom);
 					for (int d = 0; d < 7; d++) {
 						int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
-						HorizontalSingleWeekCell cell = new HorizontalSingleWeekCell(days[w * 7 + d], resources[r]);
+						HorizontalSingleWeekCell cell = CreateCell(headerAppearance);
+						cell.Interval = days[w * 7 + d];
+						cell.Resource = resources[r];
 						cell.Bounds = Rectangle.FromLTRB(left, weekTop, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1), weekBottom);
 						cell.HeaderBounds = new Rectangle(cell.Bounds.Left, cell.Bounds.Top, cell.Bounds.Width, Math.Min(CellHeaderHeight, cell.Bounds.Height));
+						cell.Header.Resource = resources[r];
+						cell.Header.Caption = cell.Date.Day == 1 || w == 0 && d == 0 ? cell.Date.ToString("MMM d", View.Control.Culture) : cell.Date.Day.ToString(View.Control.Culture);
 						cell.ColorSchema = schema;
 						week.Cells.Add(cell);
 					}
@@ -96,6 +117,18 @@ namespace DevExpress.PeldaTia.Drawing {
 					CellContainers.Add(week);
 				}
 			}
+		}
+		/// <summary>How the month view shades its cells; the week view does not.</summary>
+		internal virtual TimeCellHighlightMode TimeCellHighlightMode {
+			get {
+				MonthView monthView = View as MonthView;
+				return monthView != null ? monthView.TimeCellHighlightMode : TimeCellHighlightMode.None;
+			}
+		}
+		HorizontalSingleWeekCell CreateCell(BaseHeaderAppearanceContainer headerAppearance) {
+			if (View is MonthView)
+				return new MonthSingleWeekCell(headerAppearance, false, TimeCellHighlightMode);
+			return new HorizontalSingleWeekCell(headerAppearance, false);
 		}
 		bool IsGroupedByResource(List<Resource> resources) {
 			return View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
@@ -107,8 +140,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			base.Paint(cache);
 			foreach (SchedulerViewCellContainer week in CellContainers)
 				foreach (SingleWeekCellBase cell in week.Cells.OfType<SingleWeekCellBase>()) {
-					string caption = cell.Date.Day == 1 || cell == week.Cells[0] && week == CellContainers[0] ? cell.Date.ToString("MMM d", View.Control.Culture) : cell.Date.Day.ToString(View.Control.Culture);
-					DrawText(cache, caption, View.Appearance.HeaderCaption, cell.HeaderBounds, StringAlignment.Far);
+					DrawText(cache, cell.Header.Caption, View.Appearance.HeaderCaption, cell.HeaderBounds, StringAlignment.Far);
 				}
 		}
 	}
