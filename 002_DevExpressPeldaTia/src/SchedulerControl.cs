@@ -110,10 +110,12 @@ namespace DevExpress.PeldaTia {
 		public void RefreshLayout() {
 			if (layoutValid)
 				return;
+			UpdateActiveViewControls();
 			ActiveView.ViewInfo.CalcLayout(ViewBounds);
 			layoutValid = true;
 		}
 		void IInnerSchedulerControlOwner.OnInnerControlChanged() {
+			UpdateActiveViewControls();
 			layoutValid = false;
 			Invalidate();
 		}

@@ -15,6 +15,7 @@ namespace DevExpress.PeldaTia {
 		string menuCaption;
 		AppointmentDisplayOptions appointmentDisplayOptions;
 		ViewBaseHtmlTemplates htmlTemplates;
+		ViewFactoryHelper factoryHelper;
 		SchedulerViewStatusDisplayType statusDisplayType = SchedulerViewStatusDisplayType.StatusLine;
 		[Browsable(false)]
 		public virtual SchedulerMenuItemId MenuItemId { get { return SchedulerMenuItemId.None; } }
@@ -69,6 +70,19 @@ namespace DevExpress.PeldaTia {
 		protected internal virtual ViewDateTimeScrollController CreateDateTimeScrollController() {
 			return new ViewDateTimeScrollController(this);
 		}
+		/// <summary>What the view lays itself out with; views that lay out by themselves have none.</summary>
+		protected internal virtual ViewFactoryHelper CreateFactoryHelper() {
+			return null;
+		}
+		internal ViewFactoryHelper FactoryHelper {
+			get {
+				if (factoryHelper == null)
+					factoryHelper = CreateFactoryHelper();
+				return factoryHelper;
+			}
+		}
+		/// <summary>The first resource shown; views here show their resources from the first on.</summary>
+		protected internal virtual int ActualFirstVisibleResourceIndex { get { return 0; } }
 		protected internal virtual void InitializeViewInfo(SchedulerViewInfoBase viewInfo) {
 		}
 		protected internal virtual double ConstrainScrollValue(double value) {
@@ -100,6 +114,13 @@ namespace DevExpress.PeldaTia {
 		/// <summary>Whether text rows cut by the bottom of their area are drawn.</summary>
 		protected internal virtual bool GetAllowPartiallyVisibleTextRows() {
 			return false;
+		}
+		/// <summary>Drops the layout, to be made anew when next asked for.</summary>
+		internal void ResetViewInfo() {
+			if (viewInfo == null)
+				return;
+			viewInfo.Dispose();
+			viewInfo = null;
 		}
 		protected internal void RaiseCustomDraw(object sender, CustomDrawObjectEventArgs e) {
 			if (CustomDraw != null)

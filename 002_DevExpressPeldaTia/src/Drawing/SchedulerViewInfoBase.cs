@@ -94,6 +94,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerViewCellBaseCollection Cells { get { return cells; } }
 		public AppointmentViewInfoCollection AppointmentViewInfos { get { return appointmentViewInfos; } }
 		public MoreButtonCollection MoreButtons { get { return moreButtons; } }
+		/// <summary>Which sides of the container have a border drawn.</summary>
+		public bool HasLeftBorder { get; set; }
+		public bool HasTopBorder { get; set; }
+		public bool HasRightBorder { get; set; }
+		public bool HasBottomBorder { get; set; }
 	}
 	#endregion
 	#region DayViewColumn
@@ -176,7 +181,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// The laid-out state of a view: cell containers, headers, appointment boxes and more buttons,
 	/// in control client coordinates, and their painting.
 	/// </summary>
-	public abstract class SchedulerViewInfoBase {
+	public abstract partial class SchedulerViewInfoBase {
 		readonly SchedulerViewCellContainerCollection cellContainers = new SchedulerViewCellContainerCollection();
 		readonly SchedulerHeaderCollection resourceHeaders = new SchedulerHeaderCollection();
 		readonly SchedulerHeaderCollection dateHeaders = new SchedulerHeaderCollection();
@@ -201,7 +206,19 @@ namespace DevExpress.PeldaTia.Drawing {
 			DateHeaders.Clear();
 			CalcLayoutCore(bounds);
 		}
-		protected abstract void CalcLayoutCore(Rectangle bounds);
+		/// <summary>
+		/// Lays the view out in two passes: a preliminary one (its cell containers and the
+		/// appointments in them), run only when the view's change actions ask for it, then the
+		/// final one in the bounds.
+		/// </summary>
+		protected virtual void CalcLayoutCore(Rectangle bounds) {
+			if (preliminaryLayoutResult == null || (PrepareChangeActionsCore(null, bounds) & ChangeActions.RecalcPreliminaryLayout) != 0) {
+				preliminaryLayoutResult = CreatePreliminaryLayoutResult();
+				CalcPreliminaryLayout();
+				CalcPreliminaryAppointments();
+			}
+			CalcFinalLayout();
+		}
 		/// <summary>
 		/// What the point hits, innermost first: an appointment or more button, then the cell
 		/// under it; or a header. With layoutOnly, appointments and more buttons are passed over.
@@ -211,14 +228,22 @@ namespace DevExpress.PeldaTia.Drawing {
 			return item.ScrollBounds;
 		}
 		public SchedulerHitInfo CalcHitInfo(Point pt, bool layoutOnly) {
+			SchedulerHitInfo layoutHitInfo = CalculateLayoutHitInfo(pt);
+			return layoutOnly ? layoutHitInfo : CalculateAppointmentsHitInfo(pt, layoutHitInfo);
+		}
+		/// <summary>What the point hits among the headers and cells.</summary>
+		protected internal virtual SchedulerHitInfo CalculateLayoutHitInfo(Point pt) {
 			SchedulerHitInfo result = SchedulerHitInfo.None;
 			foreach (SchedulerHeader header in ResourceHeaders.Concat(DateHeaders))
 				result = header.CalculateHitInfo(pt, result);
 			foreach (SchedulerViewCellContainer container in CellContainers)
 				foreach (SchedulerViewCellBase cell in container.Cells)
 					result = cell.CalculateHitInfo(pt, result);
-			if (layoutOnly)
-				return result;
+			return result;
+		}
+		/// <summary>What the point hits among the appointments and more buttons, over what it hits in the layout.</summary>
+		protected internal virtual SchedulerHitInfo CalculateAppointmentsHitInfo(Point pt, SchedulerHitInfo layoutHitInfo) {
+			SchedulerHitInfo result = layoutHitInfo;
 			foreach (SelectableIntervalViewInfo item in GetAppointmentLayerItems())
 				result = item.CalculateHitInfo(pt, result);
 			return result;
