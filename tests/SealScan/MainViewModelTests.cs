@@ -130,6 +130,40 @@ namespace Tests.SealScan
         }
 
         [Fact]
+        public void ConnectedArmHandsItsCalibrationAndSettingsToTheTabs() => global::Tests.Audit.AuditDomain.Run(typeof(MainViewModelTests), nameof(DeviceReady));
+
+        /// <summary>DeviceReady: the view model reads the arm's calibration, encoder timeout and scanner settings.</summary>
+        private static void DeviceReady() => DeviceReadyAsync().GetAwaiter().GetResult();
+
+        private static async Task DeviceReadyAsync()
+        {
+            using (var simulator = new SimulatedEZDevice('C', 1357, 23))
+            {
+                simulator.FactorySettings[(DynamicSettingInfo.Key)(ushort)1507].Value = 81.5f;
+                simulator.FactorySettings[(DynamicSettingInfo.Key)(ushort)1519].Value = (ushort)300;
+                simulator.FactorySettings[(DynamicSettingInfo.Key)(ushort)1520].Value = 0.25f;
+                simulator.GeneralSettings[(DynamicSettingInfo.Key)(ushort)505].Value = (byte)2;
+                var vm = ViewModel();
+                vm.TCPServer = new TCPServer();
+                typeof(MainViewModel).GetField("CalibrationDataTimer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(vm, new System.Timers.Timer());
+                vm.Arm = await global::Tests.BRAVOVEX.ArmDriverTests.ConnectedArm(simulator);
+                try
+                {
+                    typeof(MainViewModel).GetMethod("Arm_PropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, new object[] { vm.Arm, new PropertyChangedEventArgs("DeviceReady") });
+
+                    Assert.Equal(81.5, vm.ArmCalculations.D0_arm);
+                    Assert.Equal(300, vm.Arm.EncoderTimeout);
+                    Assert.Equal(0.25f, vm.Arm.EncoderTimeoutSamplePercentage);
+                    Assert.Equal(2, (int)vm.SelectedSampleRate);
+                }
+                finally
+                {
+                    vm.Arm.ScanConnect.Select(vm.Arm.SimpleDevice).DisconnectFromDevice(true);
+                }
+            }
+        }
+
+        [Fact]
         public void DeviceInfoOptionsAreInTheDeviceSettingOrder()
         {
             // DeviceReady and the CAD program's Setting$ commands pick options by the device's index.

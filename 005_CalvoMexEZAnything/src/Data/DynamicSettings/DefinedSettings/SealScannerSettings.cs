@@ -39,6 +39,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
       public const ushort KEY_CALIB_DATA_O3 = 1516; //Float          0
       public const ushort KEY_CALIB_DATA_O3T = 1517; //Float          0
       public const ushort KEY_CALIB_DATA_B0 = 1518; //Float          0
+      public const ushort KEY_ENCODER_TIMEOUT = 1519; //UShort         0
+      public const ushort KEY_ENCODER_TIMEOUT_SAMPLE_PERCENTAGE = 1520; //Float          0
  
       #endregion
       #region BASE PROFILE SETTINGS
@@ -118,7 +120,9 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                { KEY_CALIB_DATA_O2,     DataType.Float,         0.0f,     "CALIBRATION DATA O2" },
                { KEY_CALIB_DATA_O3,     DataType.Float,         0.0f,     "CALIBRATION DATA O3" },
                { KEY_CALIB_DATA_O3T,    DataType.Float,         0.0f,     "CALIBRATION DATA O3T" },
-               { KEY_CALIB_DATA_B0,     DataType.Float,         0.0f,     "CALIBRATION DATA B0" }
+               { KEY_CALIB_DATA_B0,     DataType.Float,         0.0f,     "CALIBRATION DATA B0" },
+               { KEY_ENCODER_TIMEOUT,   DataType.UShort,        (ushort)0, "ENCODER TIMEOUT" },
+               { KEY_ENCODER_TIMEOUT_SAMPLE_PERCENTAGE, DataType.Float, 0.0f, "ENCODER TIMEOUT SAMPLE PERCENTAGE" }
             };
             return settings;
          }
