@@ -31,6 +31,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The resource colour the button is tinted with, where ShouldColorize.</summary>
 		public Color ResourceColor { get; set; }
 		public bool ShouldColorize { get; set; }
+		/// <summary>The cache of the skin elements tinted with resource colours the button is drawn from.</summary>
+		internal DevExpress.PeldaTia.Native.ColoredSkinElementCache ColoredSkinElementCache { get; set; }
 		public abstract string SkinElementName { get; }
 		public abstract string SkinArrowElementName { get; }
 		/// <summary>The arrow drawn where the look and feel gives none: pointing left for previous, right for next.</summary>

@@ -137,6 +137,7 @@ namespace DevExpress.Utils {
 		public Brush GetForeBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetForeColor()); }
 		public Brush GetBorderBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetBorderColor()); }
 		public StringFormat GetStringFormat() { return TextOptions.GetStringFormat(); }
+		public StringFormat GetStringFormatInfo() { return GetStringFormat(); }
 		/// <summary>The string format of the given options (used where this appearance sets none of its own).</summary>
 		public StringFormat GetStringFormat(TextOptions defaultOptions) { return options.UseTextOptions || defaultOptions == null ? GetStringFormat() : defaultOptions.GetStringFormat(); }
 		public void DrawBackground(GraphicsCache cache, Rectangle bounds) { FillRectangle(cache, bounds); }

@@ -55,6 +55,7 @@ namespace DevExpress.Utils.Drawing {
 		public void DrawImage(Image image, Point location) { Graphics.DrawImage(image, location); }
 		public void DrawImage(Image image, Rectangle destination, Rectangle source, GraphicsUnit unit) { Graphics.DrawImage(image, destination, source, unit); }
 		public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
+		public void DrawString(string text, Font font, Color color, Rectangle bounds, StringFormat format) { Graphics.DrawString(text, font, GetSolidBrush(color), bounds, format); }
 		public void DrawString(string text, Font font, Brush brush, RectangleF bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
 		/// <summary>Draws the text turned by angle degrees about the centre of bounds, laid out in bounds turned likewise.</summary>
 		public void DrawVString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format, int angle) {

@@ -26,6 +26,13 @@ namespace DevExpress.Utils.Text.Internal {
 	}
 }
 namespace DevExpress.Utils.Drawing {
+	public static class RectangleSideExtensions {
+		/// <summary>The strip of the width along the rectangle's left side.</summary>
+		public static Rectangle GetLeftSideRect(this Rectangle bounds, int width) { return new Rectangle(bounds.Left, bounds.Top, width, bounds.Height); }
+		public static Rectangle GetRightSideRect(this Rectangle bounds, int width) { return new Rectangle(bounds.Right - width, bounds.Top, width, bounds.Height); }
+		public static Rectangle GetTopSideRect(this Rectangle bounds, int height) { return new Rectangle(bounds.Left, bounds.Top, bounds.Width, height); }
+		public static Rectangle GetBottomSideRect(this Rectangle bounds, int height) { return new Rectangle(bounds.Left, bounds.Bottom - height, bounds.Width, height); }
+	}
 	public static class ImageColorizer {
 		/// <summary>A colour matrix that turns the base colour into the given colour (scaling each channel by their ratio).</summary>
 		public static System.Drawing.Imaging.ColorMatrix GetReplaceColorMatrix(Color baseColor, Color color) {

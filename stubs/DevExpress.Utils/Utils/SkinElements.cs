@@ -48,6 +48,7 @@ namespace DevExpress.Skins {
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Color this[string name] { get { return GetColor(name); } set { colors[name] = value; } }
 		public Color GetColor(string name) { return GetPrimaryColor(name, Color.Empty); }
+		public Color GetColor(string name, Color defaultValue) { return GetPrimaryColor(name, defaultValue); }
 		public Color GetPrimaryColor(string name, Color defaultValue) {
 			Color result;
 			return name != null && colors.TryGetValue(name, out result) ? result : defaultValue;

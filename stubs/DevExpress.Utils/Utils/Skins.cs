@@ -17,6 +17,7 @@ namespace DevExpress.Skins {
 		public const string BaseHighlightTodayColor = "BaseHighlightTodayColor";
 		public const string CellMinorBorderStyle = "CellMinorBorderStyle";
 		public const string ColorResource = "ColorResource";
+		public const string ColorResource01 = "ColorResource01";
 		public const string DefaultHighlightTodayColor = "DefaultHighlightTodayColor";
 		public const string HeaderAlternateForeColor = "HeaderAlternateForeColor";
 		public const string HeaderAlternateForeColorThreshold = "HeaderAlternateForeColorThreshold";

@@ -55,3 +55,11 @@ namespace DevExpress.Skins {
 		public Color Bottom { get; set; }
 	}
 }
+namespace DevExpress.Utils.Text {
+	public static class MathUtils {
+		/// <summary>The size as wide as the wider and as high as the higher of the two.</summary>
+		public static Size Max(Size a, Size b) {
+			return new Size(Math.Max(a.Width, b.Width), Math.Max(a.Height, b.Height));
+		}
+	}
+}
