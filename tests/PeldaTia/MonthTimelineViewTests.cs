@@ -38,7 +38,7 @@ namespace Tests.PeldaTia {
 		// The subjects of the container's appointment boxes that lie over the cell.
 		static string[] Held(SchedulerViewCellContainer container, int cellIndex) {
 			Rectangle cell = container.Cells[cellIndex].Bounds;
-			return container.AppointmentViewInfos.Where(a => a.Bounds.Left < cell.Right && a.Bounds.Right > cell.Left).Select(a => a.DisplayText).ToArray();
+			return container.AppointmentViewInfos.Where(a => a.Bounds.IntersectsWith(cell)).Select(a => a.DisplayText).ToArray();
 		}
 		static IEnumerable<DateTime> Days(DateTime from, int count) {
 			return Enumerable.Range(0, count).Select(i => from.AddDays(i));
@@ -75,8 +75,9 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Day.AddDays(10).AddHours(8 + checks.Length), more.Interval.Start);
 			});
 		}
-		// The week view, grouped by resource, shows the start date's week per resource side by side;
-		// an appointment of no resource shows in each.
+		// The week view, grouped by resource, shows the start date's week per resource side by side,
+		// its days in two columns (the last two sharing a slot); an appointment of no resource shows
+		// in each resource's week.
 		[Fact]
 		public void WeekViewGroupedByResourcePlacesAppointmentsInTheirResourcesDays() {
 			SchedulerDataStorage storage = StorageWithResources();
@@ -91,6 +92,9 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Days(Day, 7), line.Cells.Select(c => c.Interval.Start));
 				Assert.Equal(new object[] { 1, 2 }, new[] { bench.Cells[0].Resource.Id, line.Cells[6].Resource.Id });
 				Assert.True(bench.Bounds.Right <= line.Bounds.Left);
+				Rectangle monday = line.Cells[0].Bounds, thursday = line.Cells[3].Bounds, saturday = line.Cells[5].Bounds, sunday = line.Cells[6].Bounds;
+				Assert.True(monday.Right <= thursday.Left && monday.Top == thursday.Top, "Thursday heads the second column");
+				Assert.True(saturday.Left == sunday.Left && saturday.Bottom == sunday.Top && sunday.Height * 2 <= monday.Height + 1, "the weekend days share one slot");
 				Assert.Equal(new[] { "Shift briefing" }, Held(bench, 0));
 				Assert.Equal(new[] { "Door gap audit" }, Held(bench, 1));
 				Assert.Empty(Held(bench, 4));

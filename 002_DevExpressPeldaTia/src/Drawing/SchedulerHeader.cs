@@ -12,7 +12,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// it is painted with, and the bounds its layout gives the content, text, image, underline and
 	/// separator within its borders.
 	/// </summary>
-	public class SchedulerHeader : BorderObjectViewInfo, IDisposable {
+	public class SchedulerHeader : BorderObjectViewInfo, IDisposable, DevExpress.PeldaTia.Services.Internal.IHeaderCaptionServiceObject {
 		BaseHeaderAppearance appearance;
 		AppearanceObject captionAppearance;
 		AppearanceObject underlineAppearance;
@@ -83,7 +83,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		internal StringInfo StringInfo { get; set; }
 		internal StringInfo AdditionalStringInfo { get; set; }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.HeaderCell; } }
-		protected internal virtual bool ShouldHaveTopBorder { get { return false; } }
+		/// <summary>Whether the painter draws a border along the header's top; off unless the layout sets it.</summary>
+		protected internal virtual bool ShouldHaveTopBorder { get; set; }
 		protected internal virtual bool AllowAbbreviatedCaption { get { return false; } }
 		#endregion
 		Rectangle Scroll(Rectangle bounds) {

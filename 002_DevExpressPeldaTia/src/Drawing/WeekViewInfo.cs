@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Services.Internal;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region SingleWeekCellBase
@@ -33,12 +34,21 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual DayHeader CreateHeaderInstance(BaseHeaderAppearance appearance, bool enhancedBorderCalculation) {
 			return new DayHeader(appearance);
 		}
+		/// <summary>Sets the header's caption: the provider's format when it gives one, else the cell's own choice.</summary>
+		protected internal abstract void SetHeaderCaption(HeaderCaptionFormatProviderBase provider, GraphicsCache cache);
 	}
 	#endregion
 	#region HorizontalSingleWeekCell
 	/// <summary>A day cell of a week laid out as a row of days.</summary>
 	public class HorizontalSingleWeekCell : SingleWeekCellBase {
 		public HorizontalSingleWeekCell(BaseHeaderAppearanceContainer headerAppearance, bool enhancedBorderCalculation) : base(headerAppearance, enhancedBorderCalculation) {
+		}
+		/// <summary>The day of the month, with the month's name on its first day.</summary>
+		protected internal override void SetHeaderCaption(HeaderCaptionFormatProviderBase provider, GraphicsCache cache) {
+			string format = provider != null ? provider.GetHorizontalWeekCellHeaderCaption(Header) : null;
+			if (string.IsNullOrEmpty(format))
+				format = Date.Day == 1 ? "{0:MMM d}" : "{0:%d}";
+			Header.Caption = string.Format(DateTimeFormatHelper.PreferredDateTimeCulture, format, Date);
 		}
 	}
 	#endregion
@@ -51,8 +61,9 @@ namespace DevExpress.PeldaTia.Drawing {
 	#endregion
 	#region WeekViewInfo
 	/// <summary>
-	/// The week and month views' layout: a row of day-of-week headers (under resource headers when
-	/// grouped by resource, resources side by side), then one row per week of day cells. A cell
+	/// The month view's layout (the week view's is CalcVerticalWeeksLayout): a row of day-of-week
+	/// headers (under resource headers when grouped by resource, resources side by side), then one
+	/// row per week of day cells. A cell
 	/// shows its date at its top; appointments are laid below it across the days they cover within
 	/// the week (see CellRunAppointmentLayout), with more buttons where they do not all fit.
 	/// </summary>
@@ -67,6 +78,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			List<Resource> resources = View.GetVisibleResources();
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
+			if (!(View is MonthView)) {
+				CalcVerticalWeeksLayout(bounds, resources, days);
+				return;
+			}
 			int weekCount = days.Count / 7;
 			int top = bounds.Top;
 			int columnCount = resources.Count * 7;
@@ -114,6 +129,63 @@ namespace DevExpress.PeldaTia.Drawing {
 						week.Cells.Add(cell);
 					}
 					CellRunAppointmentLayout.Layout(this, week, appointments, dayScale, RowHeight);
+					CellContainers.Add(week);
+				}
+			}
+		}
+		/// <summary>
+		/// The week view's layout: per resource (side by side, under their headers when grouped by
+		/// resource) the week in two columns, its first three days on the left, the next two on the
+		/// right above the last two, which share one slot. Each cell shows its date at its top and
+		/// lists the appointments of its day below it.
+		/// </summary>
+		void CalcVerticalWeeksLayout(Rectangle bounds, List<Resource> resources, List<TimeInterval> days) {
+			int top = bounds.Top;
+			int width = Math.Max(resources.Count * 2, bounds.Width);
+			if (IsGroupedByResource(resources)) {
+				for (int r = 0; r < resources.Count; r++) {
+					int left = ColumnLeft(bounds.Left, width, resources.Count, r);
+					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[r]);
+					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, resources.Count, r + 1) - left, HeaderHeight);
+					ResourceHeaders.Add(header);
+				}
+				top += HeaderHeight;
+			}
+			int height = Math.Max(6, bounds.Bottom - top);
+			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
+			TimeScale dayScale = new TimeScaleDay();
+			BaseHeaderAppearanceContainer headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
+			using (Bitmap bitmap = new Bitmap(1, 1))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (GraphicsCache cache = new GraphicsCache(graphics)) {
+				for (int r = 0; r < resources.Count; r++) {
+					int left = ColumnLeft(bounds.Left, width, resources.Count, r), right = ColumnLeft(bounds.Left, width, resources.Count, r + 1);
+					int middle = (left + right) / 2;
+					SingleWeekViewInfo week = new SingleWeekViewInfo(new TimeInterval(days[0].Start, days[6].End), resources[r]);
+					week.Bounds = Rectangle.FromLTRB(left, top, right, top + height);
+					int[] rows = Enumerable.Range(0, 4).Select(i => top + height * i / 3).ToArray();
+					Rectangle[] slots = {
+						Rectangle.FromLTRB(left, rows[0], middle, rows[1]), Rectangle.FromLTRB(left, rows[1], middle, rows[2]), Rectangle.FromLTRB(left, rows[2], middle, rows[3]),
+						Rectangle.FromLTRB(middle, rows[0], right, rows[1]), Rectangle.FromLTRB(middle, rows[1], right, rows[2]),
+						Rectangle.FromLTRB(middle, rows[2], right, (rows[2] + rows[3]) / 2), Rectangle.FromLTRB(middle, (rows[2] + rows[3]) / 2, right, rows[3])
+					};
+					SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
+					for (int d = 0; d < 7; d++) {
+						VerticalSingleWeekCell cell = new VerticalSingleWeekCell(headerAppearance, false) { Interval = days[d], Resource = resources[r], Bounds = slots[d], ColorSchema = schema };
+						cell.HeaderBounds = new Rectangle(slots[d].Left, slots[d].Top, slots[d].Width, Math.Min(CellHeaderHeight, slots[d].Height));
+						cell.Header.Resource = resources[r];
+						cell.Header.TextBounds = Rectangle.Inflate(cell.HeaderBounds, -2, 0);
+						cell.SetHeaderCaption(null, cache);
+						week.Cells.Add(cell);
+						SchedulerViewCellContainer day = new SchedulerViewCellContainer(cell.Interval, resources[r]);
+						day.Cells.Add(cell);
+						CellRunAppointmentLayout.Layout(this, day, appointments, dayScale, RowHeight);
+						foreach (AppointmentViewInfo box in day.AppointmentViewInfos) {
+							box.ScrollContainer = week;
+							week.AppointmentViewInfos.Add(box);
+						}
+						week.MoreButtons.AddRange(day.MoreButtons);
+					}
 					CellContainers.Add(week);
 				}
 			}
