@@ -197,6 +197,8 @@ namespace DevExpress.PeldaTia.Native {
 		public static DateTime Min(DateTime value1, DateTime value2) { return value1 < value2 ? value1 : value2; }
 		public static DateTime Max(DateTime value1, DateTime value2) { return value1 > value2 ? value1 : value2; }
 		public static TimeSpan Min(TimeSpan value1, TimeSpan value2) { return value1 < value2 ? value1 : value2; }
+		/// <summary>Whether the time is a full hour (no minutes, seconds or smaller parts).</summary>
+		public static bool IsBeginOfHour(DateTime value) { return value.TimeOfDay.Ticks % TimeSpan.TicksPerHour == 0; }
 	}
 }
 namespace DevExpress.PeldaTia.Design {

@@ -27,6 +27,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		readonly AppointmentPainter appointmentPainter = new AppointmentPainter(false);
 		readonly MoreButtonPainter moreButtonPainter = new MoreButtonPainter(false);
 		readonly TimeIndicatorPainter timeIndicatorPainter = new TimeIndicatorPainter(false);
+		readonly TimeRulerPainter timeRulerPainter = new TimeRulerPainter(false);
+		readonly TimeRuler timeRuler = new TimeRuler();
 		BaseHeaderAppearance headerAppearance;
 		public DayViewInfo(DayView view) : base(view) {
 		}
@@ -50,6 +52,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AppointmentPainter AppointmentPainter { get { return appointmentPainter; } }
 		public MoreButtonPainter MoreButtonPainter { get { return moreButtonPainter; } }
 		public TimeIndicatorPainter TimeIndicatorPainter { get { return timeIndicatorPainter; } }
+		public TimeRulerPainter TimeRulerPainter { get { return timeRulerPainter; } }
+		/// <summary>The ruler whose settings the time ruler is laid out with.</summary>
+		public TimeRuler TimeRuler { get { return timeRuler; } }
+		/// <summary>The laid-out time ruler beside the rows in sight.</summary>
+		public TimeRulerViewInfo TimeRulerViewInfo { get; private set; }
 		ISupportCustomDraw CustomDrawProvider { get { return View.Control; } }
 		/// <summary>A cache on a bitmap, for measuring texts while laying out.</summary>
 		static void Measure(Action<GraphicsCache> measure) {
@@ -61,6 +68,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			allDayAppointmentViewInfos.Clear();
 			TimeIndicator = null;
+			TimeRulerViewInfo = null;
 			headerAppearance = CreateHeaderAppearance();
 			Measure(cache => CalcLayoutCore(cache, bounds));
 		}
@@ -136,6 +144,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					CellContainers.Add(column);
 				}
 			}
+			CalculateTimeRuler(cache, days[0].Start + firstTime, visibleRows);
 			CalculateTimeIndicator(cache);
 		}
 		static int ColumnLeft(int left, int width, int count, int index) {
@@ -324,6 +333,47 @@ namespace DevExpress.PeldaTia.Drawing {
 			return base.GetAppointmentLayerItems().Concat(AllDayAppointmentViewInfos);
 		}
 		#endregion
+		#region Time ruler
+		/// <summary>
+		/// The ruler's captions and lines, made by the calculators of its scale: with rows of an
+		/// hour or more, an hour caption and line per hour row; with shorter rows, a large hour and
+		/// its minutes (every row's, where the ruler shows minutes) and lines at hours and between.
+		/// </summary>
+		void CalculateTimeRuler(GraphicsCache cache, DateTime firstRowTime, int rowCount) {
+			TimeRulerViewInfo ruler = new TimeRulerViewInfo(TimeRuler, CreateTimeRulerAppearance(), View.Control.Culture);
+			ruler.Bounds = TimeRulerBounds;
+			ruler.CurrentTime = TimeZoneHelper.ToClientTime(DevExpress.PeldaTia.Native.DateTimeHelper.Now);
+			DateTime[] times = new DateTime[rowCount];
+			Rectangle[] rows = new Rectangle[rowCount];
+			for (int i = 0; i < rowCount; i++) {
+				times[i] = firstRowTime + TimeSpan.FromTicks(View.TimeScale.Ticks * i);
+				rows[i] = new Rectangle(TimeRulerBounds.Left, TimeRulerBounds.Top + i * RowHeight, TimeRulerBounds.Width, RowHeight);
+			}
+			Rectangle lineBounds = Rectangle.FromLTRB(TimeRulerBounds.Left + 4, TimeRulerBounds.Top, TimeRulerBounds.Right - 4, TimeRulerBounds.Bottom);
+			if (View.TimeScale >= TimeSpan.FromHours(1)) {
+				ruler.Items.AddRange(new HourScaleTimeCaptionItemsCalculator(ruler, TimeRulerPainter, times).CalculateItems(rows));
+				ruler.Items.AddRange(new HourScaleTimeSeparatorLineItemsCalculator(ruler, TimeRulerPainter, times, lineBounds).CalculateItems(rows));
+			}
+			else {
+				Size minutesSize = ruler.MinuteAppearance.CalcTextSizeInt(cache, "00", 0);
+				int rowsPerHour = Math.Max(1, (int)(TimeSpan.TicksPerHour / View.TimeScale.Ticks));
+				Size largeHourSize = new Size(Math.Max(0, TimeRulerBounds.Width - minutesSize.Width - 4), Math.Min(rowsPerHour, 2) * RowHeight);
+				ruler.Items.AddRange(new MinutesScaleHourCaptionItemsCalculator(ruler, TimeRulerPainter, times, largeHourSize).CalculateItems(rows));
+				MinutesScaleItemsCalculatorBase minutes = TimeRuler.ShowMinutes ? new MinutesScaleAllMinutesCaptionItemsCalculator(ruler, TimeRulerPainter, times) : new MinutesScaleMinuteCaptionItemsCalculator(ruler, TimeRulerPainter, times);
+				ruler.Items.AddRange(minutes.CalculateItems(rows));
+				ruler.Items.AddRange(new MinutesScaleHourTimeSeparatorLineItemsCalculator(ruler, TimeRulerPainter, times, lineBounds).CalculateItems(rows));
+				Rectangle minuteLineBounds = Rectangle.FromLTRB(TimeRulerBounds.Right - minutesSize.Width - 4, TimeRulerBounds.Top, lineBounds.Right, TimeRulerBounds.Bottom);
+				ruler.Items.AddRange(new MinutesScaleMinuteSeparatorLineItemsCalculator(ruler, TimeRulerPainter, times, minuteLineBounds).CalculateItems(rows));
+			}
+			TimeRulerViewInfo = ruler;
+		}
+		/// <summary>The ruler's appearance: the view's header caption appearance, in the control's font and the header colours where unset.</summary>
+		AppearanceObject CreateTimeRulerAppearance() {
+			AppearanceObject result = new AppearanceObject();
+			Assign(result, View.Appearance.HeaderCaption, new AppearanceDefault(SystemColors.ControlText, SystemColors.Control, SystemColors.ControlDark, Font));
+			return result;
+		}
+		#endregion
 		#region Time indicator
 		/// <summary>
 		/// Where the current client time lies within the rows in sight of a day shown (and the
@@ -383,15 +433,8 @@ namespace DevExpress.PeldaTia.Drawing {
 				TimeIndicatorPainter.Draw(cache, TimeIndicator, customDraw);
 		}
 		protected override void PaintTimeRuler(GraphicsCache cache) {
-			cache.FillRectangle(SystemColors.Control, TimeRulerBounds);
-			int rows = TimeRulerBounds.Height / RowHeight;
-			for (int i = 0; i < rows; i++) {
-				TimeSpan time = FirstVisibleTime + TimeSpan.FromTicks(View.TimeScale.Ticks * i);
-				Rectangle row = new Rectangle(TimeRulerBounds.Left, TimeRulerBounds.Top + i * RowHeight, TimeRulerWidth - 4, RowHeight);
-				if (time.Minutes == 0 || View.TimeScale >= TimeSpan.FromHours(1))
-					DrawText(cache, DateTime.Today.Add(time).ToString("t", View.Control.Culture), View.Appearance.HeaderCaption, row, StringAlignment.Far);
-				cache.DrawLine(cache.GetPen(SystemColors.ControlDark), new Point(row.Right - 12, row.Top), new Point(row.Right + 4, row.Top));
-			}
+			if (TimeRulerViewInfo != null)
+				TimeRulerPainter.Draw(cache, TimeRulerViewInfo, CustomDrawProvider);
 		}
 		#endregion
 	}
