@@ -279,8 +279,8 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 		public bool MultiSelect { get; set; }
 	}
 	public class GridViewAppearances {
-		public AppearanceObject Row { get; } = new AppearanceObject();
-		public AppearanceObject GroupRow { get; } = new AppearanceObject();
+		public AppearanceObject Row { get; } = new AppearanceObject { ForeColor = SystemColors.WindowText };
+		public AppearanceObject GroupRow { get; } = new AppearanceObject { ForeColor = SystemColors.ControlText };
 		public AppearanceObject FocusedRow { get; } = new AppearanceObject();
 		public AppearanceObject Preview { get; } = new AppearanceObject();
 	}
