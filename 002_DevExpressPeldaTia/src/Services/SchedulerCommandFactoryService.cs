@@ -41,7 +41,11 @@ namespace DevExpress.PeldaTia.Services {
 				return repository;
 			}
 		}
+		/// <summary>Registers the commands every scheduler has: the date navigation of the navigation bar.</summary>
 		protected internal virtual void PopulateCommandRepository(SchedulerCommandRepository repository) {
+			AddCommand(repository, SchedulerCommandId.NavigateViewBackward, x => new NavigateViewBackwardCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigateViewForward, x => new NavigateViewForwardCommand(x));
+			AddCommand(repository, SchedulerCommandId.GotoToday, x => new GotoTodayCommand(x));
 		}
 		protected internal void AddCommand(SchedulerCommandRepository repository, SchedulerCommandId id, Func<ISchedulerCommandTarget, SchedulerCommand> creator) {
 			repository.Add(id, creator);
