@@ -29,6 +29,7 @@ namespace DevExpress.PeldaTia {
 		public SchedulerControl() {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
 			innerControl = new InnerSchedulerControl(this);
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IFileOperationService), new DevExpress.PeldaTia.Services.Internal.FileOperationService(this));
 			DayView = new DayView(this);
 			WorkWeekView = new WorkWeekView(this);
 			FullWeekView = new FullWeekView(this);

@@ -1,7 +1,13 @@
 using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia.Services;
+using DevExpress.PeldaTia.Services.Internal;
+using DevExpress.Utils.CommonDialogs;
+using DevExpress.Utils.CommonDialogs.Internal;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -25,6 +31,62 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new TimeInterval(new DateTime(2026, 2, 23), new DateTime(2026, 2, 28)), scheduler.InnerControl.ActiveView.GetVisibleInterval());
 				Run(scheduler, SchedulerCommandId.GotoToday);
 				Assert.Equal(DateTime.Today, scheduler.Start);
+			}
+		}
+		// A file dialog that answers as the user would: the file chosen, or Cancel.
+		class ChosenFileDialog : ISaveFileDialog, IOpenFileDialog {
+			public string Chosen;
+			public string Filter { get; set; }
+			public int FilterIndex { get; set; }
+			public string FileName { get; set; }
+			public bool RestoreDirectory { get; set; }
+			public bool CheckFileExists { get; set; }
+			public bool CheckPathExists { get; set; }
+			public bool DereferenceLinks { get; set; }
+			public bool ValidateNames { get; set; }
+			public bool AddExtension { get; set; }
+			public bool OverwritePrompt { get; set; }
+			public DevExpress.Utils.CommonDialogs.DialogResult ShowDialog(IWin32Window owner) {
+				if (Chosen == null)
+					return DevExpress.Utils.CommonDialogs.DialogResult.Cancel;
+				FileName = Chosen;
+				return DevExpress.Utils.CommonDialogs.DialogResult.OK;
+			}
+		}
+		class ChosenFileDialogProvider : CommonDialogProviderBase {
+			public readonly ChosenFileDialog Dialog = new ChosenFileDialog();
+			public override IOpenFileDialog CreateDefaultOpenFileDialog() { return Dialog; }
+			public override ISaveFileDialog CreateDefaultSaveFileDialog() { return Dialog; }
+		}
+		// The control's file service saves a storage as iCalendar over a longer file that was
+		// there (it is cut, not overwritten in place) and opens it again; a cancelled dialog opens nothing.
+		[Fact]
+		public void FileServiceSavesAndOpensAStorageThroughTheChosenFile() {
+			string path = Path.Combine(Path.GetTempPath(), "peldatia-file-service.ics");
+			File.WriteAllText(path, new string('x', 100000));
+			try {
+				using (SchedulerControl scheduler = new SchedulerControl { DataStorage = SchedulerDataStorage.CreateWithoutTimers() }) {
+					SchedulerDataStorage storage = scheduler.DataStorage;
+					storage.Appointments.Add(storage.CreateAppointment(AppointmentType.Normal, new DateTime(2026, 3, 2, 9, 0, 0), new DateTime(2026, 3, 2, 10, 0, 0), "Door gap audit"));
+					IFileOperationService service = scheduler.GetService<IFileOperationService>();
+					ChosenFileDialogProvider provider = new ChosenFileDialogProvider();
+					typeof(FileOperationService).GetProperty("DialogProvider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, provider);
+					Assert.Null(service.OpenWrite("schedule.ics", "iCalendar files (*.ics)|*.ics", 1));
+					provider.Dialog.Chosen = path;
+					using (Stream stream = service.OpenWrite("schedule.ics", "iCalendar files (*.ics)|*.ics", 1))
+						storage.ExportToICalendar(stream);
+					Assert.True(provider.Dialog.OverwritePrompt);
+
+					SchedulerDataStorage opened = SchedulerDataStorage.CreateWithoutTimers();
+					using (Stream stream = service.OpenRead("schedule.ics", "iCalendar files (*.ics)|*.ics", 1))
+						opened.ImportFromICalendar(stream);
+					Assert.Equal(1, opened.Appointments.Count);
+					Assert.Equal("Door gap audit", opened.Appointments[0].Subject);
+					Assert.DoesNotContain("xxx", File.ReadAllText(path));
+				}
+			}
+			finally {
+				File.Delete(path);
 			}
 		}
 	}
