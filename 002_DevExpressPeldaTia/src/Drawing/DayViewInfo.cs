@@ -23,7 +23,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		static readonly Color TodayHeaderColor = Color.FromArgb(250, 227, 170);
 		readonly AppointmentViewInfoCollection allDayAppointmentViewInfos = new AppointmentViewInfoCollection();
 		readonly SchedulerHeaderPainter headerPainter = new SchedulerHeaderUltraFlatPainter(false);
-		readonly TimeCellPainter cellPainter = new TimeCellPainter(false);
+		readonly DayViewColumnPainter columnPainter = new DayViewColumnPainter(false);
+		readonly List<AllDayAreaCell> allDayAreaCells = new List<AllDayAreaCell>();
 		readonly AppointmentPainter appointmentPainter = new AppointmentPainter(false);
 		readonly MoreButtonPainter moreButtonPainter = new MoreButtonPainter(false);
 		readonly TimeIndicatorPainter timeIndicatorPainter = new TimeIndicatorPainter(false);
@@ -48,7 +49,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public TimeSpan FirstVisibleTime { get; private set; }
 		public TimeSpan LastVisibleTime { get; private set; }
 		public SchedulerHeaderPainter HeaderPainter { get { return headerPainter; } }
-		public TimeCellPainter CellPainter { get { return cellPainter; } }
+		public DayViewColumnPainter ColumnPainter { get { return columnPainter; } }
+		public TimeCellPainter CellPainter { get { return columnPainter.CellPainter; } }
 		public AppointmentPainter AppointmentPainter { get { return appointmentPainter; } }
 		public MoreButtonPainter MoreButtonPainter { get { return moreButtonPainter; } }
 		public TimeIndicatorPainter TimeIndicatorPainter { get { return timeIndicatorPainter; } }
@@ -67,6 +69,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			allDayAppointmentViewInfos.Clear();
+			allDayAreaCells.Clear();
 			TimeIndicator = null;
 			TimeRulerViewInfo = null;
 			headerAppearance = CreateHeaderAppearance();
@@ -131,6 +134,10 @@ namespace DevExpress.PeldaTia.Drawing {
 					int width = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1) - left;
 					DayViewColumn column = new DayViewColumn(days[d], resources[r]);
 					column.Bounds = new Rectangle(left, top, width, visibleRows * RowHeight);
+					column.ColorSchema = schema;
+					column.StatusLineBounds = new Rectangle(left, top, Math.Min(width, ColumnPainter.StatusLineWidth), column.Bounds.Height);
+					if (index < allDayAreaCells.Count)
+						column.AllDayAreaCell = InitializeAllDayAreaCell(allDayAreaCells[index], schema);
 					for (int i = 0; i < visibleRows; i++) {
 						DateTime start = days[d].Start + firstTime + TimeSpan.FromTicks(scale.Ticks * i);
 						TimeCell cell = new TimeCell(new TimeInterval(start, scale), resources[r]);
@@ -204,6 +211,17 @@ namespace DevExpress.PeldaTia.Drawing {
 			cell.HasBottomBorder = true;
 			cell.CalcBorderBounds(CellPainter);
 		}
+		/// <summary>An all-day cell in its resource's cell colour, with borders at its right and bottom.</summary>
+		AllDayAreaCell InitializeAllDayAreaCell(AllDayAreaCell cell, SchedulerColorSchema schema) {
+			cell.ColorSchema = schema;
+			cell.Appearance.BackColor = schema.Cell;
+			cell.Appearance.BorderColor = schema.CellBorderDark;
+			cell.SelectionAppearance.BackColor = SystemColors.Highlight;
+			cell.HasRightBorder = true;
+			cell.HasBottomBorder = true;
+			cell.CalcBorderBounds(CellPainter);
+			return cell;
+		}
 		#endregion
 		#region Appointments
 		/// <summary>
@@ -259,7 +277,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// offset within its first cell to its end offset within its last.
 		/// </summary>
 		Rectangle CalculateAppointmentBounds(DayViewColumn column, AppointmentIntermediateViewInfo info) {
-			Rectangle b = column.Bounds;
+			Rectangle b = Rectangle.FromLTRB(column.StatusLineBounds.Right, column.Bounds.Top, column.Bounds.Right, column.Bounds.Bottom);
 			int usable = b.Width - MoreButtonSize - 4;
 			int lanes = info.MaxIndexInGroup + 1;
 			int left = b.Left + usable * info.FirstIndexPosition / lanes;
@@ -326,6 +344,16 @@ namespace DevExpress.PeldaTia.Drawing {
 					allDayAppointmentViewInfos.Add(viewInfo);
 				}
 				rows = Math.Max(rows, rowEnds.Count + 1);
+			}
+			for (int r = 0; r < resources.Count; r++) {
+				for (int d = 0; d < days.Count; d++) {
+					int index = r * days.Count + d;
+					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
+					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1);
+					AllDayAreaCell cell = new AllDayAreaCell { Interval = days[d], Resource = resources[r] };
+					cell.Bounds = new Rectangle(left, top, right - left, rows * RowHeight);
+					allDayAreaCells.Add(cell);
+				}
 			}
 			return rows * RowHeight;
 		}
@@ -410,13 +438,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			ISupportCustomDraw customDraw = CustomDrawProvider;
 			HeaderPainter.DrawHeaders(cache, ResourceHeaders, customDraw);
 			HeaderPainter.DrawHeaders(cache, DateHeaders, customDraw);
-			foreach (SchedulerViewCellContainer container in CellContainers)
-				CellPainter.DrawCells(cache, container.Cells, customDraw);
-			PaintTimeRuler(cache);
-			if (!AllDayAreaBounds.IsEmpty) {
-				cache.FillRectangle(SystemColors.ControlLight, AllDayAreaBounds);
-				cache.DrawRectangle(SystemColors.ControlDark, AllDayAreaBounds);
+			foreach (DayViewColumn column in CellContainers.OfType<DayViewColumn>()) {
+				DayViewColumnsPaintArgs args = new DayViewColumnsPaintArgs { Containers = CellContainers, Column = column, FirstVisibleIndex = 0, LastVisibleIndex = column.Cells.Count - 1, ViewPort = column.Bounds, Orientation = System.Windows.Forms.Orientation.Vertical };
+				ColumnPainter.DrawColumn(cache, args, customDraw);
+				if (column.AllDayAreaCell != null)
+					ColumnPainter.DrawAllDayAreaCell(cache, column, column.AllDayAreaCell);
 			}
+			PaintTimeRuler(cache);
 			bool indicatorOverAppointments = View.TimeIndicatorDisplayOptions.ShowOverAppointment;
 			if (!indicatorOverAppointments)
 				PaintTimeIndicator(cache, customDraw);

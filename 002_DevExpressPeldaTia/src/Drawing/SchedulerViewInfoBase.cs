@@ -106,6 +106,12 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class DayViewColumn : SchedulerViewCellContainer {
 		public DayViewColumn(TimeInterval interval, Resource resource) : base(interval, resource) {
 		}
+		/// <summary>The colours of the column's resource.</summary>
+		public SchedulerColorSchema ColorSchema { get; set; }
+		/// <summary>The strip at the column's left edge that shows its appointments' statuses.</summary>
+		public Rectangle StatusLineBounds { get; set; }
+		/// <summary>The column's cell of the all-day area; null where the area is hidden.</summary>
+		public AllDayAreaCell AllDayAreaCell { get; set; }
 	}
 	#endregion
 	#region SchedulerHeaderCollection
