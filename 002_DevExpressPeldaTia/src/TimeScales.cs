@@ -18,8 +18,8 @@ namespace DevExpress.PeldaTia {
 		int width = 60;
 		string displayName;
 		string menuCaption;
-		public bool Enabled { get { return enabled; } set { enabled = value; } }
-		public bool Visible { get { return visible; } set { visible = value; } }
+		public bool Enabled { get { return enabled; } set { enabled = value; RaiseChanged(); } }
+		public bool Visible { get { return visible; } set { visible = value; RaiseChanged(); } }
 		/// <summary>The width of one cell of this scale, in pixels.</summary>
 		public int Width {
 			get { return width; }
@@ -27,7 +27,14 @@ namespace DevExpress.PeldaTia {
 				if (value < 1)
 					throw new ArgumentOutOfRangeException("value");
 				width = value;
+				RaiseChanged();
 			}
+		}
+		/// <summary>Raised when Enabled, Visible or Width changes, so that the view is laid out again.</summary>
+		public event EventHandler Changed;
+		void RaiseChanged() {
+			if (Changed != null)
+				Changed(this, EventArgs.Empty);
 		}
 		public string DisplayName { get { return displayName ?? DefaultDisplayName; } set { displayName = value; } }
 		public string MenuCaption { get { return menuCaption ?? DefaultMenuCaption; } set { menuCaption = value; } }
@@ -138,6 +145,27 @@ namespace DevExpress.PeldaTia {
 	/// <summary>The scales of a timeline; enabled and visible ones, coarsest first, make its header levels.</summary>
 	public class TimeScaleCollection : NotificationCollection<TimeScale> {
 		public TimeScaleCollection() : base(DXCollectionUniquenessProviderType.PerReferenceUniqueness) {
+		}
+		/// <summary>Raised when a scale of the collection changes its settings.</summary>
+		public event EventHandler ScaleChanged;
+		protected override void OnInsertComplete(int index, TimeScale value) {
+			value.Changed += OnScaleChanged;
+			base.OnInsertComplete(index, value);
+		}
+		protected override void OnRemoveComplete(int index, TimeScale value) {
+			value.Changed -= OnScaleChanged;
+			base.OnRemoveComplete(index, value);
+		}
+		protected override bool OnClear() {
+			if (!base.OnClear())
+				return false;
+			foreach (TimeScale scale in this)
+				scale.Changed -= OnScaleChanged;
+			return true;
+		}
+		void OnScaleChanged(object sender, EventArgs e) {
+			if (ScaleChanged != null)
+				ScaleChanged(this, EventArgs.Empty);
 		}
 		public TimeScaleCollection GetVisibleEnabledScales() {
 			TimeScaleCollection result = new TimeScaleCollection();

@@ -147,7 +147,8 @@ namespace Tests.PeldaTia {
 				Assert.Single(line.AppointmentViewInfos);
 			});
 		}
-		// On a work-day scale the timeline's cells pass over the weekend: an appointment across it
+		// Once the day scale is turned off for a work-day one, the timeline is laid out again with
+		// only the work-day headers, and its cells pass over the weekend: an appointment across it
 		// runs from the middle of its Thursday to the middle of its Monday (it covers three cells,
 		// so it does not snap to them), one wholly in the weekend is not shown.
 		[Fact]
@@ -156,9 +157,11 @@ namespace Tests.PeldaTia {
 			Add(storage, "Line trip", Day.AddDays(3).AddHours(12), Day.AddDays(7).AddHours(12));
 			Add(storage, "Weekend scan", Day.AddDays(5).AddHours(9), Day.AddDays(5).AddHours(10));
 			Host(storage, SchedulerViewType.Timeline, Day, SchedulerGroupType.None, scheduler => {
-				scheduler.TimelineView.Scales.OfType<TimeScaleDay>().Single().Enabled = false;
 				scheduler.TimelineView.Scales.Add(new TimeScaleWorkDay(scheduler));
 				scheduler.RefreshLayout();
+				scheduler.TimelineView.Scales.Single(s => s.GetType() == typeof(TimeScaleDay)).Enabled = false;
+				scheduler.RefreshLayout();
+				Assert.All(scheduler.TimelineView.ViewInfo.DateHeaders, h => Assert.IsType<TimeScaleWorkDay>(((TimeScaleHeader)h).Scale));
 				SchedulerViewCellContainer row = scheduler.TimelineView.ViewInfo.CellContainers.Single();
 				Assert.Equal(new[] { 2, 3, 4, 5, 6, 9, 10 }, row.Cells.Take(7).Select(c => c.Interval.Start.Day));
 				Assert.Equal(new[] { "Line trip" }, row.AppointmentViewInfos.Select(a => a.DisplayText));

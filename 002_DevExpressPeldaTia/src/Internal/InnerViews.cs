@@ -67,6 +67,7 @@ namespace DevExpress.PeldaTia {
 			scales.Add(new TimeScaleDay());
 			scales.Add(new TimeScaleHour { Enabled = false });
 			scales.CollectionChanged += (s, e) => Control.RaiseChanged();
+			scales.ScaleChanged += (s, e) => Control.RaiseChanged();
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Timeline; } }
 		public TimeScaleCollection Scales { get { return scales; } }
