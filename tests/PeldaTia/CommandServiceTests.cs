@@ -1,11 +1,14 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Commands;
+using DevExpress.PeldaTia.Printing;
 using DevExpress.PeldaTia.Services;
 using DevExpress.PeldaTia.Services.Internal;
+using DevExpress.DalratraPrinting.BrickExporters;
 using DevExpress.Utils.CommonDialogs;
 using DevExpress.Utils.CommonDialogs.Internal;
 using Xunit;
@@ -87,6 +90,22 @@ namespace Tests.PeldaTia {
 			}
 			finally {
 				File.Delete(path);
+			}
+		}
+		// A printed polygon brick is stretched from its own points to the brick's rectangle on the
+		// page, filled, and the page's transform is as it was afterwards.
+		[Fact]
+		public void PolygonBrickIsDrawnStretchedIntoItsRectangle() {
+			using (Bitmap page = new Bitmap(100, 100))
+			using (Graphics graphics = Graphics.FromImage(page))
+			using (PolygonBrick brick = new PolygonBrick(Brushes.Black, new[] { new Point(0, 0), new Point(10, 0), new Point(0, 10) })) {
+				graphics.Clear(Color.White);
+				new PolygonBrickExporter { BrickObject = brick }.Draw(new GdiGraphics(graphics), new RectangleF(10, 10, 80, 80));
+				Assert.True(graphics.Transform.IsIdentity);
+				Assert.Equal(Color.Black.ToArgb(), page.GetPixel(30, 30).ToArgb());
+				Assert.Equal(Color.Black.ToArgb(), page.GetPixel(80, 12).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), page.GetPixel(70, 70).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), page.GetPixel(5, 5).ToArgb());
 			}
 		}
 	}
