@@ -103,6 +103,15 @@ namespace DevExpress.PeldaTia {
 			System.Reflection.PropertyInfo property = obj.GetType().GetProperty(propertyName);
 			return property == null ? null : property.GetValue(obj, null);
 		}
+		/// <summary>The value of a property path such as "Appointment.Subject"; null where a step has no value.</summary>
+		public static object GetPropertyValueForHtml(object obj, string propertyPath) {
+			foreach (string name in propertyPath.Split('.')) {
+				if (obj == null)
+					return null;
+				obj = GetPropertyValue(obj, name);
+			}
+			return obj;
+		}
 		public static void SetPropertyValue(object obj, string propertyName, object value) {
 			System.Reflection.PropertyInfo property = obj.GetType().GetProperty(propertyName);
 			if (property == null || !property.CanWrite)
