@@ -7,6 +7,15 @@ namespace DevExpress.PeldaTia {
 	/// <summary>The culture dates in captions are formatted with: the current one.</summary>
 	public static class DateTimeFormatHelper {
 		public static CultureInfo PreferredDateTimeCulture { get { return CultureInfo.CurrentCulture; } }
+		/// <summary>The forms of a date without its year, longest first (weekday and month names, then abbreviated, then the day alone).</summary>
+		public static System.Collections.Specialized.StringCollection GenerateFormatsWithoutYear() {
+			System.Collections.Specialized.StringCollection result = new System.Collections.Specialized.StringCollection();
+			result.AddRange(new[] { "dddd, MMMM d", "dddd, MMM d", "ddd, MMM d", "ddd d", "MMM d", "%d" });
+			return result;
+		}
+		public static string DateToLongDateString(DateTime date) {
+			return date.ToString("D", PreferredDateTimeCulture);
+		}
 	}
 	#endregion
 	#region DateTimeFormatHelperWin
@@ -23,6 +32,30 @@ namespace DevExpress.PeldaTia {
 			}
 			return date.ToString(dateWithoutYearFormats[dateWithoutYearFormats.Length - 1], culture);
 		}
+		/// <summary>
+		/// The first of the formats (longest first) whose caption of the date fits the width, and
+		/// whether it is not the first; the last format's caption when none fits.
+		/// </summary>
+		public static StringOptimalMeasurement DateToStringOptimalMeasurement(Graphics graphics, Font font, DateTime date, int width, System.Collections.Specialized.StringCollection formats) {
+			CultureInfo culture = DateTimeFormatHelper.PreferredDateTimeCulture;
+			for (int i = 0; i < formats.Count; i++) {
+				string caption = date.ToString(formats[i], culture);
+				if (graphics.MeasureString(caption, font).Width <= width)
+					return new StringOptimalMeasurement(caption, i > 0);
+			}
+			return new StringOptimalMeasurement(formats.Count > 0 ? date.ToString(formats[formats.Count - 1], culture) : String.Empty, true);
+		}
+	}
+	#endregion
+	#region StringOptimalMeasurement
+	/// <summary>A caption chosen to fit a width, and whether it had to be shortened.</summary>
+	public class StringOptimalMeasurement {
+		public StringOptimalMeasurement(string text, bool abbreviated) {
+			Text = text;
+			Abbreviated = abbreviated;
+		}
+		public string Text { get; private set; }
+		public bool Abbreviated { get; private set; }
 	}
 	#endregion
 }

@@ -103,10 +103,14 @@ namespace DevExpress.PeldaTia.Drawing {
 				}
 				top += ActualHeaderHeight;
 			}
+			DayViewHeaderCaptionCalculator captionCalculator = new DayViewOptimalHeaderCaptionCalculator();
 			for (int index = 0; index < DateHeaders.Count; index++) {
 				int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
 				int width = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1) - left;
-				LayoutHeader(cache, DateHeaders[index], new Rectangle(left, top, width, ActualHeaderHeight));
+				DayHeader header = (DayHeader)DateHeaders[index];
+				LayoutHeader(cache, header, new Rectangle(left, top, width, ActualHeaderHeight));
+				captionCalculator.CalculateOptimalHeaderCaption(header, cache.Graphics, header.TextBounds.Size);
+				captionCalculator.CalculateHeaderToolTip(header);
 			}
 			top += ActualHeaderHeight;
 			int allDayHeight = 0;
