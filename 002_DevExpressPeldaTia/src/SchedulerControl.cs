@@ -30,6 +30,7 @@ namespace DevExpress.PeldaTia {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
 			innerControl = new InnerSchedulerControl(this);
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IFileOperationService), new DevExpress.PeldaTia.Services.Internal.FileOperationService(this));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerPrintService), new DevExpress.PeldaTia.Services.Implementation.SchedulerPrintService(this));
 			DayView = new DayView(this);
 			WorkWeekView = new WorkWeekView(this);
 			FullWeekView = new FullWeekView(this);

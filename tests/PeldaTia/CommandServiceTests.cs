@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.PeldaTia;
@@ -106,6 +108,25 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Color.Black.ToArgb(), page.GetPixel(80, 12).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), page.GetPixel(70, 70).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), page.GetPixel(5, 5).ToArgb());
+			}
+		}
+		// The document the control prints (and previews) holds one page with the active view, laid
+		// out and painted inside the page's margins.
+		[Fact]
+		public void PrintedPageShowsTheActiveViewInTheMargins() {
+			using (SchedulerControl scheduler = new SchedulerControl { Bounds = new Rectangle(0, 0, 400, 300), DataStorage = SchedulerDataStorage.CreateWithoutTimers() })
+			using (PrintDocument document = scheduler.CreatePrintDocument())
+			using (Bitmap page = new Bitmap(850, 1100))
+			using (Graphics graphics = Graphics.FromImage(page)) {
+				// Mono refuses PrintDocument.Print without an installed printer, so the page is
+				// printed as the print loop prints it: through the document's OnPrintPage.
+				graphics.Clear(Color.White);
+				PrintPageEventArgs args = new PrintPageEventArgs(graphics, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), document.DefaultPageSettings);
+				typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { args });
+				Assert.False(args.HasMorePages);
+				Assert.Equal(Color.White.ToArgb(), page.GetPixel(50, 550).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), page.GetPixel(800, 550).ToArgb());
+				Assert.Contains(Enumerable.Range(100, 650), x => page.GetPixel(x, 550).ToArgb() != Color.White.ToArgb());
 			}
 		}
 	}
