@@ -43,6 +43,95 @@ namespace DevExpress.PeldaTia {
 			field = value;
 			OnChanged(name, oldValue, value);
 		}
+		AppointmentStatusDisplayType statusDisplayType;
+		AppointmentTimeDisplayType timeDisplayType;
+		int appointmentInterspacing;
+		bool showClippedImages;
+		bool showClippedText;
+		bool showAppointmentStatusVertically;
+		/// <summary>How an appointment's status is shown; each view's options give the default.</summary>
+		[NotifyParentProperty(true)]
+		public virtual AppointmentStatusDisplayType StatusDisplayType {
+			get { return statusDisplayType; }
+			set { SetValue(ref statusDisplayType, value, "StatusDisplayType"); }
+		}
+		/// <summary>How an appointment's times are shown: as clocks, text, or as the view sees fit.</summary>
+		[NotifyParentProperty(true)]
+		public AppointmentTimeDisplayType TimeDisplayType {
+			get { return timeDisplayType; }
+			set { SetValue(ref timeDisplayType, value, "TimeDisplayType"); }
+		}
+		/// <summary>The space between appointments, in pixels.</summary>
+		[DefaultValue(0), NotifyParentProperty(true)]
+		public virtual int AppointmentInterspacing {
+			get { return appointmentInterspacing; }
+			set { SetValue(ref appointmentInterspacing, value, "AppointmentInterspacing"); }
+		}
+		[DefaultValue(false), NotifyParentProperty(true)]
+		public virtual bool ShowAppointmentStatusVertically {
+			get { return showAppointmentStatusVertically; }
+			set { SetValue(ref showAppointmentStatusVertically, value, "ShowAppointmentStatusVertically"); }
+		}
+		/// <summary>Whether images and texts that do not fit are drawn clipped; the views that allow it publish these.</summary>
+		protected internal bool ShowClippedImagesInternal {
+			get { return showClippedImages; }
+			set { SetValue(ref showClippedImages, value, "ShowClippedImages"); }
+		}
+		protected internal bool ShowClippedTextInternal {
+			get { return showClippedText; }
+			set { SetValue(ref showClippedText, value, "ShowClippedText"); }
+		}
+		internal virtual AppointmentStatusDisplayType DefaultStatusDisplayType { get { return AppointmentStatusDisplayType.Never; } }
+		protected internal virtual AppointmentTimeDisplayType DefaultTimeDisplayType { get { return AppointmentTimeDisplayType.Auto; } }
+		/// <summary>Puts the options every view has back to the view's defaults.</summary>
+		public virtual void Reset() {
+			StartTimeVisibility = AppointmentTimeVisibility.Auto;
+			EndTimeVisibility = AppointmentTimeVisibility.Auto;
+			ContinueArrowDisplayType = AppointmentContinueArrowDisplayType.None;
+			AppointmentAutoHeight = false;
+			StatusDisplayType = DefaultStatusDisplayType;
+			TimeDisplayType = DefaultTimeDisplayType;
+			AppointmentInterspacing = 0;
+			ShowAppointmentStatusVertically = false;
+			ShowClippedImagesInternal = false;
+			ShowClippedTextInternal = false;
+		}
+		public override void Assign(BaseOptions options) {
+			base.Assign(options);
+			AppointmentDisplayOptions other = options as AppointmentDisplayOptions;
+			if (other == null)
+				return;
+			StartTimeVisibility = other.StartTimeVisibility;
+			EndTimeVisibility = other.EndTimeVisibility;
+			ContinueArrowDisplayType = other.ContinueArrowDisplayType;
+			AppointmentAutoHeight = other.AppointmentAutoHeight;
+			StatusDisplayType = other.StatusDisplayType;
+			TimeDisplayType = other.TimeDisplayType;
+			AppointmentInterspacing = other.AppointmentInterspacing;
+			ShowAppointmentStatusVertically = other.ShowAppointmentStatusVertically;
+			ShowClippedImagesInternal = other.ShowClippedImagesInternal;
+			ShowClippedTextInternal = other.ShowClippedTextInternal;
+		}
+	}
+	#endregion
+	#region WeekViewAppointmentDisplayOptions
+	/// <summary>The week view's appointment options.</summary>
+	public class WeekViewAppointmentDisplayOptions : AppointmentDisplayOptions {
+	}
+	#endregion
+	#region MonthViewAppointmentDisplayOptions
+	/// <summary>The month view's appointment options; MonthViewAppointmentDisplayOptionsEx publishes the WinForms ones.</summary>
+	public class MonthViewAppointmentDisplayOptions : WeekViewAppointmentDisplayOptions {
+	}
+	#endregion
+	#region TimelineViewAppointmentDisplayOptions
+	/// <summary>The timeline's appointment options.</summary>
+	public class TimelineViewAppointmentDisplayOptions : AppointmentDisplayOptions {
+	}
+	#endregion
+	#region GanttViewAppointmentDisplayOptions
+	/// <summary>The Gantt view's appointment options; GanttViewAppointmentDisplayOptionsEx publishes the WinForms ones.</summary>
+	public class GanttViewAppointmentDisplayOptions : TimelineViewAppointmentDisplayOptions {
 	}
 	#endregion
 	#region AgendaViewAppointmentDisplayOptions

@@ -33,8 +33,10 @@ namespace DevExpress.PeldaTia {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public AppointmentDisplayOptions AppointmentDisplayOptions {
 			get {
-				if (appointmentDisplayOptions == null)
+				if (appointmentDisplayOptions == null) {
 					appointmentDisplayOptions = CreateAppointmentDisplayOptionsCore();
+					appointmentDisplayOptions.Changed += (sender, e) => Control.InnerControl.RaiseChanged();
+				}
 				return appointmentDisplayOptions;
 			}
 		}

@@ -16,6 +16,7 @@ namespace DevExpress.PeldaTia {
 		public override SchedulerViewType Type { get { return SchedulerViewType.Timeline; } }
 		public new InnerTimelineView InnerView { get { return (InnerTimelineView)base.InnerView; } }
 		public new TimelineViewAppearance Appearance { get { return (TimelineViewAppearance)base.Appearance; } }
+		public new TimelineViewAppointmentDisplayOptions AppointmentDisplayOptions { get { return (TimelineViewAppointmentDisplayOptions)base.AppointmentDisplayOptions; } }
 		[Browsable(false)]
 		public new TimelineViewInfo ViewInfo { get { return (TimelineViewInfo)base.ViewInfo; } }
 		/// <summary>The time scales; enabled ones make the header levels, the finest enabled one the cells.</summary>
@@ -33,6 +34,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new TimelineViewAppearance();
 		}
+		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
+			return new TimelineViewAppointmentDisplayOptions();
+		}
 	}
 	#endregion
 	#region GanttView
@@ -42,6 +46,7 @@ namespace DevExpress.PeldaTia {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Gantt; } }
 		public new GanttViewAppearance Appearance { get { return (GanttViewAppearance)base.Appearance; } }
+		public new GanttViewAppointmentDisplayOptionsEx AppointmentDisplayOptions { get { return (GanttViewAppointmentDisplayOptionsEx)base.AppointmentDisplayOptions; } }
 		[Browsable(false)]
 		public new GanttViewInfo ViewInfo { get { return (GanttViewInfo)base.ViewInfo; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
@@ -52,6 +57,9 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new GanttViewAppearance();
+		}
+		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
+			return new GanttViewAppointmentDisplayOptionsEx();
 		}
 	}
 	#endregion

@@ -26,6 +26,7 @@ namespace DevExpress.PeldaTia {
 		public override SchedulerViewType Type { get { return SchedulerViewType.Week; } }
 		public new InnerWeekView InnerView { get { return (InnerWeekView)base.InnerView; } }
 		public new WeekViewAppearance Appearance { get { return (WeekViewAppearance)base.Appearance; } }
+		public new WeekViewAppointmentDisplayOptions AppointmentDisplayOptions { get { return (WeekViewAppointmentDisplayOptions)base.AppointmentDisplayOptions; } }
 		[Browsable(false)]
 		public new WeekViewInfo ViewInfo { get { return (WeekViewInfo)base.ViewInfo; } }
 		/// <summary>How many weeks the view shows.</summary>
@@ -39,6 +40,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new WeekViewAppearance();
 		}
+		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
+			return new WeekViewAppointmentDisplayOptions();
+		}
 	}
 	#endregion
 	#region MonthView
@@ -51,6 +55,7 @@ namespace DevExpress.PeldaTia {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
 		public new MonthViewAppearance Appearance { get { return (MonthViewAppearance)base.Appearance; } }
+		public new MonthViewAppointmentDisplayOptionsEx AppointmentDisplayOptions { get { return (MonthViewAppointmentDisplayOptionsEx)base.AppointmentDisplayOptions; } }
 		[DefaultValue(5)]
 		public override int WeekCount { get { return base.WeekCount; } set { base.WeekCount = value; } }
 		TimeCellHighlightMode timeCellHighlightMode = TimeCellHighlightMode.OddWeeks;
@@ -68,6 +73,9 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new MonthViewAppearance();
+		}
+		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
+			return new MonthViewAppointmentDisplayOptionsEx();
 		}
 	}
 	#endregion

@@ -45,7 +45,8 @@ namespace Tests.PeldaTia {
 		}
 		// The month view shows five weeks from the start date's week, one row of day cells each;
 		// appointments lie across the days they cover, broken at the week's end, and a day with
-		// more appointments than lines gets a more button.
+		// more appointments than lines gets a more button; a larger minimum appointment height
+		// leaves fewer lines.
 		[Fact]
 		public void MonthViewPlacesAppointmentsInTheirDayCells() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
@@ -73,6 +74,11 @@ namespace Tests.PeldaTia {
 				MoreButton more = weeks[1].MoreButtons.Single();
 				Assert.True(weeks[1].Cells[3].Bounds.Contains(more.Bounds));
 				Assert.Equal(Day.AddDays(10).AddHours(8 + checks.Length), more.Interval.Start);
+
+				int rowHeight = scheduler.MonthView.ViewInfo.RowHeight;
+				scheduler.MonthView.AppointmentDisplayOptions.AppointmentMinHeight = 2 * rowHeight;
+				scheduler.RefreshLayout();
+				Assert.Equal(checks.Length / 2, Held(scheduler.MonthView.ViewInfo.CellContainers[1], 3).Length);
 			});
 		}
 		// The week view, grouped by resource, shows the start date's week per resource side by side,

@@ -192,6 +192,14 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	internal static class CellRunAppointmentLayout {
 		public const int MoreButtonSize = 10;
+		/// <summary>The line height kept at least min and at most max, where these are above 0.</summary>
+		public static int LimitLineHeight(int height, int min, int max) {
+			if (min > 0)
+				height = Math.Max(height, min);
+			if (max > 0)
+				height = Math.Min(height, max);
+			return height;
+		}
 		public static void Layout(SchedulerViewInfoBase viewInfo, SchedulerViewCellContainer container, AppointmentBaseCollection appointments, TimeScale scale, int lineHeight) {
 			VisuallyContinuousCellsInfo cellsInfo = new VisuallyContinuousCellsInfo(container);
 			int lineCount = Math.Max(0, (cellsInfo.GetContentBounds(0).Height - 2) / lineHeight);

@@ -20,8 +20,15 @@ namespace DevExpress.PeldaTia.Drawing {
 		public TimelineViewInfo(TimelineView view) : base(view) {
 		}
 		public new TimelineView View { get { return (TimelineView)base.View; } }
-		/// <summary>The height of one appointment line.</summary>
-		public int RowHeight { get { return Font.Height + 6; } }
+		/// <summary>The height of one appointment line; in the Gantt view within its options' AppointmentMinHeight and AppointmentMaxHeight.</summary>
+		public int RowHeight {
+			get {
+				GanttView ganttView = View as GanttView;
+				if (ganttView == null)
+					return Font.Height + 6;
+				return CellRunAppointmentLayout.LimitLineHeight(Font.Height + 6, ganttView.AppointmentDisplayOptions.AppointmentMinHeight, ganttView.AppointmentDisplayOptions.AppointmentMaxHeight);
+			}
+		}
 		/// <summary>The cells of the base scale that the last layout showed.</summary>
 		public TimeScaleIntervalCollection VisibleIntervals { get; private set; }
 		protected override void CalcLayoutCore(Rectangle bounds) {

@@ -71,8 +71,15 @@ namespace DevExpress.PeldaTia.Drawing {
 		public WeekViewInfo(WeekView view) : base(view) {
 		}
 		public new WeekView View { get { return (WeekView)base.View; } }
-		/// <summary>The height of one appointment line.</summary>
-		public int RowHeight { get { return Font.Height + 4; } }
+		/// <summary>The height of one appointment line; in the month view within its options' AppointmentMinHeight and AppointmentMaxHeight.</summary>
+		public int RowHeight {
+			get {
+				MonthView monthView = View as MonthView;
+				if (monthView == null)
+					return Font.Height + 4;
+				return CellRunAppointmentLayout.LimitLineHeight(Font.Height + 4, monthView.AppointmentDisplayOptions.AppointmentMinHeight, monthView.AppointmentDisplayOptions.AppointmentMaxHeight);
+			}
+		}
 		/// <summary>The height of the date strip at the top of each cell.</summary>
 		public int CellHeaderHeight { get { return Font.Height + 2; } }
 		protected override void CalcLayoutCore(Rectangle bounds) {

@@ -20,7 +20,7 @@ namespace DevExpress.LookAndFeel {
 	}
 }
 namespace DevExpress.Utils.Controls {
-	[AttributeUsage(AttributeTargets.Class)]
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
 	public class AutoFormatEnableAttribute : Attribute {
 	}
 }
