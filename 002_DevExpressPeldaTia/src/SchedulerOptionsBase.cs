@@ -46,9 +46,44 @@ namespace DevExpress.PeldaTia {
 	}
 	#endregion
 	#region SchedulerOptionsBehaviorBase
-	/// <summary>The behaviour options every scheduler control has.</summary>
+	/// <summary>The behaviour options every scheduler control has: touch input and what the mouse wheel does.</summary>
 	public class SchedulerOptionsBehaviorBase : SchedulerNotificationOptions {
+		bool touchAllowed = true;
+		MouseWheelScrollAction mouseWheelScrollAction = MouseWheelScrollAction.VerticalScroll;
+		protected internal bool InnerTouchAllowed {
+			get { return touchAllowed; }
+			set {
+				if (touchAllowed == value)
+					return;
+				touchAllowed = value;
+				OnChanged(new BaseOptionChangedEventArgs("TouchAllowed", !value, value));
+			}
+		}
+		protected internal MouseWheelScrollAction InnerMouseWheelScrollAction {
+			get { return mouseWheelScrollAction; }
+			set {
+				if (mouseWheelScrollAction == value)
+					return;
+				MouseWheelScrollAction oldValue = mouseWheelScrollAction;
+				mouseWheelScrollAction = value;
+				OnChanged(new BaseOptionChangedEventArgs("MouseWheelScrollAction", oldValue, value));
+			}
+		}
+		public override void Assign(BaseOptions options) {
+			base.Assign(options);
+			SchedulerOptionsBehaviorBase source = options as SchedulerOptionsBehaviorBase;
+			if (source == null)
+				return;
+			InnerTouchAllowed = source.InnerTouchAllowed;
+			InnerMouseWheelScrollAction = source.InnerMouseWheelScrollAction;
+		}
+		protected internal override void ResetCore() {
+			InnerTouchAllowed = true;
+			InnerMouseWheelScrollAction = MouseWheelScrollAction.VerticalScroll;
+		}
 	}
+	/// <summary>What turning the mouse wheel does in the scheduler.</summary>
+	public enum MouseWheelScrollAction { VerticalScroll }
 	#endregion
 	#region SchedulerResourceHeaderOptionsBase
 	/// <summary>The resource header options every view has; the WinForms options add image size and scaling.</summary>
