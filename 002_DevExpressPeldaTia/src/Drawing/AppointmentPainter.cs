@@ -17,6 +17,20 @@ namespace DevExpress.PeldaTia.Drawing {
 		internal bool IsInDirectXBitmapDrawing { get; set; }
 		protected internal virtual SkinPaddingEdges Padding { get { return new SkinPaddingEdges(); } }
 		protected internal virtual SkinPaddingEdges SelectedPadding { get { return new SkinPaddingEdges(); } }
+		/// <summary>The background strip in its back colour framed in its border colour, then the foreground strip in the status's brush.</summary>
+		protected internal virtual void Draw(GraphicsCache cache, AppointmentViewInfoStatusItem item) {
+			AppointmentStatusViewInfo background = item.BackgroundViewInfo;
+			if (background.Bounds.Width <= 0 || background.Bounds.Height <= 0)
+				return;
+			cache.FillRectangle(background.ActualColor.IsEmpty ? Color.White : background.ActualColor, background.Bounds);
+			AppointmentStatusViewInfo foreground = item.ForegroundViewInfo;
+			if (foreground.Status != null && foreground.Bounds.Height > 0)
+				cache.FillRectangle(foreground.Brush, foreground.Bounds);
+			cache.FillRectangle(background.BorderColor, RectUtils.GetRightSideRect(background.Bounds, 1));
+		}
+		/// <summary>Keeps the status image of the item for the next paint; plain painters draw no images.</summary>
+		protected internal virtual void CacheStatusImage(AppointmentViewInfoStatusItem statusItem) {
+		}
 	}
 	#endregion
 	#region AppointmentPainter
@@ -138,6 +152,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			GraphicsClipState clipState = cache.SaveAndSetClip(viewInfo.Bounds, true);
 			try {
 				DrawBackgroundContent(cache, viewInfo);
+				DrawItems(cache, viewInfo.StatusItems);
 				DrawBorders(cache, viewInfo);
 				DrawItems(cache, viewInfo.Items);
 			}

@@ -271,7 +271,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				viewInfo.HasLeftBorder = viewInfo.HasRightBorder = true;
 				viewInfo.HasTopBorder = info.HasStartBorder;
 				viewInfo.HasBottomBorder = info.HasEndBorder;
-				CalculateAppointmentContent(cache, viewInfo);
+				CalculateAppointmentContent(cache, viewInfo, info.Interval);
 				column.AppointmentViewInfos.Add(viewInfo);
 			}
 		}
@@ -309,16 +309,44 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// laid out in the content bounds.
 		/// </summary>
 		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo) {
+			CalculateAppointmentContent(cache, viewInfo, null);
+		}
+		/// <summary>
+		/// As above; a box of the time cells (shownInterval: the time its height stands for) also
+		/// gets its status strip along its left side, the status's colour over the part that is the
+		/// appointment's own time, and its subject to the right of the strip.
+		/// </summary>
+		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo, TimeInterval shownInterval) {
 			viewInfo.Appearance.Assign(View.Appearance.Appointment);
 			viewInfo.Appearance.AssignDefault(new AppearanceDefault(SystemColors.WindowText, Color.White, AppointmentBorderColor, Font));
 			viewInfo.CalcBorderBounds(AppointmentPainter);
 			viewInfo.InnerBounds = Rectangle.FromLTRB(viewInfo.LeftBorderBounds.Right, viewInfo.TopBorderBounds.Bottom, viewInfo.RightBorderBounds.Left, viewInfo.BottomBorderBounds.Top);
+			viewInfo.Status = ((ISupportAppointments)this).GetStatus(viewInfo.Appointment.StatusKey);
+			Rectangle contentBounds = viewInfo.CalcContentBounds(AppointmentPainter);
+			if (shownInterval != null && viewInfo.Status != null) {
+				AppointmentViewInfoStatusItem status = CreateStatusItem(viewInfo, shownInterval);
+				viewInfo.StatusItems.Add(status);
+				contentBounds = Rectangle.FromLTRB(Math.Min(contentBounds.Right, status.Bounds.Right + 2), contentBounds.Top, contentBounds.Right, contentBounds.Bottom);
+			}
 			ViewInfoHorizontalTextItem subject = new ViewInfoHorizontalTextItem { Text = viewInfo.DisplayText };
 			subject.Appearance.Assign(viewInfo.Appearance);
 			subject.Appearance.TextOptions.WordWrap = WordWrap.Wrap;
 			subject.Appearance.TextOptions.Trimming = Trimming.EllipsisCharacter;
-			subject.ApplyLayout(subject.CalculateLayout(cache, viewInfo.CalcContentBounds(AppointmentPainter)));
+			subject.ApplyLayout(subject.CalculateLayout(cache, contentBounds));
 			viewInfo.Items.Add(subject);
+		}
+		AppointmentViewInfoStatusItem CreateStatusItem(AppointmentViewInfo viewInfo, TimeInterval shownInterval) {
+			Rectangle inner = viewInfo.InnerBounds;
+			Rectangle strip = new Rectangle(inner.Left, inner.Top, Math.Min(inner.Width, AppointmentPainter.VerticalStatusLineWidth), inner.Height);
+			AppointmentStatusViewInfo background = new AppointmentStatusViewInfo(viewInfo.Status, viewInfo.Appearance.GetBorderColor()) { Bounds = strip, ActualColor = Color.White, IsVerticalStatus = true };
+			AppointmentStatusViewInfo foreground = new AppointmentStatusViewInfo(viewInfo.Status, viewInfo.Appearance.GetBorderColor()) { IsVerticalStatus = true };
+			double shownTicks = Math.Max(1, shownInterval.Duration.Ticks);
+			DateTime start = viewInfo.Interval.Start < shownInterval.Start ? shownInterval.Start : viewInfo.Interval.Start;
+			DateTime end = viewInfo.Interval.End > shownInterval.End ? shownInterval.End : viewInfo.Interval.End;
+			int top = strip.Top + (int)Math.Round(strip.Height * (start - shownInterval.Start).Ticks / shownTicks);
+			int bottom = strip.Top + (int)Math.Round(strip.Height * (end - shownInterval.Start).Ticks / shownTicks);
+			foreground.Bounds = Rectangle.FromLTRB(strip.Left, top, strip.Right, Math.Max(top + 1, bottom));
+			return new AppointmentViewInfoStatusItem(background, foreground);
 		}
 		/// <summary>
 		/// Lays appointments of a day or longer across the days they cover, one row each where they

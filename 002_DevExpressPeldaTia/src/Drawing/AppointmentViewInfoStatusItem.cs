@@ -1,0 +1,49 @@
+using System.Drawing;
+using DevExpress.Utils.Drawing;
+namespace DevExpress.PeldaTia.Drawing {
+	#region AppointmentViewInfo (status)
+	public partial class AppointmentViewInfo {
+		readonly ViewInfoItemCollection statusItems = new ViewInfoItemCollection();
+		/// <summary>The appointment's status (free, busy, out of office ...), as the storage gives it; null where it has none.</summary>
+		public IAppointmentStatus Status { get; set; }
+		/// <summary>The strips that show the status along the box's side.</summary>
+		public ViewInfoItemCollection StatusItems { get { return statusItems; } }
+	}
+	#endregion
+	#region AppointmentViewInfoStatusItem
+	/// <summary>
+	/// The status strip of an appointment box: a background strip along the side and, over the part
+	/// of it that stands for the appointment's own time, a foreground strip in the status's brush.
+	/// </summary>
+	public class AppointmentViewInfoStatusItem : ViewInfoItem {
+		public AppointmentViewInfoStatusItem(AppointmentStatusViewInfo background, AppointmentStatusViewInfo foreground) {
+			BackgroundViewInfo = background;
+			ForegroundViewInfo = foreground;
+		}
+		public AppointmentStatusViewInfo BackgroundViewInfo { get; private set; }
+		public AppointmentStatusViewInfo ForegroundViewInfo { get; private set; }
+		/// <summary>The background strip's bounds; setting them moves the foreground strip by as much.</summary>
+		public override Rectangle Bounds {
+			get { return BackgroundViewInfo.Bounds; }
+			set {
+				Rectangle old = BackgroundViewInfo.Bounds;
+				BackgroundViewInfo.Bounds = value;
+				Rectangle foreground = ForegroundViewInfo.Bounds;
+				foreground.Offset(value.X - old.X, value.Y - old.Y);
+				ForegroundViewInfo.Bounds = foreground;
+			}
+		}
+		internal override Color ForeColor { get; set; }
+		/// <summary>A strip keeps the size it was laid out with.</summary>
+		protected internal override Size CalcContentSize(GraphicsCache cache, Rectangle availableBounds) {
+			return Bounds.Size;
+		}
+		/// <summary>Drawn by an appointment painter's status painter; other item painters draw no status.</summary>
+		public override void Draw(GraphicsCache cache, IViewInfoItemPainter painter) {
+			AppointmentPainter appointmentPainter = painter as AppointmentPainter;
+			if (appointmentPainter != null && appointmentPainter.StatusPainter != null)
+				appointmentPainter.StatusPainter.Draw(cache, this);
+		}
+	}
+	#endregion
+}
