@@ -38,11 +38,15 @@ namespace Tests.PeldaTia {
 				Assert.Equal(first.Bottom, later.Top);
 				AppointmentViewInfo shortBox = Box(viewInfo, "Short");
 				Assert.Equal(viewInfo.RowHeight, shortBox.Bounds.Height);
+				AppointmentViewInfoStatusItem status = (AppointmentViewInfoStatusItem)shortBox.StatusItems.Single();
+				Assert.InRange(status.ForegroundViewInfo.Bounds.Height, 0, status.BackgroundViewInfo.Bounds.Height / 5);
 				Assert.Equal(first.Top + viewInfo.RowHeight * 8, shortBox.Bounds.Top);
 				AppointmentViewInfo early = Box(viewInfo, "Early");
 				Assert.Equal(viewInfo.CellContainers[0].Bounds.Top, early.Bounds.Top);
 				Assert.False(early.HasTopBorder);
 				Assert.True(early.HasBottomBorder && shortBox.HasTopBorder);
+				Point allDay = new Point(viewInfo.AllDayAreaBounds.Left + 5, viewInfo.AllDayAreaBounds.Top + 2);
+				Assert.Equal(SchedulerHitTest.AllDayArea, viewInfo.CalcHitInfo(allDay, false).HitTest);
 			}
 		}
 		// The painters draw each appointment unless a custom draw handler draws it; the subject is

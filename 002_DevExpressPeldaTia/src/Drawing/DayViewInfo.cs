@@ -389,6 +389,14 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			return rows * RowHeight;
 		}
+		/// <summary>What the point hits among the headers and cells, the all-day area's cells included.</summary>
+		protected internal override SchedulerHitInfo CalculateLayoutHitInfo(Point pt) {
+			SchedulerHitInfo result = base.CalculateLayoutHitInfo(pt);
+			foreach (DayViewColumn column in CellContainers.OfType<DayViewColumn>())
+				if (column.AllDayAreaCell != null)
+					result = column.AllDayAreaCell.CalculateHitInfo(pt, result);
+			return result;
+		}
 		protected override IEnumerable<SelectableIntervalViewInfo> GetAppointmentLayerItems() {
 			return base.GetAppointmentLayerItems().Concat(AllDayAppointmentViewInfos);
 		}
