@@ -178,6 +178,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public bool HasLeftBorder { get; set; }
 		public bool HasRightBorder { get; set; }
+		/// <summary>Whether the appointment starts and ends on the same day.</summary>
+		protected internal virtual bool SameDay { get { return Interval.SameDay; } }
 	}
 	#endregion
 }
