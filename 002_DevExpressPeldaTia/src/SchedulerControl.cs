@@ -205,12 +205,15 @@ namespace DevExpress.PeldaTia {
 		}
 		[Browsable(false)]
 		public ResourceBaseCollection FilteredResources { get { return InnerView.FilteredResources; } }
-		/// <summary>The resources the view lays out: the filtered ones when grouped by resource, else one column of any resource.</summary>
+		/// <summary>
+		/// The resources the view lays out: when grouped by resource, a page of ResourcesPerPage
+		/// filtered ones (all when 0) from the first visible one; else one column of any resource.
+		/// </summary>
 		public List<Resource> GetVisibleResources() {
 			if (Control.GroupType == SchedulerGroupType.Resource) {
 				List<Resource> resources = FilteredResources.ToList();
 				if (resources.Count > 0)
-					return resources;
+					return resources.Skip(ActualFirstVisibleResourceIndex).Take(ResourcesPerPage > 0 ? ResourcesPerPage : resources.Count).ToList();
 			}
 			return new List<Resource> { DevExpress.PeldaTia.Internal.Implementations.ResourceBase.Empty };
 		}

@@ -23,8 +23,32 @@ namespace DevExpress.PeldaTia {
 		public virtual string MenuCaption { get { return menuCaption ?? Type.ToString(); } set { menuCaption = value; } }
 		[DefaultValue(0)]
 		public virtual int GroupSeparatorWidth { get; set; }
+		int resourcesPerPage;
+		int firstVisibleResourceIndex;
+		/// <summary>How many resources the view shows at once when grouped by resource; 0 shows them all.</summary>
 		[DefaultValue(0)]
-		public int ResourcesPerPage { get; set; }
+		public int ResourcesPerPage {
+			get { return resourcesPerPage; }
+			set {
+				value = Math.Max(0, value);
+				if (resourcesPerPage == value)
+					return;
+				resourcesPerPage = value;
+				Control.InnerControl.RaiseChanged();
+			}
+		}
+		/// <summary>The index, among the filtered resources, of the first one shown when grouped by resource.</summary>
+		[Browsable(false), DefaultValue(0)]
+		public int FirstVisibleResourceIndex {
+			get { return firstVisibleResourceIndex; }
+			set {
+				value = Math.Max(0, value);
+				if (firstVisibleResourceIndex == value)
+					return;
+				firstVisibleResourceIndex = value;
+				Control.InnerControl.RaiseChanged();
+			}
+		}
 		[DefaultValue(true)]
 		public bool ShowMoreButtons { get; set; } = true;
 		[DefaultValue(true)]
@@ -83,8 +107,16 @@ namespace DevExpress.PeldaTia {
 				return factoryHelper;
 			}
 		}
-		/// <summary>The first resource shown; views here show their resources from the first on.</summary>
-		protected internal virtual int ActualFirstVisibleResourceIndex { get { return 0; } }
+		/// <summary>The index of the first resource the view lays out (see GetVisibleResources).</summary>
+		protected internal virtual int ActualFirstVisibleResourceIndex {
+			get {
+				if (Control.GroupType != SchedulerGroupType.Resource)
+					return 0;
+				int count = FilteredResources.Count;
+				int perPage = ResourcesPerPage > 0 ? Math.Min(ResourcesPerPage, count) : count;
+				return Math.Max(0, Math.Min(FirstVisibleResourceIndex, count - perPage));
+			}
+		}
 		protected internal virtual void InitializeViewInfo(SchedulerViewInfoBase viewInfo) {
 		}
 		protected internal virtual double ConstrainScrollValue(double value) {

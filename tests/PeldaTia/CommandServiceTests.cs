@@ -38,6 +38,34 @@ namespace Tests.PeldaTia {
 				Assert.Equal(DateTime.Today, scheduler.Start);
 			}
 		}
+		static string[] ShownResources(SchedulerControl scheduler) {
+			scheduler.RefreshLayout();
+			return scheduler.ActiveView.ViewInfo.ResourceHeaders.Select(h => h.Caption).ToArray();
+		}
+		// The resource navigator's commands page the day view, grouped by resource, through the
+		// resources two at a time, stop at the last page, grow the page and go to either end.
+		[Fact]
+		public void FactoryCommandsPageTheResourcesTheViewShows() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			for (int i = 1; i <= 5; i++)
+				storage.Resources.Add(i, "R" + i);
+			using (SchedulerControl scheduler = new SchedulerControl { Bounds = new Rectangle(0, 0, 600, 400), DataStorage = storage, GroupType = SchedulerGroupType.Resource }) {
+				scheduler.ActiveView.ResourcesPerPage = 2;
+				Assert.Equal(new[] { "R1", "R2" }, ShownResources(scheduler));
+				Run(scheduler, SchedulerCommandId.NavigateNextResource);
+				Assert.Equal(new[] { "R2", "R3" }, ShownResources(scheduler));
+				Run(scheduler, SchedulerCommandId.NavigateResourcePageForward);
+				Assert.Equal(new[] { "R4", "R5" }, ShownResources(scheduler));
+				Run(scheduler, SchedulerCommandId.NavigateResourcePageForward);
+				Assert.Equal(new[] { "R4", "R5" }, ShownResources(scheduler));
+				Run(scheduler, SchedulerCommandId.IncrementResourcePerPageCount);
+				Assert.Equal(new[] { "R3", "R4", "R5" }, ShownResources(scheduler));
+				Run(scheduler, SchedulerCommandId.NavigateFirstResource);
+				Assert.Equal(new[] { "R1", "R2", "R3" }, ShownResources(scheduler));
+				Run(scheduler, SchedulerCommandId.NavigateLastResource);
+				Assert.Equal(new[] { "R3", "R4", "R5" }, ShownResources(scheduler));
+			}
+		}
 		// A file dialog that answers as the user would: the file chosen, or Cancel.
 		class ChosenFileDialog : ISaveFileDialog, IOpenFileDialog {
 			public string Chosen;

@@ -41,11 +41,19 @@ namespace DevExpress.PeldaTia.Services {
 				return repository;
 			}
 		}
-		/// <summary>Registers the commands every scheduler has: the date navigation of the navigation bar.</summary>
+		/// <summary>Registers the commands every scheduler has: the date navigation of the navigation bar and the resource navigator's paging.</summary>
 		protected internal virtual void PopulateCommandRepository(SchedulerCommandRepository repository) {
 			AddCommand(repository, SchedulerCommandId.NavigateViewBackward, x => new NavigateViewBackwardCommand(x));
 			AddCommand(repository, SchedulerCommandId.NavigateViewForward, x => new NavigateViewForwardCommand(x));
 			AddCommand(repository, SchedulerCommandId.GotoToday, x => new GotoTodayCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigateFirstResource, x => new NavigateFirstResourceCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigateLastResource, x => new NavigateLastResourceCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigateNextResource, x => new NavigateNextResourceCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigatePrevResource, x => new NavigatePrevResourceCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigateResourcePageForward, x => new NavigateResourcePageForwardCommand(x));
+			AddCommand(repository, SchedulerCommandId.NavigateResourcePageBackward, x => new NavigateResourcePageBackwardCommand(x));
+			AddCommand(repository, SchedulerCommandId.IncrementResourcePerPageCount, x => new IncrementResourcePerPageCountCommand(x));
+			AddCommand(repository, SchedulerCommandId.DecrementResourcePerPageCount, x => new DecrementResourcePerPageCountCommand(x));
 		}
 		protected internal void AddCommand(SchedulerCommandRepository repository, SchedulerCommandId id, Func<ISchedulerCommandTarget, SchedulerCommand> creator) {
 			repository.Add(id, creator);
