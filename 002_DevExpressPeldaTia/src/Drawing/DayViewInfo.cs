@@ -349,44 +349,60 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new AppointmentViewInfoStatusItem(background, foreground);
 		}
 		/// <summary>
-		/// Lays appointments of a day or longer across the days they cover, one row each where they
-		/// overlap; returns the area's height (one empty row when there are none).
+		/// Lays appointments of a day or longer across the days they cover through the month view's
+		/// intermediate calculator over each resource's all-day cells: each takes the first line free
+		/// over its days, snapped to whole days; a side whose day lies out of sight has no border.
+		/// Returns the area's height: its lines and one empty line.
 		/// </summary>
 		int LayoutAllDayArea(GraphicsCache cache, AppointmentBaseCollection appointments, List<Resource> resources, List<TimeInterval> days, int columnsLeft, int columnsWidth, int columnCount, int top) {
-			int rows = 1;
-			for (int r = 0; r < resources.Count; r++) {
-				TimeInterval all = new TimeInterval(days[0].Start, days[days.Count - 1].End);
-				List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, all, resources[r]).Where(IsAllDayAreaAppointment).OrderBy(x => x.Interval.Start).ToList();
-				List<DateTime> rowEnds = new List<DateTime>();
-				foreach (AppointmentViewInfo viewInfo in viewInfos) {
-					int row = rowEnds.FindIndex(end => end <= viewInfo.Interval.Start);
-					if (row < 0) {
-						row = rowEnds.Count;
-						rowEnds.Add(viewInfo.Interval.End);
-					}
-					else
-						rowEnds[row] = viewInfo.Interval.End;
-					int first = days.FindIndex(d => d.End > viewInfo.Interval.Start);
-					int last = days.FindLastIndex(d => d.Start < viewInfo.Interval.End);
-					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, r * days.Count + Math.Max(first, 0));
-					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, r * days.Count + Math.Max(last, 0) + 1);
-					viewInfo.Bounds = new Rectangle(left + 2, top + 2 + row * RowHeight, right - left - 4, RowHeight - 2);
-					viewInfo.HasLeftBorder = viewInfo.HasTopBorder = viewInfo.HasRightBorder = viewInfo.HasBottomBorder = true;
-					CalculateAppointmentContent(cache, viewInfo);
-					allDayAppointmentViewInfos.Add(viewInfo);
-				}
-				rows = Math.Max(rows, rowEnds.Count + 1);
-			}
 			for (int r = 0; r < resources.Count; r++) {
 				for (int d = 0; d < days.Count; d++) {
 					int index = r * days.Count + d;
 					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
 					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1);
 					AllDayAreaCell cell = new AllDayAreaCell { Interval = days[d], Resource = resources[r] };
-					cell.Bounds = new Rectangle(left, top, right - left, rows * RowHeight);
+					cell.Bounds = new Rectangle(left, top, right - left, RowHeight);
 					allDayAreaCells.Add(cell);
 				}
 			}
+			TimeInterval all = new TimeInterval(days[0].Start, days[days.Count - 1].End);
+			int rows = 1;
+			List<KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>> boxes = new List<KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>>();
+			for (int r = 0; r < resources.Count; r++) {
+				List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, all, resources[r]).Where(IsAllDayAreaAppointment).OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.End).ToList();
+				if (viewInfos.Count == 0)
+					continue;
+				AllDayAreaCell[] cells = allDayAreaCells.Skip(r * days.Count).Take(days.Count).ToArray();
+				SchedulerViewCellContainer area = new SchedulerViewCellContainer(all, resources[r]);
+				area.Cells.AddRange(cells);
+				HorizontalAppointmentIntermediateLayoutCalculator intermediateCalculator = new HorizontalAppointmentIntermediateLayoutCalculator(new TimeScaleDay(), AppointmentSnapToCellsMode.Always, TimeZoneHelper, false);
+				MonthViewIntermediateViewInfosCalculator calculator = new MonthViewIntermediateViewInfosCalculator(AppointmentSnapToCellsMode.Always, 0, 0, intermediateCalculator, System.Threading.CancellationToken.None);
+				AppointmentIntermediateViewInfoCollection result = new AppointmentIntermediateViewInfoCollection(resources[r], all);
+				calculator.CalculateAppointmentIntermediateViewInfos(res => {
+					AppointmentBaseCollection dayAppointments = new AppointmentBaseCollection();
+					foreach (AppointmentViewInfo viewInfo in viewInfos)
+						if (viewInfo.Interval.IntersectsWithExcludingBounds(res.Interval) || viewInfo.Interval.Start == res.Interval.Start)
+							dayAppointments.Add(viewInfo.Appointment);
+					return dayAppointments;
+				}, new VisuallyContinuousCellsInfo(area), result, int.MaxValue, false);
+				foreach (AppointmentIntermediateViewInfo info in result) {
+					rows = Math.Max(rows, info.FirstIndexPosition + 2);
+					boxes.Add(new KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>(info, cells));
+				}
+			}
+			foreach (KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]> box in boxes) {
+				AppointmentIntermediateViewInfo info = box.Key;
+				AppointmentViewInfo viewInfo = (AppointmentViewInfo)info.ViewInfo;
+				int left = box.Value[info.FirstCellIndex].Bounds.Left, right = box.Value[info.LastCellIndex].Bounds.Right;
+				viewInfo.Bounds = new Rectangle(left + 2, top + 2 + info.FirstIndexPosition * RowHeight, right - left - 4, RowHeight - 2);
+				viewInfo.HasTopBorder = viewInfo.HasBottomBorder = true;
+				viewInfo.HasLeftBorder = info.HasStartBorder;
+				viewInfo.HasRightBorder = info.HasEndBorder;
+				CalculateAppointmentContent(cache, viewInfo);
+				allDayAppointmentViewInfos.Add(viewInfo);
+			}
+			foreach (AllDayAreaCell cell in allDayAreaCells)
+				cell.Bounds = new Rectangle(cell.Bounds.Left, top, cell.Bounds.Width, rows * RowHeight);
 			return rows * RowHeight;
 		}
 		/// <summary>What the point hits among the headers and cells, the all-day area's cells included.</summary>
