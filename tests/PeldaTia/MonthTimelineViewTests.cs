@@ -177,7 +177,7 @@ namespace Tests.PeldaTia {
 			});
 		}
 		// The Gantt view lays out as the timeline and joins the boxes of a dependency's parent and
-		// dependent appointments with a connector.
+		// dependent appointments with a connector from and to the sides its type names.
 		[Fact]
 		public void GanttViewConnectsDependentAppointments() {
 			SchedulerDataStorage storage = StorageWithResources();
@@ -186,15 +186,20 @@ namespace Tests.PeldaTia {
 			storage.SetAppointmentId(calibration, 10);
 			storage.SetAppointmentId(scan, 11);
 			storage.AppointmentDependencies.Add(10, 11);
+			storage.AppointmentDependencies.Add(10, 11, AppointmentDependencyType.StartToStart);
 			Host(storage, SchedulerViewType.Gantt, Day, SchedulerGroupType.Resource, scheduler => {
 				GanttViewInfo viewInfo = scheduler.GanttView.ViewInfo;
 				Assert.Equal(new[] { "Calibration" }, Held(viewInfo.CellContainers[0], 1));
 				Assert.Equal(new[] { "Seal scan" }, Held(viewInfo.CellContainers[1], 4));
-				DependencyViewInfo dependency = viewInfo.DependencyViewInfos.Single();
-				Rectangle from = dependency.Parent.Bounds, to = dependency.Dependent.Bounds;
-				Assert.Same(calibration, dependency.Parent.Appointment);
-				Assert.Equal(new Point(from.Right, from.Top + from.Height / 2), dependency.Points.First());
-				Assert.Equal(new Point(to.Left, to.Top + to.Height / 2), dependency.Points.Last());
+				Assert.Equal(2, viewInfo.DependencyViewInfos.Count);
+				DependencyViewInfo finishToStart = viewInfo.DependencyViewInfos[0], startToStart = viewInfo.DependencyViewInfos[1];
+				Rectangle from = finishToStart.Parent.Bounds, to = finishToStart.Dependent.Bounds;
+				Assert.Same(calibration, finishToStart.Parent.Appointment);
+				Assert.Equal(new Point(from.Right, from.Top + from.Height / 2), finishToStart.Points.First());
+				Assert.Equal(new Point(to.Left, to.Top + to.Height / 2), finishToStart.Points.Last());
+				Assert.Equal(new Point(from.Left, from.Top + from.Height / 2), startToStart.Points.First());
+				Assert.Equal(new Point(to.Left, to.Top + to.Height / 2), startToStart.Points.Last());
+				Assert.True(startToStart.Points[1].X < from.Left, "a start-to-start connector runs outside both starts");
 			});
 		}
 	}

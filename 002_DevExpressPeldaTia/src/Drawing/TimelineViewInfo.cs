@@ -157,11 +157,23 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AppointmentViewInfo Parent { get; private set; }
 		public AppointmentViewInfo Dependent { get; private set; }
 		public Point[] Points { get; private set; }
-		/// <summary>Routes the connector between the two boxes as they are laid out now.</summary>
+		/// <summary>
+		/// Routes the connector between the two boxes as they are laid out now: from the parent's end
+		/// (finish-to-...) or start (start-to-...) to the dependent's start (...-to-start) or end
+		/// (...-to-finish), its vertical run between the two, or just outside both when they leave
+		/// from the same side.
+		/// </summary>
 		protected internal virtual void CalculateBounds() {
-			Point from = new Point(Parent.Bounds.Right, Parent.Bounds.Top + Parent.Bounds.Height / 2);
-			Point to = new Point(Dependent.Bounds.Left, Dependent.Bounds.Top + Dependent.Bounds.Height / 2);
-			int middle = Math.Max(from.X + 4, Math.Min(to.X - 4, (from.X + to.X) / 2));
+			AppointmentDependencyType type = Dependency.Type;
+			bool fromFinish = type == AppointmentDependencyType.FinishToStart || type == AppointmentDependencyType.FinishToFinish;
+			bool toStart = type == AppointmentDependencyType.FinishToStart || type == AppointmentDependencyType.StartToStart;
+			Point from = new Point(fromFinish ? Parent.Bounds.Right : Parent.Bounds.Left, Parent.Bounds.Top + Parent.Bounds.Height / 2);
+			Point to = new Point(toStart ? Dependent.Bounds.Left : Dependent.Bounds.Right, Dependent.Bounds.Top + Dependent.Bounds.Height / 2);
+			int middle;
+			if (fromFinish == toStart)
+				middle = fromFinish ? Math.Max(from.X + 4, Math.Min(to.X - 4, (from.X + to.X) / 2)) : Math.Min(from.X - 4, Math.Max(to.X + 4, (from.X + to.X) / 2));
+			else
+				middle = fromFinish ? Math.Max(from.X, to.X) + 8 : Math.Min(from.X, to.X) - 8;
 			Points = new[] { from, new Point(middle, from.Y), new Point(middle, to.Y), to };
 		}
 	}
