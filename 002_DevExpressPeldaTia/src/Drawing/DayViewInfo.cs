@@ -25,7 +25,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		readonly SchedulerHeaderPainter headerPainter = new SchedulerHeaderUltraFlatPainter(false);
 		readonly DayViewColumnPainter columnPainter = new DayViewColumnPainter(false);
 		readonly List<AllDayAreaCell> allDayAreaCells = new List<AllDayAreaCell>();
-		readonly AppointmentPainter appointmentPainter = new AppointmentPainter(false);
+		readonly DayViewDispatchAppointmentPainter appointmentPainter = new DayViewDispatchAppointmentPainter(false, new AppointmentPainter(false), new AppointmentPainter(false));
 		readonly MoreButtonPainter moreButtonPainter = new MoreButtonPainter(false);
 		readonly TimeIndicatorPainter timeIndicatorPainter = new TimeIndicatorPainter(false);
 		readonly TimeRulerPainter timeRulerPainter = new TimeRulerPainter(false);
@@ -51,7 +51,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerHeaderPainter HeaderPainter { get { return headerPainter; } }
 		public DayViewColumnPainter ColumnPainter { get { return columnPainter; } }
 		public TimeCellPainter CellPainter { get { return columnPainter.CellPainter; } }
-		public AppointmentPainter AppointmentPainter { get { return appointmentPainter; } }
+		/// <summary>Draws the all-day area's boxes with one painter and the time cells' with another.</summary>
+		public DayViewDispatchAppointmentPainter AppointmentPainter { get { return appointmentPainter; } }
 		public MoreButtonPainter MoreButtonPainter { get { return moreButtonPainter; } }
 		public TimeIndicatorPainter TimeIndicatorPainter { get { return timeIndicatorPainter; } }
 		public TimeRulerPainter TimeRulerPainter { get { return timeRulerPainter; } }
@@ -504,8 +505,11 @@ namespace DevExpress.PeldaTia.Drawing {
 			bool indicatorOverAppointments = View.TimeIndicatorDisplayOptions.ShowOverAppointment;
 			if (!indicatorOverAppointments)
 				PaintTimeIndicator(cache, customDraw);
-			AppointmentPainter.DrawAppointmentsWithoutScrolling(cache, AllDayAppointmentViewInfos, customDraw);
-			AppointmentPainter.DrawAppointments(cache, this);
+			foreach (bool selected in new[] { false, true }) {
+				AppointmentViewInfoCollection viewInfos = new AppointmentViewInfoCollection();
+				viewInfos.AddRange(AllDayAppointmentViewInfos.Concat(CellContainers.SelectMany(c => c.AppointmentViewInfos)).Where(x => x.Selected == selected));
+				AppointmentPainter.DrawAppointmentsWithoutScrolling(cache, viewInfos, customDraw);
+			}
 			foreach (SchedulerViewCellContainer container in CellContainers)
 				foreach (MoreButton button in container.MoreButtons)
 					MoreButtonPainter.Draw(cache, button);
