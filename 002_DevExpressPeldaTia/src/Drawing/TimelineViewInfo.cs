@@ -16,7 +16,6 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	public class TimelineViewInfo : SchedulerViewInfoBase {
 		public const int ResourceHeaderWidth = 100;
-		readonly SchedulerHeaderCollection scaleHeaders = new SchedulerHeaderCollection();
 		public TimelineViewInfo(TimelineView view) : base(view) {
 		}
 		public new TimelineView View { get { return (TimelineView)base.View; } }
@@ -30,7 +29,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 		}
 		/// <summary>The cells of the base scale that the last layout showed.</summary>
-		public TimeScaleIntervalCollection VisibleIntervals { get; private set; }
+		public new TimeScaleIntervalCollection VisibleIntervals { get; private set; }
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			List<Resource> resources = View.GetVisibleResources();
 			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
