@@ -247,6 +247,12 @@ namespace DevExpress.PeldaTia {
 		public TimeOfDayInterval VisibleTime { get { return InnerView.VisibleTime; } set { InnerView.VisibleTime = value; } }
 		public TimeOfDayInterval WorkTime { get { return InnerView.WorkTime; } set { InnerView.WorkTime = value; } }
 		public TimeSpan TopRowTime { get { return InnerView.TopRowTime; } set { InnerView.TopRowTime = value; } }
+		/// <summary>Whether the rows scroll with an animation; the control shows each new position at once.</summary>
+		[DefaultValue(false)]
+		public bool AllowScrollAnimation { get; set; }
+		/// <summary>Whether the next change of TopRowTime is to be animated (only where AllowScrollAnimation is set).</summary>
+		[Browsable(false)]
+		public bool ShouldAnimatePosition { get; set; }
 		[DefaultValue(true)]
 		public bool ShowAllDayArea { get; set; } = true;
 		/// <summary>When the line marking the current time shows, and whether over the appointments.</summary>

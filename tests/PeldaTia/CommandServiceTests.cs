@@ -66,6 +66,17 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { "R3", "R4", "R5" }, ShownResources(scheduler));
 			}
 		}
+		// The day view's more-button command scrolls the rows so that the hidden appointment's
+		// time comes first, on the same day.
+		[Fact]
+		public void MoreButtonCommandScrollsTheDayViewToTheHiddenAppointment() {
+			using (SchedulerControl scheduler = new SchedulerControl { Bounds = new Rectangle(0, 0, 600, 400), DataStorage = SchedulerDataStorage.CreateWithoutTimers(), Start = new DateTime(2026, 3, 2) }) {
+				TimeInterval hidden = new TimeInterval(new DateTime(2026, 3, 2, 15, 0, 0), TimeSpan.FromHours(1));
+				new NavigateMoreButtonDayViewWinCommand(scheduler, hidden, null, hidden.Start).Execute();
+				Assert.Equal(TimeSpan.FromHours(15), scheduler.DayView.TopRowTime);
+				Assert.Equal(new DateTime(2026, 3, 2), scheduler.Start);
+			}
+		}
 		// A file dialog that answers as the user would: the file chosen, or Cancel.
 		class ChosenFileDialog : ISaveFileDialog, IOpenFileDialog {
 			public string Chosen;
