@@ -78,6 +78,10 @@ namespace DevExpress.PeldaTia {
 		protected IComparer<Appointment> GetExternalAppointmentComparer() {
 			return provider == null ? null : provider.GetService(typeof(IComparer<Appointment>)) as IComparer<Appointment>;
 		}
+		/// <summary>The order used when no view info gives one: by start, then longer first.</summary>
+		public static AppointmentBaseComparer CreateDefaultAppointmentComparer() {
+			return new AppointmentTimeIntervalComparer();
+		}
 		public abstract AppointmentBaseComparer CreateAppointmentComparer();
 		public abstract AppointmentBaseComparer CreateWeekViewAppointmentComparer();
 	}

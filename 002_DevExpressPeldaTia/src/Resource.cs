@@ -31,6 +31,10 @@ namespace DevExpress.PeldaTia {
 		public Resource GetResourceById(object id) {
 			return Find(x => Object.Equals(x.Id, id));
 		}
+		/// <summary>True when the collection holds a resource of the given id.</summary>
+		public bool ResourceExists(object id) {
+			return GetResourceById(id) != null;
+		}
 	}
 	#endregion
 }

@@ -205,6 +205,21 @@ namespace DevExpress.PeldaTia {
 		}
 		[Browsable(false)]
 		public ResourceBaseCollection FilteredResources { get { return InnerView.FilteredResources; } }
+		/// <summary>The resources whose appointments the view shows: the page of filtered ones from the first visible one (all when ResourcesPerPage is 0).</summary>
+		[Browsable(false)]
+		public ResourceBaseCollection VisibleResources {
+			get {
+				List<Resource> resources = FilteredResources.ToList();
+				return new ResourceBaseCollection(resources.Skip(ActualFirstVisibleResourceIndex).Take(ResourcesPerPage > 0 ? ResourcesPerPage : resources.Count));
+			}
+		}
+		/// <summary>The days the view shows, as intervals.</summary>
+		public TimeIntervalCollection GetVisibleIntervals() {
+			TimeIntervalCollection result = new TimeIntervalCollection();
+			foreach (TimeInterval day in InnerView.GetVisibleDays())
+				result.Add(day);
+			return result;
+		}
 		/// <summary>
 		/// The resources the view lays out: when grouped by resource, a page of ResourcesPerPage
 		/// filtered ones (all when 0) from the first visible one; else one column of any resource.

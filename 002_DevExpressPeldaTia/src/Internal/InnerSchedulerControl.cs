@@ -208,6 +208,10 @@ namespace DevExpress.PeldaTia {
 				return new AppointmentBaseCollection();
 			return storage.GetAppointmentsCore(TimeZoneHelper.FromClientTime(interval), this);
 		}
+		/// <summary>A filter passing the appointments of the given resources.</summary>
+		public AppointmentResourcesMatchFilter CreateAppointmentResourcesMatchFilter(ResourceBaseCollection resources) {
+			return new AppointmentResourcesMatchFilter(resources);
+		}
 		/// <summary>The storage's visible resources, in order (none without a storage).</summary>
 		public ResourceBaseCollection GetFilteredResources() {
 			ResourceDataStorage resources = storage == null ? null : storage.Resources as ResourceDataStorage;

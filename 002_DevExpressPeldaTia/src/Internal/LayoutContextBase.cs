@@ -509,14 +509,14 @@ namespace DevExpress.PeldaTia.Internal {
 		/// occurrence could not be added.
 		/// </summary>
 		bool AddPatternToCache(Appointment pattern) {
-			AppointmentBaseCollection appointments = new Native.AppointmentPatternExpander(pattern).Expand(GetViewActualVisibleTime());
+			AppointmentBaseCollection appointments = new DevExpress.PeldaTia.Native.AppointmentPatternExpander(pattern).Expand(GetViewActualVisibleTime());
 			bool res = false;
 			foreach(Appointment apt in appointments)
 				res |= AddAppointmentToCache(apt);
 			return res;
 		}
 		void AddPatternToCache(Appointment pattern, TimeInterval interval, HashSet<AsyncAppointmentsContainer> appointmentsContainers) {
-			AppointmentBaseCollection appointments = new Native.AppointmentPatternExpander(pattern).Expand(interval);
+			AppointmentBaseCollection appointments = new DevExpress.PeldaTia.Native.AppointmentPatternExpander(pattern).Expand(interval);
 			foreach (Appointment apt in appointments)
 				AddAppointmentToCache(apt, interval, appointmentsContainers);
 		}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+namespace DevExpress.PeldaTia.Internal {
+	/// <summary>
+	/// Runs work of a view on pool threads and lets callers wait until all of it has finished.
+	/// </summary>
+	public class ViewInfoThreadManager {
+		readonly List<Task> runningTasks = new List<Task>();
+		/// <summary>Starts the action with its arguments on a pool thread and keeps track of it.</summary>
+		public void Run<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3) {
+			Task task = Task.Run(() => action(arg1, arg2, arg3));
+			lock(runningTasks) {
+				runningTasks.RemoveAll(t => t.IsCompleted);
+				runningTasks.Add(task);
+			}
+		}
+		/// <summary>Blocks until every action started so far has finished.</summary>
+		public void WaitForAllThreads() {
+			Task[] tasks;
+			lock(runningTasks) {
+				tasks = runningTasks.ToArray();
+				runningTasks.Clear();
+			}
+			if(tasks.Length != 0)
+				Task.WaitAll(tasks);
+		}
+	}
+}
