@@ -174,6 +174,23 @@ namespace DevExpress.PeldaTia {
 		}
 	}
 	#endregion
+	#region TimeScaleLevelsCalculator
+	/// <summary>Works out the cells of a timeline's levels of scales.</summary>
+	public class TimeScaleLevelsCalculator {
+		/// <summary>
+		/// The count cells of the base level (the finest of the actual scales, the finest enabled
+		/// scale when none is actual) that the base scale shows from the given date on.
+		/// </summary>
+		public TimeIntervalCollection CalculateBaseLevelIntervals(TimeScaleCollection scales, TimeScaleCollection actualScales, DateTime start, int count) {
+			TimeScale baseScale = actualScales.Count > 0 ? actualScales[actualScales.Count - 1] : scales.Where(x => x.Enabled).OrderBy(x => x.SortingWeight).First();
+			TimeScaleIntervalCollection intervals = new TimeScaleIntervalCollection(baseScale);
+			intervals.Populate(start, count);
+			TimeIntervalCollection result = new TimeIntervalCollection();
+			result.AddRange(intervals);
+			return result;
+		}
+	}
+	#endregion
 	#region TimeScaleIntervalCollection
 	/// <summary>Intervals of one scale, one after another.</summary>
 	public class TimeScaleIntervalCollection : TimeIntervalCollection {

@@ -50,7 +50,7 @@ namespace DevExpress.PeldaTia {
 		[Browsable(false)]
 		public new GanttViewInfo ViewInfo { get { return (GanttViewInfo)base.ViewInfo; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerGanttView(this, new GanttViewProperties());
+			return new WinInnerGanttView(this, new GanttViewProperties());
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new GanttViewInfo(this);

@@ -17,6 +17,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class TimelineViewInfo : SchedulerViewInfoBase {
 		public const int ResourceHeaderWidth = 100;
 		public TimelineViewInfo(TimelineView view) : base(view) {
+			PreliminaryLayoutResult = new ViewInfoBasePreliminaryLayoutResult { VisibleIntervalsCount = view.InnerView.VisibleIntervalCount };
 		}
 		public new TimelineView View { get { return (TimelineView)base.View; } }
 		/// <summary>The height of one appointment line; in the Gantt view within its options' AppointmentMinHeight and AppointmentMaxHeight.</summary>
@@ -30,13 +31,16 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The cells of the base scale that the last layout showed.</summary>
 		public new TimeScaleIntervalCollection VisibleIntervals { get; private set; }
+		/// <summary>What the layout found before placing anything: how many base-scale cells fit.</summary>
+		internal new ViewInfoBasePreliminaryLayoutResult PreliminaryLayoutResult { get; private set; }
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			List<Resource> resources = View.GetVisibleResources();
 			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
 			int cellsLeft = bounds.Left + (groupByResource ? ResourceHeaderWidth : 0);
 			int cellsWidth = Math.Max(1, bounds.Right - cellsLeft);
 			TimeScale baseScale = View.InnerView.BaseScale;
-			View.InnerView.VisibleIntervalCount = Math.Max(1, cellsWidth / baseScale.Width);
+			PreliminaryLayoutResult = new ViewInfoBasePreliminaryLayoutResult { VisibleIntervalsCount = Math.Max(1, cellsWidth / baseScale.Width) };
+			View.InnerView.VisibleIntervalCount = PreliminaryLayoutResult.VisibleIntervalsCount;
 			VisibleIntervals = View.InnerView.GetVisibleIntervals();
 			int count = VisibleIntervals.Count;
 			int[] lefts = Enumerable.Range(0, count + 1).Select(i => cellsLeft + (int)((long)cellsWidth * i / count)).ToArray();

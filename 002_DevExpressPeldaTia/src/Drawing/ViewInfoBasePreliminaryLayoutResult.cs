@@ -18,6 +18,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		readonly SchedulerViewCellContainerCollection cellContainers = new SchedulerViewCellContainerCollection();
 		public SchedulerViewCellContainerCollection CellContainers { get { return cellContainers; } }
 		public bool Calculated { get; set; }
+		/// <summary>How many cells of its base scale a timeline found room for.</summary>
+		public int VisibleIntervalsCount { get; set; }
 	}
 	#endregion
 	#region SchedulerViewInfoBase

@@ -92,11 +92,17 @@ namespace DevExpress.PeldaTia {
 			get { return visibleIntervalCount; }
 			set { visibleIntervalCount = Math.Max(1, value); }
 		}
-		/// <summary>The base-scale cells shown: VisibleIntervalCount visible ones from the one holding the start date.</summary>
+		/// <summary>The base-scale cells last populated (see GetVisibleIntervals).</summary>
+		public TimeScaleIntervalCollection InnerVisibleIntervals { get; private set; }
+		/// <summary>The base-scale cells shown from the start date on, as PopulateVisibleIntervalsCore finds them.</summary>
 		public TimeScaleIntervalCollection GetVisibleIntervals() {
-			TimeScaleIntervalCollection intervals = new TimeScaleIntervalCollection(BaseScale);
-			intervals.Populate(Control.Start, VisibleIntervalCount);
-			return intervals;
+			InnerVisibleIntervals = new TimeScaleIntervalCollection(BaseScale);
+			PopulateVisibleIntervalsCore(Control.Start);
+			return InnerVisibleIntervals;
+		}
+		/// <summary>Fills InnerVisibleIntervals with VisibleIntervalCount visible cells from the one holding the date.</summary>
+		protected internal virtual void PopulateVisibleIntervalsCore(DateTime date) {
+			InnerVisibleIntervals.Populate(date, VisibleIntervalCount);
 		}
 		/// <summary>The cells shown (named for the base member; a timeline cell need not be a day).</summary>
 		public override List<TimeInterval> GetVisibleDays() {
