@@ -140,6 +140,9 @@ namespace DevExpress.PeldaTia.Drawing {
 			Resource = resource;
 			DirectionUp = isUp;
 		}
+		/// <summary>A more button drawn with default appearances (printed more items give their own).</summary>
+		protected MoreButton() : this(null, null) {
+		}
 		/// <summary>A more button drawn with the given appearances, normal and hovered.</summary>
 		public MoreButton(AppearanceObject appearance, AppearanceObject appearanceHovered) {
 			Appearance = appearance ?? new AppearanceObject();
@@ -161,7 +164,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			return bitmap;
 		}
-		public AppearanceObject Appearance { get; private set; }
+		public virtual AppearanceObject Appearance { get; private set; }
 		public AppearanceObject AppearanceHovered { get; private set; }
 		/// <summary>Whether the hidden appointments lie above (true) or below the visible area.</summary>
 		public bool DirectionUp { get; set; }
@@ -170,7 +173,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public bool HotTracked { get { return HotTrackedInternal; } }
 		/// <summary>How many appointments are out of sight; shown as the button's text where it is more than zero.</summary>
 		public int AppointmentCount { get; set; }
-		public string Text { get { return AppointmentCount > 0 ? AppointmentCount.ToString() : null; } }
+		public virtual string Text { get { return AppointmentCount > 0 ? AppointmentCount.ToString() : null; } }
 		public bool HasContent { get { return !String.IsNullOrEmpty(Text); } }
 		/// <summary>Where the text is drawn within the button.</summary>
 		public Rectangle ContentBounds { get; set; }
