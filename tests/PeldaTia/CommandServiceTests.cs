@@ -168,5 +168,22 @@ namespace Tests.PeldaTia {
 				Assert.Contains(Enumerable.Range(100, 650), x => page.GetPixel(x, 550).ToArgb() != Color.White.ToArgb());
 			}
 		}
+		// Monochrome printing turns a colour black or white by its brightness, and an image into
+		// opaque black where it is dark and transparent where it is light; a copy stays monochrome.
+		[Fact]
+		public void BlackAndWhiteConverterPrintsMonochrome() {
+			PrintColorConverter converter = new BlackAndWhitePrintColorConverter().Clone();
+			Assert.IsType<BlackAndWhitePrintColorConverter>(converter);
+			Assert.Equal(Color.FromArgb(0, 0, 0), converter.ConvertColor(Color.FromArgb(126, 126, 126)));
+			Assert.Equal(Color.FromArgb(255, 255, 255), converter.ConvertColor(Color.FromArgb(127, 127, 127)));
+			using (Bitmap image = new Bitmap(2, 1)) {
+				image.SetPixel(0, 0, Color.DarkBlue);
+				image.SetPixel(1, 0, Color.LightYellow);
+				using (Bitmap printed = (Bitmap)converter.GetConvertedImage(image)) {
+					Assert.Equal(Color.FromArgb(255, 0, 0, 0), printed.GetPixel(0, 0));
+					Assert.Equal(0, printed.GetPixel(1, 0).A);
+				}
+			}
+		}
 	}
 }
