@@ -25,8 +25,6 @@ namespace DevExpress.PeldaTia {
 	public enum AppointmentSnapToCellsMode { Auto, Always, Never }
 	public enum AppointmentTimeDisplayType { Auto, Full, Text }
 	public enum TimeIndicatorVisibility { Never, Always, TodayView }
-	public enum ItemHorizontalAlignment { Center }
-	public enum ItemVerticalAlignment { Center }
 	public enum PercentCompleteDisplayType { Bar, Both }
 	[Flags]
 	public enum ChangeActions { None = 0, RecalcPreliminaryLayout = 1, ApplyResourceDisplayStyle = 2 }

@@ -39,6 +39,14 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Rectangle InnerBounds { get; set; }
 		/// <summary>The container whose cells the box was laid out over.</summary>
 		public SchedulerViewCellContainer ScrollContainer { get; set; }
+		/// <summary>The box where it is drawn on the control.</summary>
+		public Rectangle GetVisualBounds() {
+			return Bounds;
+		}
+		/// <summary>The box less its borders, where it is drawn on the control.</summary>
+		public Rectangle GetVisualInnerBounds() {
+			return InnerBounds;
+		}
 		/// <summary>The HTML template element the box is drawn with, when the view uses one.</summary>
 		internal DevExpress.Utils.Html.DxHtmlRootElement HtmlElement { get; set; }
 		/// <summary>The box less its borders and the painter's content paddings.</summary>

@@ -17,6 +17,8 @@ namespace DevExpress.LookAndFeel {
 		public string SkinName { get; set; }
 		public UserLookAndFeel ParentLookAndFeel { get; set; }
 		public object OwnerControl { get; set; }
+		/// <summary>The look and feel whose settings apply: the parent's when there is one, else this.</summary>
+		public UserLookAndFeel ActiveLookAndFeel { get { return ParentLookAndFeel != null ? ParentLookAndFeel.ActiveLookAndFeel : this; } }
 	}
 }
 namespace DevExpress.Utils.Controls {
