@@ -31,6 +31,7 @@ namespace DevExpress.PeldaTia {
 			innerControl = new InnerSchedulerControl(this);
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IFileOperationService), new DevExpress.PeldaTia.Services.Internal.FileOperationService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerPrintService), new DevExpress.PeldaTia.Services.Implementation.SchedulerPrintService(this));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerStateService), new DevExpress.PeldaTia.Services.Implementation.WinSchedulerStateService(this));
 			DayView = new DayView(this);
 			WorkWeekView = new WorkWeekView(this);
 			FullWeekView = new FullWeekView(this);
@@ -124,6 +125,11 @@ namespace DevExpress.PeldaTia {
 		/// <summary>A service of the control (commands, selection...), held by the inner control.</summary>
 		public T GetService<T>() where T : class {
 			return innerControl.GetService<T>();
+		}
+		/// <summary>Whether the form that holds the control is the active one (pop-up hints show only then).</summary>
+		internal bool IsOwnerFormActive() {
+			Form form = FindForm();
+			return form != null && Form.ActiveForm == form;
 		}
 		/// <summary>Runs the control's dialog-key handling (Tab moves the focus), as the focus commands need.</summary>
 		internal bool ProcessDialogKeyInternal(Keys keyData) {
