@@ -6,11 +6,11 @@ namespace DevExpress.PeldaTia {
 	#region SchedulerControl
 	/// <summary>The context buttons the control shows over appointments, their options and events.</summary>
 	public partial class SchedulerControl {
-		readonly ContextItemCollection appointmentContextButtons = new ContextItemCollection();
+		readonly SchedulerContextItemCollection appointmentContextButtons = new SchedulerContextItemCollection();
 		readonly SchedulerContextItemCollectionOptions optionsAppointmentContextButtons = new SchedulerContextItemCollectionOptions();
 		/// <summary>The buttons shown over an appointment.</summary>
 		[Category("Behavior")]
-		public ContextItemCollection AppointmentContextButtons { get { return appointmentContextButtons; } }
+		public SchedulerContextItemCollection AppointmentContextButtons { get { return appointmentContextButtons; } }
 		/// <summary>How the buttons over appointments are shown.</summary>
 		[Category("Behavior")]
 		public SchedulerContextItemCollectionOptions OptionsAppointmentContextButtons { get { return optionsAppointmentContextButtons; } }

@@ -4,6 +4,7 @@ using System.Linq;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Native;
+using DevExpress.PeldaTia.UI;
 using DevExpress.Utils;
 using DevExpress.Utils.ContextItems;
 using DevExpress.Utils.Drawing;
@@ -24,7 +25,7 @@ namespace Tests.PeldaTia {
 				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
 				scheduler.RefreshLayout();
 				AppointmentViewInfo box = scheduler.DayView.ViewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.DisplayText == "Review");
-				ContextButton button = new ContextButton { Caption = "X" };
+				SchedulerContextButton button = new SchedulerContextButton { Caption = "X" };
 				scheduler.AppointmentContextButtons.Add(button);
 				SupportContextItemObject support = SupportContextItemObject.CreateSupportContextButtonObject(scheduler, box);
 				Assert.Same(support, ((ISchedulerSupportContextItems)box).SupportContextItemObject);

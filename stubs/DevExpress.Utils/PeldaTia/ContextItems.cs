@@ -23,6 +23,10 @@ namespace DevExpress.Utils {
 	/// <summary>A context item clicked as a button.</summary>
 	public class ContextButton : ContextItem {
 	}
+	/// <summary>A context item that is checked and unchecked by clicks.</summary>
+	public class CheckContextButton : ContextItem {
+		public bool Checked { get; set; }
+	}
 	public interface IContextItemCollectionOwner {
 	}
 	/// <summary>The items a control shows over its elements.</summary>
