@@ -1,0 +1,40 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Commands;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class SelectionCommandTests {
+		// On a hosted control, select-next moves the selection to the appointment that follows in
+		// time, whatever the order they were added in; at the last one it stays.
+		[Fact]
+		public void SelectNextAppointmentMovesToTheNextInTimeAndStaysAtTheLast() {
+			DateTime day = new DateTime(2026, 3, 2);
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment late = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(14), day.AddHours(15), "Late");
+			Appointment early = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(9), day.AddHours(10), "Early");
+			Appointment middle = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(11), day.AddHours(12), "Middle");
+			storage.Appointments.Add(late);
+			storage.Appointments.Add(early);
+			storage.Appointments.Add(middle);
+			using (Form form = new Form { ClientSize = new Size(700, 900) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = day };
+				form.Controls.Add(scheduler);
+				form.Show();
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				Application.DoEvents();
+				scheduler.AppointmentSelectionController.SelectSingleAppointment(early);
+
+				new SelectNextAppointmentCommand(scheduler).Execute();
+				Assert.Same(middle, Assert.Single(scheduler.SelectedAppointments));
+				new SelectNextAppointmentCommand(scheduler).Execute();
+				Assert.Same(late, Assert.Single(scheduler.SelectedAppointments));
+				new SelectNextAppointmentCommand(scheduler).Execute();
+				Assert.Same(late, Assert.Single(scheduler.SelectedAppointments));
+			}
+		}
+	}
+}
