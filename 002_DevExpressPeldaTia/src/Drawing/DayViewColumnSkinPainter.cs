@@ -4,6 +4,7 @@ using System.Drawing;
 using DevExpress.Utils.Drawing;
 using System.Windows.Forms;
 using DevExpress.PeldaTia.Native;
+using DevExpress.PeldaTia.Printing;
 namespace DevExpress.PeldaTia.Drawing {
 	#region DayViewColumnSkinPainter
 	/// <summary>

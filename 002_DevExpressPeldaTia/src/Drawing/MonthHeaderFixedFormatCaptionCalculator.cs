@@ -3,6 +3,7 @@ using System.Globalization;
 using DevExpress.PeldaTia.Drawing.Internal;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services;
+using DevExpress.PeldaTia.Printing;
 
 namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>

@@ -7,6 +7,7 @@ using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services;
 using DevExpress.PeldaTia.Services.Internal;
+using DevExpress.PeldaTia.Printing;
 using DevExpress.Skins;
 using DevExpress.Utils.Drawing.Helpers;
 using System.Drawing;

@@ -8,6 +8,7 @@ using DevExpress.PeldaTia.Native;
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Services.Implementation;
 using DevExpress.PeldaTia.Internal;
+using DevExpress.PeldaTia.Printing;
 
 #endregion
 

@@ -4,6 +4,7 @@ using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Drawing;
 using System.Drawing;
 using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Printing;
 
 #endregion
 

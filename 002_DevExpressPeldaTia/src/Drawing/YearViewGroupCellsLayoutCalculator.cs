@@ -11,6 +11,7 @@ using DevExpress.Utils.Text;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services;
+using DevExpress.PeldaTia.Printing;
 using DevExpress.Utils.Serializing;
 using DevExpress.Utils.Base;
 namespace DevExpress.PeldaTia.Drawing {

@@ -1,4 +1,5 @@
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Printing;
 namespace DevExpress.PeldaTia.Services {
 	/// <summary>
 	/// Each method returns the caption text for one header type; DayOfWeek and Month headers have

@@ -1,4 +1,5 @@
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Printing;
 namespace DevExpress.PeldaTia.Services {
 	/// <summary>
 	/// Supplies tooltip text per header type, matching the caption service headers.

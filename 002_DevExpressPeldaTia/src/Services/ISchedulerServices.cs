@@ -9,6 +9,7 @@ using DevExpress.PeldaTia.UI;
 using DevExpress.PeldaTia.Localization;
 using System.Windows.Forms;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Printing;
 #endregion
 
 namespace DevExpress.PeldaTia.Services {

@@ -2,6 +2,7 @@ namespace DevExpress.PeldaTia.Services.Implementation {
 	using DevExpress.PeldaTia;
     using DevExpress.PeldaTia.Drawing;
     using DevExpress.PeldaTia.Services;
+    using DevExpress.PeldaTia.Printing;
 	/// <summary>
 	/// Every header kind gets an empty tooltip string, whatever header is passed.
 	/// </summary>

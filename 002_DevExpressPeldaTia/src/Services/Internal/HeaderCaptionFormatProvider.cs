@@ -1,5 +1,6 @@
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Services.Implementation;
+using DevExpress.PeldaTia.Printing;
 
 namespace DevExpress.PeldaTia.Services.Internal {
 	#region HeaderCaptionFormatProvider
