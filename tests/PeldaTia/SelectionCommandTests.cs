@@ -36,5 +36,24 @@ namespace Tests.PeldaTia {
 				Assert.Same(late, Assert.Single(scheduler.SelectedAppointments));
 			}
 		}
+			// Dragging the week view up by a little more than one step (two inches) scrolls it one
+		// week on; the pixels of that whole step are handed back, the rest dropped.
+		[Fact]
+		public void VerticalDragOnTheWeekViewScrollsByWholeWeeks() {
+			DateTime day = new DateTime(2026, 3, 2);
+			using (Form form = new Form { ClientSize = new Size(700, 600) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = SchedulerDataStorage.CreateWithoutTimers(), Start = day };
+				form.Controls.Add(scheduler);
+				form.Show();
+				scheduler.ActiveViewType = SchedulerViewType.Week;
+				int step;
+				using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+					step = (int)graphics.DpiX * 2;
+				ScrollVerticallyByPhysicalOffsetCommand command = new ScrollVerticallyByPhysicalOffsetCommand(scheduler) { PhysicalOffset = -(step + step / 2) };
+				command.Execute();
+				Assert.Equal(day.AddDays(7), scheduler.Start);
+				Assert.Equal(step, command.ScrolledOffset);
+			}
+		}
 	}
 }

@@ -1,5 +1,4 @@
 #region Using Directives
-using DevExpress.Utils.Graphics;
 using System.Drawing.Drawing2D;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Drawing;
