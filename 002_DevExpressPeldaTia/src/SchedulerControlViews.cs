@@ -28,6 +28,19 @@ namespace DevExpress.PeldaTia {
 		public AppointmentSelectionController AppointmentSelectionController { get { return appointmentSelectionController; } }
 		[Browsable(false)]
 		public AppointmentBaseCollection SelectedAppointments { get { return appointmentSelectionController.SelectedAppointments; } }
+		/// <summary>The cells selected in the active view.</summary>
+		[Browsable(false)]
+		public SchedulerViewSelection Selection { get { return innerControl.Selection; } }
+		int selectionPaintSuspendCount;
+		/// <summary>Holds back repaints of the selection until the matching ResumeSelectionPaint.</summary>
+		public void SuspendSelectionPaint() {
+			selectionPaintSuspendCount++;
+		}
+		/// <summary>Ends a SuspendSelectionPaint; the last one repaints the control once.</summary>
+		public void ResumeSelectionPaint() {
+			if (--selectionPaintSuspendCount == 0)
+				Invalidate();
+		}
 		/// <summary>Skin elements recoloured for appointments and cells, kept while the control lives.</summary>
 		internal ColoredSkinElementCache ColoredSkinElementCache { get { return coloredSkinElementCache; } }
 		/// <summary>Hardware-accelerated painting; none here, so painting goes through GDI+.</summary>

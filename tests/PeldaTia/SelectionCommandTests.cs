@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Commands;
+using DevExpress.PeldaTia.Drawing;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -53,6 +54,26 @@ namespace Tests.PeldaTia {
 				command.Execute();
 				Assert.Equal(day.AddDays(7), scheduler.Start);
 				Assert.Equal(step, command.ScrolledOffset);
+			}
+		}
+			// Selecting evening cells of a day the day view does not show moves the view to that day,
+		// sets the selection and scrolls the rows down just far enough to show the cells.
+		[Fact]
+		public void DayViewSetSelectionMovesToTheDayAndScrollsTheCellsIntoSight() {
+			DateTime day = new DateTime(2026, 3, 2);
+			using (Form form = new Form { ClientSize = new Size(500, 300) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = SchedulerDataStorage.CreateWithoutTimers(), Start = day };
+				form.Controls.Add(scheduler);
+				form.Show();
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				TimeInterval evening = new TimeInterval(day.AddDays(2).AddHours(21), TimeSpan.FromMinutes(30));
+				new DayViewSetSelectionWinCommand(scheduler, evening, null).Execute();
+				Assert.Equal(day.AddDays(2), scheduler.Start);
+				Assert.Same(evening, scheduler.Selection.Interval);
+				scheduler.RefreshLayout();
+				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				Assert.True(viewInfo.FirstVisibleTime > TimeSpan.FromHours(8));
+				Assert.Equal(TimeSpan.FromHours(21.5), viewInfo.LastVisibleTime);
 			}
 		}
 	}

@@ -90,7 +90,7 @@ namespace DevExpress.PeldaTia {
 	/// view type, the grouping and the views. Changes are reported to the owner, batched between
 	/// BeginUpdate and EndUpdate.
 	/// </summary>
-	public class InnerSchedulerControl : IStorageVisualClient, ITimeZoneHost, IDisposable {
+	public class InnerSchedulerControl : IStorageVisualClient, ITimeZoneHost, IDisposable, DevExpress.PeldaTia.Commands.ISchedulerCommandTarget {
 		readonly IInnerSchedulerControlOwner owner;
 		readonly List<InnerSchedulerViewBase> views = new List<InnerSchedulerViewBase>();
 		readonly WorkDaysCollection workDays = new WorkDaysCollection();
@@ -120,6 +120,8 @@ namespace DevExpress.PeldaTia {
 			services.AddService(serviceType, service);
 		}
 		/// <summary>What commands run against: the hosting control.</summary>
+		/// <summary>Commands made on the inner control (a view's own moves) run against it directly.</summary>
+		InnerSchedulerControl DevExpress.PeldaTia.Commands.ISchedulerCommandTarget.InnerControl { get { return this; } }
 		protected internal virtual DevExpress.PeldaTia.Commands.ISchedulerCommandTarget ISchedulerCommandTarget { get { return owner as DevExpress.PeldaTia.Commands.ISchedulerCommandTarget; } }
 		protected virtual object CreateSchedulerCommandFactoryService() {
 			return new DevExpress.PeldaTia.Services.SchedulerCommandFactoryService(ISchedulerCommandTarget);
@@ -163,6 +165,8 @@ namespace DevExpress.PeldaTia {
 			}
 		}
 		public InnerSchedulerViewBase ActiveView { get { return views.FirstOrDefault(v => v.Type == activeViewType); } }
+		/// <summary>The cells selected: their interval and resource.</summary>
+		public SchedulerViewSelection Selection { get; } = new SchedulerViewSelection();
 		public SchedulerGroupType GroupType {
 			get { return groupType; }
 			set {
