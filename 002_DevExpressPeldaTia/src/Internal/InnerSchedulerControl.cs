@@ -119,9 +119,9 @@ namespace DevExpress.PeldaTia {
 			services.RemoveService(serviceType);
 			services.AddService(serviceType, service);
 		}
-		/// <summary>What commands run against: the hosting control.</summary>
 		/// <summary>Commands made on the inner control (a view's own moves) run against it directly.</summary>
 		InnerSchedulerControl DevExpress.PeldaTia.Commands.ISchedulerCommandTarget.InnerControl { get { return this; } }
+		/// <summary>What commands run against: the hosting control.</summary>
 		protected internal virtual DevExpress.PeldaTia.Commands.ISchedulerCommandTarget ISchedulerCommandTarget { get { return owner as DevExpress.PeldaTia.Commands.ISchedulerCommandTarget; } }
 		protected virtual object CreateSchedulerCommandFactoryService() {
 			return new DevExpress.PeldaTia.Services.SchedulerCommandFactoryService(ISchedulerCommandTarget);
