@@ -59,3 +59,7 @@ namespace DevExpress.PeldaTia {
 	/// <summary>Draws an element the default way; a custom-draw handler may call it before or after its own drawing.</summary>
 	public delegate void DefaultDrawDelegate();
 }
+namespace DevExpress.PeldaTia {
+	/// <summary>Whether a resource category shows the appointments of all its resources or of the selected one only.</summary>
+	public enum AppointmentDisplayMode { AllResources, SelectedResource }
+}

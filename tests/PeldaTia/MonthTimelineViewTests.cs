@@ -71,7 +71,7 @@ namespace Tests.PeldaTia {
 				string[] checks = Held(weeks[1], 3);
 				Assert.InRange(checks.Length, 1, 7);
 				Assert.Equal(Enumerable.Range(0, checks.Length).Select(i => "Check " + i), checks);
-				MoreButton more = weeks[1].MoreButtons.Single();
+				MoreButton more = weeks[1].AllMoreButtons.Single();
 				Assert.True(weeks[1].Cells[3].Bounds.Contains(more.Bounds));
 				Assert.Equal(Day.AddDays(10).AddHours(8 + checks.Length), more.Interval.Start);
 

@@ -45,7 +45,7 @@ namespace Tests.PeldaTia {
 				Assert.Equal(auditBox.Top + viewInfo.RowHeight, calibrationBox.Top);
 				Rectangle scanBox = line.AppointmentViewInfos.Single().Bounds;
 				Assert.True(scanBox.Left >= line.Bounds.Left && scanBox.Top == auditBox.Top + viewInfo.RowHeight * 6);
-				MoreButton more = line.MoreButtons.Single();
+				MoreButton more = line.AllMoreButtons.Single();
 				Assert.False(more.IsUp);
 				Assert.Equal(Day.AddHours(22), more.Interval.Start);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Internal;
 
@@ -242,8 +243,11 @@ namespace DevExpress.PeldaTia.Drawing {
 				Rectangle cell = container.Cells[i].Bounds;
 				MoreButton button = new MoreButton(firstHidden.Interval, container.Resource, false) { Bounds = new Rectangle(cell.Right - MoreButtonSize - 2, cell.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize) };
 				cellsInfo.MoreButtons[i] = button;
-				container.MoreButtons.Add(button);
 			}
+			for (int i = 0; i < cellsInfo.MoreButtons.Length; i++)
+				if (cellsInfo.MoreButtons[i] == null)
+					cellsInfo.MoreButtons[i] = MoreButton.Empty;
+			container.MoreButtons[new TimeIntervalWrapper(cellsInfo.Interval)] = cellsInfo.MoreButtons;
 		}
 	}
 	#endregion

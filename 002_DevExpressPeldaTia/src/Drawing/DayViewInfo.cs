@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Native;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region DayViewInfo
@@ -246,10 +247,10 @@ namespace DevExpress.PeldaTia.Drawing {
 			AppointmentViewInfo above = viewInfos.Where(x => x.Interval.End <= visibleStart).OrderByDescending(x => x.Interval.Start).FirstOrDefault();
 			AppointmentViewInfo below = viewInfos.Where(x => x.Interval.Start >= visibleEnd).OrderBy(x => x.Interval.Start).FirstOrDefault();
 			Rectangle b = column.Bounds;
-			if (above != null)
-				column.MoreButtons.Add(CreateMoreButton(above, column, true, new Rectangle(b.Right - MoreButtonSize - 2, b.Top + 2, MoreButtonSize, MoreButtonSize)));
-			if (below != null)
-				column.MoreButtons.Add(CreateMoreButton(below, column, false, new Rectangle(b.Right - MoreButtonSize - 2, b.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize)));
+			if (above != null || below != null)
+				column.MoreButtons[new TimeIntervalWrapper(column.Interval)] = new[] {
+					above != null ? CreateMoreButton(above, column, true, new Rectangle(b.Right - MoreButtonSize - 2, b.Top + 2, MoreButtonSize, MoreButtonSize)) : MoreButton.Empty,
+					below != null ? CreateMoreButton(below, column, false, new Rectangle(b.Right - MoreButtonSize - 2, b.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize)) : MoreButton.Empty };
 			List<AppointmentViewInfo> inSight = viewInfos.Where(x => x.Interval.End > visibleStart && x.Interval.Start < visibleEnd).ToList();
 			if (inSight.Count == 0 || column.Cells.Count == 0)
 				return;
@@ -511,7 +512,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				AppointmentPainter.DrawAppointmentsWithoutScrolling(cache, viewInfos, customDraw);
 			}
 			foreach (SchedulerViewCellContainer container in CellContainers)
-				foreach (MoreButton button in container.MoreButtons)
+				foreach (MoreButton button in container.AllMoreButtons)
 					MoreButtonPainter.Draw(cache, button);
 			if (indicatorOverAppointments)
 				PaintTimeIndicator(cache, customDraw);

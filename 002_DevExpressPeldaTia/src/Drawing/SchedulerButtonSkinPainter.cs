@@ -3,7 +3,6 @@ using System.Drawing;
 using DevExpress.Skins;
 using DevExpress.DalratraEditors;
 using DevExpress.DalratraEditors.ButtonPanel;
-using DevExpress.DalratraEditors.Drawing;
 using DevExpress.PeldaTia.Buttons;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;

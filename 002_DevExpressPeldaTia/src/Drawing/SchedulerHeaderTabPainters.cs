@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Controls;
 using DevExpress.Utils.Drawing;
-using DevExpress.DalratraEditors.Drawing;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Drawing;

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Native;
 
 namespace DevExpress.PeldaTia {
 	#region SchedulerColorSchema
@@ -81,7 +82,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class SchedulerViewCellContainer {
 		readonly SchedulerViewCellBaseCollection cells = new SchedulerViewCellBaseCollection();
 		readonly AppointmentViewInfoCollection appointmentViewInfos = new AppointmentViewInfoCollection();
-		readonly MoreButtonCollection moreButtons = new MoreButtonCollection();
+		readonly Dictionary<TimeIntervalWrapper, MoreButton[]> moreButtons = new Dictionary<TimeIntervalWrapper, MoreButton[]>();
 		public SchedulerViewCellContainer(TimeInterval interval, Resource resource) {
 			Interval = interval;
 			Resource = resource;
@@ -96,7 +97,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		Rectangle clipBounds;
 		public SchedulerViewCellBaseCollection Cells { get { return cells; } }
 		public AppointmentViewInfoCollection AppointmentViewInfos { get { return appointmentViewInfos; } }
-		public MoreButtonCollection MoreButtons { get { return moreButtons; } }
+		/// <summary>The more buttons of each run of cells, keyed by the run's interval; MoreButton.Empty stands where a cell has none.</summary>
+		public Dictionary<TimeIntervalWrapper, MoreButton[]> MoreButtons { get { return moreButtons; } }
+		/// <summary>The more buttons of all runs, the empty places left out.</summary>
+		public IEnumerable<MoreButton> AllMoreButtons { get { return moreButtons.Values.SelectMany(x => x).Where(x => x != MoreButton.Empty); } }
 		/// <summary>Which sides of the container have a border drawn.</summary>
 		public bool HasLeftBorder { get; set; }
 		public bool HasTopBorder { get; set; }
@@ -207,7 +211,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerHeaderCollection DateHeaders { get { return dateHeaders; } }
 		public TimeZoneHelper TimeZoneHelper { get { return View.Control.InnerControl.TimeZoneHelper; } }
 		public IEnumerable<AppointmentViewInfo> AppointmentViewInfos { get { return CellContainers.SelectMany(c => c.AppointmentViewInfos); } }
-		public IEnumerable<MoreButton> MoreButtons { get { return CellContainers.SelectMany(c => c.MoreButtons); } }
+		public IEnumerable<MoreButton> MoreButtons { get { return CellContainers.SelectMany(c => c.AllMoreButtons); } }
 		protected Font Font { get { return View.Control.Font; } }
 		protected int HeaderHeight { get { return Font.Height + 8; } }
 		/// <summary>Lays the view out anew in the bounds given.</summary>
@@ -318,7 +322,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			foreach (SchedulerViewCellContainer container in CellContainers) {
 				foreach (AppointmentViewInfo viewInfo in container.AppointmentViewInfos)
 					PaintAppointment(cache, viewInfo, appearance.Appointment);
-				foreach (MoreButton button in container.MoreButtons)
+				foreach (MoreButton button in container.AllMoreButtons)
 					PaintMoreButton(cache, button);
 			}
 		}

@@ -3,7 +3,6 @@ using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.Utils.Drawing.Helpers;
 using DevExpress.Utils.DPI;
-using DevExpress.DalratraEditors.Drawing;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Skins;
 using DevExpress.LookAndFeel;
@@ -12,7 +11,6 @@ using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using DevExpress.PeldaTia;
 using DevExpress.Utils.ContextItems;
-using DevExpress.Utils.Drawing.Animation;
 using System.Linq;
 using System.Drawing.Imaging;
 namespace DevExpress.PeldaTia.Drawing {

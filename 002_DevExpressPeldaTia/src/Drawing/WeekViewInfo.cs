@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services.Internal;
 
 namespace DevExpress.PeldaTia.Drawing {
@@ -191,7 +192,8 @@ namespace DevExpress.PeldaTia.Drawing {
 							box.ScrollContainer = week;
 							week.AppointmentViewInfos.Add(box);
 						}
-						week.MoreButtons.AddRange(day.MoreButtons);
+						foreach (KeyValuePair<TimeIntervalWrapper, MoreButton[]> dayButtons in day.MoreButtons)
+							week.MoreButtons[dayButtons.Key] = dayButtons.Value;
 					}
 					CellContainers.Add(week);
 				}

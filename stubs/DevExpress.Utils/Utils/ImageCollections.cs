@@ -12,6 +12,7 @@ namespace DevExpress.Utils {
 		public int Count { get { return images.Count; } }
 		public Image this[int index] { get { return images[index]; } }
 		public void AddImage(Image image) { images.Add(image); }
+		public ImageCollectionImages Images { get { return new ImageCollectionImages(this, images); } }
 		public void Dispose() { images.Clear(); }
 		/// <summary>The image at the index of an ImageCollection or ImageList; null where there is none.</summary>
 		public static Image GetImageListImage(object images, int index, float? scaleFactor) {
