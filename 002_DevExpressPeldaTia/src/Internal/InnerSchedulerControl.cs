@@ -335,6 +335,15 @@ namespace DevExpress.PeldaTia {
 			List<TimeInterval> days = GetVisibleDays();
 			return new TimeInterval(days[0].Start, days[days.Count - 1].End);
 		}
+		/// <summary>The intervals shown (days, or a timeline's cells), in order.</summary>
+		public TimeIntervalCollection InnerVisibleIntervals {
+			get {
+				TimeIntervalCollection result = new TimeIntervalCollection();
+				foreach (TimeInterval interval in GetVisibleDays())
+					result.Add(interval);
+				return result;
+			}
+		}
 	}
 	#endregion
 	#region InnerDayView

@@ -93,7 +93,7 @@ namespace DevExpress.PeldaTia {
 			set { visibleIntervalCount = Math.Max(1, value); }
 		}
 		/// <summary>The base-scale cells last populated (see GetVisibleIntervals).</summary>
-		public TimeScaleIntervalCollection InnerVisibleIntervals { get; private set; }
+		public new TimeScaleIntervalCollection InnerVisibleIntervals { get; private set; }
 		/// <summary>The base-scale cells shown from the start date on, as PopulateVisibleIntervalsCore finds them.</summary>
 		public TimeScaleIntervalCollection GetVisibleIntervals() {
 			InnerVisibleIntervals = new TimeScaleIntervalCollection(BaseScale);
