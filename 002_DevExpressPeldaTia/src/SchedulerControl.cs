@@ -285,6 +285,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new DayViewInfo(this);
 		}
+		protected internal override SetSelectionCommand CreateSetSelectionCommand(InnerSchedulerControl control, TimeInterval interval, Resource resource) {
+			return new DevExpress.PeldaTia.Commands.DayViewSetSelectionWinCommand(control, interval, resource);
+		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new DayViewAppearance();
 		}

@@ -119,6 +119,10 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal virtual void InitializeViewInfo(SchedulerViewInfoBase viewInfo) {
 		}
+		/// <summary>The command that selects cells of this view.</summary>
+		protected internal virtual SetSelectionCommand CreateSetSelectionCommand(InnerSchedulerControl control, TimeInterval interval, Resource resource) {
+			return new SetSelectionCommand(control, interval, resource);
+		}
 		protected internal virtual double ConstrainScrollValue(double value) {
 			return value;
 		}

@@ -31,6 +31,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new TimelineViewInfo(this);
 		}
+		protected internal override SetSelectionCommand CreateSetSelectionCommand(InnerSchedulerControl control, TimeInterval interval, Resource resource) {
+			return new DevExpress.PeldaTia.Commands.TimelineViewSetSelectionWinCommand(control, interval, resource);
+		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new TimelineViewAppearance();
 		}

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Services.Implementation;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -56,7 +57,8 @@ namespace Tests.PeldaTia {
 				Assert.Equal(step, command.ScrolledOffset);
 			}
 		}
-			// Selecting evening cells of a day the day view does not show moves the view to that day,
+			// Selecting (through the selection service, which asks the active view for its command)
+		// evening cells of a day the day view does not show moves the view to that day,
 		// sets the selection and scrolls the rows down just far enough to show the cells.
 		[Fact]
 		public void DayViewSetSelectionMovesToTheDayAndScrollsTheCellsIntoSight() {
@@ -67,7 +69,7 @@ namespace Tests.PeldaTia {
 				form.Show();
 				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
 				TimeInterval evening = new TimeInterval(day.AddDays(2).AddHours(21), TimeSpan.FromMinutes(30));
-				new DayViewSetSelectionWinCommand(scheduler, evening, null).Execute();
+				new WinSelectionService(scheduler).SetSelection(evening, null);
 				Assert.Equal(day.AddDays(2), scheduler.Start);
 				Assert.Same(evening, scheduler.Selection.Interval);
 				scheduler.RefreshLayout();

@@ -3,10 +3,12 @@ using System.Linq;
 using DevExpress.Utils.Commands;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Localization;
-namespace DevExpress.PeldaTia.Commands {
+using DevExpress.PeldaTia.Commands;
+namespace DevExpress.PeldaTia {
 	#region SetSelectionCommand
 	/// <summary>
-	/// Selects the cells of an interval and resource: the view moves to the interval's date when
+	/// Selects the cells of an interval and resource (in this namespace, as its users in the
+	/// commands and the selection services see it): the view moves to the interval's date when
 	/// it does not show it, then the selection is set and the interval brought into sight.
 	/// </summary>
 	public class SetSelectionCommand : SchedulerMenuItemSimpleCommand {
@@ -44,6 +46,8 @@ namespace DevExpress.PeldaTia.Commands {
 		}
 	}
 	#endregion
+}
+namespace DevExpress.PeldaTia.Commands {
 	#region DayViewMoveToTimeCommand
 	/// <summary>Scrolls the day view's rows the least needed to show the interval's time of day (its start, if it is longer than the rows shown).</summary>
 	public class DayViewMoveToTimeCommand : SchedulerMenuItemWinSimpleCommand {
