@@ -51,6 +51,16 @@ namespace DevExpress.PeldaTia {
 		}
 		[DefaultValue(true)]
 		public bool ShowMoreButtons { get; set; } = true;
+		/// <summary>Set while something else (an animation) paints the view's appointments; the painter then leaves them out.</summary>
+		[Browsable(false)]
+		public bool SuppressDrawAppointments { get; set; }
+		/// <summary>Set while something else paints over the view; the painter then leaves out its navigation and more buttons.</summary>
+		[Browsable(false)]
+		public bool SuppressDrawNavigationButtons { get; set; }
+		/// <summary>Whether the view draws its buttons on an adorner layer above the view, and so only while that layer renders.</summary>
+		protected internal virtual bool SupportsAdornerLayerRender { get { return false; } }
+		/// <summary>Set while the adorner layer above the view renders.</summary>
+		protected internal bool InAdornerLayerRendering { get; set; }
 		[DefaultValue(true)]
 		public virtual bool DateTimeScrollbarVisible { get; set; } = true;
 		public virtual SchedulerViewStatusDisplayType StatusDisplayType { get { return statusDisplayType; } set { statusDisplayType = value; } }

@@ -11,6 +11,7 @@ namespace DevExpress.PeldaTia {
 	/// across the cells they cover.
 	/// </summary>
 	public class TimelineView : SchedulerViewBase {
+		public TimeIndicatorDisplayOptions TimeIndicatorDisplayOptions { get; } = new TimeIndicatorDisplayOptions();
 		public TimelineView(SchedulerControl control) : base(control) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Timeline; } }

@@ -30,6 +30,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public string DisplayText { get { return Appointment.Subject ?? string.Empty; } }
 		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
 		/// <summary>Whether the shown interval spans more than a day (such appointments go to the all-day area).</summary>
+		/// <summary>The appointment's own interval, in client time.</summary>
+		public TimeInterval AppointmentInterval { get { return Interval; } }
 		public bool LongerThanADay { get { return Interval.Duration > TimeSpan.FromDays(1); } }
 		/// <summary>Whether long appointments are painted apart from those within a day.</summary>
 		public bool HighlightLongAppointments { get; set; }

@@ -10,6 +10,10 @@ namespace DevExpress.PeldaTia.Drawing {
 	public partial class AppointmentViewInfo {
 		/// <summary>The colour of the appointment's label; Color.Empty for none.</summary>
 		public Color LabelColor { get; set; }
+		/// <summary>The colour the appointment is painted in on the view's look and feel.</summary>
+		public Color GetAppointmentColor(SchedulerViewInfoBase viewInfo) {
+			return CheckAppointmentColor(viewInfo.View.Control.ColoredSkinElementCache, viewInfo.View.Control.LookAndFeel);
+		}
 		/// <summary>The colour of the appointment's resource; Color.Empty for none.</summary>
 		public Color ResourceColor { get; set; }
 		protected internal virtual string ContentSkinElementName { get { return SchedulerSkins.SkinAppointment; } }

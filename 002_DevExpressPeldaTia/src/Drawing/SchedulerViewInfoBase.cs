@@ -52,6 +52,15 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The cell's colours (back and border) when it is not selected, and when it is.</summary>
 		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
 		public AppearanceObject SelectionAppearance { get { return selectionAppearance; } set { selectionAppearance = value; } }
+		/// <summary>The cell inside its borders.</summary>
+		public Rectangle ContentBounds {
+			get {
+				return Rectangle.FromLTRB(LeftBorderBounds.IsEmpty ? Bounds.Left : LeftBorderBounds.Right, TopBorderBounds.IsEmpty ? Bounds.Top : TopBorderBounds.Bottom,
+					RightBorderBounds.IsEmpty ? Bounds.Right : RightBorderBounds.Left, BottomBorderBounds.IsEmpty ? Bounds.Bottom : BottomBorderBounds.Top);
+			}
+		}
+		/// <summary>Where the content is shown once scrolled.</summary>
+		public Rectangle ScrollContentBounds { get { Rectangle result = ContentBounds; result.Offset(0, -ScrollOffset); return result; } }
 		/// <summary>The colour the cell is filled with: the schema's CellLight unless the cell says otherwise.</summary>
 		protected internal virtual Color CalculateAppearanceBackColor(SchedulerColorSchema colorSchema) {
 			return colorSchema.CellLight;
@@ -95,6 +104,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The part of the container that shows on the control; its bounds until another is set.</summary>
 		public Rectangle ClipBounds { get { return clipBounds.IsEmpty ? Bounds : clipBounds; } set { clipBounds = value; } }
 		Rectangle clipBounds;
+		/// <summary>The part of the container that holds its cells' content; its bounds until another is set.</summary>
+		public Rectangle ContentBounds { get { return contentBounds.IsEmpty ? Bounds : contentBounds; } set { contentBounds = value; } }
+		Rectangle contentBounds;
+		/// <summary>Relative: the appointments' and more buttons' positions are measured from the top of ContentBounds.</summary>
+		internal AppointmentLayoutMode AppointmentLayoutMode { get; set; }
 		public SchedulerViewCellBaseCollection Cells { get { return cells; } }
 		public AppointmentViewInfoCollection AppointmentViewInfos { get { return appointmentViewInfos; } }
 		/// <summary>The more buttons of each run of cells, keyed by the run's interval; MoreButton.Empty stands where a cell has none.</summary>
@@ -207,6 +221,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerViewBase View { get; private set; }
 		public Rectangle Bounds { get; private set; }
 		public SchedulerViewCellContainerCollection CellContainers { get { return cellContainers; } }
+		/// <summary>The buttons that move the view to the previous or next appointment.</summary>
+		public NavigationButtonCollection NavigationButtons { get; } = new NavigationButtonCollection();
+		/// <summary>How far the view's cells are scrolled up, in pixels.</summary>
+		public int ScrollOffset { get; set; }
 		public SchedulerHeaderCollection ResourceHeaders { get { return resourceHeaders; } }
 		public SchedulerHeaderCollection DateHeaders { get { return dateHeaders; } }
 		public TimeZoneHelper TimeZoneHelper { get { return View.Control.InnerControl.TimeZoneHelper; } }

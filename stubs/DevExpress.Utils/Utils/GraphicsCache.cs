@@ -73,6 +73,7 @@ namespace DevExpress.Utils.Drawing {
 			}
 		}
 		public void TranslateTransform(float dx, float dy) { Graphics.TranslateTransform(dx, dy); }
+		public void TranslateTransform(float dx, float dy, MatrixOrder order) { Graphics.TranslateTransform(dx, dy, order); }
 		public void ResetMatrix() { Graphics.ResetTransform(); }
 		public Matrix GetTransform() { return Graphics.Transform; }
 		public void SetTransform(Matrix matrix) { Graphics.Transform = matrix; }
@@ -111,6 +112,10 @@ namespace DevExpress.Utils.Drawing {
 			MaximumBounds = new Rectangle(-100000, -100000, 200000, 200000);
 		}
 		public Rectangle MaximumBounds { get; set; }
+		/// <summary>Keeps the current clip, to be put back with RestoreClipRelease.</summary>
+		public GraphicsClipState SaveClip() {
+			return new GraphicsClipState { Clip = cache.Graphics.Clip };
+		}
 		public GraphicsClipState SaveAndSetClip(Rectangle bounds) {
 			return SaveAndSetClip(bounds, false);
 		}
