@@ -202,7 +202,7 @@ namespace Tests.EZAnything
                     connect.Select(device).DownloadForceData();
                 else
                     connect.Select(device).DownloadPressureData();
-                WaitFor(() => downloads.Count == 1);
+                WaitFor(() => downloads.Count == 1 && downloads[0] != null); // the event comes on the reader thread: Count can lead the stored item
                 Assert.Equal(reading, downloads[0].Data.Max(c => c.RawValue), 0);
             }
         }
