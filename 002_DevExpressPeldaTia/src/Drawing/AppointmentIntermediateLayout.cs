@@ -177,8 +177,6 @@ namespace DevExpress.PeldaTia.Drawing {
 			HasLeftBorder = true;
 			HasRightBorder = true;
 		}
-		public bool HasLeftBorder { get; set; }
-		public bool HasRightBorder { get; set; }
 		/// <summary>Whether the appointment starts and ends on the same day.</summary>
 		protected internal virtual bool SameDay { get { return Interval.SameDay; } }
 	}
