@@ -75,8 +75,9 @@ namespace DevExpress.Utils.Drawing {
 		public void TranslateTransform(float dx, float dy) { Graphics.TranslateTransform(dx, dy); }
 		public void TranslateTransform(float dx, float dy, MatrixOrder order) { Graphics.TranslateTransform(dx, dy, order); }
 		public void ResetMatrix() { Graphics.ResetTransform(); }
-		public Matrix GetTransform() { return Graphics.Transform; }
-		public void SetTransform(Matrix matrix) { Graphics.Transform = matrix; }
+		public IDxMatrix GetTransform() { return new DxMatrix(Graphics.Transform); }
+		public void SetTransform(IDxMatrix matrix) { Graphics.Transform = ((DxMatrix)matrix).Matrix; }
+		public IDxMatrix CreateMatrix(float m11, float m12, float m21, float m22, float dx, float dy) { return new DxMatrix(new Matrix(m11, m12, m21, m22, dx, dy)); }
 		/// <summary>Clips to bounds until RestoreClipRelease.</summary>
 		public void SaveAndSetClip(Rectangle bounds) {
 			clips.Push(Graphics.Clip);
