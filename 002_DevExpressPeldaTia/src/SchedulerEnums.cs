@@ -41,7 +41,7 @@ namespace DevExpress.PeldaTia.Localization {
 	public enum AppointmentImageType { Custom }
 }
 namespace DevExpress.PeldaTia.Drawing {
-	public enum ViewInfoItemAlignment { Left }
+	public enum ViewInfoItemAlignment { Left, Top, Right, Bottom }
 }
 namespace DevExpress.PeldaTia {
 	/// <summary>

@@ -39,7 +39,7 @@ namespace DevExpress.PeldaTia {
 namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellBase
 	/// <summary>One cell of a view: an interval of one resource at its bounds.</summary>
-	public abstract class SchedulerViewCellBase : BorderObjectViewInfo, ISchedulerObjectAnchor {
+	public abstract class SchedulerViewCellBase : BorderObjectViewInfo, ISchedulerObjectAnchor, ITimeCell {
 		AppearanceObject appearance = new AppearanceObject();
 		AppearanceObject selectionAppearance = new AppearanceObject();
 		protected SchedulerViewCellBase() {
