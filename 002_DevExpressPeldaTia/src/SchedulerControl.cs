@@ -152,8 +152,10 @@ namespace DevExpress.PeldaTia {
 			}
 		}
 		protected override void Dispose(bool disposing) {
-			if (disposing)
+			if (disposing) {
 				innerControl.Dispose();
+				DisposePaintStyles();
+			}
 			base.Dispose(disposing);
 		}
 	}
@@ -247,6 +249,8 @@ namespace DevExpress.PeldaTia {
 		protected internal abstract InnerSchedulerViewBase CreateInnerView();
 		protected internal abstract SchedulerViewInfoBase CreateViewInfoCore();
 		protected internal abstract BaseViewAppearance CreateAppearance();
+		/// <summary>The painter of the view in the given paint style.</summary>
+		protected internal abstract DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle);
 		protected internal virtual bool SupportHighlightTodayDate { get { return true; } }
 		protected internal virtual bool CanUseResourceColorForHighlightTodayDate { get { return true; } }
 		protected internal virtual Rectangle GetHighlightTodayDateClipBounds(BorderObjectViewInfo cell) {
@@ -282,6 +286,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerDayView(this);
 		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateDayViewPainter(Control.IsRightToLeft);
+		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new DayViewInfo(this);
 		}
@@ -302,6 +309,9 @@ namespace DevExpress.PeldaTia {
 		public new WorkWeekViewAppearance Appearance { get { return (WorkWeekViewAppearance)base.Appearance; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerWorkWeekView(this);
+		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateWorkWeekViewPainter(Control.IsRightToLeft);
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new WorkWeekViewAppearance();

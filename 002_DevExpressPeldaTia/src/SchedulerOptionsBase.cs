@@ -88,7 +88,78 @@ namespace DevExpress.PeldaTia {
 	#region SchedulerResourceHeaderOptionsBase
 	/// <summary>The resource header options every view has; the WinForms options add image size and scaling.</summary>
 	public class SchedulerResourceHeaderOptionsBase : SchedulerNotificationOptions {
+		int height;
+		HeaderImageAlign imageAlign = HeaderImageAlign.Left;
+		HeaderImageSizeMode imageSizeMode = HeaderImageSizeMode.ZoomImage;
+		bool rotateCaption = true;
+		/// <summary>A fixed height of the headers; 0 lets each header take the height its content needs.</summary>
+		[DefaultValue(0)]
+		public int Height {
+			get { return height; }
+			set {
+				if (height == value)
+					return;
+				int oldValue = height;
+				height = value;
+				OnChanged(new BaseOptionChangedEventArgs("Height", oldValue, value));
+			}
+		}
+		/// <summary>Where a header's image stands beside its caption.</summary>
+		[DefaultValue(HeaderImageAlign.Left)]
+		public HeaderImageAlign ImageAlign {
+			get { return imageAlign; }
+			set {
+				if (imageAlign == value)
+					return;
+				HeaderImageAlign oldValue = imageAlign;
+				imageAlign = value;
+				OnChanged(new BaseOptionChangedEventArgs("ImageAlign", oldValue, value));
+			}
+		}
+		/// <summary>How a header's image is fitted into the space it is given.</summary>
+		[DefaultValue(HeaderImageSizeMode.ZoomImage)]
+		public HeaderImageSizeMode ImageSizeMode {
+			get { return imageSizeMode; }
+			set {
+				if (imageSizeMode == value)
+					return;
+				HeaderImageSizeMode oldValue = imageSizeMode;
+				imageSizeMode = value;
+				OnChanged(new BaseOptionChangedEventArgs("ImageSizeMode", oldValue, value));
+			}
+		}
+		/// <summary>Whether the caption of a vertical header is turned to run along it.</summary>
+		[DefaultValue(true)]
+		public bool RotateCaption {
+			get { return rotateCaption; }
+			set {
+				if (rotateCaption == value)
+					return;
+				rotateCaption = value;
+				OnChanged(new BaseOptionChangedEventArgs("RotateCaption", !value, value));
+			}
+		}
+		public override void Assign(BaseOptions options) {
+			base.Assign(options);
+			SchedulerResourceHeaderOptionsBase source = options as SchedulerResourceHeaderOptionsBase;
+			if (source == null)
+				return;
+			Height = source.Height;
+			ImageAlign = source.ImageAlign;
+			ImageSizeMode = source.ImageSizeMode;
+			RotateCaption = source.RotateCaption;
+		}
+		protected internal override void ResetCore() {
+			Height = 0;
+			ImageAlign = HeaderImageAlign.Left;
+			ImageSizeMode = HeaderImageSizeMode.ZoomImage;
+			RotateCaption = true;
+		}
 	}
+	/// <summary>Where a header's image stands beside its caption.</summary>
+	public enum HeaderImageAlign { Left, Top, Right, Bottom }
+	/// <summary>How a header's image is fitted: at its own size, or scaled (keeping its proportions) to the space it is given.</summary>
+	public enum HeaderImageSizeMode { UseImageSize, ZoomImage }
 	#endregion
 	#region TimeIndicatorDisplayOptionsBase
 	/// <summary>When the line marking the current time is shown; each view's options give the default.</summary>

@@ -29,6 +29,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerTimelineView(this, new TimelineViewProperties());
 		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateTimelineViewPainter(Control.IsRightToLeft);
+		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new TimelineViewInfo(this);
 		}
@@ -58,6 +61,9 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new GanttViewInfo(this);
+		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateGanttViewPainter(Control.IsRightToLeft);
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new GanttViewAppearance();

@@ -13,6 +13,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerFullWeekView(this, new FullWeekViewProperties());
 		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateWorkWeekViewPainter(Control.IsRightToLeft);
+		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new FullWeekViewInfo(this);
 		}
@@ -33,6 +36,9 @@ namespace DevExpress.PeldaTia {
 		public virtual int WeekCount { get { return InnerView.WeekCount; } set { InnerView.WeekCount = value; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerWeekView(this, new WeekViewProperties());
+		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateWeekViewPainter(Control.IsRightToLeft);
 		}
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new WeekViewInfo(this);
@@ -70,6 +76,9 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerMonthView(this, new MonthViewProperties());
+		}
+		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
+			return paintStyle.CreateMonthViewPainter(Control.IsRightToLeft);
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new MonthViewAppearance();

@@ -506,7 +506,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			bool indicatorOverAppointments = View.TimeIndicatorDisplayOptions.ShowOverAppointment;
 			if (!indicatorOverAppointments)
 				PaintTimeIndicator(cache, customDraw);
-			foreach (bool selected in new[] { false, true }) {
+			foreach (bool selected in View.SuppressDrawAppointments ? new bool[0] : new[] { false, true }) {
 				AppointmentViewInfoCollection viewInfos = new AppointmentViewInfoCollection();
 				viewInfos.AddRange(AllDayAppointmentViewInfos.Concat(CellContainers.SelectMany(c => c.AppointmentViewInfos)).Where(x => x.Selected == selected));
 				AppointmentPainter.DrawAppointmentsWithoutScrolling(cache, viewInfos, customDraw);

@@ -209,6 +209,41 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 	}
 	/// <summary>
+	/// Painter for add and more-resources buttons on the tab area; falls back to the editors
+	/// navigator button skin when the scheduler skin has no tab area element.
+	/// </summary>
+	public class SchedulerTabAreaButtonSkinPainter : SchedulerButtonSkinPainterBase {
+		public SchedulerTabAreaButtonSkinPainter(bool isRightToLeft, UserLookAndFeel provider)
+			: base(isRightToLeft, provider) {
+		}
+		protected override SkinElement GetDefaultButtonSkinElement() {
+			return EditorsSkins.GetSkin(SkinProvider)[EditorsSkins.SkinNavigatorButton];
+		}
+		protected override SkinElement GetButtonSkinElement() {
+			return SkinPainterHelper.GetSkinElement(LookAndFeel, SchedulerSkins.SkinTabAreaButton);
+		}
+		protected override SkinElement GetButtonSkinElement(IBaseButton button) {
+			if(button is MoreResourcesSchedulerButton)
+				return SkinPainterHelper.GetSkinElement(LookAndFeel, SchedulerSkins.SkinMoreResourcesButton);
+			return SkinPainterHelper.GetSkinElement(LookAndFeel, SchedulerSkins.SkinTabAreaButton);
+		}
+		/// <summary>
+		/// Only add and more buttons take the first four skin images; any other button gets an
+		/// empty collection. Images must hold at least four entries for these buttons.
+		/// </summary>
+		protected override ImageCollection GetSkinnedGlyphs(ImageCollection images, IBaseButton button) {
+			ImageCollection res = new ImageCollection();
+			res.ImageSize = images.ImageSize;
+			if(button is AddResourceSchedulerButton || button is MoreResourcesSchedulerButton) {
+				res.Images.Add(images.Images[0]);
+				res.Images.Add(images.Images[1]);
+				res.Images.Add(images.Images[2]);
+				res.Images.Add(images.Images[3]);
+			}
+			return res;
+		}
+	}
+	/// <summary>
 	/// Painter for close buttons on resource tab headers; without a scheduler header element, the
 	/// tab page button skin is used.
 	/// </summary>

@@ -168,6 +168,17 @@ namespace DevExpress.PeldaTia.Drawing {
 			CalcPreliminaryLayoutCore(cache, result);
 			return result;
 		}
+		/// <summary>The first layout pass of a header laid out within a view of the given size.</summary>
+		public SchedulerHeaderPreliminaryLayoutResult CalculateHeaderPreliminaryLayout(GraphicsCache cache, SchedulerHeaderPainter painter, Size viewSize) {
+			CalculateHeaderAppearances(painter);
+			InitializeHeaderImage();
+			SchedulerHeaderPreliminaryLayoutResult result = CreatePreliminaryLayoutResultObject();
+			result.Painter = painter;
+			result.ViewSize = viewSize;
+			CalculateIntermediateParameters(result);
+			CalcPreliminaryLayoutCore(cache, result);
+			return result;
+		}
 		protected internal virtual void CalcPreliminaryLayoutCore(GraphicsCache cache, SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
 			CreateContentLayoutCalculator(preliminaryResult).CalcPreliminaryLayout(cache);
 		}
@@ -277,6 +288,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		public int FixedHeaderHeight { get; set; }
 		public Size FixedImageSize { get; set; }
 		public bool RotateCaption { get; set; }
+		public HeaderImageAlign ImageAlign { get; set; }
+		public HeaderImageSizeMode ImageSizeMode { get; set; }
+		/// <summary>The size of the view the header is laid out in.</summary>
+		public Size ViewSize { get; set; }
 		public int ImageTextGapSize { get; set; }
 		public int ContentLeftPadding { get; set; }
 		public int ContentRightPadding { get; set; }
@@ -330,7 +345,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected int CalculateHeaderWidth(int contentWidth, SchedulerHeaderPainter painter, SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
 			return contentWidth + GetHorizontalFrameWidth(painter, preliminaryResult);
 		}
-		protected int CalculateAvailableContentHeight(int headerHeight, SchedulerHeaderPainter painter, SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
+		protected internal virtual int CalculateAvailableContentHeight(int headerHeight, SchedulerHeaderPainter painter, SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
 			return Math.Max(0, headerHeight - GetVerticalFrameHeight(painter, preliminaryResult));
 		}
 		/// <summary>A header whose caption does not fit its text bounds shows the caption as a tooltip.</summary>

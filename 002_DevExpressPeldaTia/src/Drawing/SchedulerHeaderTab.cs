@@ -26,6 +26,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.HeaderTab; } }
 		internal bool IsFirst { get; set; }
 		internal bool IsSelected { get; set; }
+		internal bool IsVisible { get; set; } = true;
 		public override SchedulerHitInfo CalculateHitInfo(Point pt, SchedulerHitInfo nextHitInfo) {
 			SchedulerHitInfo info = base.CalculateHitInfo(pt, nextHitInfo);
 			// Reference equality with nextHitInfo means the point lies outside this tab, so the

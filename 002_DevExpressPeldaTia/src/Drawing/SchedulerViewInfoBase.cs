@@ -338,8 +338,9 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			PaintTimeRuler(cache);
 			foreach (SchedulerViewCellContainer container in CellContainers) {
-				foreach (AppointmentViewInfo viewInfo in container.AppointmentViewInfos)
-					PaintAppointment(cache, viewInfo, appearance.Appointment);
+				if (!View.SuppressDrawAppointments)
+					foreach (AppointmentViewInfo viewInfo in container.AppointmentViewInfos)
+						PaintAppointment(cache, viewInfo, appearance.Appointment);
 				foreach (MoreButton button in container.AllMoreButtons)
 					PaintMoreButton(cache, button);
 			}

@@ -133,12 +133,28 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual DxHtmlRootElement GetHorizontalAppointmentHtmlElement(Appointment appointment) {
 			return null;
 		}
+		ViewPainter painter;
+		bool isDisposed;
+		/// <summary>The painter of the view in the control's paint style, made on first use; null while the control has no style.</summary>
+		public ViewPainter Painter {
+			get {
+				if (painter == null && View.Control.PaintStyle != null)
+					painter = View.CreatePainter(View.Control.PaintStyle);
+				return painter;
+			}
+		}
+		/// <summary>Drops the painter, so that the next use makes it in the control's paint style of then.</summary>
+		internal void ResetPainter() {
+			painter = null;
+		}
+		public bool IsDisposed { get { return isDisposed; } }
 		public void Dispose() {
 			Dispose(true);
 		}
 		protected virtual void Dispose(bool disposing) {
 			if (!disposing)
 				return;
+			isDisposed = true;
 			cancellationToken.Cancel();
 			if (measureGraphics != null)
 				measureGraphics.ReleaseGraphics();

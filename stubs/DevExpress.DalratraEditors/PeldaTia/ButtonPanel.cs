@@ -93,6 +93,8 @@ namespace DevExpress.DalratraEditors.ButtonPanel {
 		BaseButtonCollection Buttons { get; }
 		Rectangle Bounds { get; }
 		bool RightToLeft { get; }
+		/// <summary>The gap between neighbouring buttons.</summary>
+		int ButtonInterval { get; set; }
 		void BeginUpdate();
 		void EndUpdate();
 	}
@@ -154,7 +156,7 @@ namespace DevExpress.DalratraEditors.ButtonPanel {
 				if(!button.Visible)
 					continue;
 				Size size = CalcButtonSize(button);
-				width += size.Width;
+				width += (width > 0 ? Panel.ButtonInterval : 0) + size.Width;
 				height = Math.Max(height, size.Height);
 			}
 			return new Size(width, height);
@@ -174,9 +176,15 @@ namespace DevExpress.DalratraEditors.ButtonPanel {
 				info.CalcContent(GetTextSize(button), GetImageSize(button), ImageTextInterval);
 				buttons.Add(info);
 				if(Panel.RightToLeft)
-					right += size.Width;
+					right += size.Width + Panel.ButtonInterval;
 				else
-					left -= size.Width;
+					left -= size.Width + Panel.ButtonInterval;
+			}
+			if(buttons.Count > 0) {
+				if(Panel.RightToLeft)
+					right -= Panel.ButtonInterval;
+				else
+					left += Panel.ButtonInterval;
 			}
 			Bounds = new Rectangle(left, bounds.Y, right - left, bounds.Height);
 			IsReady = true;
@@ -198,6 +206,7 @@ namespace DevExpress.DalratraEditors.ButtonPanel {
 		public IButtonsPanelOwner Owner { get; }
 		public BaseButtonCollection Buttons { get; }
 		public bool RightToLeft { get; set; }
+		public int ButtonInterval { get; set; }
 		public IButtonsPanelViewInfo ViewInfo { get { return viewInfo ?? (viewInfo = CreateViewInfo()); } }
 		public Rectangle Bounds { get { return ViewInfo.Bounds; } }
 		protected virtual IButtonsPanelViewInfo CreateViewInfo() {

@@ -89,6 +89,8 @@ namespace DevExpress.Skins {
 		public SkinElement(string name) { Name = name; }
 		public string Name { get; private set; }
 		public SkinImage Image { get; set; } = new SkinImage();
+		/// <summary>The element's glyph strip, drawn over its image; null where the element has none.</summary>
+		public SkinGlyph Glyph { get; set; }
 		public SkinColor Color { get; set; } = new SkinColor();
 		public SkinProperties Properties { get; } = new SkinProperties();
 		public SkinPaddingEdges ContentMargins { get; set; } = new SkinPaddingEdges();
