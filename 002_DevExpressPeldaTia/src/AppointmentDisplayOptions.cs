@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using DevExpress.Utils.Controls;
+using DevExpress.Utils.DPI;
 namespace DevExpress.PeldaTia {
 	#region AppointmentTimeVisibility
 	public enum AppointmentTimeVisibility { Auto, Always, Never }
@@ -26,7 +27,7 @@ namespace DevExpress.PeldaTia {
 			set { SetValue(ref endTimeVisibility, value, "EndTimeVisibility"); }
 		}
 		[DefaultValue(AppointmentContinueArrowDisplayType.None), NotifyParentProperty(true)]
-		public AppointmentContinueArrowDisplayType ContinueArrowDisplayType {
+		public virtual AppointmentContinueArrowDisplayType ContinueArrowDisplayType {
 			get { return continueArrowDisplayType; }
 			set { SetValue(ref continueArrowDisplayType, value, "ContinueArrowDisplayType"); }
 		}
@@ -35,6 +36,13 @@ namespace DevExpress.PeldaTia {
 		public bool AppointmentAutoHeight {
 			get { return appointmentAutoHeight; }
 			set { SetValue(ref appointmentAutoHeight, value, "AppointmentAutoHeight"); }
+		}
+		AdjustColorMode autoAdjustForeColor;
+		/// <summary>Whether an appointment's text colour is adjusted to stand out on its background.</summary>
+		[DefaultValue(AdjustColorMode.Auto), NotifyParentProperty(true)]
+		public AdjustColorMode AutoAdjustForeColor {
+			get { return autoAdjustForeColor; }
+			set { SetValue(ref autoAdjustForeColor, value, "AutoAdjustForeColor"); }
 		}
 		protected void SetValue<T>(ref T field, T value, string name) {
 			if (Equals(field, value))
@@ -82,12 +90,13 @@ namespace DevExpress.PeldaTia {
 			set { SetValue(ref showClippedText, value, "ShowClippedText"); }
 		}
 		internal virtual AppointmentStatusDisplayType DefaultStatusDisplayType { get { return AppointmentStatusDisplayType.Never; } }
+		internal virtual AppointmentContinueArrowDisplayType DefaultContinueArrowDisplayType { get { return AppointmentContinueArrowDisplayType.None; } }
 		protected internal virtual AppointmentTimeDisplayType DefaultTimeDisplayType { get { return AppointmentTimeDisplayType.Auto; } }
 		/// <summary>Puts the options every view has back to the view's defaults.</summary>
 		public virtual void Reset() {
 			StartTimeVisibility = AppointmentTimeVisibility.Auto;
 			EndTimeVisibility = AppointmentTimeVisibility.Auto;
-			ContinueArrowDisplayType = AppointmentContinueArrowDisplayType.None;
+			ContinueArrowDisplayType = DefaultContinueArrowDisplayType;
 			AppointmentAutoHeight = false;
 			StatusDisplayType = DefaultStatusDisplayType;
 			TimeDisplayType = DefaultTimeDisplayType;
@@ -95,6 +104,7 @@ namespace DevExpress.PeldaTia {
 			ShowAppointmentStatusVertically = false;
 			ShowClippedImagesInternal = false;
 			ShowClippedTextInternal = false;
+			AutoAdjustForeColor = AdjustColorMode.Auto;
 		}
 		public override void Assign(BaseOptions options) {
 			base.Assign(options);

@@ -17,9 +17,6 @@ namespace DevExpress.PeldaTia {
 		bool IsExpanded { get; set; }
 		void SetId(object id);
 	}
-	public interface IInternalResource {
-		event EventHandler ExpandedChanged;
-	}
 	public class ResourceBaseCollection : PersistentObjectCollection<Resource> {
 		public ResourceBaseCollection() { }
 		public ResourceBaseCollection(DXCollectionUniquenessProviderType uniquenessProviderType) : base(uniquenessProviderType) { }
@@ -37,6 +34,13 @@ namespace DevExpress.PeldaTia {
 		}
 	}
 	#endregion
+}
+namespace DevExpress.PeldaTia.Internal {
+	/// <summary>What the layout asks of a resource beyond its public face: whether its row is expanded, and when that changes.</summary>
+	public interface IInternalResource {
+		bool IsExpanded { get; set; }
+		event EventHandler ExpandedChanged;
+	}
 }
 namespace DevExpress.PeldaTia.Internal.Implementations {
 	#region ResourceBase

@@ -42,7 +42,7 @@ namespace DevExpress.PeldaTia {
 			return new TimelineViewAppearance();
 		}
 		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
-			return new TimelineViewAppointmentDisplayOptions();
+			return new TimelineViewAppointmentDisplayOptionsEx();
 		}
 	}
 	#endregion

@@ -1,7 +1,6 @@
 using System;
 using DevExpress.Utils;
 using System.ComponentModel;
-using DevExpress.DalratraGrid.Views.Layout;
 using DevExpress.PeldaTia.Native;
 using DevExpress.Utils.Serializing;
 using DevExpress.Utils.Controls;

@@ -47,7 +47,7 @@ namespace DevExpress.PeldaTia {
 			return new WeekViewAppearance();
 		}
 		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
-			return new WeekViewAppointmentDisplayOptions();
+			return new WeekViewAppointmentDisplayOptionsEx();
 		}
 	}
 	#endregion

@@ -32,8 +32,24 @@ namespace DevExpress.Utils.Drawing {
 namespace DevExpress.Utils.Controls {
 	/// <summary>A group of options that reports its changes.</summary>
 	public class BaseOptions {
+		int lockUpdate;
+		bool changedWhileLocked;
 		public event BaseOptionChangedEventHandler Changed;
+		/// <summary>Holds the Changed event back until the matching EndUpdate, which raises it once if anything changed.</summary>
+		public virtual void BeginUpdate() {
+			lockUpdate++;
+		}
+		public virtual void EndUpdate() {
+			if (--lockUpdate > 0 || !changedWhileLocked)
+				return;
+			changedWhileLocked = false;
+			OnChanged(new BaseOptionChangedEventArgs());
+		}
 		protected virtual void OnChanged(BaseOptionChangedEventArgs e) {
+			if (lockUpdate > 0) {
+				changedWhileLocked = true;
+				return;
+			}
 			if (Changed != null)
 				Changed(this, e);
 		}
