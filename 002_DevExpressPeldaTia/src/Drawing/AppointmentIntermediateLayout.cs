@@ -190,6 +190,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// covers, and one covering at most two cells fills them (Auto snapping), a longer one starts and
 	/// ends where its times fall within its first and last cells. An appointment that finds no line
 	/// is left out, and each cell it would have used gets a more button to the first such one.
+	/// Each box shown gets its content (colours, status strip, text) from the view info's content
+	/// calculator.
 	/// </summary>
 	internal static class CellRunAppointmentLayout {
 		public const int MoreButtonSize = 10;
@@ -218,6 +220,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				own.Sort(new WeekViewAppointmentComparer());
 				return own;
 			}, cellsInfo, result, lineCount - 1, true);
+			AppointmentContentLayoutCalculator contentCalculator = viewInfo.CreateAppointmentContentLayoutCalculator();
 			foreach (AppointmentIntermediateViewInfo info in result) {
 				Rectangle first = cellsInfo.GetContentBounds(info.FirstCellIndex), last = cellsInfo.GetContentBounds(info.LastCellIndex);
 				int left = first.Left + (int)Math.Round(first.Width * info.StartRelativeOffset);
@@ -225,9 +228,12 @@ namespace DevExpress.PeldaTia.Drawing {
 				int top = first.Top + 1 + info.FirstIndexPosition * lineHeight;
 				HorizontalAppointmentViewInfo box = (HorizontalAppointmentViewInfo)info.ViewInfo;
 				box.Bounds = Rectangle.FromLTRB(left + 2, top, Math.Max(right - 2, left + 4), top + lineHeight - 2);
+				box.HasTopBorder = box.HasBottomBorder = true;
 				box.HasLeftBorder = info.HasStartBorder;
 				box.HasRightBorder = info.HasEndBorder;
 				box.ScrollContainer = container;
+				contentCalculator.CalculatePreliminaryContentLayout(viewInfo.LayoutCache, box);
+				contentCalculator.CalculateFinalContentLayout(viewInfo.LayoutCache, box);
 				container.AppointmentViewInfos.Add(box);
 			}
 			List<AppointmentViewInfo> hidden = shown.Where(x => !result.Any(r => r.Appointment == x.Appointment)).OrderBy(x => x.Interval.Start).ToList();

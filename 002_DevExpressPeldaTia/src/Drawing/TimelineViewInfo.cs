@@ -84,6 +84,9 @@ namespace DevExpress.PeldaTia.Drawing {
 				CellContainers.Add(row);
 			}
 		}
+		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
+			return new TimelineViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
+		}
 		/// <summary>A cell of a day or longer is work time on a work day; a shorter one when it starts within the work time too.</summary>
 		bool IsWorkTime(TimeInterval interval) {
 			if (!View.Control.WorkDays.IsWorkDay(interval.Start))

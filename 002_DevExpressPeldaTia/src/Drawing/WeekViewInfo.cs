@@ -206,6 +206,9 @@ namespace DevExpress.PeldaTia.Drawing {
 				return monthView != null ? monthView.TimeCellHighlightMode : TimeCellHighlightMode.None;
 			}
 		}
+		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
+			return new WeekViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
+		}
 		HorizontalSingleWeekCell CreateCell(BaseHeaderAppearanceContainer headerAppearance) {
 			if (View is MonthView)
 				return new MonthSingleWeekCell(headerAppearance, false, TimeCellHighlightMode);

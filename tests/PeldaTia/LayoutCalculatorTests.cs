@@ -1,0 +1,64 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.Utils;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class LayoutCalculatorTests {
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		static void Host(SchedulerDataStorage storage, SchedulerViewType viewType, DateTime start, Action<SchedulerControl> check) {
+			using (Form form = new Form { ClientSize = new Size(840, 600) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = start, FirstDayOfWeek = DayOfWeek.Monday };
+				scheduler.ActiveViewType = viewType;
+				form.Controls.Add(scheduler);
+				form.Show();
+				Application.DoEvents();
+				scheduler.Refresh();
+				check(scheduler);
+			}
+		}
+		static Appointment Add(SchedulerDataStorage storage, string subject, string location, DateTime start, DateTime end) {
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, start, end, subject);
+			appointment.Location = location;
+			storage.Appointments.Add(appointment);
+			return appointment;
+		}
+		// The month view's boxes get their content from the week content calculator: the label's
+		// colour, the subject and location as one text item within the box, the status as a strip
+		// along the top of the box less its borders, and no border on the side where the
+		// appointment goes on into the next week.
+		[Fact]
+		public void MonthViewBoxesGetTheirContentLaidOut() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			int labelIndex = storage.Labels.Items.Add(Color.Orange, "Audit");
+			object labelId = storage.Labels.Items[labelIndex].Id;
+			object statusId = storage.Statuses.Items[storage.Statuses.Items.Count - 1].Id;
+			Appointment audit = Add(storage, "Door gap audit", "Bay 4", Day.AddDays(1).AddHours(9), Day.AddDays(1).AddHours(10));
+			audit.LabelKey = labelId;
+			audit.StatusKey = statusId;
+			Add(storage, "Line trip", null, Day.AddDays(5), Day.AddDays(9));
+			Host(storage, SchedulerViewType.Month, Day, scheduler => {
+				SchedulerViewCellContainer week = scheduler.MonthView.ViewInfo.CellContainers[0];
+				AppointmentViewInfo box = week.AppointmentViewInfos.Single(x => x.Appointment == audit);
+				Assert.Equal(Color.Orange, box.Appearance.BackColor);
+				ViewInfoTextItem text = box.Items.OfType<ViewInfoTextItem>().Single();
+				Assert.Equal("Door gap audit (Bay 4)", text.Text);
+				Assert.True(box.Bounds.Contains(box.InnerBounds));
+				Assert.True(box.InnerBounds.Contains(text.Bounds));
+				AppointmentViewInfoStatusItem status = box.StatusItems.Cast<AppointmentViewInfoStatusItem>().Single();
+				Assert.Equal(storage.Statuses.Items.GetById(statusId), status.BackgroundViewInfo.Status);
+				Assert.Equal(new Rectangle(box.InnerBounds.Left, box.InnerBounds.Top, box.InnerBounds.Width, status.Bounds.Height), status.Bounds);
+				Assert.True(text.Bounds.Top >= status.Bounds.Bottom);
+
+				AppointmentViewInfo trip = week.AppointmentViewInfos.Single(x => x.DisplayText == "Line trip");
+				Assert.True(trip.LeftBorderBounds.Width > 0);
+				Assert.Equal(0, trip.RightBorderBounds.Width);
+				Assert.Equal(trip.Bounds.Right, trip.InnerBounds.Right);
+			});
+		}
+	}
+}
