@@ -117,37 +117,49 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region VisuallyContinuousCellsInfo
 	/// <summary>
-	/// The cells of a container, as one strip appointments are laid across: a week's day cells, a
-	/// timeline row. Appointments are asked for cell by cell (IntervalResources).
+	/// A run of a container's cells, as one strip appointments are laid across: a week's day cells
+	/// (or the days of a week between the cells whose content is hidden), a timeline row.
+	/// Appointments are asked for cell by cell (IntervalResources).
 	/// </summary>
 	public class VisuallyContinuousCellsInfo : IVisuallyContinuousCellsInfo {
 		readonly SchedulerViewCellContainer container;
+		readonly SchedulerViewCellBaseCollection cells;
+		readonly TimeInterval interval;
 		readonly MoreButton[] moreButtons;
 		readonly List<IntervalResource> intervalResources;
-		public VisuallyContinuousCellsInfo(SchedulerViewCellContainer container) {
+		/// <summary>All the container's cells, over the container's interval.</summary>
+		public VisuallyContinuousCellsInfo(SchedulerViewCellContainer container) : this(container.Cells, container, container.Interval) {
+		}
+		/// <summary>The given cells of the container, over the interval from the first one's start to the last one's end.</summary>
+		public VisuallyContinuousCellsInfo(SchedulerViewCellBaseCollection cells, SchedulerViewCellContainer container)
+			: this(cells, container, new TimeInterval(cells[0].Interval.Start, cells[cells.Count - 1].Interval.End)) {
+		}
+		VisuallyContinuousCellsInfo(SchedulerViewCellBaseCollection cells, SchedulerViewCellContainer container, TimeInterval interval) {
 			this.container = container;
-			moreButtons = new MoreButton[container.Cells.Count];
-			intervalResources = container.Cells.Select(c => new IntervalResource(c.Interval, container.Resource)).ToList();
+			this.cells = cells;
+			this.interval = interval;
+			moreButtons = new MoreButton[cells.Count];
+			intervalResources = cells.Select(c => new IntervalResource(c.Interval, container.Resource)).ToList();
 		}
 		public Resource Resource { get { return container.Resource; } }
-		public int Count { get { return container.Cells.Count; } }
-		public TimeInterval Interval { get { return container.Interval; } }
+		public int Count { get { return cells.Count; } }
+		public TimeInterval Interval { get { return interval; } }
 		public SchedulerViewCellContainer ScrollContainer { get { return container; } }
 		/// <summary>The more button of each cell, or null where the cell has none.</summary>
 		public MoreButton[] MoreButtons { get { return moreButtons; } }
-		public SchedulerViewCellBaseCollection VisibleCells { get { return container.Cells; } }
+		public SchedulerViewCellBaseCollection VisibleCells { get { return cells; } }
 		public int FirstVisibleCellIndex { get { return 0; } }
 		public int LastVisibleCellIndex { get { return Count - 1; } }
-		public Rectangle FirstVisibleCellDisplayBounds { get { return container.Cells[FirstVisibleCellIndex].Bounds; } }
-		public Rectangle LastVisibleCellDisplayBounds { get { return container.Cells[LastVisibleCellIndex].Bounds; } }
+		public Rectangle FirstVisibleCellDisplayBounds { get { return cells[FirstVisibleCellIndex].Bounds; } }
+		public Rectangle LastVisibleCellDisplayBounds { get { return cells[LastVisibleCellIndex].Bounds; } }
 		public List<IntervalResource> IntervalResources { get { return intervalResources; } }
 		public TimeInterval GetIntervalByIndex(int index) {
-			return container.Cells[index].Interval;
+			return cells[index].Interval;
 		}
 		/// <summary>Where a cell's appointments go: below a week cell's date strip, the whole cell otherwise.</summary>
 		public Rectangle GetContentBounds(int index) {
-			SingleWeekCellBase cell = container.Cells[index] as SingleWeekCellBase;
-			return cell != null ? cell.ContentBounds : container.Cells[index].Bounds;
+			SingleWeekCellBase cell = cells[index] as SingleWeekCellBase;
+			return cell != null ? cell.ContentBounds : cells[index].Bounds;
 		}
 		public Rectangle GetTotalBounds() {
 			return Rectangle.Union(FirstVisibleCellDisplayBounds, LastVisibleCellDisplayBounds);
@@ -204,11 +216,15 @@ namespace DevExpress.PeldaTia.Drawing {
 			return height;
 		}
 		public static void Layout(SchedulerViewInfoBase viewInfo, SchedulerViewCellContainer container, AppointmentBaseCollection appointments, TimeScale scale, int lineHeight) {
-			VisuallyContinuousCellsInfo cellsInfo = new VisuallyContinuousCellsInfo(container);
+			Layout(viewInfo, new VisuallyContinuousCellsInfo(container), appointments, scale, lineHeight);
+		}
+		/// <summary>Lays the appointments across one run of its container's cells; the boxes and more buttons go to the container.</summary>
+		public static void Layout(SchedulerViewInfoBase viewInfo, VisuallyContinuousCellsInfo cellsInfo, AppointmentBaseCollection appointments, TimeScale scale, int lineHeight) {
+			SchedulerViewCellContainer container = cellsInfo.ScrollContainer;
 			int lineCount = Math.Max(0, (cellsInfo.GetContentBounds(0).Height - 2) / lineHeight);
 			HorizontalAppointmentIntermediateLayoutCalculator intermediateCalculator = new HorizontalAppointmentIntermediateLayoutCalculator(scale, AppointmentSnapToCellsMode.Auto, viewInfo.TimeZoneHelper, false);
 			MonthViewIntermediateViewInfosCalculator calculator = new MonthViewIntermediateViewInfosCalculator(AppointmentSnapToCellsMode.Auto, 0, 0, intermediateCalculator, System.Threading.CancellationToken.None);
-			AppointmentIntermediateViewInfoCollection result = new AppointmentIntermediateViewInfoCollection(container.Resource, container.Interval);
+			AppointmentIntermediateViewInfoCollection result = new AppointmentIntermediateViewInfoCollection(cellsInfo.Resource, cellsInfo.Interval);
 			List<AppointmentViewInfo> shown = new List<AppointmentViewInfo>();
 			calculator.CalculateAppointmentIntermediateViewInfos(res => {
 				AppointmentBaseCollection own = new AppointmentBaseCollection();
@@ -237,14 +253,14 @@ namespace DevExpress.PeldaTia.Drawing {
 				container.AppointmentViewInfos.Add(box);
 			}
 			List<AppointmentViewInfo> hidden = shown.Where(x => !result.Any(r => r.Appointment == x.Appointment)).OrderBy(x => x.Interval.Start).ToList();
-			for (int i = 0; i < container.Cells.Count; i++) {
+			for (int i = 0; i < cellsInfo.Count; i++) {
 				if (calculator.MaxIndexPositionByCells[i] < lineCount)
 					continue;
-				TimeInterval cellInterval = container.Cells[i].Interval;
+				TimeInterval cellInterval = cellsInfo.GetIntervalByIndex(i);
 				AppointmentViewInfo firstHidden = hidden.FirstOrDefault(x => x.Interval.IntersectsWithExcludingBounds(cellInterval) || x.Interval.Start == cellInterval.Start);
 				if (firstHidden == null)
 					continue;
-				Rectangle cell = container.Cells[i].Bounds;
+				Rectangle cell = cellsInfo.VisibleCells[i].Bounds;
 				MoreButton button = new MoreButton(firstHidden.Interval, container.Resource, false) { Bounds = new Rectangle(cell.Right - MoreButtonSize - 2, cell.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize) };
 				cellsInfo.MoreButtons[i] = button;
 			}

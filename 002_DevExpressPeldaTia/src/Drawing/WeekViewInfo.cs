@@ -68,7 +68,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// shows its date at its top; appointments are laid below it across the days they cover within
 	/// the week (see CellRunAppointmentLayout), with more buttons where they do not all fit.
 	/// </summary>
-	public class WeekViewInfo : SchedulerViewInfoBase {
+	public class WeekViewInfo : SchedulerViewInfoBase, ISupportWeekCells {
+		WeekVisuallyContinuousCellsCalculatorHelper continuousCellsHelper;
 		public WeekViewInfo(WeekView view) : base(view) {
 		}
 		public new WeekView View { get { return (WeekView)base.View; } }
@@ -136,7 +137,8 @@ namespace DevExpress.PeldaTia.Drawing {
 						cell.ColorSchema = schema;
 						week.Cells.Add(cell);
 					}
-					CellRunAppointmentLayout.Layout(this, week, appointments, dayScale, RowHeight);
+					foreach (VisuallyContinuousCellsInfo cellsInfo in CreateHorizontalWeekContinuousCells(week))
+						CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
 					CellContainers.Add(week);
 				}
 			}
@@ -185,20 +187,44 @@ namespace DevExpress.PeldaTia.Drawing {
 						cell.Header.TextBounds = Rectangle.Inflate(cell.HeaderBounds, -2, 0);
 						cell.SetHeaderCaption(null, cache);
 						week.Cells.Add(cell);
-						SchedulerViewCellContainer day = new SchedulerViewCellContainer(cell.Interval, resources[r]);
-						day.Cells.Add(cell);
-						CellRunAppointmentLayout.Layout(this, day, appointments, dayScale, RowHeight);
-						foreach (AppointmentViewInfo box in day.AppointmentViewInfos) {
-							box.ScrollContainer = week;
-							week.AppointmentViewInfos.Add(box);
-						}
-						foreach (KeyValuePair<TimeIntervalWrapper, MoreButton[]> dayButtons in day.MoreButtons)
-							week.MoreButtons[dayButtons.Key] = dayButtons.Value;
 					}
+					foreach (VisuallyContinuousCellsInfo cellsInfo in ContinuousCellsHelper.CreateVerticalWeekContinuousCells(week))
+						CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
 					CellContainers.Add(week);
 				}
 			}
 		}
+		/// <summary>Splits a week row into the runs of cells appointments are laid across.</summary>
+		internal WeekVisuallyContinuousCellsCalculatorHelper ContinuousCellsHelper {
+			get {
+				if (continuousCellsHelper == null)
+					continuousCellsHelper = new WeekVisuallyContinuousCellsCalculatorHelper(this);
+				return continuousCellsHelper;
+			}
+		}
+		VisuallyContinuousCellsInfoCollection CreateHorizontalWeekContinuousCells(SchedulerViewCellContainer week) {
+			if (CompressWeekend)
+				return ContinuousCellsHelper.CreateHorizontalWeekCompressWeekendContinuousCells(week);
+			return ContinuousCellsHelper.CreateHorizontalWeekContinuousCells(week);
+		}
+		#region ISupportWeekCells
+		/// <summary>Whether Saturday and Sunday share one cell; the views here give each day its own.</summary>
+		public virtual bool CompressWeekend { get { return false; } }
+		public DayOfWeek FirstDayOfWeek { get { return View.Control.FirstDayOfWeek; } }
+		WeekViewAppearance ISupportWeekCells.PaintAppearance { get { return View.Appearance; } }
+		/// <summary>The caption formats of the control's header caption service; none is registered, so cells use their own.</summary>
+		public virtual HeaderCaptionFormatProviderBase GetCaptionFormatProvider() {
+			return null;
+		}
+		/// <summary>Whether a cell is laid out but its appointments are not shown in it; every cell shows them here.</summary>
+		public virtual bool ShouldHideCellContent(SchedulerViewCellBase cell) {
+			return false;
+		}
+		/// <summary>Whether borders are worked out the skins' enhanced way; the view's painter says.</summary>
+		public bool EnhancedBorderCalculation { get { return Painter != null && Painter.EnhancedBorderCalculation; } }
+		/// <summary>Whether headers leave out the resources' colours.</summary>
+		public bool DisableColorSchemeFormHeaders { get { return false; } }
+		#endregion
 		/// <summary>How the month view shades its cells; the week view does not.</summary>
 		internal virtual TimeCellHighlightMode TimeCellHighlightMode {
 			get {
