@@ -2,7 +2,6 @@
 using DevExpress.Skins;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
-using DevExpress.Utils.Gesture;
 #endregion
 
 namespace DevExpress.PeldaTia.Drawing {

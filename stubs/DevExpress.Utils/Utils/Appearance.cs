@@ -57,6 +57,9 @@ namespace DevExpress.Utils {
 		public AppearanceDefault(Color foreColor, Color backColor, Color borderColor, Color backColor2) : this(foreColor, backColor, borderColor) {
 			BackColor2 = backColor2;
 		}
+		public AppearanceDefault(Color foreColor, Color backColor, Color borderColor, Color backColor2, System.Drawing.Drawing2D.LinearGradientMode gradientMode) : this(foreColor, backColor, borderColor, backColor2) {
+			GradientMode = gradientMode;
+		}
 		public AppearanceDefault(Color foreColor, Color backColor, HorzAlignment hAlignment) : this(foreColor, backColor) {
 			HAlignment = hAlignment;
 		}
