@@ -173,12 +173,35 @@ namespace DevExpress.Utils.Drawing {
 			}
 		}
 	}
+}
+namespace DevExpress.Utils {
+	using DevExpress.Utils.Drawing;
 	/// <summary>Hands a click on an item's bounds on to the owner as its item's click.</summary>
 	public class ContextItemCollectionHandler {
 		public ContextItemCollectionHandler(ContextItemCollectionViewInfo viewInfo) {
 			ViewInfo = viewInfo;
 		}
 		public ContextItemCollectionViewInfo ViewInfo { get; private set; }
+		/// <summary>The mouse came over or left the element: its items are redrawn.</summary>
+		public void OnMouseEnter(EventArgs e) {
+			ViewInfo.Owner.Redraw();
+		}
+		public void OnMouseLeave(EventArgs e) {
+			ViewInfo.Owner.Redraw();
+		}
+		/// <summary>Items are not hot-tracked here.</summary>
+		public void OnMouseMove(System.Windows.Forms.MouseEventArgs e) {
+		}
+		/// <summary>Whether the press is on an item (and so is the handler's).</summary>
+		public bool OnMouseDown(System.Windows.Forms.MouseEventArgs e) {
+			foreach (KeyValuePair<ContextItem, Rectangle> item in ViewInfo.Items)
+				if (item.Value.Contains(e.Location))
+					return true;
+			return false;
+		}
+		public bool OnMouseUp(System.Windows.Forms.MouseEventArgs e) {
+			return OnMouseUp(e.Location);
+		}
 		public bool OnMouseUp(Point point) {
 			foreach (KeyValuePair<ContextItem, Rectangle> item in ViewInfo.Items) {
 				if (!item.Value.Contains(point))

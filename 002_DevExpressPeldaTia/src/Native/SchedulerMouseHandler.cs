@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Portable.Input;
+using DevExpress.Utils;
+using DevExpress.PeldaTia.Commands;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Services;
+
+namespace DevExpress.PeldaTia.Native {
+	#region SchedulerMouseHandler
+	/// <summary>
+	/// Handles the mouse over the scheduler through its current state (the default state when
+	/// nothing is going on); before each event it works out what the mouse is over.
+	/// </summary>
+	public abstract class SchedulerMouseHandler : MouseHandler {
+		SchedulerMouseHandlerState state;
+		protected SchedulerMouseHandler(InnerSchedulerControl control) {
+			Control = control;
+			CurrentHitInfo = SchedulerHitInfo.None;
+		}
+		public InnerSchedulerControl Control { get; private set; }
+		/// <summary>What the mouse was over at its last event.</summary>
+		public SchedulerHitInfo CurrentHitInfo { get; set; }
+		public SchedulerMouseHandlerState State {
+			get {
+				if (state == null)
+					SwitchToDefaultState();
+				return state;
+			}
+		}
+		/// <summary>What the client point hits in the active view.</summary>
+		public abstract SchedulerHitInfo CalculateHitInfo(Point pt);
+		protected abstract SchedulerMouseHandlerState CreateDefaultState();
+		public void SwitchToDefaultState() {
+			SwitchToState(CreateDefaultState());
+		}
+		/// <summary>Finishes the current state and starts the given one.</summary>
+		public void SwitchToState(SchedulerMouseHandlerState newState) {
+			if (state != null)
+				state.Finish();
+			state = newState;
+			state.Start();
+		}
+		public override void OnMouseMove(PortableMouseEventArgs e) {
+			CurrentHitInfo = CalculateHitInfo(e.Location);
+			State.OnMouseMove(e);
+		}
+		public override void OnMouseDown(PortableMouseEventArgs e) {
+			CurrentHitInfo = CalculateHitInfo(e.Location);
+			State.OnMouseDown(e);
+		}
+		public override void OnMouseUp(PortableMouseEventArgs e) {
+			CurrentHitInfo = CalculateHitInfo(e.Location);
+			State.OnMouseUp(e);
+		}
+		public override void OnMouseWheel(PortableMouseEventArgs e) {
+			State.OnMouseWheel(e);
+		}
+		public virtual void OnMouseDoubleClick(PortableMouseEventArgs e) {
+			CurrentHitInfo = CalculateHitInfo(e.Location);
+			State.OnMouseDoubleClick(e);
+		}
+	}
+	#endregion
+	#region SchedulerMouseHandlerState
+	/// <summary>One state of the mouse handler; the base does nothing with the events.</summary>
+	public class SchedulerMouseHandlerState {
+		public SchedulerMouseHandlerState(SchedulerMouseHandler mouseHandler) {
+			MouseHandler = mouseHandler;
+		}
+		public SchedulerMouseHandler MouseHandler { get; private set; }
+		public InnerSchedulerControl Control { get { return MouseHandler.Control; } }
+		public virtual void Start() {
+		}
+		public virtual void Finish() {
+		}
+		public virtual void OnMouseMove(PortableMouseEventArgs e) {
+		}
+		public virtual void OnMouseDown(PortableMouseEventArgs e) {
+		}
+		public virtual void OnMouseUp(PortableMouseEventArgs e) {
+		}
+		public virtual void OnMouseWheel(PortableMouseEventArgs e) {
+		}
+		public virtual void OnMouseDoubleClick(PortableMouseEventArgs e) {
+		}
+	}
+	#endregion
+	#region SchedulerDefaultMouseHandlerState
+	/// <summary>
+	/// Nothing is being dragged: a left press on an appointment selects it alone; on a cell it
+	/// selects the cell and, while the button is held, the cells the mouse is dragged over (in
+	/// the pressed cell's resource).
+	/// </summary>
+	public class SchedulerDefaultMouseHandlerState : SchedulerMouseHandlerState {
+		SelectableIntervalViewInfo pressedCell;
+		public SchedulerDefaultMouseHandlerState(SchedulerMouseHandler mouseHandler) : base(mouseHandler) {
+		}
+		WinFormsSchedulerMouseHandler WinMouseHandler { get { return (WinFormsSchedulerMouseHandler)MouseHandler; } }
+		public override void OnMouseDown(PortableMouseEventArgs e) {
+			pressedCell = null;
+			if (e.Button != MouseButtons.Left)
+				return;
+			SchedulerHitInfo hitInfo = MouseHandler.CurrentHitInfo;
+			IAppointmentView appointmentView = hitInfo.FindHitInfo(SchedulerHitTest.AppointmentContent).ViewInfo as IAppointmentView;
+			SchedulerControl control = WinMouseHandler.WinControl;
+			if (appointmentView != null) {
+				control.AppointmentSelectionController.SelectSingleAppointment(appointmentView.Appointment);
+				return;
+			}
+			SchedulerHitInfo cellHitInfo = hitInfo.FindHitInfo(SchedulerHitTest.Cell | SchedulerHitTest.AllDayArea | SchedulerHitTest.SelectionBarCell);
+			if (cellHitInfo.HitTest == SchedulerHitTest.None)
+				return;
+			pressedCell = cellHitInfo.ViewInfo;
+			control.AppointmentSelectionController.SelectSingleAppointment(null);
+			SelectCells(pressedCell.Interval);
+		}
+		public override void OnMouseMove(PortableMouseEventArgs e) {
+			if (pressedCell == null || e.Button != MouseButtons.Left)
+				return;
+			SchedulerHitInfo cellHitInfo = MouseHandler.CurrentHitInfo.FindHitInfo(SchedulerHitTest.Cell | SchedulerHitTest.AllDayArea | SchedulerHitTest.SelectionBarCell);
+			if (cellHitInfo.HitTest == SchedulerHitTest.None)
+				return;
+			TimeInterval current = cellHitInfo.ViewInfo.Interval;
+			TimeInterval pressed = pressedCell.Interval;
+			SelectCells(new TimeInterval(pressed.Start < current.Start ? pressed.Start : current.Start, pressed.End > current.End ? pressed.End : current.End));
+		}
+		public override void OnMouseUp(PortableMouseEventArgs e) {
+			pressedCell = null;
+		}
+		void SelectCells(TimeInterval interval) {
+			SchedulerControl control = WinMouseHandler.WinControl;
+			control.ActiveView.CreateSetSelectionCommand(control.InnerControl, interval, pressedCell.Resource).Execute();
+		}
+	}
+	#endregion
+	#region WinFormsSchedulerMouseHandler
+	/// <summary>
+	/// The WinForms control's mouse handler: it keeps the view's record of what the mouse is over
+	/// (for the context buttons of appointments), hands the mouse on to the context buttons first
+	/// and scrolls the view and its resources for the hot zones of the auto-scroller.
+	/// </summary>
+	public class WinFormsSchedulerMouseHandler : SchedulerMouseHandler {
+		readonly ContextButtonsMouseHandler contextButtonsMouseHandler;
+		public WinFormsSchedulerMouseHandler(SchedulerControl control) : base(control.InnerControl) {
+			WinControl = control;
+			contextButtonsMouseHandler = new ContextButtonsMouseHandler(control);
+		}
+		public SchedulerControl WinControl { get; private set; }
+		public override SchedulerHitInfo CalculateHitInfo(Point pt) {
+			return WinControl.ActiveView.CalcHitInfo(pt, false);
+		}
+		protected override SchedulerMouseHandlerState CreateDefaultState() {
+			return new SchedulerDefaultMouseHandlerState(this);
+		}
+		public override void OnMouseMove(PortableMouseEventArgs e) {
+			base.OnMouseMove(e);
+			WinControl.ActiveView.ViewInfo.ContextItemHoverInfo = CurrentHitInfo;
+			contextButtonsMouseHandler.OnMouseMove(e);
+		}
+		public override void OnMouseDown(PortableMouseEventArgs e) {
+			CurrentHitInfo = CalculateHitInfo(e.Location);
+			if (contextButtonsMouseHandler.OnMouseDown(e))
+				return;
+			State.OnMouseDown(e);
+		}
+		public override void OnMouseUp(PortableMouseEventArgs e) {
+			CurrentHitInfo = CalculateHitInfo(e.Location);
+			if (contextButtonsMouseHandler.OnMouseUp(e))
+				return;
+			State.OnMouseUp(e);
+		}
+		/// <summary>The mouse left the control: nothing is under it any more.</summary>
+		public virtual void OnMouseLeave() {
+			CurrentHitInfo = SchedulerHitInfo.None;
+			WinControl.ActiveView.ViewInfo.ContextItemHoverInfo = null;
+			contextButtonsMouseHandler.OnMouseMove(new PortableMouseEventArgs(PortableMouseButtons.None, 0, -1, -1, 0));
+		}
+		/// <summary>Shows the next interval of the view (the hot zone at its far end).</summary>
+		public void ScrollForward(PortableMouseEventArgs e) {
+			ExecuteCommand(SchedulerCommandId.NavigateViewForward);
+		}
+		public void ScrollBackward(PortableMouseEventArgs e) {
+			ExecuteCommand(SchedulerCommandId.NavigateViewBackward);
+		}
+		/// <summary>Shows the next resource of a view grouped by resource.</summary>
+		public void ScrollResourceForward(PortableMouseEventArgs e) {
+			ExecuteCommand(SchedulerCommandId.NavigateNextResource);
+		}
+		public void ScrollResourceBackward(PortableMouseEventArgs e) {
+			ExecuteCommand(SchedulerCommandId.NavigatePrevResource);
+		}
+		/// <summary>The mouse has left the hot zones: the view is laid out for where scrolling stopped.</summary>
+		public void ProcessStopScrolling() {
+			WinControl.RefreshLayout();
+		}
+		void ExecuteCommand(SchedulerCommandId id) {
+			SchedulerCommand command = WinControl.GetService<ISchedulerCommandFactoryService>().CreateCommand(id);
+			if (command != null)
+				command.Execute();
+		}
+	}
+	#endregion
+	#region AutoScrollerHotZoneCollection
+	/// <summary>The hot zones a view gives the auto-scroller.</summary>
+	public class AutoScrollerHotZoneCollection : List<AutoScrollerHotZone> {
+	}
+	#endregion
+	#region SchedulerAutoScrollerHotZone
+	/// <summary>A hot zone of the scheduler: it scrolls through the control's mouse handler.</summary>
+	public abstract class SchedulerAutoScrollerHotZone : AutoScrollerHotZone {
+		protected SchedulerAutoScrollerHotZone(WinFormsSchedulerMouseHandler mouseHandler) : base(mouseHandler) {
+		}
+		public new WinFormsSchedulerMouseHandler MouseHandler { get { return (WinFormsSchedulerMouseHandler)base.MouseHandler; } }
+	}
+	#endregion
+	#region IMouseHandlerServiceEx
+	/// <summary>A mouse handler service that also takes double clicks.</summary>
+	public interface IMouseHandlerServiceEx {
+		void OnMouseDoubleClick(PortableMouseEventArgs e);
+	}
+	/// <summary>A mouse handler service whose handler can be put back into its default state.</summary>
+	public interface IMouseHandlerServiceStateSupport {
+		void ResetMouseHandlerState();
+	}
+	#endregion
+}

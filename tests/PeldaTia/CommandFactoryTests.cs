@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Native;
+using DevExpress.PeldaTia.UI;
+using DevExpress.Utils;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class CommandFactoryTests {
+		// Raises a mouse event on the control as WinForms would (OnMouseDown and the like).
+		static void Mouse(SchedulerControl scheduler, string method, MouseButtons button, Point pt) {
+			typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+				.Invoke(scheduler, new object[] { new MouseEventArgs(button, 1, pt.X, pt.Y, 0) });
+		}
+		static Point Center(Rectangle bounds) {
+			return new Point(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
+		}
+		// Through the control's mouse handler: pressing on a time cell and dragging down two rows
+		// selects the three cells; pressing on an appointment selects it alone.
+		[Fact]
+		public void MousePressSelectsCellsAndDragExtendsThemAndPressOnAnAppointmentSelectsIt() {
+			DateTime day = new DateTime(2026, 3, 2);
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment review = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(14), day.AddHours(15), "Review");
+			storage.Appointments.Add(review);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				SchedulerViewCellBaseCollection cells = scheduler.DayView.ViewInfo.CellContainers[0].Cells;
+				SchedulerViewCellBase ten = cells.First(c => c.Interval.Start == day.AddHours(10));
+				SchedulerViewCellBase eleven = cells.First(c => c.Interval.Start == day.AddHours(11));
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, Center(ten.Bounds));
+				Assert.Equal(new TimeInterval(day.AddHours(10), day.AddHours(10.5)), scheduler.Selection.Interval);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, Center(eleven.Bounds));
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, Center(eleven.Bounds));
+				Assert.Equal(new TimeInterval(day.AddHours(10), day.AddHours(11.5)), scheduler.Selection.Interval);
+				AppointmentViewInfo box = scheduler.DayView.ViewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.DisplayText == "Review");
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, Center(box.Bounds));
+				Assert.Same(review, Assert.Single(scheduler.SelectedAppointments));
+			}
+		}
+		// Moving the mouse over an appointment that has context buttons and clicking one of them
+		// raises the control's ContextButtonClick and selects nothing.
+		[Fact]
+		public void MouseClickOnAnAppointmentContextButtonRaisesItsClick() {
+			DateTime day = new DateTime(2026, 3, 2);
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Appointments.Add(storage.CreateAppointment(AppointmentType.Normal, day.AddHours(9), day.AddHours(11), "Review"));
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				AppointmentViewInfo box = scheduler.DayView.ViewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.DisplayText == "Review");
+				SchedulerContextButton button = new SchedulerContextButton { Caption = "X" };
+				scheduler.AppointmentContextButtons.Add(button);
+				SupportContextItemObject.CreateSupportContextButtonObject(scheduler, box);
+				ContextItemClickEventArgs clicked = null;
+				scheduler.ContextButtonClick += (sender, e) => clicked = e;
+				Point onButton = new Point(box.Bounds.Right - 8, box.Bounds.Top + 8);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.None, onButton);
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, onButton);
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, onButton);
+				Assert.Same(button, clicked.Item);
+				Assert.Same(box, clicked.DataItem);
+				Assert.Empty(scheduler.SelectedAppointments);
+			}
+		}
+	}
+}
