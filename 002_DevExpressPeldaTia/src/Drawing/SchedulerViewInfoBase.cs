@@ -100,7 +100,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Resource Resource { get; private set; }
 		/// <summary>The resource category the container shows, when resources are grouped by category.</summary>
 		public IResourceCategory ResourceCategory { get; set; }
-		public Rectangle Bounds { get; set; }
+		public virtual Rectangle Bounds { get; set; }
 		/// <summary>The part of the container that shows on the control; its bounds until another is set.</summary>
 		public Rectangle ClipBounds { get { return clipBounds.IsEmpty ? Bounds : clipBounds; } set { clipBounds = value; } }
 		Rectangle clipBounds;

@@ -19,9 +19,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Timeline(TimelineViewInfo viewInfo, ResourceCategory resourceCategory, TimeInterval interval, SchedulerColorSchema colorSchema)
 			: base(viewInfo, resourceCategory.SelectedResource, interval, colorSchema) {
 			Initialize(viewInfo);
-			// The category is stored only in Group display mode. In any other mode the timeline
-			// carries just the category's selected resource.
-			if(this.ViewInfo.View.Control.OptionsView.ResourceCategories.AppointmentDisplayMode == ResourceCategoryDisplayMode.Group)
+			// The category is stored only when a category shows the appointments of all its
+			// resources. Otherwise the timeline carries just the category's selected resource.
+			if(this.ViewInfo.View.Control.OptionsView.ResourceCategories.AppointmentDisplayMode == AppointmentDisplayMode.AllResources)
 				this.ResourceCategory = resourceCategory;
 		}
 		public override Rectangle Bounds {

@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// cells they cover (see CellRunAppointmentLayout); one wholly in time the scale hides is not
 	/// shown.
 	/// </summary>
-	public class TimelineViewInfo : SchedulerViewInfoBase {
+	public class TimelineViewInfo : SchedulerViewInfoBase, ISupportTimeline {
 		public const int ResourceHeaderWidth = 100;
 		public TimelineViewInfo(TimelineView view) : base(view) {
 			PreliminaryLayoutResult = new ViewInfoBasePreliminaryLayoutResult { VisibleIntervalsCount = view.InnerView.VisibleIntervalCount };
@@ -70,16 +70,11 @@ namespace DevExpress.PeldaTia.Drawing {
 					header.Bounds = Rectangle.FromLTRB(bounds.Left, rowTop, cellsLeft, rowBottom);
 					ResourceHeaders.Add(header);
 				}
-				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
-				SchedulerViewCellContainer row = new SchedulerViewCellContainer(visible, resources[r]);
+				Timeline row = new Timeline(this, resources[r], visible, View.Control.GetResourceColorSchema(r));
 				row.Bounds = Rectangle.FromLTRB(cellsLeft, rowTop, lefts[count], rowBottom);
-				for (int i = 0; i < count; i++) {
-					TimeCell cell = new TimeCell(VisibleIntervals[i], resources[r]);
-					cell.Bounds = Rectangle.FromLTRB(lefts[i], rowTop, lefts[i + 1], rowBottom);
-					cell.ColorSchema = schema;
-					cell.IsWorkTime = IsWorkTime(VisibleIntervals[i]);
-					row.Cells.Add(cell);
-				}
+				row.CreateCells(VisibleIntervals);
+				for (int i = 0; i < count; i++)
+					row.Cells[i].Bounds = Rectangle.FromLTRB(lefts[i], rowTop, lefts[i + 1], rowBottom);
 				CellRunAppointmentLayout.Layout(this, row, appointments, baseScale, RowHeight);
 				CellContainers.Add(row);
 			}
@@ -87,15 +82,14 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
 			return new TimelineViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
 		}
-		/// <summary>A cell of a day or longer is work time on a work day; a shorter one when it starts within the work time too.</summary>
-		bool IsWorkTime(TimeInterval interval) {
-			if (!View.Control.WorkDays.IsWorkDay(interval.Start))
-				return false;
-			if (interval.Duration >= TimeSpan.FromDays(1))
-				return true;
-			TimeSpan time = interval.Start.TimeOfDay;
-			return time >= View.WorkTime.Start && time < View.WorkTime.End;
-		}
+		#region ISupportTimeline
+		public WorkDaysCollection WorkDays { get { return View.Control.WorkDays; } }
+		public BaseViewAppearance TimelinePaintAppearance { get { return View.Appearance; } }
+		#endregion
+		/// <summary>What scrolls the rows pixel by pixel; nothing does: the rows share the view's height.</summary>
+		internal DevExpress.PeldaTia.Drawing.Internal.IPerPixelScrollInfo PerPixelScrollInfo { get { return null; } }
+		/// <summary>Whether rows grow to their appointments and are scrolled pixel by pixel.</summary>
+		internal bool IsPerPixelAutoHeightScroll { get { return PerPixelScrollInfo != null; } }
 		/// <summary>The x of a time: within the cell holding it in proportion; a time no cell holds goes to the left of the next cell.</summary>
 		int TimeToX(int[] lefts, DateTime time) {
 			for (int i = 0; i < VisibleIntervals.Count; i++) {
