@@ -44,6 +44,13 @@ namespace DevExpress.PeldaTia {
 			get { return autoAdjustForeColor; }
 			set { SetValue(ref autoAdjustForeColor, value, "AutoAdjustForeColor"); }
 		}
+		AppointmentSnapToCellsMode snapToCellsMode;
+		/// <summary>Whether appointment boxes fill the cells they touch (Always), keep to their times (Never), or fill them where the box is short (Auto).</summary>
+		[DefaultValue(AppointmentSnapToCellsMode.Auto), NotifyParentProperty(true)]
+		public AppointmentSnapToCellsMode SnapToCellsMode {
+			get { return snapToCellsMode; }
+			set { SetValue(ref snapToCellsMode, value, "SnapToCellsMode"); }
+		}
 		protected void SetValue<T>(ref T field, T value, string name) {
 			if (Equals(field, value))
 				return;
@@ -105,6 +112,7 @@ namespace DevExpress.PeldaTia {
 			ShowClippedImagesInternal = false;
 			ShowClippedTextInternal = false;
 			AutoAdjustForeColor = AdjustColorMode.Auto;
+			SnapToCellsMode = AppointmentSnapToCellsMode.Auto;
 		}
 		public override void Assign(BaseOptions options) {
 			base.Assign(options);
@@ -116,6 +124,7 @@ namespace DevExpress.PeldaTia {
 			ContinueArrowDisplayType = other.ContinueArrowDisplayType;
 			AppointmentAutoHeight = other.AppointmentAutoHeight;
 			StatusDisplayType = other.StatusDisplayType;
+			SnapToCellsMode = other.SnapToCellsMode;
 			TimeDisplayType = other.TimeDisplayType;
 			AppointmentInterspacing = other.AppointmentInterspacing;
 			ShowAppointmentStatusVertically = other.ShowAppointmentStatusVertically;

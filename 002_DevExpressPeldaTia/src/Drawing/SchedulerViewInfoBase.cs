@@ -88,7 +88,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	#endregion
 	#region SchedulerViewCellContainer
 	/// <summary>A run of cells of one resource (a day column, a week): its cells and the appointments drawn over them.</summary>
-	public class SchedulerViewCellContainer {
+	public partial class SchedulerViewCellContainer {
 		readonly SchedulerViewCellBaseCollection cells = new SchedulerViewCellBaseCollection();
 		readonly AppointmentViewInfoCollection appointmentViewInfos = new AppointmentViewInfoCollection();
 		readonly Dictionary<TimeIntervalWrapper, MoreButton[]> moreButtons = new Dictionary<TimeIntervalWrapper, MoreButton[]>();

@@ -8,7 +8,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region ISupportAppointmentsBase
 	/// <summary>What appointment layout needs of a view info whatever it draws: whether layout may run on other threads, and how appointments are ordered.</summary>
 	public interface ISupportAppointmentsBase {
-		bool UseAsyncMode { get; }
+		SchedulerAsyncMode UseAsyncMode { get; }
 		AppointmentComparerProvider AppointmentComparerProvider { get; }
 	}
 	#endregion
@@ -21,7 +21,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	public abstract partial class SchedulerViewInfoBase : ISupportAppointments {
 		AppointmentComparerProvider appointmentComparerProvider;
-		bool ISupportAppointmentsBase.UseAsyncMode { get { return false; } }
+		public SchedulerAsyncMode UseAsyncMode { get { return SchedulerAsyncMode.Sync; } }
 		AppointmentComparerProvider ISupportAppointmentsBase.AppointmentComparerProvider {
 			get {
 				if (appointmentComparerProvider == null) {

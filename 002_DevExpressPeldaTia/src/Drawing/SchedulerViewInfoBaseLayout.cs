@@ -1,17 +1,21 @@
+using System.Collections.Generic;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Internal;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewInfoBase
 	/// <summary>What the appointment layout calculators read of a view info.</summary>
-	public abstract partial class SchedulerViewInfoBase {
+	public abstract partial class SchedulerViewInfoBase : IViewAsyncAccessor {
 		AppointmentPainter layoutAppointmentPainter;
 		/// <summary>Whether boxes laid across a row of cells show their status along their left side instead of their top; views that allow it have an option.</summary>
 		protected internal virtual bool ShowHorizontalAppointmentStatusVertically { get { return false; } }
 		/// <summary>The graphics cache appointment content is measured with while laying out.</summary>
 		internal GraphicsCache LayoutCache { get { return MeasureCache; } }
-		/// <summary>The appointment painter whose borders and paddings boxes are laid out with.</summary>
+		/// <summary>The appointment painter whose borders and paddings boxes are laid out with: the view painter's.</summary>
 		protected internal virtual AppointmentPainter LayoutAppointmentPainter {
 			get {
+				if (Painter != null)
+					return Painter.AppointmentPainter;
 				if (layoutAppointmentPainter == null)
 					layoutAppointmentPainter = new AppointmentPainter(false);
 				return layoutAppointmentPainter;
@@ -21,6 +25,71 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
 			return new HorizontalAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
 		}
+		/// <summary>Sets PreliminaryLayoutResult.Calculated back, so that the next layout makes its preliminary pass again.</summary>
+		protected internal virtual void InvalidatePreliminaryLayout() {
+			if (PreliminaryLayoutResult != null)
+				PreliminaryLayoutResult.Calculated = false;
+		}
+	}
+	#endregion
+	#region ViewInfoBasePreliminaryLayoutResult
+	public partial class ViewInfoBasePreliminaryLayoutResult {
+		readonly List<AppointmentLayoutInfoCollection> appointmentLayoutInfoCollections = new List<AppointmentLayoutInfoCollection>();
+		/// <summary>The appointments of each cell container, positioned in lines, before they get bounds.</summary>
+		internal List<AppointmentLayoutInfoCollection> AppointmentLayoutInfoCollections { get { return appointmentLayoutInfoCollections; } }
+	}
+	#endregion
+	#region SchedulerViewCellContainer
+	public partial class SchedulerViewCellContainer {
+		readonly List<IntervalObject> intervalResources = new List<IntervalObject>();
+		/// <summary>
+		/// The intervals of resources (or resource categories) whose appointments the container
+		/// shows, one after another; the container's own interval and resource (or category) where
+		/// its cells calculator set none.
+		/// </summary>
+		public List<IntervalObject> IntervalResources {
+			get {
+				if (intervalResources.Count == 0)
+					intervalResources.Add(ResourceCategory != null ? (IntervalObject)new IntervalCategory(Interval, ResourceCategory) : new IntervalResource(Interval, Resource));
+				return intervalResources;
+			}
+		}
+	}
+	#endregion
+	#region AppointmentViewInfo
+	public partial class AppointmentViewInfo {
+		/// <summary>How wide the frame of a selected box is drawn; a box is never laid out narrower than it.</summary>
+		public const int SelectedBorderWidth = 2;
+	}
+	#endregion
+}
+namespace DevExpress.PeldaTia.Internal {
+	#region IViewAsyncAccessor
+	/// <summary>The view whose thread manager a layout calculation runs its work on.</summary>
+	public interface IViewAsyncAccessor {
+		SchedulerViewBase View { get; }
+	}
+	#endregion
+}
+namespace DevExpress.PeldaTia {
+	using DevExpress.PeldaTia.Internal;
+	#region SchedulerViewBase
+	public abstract partial class SchedulerViewBase {
+		readonly ViewInfoThreadManager threadManager = new ViewInfoThreadManager();
+		LayoutContextBase layoutContext;
+		/// <summary>The view's appointments, cached per interval and resource; views that keep no such cache have none.</summary>
+		protected virtual LayoutContextBase CreateLayoutContext() {
+			return null;
+		}
+		internal LayoutContextBase LayoutContext {
+			get {
+				if (layoutContext == null)
+					layoutContext = CreateLayoutContext();
+				return layoutContext;
+			}
+		}
+		/// <summary>Runs the view's layout work on other threads where its view info lays out asynchronously.</summary>
+		internal ViewInfoThreadManager ThreadManager { get { return threadManager; } }
 	}
 	#endregion
 }

@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// What the preliminary pass of a layout found: the cell containers and the appointments in
 	/// them, before anything is given bounds. Calculated is set once the pass is complete.
 	/// </summary>
-	public class ViewInfoBasePreliminaryLayoutResult {
+	public partial class ViewInfoBasePreliminaryLayoutResult {
 		readonly SchedulerViewCellContainerCollection cellContainers = new SchedulerViewCellContainerCollection();
 		public SchedulerViewCellContainerCollection CellContainers { get { return cellContainers; } }
 		public bool Calculated { get; set; }
@@ -50,7 +50,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>Whether appointments grow to fit their content; the view's option.</summary>
 		public bool AppointmentAutoHeight { get { return AppointmentDisplayOptions.AppointmentAutoHeight; } }
 		/// <summary>Cancelled when the view info is disposed, so layout work still running stops.</summary>
-		protected CancellationTokenSource CancellationToken { get { return cancellationToken; } }
+		protected internal CancellationTokenSource CancellationToken { get { return cancellationToken; } }
 		/// <summary>The resource categories shown, when resources are grouped by category; none here.</summary>
 		public List<ResourceCategory> VisibleResourceCategories { get { return visibleResourceCategories; } }
 		internal virtual bool HasVerticalSeparator { get { return true; } }

@@ -11,7 +11,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.PeldaTia.Internal {
     public class AppointmentLayoutInfoCollection : DevExpress.Utils.DXCollection<IAppointmentLayoutInfo> {
-        public AppointmentLayoutInfoCollection(TimeInterval interval, Resource resource, ResourceCategory resourceCategory)
+        public AppointmentLayoutInfoCollection(TimeInterval interval, Resource resource, IResourceCategory resourceCategory)
             : base(DXCollectionUniquenessProviderType.None) {
             Interval = interval;
             Resource = resource;
@@ -26,7 +26,7 @@ namespace DevExpress.PeldaTia.Internal {
 
         public Resource Resource { get; }
 
-        public ResourceCategory ResourceCategory { get; }
+        public IResourceCategory ResourceCategory { get; }
 
         public TimeInterval Interval { get; }
 

@@ -59,10 +59,10 @@ namespace DevExpress.PeldaTia.Internal {
 	}
 	/// <summary>An interval of cells of a resource category (a tab holding several resources).</summary>
 	public class IntervalCategory : IntervalObject {
-		public IntervalCategory(TimeInterval interval, ResourceCategory category) : base(interval) {
+		public IntervalCategory(TimeInterval interval, IResourceCategory category) : base(interval) {
 			Category = category;
 		}
-		public ResourceCategory Category { get; private set; }
+		public IResourceCategory Category { get; private set; }
 		public override object Object { get { return Category; } }
 		public override void Write(HashSet<object> index) {
 			if (Category == null) {

@@ -7,6 +7,10 @@ namespace DevExpress.PeldaTia.Internal {
 	/// </summary>
 	public class ViewInfoThreadManager {
 		readonly List<Task> runningTasks = new List<Task>();
+		/// <summary>Starts the action with its argument on a pool thread and keeps track of it.</summary>
+		public void Run<T1>(Action<T1> action, T1 arg1) {
+			Run<T1, object, object>((a, b, c) => action(a), arg1, null, null);
+		}
 		/// <summary>Starts the action with its arguments on a pool thread and keeps track of it.</summary>
 		public void Run<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3) {
 			Task task = Task.Run(() => action(arg1, arg2, arg3));
