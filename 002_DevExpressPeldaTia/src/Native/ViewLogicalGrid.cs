@@ -4,7 +4,8 @@ namespace DevExpress.PeldaTia.Native {
 	/// <summary>
 	/// A view seen as a grid of logical steps that a pixel offset (a drag or pan) scrolls by: the
 	/// grid of each view turns the offset into whole steps; a step along the view's time axis
-	/// (weeks down the week view, base-scale cells across the timeline) moves the start date, a
+	/// (weeks down the week view, base-scale cells across the timeline) moves the start date (the
+	/// day view's time rows move its top row time instead), a
 	/// step along the other axis moves the first visible resource. Views without a grid get none.
 	/// </summary>
 	public abstract class ViewLogicalGrid {
@@ -20,6 +21,14 @@ namespace DevExpress.PeldaTia.Native {
 			TimelineView timelineView = view as TimelineView;
 			if (timelineView != null)
 				return groupType == SchedulerGroupType.Date ? new TimelineViewGroupByDateGrid(timelineView) : new TimelineViewGrid(timelineView);
+			DayView dayView = view as DayView;
+			if (dayView != null) {
+				if (groupType == SchedulerGroupType.Resource)
+					return new DayViewGroupByResourceGrid(dayView);
+				if (groupType == SchedulerGroupType.Date)
+					return new DayViewGroupByDateGrid(dayView);
+				return new DayViewGrid(dayView);
+			}
 			WeekView weekView = view as WeekView;
 			if (weekView == null)
 				return null;
@@ -52,6 +61,10 @@ namespace DevExpress.PeldaTia.Native {
 				ViewBase.FirstVisibleResourceIndex += logicalDelta;
 				return;
 			}
+			ScrollAlongTime(logicalDelta);
+		}
+		/// <summary>Moves the view's dates by whole steps: weeks, or the timeline's base-scale cells.</summary>
+		protected virtual void ScrollAlongTime(int logicalDelta) {
 			TimelineView timelineView = ViewBase as TimelineView;
 			if (timelineView == null) {
 				ViewBase.Control.Start = ViewBase.Control.Start.AddDays(7 * logicalDelta);
