@@ -1,7 +1,6 @@
 using System;
 using DevExpress.Utils.Drawing;
 using System.Drawing;
-using DevExpress.Utils.DXPaint;
 using DevExpress.Utils.DirectXPaint;
 using DevExpress.Utils.DPI;
 using DevExpress.Skins;

@@ -29,6 +29,9 @@ namespace DevExpress.PeldaTia {
 			paintStyle.Scheduler = this;
 			PaintStyles.Add(paintStyle);
 		}
+		/// <summary>The style of the control's frame.</summary>
+		[Category("Appearance"), DefaultValue(DevExpress.DalratraEditors.Controls.BorderStyles.Default)]
+		public DevExpress.DalratraEditors.Controls.BorderStyles BorderStyle { get; set; }
 		/// <summary>A new painter of the active view in the control's paint style.</summary>
 		internal ViewPainter CreateActiveViewPainter() {
 			return ActiveView.CreatePainter(PaintStyle);

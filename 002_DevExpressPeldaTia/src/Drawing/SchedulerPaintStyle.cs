@@ -1,6 +1,8 @@
 using System;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils.DPI;
+using DevExpress.Utils.Drawing;
+using DevExpress.DalratraEditors.Controls;
 namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerPaintStyle
 	/// <summary>
@@ -37,6 +39,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		public abstract ViewPainter CreateGanttViewPainter(bool isRightToLeft);
 		public abstract ViewPainter CreateAgendaViewPainter(bool isRightToLeft);
 		protected internal abstract UserLookAndFeel CreateUserLookAndFeel();
+		/// <summary>The painter of the control's frame of the given border style: none for NoBorder, a line for the others.</summary>
+		public virtual BorderPainter CreateBorderPainter(BorderStyles borderStyle) {
+			if (borderStyle == BorderStyles.NoBorder)
+				return new EmptyBorderPainter();
+			return new BorderPainter();
+		}
 		public void Dispose() {
 			Dispose(true);
 			GC.SuppressFinalize(this);

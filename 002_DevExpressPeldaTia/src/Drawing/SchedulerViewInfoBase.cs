@@ -68,6 +68,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual Color CalculateAppearanceBorderColor(SchedulerColorSchema colorSchema) {
 			return colorSchema.CellBorderDark;
 		}
+		/// <summary>The cell is selected when the selection holds its whole interval.</summary>
+		protected internal virtual void UpdateSelection(SchedulerViewSelection selection) {
+			Selected = selection.Interval.Contains(Interval);
+		}
 	}
 	#endregion
 	#region TimeCell
@@ -95,6 +99,18 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerViewCellContainer(TimeInterval interval, Resource resource) {
 			Interval = interval;
 			Resource = resource;
+		}
+		/// <summary>A container of no interval or resource of its own, in the given colours.</summary>
+		public SchedulerViewCellContainer(SchedulerColorSchema colorSchema)
+			: this(TimeInterval.Empty, DevExpress.PeldaTia.Internal.Implementations.ResourceBase.Empty) {
+			ColorSchema = colorSchema;
+		}
+		/// <summary>The colours of the container's resource.</summary>
+		public SchedulerColorSchema ColorSchema { get; set; }
+		public virtual SchedulerHitTest HitTestType { get { return SchedulerHitTest.None; } }
+		/// <summary>A new cell of the kind the container holds.</summary>
+		protected internal virtual SchedulerViewCellBase CreateCellInstance() {
+			return new TimeCell();
 		}
 		public TimeInterval Interval { get; private set; }
 		public Resource Resource { get; private set; }
@@ -127,8 +143,6 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class DayViewColumn : SchedulerViewCellContainer {
 		public DayViewColumn(TimeInterval interval, Resource resource) : base(interval, resource) {
 		}
-		/// <summary>The colours of the column's resource.</summary>
-		public SchedulerColorSchema ColorSchema { get; set; }
 		/// <summary>The strip at the column's left edge that shows its appointments' statuses.</summary>
 		public Rectangle StatusLineBounds { get; set; }
 		/// <summary>The column's cell of the all-day area; null where the area is hidden.</summary>

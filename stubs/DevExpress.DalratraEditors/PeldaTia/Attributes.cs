@@ -14,7 +14,13 @@ namespace DevExpress.DalratraEditors {
 	/// <summary>Application-wide settings of the editors.</summary>
 	public static class WindowsFormsSettings {
 		public static DateTimeCulture PreferredDateTimeCulture { get; set; }
+		/// <summary>Whether controls are sized for touch; an application sets it.</summary>
+		public static TouchUIMode TouchUIMode { get; set; }
 		/// <summary>Whether menus show the commands' SVG images (no SVG renderer here: no).</summary>
 		public static bool GetAllowDefaultSvgImages() { return false; }
 	}
+}
+namespace DevExpress.DalratraEditors {
+	/// <summary>Whether controls are sized for touch.</summary>
+	public enum TouchUIMode { Default, False, True }
 }

@@ -7,10 +7,13 @@ namespace DevExpress.Accessibility {
 		public AccessibleStates AdditionalState { get; set; }
 	}
 }
-namespace DevExpress.Utils.Drawing.DirectX {
-	public class DirectXPaint {
+namespace DevExpress.Utils.DirectXPaint {
+	/// <summary>Painting through DirectX; none is ever made here.</summary>
+	public class DirectXPaint : DevExpress.Utils.Paint.XPaint {
 	}
+}
+namespace DevExpress.Utils.Drawing.DirectX {
 	public interface IDirectXProvider {
-		DirectXPaint DirectXPaint { get; }
+		DevExpress.Utils.DirectXPaint.DirectXPaint DirectXPaint { get; }
 	}
 }

@@ -8,7 +8,27 @@ using System.Windows.Forms.VisualStyles;
 namespace DevExpress.LookAndFeel {
 	public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
 }
+namespace DevExpress.LookAndFeel {
+	/// <summary>How much larger controls are drawn in touch mode.</summary>
+	public static class TouchUIAdapter {
+		/// <summary>The touch scale of the look and feel: its own when set, else its parent's, else 1.</summary>
+		public static float GetFactor(UserLookAndFeel lookAndFeel) {
+			for (UserLookAndFeel current = lookAndFeel; current != null; current = current.ParentLookAndFeel) {
+				Helpers.ContainerUserLookAndFeel container = current as Helpers.ContainerUserLookAndFeel;
+				if (container != null && container.TouchScaleFactor > 0)
+					return container.TouchScaleFactor;
+			}
+			return 1f;
+		}
+	}
+}
 namespace DevExpress.LookAndFeel.Helpers {
+	/// <summary>The look and feel of a container control, which the controls in it take as their parent.</summary>
+	public class ContainerUserLookAndFeel : UserLookAndFeel {
+		public ContainerUserLookAndFeel(object ownerControl) : base(ownerControl) { }
+		/// <summary>How much larger the container's controls are drawn in touch mode; 0 leaves it to the parent.</summary>
+		public float TouchScaleFactor { get; set; }
+	}
 	/// <summary>A look and feel a control keeps for itself, fixed to the style its fields say.</summary>
 	public class EmbeddedLookAndFeel : UserLookAndFeel {
 		protected LookAndFeelStyle fStyle = LookAndFeelStyle.Flat;

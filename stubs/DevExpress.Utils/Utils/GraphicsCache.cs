@@ -20,7 +20,7 @@ namespace DevExpress.Utils.Drawing {
 		}
 		public GraphicsCache(System.Windows.Forms.PaintEventArgs e) : this(e.Graphics) { }
 		public Graphics Graphics { get; private set; }
-		public DevExpress.Utils.DPI.ScaleHelper ScaleDPI { get; private set; }
+		public DevExpress.Utils.DPI.ScaleHelper ScaleDPI { get; set; }
 		/// <summary>The horizontal factor of ScaleDPI, or null while the cache has none.</summary>
 		public float? ScaleFactor { get { return ScaleDPI?.ScaleFactorHorz; } }
 		readonly DevExpress.Utils.Paint.XPaint paint = new DevExpress.Utils.Paint.XPaint();
