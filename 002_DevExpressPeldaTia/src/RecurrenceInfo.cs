@@ -159,6 +159,22 @@ namespace DevExpress.PeldaTia {
 			}
 			return DateTime.MinValue;
 		}
+		public DateTime CalcOccurrenceStartTime(int index) {
+			return CalcOccurrenceStartByIndex(index);
+		}
+		/// <summary>
+		/// The index of the pattern's first occurrence still running at the date or coming after
+		/// it; the last one's when all are over by then.
+		/// </summary>
+		public int FindNearestOccurrenceIndex(Appointment pattern, DateTime date) {
+			int index = -1;
+			foreach (DateTime occurrenceStart in EnumerateStarts()) {
+				index++;
+				if (occurrenceStart + pattern.Duration > date)
+					break;
+			}
+			return Math.Max(0, index);
+		}
 		public Appointment CalcOccurrenceByIndex(int index, Appointment pattern) {
 			return ((IInternalAppointment)pattern).RecurrenceChain.CreateOccurrence(index);
 		}

@@ -76,6 +76,13 @@ namespace DevExpress.PeldaTia.Internal.Implementations {
 					return true;
 			return false;
 		}
+		/// <summary>Whether the two lists of resource ids have an id in common.</summary>
+		public static bool InternalAreResourceIdsCollectionsIntersect(IList<object> ids, IList<object> otherIds) {
+			foreach (object id in otherIds)
+				if (ids.Contains(id))
+					return true;
+			return false;
+		}
 		public event PropertyChangedEventHandler PropertyChanged;
 		public event EventHandler ExpandedChanged;
 		/// <summary>Raised before a property changes; a handler may cancel the change.</summary>

@@ -208,6 +208,10 @@ namespace DevExpress.PeldaTia.Native {
 		public static TimeSpan Min(TimeSpan value1, TimeSpan value2) { return value1 < value2 ? value1 : value2; }
 		/// <summary>Whether the time is a full hour (no minutes, seconds or smaller parts).</summary>
 		public static bool IsBeginOfHour(DateTime value) { return value.TimeOfDay.Ticks % TimeSpan.TicksPerHour == 0; }
+		public static DateTime CalcMiddleOfInterval(TimeInterval interval) { return interval.Start + TimeSpan.FromTicks(interval.Duration.Ticks / 2); }
+		public static DateTime GetBeginOfMonth(DateTime value) { return new DateTime(value.Year, value.Month, 1); }
+		/// <summary>The last day of the date's month.</summary>
+		public static DateTime GetEndOfMonth(DateTime value) { return GetBeginOfMonth(value).AddMonths(1).AddDays(-1); }
 	}
 }
 namespace DevExpress.PeldaTia.Design {

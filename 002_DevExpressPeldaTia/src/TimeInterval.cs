@@ -18,6 +18,10 @@ namespace DevExpress.PeldaTia {
 			this.duration = duration < TimeSpan.Zero ? TimeSpan.Zero : duration;
 		}
 		public static TimeInterval Empty { get { return new TimeInterval(DateTime.MinValue, TimeSpan.Zero); } }
+		/// <summary>The span of the start's day the interval covers (its end may be 24:00, or later for an interval past midnight).</summary>
+		public TimeOfDayInterval ToTimeOfDayInterval() {
+			return new TimeOfDayInterval(Start.TimeOfDay, End - Start.Date);
+		}
 		public static bool IsEmpty(TimeInterval interval) {
 			return interval == null || (interval.Start == DateTime.MinValue && interval.Duration == TimeSpan.Zero);
 		}

@@ -139,6 +139,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
 					int width = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1) - left;
 					DayViewColumn column = new DayViewColumn(days[d], resources[r]);
+					column.ActualInterval = View.VisibleTime.ToTimeInterval(days[d].Start);
 					column.Bounds = new Rectangle(left, top, width, visibleRows * RowHeight);
 					column.ColorSchema = schema;
 					column.StatusLineBounds = new Rectangle(left, top, Math.Min(width, ColumnPainter.StatusLineWidth), column.Bounds.Height);

@@ -147,6 +147,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Rectangle StatusLineBounds { get; set; }
 		/// <summary>The column's cell of the all-day area; null where the area is hidden.</summary>
 		public AllDayAreaCell AllDayAreaCell { get; set; }
+		TimeInterval actualInterval;
+		/// <summary>The time of the column's day the view shows (its visible time); the whole day until set.</summary>
+		public TimeInterval ActualInterval { get { return actualInterval ?? Interval; } set { actualInterval = value; } }
 	}
 	#endregion
 	#region SchedulerHeaderCollection

@@ -30,6 +30,10 @@ namespace DevExpress.PeldaTia {
 		public TimeSpan Start { get; private set; }
 		public TimeSpan End { get; private set; }
 		public TimeSpan Duration { get { return End - Start; } }
+		/// <summary>This span on the given day.</summary>
+		public TimeInterval ToTimeInterval(DateTime date) {
+			return new TimeInterval(date.Date + Start, date.Date + End);
+		}
 	}
 	#endregion
 	#region WorkDaysCollection
