@@ -16,7 +16,7 @@ namespace DevExpress.PeldaTia {
 		DayOfWeek = 0x80000, YearViewMonthHeader = 0x100000,
 		TimeIndicator = 0x200000, UpperLeftCorner = 0x400000, MoreButton = 0x800000, NavigationButton = 0x1000000
 	}
-	public enum SchedulerMenuItemId { None, Custom, AgendaView, ViewYear, NavigateScrollMoreButton }
+	public enum SchedulerMenuItemId { None, Custom, AgendaView, ViewYear, NavigateScrollMoreButton, SplitAppointment }
 	public enum SchedulerCommandId { None, AgendaViewMoveNextInterval, AgendaViewMovePrevInterval, AgendaViewSelectNextAppointment, AgendaViewSelectPrevAppointment, CloseResourceTab, CollapseResource, DecrementResourcePerPageCount, ExpandResource, GotoToday, IncrementResourcePerPageCount, MoreResourcesMenu, MoveFocusNext, MoveFocusPrev, NavigateFirstResource, NavigateLastResource, NavigateNextResource, NavigatePrevResource, NavigateResourcePageBackward, NavigateResourcePageForward, NavigateViewBackward, NavigateViewForward, ScrollHorizontallyByPhysicalOffset, ScrollVerticallyByPhysicalOffset, SelectNextAppointment, SelectPrevAppointment, ShowCategoryResourceSelector, SplitAppointment, SwitchActiveTab, YearViewExtendMoveDown, YearViewExtendMoveNextDay, YearViewExtendMovePrevDay, YearViewExtendMoveUp, YearViewMoveDown, YearViewMoveNextDay, YearViewMovePrevDay, YearViewMoveUp }
 	public enum SchedulerViewType { Day, WorkWeek, Week, Month, Timeline, FullWeek, Gantt, Agenda, Year }
 	public enum SchedulerGroupType { None, Date, Resource }

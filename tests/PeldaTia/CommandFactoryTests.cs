@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.UI;
@@ -67,6 +68,31 @@ namespace Tests.PeldaTia {
 				Assert.Same(button, clicked.Item);
 				Assert.Same(box, clicked.DataItem);
 				Assert.Empty(scheduler.SelectedAppointments);
+			}
+		}
+		// The split command waits for a click: a left press on the selected appointment, in the
+		// 10:30 cell, makes it end at 10:30 and adds a copy from 10:30 to its old end; the
+		// handler is back in its default state after it.
+		[Fact]
+		public void SplitCommandSplitsTheSelectedAppointmentAtTheCellClicked() {
+			DateTime day = new DateTime(2026, 3, 2);
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment review = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(9), day.AddHours(12), "Review");
+			storage.Appointments.Add(review);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				SplitAppointmentOperationCommand command = new SplitAppointmentOperationCommand(scheduler);
+				Assert.False(command.CanExecute());
+				scheduler.AppointmentSelectionController.SelectSingleAppointment(review);
+				command.Execute();
+				SchedulerViewCellBase cell = scheduler.DayView.ViewInfo.CellContainers[0].Cells.First(c => c.Interval.Start == day.AddHours(10.5));
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, Center(cell.Bounds));
+				Assert.Equal(day.AddHours(10.5), review.End);
+				Appointment second = storage.Appointments.Items.Single(a => a != review);
+				Assert.Equal(new TimeInterval(day.AddHours(10.5), day.AddHours(12)), new TimeInterval(second.Start, second.End));
+				Assert.Equal("Review", second.Subject);
+				Assert.IsType<SchedulerDefaultMouseHandlerState>(scheduler.MouseHandler.State);
 			}
 		}
 	}

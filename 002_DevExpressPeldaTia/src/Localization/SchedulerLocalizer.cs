@@ -9,7 +9,8 @@ namespace DevExpress.PeldaTia.Localization {
 		Menu_EnterButtonStandard, Msg_MonochromeColors, Msg_NavigateScrollMoreButton, PrintPreview_More, ScrollUpByHalfVisibleIntervalCount,
 		StatusBusy, StatusBusyMenuCaption, StatusFree, StatusFreeMenuCaption, StatusOutOfOffice, StatusOutOfOfficeMenuCaption,
 		StatusTentative, StatusTentativeMenuCaption, StatusWorkingElsewhere, StatusWorkingElsewhereMenuCaption,
-		TimeScaleWorkDays, TimeScaleWorkDaysMenuCaption, TimeScaleWorkHours, TimeScaleWorkHoursMenuCaption, TodayButtonText, UI_Duration_EmptyItemMessage
+		TimeScaleWorkDays, TimeScaleWorkDaysMenuCaption, TimeScaleWorkHours, TimeScaleWorkHoursMenuCaption, TodayButtonText, UI_Duration_EmptyItemMessage,
+		MenuCmd_SplitAppointment, MenuCmd_SplitAppointmentDescription
 	}
 	/// <summary>The scheduler's user interface texts (English).</summary>
 	public static class SchedulerLocalizer {
@@ -28,6 +29,8 @@ namespace DevExpress.PeldaTia.Localization {
 			{ SchedulerStringId.DropDownMenu_OK, "OK" },
 			{ SchedulerStringId.FlyoutControlReminderNone, "None" },
 			{ SchedulerStringId.MenuCmd_None, "&None" },
+			{ SchedulerStringId.MenuCmd_SplitAppointment, "S&plit" },
+			{ SchedulerStringId.MenuCmd_SplitAppointmentDescription, "Split the appointment in two at the time clicked on it." },
 			{ SchedulerStringId.MenuItem_Command_NavigateScrollMoreButton, "More appointments" },
 			{ SchedulerStringId.Menu_EnterButtonStandard, "Enter" },
 			{ SchedulerStringId.Msg_MonochromeColors, "Monochrome" },
