@@ -64,6 +64,7 @@ namespace DevExpress.PeldaTia {
 		bool showClippedImages;
 		bool showClippedText;
 		bool showAppointmentStatusVertically;
+		AdjustColorMode autoAdjustForeColor;
 		/// <summary>How an appointment's status is shown; each view's options give the default.</summary>
 		[NotifyParentProperty(true)]
 		public virtual AppointmentStatusDisplayType StatusDisplayType {
@@ -86,6 +87,12 @@ namespace DevExpress.PeldaTia {
 		public virtual bool ShowAppointmentStatusVertically {
 			get { return showAppointmentStatusVertically; }
 			set { SetValue(ref showAppointmentStatusVertically, value, "ShowAppointmentStatusVertically"); }
+		}
+		/// <summary>Whether the text color of an appointment is changed to stand out from its background.</summary>
+		[DefaultValue(AdjustColorMode.Auto), NotifyParentProperty(true)]
+		public AdjustColorMode AutoAdjustForeColor {
+			get { return autoAdjustForeColor; }
+			set { SetValue(ref autoAdjustForeColor, value, "AutoAdjustForeColor"); }
 		}
 		/// <summary>Whether images and texts that do not fit are drawn clipped; the views that allow it publish these.</summary>
 		protected internal bool ShowClippedImagesInternal {
@@ -130,6 +137,39 @@ namespace DevExpress.PeldaTia {
 			ShowAppointmentStatusVertically = other.ShowAppointmentStatusVertically;
 			ShowClippedImagesInternal = other.ShowClippedImagesInternal;
 			ShowClippedTextInternal = other.ShowClippedTextInternal;
+			AutoAdjustForeColor = other.AutoAdjustForeColor;
+		}
+	}
+	#endregion
+	#region DayViewAppointmentDisplayOptions
+	/// <summary>
+	/// The day view's appointment options: how the all-day area shows statuses;
+	/// DayViewAppointmentDisplayOptionsEx publishes the WinForms ones.
+	/// </summary>
+	public class DayViewAppointmentDisplayOptions : AppointmentDisplayOptions {
+		AppointmentStatusDisplayType allDayAppointmentsStatusDisplayType;
+		public DayViewAppointmentDisplayOptions() {
+			allDayAppointmentsStatusDisplayType = DefaultAllDayAppointmentsStatusDisplayType;
+		}
+		[NotifyParentProperty(true)]
+		public virtual AppointmentStatusDisplayType AllDayAppointmentsStatusDisplayType {
+			get { return allDayAppointmentsStatusDisplayType; }
+			set { SetValue(ref allDayAppointmentsStatusDisplayType, value, "AllDayAppointmentsStatusDisplayType"); }
+		}
+		protected virtual AppointmentStatusDisplayType DefaultAllDayAppointmentsStatusDisplayType { get { return AppointmentStatusDisplayType.Never; } }
+		public override void Reset() {
+			base.Reset();
+			ResetCore();
+		}
+		/// <summary>Puts the day view's own options back to their defaults.</summary>
+		protected internal virtual void ResetCore() {
+			AllDayAppointmentsStatusDisplayType = DefaultAllDayAppointmentsStatusDisplayType;
+		}
+		public override void Assign(BaseOptions options) {
+			base.Assign(options);
+			DayViewAppointmentDisplayOptions other = options as DayViewAppointmentDisplayOptions;
+			if (other != null)
+				AllDayAppointmentsStatusDisplayType = other.AllDayAppointmentsStatusDisplayType;
 		}
 	}
 	#endregion

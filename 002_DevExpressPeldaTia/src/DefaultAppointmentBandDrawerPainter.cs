@@ -99,7 +99,7 @@ namespace DevExpress.PeldaTia {
 				}
 				float[][] grayMatrix = ImageColorizer.GetGrayscaleMatrix();
 				Color newColor = this.AppointmentColor;
-				Color defaultColor = AppointmentStatusCollection.GetDefaultStatusColor(vi.View.Status.Type);
+				Color defaultColor = PersistentAppointmentStatusCollection.GetDefaultStatusColor(vi.View.Status.Type);
 				// This is the luma of the default status colour, in the range 0 to 1. For example,
 				// pure gray (128,128,128) gives about 0.50.
 				float contrastFactor = ((defaultColor.R * 0.3f) + (defaultColor.G * 0.59f) + (defaultColor.B * 0.11f)) / 255;

@@ -267,6 +267,7 @@ namespace DevExpress.PeldaTia {
 		public override SchedulerViewType Type { get { return SchedulerViewType.Day; } }
 		public new InnerDayView InnerView { get { return (InnerDayView)base.InnerView; } }
 		public new DayViewAppearance Appearance { get { return (DayViewAppearance)base.Appearance; } }
+		public new DayViewAppointmentDisplayOptionsEx AppointmentDisplayOptions { get { return (DayViewAppointmentDisplayOptionsEx)base.AppointmentDisplayOptions; } }
 		[DefaultValue(1)]
 		public int DayCount { get { return InnerView.DayCount; } set { InnerView.DayCount = value; } }
 		public TimeSpan TimeScale { get { return InnerView.TimeScale; } set { InnerView.TimeScale = value; } }
@@ -298,6 +299,9 @@ namespace DevExpress.PeldaTia {
 		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new DayViewAppearance();
+		}
+		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
+			return new DayViewAppointmentDisplayOptionsEx();
 		}
 	}
 	#endregion

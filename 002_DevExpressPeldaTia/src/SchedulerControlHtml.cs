@@ -27,6 +27,7 @@ namespace DevExpress.PeldaTia {
 			get { return htmlTemplateContext ?? (htmlTemplateContext = new SchedulerHtmlTemplateContext(this)); }
 		}
 		internal ScaleHelper ScaleHelper { get { return ScaleHelper.DefaultDpiScale; } }
+		internal ScaleHelper ScaleDPI { get { return ScaleHelper; } }
 		internal void RaiseQueryAppointmentTempate(QueryAppointmentTemplateEventArgs e) {
 			if (QueryAppointmentTemplate != null)
 				QueryAppointmentTemplate(this, e);

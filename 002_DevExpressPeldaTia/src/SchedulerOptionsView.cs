@@ -14,6 +14,18 @@ namespace DevExpress.PeldaTia {
 		public SchedulerResourceHeaderOptions ResourceHeaders { get { return resourceHeaders; } }
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ResourceCategoryOptions ResourceCategories { get { return resourceCategories; } }
+		bool colorizeUnlabeledAppointments;
+		/// <summary>Whether appointments without a label take their resource's color.</summary>
+		[DefaultValue(false), NotifyParentProperty(true)]
+		public bool ColorizeUnlabeledAppointments {
+			get { return colorizeUnlabeledAppointments; }
+			set {
+				if (colorizeUnlabeledAppointments == value)
+					return;
+				colorizeUnlabeledAppointments = value;
+				OnChanged(new BaseOptionChangedEventArgs("ColorizeUnlabeledAppointments", !value, value));
+			}
+		}
 		void OnInnerOptionsChanged(object sender, BaseOptionChangedEventArgs e) {
 			OnChanged(e);
 		}

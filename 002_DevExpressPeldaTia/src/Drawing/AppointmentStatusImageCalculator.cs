@@ -12,7 +12,6 @@ namespace DevExpress.PeldaTia.Drawing
 	using DevExpress.Utils.Drawing;
 	using DevExpress.Utils.DPI;
 	using DevExpress.PeldaTia.Native;
-	using DevExpress.DalratraGrid.Exceptions;
 	using System.Runtime.InteropServices;
 	using DevExpress.DalratraGrid;
 	using DevExpress.PeldaTia.Internal;

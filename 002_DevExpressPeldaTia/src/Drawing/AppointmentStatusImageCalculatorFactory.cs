@@ -8,7 +8,6 @@ namespace DevExpress.PeldaTia.Drawing
 	using DevExpress.Utils;
 	using DevExpress.Utils.Drawing;
 	using DevExpress.PeldaTia.Native;
-	using DevExpress.DalratraGrid.Exceptions;
 	#endregion
 	#region AppointmentStatusImageCalculatorFactory
 	public class AppointmentStatusImageCalculatorFactory {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.Utils.Drawing;
 namespace DevExpress.PeldaTia.Drawing {
@@ -34,6 +35,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 		}
 		internal override Color ForeColor { get; set; }
+		/// <summary>The skin mask element the strip is cut by (the left or top status mask) and which of its images.</summary>
+		public string SkinElementName { get; set; }
+		public int MaskImageIndex { get; set; }
+		/// <summary>Whether the strip's appointment is selected: a selected strip is cut wider, inside the selection outline.</summary>
+		public bool IsAppointmentSelected { get; set; }
+		/// <summary>The masked strip images a skin status painter keeps, by target bounds; null until cached.</summary>
+		public Dictionary<Rectangle, Image> CachedImages { get; set; }
 		/// <summary>A strip keeps the size it was laid out with.</summary>
 		protected internal override Size CalcContentSize(GraphicsCache cache, Rectangle availableBounds) {
 			return Bounds.Size;

@@ -54,6 +54,13 @@ namespace DevExpress.Utils.Drawing {
 		public void DrawImage(Image image, Rectangle bounds) { Graphics.DrawImage(image, bounds); }
 		public void DrawImage(Image image, Point location) { Graphics.DrawImage(image, location); }
 		public void DrawImage(Image image, Rectangle destination, Rectangle source, GraphicsUnit unit) { Graphics.DrawImage(image, destination, source, unit); }
+		public void DrawImage(Image image, Rectangle destination, int srcX, int srcY, int srcWidth, int srcHeight, GraphicsUnit unit) { Graphics.DrawImage(image, destination, srcX, srcY, srcWidth, srcHeight, unit); }
+		public void DrawImage(Image image, Rectangle destination, int srcX, int srcY, int srcWidth, int srcHeight, System.Drawing.Imaging.ColorMatrix matrix) {
+			using (System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes()) {
+				attributes.SetColorMatrix(matrix);
+				Graphics.DrawImage(image, destination, srcX, srcY, srcWidth, srcHeight, GraphicsUnit.Pixel, attributes);
+			}
+		}
 		public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }
 		public void DrawString(string text, Font font, Color color, Rectangle bounds, StringFormat format) { Graphics.DrawString(text, font, GetSolidBrush(color), bounds, format); }
 		public void DrawString(string text, Font font, Brush brush, RectangleF bounds, StringFormat format) { Graphics.DrawString(text, font, brush, bounds, format); }

@@ -33,7 +33,7 @@ namespace DevExpress.Utils.Drawing {
 		public static Rectangle GetTopSideRect(this Rectangle bounds, int height) { return new Rectangle(bounds.Left, bounds.Top, bounds.Width, height); }
 		public static Rectangle GetBottomSideRect(this Rectangle bounds, int height) { return new Rectangle(bounds.Left, bounds.Bottom - height, bounds.Width, height); }
 	}
-	public static class ImageColorizer {
+	public static partial class ImageColorizer {
 		/// <summary>A colour matrix that turns the base colour into the given colour (scaling each channel by their ratio).</summary>
 		public static System.Drawing.Imaging.ColorMatrix GetReplaceColorMatrix(Color baseColor, Color color) {
 			System.Drawing.Imaging.ColorMatrix matrix = new System.Drawing.Imaging.ColorMatrix();

@@ -60,6 +60,7 @@ namespace DevExpress.Skins {
 		public int ImageCount { get; set; } = 1;
 		/// <summary>The margins of the image that are not stretched; the stand-in's images stretch whole.</summary>
 		public SkinPaddingEdges GetSizingMargins(bool rightToLeft) { return new SkinPaddingEdges(); }
+		public SkinPaddingEdges SizingMargins { get { return GetSizingMargins(false); } }
 		/// <summary>Where the image part of the index lies in the image.</summary>
 		public Rectangle GetImageBounds(int index) {
 			Size part = ImagePartSize;

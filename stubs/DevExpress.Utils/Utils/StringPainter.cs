@@ -4,10 +4,12 @@ using System.Drawing;
 using DevExpress.Utils.Drawing;
 namespace DevExpress.Utils.Text {
 	/// <summary>A text laid out in an appearance: the bounds it was given and the bounds it takes.</summary>
-	public class StringInfo {
+	public class StringInfoBase {
+		public Rectangle Bounds { get; set; }
+	}
+	public class StringInfo : StringInfoBase {
 		public string Text { get; set; }
 		public Rectangle OriginalBounds { get; set; }
-		public Rectangle Bounds { get; set; }
 		public Font Font { get; set; }
 		public Color ForeColor { get; set; }
 		public StringFormat Format { get; set; }
