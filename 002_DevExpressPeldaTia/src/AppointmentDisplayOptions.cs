@@ -64,7 +64,6 @@ namespace DevExpress.PeldaTia {
 		bool showClippedImages;
 		bool showClippedText;
 		bool showAppointmentStatusVertically;
-		AdjustColorMode autoAdjustForeColor;
 		/// <summary>How an appointment's status is shown; each view's options give the default.</summary>
 		[NotifyParentProperty(true)]
 		public virtual AppointmentStatusDisplayType StatusDisplayType {
@@ -87,12 +86,6 @@ namespace DevExpress.PeldaTia {
 		public virtual bool ShowAppointmentStatusVertically {
 			get { return showAppointmentStatusVertically; }
 			set { SetValue(ref showAppointmentStatusVertically, value, "ShowAppointmentStatusVertically"); }
-		}
-		/// <summary>Whether the text color of an appointment is changed to stand out from its background.</summary>
-		[DefaultValue(AdjustColorMode.Auto), NotifyParentProperty(true)]
-		public AdjustColorMode AutoAdjustForeColor {
-			get { return autoAdjustForeColor; }
-			set { SetValue(ref autoAdjustForeColor, value, "AutoAdjustForeColor"); }
 		}
 		/// <summary>Whether images and texts that do not fit are drawn clipped; the views that allow it publish these.</summary>
 		protected internal bool ShowClippedImagesInternal {
