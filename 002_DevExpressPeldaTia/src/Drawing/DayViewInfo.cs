@@ -37,6 +37,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		public new DayView View { get { return (DayView)base.View; } }
 		public Rectangle AllDayAreaBounds { get; private set; }
 		public Rectangle TimeRulerBounds { get; private set; }
+		/// <summary>Where the columns of time cells lie: under the headers and the all-day area, beside the time ruler.</summary>
+		public Rectangle CellContainerBounds { get; private set; }
+		/// <summary>Whether a date-time scroll bar shows beside the time cells; the rows move through TopRowTime, with no bar of the view's own.</summary>
+		public bool DateTimeScrollBarVisible { get { return false; } }
 		public int RowHeight { get { return Font.Height + 6; } }
 		/// <summary>The height of the header rows, as the headers' layout measured their captions.</summary>
 		public int ActualHeaderHeight { get; private set; }
@@ -132,6 +136,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (LastVisibleTime > View.VisibleTime.End)
 				LastVisibleTime = View.VisibleTime.End;
 			TimeRulerBounds = new Rectangle(bounds.Left, top, TimeRulerWidth, visibleRows * RowHeight);
+			CellContainerBounds = new Rectangle(columnsLeft, top, columnsWidth, visibleRows * RowHeight);
 			for (int r = 0; r < resources.Count; r++) {
 				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
 				for (int d = 0; d < days.Count; d++) {

@@ -38,6 +38,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public abstract ViewPainter CreateYearViewPainter(bool isRightToLeft);
 		public abstract ViewPainter CreateGanttViewPainter(bool isRightToLeft);
 		public abstract ViewPainter CreateAgendaViewPainter(bool isRightToLeft);
+		/// <summary>The painter of the line under the date navigation bar, made for the active view.</summary>
+		public abstract DateNavigationBarPainter CreateDateNavigationBarPainter();
 		protected internal abstract UserLookAndFeel CreateUserLookAndFeel();
 		/// <summary>The painter of the control's frame of the given border style: none for NoBorder, a line for the others.</summary>
 		public virtual BorderPainter CreateBorderPainter(BorderStyles borderStyle) {

@@ -55,6 +55,7 @@ namespace DevExpress.Skins {
 		public Color Top { get; set; }
 		public Color Right { get; set; }
 		public Color Bottom { get; set; }
+		public Color GetBottom() { return Bottom; }
 	}
 }
 namespace DevExpress.Utils.Text {
