@@ -39,6 +39,8 @@ namespace DevExpress.PeldaTia.Internal {
 	/// <summary>What the layout asks of a resource beyond its public face: whether its row is expanded, and when that changes.</summary>
 	public interface IInternalResource {
 		bool IsExpanded { get; set; }
+		/// <summary>How many resources lie below it in the resource tree, at any depth.</summary>
+		int AllChildResourcesCount { get; }
 		event EventHandler ExpandedChanged;
 	}
 }
@@ -109,6 +111,8 @@ namespace DevExpress.PeldaTia.Internal.Implementations {
 			}
 		}
 		public void SetId(object id) { SetValue(ref this.id, id, "Id"); }
+		/// <summary>How many resources lie below it in the resource tree; counted when the storage sorts its resources into the tree.</summary>
+		public int AllChildResourcesCount { get; internal set; }
 		void IIdProvider.SetId(object id) { SetId(id); }
 		void SetValue<T>(ref T field, T value, string propertyName) {
 			if (Object.Equals(field, value))

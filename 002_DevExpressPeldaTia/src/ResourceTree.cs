@@ -28,6 +28,7 @@ namespace DevExpress.PeldaTia {
 			foreach (Resource resource in sortedResources)
 				if (resource.Id != null && !byId.ContainsKey(resource.Id))
 					byId[resource.Id] = resource;
+			CountChildResources(sortedResources, byId);
 			ResourceBaseCollection result = new ResourceBaseCollection(Utils.DXCollectionUniquenessProviderType.None);
 			foreach (Resource resource in sortedResources) {
 				bool visible = true;
@@ -44,6 +45,28 @@ namespace DevExpress.PeldaTia {
 					result.Add(resource);
 			}
 			return result;
+		}
+		/// <summary>Counts for each resource the resources below it (each resource counts once for every ancestor it has).</summary>
+		static void CountChildResources(ResourceBaseCollection sortedResources, Dictionary<object, Resource> byId) {
+			Dictionary<Resource, int> counts = new Dictionary<Resource, int>();
+			foreach (Resource resource in sortedResources) {
+				Resource parent;
+				object parentId = resource.ParentId;
+				for (int depth = 0; parentId != null && byId.TryGetValue(parentId, out parent) && depth < byId.Count; depth++) {
+					int count;
+					counts.TryGetValue(parent, out count);
+					counts[parent] = count + 1;
+					parentId = parent.ParentId;
+				}
+			}
+			foreach (Resource resource in sortedResources) {
+				Internal.Implementations.ResourceBase resourceBase = resource as Internal.Implementations.ResourceBase;
+				if (resourceBase == null)
+					continue;
+				int count;
+				counts.TryGetValue(resource, out count);
+				resourceBase.AllChildResourcesCount = count;
+			}
 		}
 	}
 	#endregion

@@ -151,6 +151,9 @@ namespace DevExpress.PeldaTia {
 		protected internal virtual Point PointToScreen(Point point) {
 			return Control.PointToScreen(point);
 		}
+		/// <summary>The intervals the view shows (days, or a timeline's cells), in order.</summary>
+		[Browsable(false)]
+		public TimeIntervalCollection InnerVisibleIntervals { get { return InnerView.InnerVisibleIntervals; } }
 		/// <summary>The appointments that meet the visible days, in start order (longer first for equal starts).</summary>
 		public AppointmentBaseCollection GetAppointments() {
 			AppointmentBaseCollection appointments = Control.InnerControl.GetAppointments(InnerView.GetVisibleInterval());

@@ -9,7 +9,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// calculator says, by the work days of the view info that made it.
 	/// </summary>
 	public abstract class TimelineBase : SchedulerViewCellContainer {
-		readonly ISupportTimeline timelineSupport;
+		ISupportTimeline timelineSupport;
 		protected TimelineBase(ISupportTimeline timelineSupport, Resource resource, TimeInterval interval, SchedulerColorSchema colorSchema)
 			: base(interval, resource) {
 			this.timelineSupport = timelineSupport;
@@ -17,8 +17,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public ISupportTimeline TimelineSupport { get { return timelineSupport; } }
 		public WorkDaysCollection WorkDays { get { return timelineSupport.WorkDays; } }
-		/// <summary>The colours of the row's resource.</summary>
-		public SchedulerColorSchema ColorSchema { get; private set; }
+		/// <summary>Binds a row kept from an earlier layout to the view info laying it out now.</summary>
+		internal void SetViewInfo(ISupportTimeline timelineSupport) {
+			this.timelineSupport = timelineSupport;
+		}
 		/// <summary>Whether the row's appointments are laid out for its present bounds.</summary>
 		public bool IsCalculated { get; set; }
 		/// <summary>What scrolls the row pixel by pixel, if anything does.</summary>

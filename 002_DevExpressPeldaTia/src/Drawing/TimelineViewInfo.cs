@@ -16,6 +16,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	public class TimelineViewInfo : SchedulerViewInfoBase, ISupportTimeline {
 		public const int ResourceHeaderWidth = 100;
+		readonly SchedulerHeaderPainter cellsLayoutPainter = new SchedulerHeaderUltraFlatPainter(false);
 		public TimelineViewInfo(TimelineView view) : base(view) {
 			PreliminaryLayoutResult = new ViewInfoBasePreliminaryLayoutResult { VisibleIntervalsCount = view.InnerView.VisibleIntervalCount };
 		}
@@ -61,27 +62,32 @@ namespace DevExpress.PeldaTia.Drawing {
 				top += HeaderHeight;
 			}
 			int height = Math.Max(resources.Count, bounds.Bottom - top);
-			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(visible);
-			for (int r = 0; r < resources.Count; r++) {
-				int rowTop = top + (int)((long)height * r / resources.Count);
-				int rowBottom = top + (int)((long)height * (r + 1) / resources.Count);
-				if (groupByResource) {
+			if (groupByResource) {
+				for (int r = 0; r < resources.Count; r++) {
+					int rowTop = top + (int)((long)height * r / resources.Count);
+					int rowBottom = top + (int)((long)height * (r + 1) / resources.Count);
 					SchedulerHeader header = new ResourceHeader(visible, resources[r]);
 					header.Bounds = Rectangle.FromLTRB(bounds.Left, rowTop, cellsLeft, rowBottom);
+					header.AnchorBounds = header.Bounds;
 					ResourceHeaders.Add(header);
 				}
-				Timeline row = new Timeline(this, resources[r], visible, View.Control.GetResourceColorSchema(r));
-				row.Bounds = Rectangle.FromLTRB(cellsLeft, rowTop, lefts[count], rowBottom);
-				row.CreateCells(VisibleIntervals);
-				for (int i = 0; i < count; i++)
-					row.Cells[i].Bounds = Rectangle.FromLTRB(lefts[i], rowTop, lefts[i + 1], rowBottom);
-				CellRunAppointmentLayout.Layout(this, row, appointments, baseScale, RowHeight);
-				CellContainers.Add(row);
 			}
+			// The rows come from the cells calculator the timeline's strategy names for the grouping:
+			// one per resource header, or one over the whole cells area.
+			TimelineViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
+				? (TimelineViewGroupCellsLayoutCalculator)new TimelineViewGroupByDateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: new TimelineViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			cellsCalculator.CalculatePreliminaryLayout();
+			cellsCalculator.CalcLayout(Rectangle.FromLTRB(cellsLeft, top, lefts[count], top + height));
+			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(visible);
+			foreach (SchedulerViewCellContainer row in CellContainers)
+				CellRunAppointmentLayout.Layout(this, row, appointments, baseScale, RowHeight);
 		}
 		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
 			return new TimelineViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
 		}
+		/// <summary>The resources given a row each: those the view shows (the empty resource when it is not grouped by resource).</summary>
+		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(View.GetVisibleResources()); } }
 		#region ISupportTimeline
 		public WorkDaysCollection WorkDays { get { return View.Control.WorkDays; } }
 		public BaseViewAppearance TimelinePaintAppearance { get { return View.Appearance; } }
