@@ -10,9 +10,11 @@ using Xunit;
 namespace Tests.PeldaTia {
 	public class LayoutCalculatorTests {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
-		static void Host(SchedulerDataStorage storage, SchedulerViewType viewType, DateTime start, Action<SchedulerControl> check) {
+		static void Host(SchedulerDataStorage storage, SchedulerViewType viewType, DateTime start, Action<SchedulerControl> check, Action<SchedulerControl> setUp = null) {
 			using (Form form = new Form { ClientSize = new Size(840, 600) }) {
 				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = start, FirstDayOfWeek = DayOfWeek.Monday };
+				if (setUp != null)
+					setUp(scheduler);
 				scheduler.ActiveViewType = viewType;
 				form.Controls.Add(scheduler);
 				form.Show();
@@ -58,6 +60,27 @@ namespace Tests.PeldaTia {
 				Assert.True(trip.LeftBorderBounds.Width > 0);
 				Assert.Equal(0, trip.RightBorderBounds.Width);
 				Assert.Equal(trip.Bounds.Right, trip.InnerBounds.Right);
+			});
+		}
+		// The control's content events reach the timeline's content calculator: the text a handler
+		// sets is the text the bar shows (on one line), and a handler of the customizing event sees
+		// the laid-out bar and may change it.
+		[Fact]
+		public void ContentEventsChangeWhatTimelineBarsShow() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment audit = Add(storage, "Door gap audit", null, Day.AddHours(9), Day.AddHours(10));
+			Host(storage, SchedulerViewType.Timeline, Day, scheduler => {
+				AppointmentViewInfo bar = scheduler.TimelineView.ViewInfo.AppointmentViewInfos.Single(x => x.Appointment == audit);
+				ViewInfoTextItem text = bar.Items.OfType<ViewInfoTextItem>().Single();
+				Assert.Equal("09:00 Door gap audit", text.Text);
+				Assert.Equal(WordWrap.NoWrap, text.Appearance.TextOptions.WordWrap);
+				Assert.Equal(Color.Teal, bar.Appearance.BackColor);
+			}, scheduler => {
+				scheduler.InitAppointmentDisplayText += (sender, e) => e.Text = e.Appointment.Start.ToString("HH:mm") + " " + e.Text;
+				scheduler.AppointmentViewInfoCustomizing += (sender, e) => {
+					Assert.False(e.ViewInfo.InnerBounds.IsEmpty);
+					e.ViewInfo.Appearance.BackColor = Color.Teal;
+				};
 			});
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.Utils.Svg;
@@ -9,12 +10,14 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region AppointmentContentLayoutCalculator
 	/// <summary>
 	/// Works out what an appointment box shows inside its bounds, in two steps: the preliminary
-	/// one gives the box its colours, status and items (the text its helper makes), the final one,
-	/// once the box has bounds, its borders and inner bounds, the status strip along the side
-	/// StatusAlignment names and the text in the rest. The continue-arrow images come from the
-	/// product's image resources, which are not shipped: none is found.
+	/// one gives the box its colours, status and items (the images InitAppointmentImages gives, the
+	/// text its helper makes as InitAppointmentDisplayText leaves it), the final one, once the box
+	/// has bounds, its borders and inner bounds, the status strip along the side StatusAlignment
+	/// names, the images in a row and the text in the rest; then AppointmentViewInfoCustomizing
+	/// may change the box. The continue-arrow images come from the product's image resources,
+	/// which are not shipped: none is found.
 	/// </summary>
-	public abstract class AppointmentContentLayoutCalculator {
+	public abstract class AppointmentContentLayoutCalculator : IAppointmentContentCustomization {
 		readonly ISupportAppointments viewInfo;
 		readonly AppointmentPainter painter;
 		AppointmentContentCalculatorHelper helper;
@@ -56,10 +59,23 @@ namespace DevExpress.PeldaTia.Drawing {
 			CalculatePreliminaryContentLayout(null, viewInfo);
 			CalculateFinalContentLayout(null, viewInfo);
 		}
+		public event AppointmentImagesEventHandler InitAppointmentImages;
+		public event AppointmentViewInfoCustomizingEventHandler AppointmentViewInfoCustomizing;
+		public event AppointmentDisplayTextEventHandler InitAppointmentDisplayText;
 		public virtual void CalculatePreliminaryContentLayout(GraphicsCache cache, AppointmentViewInfo aptViewInfo) {
 			CalculateViewInfoProperties(aptViewInfo);
 			aptViewInfo.Items.Clear();
-			aptViewInfo.Items.Add(Helper.CreateTextItem(aptViewInfo));
+			AppointmentImageInfoCollection images = new AppointmentImageInfoCollection(ViewInfo.AppointmentImageProvider);
+			if (InitAppointmentImages != null)
+				InitAppointmentImages(this, new AppointmentImagesEventArgs(aptViewInfo, images));
+			AppointmentImageInfoCollection.FillImageItems(images, aptViewInfo.Items, null);
+			ViewInfoTextItem textItem = Helper.CreateTextItem(aptViewInfo);
+			if (InitAppointmentDisplayText != null) {
+				AppointmentDisplayTextEventArgs e = new AppointmentDisplayTextEventArgs(aptViewInfo, textItem.Text);
+				InitAppointmentDisplayText(this, e);
+				textItem.Text = e.Text;
+			}
+			aptViewInfo.Items.Add(textItem);
 		}
 		public virtual void CalculateFinalContentLayout(GraphicsCache cache, AppointmentViewInfo aptViewInfo) {
 			CalculateViewInfoBounds(aptViewInfo);
@@ -72,10 +88,15 @@ namespace DevExpress.PeldaTia.Drawing {
 				contentBounds = ExcludeStatusBounds(contentBounds, statusItem.Bounds);
 			}
 			foreach (ViewInfoItem item in aptViewInfo.Items) {
-				ViewInfoTextItem textItem = item as ViewInfoTextItem;
-				if (textItem != null)
-					textItem.ApplyLayout(textItem.CalculateLayout(cache, contentBounds));
+				if (item is ViewInfoTextItem)
+					continue;
+				item.ApplyLayout(item.CalculateLayout(cache, contentBounds));
+				contentBounds = Rectangle.FromLTRB(Math.Min(contentBounds.Right, item.Bounds.Right + 2), contentBounds.Top, contentBounds.Right, contentBounds.Bottom);
 			}
+			foreach (ViewInfoTextItem textItem in aptViewInfo.Items.OfType<ViewInfoTextItem>())
+				textItem.ApplyLayout(textItem.CalculateLayout(cache, contentBounds));
+			if (AppointmentViewInfoCustomizing != null)
+				AppointmentViewInfoCustomizing(this, new AppointmentViewInfoCustomizingEventArgs(aptViewInfo));
 		}
 		/// <summary>The box's appearance (the view's, in its label's colour), its resource's colour and its status.</summary>
 		protected internal virtual void CalculateViewInfoProperties(AppointmentViewInfo aptViewInfo) {

@@ -237,6 +237,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				return own;
 			}, cellsInfo, result, lineCount - 1, true);
 			AppointmentContentLayoutCalculator contentCalculator = viewInfo.CreateAppointmentContentLayoutCalculator();
+			viewInfo.View.Control.SubscribeAppointmentContentLayoutCalculatorEvents(contentCalculator);
 			foreach (AppointmentIntermediateViewInfo info in result) {
 				Rectangle first = cellsInfo.GetContentBounds(info.FirstCellIndex), last = cellsInfo.GetContentBounds(info.LastCellIndex);
 				int left = first.Left + (int)Math.Round(first.Width * info.StartRelativeOffset);
@@ -252,6 +253,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				contentCalculator.CalculateFinalContentLayout(viewInfo.LayoutCache, box);
 				container.AppointmentViewInfos.Add(box);
 			}
+			viewInfo.View.Control.UnsubscribeAppointmentContentLayoutCalculatorEvents(contentCalculator);
 			List<AppointmentViewInfo> hidden = shown.Where(x => !result.Any(r => r.Appointment == x.Appointment)).OrderBy(x => x.Interval.Start).ToList();
 			for (int i = 0; i < cellsInfo.Count; i++) {
 				if (calculator.MaxIndexPositionByCells[i] < lineCount)

@@ -93,3 +93,19 @@ namespace DevExpress.PeldaTia {
 	}
 	#endregion
 }
+namespace DevExpress.PeldaTia.Drawing {
+	#region AppointmentViewInfoSkinElementInfoCache
+	/// <summary>The skin elements a box is painted with (its content and its start and end borders), made once where a view keeps them between paints.</summary>
+	public class AppointmentViewInfoSkinElementInfoCache {
+		public DevExpress.Skins.SkinElementInfo Content { get; set; }
+		public DevExpress.Skins.SkinElementInfo LeftBorder { get; set; }
+		public DevExpress.Skins.SkinElementInfo RightBorder { get; set; }
+	}
+	#endregion
+	#region AppointmentViewInfo
+	public partial class AppointmentViewInfo {
+		/// <summary>The skin elements the box is painted with, where the view keeps them; null where they are made at each paint.</summary>
+		public AppointmentViewInfoSkinElementInfoCache CachedSkinElementInfos { get; set; }
+	}
+	#endregion
+}

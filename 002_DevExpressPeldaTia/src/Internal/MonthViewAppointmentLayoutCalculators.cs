@@ -338,14 +338,6 @@ namespace DevExpress.PeldaTia.Internal {
 			return !viewInfo.Appointment.SameDay || ((WeekViewAppointmentDisplayOptions)((MonthView)ViewInfo.View).AppointmentDisplayOptions).ShowBordersForSameDayAppointments;
 		}
 	}
-	internal class AppointmentViewInfoLayoutInfoPair {
-		public AppointmentViewInfoLayoutInfoPair(AppointmentViewInfo viewInfo, AppointmentLayoutInfo layoutInfo) {
-			this.ViewInfo = viewInfo;
-			this.LayoutInfo = layoutInfo;
-		}
-		public AppointmentViewInfo ViewInfo { get; }
-		public AppointmentLayoutInfo LayoutInfo { get; }
-	}
 	internal class MonthViewMoreButtonsCalculator : MoreButtonsCalculator {
 		public MonthViewMoreButtonsCalculator(SchedulerViewInfoBase viewInfo) : base(viewInfo) { }
 		MonthViewInfo ViewInfo { get { return (MonthViewInfo)base.ViewInfo; } }
