@@ -67,3 +67,11 @@ namespace DevExpress.PeldaTia {
 		}
 	}
 }
+namespace DevExpress.PeldaTia {
+	public abstract partial class SchedulerViewBase {
+		/// <summary>Whether the view shows its resources as tabs: grouped by resource, with the tab display style chosen.</summary>
+		protected internal virtual bool CanShowResourceTab() {
+			return ActualGroupType == SchedulerGroupType.Resource && Control.OptionsView.ResourceCategories.ResourceDisplayStyle == ResourceDisplayStyle.Tabs;
+		}
+	}
+}
