@@ -55,5 +55,30 @@ namespace Tests.PeldaTia {
 				Assert.DoesNotContain(scheduler.TimelineView.ViewInfo.CellContainers[0].Cells.Cast<TimeCell>(), c => c.IsWorkTime);
 			});
 		}
+		// Grouped by resource, the month view gives each resource its five week rows under its own
+		// header and its own day-of-week headers, in the resource's colours; the first row of each
+		// resource starts with the month's name.
+		[Fact]
+		public void MonthViewGroupedByResourceLaysEachResourcesWeeksUnderItsHeaders() {
+			Host(SchedulerViewType.Month, scheduler => {
+				scheduler.DataStorage.Resources.Add(1, "Gauge bench");
+				scheduler.DataStorage.Resources.Add(2, "Seal line");
+				scheduler.GroupType = SchedulerGroupType.Resource;
+				scheduler.RefreshLayout();
+				WeekViewInfo viewInfo = (WeekViewInfo)scheduler.MonthView.ViewInfo;
+				Assert.Equal(10, viewInfo.CellContainers.Count);
+				for (int r = 0; r < 2; r++) {
+					SchedulerHeader resourceHeader = viewInfo.ResourceHeaders[r];
+					SchedulerHeaderCollection dayHeaders = viewInfo.GetResourceWeekDaysHeaders(resourceHeader.Resource);
+					foreach (SchedulerViewCellContainer week in viewInfo.CellContainers.Where(c => c.Resource == resourceHeader.Resource)) {
+						Assert.Equal(Enumerable.Range(0, 7).Select(d => dayHeaders[d].Bounds.Left), week.Cells.Select(c => c.Bounds.Left));
+						Assert.True(week.Bounds.Top >= dayHeaders[0].Bounds.Bottom && week.Bounds.Left == resourceHeader.Bounds.Left && week.Bounds.Right == resourceHeader.Bounds.Right);
+						Assert.Same(scheduler.GetResourceColorSchema(r), week.Cells[3].ColorSchema);
+					}
+				}
+				SingleWeekCellBase first = (SingleWeekCellBase)viewInfo.CellContainers.First(c => c.Resource.Id.Equals(2)).Cells[0];
+				Assert.Equal(Day.ToString("MMM d", scheduler.Culture), first.Header.Caption);
+			});
+		}
 	}
 }

@@ -58,6 +58,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class SingleWeekViewInfo : SchedulerViewCellContainer {
 		public SingleWeekViewInfo(TimeInterval interval, Resource resource) : base(interval, resource) {
 		}
+		/// <summary>Where the week's resource stands among those shown: first, in the middle or last.</summary>
+		public DevExpress.PeldaTia.Drawing.Internal.SchedulerItemLayoutPosition Position { get; set; }
 	}
 	#endregion
 	#region WeekViewInfo
@@ -70,6 +72,9 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// </summary>
 	public class WeekViewInfo : SchedulerViewInfoBase, ISupportWeekCells {
 		WeekVisuallyContinuousCellsCalculatorHelper continuousCellsHelper;
+		readonly SchedulerHeaderCollection weekDaysHeaders = new SchedulerHeaderCollection();
+		readonly SchedulerHeaderPainter cellsLayoutPainter = new SchedulerHeaderUltraFlatPainter(false);
+		BaseHeaderAppearanceContainer headerAppearance;
 		public WeekViewInfo(WeekView view) : base(view) {
 		}
 		public new WeekView View { get { return (WeekView)base.View; } }
@@ -84,9 +89,37 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The height of the date strip at the top of each cell.</summary>
 		public int CellHeaderHeight { get { return Font.Height + 2; } }
+		/// <summary>The resources given weeks of their own: those the view shows (the empty resource when it is not grouped by resource).</summary>
+		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(View.GetVisibleResources()); } }
+		/// <summary>The day-of-week headers the month view's day cells lie under.</summary>
+		public SchedulerHeaderCollection WeekDaysHeaders { get { return weekDaysHeaders; } }
+		/// <summary>The day-of-week headers of the resource.</summary>
+		public SchedulerHeaderCollection GetResourceWeekDaysHeaders(Resource resource) {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			foreach (SchedulerHeader header in weekDaysHeaders)
+				if (header.Resource == resource)
+					result.Add(header);
+			return result;
+		}
+		/// <summary>A day cell of the resource: a vertical one of the week view, or a horizontal one of a week row.</summary>
+		internal SingleWeekCellBase CreateWeekCell(bool vertical, TimeInterval interval, Resource resource, SchedulerColorSchema colorSchema) {
+			SingleWeekCellBase cell = vertical ? new VerticalSingleWeekCell(headerAppearance, false) : CreateCell(headerAppearance);
+			cell.Interval = interval;
+			cell.Resource = resource;
+			cell.ColorSchema = colorSchema;
+			cell.Header.Resource = resource;
+			return cell;
+		}
+		/// <summary>
+		/// Headers first (resource headers over their day-of-week headers in the month view), then
+		/// the weeks of the cells calculator for the grouping, whose cells lie under the headers,
+		/// then each cell's date strip, and the appointments laid across the runs of cells.
+		/// </summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			List<Resource> resources = View.GetVisibleResources();
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
+			weekDaysHeaders.Clear();
+			headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
 			if (!(View is MonthView)) {
 				CalcVerticalWeeksLayout(bounds, resources, days);
 				return;
@@ -95,11 +128,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			int top = bounds.Top;
 			int columnCount = resources.Count * 7;
 			int width = Math.Max(columnCount, bounds.Width);
-			if (IsGroupedByResource(resources)) {
+			bool groupByResource = IsGroupedByResource(resources);
+			if (groupByResource) {
 				for (int r = 0; r < resources.Count; r++) {
 					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7);
 					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[r]);
 					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, (r + 1) * 7) - left, HeaderHeight);
+					header.AnchorBounds = header.Bounds;
 					ResourceHeaders.Add(header);
 				}
 				top += HeaderHeight;
@@ -109,88 +144,70 @@ namespace DevExpress.PeldaTia.Drawing {
 					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
 					SchedulerHeader header = new DayOfWeekHeader(null, days[d].Start.DayOfWeek) { Interval = days[d], Resource = resources[r], Caption = View.Control.Culture.DateTimeFormat.GetDayName(days[d].Start.DayOfWeek) };
 					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1) - left, HeaderHeight);
+					header.AnchorBounds = header.Bounds;
 					DateHeaders.Add(header);
+					weekDaysHeaders.Add(header);
 				}
 			}
 			top += HeaderHeight;
 			int height = Math.Max(weekCount, bounds.Bottom - top);
+			MonthViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
+				? (MonthViewGroupCellsLayoutCalculator)new MonthViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: new MonthViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			cellsCalculator.CalculatePreliminaryLayout();
+			cellsCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, bounds.Left + width, top + height));
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 			TimeScale dayScale = new TimeScaleDay();
-			BaseHeaderAppearanceContainer headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
-			for (int r = 0; r < resources.Count; r++) {
-				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
-				for (int w = 0; w < weekCount; w++) {
-					int weekTop = top + (int)((long)height * w / weekCount);
-					int weekBottom = top + (int)((long)height * (w + 1) / weekCount);
-					int weekLeft = ColumnLeft(bounds.Left, width, columnCount, r * 7);
-					SingleWeekViewInfo week = new SingleWeekViewInfo(new TimeInterval(days[w * 7].Start, days[w * 7 + 6].End), resources[r]);
-					week.Bounds = Rectangle.FromLTRB(weekLeft, weekTop, ColumnLeft(bounds.Left, width, columnCount, (r + 1) * 7), weekBottom);
-					for (int d = 0; d < 7; d++) {
-						int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
-						HorizontalSingleWeekCell cell = CreateCell(headerAppearance);
-						cell.Interval = days[w * 7 + d];
-						cell.Resource = resources[r];
-						cell.Bounds = Rectangle.FromLTRB(left, weekTop, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1), weekBottom);
-						cell.HeaderBounds = new Rectangle(cell.Bounds.Left, cell.Bounds.Top, cell.Bounds.Width, Math.Min(CellHeaderHeight, cell.Bounds.Height));
-						cell.Header.Resource = resources[r];
-						cell.Header.Caption = cell.Date.Day == 1 || w == 0 && d == 0 ? cell.Date.ToString("MMM d", View.Control.Culture) : cell.Date.Day.ToString(View.Control.Culture);
-						cell.ColorSchema = schema;
-						week.Cells.Add(cell);
-					}
-					foreach (VisuallyContinuousCellsInfo cellsInfo in CreateHorizontalWeekContinuousCells(week))
-						CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
-					CellContainers.Add(week);
+			foreach (SchedulerViewCellContainer week in CellContainers) {
+				bool firstWeek = week is MonthSingleWeekViewInfo && ((MonthSingleWeekViewInfo)week).FirstVisible;
+				for (int d = 0; d < week.Cells.Count; d++) {
+					SingleWeekCellBase cell = (SingleWeekCellBase)week.Cells[d];
+					cell.HeaderBounds = new Rectangle(cell.Bounds.Left, cell.Bounds.Top, cell.Bounds.Width, Math.Min(CellHeaderHeight, cell.Bounds.Height));
+					cell.Header.Caption = cell.Date.Day == 1 || firstWeek && d == 0 ? cell.Date.ToString("MMM d", View.Control.Culture) : cell.Date.Day.ToString(View.Control.Culture);
 				}
+				foreach (VisuallyContinuousCellsInfo cellsInfo in CreateHorizontalWeekContinuousCells(week))
+					CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
 			}
 		}
 		/// <summary>
 		/// The week view's layout: per resource (side by side, under their headers when grouped by
 		/// resource) the week in two columns, its first three days on the left, the next two on the
-		/// right above the last two, which share one slot. Each cell shows its date at its top and
-		/// lists the appointments of its day below it.
+		/// right above the last two, which share one slot (see WeekViewGroupCellsLayoutCalculator).
+		/// Each cell shows its date at its top and lists the appointments of its day below it.
 		/// </summary>
 		void CalcVerticalWeeksLayout(Rectangle bounds, List<Resource> resources, List<TimeInterval> days) {
 			int top = bounds.Top;
 			int width = Math.Max(resources.Count * 2, bounds.Width);
-			if (IsGroupedByResource(resources)) {
+			bool groupByResource = IsGroupedByResource(resources);
+			if (groupByResource) {
 				for (int r = 0; r < resources.Count; r++) {
 					int left = ColumnLeft(bounds.Left, width, resources.Count, r);
 					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[r]);
 					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, resources.Count, r + 1) - left, HeaderHeight);
+					header.AnchorBounds = header.Bounds;
 					ResourceHeaders.Add(header);
 				}
 				top += HeaderHeight;
 			}
 			int height = Math.Max(6, bounds.Bottom - top);
+			WeekViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
+				? new WeekViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: (WeekViewGroupCellsLayoutCalculator)new WeekViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			cellsCalculator.CalculatePreliminaryLayout();
+			cellsCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, bounds.Left + width, top + height));
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 			TimeScale dayScale = new TimeScaleDay();
-			BaseHeaderAppearanceContainer headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
 			using (Bitmap bitmap = new Bitmap(1, 1))
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			using (GraphicsCache cache = new GraphicsCache(graphics)) {
-				for (int r = 0; r < resources.Count; r++) {
-					int left = ColumnLeft(bounds.Left, width, resources.Count, r), right = ColumnLeft(bounds.Left, width, resources.Count, r + 1);
-					int middle = (left + right) / 2;
-					SingleWeekViewInfo week = new SingleWeekViewInfo(new TimeInterval(days[0].Start, days[6].End), resources[r]);
-					week.Bounds = Rectangle.FromLTRB(left, top, right, top + height);
-					int[] rows = Enumerable.Range(0, 4).Select(i => top + height * i / 3).ToArray();
-					Rectangle[] slots = {
-						Rectangle.FromLTRB(left, rows[0], middle, rows[1]), Rectangle.FromLTRB(left, rows[1], middle, rows[2]), Rectangle.FromLTRB(left, rows[2], middle, rows[3]),
-						Rectangle.FromLTRB(middle, rows[0], right, rows[1]), Rectangle.FromLTRB(middle, rows[1], right, rows[2]),
-						Rectangle.FromLTRB(middle, rows[2], right, (rows[2] + rows[3]) / 2), Rectangle.FromLTRB(middle, (rows[2] + rows[3]) / 2, right, rows[3])
-					};
-					SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
-					for (int d = 0; d < 7; d++) {
-						VerticalSingleWeekCell cell = new VerticalSingleWeekCell(headerAppearance, false) { Interval = days[d], Resource = resources[r], Bounds = slots[d], ColorSchema = schema };
-						cell.HeaderBounds = new Rectangle(slots[d].Left, slots[d].Top, slots[d].Width, Math.Min(CellHeaderHeight, slots[d].Height));
-						cell.Header.Resource = resources[r];
+				foreach (SchedulerViewCellContainer week in CellContainers) {
+					foreach (SingleWeekCellBase cell in week.Cells) {
+						cell.HeaderBounds = new Rectangle(cell.Bounds.Left, cell.Bounds.Top, cell.Bounds.Width, Math.Min(CellHeaderHeight, cell.Bounds.Height));
 						cell.Header.TextBounds = Rectangle.Inflate(cell.HeaderBounds, -2, 0);
 						cell.SetHeaderCaption(null, cache);
-						week.Cells.Add(cell);
 					}
 					foreach (VisuallyContinuousCellsInfo cellsInfo in ContinuousCellsHelper.CreateVerticalWeekContinuousCells(week))
 						CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
-					CellContainers.Add(week);
 				}
 			}
 		}
