@@ -40,6 +40,7 @@ namespace DevExpress.PeldaTia {
 			MonthView = new MonthView(this);
 			TimelineView = new TimelineView(this);
 			GanttView = new GanttView(this);
+			AgendaView = new AgendaView(this);
 			views.Add(DayView);
 			views.Add(WorkWeekView);
 			views.Add(FullWeekView);
@@ -47,6 +48,7 @@ namespace DevExpress.PeldaTia {
 			views.Add(MonthView);
 			views.Add(TimelineView);
 			views.Add(GanttView);
+			views.Add(AgendaView);
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }

@@ -21,6 +21,8 @@ namespace DevExpress.PeldaTia {
 		/// <summary>The copies of appointments being edited in the control, with their sources.</summary>
 		[Browsable(false)]
 		public AppointmentChangeHelper AppointmentChangeHelper { get { return appointmentChangeHelper; } }
+		[Browsable(false)]
+		public AgendaView AgendaView { get; private set; }
 		/// <summary>Whether every resource is shown in the base colour scheme rather than its own; each has its own here.</summary>
 		[Browsable(false)]
 		public bool HasBaseColorScheme { get { return false; } }

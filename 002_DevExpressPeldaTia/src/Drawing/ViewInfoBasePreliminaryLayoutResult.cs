@@ -76,8 +76,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			cellsLayoutCalculator = factoryHelper.CreateGroupTypeStrategy(View.ActualGroupType).CreateCellsLayoutCalculator(MeasureCache, this, CellsLayoutPainter);
 			cellsLayoutCalculator.CalculatePreliminaryLayout();
 		}
-		/// <summary>The painter whose sizes the cells are laid out with.</summary>
-		protected internal virtual ViewPainterBase CellsLayoutPainter { get { return null; } }
+		/// <summary>The painter whose sizes the cells are laid out with: the one the view's painter selects (none while the control has no paint style).</summary>
+		protected internal virtual ViewPainterBase CellsLayoutPainter { get { return Painter == null ? null : Painter.SelectCellsLayoutPainter(); } }
 		/// <summary>A graphics cache to measure with while laying out.</summary>
 		protected GraphicsCache MeasureCache {
 			get {
