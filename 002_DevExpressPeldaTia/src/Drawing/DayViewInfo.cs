@@ -494,11 +494,17 @@ namespace DevExpress.PeldaTia.Drawing {
 		#endregion
 		#region Painting
 		/// <summary>
-		/// Headers, then the time cells and the ruler, the all-day area, the appointments (all-day
-		/// ones, then those of each column, selected ones over the rest), the more buttons and, over
-		/// or under the appointments as the options say, the time indicator.
+		/// In the control's paint style the view's painter draws these parts; with no style the view
+		/// draws them itself: headers, then the time cells and the ruler, the all-day area, the
+		/// appointments (all-day ones, then those of each column, selected ones over the rest), the
+		/// more buttons and, over or under the appointments as the options say, the time indicator.
 		/// </summary>
 		public override void Paint(GraphicsCache cache) {
+			DayViewPainter painter = Painter as DayViewPainter;
+			if (painter != null) {
+				painter.Draw(cache, this);
+				return;
+			}
 			ISupportCustomDraw customDraw = CustomDrawProvider;
 			HeaderPainter.DrawHeaders(cache, ResourceHeaders, customDraw);
 			HeaderPainter.DrawHeaders(cache, DateHeaders, customDraw);
