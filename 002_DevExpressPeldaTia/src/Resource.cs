@@ -52,6 +52,10 @@ namespace DevExpress.PeldaTia.Internal.Implementations {
 	/// </summary>
 	public abstract class ResourceBase : Resource, IIdProvider, IInternalResource, IInternalPersistentObject {
 		static readonly ResourceBase empty = new ResourceInstance(EmptyResourceId.Id, "(Any)");
+		/// <summary>Whether an appointment of the given resource ids shows under the resource: one of no resource shows under every resource, and every appointment under the empty one.</summary>
+		internal static bool InternalMatchIdToResourceIdCollection(AppointmentResourceIdCollection resourceIds, object resourceId) {
+			return Object.Equals(resourceId, EmptyResourceId.Id) || resourceIds.HasDefaultId() || resourceIds.Contains(resourceId);
+		}
 		readonly BatchUpdateHelper batchUpdateHelper = new BatchUpdateHelper(new DummyBatchUpdateHandler());
 		readonly ItemCustomFieldCollection customFields;
 		object id;

@@ -83,5 +83,28 @@ namespace Tests.PeldaTia {
 				};
 			});
 		}
+		// The status of an appointment in the day view's all-day area is drawn on the status line
+		// of the column over the time in sight it covers: one begun the day before runs from the
+		// top of the line, open there, to its end time, closed there.
+		[Fact]
+		public void AllDayAppointmentStatusGoesOnTheColumnStatusLine() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment trip = Add(storage, "Line trip", null, Day.AddDays(-1).AddHours(8), Day.AddHours(12));
+			trip.StatusKey = storage.Statuses.Items[storage.Statuses.Items.Count - 1].Id;
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				DayViewColumn column = (DayViewColumn)viewInfo.CellContainers[0];
+				AppointmentStatusViewInfo status = viewInfo.AllDayAppointmentsStatuses.Single();
+				Assert.Equal(storage.Statuses.Items.GetById(trip.StatusKey), status.Status);
+				Assert.False(status.HasTopBorder);
+				Assert.True(status.HasBottomBorder);
+				Assert.Equal(column.StatusLineBounds.Top, status.Bounds.Top);
+				int noon = column.Cells.First(c => c.Interval.Start == Day.AddHours(12)).Bounds.Top;
+				Assert.InRange(status.Bounds.Bottom, noon - 1, noon + 1);
+				Assert.True(column.StatusLineBounds.Contains(status.Bounds));
+			}
+		}
 	}
 }

@@ -151,20 +151,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			AppointmentStatusViewInfo background = new AppointmentStatusViewInfo(aptViewInfo.Status, borderColor) { Bounds = strip, ActualColor = Color.White, IsVerticalStatus = vertical };
 			AppointmentStatusViewInfo foreground = new AppointmentStatusViewInfo(aptViewInfo.Status, borderColor) { Bounds = strip, IsVerticalStatus = vertical };
 			if (StatusDisplayType == AppointmentStatusDisplayType.Appointment)
-				foreground.Bounds = CalculateTimeStripBounds(strip, vertical, aptViewInfo.Interval, aptViewInfo.AppointmentInterval);
+				foreground.Bounds = vertical ? AppointmentTimeScaleHelper.ScaleRectangleVertically(strip, aptViewInfo.Interval, aptViewInfo.AppointmentInterval) : AppointmentTimeScaleHelper.ScaleRectangleHorizontally(strip, aptViewInfo.Interval, aptViewInfo.AppointmentInterval);
 			return new AppointmentViewInfoStatusItem(background, foreground);
-		}
-		static Rectangle CalculateTimeStripBounds(Rectangle strip, bool vertical, TimeInterval shown, TimeInterval appointment) {
-			double shownTicks = Math.Max(1, shown.Duration.Ticks);
-			DateTime start = appointment.Start < shown.Start ? shown.Start : appointment.Start;
-			DateTime end = appointment.End > shown.End ? shown.End : appointment.End;
-			double from = (start - shown.Start).Ticks / shownTicks, to = Math.Max(from, (end - shown.Start).Ticks / shownTicks);
-			if (vertical) {
-				int top = strip.Top + (int)Math.Round(strip.Height * from);
-				return Rectangle.FromLTRB(strip.Left, top, strip.Right, Math.Max(top + 1, strip.Top + (int)Math.Round(strip.Height * to)));
-			}
-			int left = strip.Left + (int)Math.Round(strip.Width * from);
-			return Rectangle.FromLTRB(left, strip.Top, Math.Max(left + 1, strip.Left + (int)Math.Round(strip.Width * to)), strip.Bottom);
 		}
 		Rectangle ExcludeStatusBounds(Rectangle contentBounds, Rectangle status) {
 			switch (StatusAlignment) {

@@ -53,6 +53,17 @@ namespace DevExpress.PeldaTia.Drawing {
 			cache.FillRectangle(GetStatusLineBrush(cache, e.Column), bounds);
 			cache.FillRectangle(GetStatusLineBorderBrush(cache, e.Column), RectUtils.GetRightSideRect(bounds, 1));
 		}
+		/// <summary>An appointment's piece of a status line in the status's brush, closed by a line in its border colour where the appointment starts or ends.</summary>
+		public virtual void DrawStatusLineAppointmentStatus(GraphicsCache cache, AppointmentStatusViewInfo status) {
+			Rectangle bounds = status.Bounds;
+			if (bounds.Width <= 0 || bounds.Height <= 0 || status.Status == null)
+				return;
+			cache.FillRectangle(status.Brush, bounds);
+			if (status.HasTopBorder)
+				cache.FillRectangle(status.BorderColor, new Rectangle(bounds.Left, bounds.Top, bounds.Width, 1));
+			if (status.HasBottomBorder)
+				cache.FillRectangle(status.BorderColor, new Rectangle(bounds.Left, bounds.Bottom - 1, bounds.Width, 1));
+		}
 		protected internal virtual Brush GetStatusLineBorderBrush(GraphicsCache cache, DayViewColumn column) {
 			return cache.GetSolidBrush(column.ColorSchema != null ? column.ColorSchema.CellBorderDark : SystemColors.ControlDark);
 		}

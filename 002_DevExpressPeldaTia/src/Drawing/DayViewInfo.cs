@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Native;
 
 namespace DevExpress.PeldaTia.Drawing {
@@ -23,6 +24,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		static readonly Color AppointmentBorderColor = Color.FromArgb(93, 140, 201);
 		static readonly Color TodayHeaderColor = Color.FromArgb(250, 227, 170);
 		readonly AppointmentViewInfoCollection allDayAppointmentViewInfos = new AppointmentViewInfoCollection();
+		readonly AppointmentStatusViewInfoCollection allDayAppointmentsStatuses = new AppointmentStatusViewInfoCollection();
 		readonly SchedulerHeaderPainter headerPainter = new SchedulerHeaderUltraFlatPainter(false);
 		readonly DayViewColumnPainter columnPainter = new DayViewColumnPainter(false);
 		readonly List<AllDayAreaCell> allDayAreaCells = new List<AllDayAreaCell>();
@@ -46,6 +48,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public int ActualHeaderHeight { get; private set; }
 		/// <summary>Appointments of a day or longer, drawn across the all-day area.</summary>
 		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
+		/// <summary>The statuses of the all-day appointments, each on the status line of a column it covers, over the time in sight it takes.</summary>
+		public AppointmentStatusViewInfoCollection AllDayAppointmentsStatuses { get { return allDayAppointmentsStatuses; } }
 		/// <summary>The headers of the days shown.</summary>
 		public SchedulerHeaderCollection DayHeaders { get { return DateHeaders; } }
 		/// <summary>The line and circle marking the current time, where it is in sight; null otherwise.</summary>
@@ -75,6 +79,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			allDayAppointmentViewInfos.Clear();
+			allDayAppointmentsStatuses.Clear();
 			allDayAreaCells.Clear();
 			TimeIndicator = null;
 			TimeRulerViewInfo = null;
@@ -163,6 +168,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					CellContainers.Add(column);
 				}
 			}
+			allDayAppointmentsStatuses.AddRange(new DayViewAllDayAppointmentStatusesCalculator(this).CreateAllDayAppointmentStatuses(allDayAppointmentViewInfos, CellContainers));
 			CalculateTimeRuler(cache, days[0].Start + firstTime, visibleRows);
 			CalculateTimeIndicator(cache);
 		}

@@ -51,7 +51,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			HorizontalHeaderPainter.DrawHeaders(cache, viewInfo.ResourceHeaders, customDraw);
 			HorizontalHeaderPainter.DrawHeaders(cache, viewInfo.DateHeaders, customDraw);
 		}
-		/// <summary>Each column with its all-day cell, then the time ruler beside them.</summary>
+		/// <summary>Each column with its all-day cell, the all-day appointments' statuses on the status lines, then the time ruler beside them.</summary>
 		protected internal override void DrawCellContainers(GraphicsCache cache, SchedulerViewInfoBase viewInfo) {
 			ISupportCustomDraw customDraw = viewInfo.View.Control;
 			foreach (DayViewColumn column in viewInfo.CellContainers.OfType<DayViewColumn>()) {
@@ -61,6 +61,9 @@ namespace DevExpress.PeldaTia.Drawing {
 					ColumnPainter.DrawAllDayAreaCell(cache, column, column.AllDayAreaCell);
 			}
 			DayViewInfo dayViewInfo = viewInfo as DayViewInfo;
+			if (dayViewInfo != null)
+				foreach (AppointmentStatusViewInfo status in dayViewInfo.AllDayAppointmentsStatuses)
+					ColumnPainter.DrawStatusLineAppointmentStatus(cache, status);
 			if (dayViewInfo != null && dayViewInfo.TimeRulerViewInfo != null)
 				TimeRulerPainter.Draw(cache, dayViewInfo.TimeRulerViewInfo, customDraw);
 		}

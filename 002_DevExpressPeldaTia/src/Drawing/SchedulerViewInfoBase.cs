@@ -150,6 +150,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		TimeInterval actualInterval;
 		/// <summary>The time of the column's day the view shows (its visible time); the whole day until set.</summary>
 		public TimeInterval ActualInterval { get { return actualInterval ?? Interval; } set { actualInterval = value; } }
+		/// <summary>The time the column's cells in sight cover; its actual interval where it has no cells.</summary>
+		public TimeInterval VisibleInterval {
+			get { return Cells.Count == 0 ? ActualInterval : new TimeInterval(Cells[0].Interval.Start, Cells[Cells.Count - 1].Interval.End); }
+		}
 	}
 	#endregion
 	#region SchedulerHeaderCollection
