@@ -216,6 +216,15 @@ namespace DevExpress.PeldaTia.Native {
 		public new WinFormsSchedulerMouseHandler MouseHandler { get { return (WinFormsSchedulerMouseHandler)base.MouseHandler; } }
 	}
 	#endregion
+	#region SchedulerDayViewAutoScrollerHotZone
+	/// <summary>A hot zone of the day view (or another view laid out by a day view info).</summary>
+	public abstract class SchedulerDayViewAutoScrollerHotZone : SchedulerAutoScrollerHotZone {
+		protected SchedulerDayViewAutoScrollerHotZone(WinFormsSchedulerMouseHandler mouseHandler) : base(mouseHandler) {
+			ViewInfo = (DayViewInfo)mouseHandler.WinControl.ActiveView.ViewInfo;
+		}
+		public DayViewInfo ViewInfo { get; private set; }
+	}
+	#endregion
 	#region IMouseHandlerServiceEx
 	/// <summary>A mouse handler service that also takes double clicks.</summary>
 	public interface IMouseHandlerServiceEx {
