@@ -27,6 +27,8 @@ namespace DevExpress.PeldaTia {
 	public interface ISchedulerStorage : ISchedulerStorageBase {
 		IAppointmentStorage Appointments { get; }
 		IResourceStorage Resources { get; }
+		/// <summary>Raised when the resources have been loaded from the data source anew.</summary>
+		event System.EventHandler ResourceCollectionLoaded;
 		/// <summary>
 		/// Assigns the identifier of an appointment from outside, so the value given must be one
 		/// the backing store accepts as a key.

@@ -59,7 +59,10 @@ namespace DevExpress.PeldaTia {
 		[Category("Scheduler"), DefaultValue(null)]
 		public SchedulerDataStorage DataStorage {
 			get { return innerControl.Storage as SchedulerDataStorage; }
-			set { innerControl.Storage = value; }
+			set {
+				innerControl.Storage = value;
+				ResourceCategoryController.DataStorage = value;
+			}
 		}
 		[Browsable(false)]
 		public DayView DayView { get; private set; }

@@ -32,7 +32,7 @@ namespace DevExpress.PeldaTia {
 namespace DevExpress.PeldaTia.Native {
 	/// <summary>What changed in the control, so only that is laid out again.</summary>
 	[Flags]
-	public enum SchedulerControlChangeType { None = 0, OptionsView = 1, DayCount = 2, ResourceCategories = 4, AppointmentDisplaySelect = 8, AppointmentViewInfosCalculated = 16, All = OptionsView | DayCount | ResourceCategories | AppointmentDisplaySelect | AppointmentViewInfosCalculated }
+	public enum SchedulerControlChangeType { None = 0, OptionsView = 1, DayCount = 2, ResourceCategories = 4, AppointmentDisplaySelect = 8, AppointmentViewInfosCalculated = 16, ActiveView = 32, Repaint = 64, All = OptionsView | DayCount | ResourceCategories | AppointmentDisplaySelect | AppointmentViewInfosCalculated | ActiveView | Repaint }
 }
 namespace DevExpress.PeldaTia {
 	public enum AppointmentContinueArrowDisplayType { None, Never }

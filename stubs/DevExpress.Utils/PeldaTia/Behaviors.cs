@@ -1,5 +1,7 @@
 // Stand-in for DevExpress.Utils (outside assembly): the component that holds the behaviors
-// attached to a form's controls (none are attached here), and the kinds of toolbox items.
+// attached to a form's controls (none are attached here), and the toolbox attribute with the kinds of
+// toolbox items.
+using System;
 using System.ComponentModel;
 namespace DevExpress.Utils.Behaviors {
 	public class BehaviorManager : Component, ISupportInitialize {
@@ -11,6 +13,12 @@ namespace DevExpress.Utils.Behaviors {
 		void ISupportInitialize.EndInit() { }
 	}
 }
-namespace System.ComponentModel {
+namespace DevExpress {
 	public enum DXToolboxItemKind { Free, Regular, Hidden }
+	/// <summary>Whether a control shows in the designer's toolbox (a hidden one does not).</summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public class DXToolboxItemAttribute : System.ComponentModel.DXToolboxItemAttribute {
+		public DXToolboxItemAttribute(bool defaultType) : base(defaultType) { }
+		public DXToolboxItemAttribute(DXToolboxItemKind kind) : base(kind != DXToolboxItemKind.Hidden) { }
+	}
 }

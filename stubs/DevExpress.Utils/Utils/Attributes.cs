@@ -11,8 +11,6 @@ namespace System.ComponentModel {
 	[AttributeUsage(AttributeTargets.Class)]
 	public class DXToolboxItemAttribute : ToolboxItemAttribute {
 		public DXToolboxItemAttribute(bool defaultType) : base(defaultType) { }
-		/// <summary>A hidden item is no toolbox item.</summary>
-		public DXToolboxItemAttribute(DXToolboxItemKind kind) : base(kind != DXToolboxItemKind.Hidden) { }
 	}
 }
 namespace DevExpress.Utils {

@@ -61,6 +61,21 @@ namespace DevExpress.Utils.Menu {
 		public void OnCloseUp() { CloseUp?.Invoke(this, EventArgs.Empty); }
 		public void OnItemClick(DXMenuItem item) { item.GenerateClickEvent(); ItemClick?.Invoke(this, new DXMenuItemEventArgs(item)); }
 		public void Dispose() { Items.Clear(); }
+		/// <summary>Shows the visible items at the point of the control as a WinForms context menu; a click on one comes back as its click.</summary>
+		public void ShowPopup(System.Windows.Forms.Control control, Point location) {
+			OnBeforePopup();
+			System.Windows.Forms.ContextMenuStrip strip = new System.Windows.Forms.ContextMenuStrip();
+			foreach (DXMenuItem item in Items) {
+				if (!item.Visible)
+					continue;
+				DXMenuItem menuItem = item;
+				System.Windows.Forms.ToolStripMenuItem stripItem = new System.Windows.Forms.ToolStripMenuItem(item.Caption, item.ImageOptions.Image) { Enabled = item.Enabled };
+				stripItem.Click += (sender, e) => OnItemClick(menuItem);
+				strip.Items.Add(stripItem);
+			}
+			strip.Closed += (sender, e) => OnCloseUp();
+			strip.Show(control, location);
+		}
 	}
 	public interface IDXMenuItem<T> {
 		T Id { get; set; }
