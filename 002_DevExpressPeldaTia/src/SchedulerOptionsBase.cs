@@ -91,7 +91,7 @@ namespace DevExpress.PeldaTia {
 		int height;
 		HeaderImageAlign imageAlign = HeaderImageAlign.Left;
 		HeaderImageSizeMode imageSizeMode = HeaderImageSizeMode.ZoomImage;
-		bool rotateCaption = true;
+		bool rotateCaption;
 		/// <summary>A fixed height of the headers; 0 lets each header take the height its content needs.</summary>
 		[DefaultValue(0)]
 		public int Height {
@@ -128,8 +128,8 @@ namespace DevExpress.PeldaTia {
 				OnChanged(new BaseOptionChangedEventArgs("ImageSizeMode", oldValue, value));
 			}
 		}
-		/// <summary>Whether the caption of a vertical header is turned to run along it.</summary>
-		[DefaultValue(true)]
+		/// <summary>Whether the caption of a header is turned to run along it (for headers standing upright).</summary>
+		[DefaultValue(false)]
 		public bool RotateCaption {
 			get { return rotateCaption; }
 			set {
@@ -153,7 +153,7 @@ namespace DevExpress.PeldaTia {
 			Height = 0;
 			ImageAlign = HeaderImageAlign.Left;
 			ImageSizeMode = HeaderImageSizeMode.ZoomImage;
-			RotateCaption = true;
+			RotateCaption = false;
 		}
 	}
 	/// <summary>Where a header's image stands beside its caption.</summary>

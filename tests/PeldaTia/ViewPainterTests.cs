@@ -10,6 +10,26 @@ using Xunit;
 namespace Tests.PeldaTia {
 	public class ViewPainterTests {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		// The Office 2003 look for the views whose painters are in the build.
+		class Office2003Style : SchedulerPaintStyle {
+			public override string Name { get { return "Office2003"; } }
+			static ViewPainter Initialized(ViewPainter painter) { painter.Initialize(); return painter; }
+			public override ViewPainter CreateDayViewPainter(bool rightToLeft) { return Initialized(new DayViewPainterOffice2003(rightToLeft)); }
+			public override ViewPainter CreateWorkWeekViewPainter(bool rightToLeft) { return Initialized(new WorkWeekViewPainterOffice2003(rightToLeft)); }
+			public override ViewPainter CreateWeekViewPainter(bool rightToLeft) { return Initialized(new WeekViewPainterOffice2003(rightToLeft)); }
+			public override ViewPainter CreateMonthViewPainter(bool rightToLeft) { return Initialized(new MonthViewPainterOffice2003(rightToLeft)); }
+			public override ViewPainter CreateTimelineViewPainter(bool rightToLeft) { return Initialized(new TimelineViewPainterOffice2003(rightToLeft)); }
+			public override ViewPainter CreateGanttViewPainter(bool rightToLeft) { return Initialized(new GanttViewPainterOffice2003(rightToLeft)); }
+			public override ViewPainter CreateYearViewPainter(bool rightToLeft) { return null; }
+			public override ViewPainter CreateAgendaViewPainter(bool rightToLeft) { return Initialized(new DevExpress.PeldaTia.Drawing.Internal.AgendaViewPainterOffice2003(rightToLeft)); }
+			public override DateNavigationBarPainter CreateDateNavigationBarPainter() { return new DateNavigationBarPainter(false); }
+			protected override DevExpress.LookAndFeel.UserLookAndFeel CreateUserLookAndFeel() { return new DevExpress.LookAndFeel.UserLookAndFeel(); }
+		}
+		class Office2003Scheduler : SchedulerControl {
+			protected override void RegisterPaintStyles() {
+				RegisterPaintStyle(new Office2003Style());
+			}
+		}
 		static Bitmap Paint(ViewPainter painter, SchedulerViewInfoBase viewInfo, Size size) {
 			Bitmap bitmap = new Bitmap(size.Width, size.Height);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
@@ -19,16 +39,17 @@ namespace Tests.PeldaTia {
 			}
 			return bitmap;
 		}
-		// The painter of the day view draws the view the control laid out: headers, the columns of
-		// time cells and the appointment boxes over them; a view that suppresses its appointments
-		// (as the dragging animator asks) keeps its cells and headers but shows no box.
+		// The control's paint style gives the day view its painter, which draws the view the control
+		// laid out: headers, the columns of time cells and the appointment boxes over them; a view
+		// that suppresses its appointments (as the dragging animator asks) keeps its cells and
+		// headers but shows no box.
 		[Fact]
 		public void DayViewPainterDrawsTheLaidOutViewAndLeavesOutSuppressedAppointments() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
 			Appointment audit = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(9), Day.AddHours(11), "Door gap audit");
 			storage.Appointments.Add(audit);
 			using (Form form = new Form { ClientSize = new Size(600, 500) }) {
-				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day };
+				SchedulerControl scheduler = new Office2003Scheduler { Dock = DockStyle.Fill, DataStorage = storage, Start = Day };
 				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
 				form.Controls.Add(scheduler);
 				form.Show();
@@ -37,8 +58,7 @@ namespace Tests.PeldaTia {
 				DayViewInfo viewInfo = (DayViewInfo)scheduler.ActiveView.ViewInfo;
 				Rectangle box = viewInfo.CellContainers.Single().AppointmentViewInfos.Single().Bounds;
 				Point inBox = new Point(box.Left + box.Width / 2, box.Top + box.Height / 2);
-				DayViewPainter painter = new DayViewPainterOffice2003(false);
-				painter.Initialize();
+				DayViewPainter painter = Assert.IsType<DayViewPainterOffice2003>(viewInfo.Painter);
 				Color withAppointment, withoutAppointment;
 				using (Bitmap bitmap = Paint(painter, viewInfo, scheduler.ClientSize))
 					withAppointment = bitmap.GetPixel(inBox.X, inBox.Y);
@@ -49,6 +69,27 @@ namespace Tests.PeldaTia {
 				}
 				Assert.NotEqual(withAppointment.ToArgb(), withoutAppointment.ToArgb());
 				Assert.NotEqual(Color.White.ToArgb(), withoutAppointment.ToArgb());
+			}
+		}
+		// A resource tab takes the width its caption, paddings and borders need, and no more than
+		// the bounds the tab area gives it.
+		[Fact]
+		public void HeaderTabTakesTheWidthOfItsCaptionWithinItsBounds() {
+			using (SchedulerControl scheduler = new Office2003Scheduler())
+			using (Bitmap bitmap = new Bitmap(10, 10))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (GraphicsCache cache = new GraphicsCache(graphics)) {
+				SchedulerHeaderTab tab = new SchedulerHeaderTab(new BaseHeaderAppearance(), new SchedulerResourceHeaderOptions(), scheduler.DayView) { Caption = "Gauge bench" };
+				SchedulerHeaderTabPainter painter = new SchedulerHeaderTabPainter(false, null);
+				tab.Bounds = new Rectangle(10, 0, 500, 30);
+				SchedulerHeaderPreliminaryLayoutResult result = tab.CalculateHeaderPreliminaryLayout(cache, painter);
+				tab.CalcLayout(cache, result);
+				Assert.True(result.TextSize.Width > result.TextSize.Height, "the caption of a tab runs along it");
+				Assert.Equal(new Rectangle(10, 0, result.TextSize.Width + 6 + 6 + 1 + 1 + painter.HeaderSeparatorWidth + 2 * painter.HeaderSeparatorPadding, 30), tab.Bounds);
+				Assert.True(tab.ContentBounds.Width >= result.TextSize.Width);
+				tab.Bounds = new Rectangle(10, 0, 20, 30);
+				tab.CalcLayout(cache, result);
+				Assert.Equal(20, tab.Bounds.Width);
 			}
 		}
 	}
