@@ -29,6 +29,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal override void CalculatePreliminaryLayout() {
 			weeks.Clear();
 			CreateWeeks();
+			ViewInfo.PreliminaryLayoutResult.CellContainers.Clear();
+			foreach (SchedulerViewCellContainer week in weeks)
+				ViewInfo.PreliminaryLayoutResult.CellContainers.Add(week);
 		}
 		/// <summary>A week per visible resource, placed first, in the middle or last among them.</summary>
 		public virtual void CreateWeeks() {

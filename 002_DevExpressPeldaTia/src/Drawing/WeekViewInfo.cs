@@ -66,9 +66,10 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>
 	/// The month view's layout (the week view's is CalcVerticalWeeksLayout): a row of day-of-week
 	/// headers (under resource headers when grouped by resource, resources side by side), then one
-	/// row per week of day cells. A cell
-	/// shows its date at its top; appointments are laid below it across the days they cover within
-	/// the week (see CellRunAppointmentLayout), with more buttons where they do not all fit.
+	/// row per week of day cells, each laid out by the headers and cells calculators of the
+	/// grouping. A cell shows its date at its top; appointments are laid below it across the days
+	/// they cover within the week (see CellRunAppointmentLayout), with more buttons where they do
+	/// not all fit.
 	/// </summary>
 	public class WeekViewInfo : SchedulerViewInfoBase, ISupportWeekCells {
 		WeekVisuallyContinuousCellsCalculatorHelper continuousCellsHelper;
@@ -89,6 +90,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The height of the date strip at the top of each cell.</summary>
 		public int CellHeaderHeight { get { return Font.Height + 2; } }
+		/// <summary>What the layout made before giving anything bounds: the headers and the weeks.</summary>
+		internal new WeekViewPreliminaryLayoutResult PreliminaryLayoutResult { get; private set; }
+		protected internal override ViewInfoBasePreliminaryLayoutResult CreatePreliminaryLayoutResult() {
+			return new WeekViewPreliminaryLayoutResult();
+		}
+		/// <summary>The height of a row of headers.</summary>
+		internal int HeadersRowHeight { get { return HeaderHeight; } }
 		/// <summary>The resources given weeks of their own: those the view shows (the empty resource when it is not grouped by resource).</summary>
 		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(View.GetVisibleResources()); } }
 		/// <summary>The day-of-week headers the month view's day cells lie under.</summary>
@@ -119,37 +127,21 @@ namespace DevExpress.PeldaTia.Drawing {
 			List<Resource> resources = View.GetVisibleResources();
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
 			weekDaysHeaders.Clear();
+			PreliminaryLayoutResult = (WeekViewPreliminaryLayoutResult)CreatePreliminaryLayoutResult();
 			headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
 			if (!(View is MonthView)) {
 				CalcVerticalWeeksLayout(bounds, resources, days);
 				return;
 			}
 			int weekCount = days.Count / 7;
-			int top = bounds.Top;
-			int columnCount = resources.Count * 7;
-			int width = Math.Max(columnCount, bounds.Width);
+			int width = Math.Max(resources.Count * 7, bounds.Width);
 			bool groupByResource = IsGroupedByResource(resources);
-			if (groupByResource) {
-				for (int r = 0; r < resources.Count; r++) {
-					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7);
-					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[r]);
-					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, (r + 1) * 7) - left, HeaderHeight);
-					header.AnchorBounds = header.Bounds;
-					ResourceHeaders.Add(header);
-				}
-				top += HeaderHeight;
-			}
-			for (int r = 0; r < resources.Count; r++) {
-				for (int d = 0; d < 7; d++) {
-					int left = ColumnLeft(bounds.Left, width, columnCount, r * 7 + d);
-					SchedulerHeader header = new DayOfWeekHeader(null, days[d].Start.DayOfWeek) { Interval = days[d], Resource = resources[r], Caption = View.Control.Culture.DateTimeFormat.GetDayName(days[d].Start.DayOfWeek) };
-					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, columnCount, r * 7 + d + 1) - left, HeaderHeight);
-					header.AnchorBounds = header.Bounds;
-					DateHeaders.Add(header);
-					weekDaysHeaders.Add(header);
-				}
-			}
-			top += HeaderHeight;
+			WeekViewGroupHeadersLayoutCalculator headersCalculator = groupByResource
+				? new MonthViewGroupByResourceHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: (WeekViewGroupHeadersLayoutCalculator)new MonthViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			headersCalculator.CalculatePreliminaryLayout();
+			headersCalculator.CalcLayout(new Rectangle(bounds.Left, bounds.Top, width, bounds.Height));
+			int top = bounds.Top + (groupByResource ? 2 : 1) * HeaderHeight;
 			int height = Math.Max(weekCount, bounds.Bottom - top);
 			MonthViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
 				? (MonthViewGroupCellsLayoutCalculator)new MonthViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
@@ -176,19 +168,14 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// Each cell shows its date at its top and lists the appointments of its day below it.
 		/// </summary>
 		void CalcVerticalWeeksLayout(Rectangle bounds, List<Resource> resources, List<TimeInterval> days) {
-			int top = bounds.Top;
 			int width = Math.Max(resources.Count * 2, bounds.Width);
 			bool groupByResource = IsGroupedByResource(resources);
-			if (groupByResource) {
-				for (int r = 0; r < resources.Count; r++) {
-					int left = ColumnLeft(bounds.Left, width, resources.Count, r);
-					SchedulerHeader header = new ResourceHeader(View.InnerView.GetVisibleInterval(), resources[r]);
-					header.Bounds = new Rectangle(left, top, ColumnLeft(bounds.Left, width, resources.Count, r + 1) - left, HeaderHeight);
-					header.AnchorBounds = header.Bounds;
-					ResourceHeaders.Add(header);
-				}
-				top += HeaderHeight;
-			}
+			WeekViewGroupHeadersLayoutCalculator headersCalculator = groupByResource
+				? new WeekViewGroupByResourceHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: (WeekViewGroupHeadersLayoutCalculator)new WeekViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			headersCalculator.CalculatePreliminaryLayout();
+			headersCalculator.CalcLayout(new Rectangle(bounds.Left, bounds.Top, width, bounds.Height));
+			int top = bounds.Top + (groupByResource ? HeaderHeight : 0);
 			int height = Math.Max(6, bounds.Bottom - top);
 			WeekViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
 				? new WeekViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
@@ -259,9 +246,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		bool IsGroupedByResource(List<Resource> resources) {
 			return View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
-		}
-		static int ColumnLeft(int left, int width, int count, int index) {
-			return left + (int)((long)width * index / count);
 		}
 		public override void Paint(GraphicsCache cache) {
 			base.Paint(cache);

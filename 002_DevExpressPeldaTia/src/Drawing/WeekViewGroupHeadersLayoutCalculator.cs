@@ -1,0 +1,150 @@
+using System;
+using System.Drawing;
+using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Drawing.Internal;
+using DevExpress.PeldaTia.Internal.Implementations;
+namespace DevExpress.PeldaTia.Drawing {
+	#region WeekViewPreliminaryLayoutResult
+	/// <summary>What the preliminary pass of a week or month layout made besides its weeks: the headers, before they get bounds.</summary>
+	public class WeekViewPreliminaryLayoutResult : ViewInfoBasePreliminaryLayoutResult {
+		readonly SchedulerHeaderCollection dateHeaders = new SchedulerHeaderCollection();
+		readonly SchedulerHeaderCollection resourceHeaders = new SchedulerHeaderCollection();
+		readonly SchedulerHeaderCollection groupSeparators = new SchedulerHeaderCollection();
+		public SchedulerHeaderCollection DateHeaders { get { return dateHeaders; } }
+		public SchedulerHeaderCollection ResourceHeaders { get { return resourceHeaders; } }
+		public SchedulerHeaderCollection GroupSeparators { get { return groupSeparators; } }
+	}
+	#endregion
+	#region WeekViewGroupHeadersLayoutCalculator
+	/// <summary>
+	/// Lays out the week and month views' headers: the preliminary pass makes the top-level and
+	/// sub-level headers (CreateTopLevelHeaders, CreateSubLevelHeaders) and the separators between
+	/// groups; the final pass gives them bounds, a row each level, and makes them the view info's.
+	/// </summary>
+	public abstract class WeekViewGroupHeadersLayoutCalculator : SchedulerViewHeadersLayoutCalculator {
+		protected WeekViewGroupHeadersLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerHeaderPainter painter)
+			: base(cache, viewInfo, painter) {
+		}
+		protected internal new WeekViewInfo ViewInfo { get { return (WeekViewInfo)base.ViewInfo; } }
+		/// <summary>The resources given headers of their own.</summary>
+		protected ResourceBaseCollection VisibleResources { get { return ViewInfo.VisibleResources; } }
+		protected internal override void CalculatePreliminaryLayout() {
+			WeekViewPreliminaryLayoutResult data = ViewInfo.PreliminaryLayoutResult;
+			data.DateHeaders.Clear();
+			data.ResourceHeaders.Clear();
+			data.GroupSeparators.Clear();
+			TopLevelHeaders.AddRange(CreateTopLevelHeaders());
+			SubLevelHeaders.AddRange(CreateSubLevelHeaders());
+			data.GroupSeparators.AddRange(CreateGroupSeparators());
+		}
+		protected internal virtual SchedulerHeaderCollection CreateTopLevelHeaders() {
+			return new SchedulerHeaderCollection();
+		}
+		protected internal virtual SchedulerHeaderCollection CreateSubLevelHeaders() {
+			return new SchedulerHeaderCollection();
+		}
+		protected virtual SchedulerHeaderCollection CreateGroupSeparators() {
+			return new SchedulerHeaderCollection();
+		}
+		/// <summary>
+		/// The day-of-week headers of the resource (or category): one per day of the first week
+		/// shown, captioned with the day's name; the container's borders say whether the first
+		/// and last of them draw their outer borders.
+		/// </summary>
+		protected internal virtual SchedulerHeaderCollection CreateDateHeaders(Resource resource, ResourceCategory resourceCategory, SchedulerContainerBorders containerBorders, bool isLastLevel) {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			TimeIntervalCollection days = View.GetVisibleIntervals();
+			for (int d = 0; d < 7 && d < days.Count; d++) {
+				DayOfWeek dayOfWeek = days[d].Start.DayOfWeek;
+				SchedulerHeader header = new DayOfWeekHeader(null, dayOfWeek) { Interval = days[d], Resource = resource, ResourceCategory = resourceCategory, Caption = View.Control.Culture.DateTimeFormat.GetDayName(dayOfWeek) };
+				header.IsLastLevel = isLastLevel;
+				result.Add(header);
+			}
+			SetLeftAndRightBorders(result, containerBorders);
+			return result;
+		}
+		/// <summary>The first header draws its left border and the last its right one where the container has them.</summary>
+		protected void SetLeftAndRightBorders(SchedulerHeaderCollection headers, SchedulerContainerBorders containerBorders) {
+			if (headers.Count == 0)
+				return;
+			headers[0].HasLeftBorder = (containerBorders & SchedulerContainerBorders.Left) != 0;
+			headers[headers.Count - 1].HasRightBorder = (containerBorders & SchedulerContainerBorders.Right) != 0;
+		}
+		/// <summary>Each header but the last is separated from the next one.</summary>
+		protected void ApplyHeaderSeparators(SchedulerHeaderCollection headers) {
+			for (int i = 0; i < headers.Count; i++)
+				headers[i].HasSeparator = i < headers.Count - 1;
+		}
+		/// <summary>
+		/// The date headers in a row across the bounds, a column each (below the top-level row when
+		/// they are the sub level); they become the view info's date headers.
+		/// </summary>
+		protected void CalculateDateHeadersBounds(Rectangle bounds, bool belowTopLevelHeaders) {
+			SchedulerHeaderCollection headers = ViewInfo.PreliminaryLayoutResult.DateHeaders;
+			int top = bounds.Top + (belowTopLevelHeaders ? ViewInfo.HeadersRowHeight : 0);
+			LayoutInColumns(headers, Rectangle.FromLTRB(bounds.Left, top, bounds.Right, top + ViewInfo.HeadersRowHeight));
+			ViewInfo.DateHeaders.AddRange(headers);
+		}
+		/// <summary>The resource headers in a row at the top of the bounds, a column each; they become the view info's resource headers.</summary>
+		protected void CalculateResourceHeadersBounds(Rectangle bounds) {
+			SchedulerHeaderCollection headers = ViewInfo.PreliminaryLayoutResult.ResourceHeaders;
+			LayoutInColumns(headers, new Rectangle(bounds.Left, bounds.Top, bounds.Width, ViewInfo.HeadersRowHeight));
+			ViewInfo.ResourceHeaders.AddRange(headers);
+		}
+		static void LayoutInColumns(SchedulerHeaderCollection headers, Rectangle row) {
+			int count = headers.Count;
+			for (int i = 0; i < count; i++) {
+				int left = row.Left + (int)((long)row.Width * i / count);
+				int right = row.Left + (int)((long)row.Width * (i + 1) / count);
+				headers[i].Bounds = Rectangle.FromLTRB(left, row.Top, right, row.Bottom);
+				headers[i].AnchorBounds = headers[i].Bounds;
+			}
+		}
+	}
+	#endregion
+	#region WeekViewGroupByResourceHeadersLayoutCalculator
+	/// <summary>The week view grouped by resource: a row of resource headers, one over each resource's week.</summary>
+	public class WeekViewGroupByResourceHeadersLayoutCalculator : WeekViewGroupHeadersLayoutCalculator {
+		public WeekViewGroupByResourceHeadersLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerHeaderPainter painter)
+			: base(cache, viewInfo, painter) {
+		}
+		protected override SchedulerHeaderCollection TopLevelHeaders { get { return ViewInfo.PreliminaryLayoutResult.ResourceHeaders; } }
+		protected override SchedulerHeaderCollection SubLevelHeaders { get { return ViewInfo.PreliminaryLayoutResult.DateHeaders; } }
+		protected internal override SchedulerHeaderCollection CreateTopLevelHeaders() {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			TimeInterval interval = View.InnerView.GetVisibleInterval();
+			foreach (Resource resource in VisibleResources)
+				result.Add(new ResourceHeader(interval, resource));
+			ApplyHeaderSeparators(result);
+			return result;
+		}
+		public override void CalcLayout(Rectangle bounds) {
+			CalculateResourceHeadersBounds(bounds);
+		}
+	}
+	#endregion
+	#region MonthViewGroupByResourceHeadersLayoutCalculator
+	/// <summary>The month view grouped by resource: a row of resource headers, each over its resource's row of day-of-week headers.</summary>
+	public class MonthViewGroupByResourceHeadersLayoutCalculator : WeekViewGroupByResourceHeadersLayoutCalculator {
+		public MonthViewGroupByResourceHeadersLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerHeaderPainter painter)
+			: base(cache, viewInfo, painter) {
+		}
+		protected internal override SchedulerHeaderCollection CreateSubLevelHeaders() {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			ResourceBaseCollection resources = VisibleResources;
+			for (int i = 0; i < resources.Count; i++) {
+				SchedulerContainerBorders borders = SchedulerContainerBorders.Left | (i == resources.Count - 1 ? SchedulerContainerBorders.Right : SchedulerContainerBorders.None);
+				SchedulerHeaderCollection headers = CreateDateHeaders(resources[i], null, borders, true);
+				ApplyHeaderSeparators(headers);
+				result.AddRange(headers);
+			}
+			return result;
+		}
+		public override void CalcLayout(Rectangle bounds) {
+			base.CalcLayout(bounds);
+			CalculateDateHeadersBounds(bounds, true);
+			ViewInfo.WeekDaysHeaders.AddRange(SubLevelHeaders);
+		}
+	}
+	#endregion
+}
