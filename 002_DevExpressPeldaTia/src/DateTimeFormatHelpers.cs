@@ -13,6 +13,11 @@ namespace DevExpress.PeldaTia {
 			result.AddRange(new[] { "dddd, MMMM d", "dddd, MMM d", "ddd, MMM d", "ddd d", "MMM d", "%d" });
 			return result;
 		}
+		/// <summary>The pattern without its day-of-week name ("ddd" or "dddd") and the separators after it: "dddd, MMMM d, yyyy" gives "MMMM d, yyyy".</summary>
+		public static string StripDayOfWeek(string pattern) {
+			string result = System.Text.RegularExpressions.Regex.Replace(pattern, @"d{3,}[\s,.]*", String.Empty);
+			return result.Trim(' ', ',');
+		}
 		public static string DateToLongDateString(DateTime date) {
 			return date.ToString("D", PreferredDateTimeCulture);
 		}

@@ -266,7 +266,7 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region DayView
 	/// <summary>Shows one or more days as columns of time cells.</summary>
-	public class DayView : SchedulerViewBase {
+	public partial class DayView : SchedulerViewBase {
 		public DayView(SchedulerControl control) : base(control) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Day; } }

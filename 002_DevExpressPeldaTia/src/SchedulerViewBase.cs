@@ -23,32 +23,12 @@ namespace DevExpress.PeldaTia {
 		public virtual string MenuCaption { get { return menuCaption ?? Type.ToString(); } set { menuCaption = value; } }
 		[DefaultValue(0)]
 		public virtual int GroupSeparatorWidth { get; set; }
-		int resourcesPerPage;
-		int firstVisibleResourceIndex;
 		/// <summary>How many resources the view shows at once when grouped by resource; 0 shows them all.</summary>
 		[DefaultValue(0)]
-		public int ResourcesPerPage {
-			get { return resourcesPerPage; }
-			set {
-				value = Math.Max(0, value);
-				if (resourcesPerPage == value)
-					return;
-				resourcesPerPage = value;
-				Control.InnerControl.RaiseChanged();
-			}
-		}
+		public int ResourcesPerPage { get { return InnerView.ResourcesPerPage; } set { InnerView.ResourcesPerPage = value; } }
 		/// <summary>The index, among the filtered resources, of the first one shown when grouped by resource.</summary>
 		[Browsable(false), DefaultValue(0)]
-		public int FirstVisibleResourceIndex {
-			get { return firstVisibleResourceIndex; }
-			set {
-				value = Math.Max(0, value);
-				if (firstVisibleResourceIndex == value)
-					return;
-				firstVisibleResourceIndex = value;
-				Control.InnerControl.RaiseChanged();
-			}
-		}
+		public int FirstVisibleResourceIndex { get { return InnerView.FirstVisibleResourceIndex; } set { InnerView.FirstVisibleResourceIndex = value; } }
 		[DefaultValue(true)]
 		public bool ShowMoreButtons { get; set; } = true;
 		/// <summary>Set while something else (an animation) paints the view's appointments; the painter then leaves them out.</summary>
@@ -123,8 +103,7 @@ namespace DevExpress.PeldaTia {
 				if (Control.GroupType != SchedulerGroupType.Resource)
 					return 0;
 				int count = FilteredResources.Count;
-				int perPage = ResourcesPerPage > 0 ? Math.Min(ResourcesPerPage, count) : count;
-				return Math.Max(0, Math.Min(FirstVisibleResourceIndex, count - perPage));
+				return Math.Max(0, Math.Min(FirstVisibleResourceIndex, count - InnerView.ActualResourcesPerPage));
 			}
 		}
 		protected internal virtual void InitializeViewInfo(SchedulerViewInfoBase viewInfo) {
@@ -189,8 +168,41 @@ namespace DevExpress.PeldaTia {
 	}
 	#endregion
 	#region ResourceNavigator
-	/// <summary>The control's resource scroll bar and its buttons.</summary>
+	/// <summary>
+	/// The control's resource scroll bar and its buttons, shown while the active view groups by
+	/// resource (the panel containers place it); its scroll bar scrolls the active view's
+	/// resources through the view's ResourceScrollController.
+	/// </summary>
 	public class ResourceNavigator {
+		readonly SchedulerControl control;
+		SchedulerResourceNavigator navigatorControl;
+		public ResourceNavigator(SchedulerControl control) {
+			this.control = control;
+		}
+		/// <summary>The navigator control, made and added to the scheduler on first use.</summary>
+		[Browsable(false)]
+		public SchedulerResourceNavigator NavigatorControl {
+			get {
+				if (navigatorControl == null) {
+					navigatorControl = new SchedulerResourceNavigator();
+					navigatorControl.ScrollBar.ValueChanged += (sender, e) => control.ActiveView.ResourceScrollController.ResourceNavigatorScrollValueChanged(this);
+				}
+				return navigatorControl;
+			}
+		}
+		[Browsable(false)]
+		public bool Visible { get { return control.ActiveView.ActualGroupType == SchedulerGroupType.Resource; } }
+		/// <summary>Whether the navigator runs downwards, beside resources listed one under another.</summary>
+		[DefaultValue(false)]
+		public bool Vertical { get; set; }
+		/// <summary>Shows or hides the navigator for the active view and gives its scroll bar the view's range and position.</summary>
+		internal void Update() {
+			if (navigatorControl == null && !Visible)
+				return;
+			NavigatorControl.Visible = Visible;
+			if (Visible)
+				control.ActiveView.ResourceScrollController.UpdateResourceNavigator(this);
+		}
 	}
 	#endregion
 }

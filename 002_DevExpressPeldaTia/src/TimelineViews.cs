@@ -10,7 +10,7 @@ namespace DevExpress.PeldaTia {
 	/// cells of the finest one, per resource when grouped by resource, with appointments drawn
 	/// across the cells they cover.
 	/// </summary>
-	public class TimelineView : SchedulerViewBase {
+	public partial class TimelineView : SchedulerViewBase {
 		public TimeIndicatorDisplayOptions TimeIndicatorDisplayOptions { get; } = new TimeIndicatorDisplayOptions();
 		public TimelineView(SchedulerControl control) : base(control) {
 		}

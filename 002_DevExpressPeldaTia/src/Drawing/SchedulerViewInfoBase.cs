@@ -115,7 +115,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public TimeInterval Interval { get; private set; }
 		public Resource Resource { get; private set; }
 		/// <summary>The resource category the container shows, when resources are grouped by category.</summary>
-		public IResourceCategory ResourceCategory { get; set; }
+		public ResourceCategory ResourceCategory { get; set; }
 		public virtual Rectangle Bounds { get; set; }
 		/// <summary>The part of the container that shows on the control; its bounds until another is set.</summary>
 		public Rectangle ClipBounds { get { return clipBounds.IsEmpty ? Bounds : clipBounds; } set { clipBounds = value; } }
@@ -256,10 +256,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>Lays the view out anew in the bounds given.</summary>
 		public void CalcLayout(Rectangle bounds) {
 			Bounds = bounds;
+			IsFinalLayoutValid = false;
 			CellContainers.Clear();
 			ResourceHeaders.Clear();
 			DateHeaders.Clear();
 			CalcLayoutCore(bounds);
+			OnFinalLayoutCalculated();
 		}
 		/// <summary>
 		/// Lays the view out in two passes: a preliminary one (its cell containers and the
@@ -283,6 +285,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return item.ScrollBounds;
 		}
 		public SchedulerHitInfo CalcHitInfo(Point pt, bool layoutOnly) {
+			pt = PointToResourceScrollPoint(pt);
 			SchedulerHitInfo layoutHitInfo = CalculateLayoutHitInfo(pt);
 			return layoutOnly ? layoutHitInfo : CalculateAppointmentsHitInfo(pt, layoutHitInfo);
 		}
@@ -348,23 +351,32 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public virtual void Paint(GraphicsCache cache) {
 			BaseViewAppearance appearance = View.Appearance;
-			foreach (SchedulerHeader header in ResourceHeaders.Concat(DateHeaders))
+			foreach (SchedulerHeader header in DateHeaders)
 				PaintHeader(cache, header, appearance.HeaderCaption);
-			foreach (SchedulerViewCellContainer container in CellContainers) {
-				foreach (SchedulerViewCellBase cell in container.Cells) {
-					SchedulerColorSchema schema = cell.ColorSchema ?? View.Control.BaseColorScheme;
-					cache.FillRectangle(cell.CalculateAppearanceBackColor(schema), cell.Bounds);
-					cache.DrawRectangle(cell.CalculateAppearanceBorderColor(schema), cell.Bounds);
+			PaintTimeRuler(cache);
+			// Resources scrolled by pixels are drawn moved by the part of the first one scrolled out
+			// of sight, clipped to the area they scroll in.
+			DevExpress.PeldaTia.Drawing.Internal.IResourceScrollManager scrollManager = ResourcePerPixelScrollManager;
+			scrollManager?.BeginResourceScroll(cache);
+			using (scrollManager != null ? scrollManager.ApplyScrollModifier(cache) : DevExpress.PeldaTia.Drawing.Internal.ScrollContainerModifier.Empty) {
+				foreach (SchedulerHeader header in ResourceHeaders)
+					PaintHeader(cache, header, appearance.HeaderCaption);
+				foreach (SchedulerViewCellContainer container in CellContainers) {
+					foreach (SchedulerViewCellBase cell in container.Cells) {
+						SchedulerColorSchema schema = cell.ColorSchema ?? View.Control.BaseColorScheme;
+						cache.FillRectangle(cell.CalculateAppearanceBackColor(schema), cell.Bounds);
+						cache.DrawRectangle(cell.CalculateAppearanceBorderColor(schema), cell.Bounds);
+					}
+				}
+				foreach (SchedulerViewCellContainer container in CellContainers) {
+					if (!View.SuppressDrawAppointments)
+						foreach (AppointmentViewInfo viewInfo in container.AppointmentViewInfos)
+							PaintAppointment(cache, viewInfo, appearance.Appointment);
+					foreach (MoreButton button in container.AllMoreButtons)
+						PaintMoreButton(cache, button);
 				}
 			}
-			PaintTimeRuler(cache);
-			foreach (SchedulerViewCellContainer container in CellContainers) {
-				if (!View.SuppressDrawAppointments)
-					foreach (AppointmentViewInfo viewInfo in container.AppointmentViewInfos)
-						PaintAppointment(cache, viewInfo, appearance.Appointment);
-				foreach (MoreButton button in container.AllMoreButtons)
-					PaintMoreButton(cache, button);
-			}
+			scrollManager?.EndResourceScroll();
 		}
 		protected virtual void PaintTimeRuler(GraphicsCache cache) {
 		}

@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// cells they cover (see CellRunAppointmentLayout); one wholly in time the scale hides is not
 	/// shown.
 	/// </summary>
-	public class TimelineViewInfo : SchedulerViewInfoBase, ISupportTimeline {
+	public partial class TimelineViewInfo : SchedulerViewInfoBase, ISupportTimeline {
 		public const int ResourceHeaderWidth = 100;
 		readonly SchedulerHeaderPainter cellsLayoutPainter = new SchedulerHeaderUltraFlatPainter(false);
 		public TimelineViewInfo(TimelineView view) : base(view) {
@@ -61,7 +61,10 @@ namespace DevExpress.PeldaTia.Drawing {
 				}
 				top += HeaderHeight;
 			}
-			int height = Math.Max(resources.Count, bounds.Bottom - top);
+			if (groupByResource && View.ResourceHeight > 0)
+				resources = GetResourcesInSight(bounds.Bottom - top);
+			layoutResources = resources;
+			int height = groupByResource && View.ResourceHeight > 0 ? resources.Count * GetRowPitch() : Math.Max(resources.Count, bounds.Bottom - top);
 			if (groupByResource) {
 				for (int r = 0; r < resources.Count; r++) {
 					int rowTop = top + (int)((long)height * r / resources.Count);
@@ -87,7 +90,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new TimelineViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
 		}
 		/// <summary>The resources given a row each: those the view shows (the empty resource when it is not grouped by resource).</summary>
-		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(View.GetVisibleResources()); } }
+		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(layoutResources ?? View.GetVisibleResources()); } }
+		List<Resource> layoutResources;
 		#region ISupportTimeline
 		public WorkDaysCollection WorkDays { get { return View.Control.WorkDays; } }
 		public BaseViewAppearance TimelinePaintAppearance { get { return View.Appearance; } }

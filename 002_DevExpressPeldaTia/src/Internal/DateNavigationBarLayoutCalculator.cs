@@ -43,8 +43,8 @@ namespace DevExpress.PeldaTia.Internal {
 			viewInfo.Caption = CalculateCaption(interval, schedulerView);
 			string functionalButtonCaption = DateNavigationBar.CalculateAccessibleButtonCaption();
 			viewInfo.TodayButtonCaption = SchedulerLocalizer.GetString(SchedulerStringId.TodayButtonText);
-			viewInfo.BackButtonCaption = CalculateFullButtonCaption(AccSchedulerLocalizer.GetString(AccSchedulerStringId.DateNavigationBar_BackwardButtonName), functionalButtonCaption);
-			viewInfo.ForwardButtonCaption = CalculateFullButtonCaption(AccSchedulerLocalizer.GetString(AccSchedulerStringId.DateNavigationBar_ForwardButtonName), functionalButtonCaption);
+			viewInfo.BackButtonCaption = CalculateFullButtonCaption(SchedulerLocalizer.GetString(SchedulerStringId.DateNavigationBar_BackwardButtonName), functionalButtonCaption);
+			viewInfo.ForwardButtonCaption = CalculateFullButtonCaption(SchedulerLocalizer.GetString(SchedulerStringId.DateNavigationBar_ForwardButtonName), functionalButtonCaption);
 			Rectangle clientBounds = bounds;
 			Size bestSize = DateNavigationBar.CalcBestSize();
 			viewInfo.ContentBounds = RectUtils.GetTopSideRect(clientBounds, bestSize.Height);

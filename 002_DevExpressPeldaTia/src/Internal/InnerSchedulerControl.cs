@@ -14,6 +14,8 @@ namespace DevExpress.PeldaTia {
 	/// <summary>The view object that owns an inner view.</summary>
 	public interface IInnerSchedulerViewOwner {
 		InnerSchedulerControl InnerControl { get; }
+		/// <summary>How many resource categories the view shows; the filtered resources' count where it shows none.</summary>
+		int FilteredCategoryCount { get; }
 	}
 	#endregion
 	#region TimeOfDayInterval
@@ -335,6 +337,53 @@ namespace DevExpress.PeldaTia {
 		public InnerSchedulerControl Control { get { return Owner.InnerControl; } }
 		public abstract SchedulerViewType Type { get; }
 		public ResourceBaseCollection FilteredResources { get { return Control.GetFilteredResources(); } }
+		int firstVisibleResourceIndex;
+		int resourcesPerPage;
+		/// <summary>How many resources are shown at once when grouped by resource; 0 shows them all.</summary>
+		public int ResourcesPerPage {
+			get { return resourcesPerPage; }
+			set {
+				value = Math.Max(0, value);
+				if (resourcesPerPage == value)
+					return;
+				resourcesPerPage = value;
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>The index, among the filtered resources, of the first one shown when grouped by resource.</summary>
+		public int FirstVisibleResourceIndex {
+			get { return firstVisibleResourceIndex; }
+			set {
+				value = Math.Max(0, value);
+				if (firstVisibleResourceIndex == value)
+					return;
+				SetFirstVisibleResourceIndexCore(value);
+				Control.RaiseChanged();
+			}
+		}
+		protected internal virtual void SetFirstVisibleResourceIndexCore(int value) {
+			firstVisibleResourceIndex = value;
+		}
+		/// <summary>How many resources a page holds: ResourcesPerPage of them, all when it is 0 or more than there are.</summary>
+		internal virtual int ActualResourcesPerPage {
+			get {
+				int count = FilteredResources.Count;
+				return ResourcesPerPage > 0 ? Math.Min(ResourcesPerPage, count) : count;
+			}
+		}
+		/// <summary>Whether the view scrolls its resources by pixels (see the WinInner views).</summary>
+		protected virtual bool IsSupportResourcePerPixelScrolling { get { return false; } }
+		/// <summary>Lets a view that scrolls resources by pixels work out which resources are in sight once laid out.</summary>
+		internal virtual void UpdateResourceScrollManagerVisibleIndexes() {
+		}
+		/// <summary>The time at the point: the start of the cell the hit is in (a timeline finds the time within the cell).</summary>
+		protected internal virtual DateTime GetActualDate(ISchedulerHitInfo hitInfo, System.Drawing.Point point) {
+			return hitInfo.FindFirstLayoutHitInfo().ViewInfo.Interval.Start;
+		}
+		/// <summary>Moves the view so that the date comes under the point; a view of whole days starts at the date.</summary>
+		protected internal virtual void AlignIntervalByDate(DateTime date, System.Drawing.Point point) {
+			Control.Start = date;
+		}
 		/// <summary>The days shown, from the control's start date on.</summary>
 		public abstract List<TimeInterval> GetVisibleDays();
 		public TimeInterval GetVisibleInterval() {
@@ -422,6 +471,8 @@ namespace DevExpress.PeldaTia {
 	/// <summary>The work-week view's logic: the work days of the week that holds the start date (the whole week when none is a work day).</summary>
 	public class InnerWorkWeekView : InnerDayView {
 		public InnerWorkWeekView(IInnerSchedulerViewOwner owner) : base(owner) {
+		}
+		public InnerWorkWeekView(IInnerSchedulerViewOwner owner, IWorkWeekViewProperties properties) : base(owner, properties) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.WorkWeek; } }
 		public override List<TimeInterval> GetVisibleDays() {

@@ -4,6 +4,8 @@
 using System;
 using System.Windows.Forms;
 namespace DevExpress.DalratraEditors {
+	/// <summary>What happened near a scroll bar that shows itself on demand.</summary>
+	public enum ScrollNotifyAction { MouseMove, Resize, Show, Hide, LayoutChanged }
 	public class ScrollBarBase : Control {
 		int minimum;
 		int maximum = 100;
@@ -26,6 +28,9 @@ namespace DevExpress.DalratraEditors {
 			}
 		}
 		public event EventHandler ValueChanged;
+		/// <summary>What the owner tells a scroll bar that shows itself on demand (touch); a plain one is always shown.</summary>
+		public virtual void OnAction(ScrollNotifyAction action) {
+		}
 		public void BeginUpdate() { updateCount++; }
 		public void EndUpdate() {
 			if (updateCount > 0 && --updateCount == 0)

@@ -102,7 +102,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             if (scrollArea.Left < bounds.Left && bounds.Right < scrollArea.Right)
                 return false;
 
-            var container = viewInfo.CellContainers.FirstOrDefault(x => ((GraphicsInfoArgs)x).Bounds.Contains(globalBounds.Location));
+            var container = viewInfo.CellContainers.FirstOrDefault(x => x.Bounds.Contains(globalBounds.Location));
             if (container == null)
                 return false;
 
@@ -113,7 +113,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             // Whole columns before the container plus the fraction of its width preceding the
             // bounds, e.g. index 2 and 30 px into a 120 px container gives 200 + 25 = 225.
             ResourceScrollOffset = (containerIndex * LogicalDefaultItemWidth) +
-                (LogicalDefaultItemWidth * (globalBounds.X - ((GraphicsInfoArgs)container).Bounds.X)) / ((GraphicsInfoArgs)container).Bounds.Width;
+                (LogicalDefaultItemWidth * (globalBounds.X - container.Bounds.X)) / container.Bounds.Width;
             return true;
         }
         public void UpdateState(int scrollOffset) {
@@ -284,7 +284,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
 
             DayViewInfo viewInfo = GetViewInfo();
             if (View.ActualGroupType == SchedulerGroupType.None)
-                return viewInfo.CellContainers.Sum(x => ((GraphicsInfoArgs)x).Bounds.Width);
+                return viewInfo.CellContainers.Sum(x => x.Bounds.Width);
             // Last column has no trailing group separator.
             int separatorWidth =  index == GetTotalItemCount() - 1 ? 0 : GetGroupSeparatorWidth();
             if (View.FilteredResourceCategories?.Count > 0) { 
@@ -296,7 +296,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
 
                 var containers = viewInfo.CellContainers.Where(x => x.ResourceCategory == category);
                 if (containers.Count() > 0)
-                    return containers.Sum(x => ((GraphicsInfoArgs)x).Bounds.Width) + separatorWidth;
+                    return containers.Sum(x => x.Bounds.Width) + separatorWidth;
 
                 return actualWidth;
             }
@@ -308,7 +308,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             var currentResourceContainers = viewInfo.CellContainers.Where(x => x.Resource == resource);
 
             if (currentResourceContainers.Count() > 0)
-                return currentResourceContainers.Sum(x => ((GraphicsInfoArgs)x).Bounds.Width) + separatorWidth;
+                return currentResourceContainers.Sum(x => x.Bounds.Width) + separatorWidth;
 
             return actualWidth;
         }
