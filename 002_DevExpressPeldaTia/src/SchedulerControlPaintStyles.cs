@@ -45,7 +45,7 @@ namespace DevExpress.PeldaTia {
 			}
 		}
 		/// <summary>Whether a drag is running whose frames are drawn by the dragging animator.</summary>
-		internal bool ShouldDrawDraggingAnimation { get { return draggingAnimator != null && draggingAnimator.HasBackground; } }
+		internal bool ShouldDrawDraggingAnimation { get { return draggingAnimator != null && draggingAnimator.IsDragging; } }
 		/// <summary>Raised when a button of a tab area or tab header is clicked; a handler that sets Cancel takes the click over.</summary>
 		internal event SchedulerButtonClickEventHandler SchedulerButtonClick;
 		/// <summary>Whether a handler took the click of the button over (so its own command is not run).</summary>

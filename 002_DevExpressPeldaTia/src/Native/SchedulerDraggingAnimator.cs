@@ -16,15 +16,13 @@ namespace DevExpress.PeldaTia.Native {
 		public SchedulerDraggingAnimator(SchedulerControl control) {
 			this.control = control;
 		}
-		/// <summary>Whether a drag is running over the control.</summary>
+		/// <summary>Whether a drag is running over the control; its frames are then drawn from the picture.</summary>
 		public bool IsDragging { get; private set; }
-		/// <summary>Whether the frames of the running drag are drawn from the picture.</summary>
-		internal bool HasBackground { get { return IsDragging && background != null; } }
+		/// <summary>The picture is taken at the first frame the drag paints.</summary>
 		public void StartDragging() {
 			if (IsDragging)
 				return;
 			DisposeBackground();
-			background = CreateBackground();
 			IsDragging = true;
 		}
 		/// <summary>Drops the picture; the next paint draws the whole view again.</summary>
@@ -33,22 +31,34 @@ namespace DevExpress.PeldaTia.Native {
 			DisposeBackground();
 			control.Invalidate();
 		}
-		/// <summary>A picture that no longer fits the control (it was resized) is taken again.</summary>
+		/// <summary>
+		/// Takes the picture at the first frame, and again when it no longer fits the control (it
+		/// was resized); the view is drawn as when no drag runs while the picture is taken.
+		/// </summary>
 		public void PrepareFramePainting() {
 			if (background != null && background.Size == control.ClientSize)
 				return;
 			DisposeBackground();
 			IsDragging = false;
-			background = CreateBackground();
-			IsDragging = true;
+			try {
+				background = CreateBackground();
+			}
+			finally {
+				IsDragging = true;
+			}
 		}
 		/// <summary>Draws the picture everywhere but where the appointments of the frame lie.</summary>
 		public void DrawAnimationFrame(GraphicsCache cache) {
 			if (background == null)
 				return;
+			SchedulerViewInfoBase viewInfo = control.ActiveView.ViewInfo;
+			DayViewInfo dayViewInfo = viewInfo as DayViewInfo;
 			using (Region region = new Region(new Rectangle(Point.Empty, background.Size))) {
-				foreach (AppointmentViewInfo viewInfo in control.ActiveView.ViewInfo.AppointmentViewInfos)
-					region.Exclude(viewInfo.Bounds);
+				foreach (AppointmentViewInfo appointment in viewInfo.AppointmentViewInfos)
+					region.Exclude(appointment.Bounds);
+				if (dayViewInfo != null)
+					foreach (AppointmentViewInfo appointment in dayViewInfo.AllDayAppointmentViewInfos)
+						region.Exclude(appointment.Bounds);
 				Region oldClip = cache.Graphics.Clip;
 				cache.Graphics.Clip = region;
 				cache.Graphics.DrawImageUnscaled(background, Point.Empty);
