@@ -7,6 +7,7 @@ using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Commands;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Native;
+using DevExpress.PeldaTia.Services;
 using DevExpress.PeldaTia.UI;
 using DevExpress.Utils;
 using Xunit;
@@ -93,6 +94,34 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new TimeInterval(day.AddHours(10.5), day.AddHours(12)), new TimeInterval(second.Start, second.End));
 				Assert.Equal("Review", second.Subject);
 				Assert.IsType<SchedulerDefaultMouseHandlerState>(scheduler.MouseHandler.State);
+			}
+		}
+		// The factory's collapse command collapses the selected resource of a tree and has the
+		// control laid out again, the expand command expands it; neither is enabled for a
+		// resource without children, nor for one already in the state it gives.
+		[Fact]
+		public void FactoryCommandsCollapseAndExpandTheSelectedResource() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Resources.Add(1, "Team");
+			storage.Resources.Add(2, "Ann");
+			storage.Resources.Add(3, "Bob");
+			Resource team = storage.Resources.Items.Single(r => Equals(r.Id, 1));
+			storage.Resources.Items.Single(r => Equals(r.Id, 2)).ParentId = 1;
+			using (SchedulerControl scheduler = new SchedulerControl { Bounds = new Rectangle(0, 0, 600, 400), DataStorage = storage, GroupType = SchedulerGroupType.Resource }) {
+				int changes = 0;
+				scheduler.InnerControl.Changed += (sender, e) => changes++;
+				ISchedulerCommandFactoryService factory = scheduler.GetService<ISchedulerCommandFactoryService>();
+				scheduler.Selection.Resource = storage.Resources.Items.Single(r => Equals(r.Id, 3));
+				Assert.False(factory.CreateCommand(SchedulerCommandId.CollapseResource).CanExecute());
+				scheduler.Selection.Resource = team;
+				Assert.False(factory.CreateCommand(SchedulerCommandId.ExpandResource).CanExecute());
+				factory.CreateCommand(SchedulerCommandId.CollapseResource).Execute();
+				Assert.False(team.IsExpanded);
+				Assert.Equal(1, changes);
+				Assert.False(factory.CreateCommand(SchedulerCommandId.CollapseResource).CanExecute());
+				factory.CreateCommand(SchedulerCommandId.ExpandResource).Execute();
+				Assert.True(team.IsExpanded);
+				Assert.Equal(2, changes);
 			}
 		}
 	}

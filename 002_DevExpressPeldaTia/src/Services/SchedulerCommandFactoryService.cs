@@ -41,7 +41,7 @@ namespace DevExpress.PeldaTia.Services {
 				return repository;
 			}
 		}
-		/// <summary>Registers the commands every scheduler has: the date navigation of the navigation bar and the resource navigator's paging.</summary>
+		/// <summary>Registers the commands every scheduler has: the date navigation of the navigation bar, the resource navigator's paging and the expanding and collapsing of resources.</summary>
 		protected internal virtual void PopulateCommandRepository(SchedulerCommandRepository repository) {
 			AddCommand(repository, SchedulerCommandId.NavigateViewBackward, x => new NavigateViewBackwardCommand(x));
 			AddCommand(repository, SchedulerCommandId.NavigateViewForward, x => new NavigateViewForwardCommand(x));
@@ -54,6 +54,8 @@ namespace DevExpress.PeldaTia.Services {
 			AddCommand(repository, SchedulerCommandId.NavigateResourcePageBackward, x => new NavigateResourcePageBackwardCommand(x));
 			AddCommand(repository, SchedulerCommandId.IncrementResourcePerPageCount, x => new IncrementResourcePerPageCountCommand(x));
 			AddCommand(repository, SchedulerCommandId.DecrementResourcePerPageCount, x => new DecrementResourcePerPageCountCommand(x));
+			AddCommand(repository, SchedulerCommandId.ExpandResource, x => new ExpandResourceCommand(x));
+			AddCommand(repository, SchedulerCommandId.CollapseResource, x => new CollapseResourceCommand(x));
 		}
 		protected internal void AddCommand(SchedulerCommandRepository repository, SchedulerCommandId id, Func<ISchedulerCommandTarget, SchedulerCommand> creator) {
 			repository.Add(id, creator);
