@@ -35,6 +35,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new TimelineViewInfo(this);
 		}
+		protected override DevExpress.PeldaTia.Internal.LayoutContextBase CreateLayoutContext() {
+			return new DevExpress.PeldaTia.Internal.TimelineViewLayoutContext(this);
+		}
 		protected internal override SetSelectionCommand CreateSetSelectionCommand(InnerSchedulerControl control, TimeInterval interval, Resource resource) {
 			return new DevExpress.PeldaTia.Commands.TimelineViewSetSelectionWinCommand(control, interval, resource);
 		}

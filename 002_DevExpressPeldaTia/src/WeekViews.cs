@@ -43,6 +43,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
 			return new WeekViewInfo(this);
 		}
+		protected override DevExpress.PeldaTia.Internal.LayoutContextBase CreateLayoutContext() {
+			return new DevExpress.PeldaTia.Internal.WeekViewLayoutContext(this);
+		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new WeekViewAppearance();
 		}
@@ -60,6 +63,9 @@ namespace DevExpress.PeldaTia {
 		public MonthView(SchedulerControl control) : base(control) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
+		protected override DevExpress.PeldaTia.Internal.LayoutContextBase CreateLayoutContext() {
+			return new DevExpress.PeldaTia.Internal.MonthViewLayoutContext(this);
+		}
 		public new MonthViewAppearance Appearance { get { return (MonthViewAppearance)base.Appearance; } }
 		public new MonthViewAppointmentDisplayOptionsEx AppointmentDisplayOptions { get { return (MonthViewAppointmentDisplayOptionsEx)base.AppointmentDisplayOptions; } }
 		[DefaultValue(5)]
