@@ -33,6 +33,7 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerPrintService), new DevExpress.PeldaTia.Services.Implementation.SchedulerPrintService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerStateService), new DevExpress.PeldaTia.Services.Implementation.WinSchedulerStateService(this));
 			innerControl.AddService(typeof(DevExpress.Services.IMouseHandlerService), new DevExpress.PeldaTia.Services.Internal.MouseHandlerServiceEx(MouseHandler));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
 			DayView = new DayView(this);
 			WorkWeekView = new WorkWeekView(this);
 			FullWeekView = new FullWeekView(this);

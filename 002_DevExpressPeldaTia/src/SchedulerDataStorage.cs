@@ -1334,6 +1334,9 @@ namespace DevExpress.PeldaTia {
 		public void EndInit() { }
 		#endregion
 		#region IBatchUpdateable members
+		/// <summary>Opens a batch of changes; the storage reports each change at once all the same.</summary>
+		public void BeginUpdate() { ((IBatchUpdateable)this).BeginUpdate(); }
+		public void EndUpdate() { ((IBatchUpdateable)this).EndUpdate(); }
 		void IBatchUpdateable.BeginUpdate() { }
 		void IBatchUpdateable.EndUpdate() { }
 		void IBatchUpdateable.CancelUpdate() { }

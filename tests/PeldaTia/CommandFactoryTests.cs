@@ -9,6 +9,7 @@ using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services;
 using DevExpress.PeldaTia.UI;
+using DevExpress.DalratraEditors;
 using DevExpress.Utils;
 using Xunit;
 
@@ -122,6 +123,70 @@ namespace Tests.PeldaTia {
 				factory.CreateCommand(SchedulerCommandId.ExpandResource).Execute();
 				Assert.True(team.IsExpanded);
 				Assert.Equal(2, changes);
+			}
+		}
+		static T Find<T>(Control parent, Func<T, bool> match) where T : Control {
+			foreach (Control child in parent.Controls) {
+				T found = child as T;
+				if (found != null && match(found))
+					return found;
+				found = Find(child, match);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+		static SchedulerDataStorage ThreeResources() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			for (int i = 1; i <= 3; i++)
+				storage.Resources.Add(i, "R" + i);
+			return storage;
+		}
+		// The tab commands: switching makes the tab's resource the category's selected one and the
+		// control's; closing a tab takes its resource out of the category and selects the one left;
+		// closing the last one drops the category.
+		[Fact]
+		public void TabCommandsSwitchAndCloseTheTabsOfAResourceCategory() {
+			SchedulerDataStorage storage = ThreeResources();
+			Resource[] r = storage.Resources.Items.ToArray();
+			using (SchedulerControl scheduler = new SchedulerControl { Bounds = new Rectangle(0, 0, 600, 400), DataStorage = storage }) {
+				ResourceCategory category = new ResourceCategory(new[] { r[0], r[1] });
+				scheduler.ResourceCategories.Add(category);
+				object id = ((IResourceCategory)category).Id;
+				new SwitchActiveTabCommand(scheduler).ForceExecute(new TabCommandUIState { ResourceCategoryId = id, Resource = r[1] });
+				Assert.Same(r[1], category.SelectedResource);
+				Assert.Same(r[1], scheduler.Selection.Resource);
+				new CloseResourceTabCommand(scheduler).ForceExecute(new TabCommandUIState { ResourceCategoryId = id, Resource = r[1] });
+				Assert.Equal(new[] { r[0] }, category.Resources);
+				Assert.Same(r[0], scheduler.Selection.Resource);
+				new CloseResourceTabCommand(scheduler).ForceExecute(new TabCommandUIState { ResourceCategoryId = id, Resource = r[0] });
+				Assert.Empty(scheduler.ResourceCategories);
+			}
+		}
+		// The category's resource selector drops down under the control, lists the view's
+		// resources checked as the category holds them, and OK puts the checked ones in the
+		// category and takes the others out, then closes.
+		[Fact]
+		public void CategoryResourceSelectorListsTheResourcesAndOkAppliesTheChecks() {
+			SchedulerDataStorage storage = ThreeResources();
+			Resource[] r = storage.Resources.Items.ToArray();
+			using (Form form = new Form { ClientSize = new Size(700, 600) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage };
+				form.Controls.Add(scheduler);
+				form.Show();
+				ResourceCategory category = new ResourceCategory(new[] { r[0] });
+				scheduler.ResourceCategories.Add(category);
+				new ShowCategoryResourceSelectorCommand(scheduler).ForceExecute(new ResourceCategoryCommandUIState { ResourceCategoryId = ((IResourceCategory)category).Id });
+				PopupContainerEdit edit = scheduler.Controls.OfType<PopupContainerEdit>().Single();
+				Assert.True(edit.IsPopupOpen);
+				CheckedListBoxControl list = Find<CheckedListBoxControl>(edit.Properties.PopupControl, c => true);
+				Assert.Equal(new[] { "R1", "R2", "R3" }, list.Items.Cast<CheckedListBoxItem>().Select(x => x.ToString()).ToArray());
+				Assert.Equal(new[] { CheckState.Checked, CheckState.Unchecked, CheckState.Unchecked }, list.Items.Cast<CheckedListBoxItem>().Select(x => x.CheckState).ToArray());
+				list.Items[0].CheckState = CheckState.Unchecked;
+				list.Items[2].CheckState = CheckState.Checked;
+				Find<SimpleButton>(edit.Properties.PopupControl, b => b.Text == "OK").PerformClick();
+				Assert.Equal(new[] { r[2] }, category.Resources);
+				Assert.False(edit.IsPopupOpen);
 			}
 		}
 	}
