@@ -92,5 +92,33 @@ namespace Tests.PeldaTia {
 				Assert.Equal(20, tab.Bounds.Width);
 			}
 		}
+		static Rectangle[] LayOutTabs(SchedulerControl scheduler, GraphicsCache cache, int width) {
+			DayViewPainter painter = (DayViewPainter)scheduler.DayView.ViewInfo.Painter;
+			TabArea area = new TabArea(new BaseHeaderAppearance(), scheduler.DayView);
+			foreach (string caption in new[] { "Gauge bench and seal line", "Seal line", "Arm" })
+				area.HeaderTabs.Add(new SchedulerHeaderTab(new BaseHeaderAppearance(), new SchedulerResourceHeaderOptions(), scheduler.DayView) { Caption = caption });
+			area.Bounds = new Rectangle(5, 5, width, 40);
+			area.CalcLayout(cache, area.CalculateHeaderPreliminaryLayout(cache, painter.TabAreaPainter));
+			return area.HeaderTabs.Select(x => x.Bounds).ToArray();
+		}
+		// The tab area places its tabs side by side from its left edge, each as wide as its caption
+		// needs; where they do not all fit, the tabs wider than an equal share give up width and the
+		// narrow ones keep theirs.
+		[Fact]
+		public void TabAreaFitsItsTabsByShrinkingTheWideOnes() {
+			using (SchedulerControl scheduler = new Office2003Scheduler())
+			using (Bitmap bitmap = new Bitmap(10, 10))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (GraphicsCache cache = new GraphicsCache(graphics)) {
+				Rectangle[] wide = LayOutTabs(scheduler, cache, 600);
+				Assert.InRange(wide[0].Left, 5, 10);
+				Assert.True(wide[0].Width > wide[1].Width && wide[1].Width > wide[2].Width);
+				Assert.True(wide[1].Left >= wide[0].Right - 1 && wide[2].Left >= wide[1].Right - 1, "tabs stand side by side");
+				Rectangle[] narrow = LayOutTabs(scheduler, cache, 200);
+				Assert.True(narrow[2].Right <= 5 + 200);
+				Assert.True(narrow[0].Width < wide[0].Width);
+				Assert.Equal(wide[2].Width, narrow[2].Width);
+			}
+		}
 	}
 }
