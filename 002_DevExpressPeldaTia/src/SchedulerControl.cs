@@ -303,6 +303,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override SetSelectionCommand CreateSetSelectionCommand(InnerSchedulerControl control, TimeInterval interval, Resource resource) {
 			return new DevExpress.PeldaTia.Commands.DayViewSetSelectionWinCommand(control, interval, resource);
 		}
+		protected internal override DevExpress.PeldaTia.Commands.NavigateMoreButtonWinCommand CreateNavigateMoreButtonCommand(TimeInterval interval, Resource resource, DateTime viewStart) {
+			return new DevExpress.PeldaTia.Commands.NavigateMoreButtonDayViewWinCommand(Control, interval, resource, viewStart);
+		}
 		protected internal override BaseViewAppearance CreateAppearance() {
 			return new DayViewAppearance();
 		}

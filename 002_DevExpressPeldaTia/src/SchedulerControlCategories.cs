@@ -30,6 +30,10 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region SchedulerViewBase
 	public abstract partial class SchedulerViewBase {
+		/// <summary>The command a click on a more button runs: the view goes to the day of viewStart (the day view scrolls to its time).</summary>
+		protected internal virtual DevExpress.PeldaTia.Commands.NavigateMoreButtonWinCommand CreateNavigateMoreButtonCommand(TimeInterval interval, Resource resource, DateTime viewStart) {
+			return new DevExpress.PeldaTia.Commands.NavigateMoreButtonWinCommand(Control, interval, resource, viewStart);
+		}
 		/// <summary>The storage's visible resources, in order.</summary>
 		public ResourceBaseCollection GetFilteredResources() {
 			return FilteredResources;

@@ -47,6 +47,24 @@ namespace Tests.PeldaTia {
 				Assert.Same(review, Assert.Single(scheduler.SelectedAppointments));
 			}
 		}
+		// A click on the more button of a day column whose appointment lies below the rows in
+		// sight scrolls the day view to that appointment's time; moving over the button hot-tracks it.
+		[Fact]
+		public void MouseClickOnAMoreButtonScrollsTheDayViewToTheHiddenAppointment() {
+			DateTime day = new DateTime(2026, 3, 2);
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Appointments.Add(storage.CreateAppointment(AppointmentType.Normal, day.AddHours(20), day.AddHours(21), "Late"));
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 300), DataStorage = storage, Start = day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				MoreButton button = scheduler.DayView.ViewInfo.MoreButtons.Single(b => !b.IsUp);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.None, Center(button.Bounds));
+				Assert.True(button.HotTracked);
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, Center(button.Bounds));
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, Center(button.Bounds));
+				Assert.Equal(TimeSpan.FromHours(20), scheduler.DayView.TopRowTime);
+			}
+		}
 		// Moving the mouse over an appointment that has context buttons and clicking one of them
 		// raises the control's ContextButtonClick and selects nothing.
 		[Fact]

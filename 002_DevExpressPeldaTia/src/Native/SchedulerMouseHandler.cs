@@ -92,18 +92,24 @@ namespace DevExpress.PeldaTia.Native {
 	/// <summary>
 	/// Nothing is being dragged: a left press on an appointment selects it alone; on a cell it
 	/// selects the cell and, while the button is held, the cells the mouse is dragged over (in
-	/// the pressed cell's resource).
+	/// the pressed cell's resource); a left click (press and release) on a more button brings the
+	/// view to the appointments it stands for.
 	/// </summary>
 	public class SchedulerDefaultMouseHandlerState : SchedulerMouseHandlerState {
 		SelectableIntervalViewInfo pressedCell;
+		MoreButton pressedMoreButton;
 		public SchedulerDefaultMouseHandlerState(SchedulerMouseHandler mouseHandler) : base(mouseHandler) {
 		}
 		WinFormsSchedulerMouseHandler WinMouseHandler { get { return (WinFormsSchedulerMouseHandler)MouseHandler; } }
 		public override void OnMouseDown(PortableMouseEventArgs e) {
 			pressedCell = null;
+			pressedMoreButton = null;
 			if (e.Button != MouseButtons.Left)
 				return;
 			SchedulerHitInfo hitInfo = MouseHandler.CurrentHitInfo;
+			pressedMoreButton = hitInfo.FindHitInfo(SchedulerHitTest.MoreButton).ViewInfo as MoreButton;
+			if (pressedMoreButton != null)
+				return;
 			IAppointmentView appointmentView = hitInfo.FindHitInfo(SchedulerHitTest.AppointmentContent).ViewInfo as IAppointmentView;
 			SchedulerControl control = WinMouseHandler.WinControl;
 			if (appointmentView != null) {
@@ -129,6 +135,12 @@ namespace DevExpress.PeldaTia.Native {
 		}
 		public override void OnMouseUp(PortableMouseEventArgs e) {
 			pressedCell = null;
+			MoreButton moreButton = pressedMoreButton;
+			pressedMoreButton = null;
+			if (moreButton == null || e.Button != MouseButtons.Left || MouseHandler.CurrentHitInfo.FindHitInfo(SchedulerHitTest.MoreButton).ViewInfo != moreButton)
+				return;
+			SchedulerControl control = WinMouseHandler.WinControl;
+			control.ActiveView.CreateNavigateMoreButtonCommand(moreButton.Interval, moreButton.Resource, moreButton.Interval.Start).Execute();
 		}
 		void SelectCells(TimeInterval interval) {
 			SchedulerControl control = WinMouseHandler.WinControl;
@@ -158,7 +170,25 @@ namespace DevExpress.PeldaTia.Native {
 		public override void OnMouseMove(PortableMouseEventArgs e) {
 			base.OnMouseMove(e);
 			WinControl.ActiveView.ViewInfo.ContextItemHoverInfo = CurrentHitInfo;
+			UpdateHotTrackedItem(CurrentHitInfo.ViewInfo);
 			contextButtonsMouseHandler.OnMouseMove(e);
+		}
+		SelectableIntervalViewInfo hotTrackedItem;
+		/// <summary>The item under the mouse that shows hot-tracked (a more button) is repainted so, and the one before it repainted as it was.</summary>
+		void UpdateHotTrackedItem(SelectableIntervalViewInfo item) {
+			if (item != null && !item.AllowHotTrack)
+				item = null;
+			if (item == hotTrackedItem)
+				return;
+			if (hotTrackedItem != null) {
+				hotTrackedItem.HotTrackedInternal = false;
+				WinControl.Invalidate(hotTrackedItem.Bounds);
+			}
+			hotTrackedItem = item;
+			if (item != null) {
+				item.HotTrackedInternal = true;
+				WinControl.Invalidate(item.Bounds);
+			}
 		}
 		public override void OnMouseDown(PortableMouseEventArgs e) {
 			CurrentHitInfo = CalculateHitInfo(e.Location);
@@ -175,6 +205,7 @@ namespace DevExpress.PeldaTia.Native {
 		/// <summary>The mouse left the control: nothing is under it any more.</summary>
 		public virtual void OnMouseLeave() {
 			CurrentHitInfo = SchedulerHitInfo.None;
+			UpdateHotTrackedItem(null);
 			WinControl.ActiveView.ViewInfo.ContextItemHoverInfo = null;
 			contextButtonsMouseHandler.OnMouseMove(new PortableMouseEventArgs(PortableMouseButtons.None, 0, -1, -1, 0));
 		}
