@@ -44,6 +44,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>Whether a date-time scroll bar shows beside the time cells; the rows move through TopRowTime, with no bar of the view's own.</summary>
 		public bool DateTimeScrollBarVisible { get { return false; } }
 		public int RowHeight { get { return Font.Height + 6; } }
+		/// <summary>The height no row of time cells is made lower than: all rows are RowHeight high.</summary>
+		internal int MinRowHeight { get { return RowHeight; } }
+		/// <summary>The day view's painter in the control's paint style.</summary>
+		public new DayViewPainter Painter { get { return (DayViewPainter)base.Painter; } }
 		/// <summary>The height of the header rows, as the headers' layout measured their captions.</summary>
 		public int ActualHeaderHeight { get; private set; }
 		/// <summary>Appointments of a day or longer, drawn across the all-day area.</summary>

@@ -25,6 +25,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
 			return new HorizontalAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
 		}
+		/// <summary>The HTML element of the view's template for boxes laid down a column of time cells, or null with no template.</summary>
+		protected internal virtual DevExpress.Utils.Html.DxHtmlRootElement GetVerticalAppointmentHtmlElement(Appointment appointment) {
+			return null;
+		}
 		/// <summary>Sets PreliminaryLayoutResult.Calculated back, so that the next layout makes its preliminary pass again.</summary>
 		protected internal virtual void InvalidatePreliminaryLayout() {
 			if (PreliminaryLayoutResult != null)
