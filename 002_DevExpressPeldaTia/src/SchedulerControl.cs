@@ -34,6 +34,7 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerStateService), new DevExpress.PeldaTia.Services.Implementation.WinSchedulerStateService(this));
 			innerControl.AddService(typeof(DevExpress.Services.IMouseHandlerService), new DevExpress.PeldaTia.Services.Internal.MouseHandlerServiceEx(MouseHandler));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService), new DevExpress.PeldaTia.Services.Internal.WinFormsAppointmentRestrictionService(this));
 			DayView = new DayView(this);
 			WorkWeekView = new WorkWeekView(this);
 			FullWeekView = new FullWeekView(this);

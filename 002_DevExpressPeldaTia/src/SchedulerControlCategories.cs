@@ -34,6 +34,8 @@ namespace DevExpress.PeldaTia {
 		protected internal virtual DevExpress.PeldaTia.Commands.NavigateMoreButtonWinCommand CreateNavigateMoreButtonCommand(TimeInterval interval, Resource resource, DateTime viewStart) {
 			return new DevExpress.PeldaTia.Commands.NavigateMoreButtonWinCommand(Control, interval, resource, viewStart);
 		}
+		/// <summary>Whether appointments can be edited in place in the view.</summary>
+		internal virtual bool IsSupportInplaceEditor { get { return true; } }
 		/// <summary>The storage's visible resources, in order.</summary>
 		public ResourceBaseCollection GetFilteredResources() {
 			return FilteredResources;

@@ -115,6 +115,23 @@ namespace Tests.PeldaTia {
 				Assert.IsType<SchedulerDefaultMouseHandlerState>(scheduler.MouseHandler.State);
 			}
 		}
+		// The control's restrictions take its time regions into account: an appointment in a
+		// region that is not editable cannot be split; an editable region lets it be.
+		[Fact]
+		public void SplitCommandIsDisabledForAnAppointmentInAReadOnlyTimeRegion() {
+			DateTime day = new DateTime(2026, 3, 2);
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment review = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(9), day.AddHours(12), "Review");
+			storage.Appointments.Add(review);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = day }) {
+				TimeRegion region = new TimeRegion { Start = day.AddHours(8), End = day.AddHours(10), Editable = false };
+				scheduler.TimeRegions.Add(region);
+				scheduler.AppointmentSelectionController.SelectSingleAppointment(review);
+				Assert.False(new SplitAppointmentOperationCommand(scheduler).CanExecute());
+				region.Editable = true;
+				Assert.True(new SplitAppointmentOperationCommand(scheduler).CanExecute());
+			}
+		}
 		// The factory's collapse command collapses the selected resource of a tree and has the
 		// control laid out again, the expand command expands it; neither is enabled for a
 		// resource without children, nor for one already in the state it gives.

@@ -1,6 +1,7 @@
 using DevExpress.Utils.Commands;
 using DevExpress.PeldaTia.Localization;
 using DevExpress.PeldaTia.Operations;
+using DevExpress.PeldaTia.Services.Internal;
 namespace DevExpress.PeldaTia.Commands {
 	/// <summary>
 	/// Starts splitting the one selected appointment: the next left click on it, in a time cell,
@@ -15,11 +16,12 @@ namespace DevExpress.PeldaTia.Commands {
 		protected internal override IOperation CreateOperation() {
 			return new SplitAppointmentOperation(SchedulerControl, SchedulerControl.SelectedAppointments[0]);
 		}
-		/// <summary>Enabled while exactly one appointment, not an all-day one, is selected.</summary>
+		/// <summary>Enabled while exactly one appointment, not an all-day one, is selected and the control's restrictions let it be edited.</summary>
 		protected override void UpdateUIStateCore(ICommandUIState state) {
 			AppointmentBaseCollection selected = SchedulerControl.SelectedAppointments;
+			AppointmentRestrictionService restrictions = InnerControl.GetService<AppointmentRestrictionService>();
 			state.Visible = true;
-			state.Enabled = selected.Count == 1 && !selected[0].AllDay;
+			state.Enabled = selected.Count == 1 && !selected[0].AllDay && (restrictions == null || restrictions.CanEditAppointment(selected[0]));
 		}
 	}
 }
