@@ -73,5 +73,9 @@ namespace DevExpress.PeldaTia {
 		protected internal virtual bool CanShowResourceTab() {
 			return ActualGroupType == SchedulerGroupType.Resource && Control.OptionsView.ResourceCategories.ResourceDisplayStyle == ResourceDisplayStyle.Tabs;
 		}
+		/// <summary>Whether the view lays its resources out by category: it shows resource categories.</summary>
+		protected internal virtual bool CanGroupByCategory() {
+			return FilteredResourceCategories.Count > 0;
+		}
 	}
 }

@@ -69,6 +69,8 @@ namespace DevExpress.PeldaTia {
 				return new TimeInterval(this.Min(x => x.Start), this.Max(x => x.End));
 			}
 		}
+		public DateTime Start { get { return Interval.Start; } }
+		public DateTime End { get { return Interval.End; } }
 	}
 	public class SchedulerUnhandledExceptionEventArgs : EventArgs {
 		public SchedulerUnhandledExceptionEventArgs(Exception exception) {

@@ -26,6 +26,9 @@ namespace DevExpress.PeldaTia {
 		[Browsable(false)]
 		public TimeScaleCollection ActualScales { get { return InnerView.ActualScales; } }
 		public TimeOfDayInterval WorkTime { get { return InnerView.WorkTime; } set { InnerView.WorkTime = value; } }
+		protected internal override ViewFactoryHelper CreateFactoryHelper() {
+			return new TimelineViewFactoryHelper();
+		}
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerTimelineView(this, new TimelineViewProperties());
 		}

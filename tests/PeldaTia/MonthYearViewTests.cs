@@ -80,5 +80,32 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Day.ToString("MMM d", scheduler.Culture), first.Header.Caption);
 			});
 		}
+		// Grouped by resource, the timeline takes its headers and rows from its strategy's
+		// calculators: a header beside each resource's row, the time scale headers above them, and
+		// an appointment of the second resource laid in that resource's row only.
+		[Fact]
+		public void TimelineGroupedByResourceLaysARowBesideEachResourceHeader() {
+			Host(SchedulerViewType.Timeline, scheduler => {
+				scheduler.DataStorage.Resources.Add(1, "Gauge bench");
+				scheduler.DataStorage.Resources.Add(2, "Seal line");
+				Appointment appointment = scheduler.DataStorage.CreateAppointment(AppointmentType.Normal, Day.AddHours(1), Day.AddHours(30), "Seal test");
+				appointment.ResourceId = 2;
+				scheduler.DataStorage.Appointments.Add(appointment);
+				scheduler.GroupType = SchedulerGroupType.Resource;
+				scheduler.RefreshLayout();
+				TimelineViewInfo viewInfo = scheduler.TimelineView.ViewInfo;
+				Assert.Equal(new[] { "Gauge bench", "Seal line" }, viewInfo.ResourceHeaders.Select(h => h.Caption));
+				int scaleBottom = viewInfo.DateHeaders.Max(h => h.Bounds.Bottom);
+				for (int r = 0; r < 2; r++) {
+					SchedulerHeader header = Assert.IsType<VerticalResourceHeader>(viewInfo.ResourceHeaders[r]);
+					SchedulerViewCellContainer row = viewInfo.CellContainers[r];
+					Assert.Same(header.Resource, row.Resource);
+					Assert.Equal(new[] { header.Bounds.Right, header.Bounds.Top, header.Bounds.Bottom }, new[] { row.Bounds.Left, row.Bounds.Top, row.Bounds.Bottom });
+					Assert.True(header.Bounds.Top >= scaleBottom);
+				}
+				Assert.Empty(viewInfo.CellContainers[0].AppointmentViewInfos);
+				Assert.Same(appointment, Assert.Single(viewInfo.CellContainers[1].AppointmentViewInfos).Appointment);
+			});
+		}
 	}
 }

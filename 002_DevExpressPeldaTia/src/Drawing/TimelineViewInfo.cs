@@ -47,44 +47,27 @@ namespace DevExpress.PeldaTia.Drawing {
 			VisibleIntervals = View.InnerView.GetVisibleIntervals();
 			int count = VisibleIntervals.Count;
 			int[] lefts = Enumerable.Range(0, count + 1).Select(i => cellsLeft + (int)((long)cellsWidth * i / count)).ToArray();
-			int top = bounds.Top;
 			TimeInterval visible = VisibleIntervals.Interval;
-			foreach (TimeScale scale in View.ActualScales) {
-				for (DateTime start = scale.Floor(visible.Start); start < visible.End; start = scale.GetNextDate(start)) {
-					DateTime end = scale.GetNextDate(start);
-					int left = TimeToX(lefts, start), right = TimeToX(lefts, end);
-					if (right <= left || !scale.IsDateVisible(start))
-						continue;
-					SchedulerHeader header = new TimeScaleHeader(scale, new TimeInterval(start, end), resources[0]);
-					header.Bounds = new Rectangle(left, top, right - left, HeaderHeight);
-					DateHeaders.Add(header);
-				}
-				top += HeaderHeight;
-			}
+			// The headers and rows come from the calculators the timeline's strategy names for the
+			// grouping: time scale headers over a row per resource header, or over one row.
+			ViewGroupTypeStrategy strategy = View.FactoryHelper.CreateGroupTypeStrategy(groupByResource ? SchedulerGroupType.Resource : SchedulerGroupType.None);
+			layoutResources = resources;
+			TimelineViewGroupHeadersLayoutCalculator headersCalculator = (TimelineViewGroupHeadersLayoutCalculator)strategy.CreateHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			int top = headersCalculator.CalculateScaleHeadersLayout(lefts, bounds.Top, HeaderHeight);
 			if (groupByResource && View.ResourceHeight > 0)
 				resources = GetResourcesInSight(bounds.Bottom - top);
 			layoutResources = resources;
 			int height = groupByResource && View.ResourceHeight > 0 ? resources.Count * GetRowPitch() : Math.Max(resources.Count, bounds.Bottom - top);
-			if (groupByResource) {
-				for (int r = 0; r < resources.Count; r++) {
-					int rowTop = top + (int)((long)height * r / resources.Count);
-					int rowBottom = top + (int)((long)height * (r + 1) / resources.Count);
-					SchedulerHeader header = new ResourceHeader(visible, resources[r]);
-					header.Bounds = Rectangle.FromLTRB(bounds.Left, rowTop, cellsLeft, rowBottom);
-					header.AnchorBounds = header.Bounds;
-					ResourceHeaders.Add(header);
-				}
-			}
-			// The rows come from the cells calculator the timeline's strategy names for the grouping:
-			// one per resource header, or one over the whole cells area.
-			TimelineViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
-				? (TimelineViewGroupCellsLayoutCalculator)new TimelineViewGroupByDateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: new TimelineViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+			headersCalculator.CalculatePreliminaryLayout();
+			headersCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, cellsLeft, top + height));
+			SchedulerViewCellsLayoutCalculator cellsCalculator = strategy.CreateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			cellsCalculator.CalculatePreliminaryLayout();
 			cellsCalculator.CalcLayout(Rectangle.FromLTRB(cellsLeft, top, lefts[count], top + height));
+			VisuallyContinuousCellsInfosCalculator cellsInfosCalculator = strategy.CreateVisuallyContinuousCellsInfosCalculator(this, false);
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(visible);
 			foreach (SchedulerViewCellContainer row in CellContainers)
-				CellRunAppointmentLayout.Layout(this, row, appointments, baseScale, RowHeight);
+				foreach (VisuallyContinuousCellsInfo cellsInfo in cellsInfosCalculator.CreateContainerVisuallyContinuousCellsInfos(this, row))
+					CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, baseScale, RowHeight);
 		}
 		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
 			return new TimelineViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
@@ -92,6 +75,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The resources given a row each: those the view shows (the empty resource when it is not grouped by resource).</summary>
 		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(layoutResources ?? View.GetVisibleResources()); } }
 		List<Resource> layoutResources;
+		/// <summary>Whether borders are worked out the skins' enhanced way; the view's painter says.</summary>
+		public bool EnhancedBorderCalculation { get { return Painter != null && Painter.EnhancedBorderCalculation; } }
 		#region ISupportTimeline
 		public WorkDaysCollection WorkDays { get { return View.Control.WorkDays; } }
 		public BaseViewAppearance TimelinePaintAppearance { get { return View.Appearance; } }
@@ -101,7 +86,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>Whether rows grow to their appointments and are scrolled pixel by pixel.</summary>
 		internal bool IsPerPixelAutoHeightScroll { get { return PerPixelScrollInfo != null; } }
 		/// <summary>The x of a time: within the cell holding it in proportion; a time no cell holds goes to the left of the next cell.</summary>
-		int TimeToX(int[] lefts, DateTime time) {
+		internal int TimeToX(int[] lefts, DateTime time) {
 			for (int i = 0; i < VisibleIntervals.Count; i++) {
 				TimeInterval cell = VisibleIntervals[i];
 				if (time < cell.Start)

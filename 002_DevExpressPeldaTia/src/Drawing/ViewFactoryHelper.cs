@@ -11,7 +11,10 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// resource) and the strategy that places its appointments.
 	/// </summary>
 	public abstract class ViewFactoryHelper {
-		public abstract AppointmentsBaseLayoutStrategy CreateAppointmentsLayoutStrategy(SchedulerViewBase view);
+		/// <summary>The strategy that places the view's appointments; none where the view info places them itself.</summary>
+		public virtual AppointmentsBaseLayoutStrategy CreateAppointmentsLayoutStrategy(SchedulerViewBase view) {
+			return null;
+		}
 		public abstract ViewGroupTypeStrategy CreateGroupByDateStrategy();
 		public abstract ViewGroupTypeStrategy CreateGroupByNoneStrategy();
 		public abstract ViewGroupTypeStrategy CreateGroupByResourceStrategy();
@@ -24,6 +27,10 @@ namespace DevExpress.PeldaTia.Drawing {
 				default:
 					return CreateGroupByNoneStrategy();
 			}
+		}
+		/// <summary>The runs of cells appointments are laid across, as the strategy of the view's grouping finds them.</summary>
+		public VisuallyContinuousCellsInfosCalculator CreateVisuallyContinuousCellsInfosCalculator(SchedulerViewInfoBase viewInfo, bool alternate) {
+			return CreateGroupTypeStrategy(viewInfo.View.ActualGroupType).CreateVisuallyContinuousCellsInfosCalculator(viewInfo, alternate);
 		}
 	}
 	#endregion

@@ -54,6 +54,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The resource categories shown, when resources are grouped by category; none here.</summary>
 		public List<ResourceCategory> VisibleResourceCategories { get { return visibleResourceCategories; } }
 		internal virtual bool HasVerticalSeparator { get { return true; } }
+		/// <summary>The appearance of the resource headers that stand beside their cells: the view's.</summary>
+		protected internal virtual BaseHeaderAppearance GetVerticalResourceHeaderAppearance() {
+			return View.Appearance;
+		}
 		protected internal virtual ViewInfoBasePreliminaryLayoutResult CreatePreliminaryLayoutResult() {
 			return new ViewInfoBasePreliminaryLayoutResult();
 		}
