@@ -64,6 +64,13 @@ namespace DevExpress.PeldaTia.Drawing {
 	public abstract partial class SchedulerViewInfoBase {
 		/// <summary>What the mouse is over in the view (set by the mouse handler), for the context buttons of appointments; null when it is outside.</summary>
 		public SchedulerHitInfo ContextItemHoverInfo { get; set; }
+		/// <summary>A new collection of the view's appointment boxes.</summary>
+		public AppointmentViewInfoCollection CopyAllAppointmentViewInfos() {
+			AppointmentViewInfoCollection result = new AppointmentViewInfoCollection();
+			foreach (AppointmentViewInfo viewInfo in AppointmentViewInfos)
+				result.Add(viewInfo);
+			return result;
+		}
 		/// <summary>The hot zones in which the auto-scroller scrolls the view during a drag; none here.</summary>
 		protected internal virtual AutoScrollerHotZoneCollection PopulateHotZones() {
 			return new AutoScrollerHotZoneCollection();

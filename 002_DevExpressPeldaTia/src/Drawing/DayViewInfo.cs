@@ -309,6 +309,12 @@ namespace DevExpress.PeldaTia.Drawing {
 			int bottom = last.Bottom - (int)Math.Round(last.Height * info.EndRelativeOffset);
 			return Rectangle.FromLTRB(left, top, right, Math.Max(bottom, top + RowHeight / 2));
 		}
+		/// <summary>Where an in-place editor goes over the box: all of it for a new appointment, else inside its borders and status strip.</summary>
+		public Rectangle GetInplaceEditorBounds(AppointmentViewInfo appointmentViewInfo, bool isNewAppointment) {
+			if (isNewAppointment || appointmentViewInfo.InnerBounds.IsEmpty)
+				return appointmentViewInfo.Bounds;
+			return appointmentViewInfo.InnerBounds;
+		}
 		MoreButton CreateMoreButton(AppointmentViewInfo nearest, DayViewColumn column, bool up, Rectangle bounds) {
 			MoreButton button = new MoreButton(View.Appearance.MoreButton, View.Appearance.MoreButtonHovered);
 			button.Interval = nearest.Interval;
