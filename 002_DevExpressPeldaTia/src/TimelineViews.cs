@@ -26,6 +26,18 @@ namespace DevExpress.PeldaTia {
 		[Browsable(false)]
 		public TimeScaleCollection ActualScales { get { return InnerView.ActualScales; } }
 		public TimeOfDayInterval WorkTime { get { return InnerView.WorkTime; } set { InnerView.WorkTime = value; } }
+		SelectionBarOptions selectionBar;
+		/// <summary>The selection bar under the time scale headers.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public SelectionBarOptions SelectionBar {
+			get {
+				if (selectionBar == null) {
+					selectionBar = new SelectionBarOptions();
+					selectionBar.Changed += (sender, e) => Control.InnerControl.RaiseChanged();
+				}
+				return selectionBar;
+			}
+		}
 		protected internal override ViewFactoryHelper CreateFactoryHelper() {
 			return new TimelineViewFactoryHelper();
 		}

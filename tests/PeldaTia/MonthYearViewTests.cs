@@ -107,5 +107,28 @@ namespace Tests.PeldaTia {
 				Assert.Same(appointment, Assert.Single(viewInfo.CellContainers[1].AppointmentViewInfos).Appointment);
 			});
 		}
+		// The timeline's selection bar lies under the time scale headers, a cell under each header
+		// of the cells' scale; the cells the selection overlaps are shown selected, and hiding the
+		// bar gives its height back to the rows.
+		[Fact]
+		public void TimelineSelectionBarShowsTheSelectedCells() {
+			Host(SchedulerViewType.Timeline, scheduler => {
+				foreach (TimeScale scale in scheduler.TimelineView.Scales)
+					scale.Enabled = scale is TimeScaleHour;
+				scheduler.RefreshLayout();
+				TimelineViewInfo viewInfo = scheduler.TimelineView.ViewInfo;
+				SchedulerViewCellContainer row = Assert.Single(viewInfo.CellContainers);
+				Assert.Equal(viewInfo.DateHeaders.Select(h => h.Bounds.Left), viewInfo.SelectionBar.Cells.Select(c => c.Bounds.Left));
+				Assert.True(viewInfo.SelectionBar.Bounds.Top >= viewInfo.DateHeaders[0].Bounds.Bottom && row.Bounds.Top >= viewInfo.SelectionBar.Bounds.Bottom);
+				new SetSelectionCommand(scheduler, new TimeInterval(Day.AddHours(9.5), Day.AddHours(11)), scheduler.Selection.Resource).Execute();
+				scheduler.Refresh();
+				Assert.Equal(new[] { 9, 10 }, viewInfo.SelectionBar.Cells.Where(c => c.Selected).Select(c => c.Interval.Start.Hour));
+				int rowTop = row.Bounds.Top;
+				scheduler.TimelineView.SelectionBar.Visible = false;
+				scheduler.RefreshLayout();
+				Assert.Null(scheduler.TimelineView.ViewInfo.SelectionBar);
+				Assert.True(scheduler.TimelineView.ViewInfo.CellContainers[0].Bounds.Top < rowTop);
+			});
+		}
 	}
 }

@@ -23,6 +23,12 @@ namespace DevExpress.PeldaTia.Drawing {
 				cell.Interval = header.Interval;
 				cell.Resource = header.Resource;
 				cell.Bounds = Rectangle.FromLTRB(header.Bounds.Left, bounds.Top, header.Bounds.Right, bounds.Bottom);
+				cell.ColorSchema = bar.ColorSchema;
+				cell.Appearance.BackColor = bar.ColorSchema.Cell;
+				cell.Appearance.BorderColor = bar.ColorSchema.CellBorderDark;
+				cell.SelectionAppearance.BackColor = SystemColors.Highlight;
+				cell.SelectionAppearance.BorderColor = bar.ColorSchema.CellBorderDark;
+				cell.HasLeftBorder = true;
 				bar.Cells.Add(cell);
 			}
 			SelectionBar = bar;

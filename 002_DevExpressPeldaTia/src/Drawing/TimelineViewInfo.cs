@@ -54,6 +54,18 @@ namespace DevExpress.PeldaTia.Drawing {
 			layoutResources = resources;
 			TimelineViewGroupHeadersLayoutCalculator headersCalculator = (TimelineViewGroupHeadersLayoutCalculator)strategy.CreateHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			int top = headersCalculator.CalculateScaleHeadersLayout(lefts, bounds.Top, HeaderHeight);
+			SelectionBar = null;
+			if (View.SelectionBar.Visible) {
+				SchedulerHeaderCollection anchorHeaders = new SchedulerHeaderCollection();
+				anchorHeaders.AddRange(DateHeaders.Where(h => ((TimeScaleHeader)h).Scale == baseScale));
+				SelectionBarLayoutCalculator selectionBarCalculator = ((TimelineViewGroupTypeStrategy)strategy).CreateSelectionBarLayoutCalculator(MeasureCache, this, cellsLayoutPainter, anchorHeaders);
+				selectionBarCalculator.CalcLayout(Rectangle.FromLTRB(cellsLeft, top, lefts[count], top + HeaderHeight));
+				SelectionBar = selectionBarCalculator.SelectionBar;
+				foreach (SelectionBarCell cell in SelectionBar.Cells)
+					cell.CalcBorderBounds(selectionBarPainter);
+				UpdateSelectionBarSelection(View.Control.Selection);
+				top += HeaderHeight;
+			}
 			if (groupByResource && View.ResourceHeight > 0)
 				resources = GetResourcesInSight(bounds.Bottom - top);
 			layoutResources = resources;
@@ -75,6 +87,23 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The resources given a row each: those the view shows (the empty resource when it is not grouped by resource).</summary>
 		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(layoutResources ?? View.GetVisibleResources()); } }
 		List<Resource> layoutResources;
+		/// <summary>The selection bar under the time scale headers, while the view shows it; null otherwise.</summary>
+		public SelectionBar SelectionBar { get; private set; }
+		readonly SelectionBarPainter selectionBarPainter = new SelectionBarPainter(false);
+		/// <summary>The bar's cells that the selection overlaps are selected.</summary>
+		internal void UpdateSelectionBarSelection(SchedulerViewSelection selection) {
+			if (SelectionBar == null || selection.Interval == null)
+				return;
+			foreach (SchedulerViewCellBase cell in SelectionBar.Cells)
+				cell.UpdateSelection(selection);
+		}
+		public override void Paint(GraphicsCache cache) {
+			base.Paint(cache);
+			if (SelectionBar == null)
+				return;
+			UpdateSelectionBarSelection(View.Control.Selection);
+			selectionBarPainter.Draw(cache, SelectionBar, View.Control);
+		}
 		/// <summary>Whether borders are worked out the skins' enhanced way; the view's painter says.</summary>
 		public bool EnhancedBorderCalculation { get { return Painter != null && Painter.EnhancedBorderCalculation; } }
 		#region ISupportTimeline
