@@ -14,7 +14,6 @@ using DevExpress.PeldaTia.Localization;
 using DevExpress.Utils.Svg;
 using DevExpress.LookAndFeel;
 using DevExpress.DalratraEditors.Drawing;
-using DevExpress.DalratraEditors.Skins;
 using DevExpress.Skins;
 using DevExpress.Utils.DPI;
 #endregion

@@ -21,7 +21,7 @@ namespace DevExpress.PeldaTia {
 			// construction is not picked up by this instance.
 			this.StatusBandWidth = SkinPainterHelper.GetSkinRoundScaledIntegerProperty(LookAndFeel, SchedulerSkins.OptAppointmentVerticalStatusLineWidth, scaleDpi);
 			this.StatusPadding = SkinPainterHelper.GetSkinRoundScaledPaddingsProperty(LookAndFeel, SchedulerSkins.OptStatusPadding, SkinPaddingEdges.Empty, scaleDpi);
-			this.ContentPadding = SkinPainterHelper.GetSkinPaddings(LookAndFeel, SchedulerSkins.SkinAppointmentContent, scaleDpi);
+			this.ContentPadding = SkinPainterHelper.GetSkinPaddings(LookAndFeel, SchedulerSkins.SkinAppointmentContent, scaleDpi) ?? SkinPaddingEdges.Empty;
 			this.AlternateForeColorThreshold = SkinPainterHelper.GetSkinIntegerProperty(LookAndFeel, SchedulerSkins.AppointmentAlternateForeColorThreshold, 0);
 			this.AlternateForeColor = SchedulerSkinManager.GetOrLoadSkinValue(LookAndFeel, SchedulerSkins.AppointmentAlternateForeColor, skin => skin.Properties.GetColor(SchedulerSkins.AppointmentAlternateForeColor, Color.Empty));
 		}

@@ -79,9 +79,6 @@ namespace DevExpress.PeldaTia {
 			if (CustomAppointmentLayout != null)
 				CustomAppointmentLayout(this, e);
 		}
-		/// <summary>Closes the appointment flyouts the control shows; it keeps none open by itself.</summary>
-		public void CloseAllFlyouts(bool animate) {
-		}
 		internal void RaiseClick(EventArgs e) {
 			OnClick(e);
 		}

@@ -28,6 +28,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public TimeZoneHelper TimeZoneHelper { get; private set; }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.AppointmentContent; } }
 		public string DisplayText { get { return Appointment.Subject ?? string.Empty; } }
+		/// <summary>The item that shows DisplayText inside the box, once laid out; null before.</summary>
+		public ViewInfoTextItem DisplayTextItem { get; set; }
 		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
 		/// <summary>Whether the shown interval spans more than a day (such appointments go to the all-day area).</summary>
 		/// <summary>The appointment's own interval, in client time.</summary>

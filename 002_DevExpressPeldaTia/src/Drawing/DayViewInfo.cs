@@ -358,6 +358,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			subject.Appearance.TextOptions.Trimming = Trimming.EllipsisCharacter;
 			subject.ApplyLayout(subject.CalculateLayout(cache, contentBounds));
 			viewInfo.Items.Add(subject);
+			viewInfo.DisplayTextItem = subject;
 		}
 		AppointmentViewInfoStatusItem CreateStatusItem(AppointmentViewInfo viewInfo, TimeInterval shownInterval) {
 			Rectangle inner = viewInfo.InnerBounds;

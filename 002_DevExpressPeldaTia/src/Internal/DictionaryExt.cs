@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 namespace DevExpress.PeldaTia.Internal {
-	/// <summary>Dictionary look-ups that return a default instead of throwing, and add on demand.</summary>
+	/// <summary>Dictionary look-ups that return a default instead of throwing (also for no dictionary or no key), and add on demand.</summary>
 	public static class DictionaryExt {
 		public static TValue Get<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : class {
 			TValue result;
+			if (dictionary == null || key == null)
+				return null;
 			return dictionary.TryGetValue(key, out result) ? result : null;
 		}
 		public static TValue Get<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) {

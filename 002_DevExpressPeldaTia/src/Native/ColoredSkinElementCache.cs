@@ -148,6 +148,9 @@ namespace DevExpress.PeldaTia.Native
         }
         protected DevExpress.Skins.SkinElement PaintSkinElementCore(DevExpress.Skins.SkinElement coloredElement, System.Drawing.Color color)
         {
+            // A skin without the element leaves it missing, as the skin colourers do.
+            if (coloredElement == null)
+                return null;
             System.Drawing.Color baseColor = coloredElement.Properties.GetColor(DevExpress.Skins.SchedulerSkins.PropBaseColor);
             // An empty colour means the skin's own base colour, so the element keeps its base
             // colour instead of being tinted with an empty one.

@@ -33,6 +33,8 @@ namespace DevExpress.Utils.Drawing {
 		Bitmap bitmap;
 		Graphics graphics;
 		public GraphicsCache Cache { get; private set; }
+		/// <summary>The graphics measured on while one is added; null otherwise.</summary>
+		public Graphics Graphics { get { return Cache != null ? Cache.Graphics : null; } }
 		public void AddGraphics(Graphics g, DevExpress.Utils.DPI.ScaleHelper scaleDPI) {
 			if (g == null) {
 				bitmap = new Bitmap(1, 1);

@@ -80,7 +80,7 @@ namespace DevExpress.Utils.Drawing.Helpers {
 		public static extern bool BitBlt(IntPtr hdc, int x, int y, int width, int height, IntPtr hdcSrc, int xSrc, int ySrc, int rop);
 	}
 	/// <summary>Merges appearances: the first option set of each source, then the defaults.</summary>
-	public static class AppearanceHelper {
+	public static partial class AppearanceHelper {
 		public static void Combine(AppearanceObject target, AppearanceObject source, AppearanceObject defaults) {
 			Combine(target, new[] { source }, defaults);
 		}

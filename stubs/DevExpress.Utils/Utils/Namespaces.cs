@@ -19,7 +19,12 @@ namespace DevExpress.LookAndFeel {
 		public object OwnerControl { get; set; }
 		/// <summary>The look and feel whose settings apply: the parent's when there is one, else this.</summary>
 		public UserLookAndFeel ActiveLookAndFeel { get { return ParentLookAndFeel != null ? ParentLookAndFeel.ActiveLookAndFeel : this; } }
+		/// <summary>The skin in use, and the style: a skin where one is named, else flat.</summary>
+		public string ActiveSkinName { get { return ActiveLookAndFeel.SkinName; } }
+		public ActiveLookAndFeelStyle ActiveStyle { get { return String.IsNullOrEmpty(ActiveSkinName) ? ActiveLookAndFeelStyle.Flat : ActiveLookAndFeelStyle.Skin; } }
+		public void SetSkinStyle(string skinName) { SkinName = skinName; }
 	}
+	public enum ActiveLookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
 }
 namespace DevExpress.Utils.Controls {
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]

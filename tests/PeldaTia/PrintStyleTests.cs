@@ -1,0 +1,70 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.Utils;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	// The appointment flyout, the status band drawer and the header caption services.
+	public class PrintStyleTests {
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		static T Find<T>(Control parent) where T : Control {
+			foreach (Control child in parent.Controls) {
+				T found = child as T ?? Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+		// Resting on an appointment shows its flyout beside it: subject, dates and (as the customize
+		// handler asks) its location, drawn under a band the band drawer lays out; the flyout's height
+		// follows its rows. A showing handler that cancels keeps it closed.
+		[Fact]
+		public void FlyoutShowsTheAppointmentBesideItUnlessTheShowingHandlerCancels() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(9), Day.AddHours(11), "Seal scan");
+			appointment.Location = "Bay 3";
+			storage.Appointments.Add(appointment);
+			using (Form form = new Form { Size = new Size(700, 600), StartPosition = FormStartPosition.Manual, Location = new Point(0, 0) })
+			using (SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day }) {
+				form.Controls.Add(scheduler);
+				form.Show();
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				AppointmentViewInfo box = ((DayViewInfo)scheduler.DayView.ViewInfo).CellContainers[0].AppointmentViewInfos.Single();
+				bool cancel = true;
+				scheduler.AppointmentFlyoutShowing += (sender, e) => e.Cancel = cancel;
+				scheduler.CustomizeAppointmentFlyout += (sender, e) => e.ShowLocation = true;
+				FlyoutController controller = new FlyoutController(scheduler);
+				controller.ShowFlyout(box);
+				Assert.Empty(form.OwnedForms);
+				cancel = false;
+				controller.ShowFlyout(box);
+				Form flyoutForm = form.OwnedForms.Single();
+				AppointmentFlyoutControl flyout = Find<AppointmentFlyoutControl>(flyoutForm);
+				Assert.Equal("Seal scan", flyout.Subject);
+				Assert.Equal("Bay 3", flyout.LocationText);
+				Assert.Equal(Day.AddHours(9).ToShortTimeString(), flyout.StartTimeText);
+				Assert.IsType<DefaultAppointmentBandDrawer>(flyout.AppointmentBandDrawer);
+				Rectangle boxOnScreen = scheduler.RectangleToScreen(box.Bounds);
+				Assert.Equal(boxOnScreen.Right, flyoutForm.Left);
+				int withLocation = flyout.Height;
+				Assert.Equal(flyout.CalcBestHeight(), withLocation);
+				flyout.ShowLocationField = false;
+				Assert.True(flyout.Height < withLocation, flyout.Height + " " + withLocation);
+				Bitmap bitmap = new Bitmap(flyout.Width, flyout.Height);
+				flyout.DrawToBitmap(bitmap, new Rectangle(Point.Empty, flyout.Size));
+				AppointmentFlyoutControlViewInfo viewInfo = flyout.ViewInfo;
+				Assert.True(viewInfo.BandRect.Height > 0 && viewInfo.StartDateTextRect.Top >= viewInfo.BandRect.Bottom, viewInfo.BandRect + " " + viewInfo.StartDateTextRect);
+				Rectangle caption = viewInfo.StartDateCaptionRect;
+				int background = bitmap.GetPixel(1, flyout.Height - 2).ToArgb();
+				Assert.Contains(Enumerable.Range(caption.Left, caption.Width).SelectMany(x => Enumerable.Range(caption.Top, caption.Height).Select(y => bitmap.GetPixel(x, y).ToArgb())), argb => argb != background);
+				controller.CloseAllFlyouts(true);
+				Assert.Empty(form.OwnedForms);
+			}
+		}
+	}
+}
