@@ -7,6 +7,8 @@ namespace DevExpress.PeldaTia {
 	/// <summary>The culture dates in captions are formatted with: the current one.</summary>
 	public static class DateTimeFormatHelper {
 		public static CultureInfo PreferredDateTimeCulture { get { return CultureInfo.CurrentCulture; } }
+		/// <summary>The date and time formats of the current culture.</summary>
+		public static DateTimeFormatInfo CurrentDateTimeFormat { get { return CultureInfo.CurrentCulture.DateTimeFormat; } }
 		/// <summary>The forms of a date without its year, longest first (weekday and month names, then abbreviated, then the day alone).</summary>
 		public static System.Collections.Specialized.StringCollection GenerateFormatsWithoutYear() {
 			System.Collections.Specialized.StringCollection result = new System.Collections.Specialized.StringCollection();

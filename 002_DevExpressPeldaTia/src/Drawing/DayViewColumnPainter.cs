@@ -13,6 +13,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		public virtual Rectangle ContentBounds { get { return Bounds; } }
 		/// <summary>The skin element tinted with the cell's resource colour that the cell is drawn from, where the skin paints with resource colours.</summary>
 		internal SkinElement CachedSkinElement { get; set; }
+		/// <summary>Takes the cell's colours, normal and selected, from the view's appearances: the today ones when the cell is today.</summary>
+		internal virtual void CalculateFinalAppearance(DevExpress.Utils.AppearanceObject cellAppearance, DevExpress.Utils.AppearanceObject selectedCellAppearance, DevExpress.Utils.AppearanceObject todayCellAppearance, DevExpress.Utils.AppearanceObject todaySelectedCellAppearance) {
+			bool today = Interval != null && Interval.Start.Date == System.DateTime.Today;
+			Appearance.Assign(today ? todayCellAppearance : cellAppearance);
+			SelectionAppearance.Assign(today ? todaySelectedCellAppearance : selectedCellAppearance);
+		}
 	}
 	#endregion
 	#region DayViewColumnPainter

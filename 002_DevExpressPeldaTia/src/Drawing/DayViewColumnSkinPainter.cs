@@ -28,7 +28,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public override int StatusLineWidth {
 			get {
 				ObjectInfoArgs info = GetSkinElementInfo(lookAndFeel, SchedulerSkins.SkinDefaultTimeLine);
-				Size size = ObjectPainter.CalcObjectMinBounds(null, SkinElementPainter.Default, info);
+				Size size = ObjectPainter.CalcObjectMinBounds(null, SkinElementPainter.Default, info).Size;
 				return size.Width;
 			}
 		}

@@ -50,6 +50,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>A second caption shown beside the first (in its own appearance).</summary>
 		public string AdditionalCaption { get; set; }
 		public BaseHeaderAppearance Appearance { get { return appearance; } protected set { appearance = value; } }
+		/// <summary>The appearance a header fitted to its size is drawn with instead of Appearance; null while it needs none.</summary>
+		protected internal BaseHeaderAppearance OptimalAppearance { get; set; }
 		/// <summary>The appearance the caption is drawn with (the header caption's, or the alternate one).</summary>
 		public AppearanceObject CaptionAppearance { get { return captionAppearance; } set { captionAppearance = value; } }
 		public AppearanceObject UnderlineAppearance { get { return underlineAppearance; } set { underlineAppearance = value; } }

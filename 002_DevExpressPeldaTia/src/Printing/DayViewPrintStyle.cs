@@ -109,22 +109,6 @@ namespace DevExpress.PeldaTia.Printing {
 		}
 	}
 	#endregion
-	#region DayViewAllDayAppointmentViewInfoBoundsShifter
-	/// <summary>
-	/// Both offsets are zero. Each status item and its foreground view are shifted together so they
-	/// stay aligned.
-	/// </summary>
-	public class DayViewAllDayAppointmentViewInfoBoundsShifter : ViewBaseItemsBoundsShifter {
-		public DayViewAllDayAppointmentViewInfoBoundsShifter(AllDayAreaScrollContainer viewInfo)
-			: base(viewInfo.AppointmentViewInfos, 0, 0) { }
-		protected override void ShiftStatusItemsBounds(AppointmentViewInfo aptViewInfo) {
-			foreach (AppointmentViewInfoStatusItem item in aptViewInfo.StatusItems) {
-				item.Bounds = Shift(item.Bounds);
-				item.ForegroundViewInfo.Bounds = Shift(item.ForegroundViewInfo.Bounds);
-			}
-		}
-	}
-	#endregion
 	#region DayOfWeekHeaderFixedFormatCaptionCalculator
 	/// <summary>
 	/// Custom formats get {0} as the day name from the current format and {1} as the header start
@@ -348,16 +332,6 @@ namespace DevExpress.PeldaTia.Printing {
 				return Appearance.AlternateHeaderCaption;
 		}
 		#endregion
-	}
-	#endregion
-	#region ClassicNewDateNavigatorPainter
-	/// <summary>
-	/// Classic calendar painter that draws its items with the date navigator's object painter.
-	/// </summary>
-	public class ClassicNewDateNavigatorPainter : DevExpress.DalratraEditors.Drawing.ClassicNewCalendarPainter {
-		protected override DevExpress.DalratraEditors.Calendar.CalendarObjectPainterBase GetCalendarPainter() {
-			return new DateNavigatorObjectPainter();
-		}
 	}
 	#endregion
 }
