@@ -130,5 +130,40 @@ namespace Tests.PeldaTia {
 				Assert.True(scheduler.TimelineView.ViewInfo.CellContainers[0].Bounds.Top < rowTop);
 			});
 		}
+		// Grouped by date, the month view puts each resource's week rows one resource under
+		// another, beside the resource's header at the left and under one row of day-of-week
+		// headers; the week view gives each resource a row of its seven days the same way. An
+		// appointment goes only into its resource's cells.
+		[Fact]
+		public void WeekAndMonthViewsGroupedByDateStackTheResourcesWeeksBesideTheirHeaders() {
+			Host(SchedulerViewType.Month, scheduler => {
+				scheduler.DataStorage.Resources.Add(1, "Gauge bench");
+				scheduler.DataStorage.Resources.Add(2, "Seal line");
+				Appointment appointment = scheduler.DataStorage.CreateAppointment(AppointmentType.Normal, Day.AddHours(9), Day.AddHours(10), "Seal test");
+				appointment.ResourceId = 2;
+				scheduler.DataStorage.Appointments.Add(appointment);
+				scheduler.GroupType = SchedulerGroupType.Date;
+				scheduler.RefreshLayout();
+				WeekViewInfo viewInfo = (WeekViewInfo)scheduler.MonthView.ViewInfo;
+				Assert.Equal(10, viewInfo.CellContainers.Count);
+				Assert.Equal(7, viewInfo.WeekDaysHeaders.Count);
+				for (int r = 0; r < 2; r++) {
+					SchedulerHeader header = Assert.IsType<VerticalResourceHeader>(viewInfo.ResourceHeaders[r]);
+					foreach (SchedulerViewCellContainer week in viewInfo.CellContainers.Where(c => c.Resource == header.Resource)) {
+						Assert.Equal(viewInfo.WeekDaysHeaders.Select(h => h.Bounds.Left), week.Cells.Select(c => c.Bounds.Left));
+						Assert.True(week.Bounds.Left >= header.Bounds.Right && week.Bounds.Top >= header.Bounds.Top && week.Bounds.Bottom <= header.Bounds.Bottom);
+					}
+				}
+				Assert.Equal(new object[] { 2 }, viewInfo.CellContainers.Where(c => c.AppointmentViewInfos.Count > 0).Select(c => c.Resource.Id));
+				scheduler.ActiveViewType = SchedulerViewType.Week;
+				scheduler.RefreshLayout();
+				WeekViewInfo weekViewInfo = (WeekViewInfo)scheduler.WeekView.ViewInfo;
+				Assert.Equal(2, weekViewInfo.CellContainers.Count);
+				foreach (SchedulerViewCellContainer week in weekViewInfo.CellContainers) {
+					Assert.Equal(Enumerable.Range(0, 7).Select(d => week.Bounds.Top), week.Cells.Select(c => c.Bounds.Top));
+					Assert.True(week.Cells[0].Bounds.Left >= weekViewInfo.ResourceHeaders.First(h => h.Resource == week.Resource).Bounds.Right);
+				}
+			});
+		}
 	}
 }

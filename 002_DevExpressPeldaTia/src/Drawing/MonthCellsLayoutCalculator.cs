@@ -7,8 +7,6 @@ using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Services.Implementation;
-using DevExpress.Utils.Base;
-using DevExpress.Utils.Layout;
 using DevExpress.Utils.Drawing.Helpers;
 using DevExpress.PeldaTia.Drawing.Internal;
 #endregion

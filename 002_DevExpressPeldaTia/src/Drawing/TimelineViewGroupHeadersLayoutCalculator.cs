@@ -20,12 +20,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected override SchedulerHeaderCollection TopLevelHeaders { get { return scaleHeaders; } }
 		protected override SchedulerHeaderCollection SubLevelHeaders { get { return resourceHeaders; } }
 		/// <summary>The most resource headers shown: one per visible resource.</summary>
-		protected virtual int MaxResourceHeadersCount { get { return ViewInfo.VisibleResources.Count; } }
+		protected override int MaxResourceHeadersCount { get { return ViewInfo.VisibleResources.Count; } }
 		protected internal override void CalculatePreliminaryLayout() {
 			resourceHeaders.Clear();
 			resourceHeaders.AddRange(CreateVerticalResourceHeaders());
 		}
-		protected internal virtual SchedulerHeaderCollection CreateVerticalResourceHeaders() {
+		protected internal override SchedulerHeaderCollection CreateVerticalResourceHeaders() {
 			return new SchedulerHeaderCollection();
 		}
 		/// <summary>
@@ -80,8 +80,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		public TimelineViewGroupByDateHeadersLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerHeaderPainter painter)
 			: base(cache, viewInfo, painter) {
 		}
-		/// <summary>Whether the colour indexes of resources ignore the children collapsed resources hide.</summary>
-		protected bool IgnoreCollapsedVisibleResources { get { return false; } }
 		/// <summary>A header per visible resource, over the visible intervals; the last closes the column at the bottom.</summary>
 		protected internal override SchedulerHeaderCollection CreateVerticalResourceHeaders() {
 			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
@@ -94,36 +92,6 @@ namespace DevExpress.PeldaTia.Drawing {
 				InitializeResourceHeader(header, resources[i], interval);
 				header.HasBottomBorder = true;
 				result.Add(header);
-			}
-			return result;
-		}
-		protected internal virtual void InitializeResourceHeader(SchedulerHeader header, Resource resource, TimeInterval interval) {
-			header.Resource = resource;
-			header.Interval = interval;
-			header.Caption = resource.Caption;
-			header.ToolTipText = resource.Caption;
-		}
-		/// <summary>A separator between each two rows (count of them).</summary>
-		protected internal virtual SchedulerHeaderCollection CreateHorizontalGroupSeparators(int count) {
-			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
-			for (int i = 0; i < count; i++)
-				result.Add(new GroupSeparatorHorizontal(ViewInfo.GetVerticalResourceHeaderAppearance()));
-			return result;
-		}
-		/// <summary>The index, among the visible resources, of the resource of the header at the index.</summary>
-		protected internal virtual int CalcVisibleResourceIndexByResourceHeaderIndex(int headerIndex) {
-			return headerIndex;
-		}
-		/// <summary>How many children the collapsed resources before the visible index hide.</summary>
-		protected virtual int GetCountOfInnerChildResourcesInCollapsedVisibleResources(int visibleResourceIndex) {
-			if (IgnoreCollapsedVisibleResources)
-				return 0;
-			int result = 0;
-			ResourceBaseCollection resources = ViewInfo.VisibleResources;
-			for (int i = 0; i < visibleResourceIndex && i < resources.Count; i++) {
-				IInternalResource resource = resources[i] as IInternalResource;
-				if (resource != null && !resource.IsExpanded)
-					result += resource.AllChildResourcesCount;
 			}
 			return result;
 		}

@@ -66,6 +66,82 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual void ReCalcLayout(Rectangle bounds) {
 			CalcLayout(bounds);
 		}
+		/// <summary>The resources given headers: those the view shows.</summary>
+		protected virtual IList<Resource> HeaderResources { get { return View.GetVisibleResources(); } }
+		/// <summary>The most resource headers shown: one per resource the view shows.</summary>
+		protected virtual int MaxResourceHeadersCount { get { return HeaderResources.Count; } }
+		/// <summary>Whether colour indexes pass over the children collapsed resources hide; they do not here.</summary>
+		protected bool IgnoreCollapsedVisibleResources { get { return false; } }
+		/// <summary>A header per resource shown (up to MaxResourceHeadersCount) over the interval, in a row.</summary>
+		protected internal virtual SchedulerHeaderCollection CreateHorizontalResourceHeaders(TimeInterval interval, bool isLastLevelHeader) {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			IList<Resource> resources = HeaderResources;
+			int count = Math.Min(MaxResourceHeadersCount, resources.Count);
+			for (int i = 0; i < count; i++) {
+				SchedulerHeader header = new HorizontalResourceHeader(ViewInfo.GetHorizontalResourceHeaderAppearance(), View.Control.OptionsView.ResourceHeaders);
+				InitializeResourceHeader(header, resources[i], interval);
+				header.IsLastLevel = isLastLevelHeader;
+				result.Add(header);
+			}
+			return result;
+		}
+		/// <summary>A header per resource shown (up to MaxResourceHeadersCount) over the visible interval, standing beside its cells; the last closes the column.</summary>
+		protected internal virtual SchedulerHeaderCollection CreateVerticalResourceHeaders() {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			IList<Resource> resources = HeaderResources;
+			TimeInterval interval = ViewInfo.VisibleIntervals.Interval;
+			int count = Math.Min(MaxResourceHeadersCount, resources.Count);
+			for (int i = 0; i < count; i++) {
+				SchedulerHeader header = new VerticalResourceHeader(ViewInfo.GetVerticalResourceHeaderAppearance(), View.Control.OptionsView.ResourceHeaders);
+				InitializeResourceHeader(header, resources[i], interval);
+				header.HasBottomBorder = true;
+				result.Add(header);
+			}
+			return result;
+		}
+		protected internal virtual void InitializeResourceHeader(SchedulerHeader header, Resource resource, TimeInterval interval) {
+			header.Resource = resource;
+			header.Interval = interval;
+			header.Caption = resource.Caption;
+			header.ToolTipText = resource.Caption;
+		}
+		/// <summary>The separators between rows of groups (count of them).</summary>
+		protected internal virtual SchedulerHeaderCollection CreateHorizontalGroupSeparators(int count) {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			for (int i = 0; i < count; i++)
+				result.Add(CreateHorizontalGroupSeparator());
+			return result;
+		}
+		/// <summary>The separators between columns of groups (count of them).</summary>
+		protected internal virtual SchedulerHeaderCollection CreateVerticalGroupSeparators(int count) {
+			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
+			for (int i = 0; i < count; i++)
+				result.Add(CreateVerticalGroupSeparator());
+			return result;
+		}
+		protected virtual GroupSeparator CreateHorizontalGroupSeparator() {
+			return new GroupSeparatorHorizontal(ViewInfo.PaintAppearance);
+		}
+		protected virtual GroupSeparator CreateVerticalGroupSeparator() {
+			return new GroupSeparatorVertical(ViewInfo.PaintAppearance);
+		}
+		/// <summary>The index, among the resources shown, of the resource of the header at the index.</summary>
+		protected internal virtual int CalcVisibleResourceIndexByResourceHeaderIndex(int headerIndex) {
+			return headerIndex;
+		}
+		/// <summary>How many children the collapsed resources before the visible index hide.</summary>
+		protected virtual int GetCountOfInnerChildResourcesInCollapsedVisibleResources(int visibleResourceIndex) {
+			if (IgnoreCollapsedVisibleResources)
+				return 0;
+			int result = 0;
+			IList<Resource> resources = HeaderResources;
+			for (int i = 0; i < visibleResourceIndex && i < resources.Count; i++) {
+				DevExpress.PeldaTia.Internal.IInternalResource resource = resources[i] as DevExpress.PeldaTia.Internal.IInternalResource;
+				if (resource != null && !resource.IsExpanded)
+					result += resource.AllChildResourcesCount;
+			}
+			return result;
+		}
 	}
 	#endregion
 	#region VisuallyContinuousCellsInfosCalculator

@@ -58,6 +58,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual BaseHeaderAppearance GetVerticalResourceHeaderAppearance() {
 			return View.Appearance;
 		}
+		/// <summary>The appearance of the resource headers over their cells: the view's.</summary>
+		protected internal virtual BaseHeaderAppearance GetHorizontalResourceHeaderAppearance() {
+			return View.Appearance;
+		}
 		protected internal virtual ViewInfoBasePreliminaryLayoutResult CreatePreliminaryLayoutResult() {
 			return new ViewInfoBasePreliminaryLayoutResult();
 		}

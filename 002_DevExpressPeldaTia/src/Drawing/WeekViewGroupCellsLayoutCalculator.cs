@@ -216,4 +216,52 @@ namespace DevExpress.PeldaTia.Drawing {
 		public bool FirstVisible { get; set; }
 	}
 	#endregion
+	#region WeekViewGroupByDateCellsLayoutCalculator
+	/// <summary>
+	/// The week view grouped by date: a week per resource laid out as a row of days beside the
+	/// resource's header, each day under its day-of-week header.
+	/// </summary>
+	public class WeekViewGroupByDateCellsLayoutCalculator : WeekViewGroupCellsLayoutCalculator {
+		public WeekViewGroupByDateCellsLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, ViewPainterBase painter)
+			: base(cache, viewInfo, painter) {
+		}
+		protected override SingleWeekViewInfo CreateWeek(Resource resource, SchedulerColorSchema colorSchema) {
+			return new HorizontalSingleWeekViewInfo(ViewInfo, resource, View.GetVisibleIntervals()[0], colorSchema);
+		}
+		/// <summary>Beside the resource's header, to the right edge of the bounds.</summary>
+		protected override Rectangle CalcWeekBounds(Rectangle bounds, int weekNumber) {
+			Rectangle anchorBounds = ViewInfo.ResourceHeaders[weekNumber].AnchorBounds;
+			return Rectangle.FromLTRB(anchorBounds.Right, anchorBounds.Top, bounds.Right, anchorBounds.Bottom);
+		}
+		protected override SchedulerHeaderCollection GetHeadersByWeekNumber(int weekNumber) {
+			return ViewInfo.WeekDaysHeaders;
+		}
+		public override void CalcLayout(Rectangle bounds) {
+			for (int i = 0; i < Weeks.Count; i++) {
+				SchedulerViewCellContainer week = Weeks[i];
+				Rectangle weekBounds = CalcWeekBounds(bounds, i);
+				SchedulerHeaderCollection headers = GetHeadersByWeekNumber(i);
+				for (int d = 0; d < week.Cells.Count && d < headers.Count; d++)
+					week.Cells[d].Bounds = Rectangle.FromLTRB(headers[d].AnchorBounds.Left, weekBounds.Top, headers[d].AnchorBounds.Right, weekBounds.Bottom);
+				week.Bounds = weekBounds;
+				ViewInfo.CellContainers.Add(week);
+			}
+		}
+	}
+	#endregion
+	#region HorizontalSingleWeekViewInfo
+	/// <summary>A week of a resource (or category) laid out as a row of seven day cells.</summary>
+	public class HorizontalSingleWeekViewInfo : SingleWeekViewInfo {
+		public HorizontalSingleWeekViewInfo(WeekViewInfo viewInfo, Resource resource, TimeInterval firstDay, SchedulerColorSchema colorSchema)
+			: base(new TimeInterval(firstDay.Start, TimeSpan.FromDays(7)), resource) {
+			ColorSchema = colorSchema;
+			for (int d = 0; d < 7; d++)
+				Cells.Add(viewInfo.CreateWeekCell(false, new TimeInterval(firstDay.Start.AddDays(d), TimeSpan.FromDays(1)), resource, colorSchema));
+		}
+		public HorizontalSingleWeekViewInfo(WeekViewInfo viewInfo, ResourceCategory resourceCategory, TimeInterval firstDay, SchedulerColorSchema colorSchema)
+			: this(viewInfo, resourceCategory.SelectedResource, firstDay, colorSchema) {
+			ResourceCategory = resourceCategory;
+		}
+	}
+	#endregion
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Drawing.Internal;
@@ -28,6 +29,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal new WeekViewInfo ViewInfo { get { return (WeekViewInfo)base.ViewInfo; } }
 		/// <summary>The resources given headers of their own.</summary>
 		protected ResourceBaseCollection VisibleResources { get { return ViewInfo.VisibleResources; } }
+		protected override IList<Resource> HeaderResources { get { return VisibleResources; } }
 		protected internal override void CalculatePreliminaryLayout() {
 			WeekViewPreliminaryLayoutResult data = ViewInfo.PreliminaryLayoutResult;
 			data.DateHeaders.Clear();
@@ -110,11 +112,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		protected override SchedulerHeaderCollection TopLevelHeaders { get { return ViewInfo.PreliminaryLayoutResult.ResourceHeaders; } }
 		protected override SchedulerHeaderCollection SubLevelHeaders { get { return ViewInfo.PreliminaryLayoutResult.DateHeaders; } }
+		protected override int MaxResourceHeadersCount { get { return VisibleResources.Count; } }
 		protected internal override SchedulerHeaderCollection CreateTopLevelHeaders() {
-			SchedulerHeaderCollection result = new SchedulerHeaderCollection();
-			TimeInterval interval = View.InnerView.GetVisibleInterval();
-			foreach (Resource resource in VisibleResources)
-				result.Add(new ResourceHeader(interval, resource));
+			SchedulerHeaderCollection result = CreateHorizontalResourceHeaders(View.InnerView.GetVisibleInterval(), false);
 			ApplyHeaderSeparators(result);
 			return result;
 		}
@@ -144,6 +144,53 @@ namespace DevExpress.PeldaTia.Drawing {
 			base.CalcLayout(bounds);
 			CalculateDateHeadersBounds(bounds, true);
 			ViewInfo.WeekDaysHeaders.AddRange(SubLevelHeaders);
+		}
+	}
+	#endregion
+	#region WeekViewGroupByDateHeadersLayoutCalculator
+	/// <summary>
+	/// The week and month views grouped by date: a row of day-of-week headers (the top level) over
+	/// the weeks, and a header standing at the left of each resource's weeks (the sub level), the
+	/// resources one under another, with a separator between each two.
+	/// </summary>
+	public class WeekViewGroupByDateHeadersLayoutCalculator : WeekViewGroupHeadersLayoutCalculator {
+		public WeekViewGroupByDateHeadersLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerHeaderPainter painter)
+			: base(cache, viewInfo, painter) {
+		}
+		protected override SchedulerHeaderCollection TopLevelHeaders { get { return ViewInfo.PreliminaryLayoutResult.DateHeaders; } }
+		protected override SchedulerHeaderCollection SubLevelHeaders { get { return ViewInfo.PreliminaryLayoutResult.ResourceHeaders; } }
+		protected override int MaxResourceHeadersCount { get { return VisibleResources.Count; } }
+		protected internal override SchedulerHeaderCollection CreateTopLevelHeaders() {
+			SchedulerHeaderCollection result = CreateDateHeaders(ResourceBase.Empty, null, SchedulerContainerBorders.Left | SchedulerContainerBorders.Right, true);
+			ApplyHeaderSeparators(result);
+			return result;
+		}
+		protected internal override SchedulerHeaderCollection CreateSubLevelHeaders() {
+			return CreateVerticalResourceHeaders();
+		}
+		protected override SchedulerHeaderCollection CreateGroupSeparators() {
+			return CreateHorizontalGroupSeparators(SubLevelHeaders.Count - 1);
+		}
+		/// <summary>
+		/// The resource headers take a column at the left of the bounds, under the day-of-week
+		/// row, an equal share of its height each; the day-of-week headers a column each of the
+		/// rest of the row. They become the view info's.
+		/// </summary>
+		public override void CalcLayout(Rectangle bounds) {
+			int width = Math.Min(WeekViewInfo.VerticalResourceHeaderWidth, bounds.Width / 2);
+			int rowHeight = ViewInfo.HeadersRowHeight;
+			CalculateDateHeadersBounds(Rectangle.FromLTRB(bounds.Left + width, bounds.Top, bounds.Right, bounds.Bottom), false);
+			ViewInfo.WeekDaysHeaders.AddRange(TopLevelHeaders);
+			SchedulerHeaderCollection resourceHeaders = SubLevelHeaders;
+			int top = bounds.Top + rowHeight;
+			int height = Math.Max(resourceHeaders.Count, bounds.Bottom - top);
+			for (int i = 0; i < resourceHeaders.Count; i++) {
+				int headerTop = top + (int)((long)height * i / resourceHeaders.Count);
+				int headerBottom = top + (int)((long)height * (i + 1) / resourceHeaders.Count);
+				resourceHeaders[i].Bounds = Rectangle.FromLTRB(bounds.Left, headerTop, bounds.Left + width, headerBottom);
+				resourceHeaders[i].AnchorBounds = resourceHeaders[i].Bounds;
+			}
+			ViewInfo.ResourceHeaders.AddRange(resourceHeaders);
 		}
 	}
 	#endregion

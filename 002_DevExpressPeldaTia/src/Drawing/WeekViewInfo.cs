@@ -76,6 +76,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		readonly SchedulerHeaderCollection weekDaysHeaders = new SchedulerHeaderCollection();
 		readonly SchedulerHeaderPainter cellsLayoutPainter = new SchedulerHeaderUltraFlatPainter(false);
 		BaseHeaderAppearanceContainer headerAppearance;
+		/// <summary>The width of the resource headers that stand at the left of their weeks when grouped by date.</summary>
+		public const int VerticalResourceHeaderWidth = 100;
 		public WeekViewInfo(WeekView view) : base(view) {
 		}
 		public new WeekView View { get { return (WeekView)base.View; } }
@@ -98,7 +100,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The height of a row of headers.</summary>
 		internal int HeadersRowHeight { get { return HeaderHeight; } }
 		/// <summary>The resources given weeks of their own: those the view shows (the empty resource when it is not grouped by resource).</summary>
-		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(View.GetVisibleResources()); } }
+		public ResourceBaseCollection VisibleResources { get { return new ResourceBaseCollection(GetLayoutResources()); } }
+		/// <summary>The resources shown: the view's, or, grouped by date, every filtered resource (one under another).</summary>
+		List<Resource> GetLayoutResources() {
+			if (View.Control.InnerControl.GroupType == SchedulerGroupType.Date && View.FilteredResources.Count > 0)
+				return View.FilteredResources.ToList();
+			return View.GetVisibleResources();
+		}
 		/// <summary>The day-of-week headers the month view's day cells lie under.</summary>
 		public SchedulerHeaderCollection WeekDaysHeaders { get { return weekDaysHeaders; } }
 		/// <summary>The day-of-week headers of the resource.</summary>
@@ -124,7 +132,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// then each cell's date strip, and the appointments laid across the runs of cells.
 		/// </summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
-			List<Resource> resources = View.GetVisibleResources();
+			List<Resource> resources = GetLayoutResources();
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
 			weekDaysHeaders.Clear();
 			PreliminaryLayoutResult = (WeekViewPreliminaryLayoutResult)CreatePreliminaryLayoutResult();
@@ -136,8 +144,10 @@ namespace DevExpress.PeldaTia.Drawing {
 			int weekCount = days.Count / 7;
 			int width = Math.Max(resources.Count * 7, bounds.Width);
 			bool groupByResource = IsGroupedByResource(resources);
+			bool groupByDate = IsGroupedByDate(resources);
 			WeekViewGroupHeadersLayoutCalculator headersCalculator = groupByResource
 				? new MonthViewGroupByResourceHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: groupByDate ? new MonthViewGroupByDateHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
 				: (WeekViewGroupHeadersLayoutCalculator)new MonthViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			headersCalculator.CalculatePreliminaryLayout();
 			headersCalculator.CalcLayout(new Rectangle(bounds.Left, bounds.Top, width, bounds.Height));
@@ -145,6 +155,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			int height = Math.Max(weekCount, bounds.Bottom - top);
 			MonthViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
 				? (MonthViewGroupCellsLayoutCalculator)new MonthViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: groupByDate ? new MonthViewGroupByDateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
 				: new MonthViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			cellsCalculator.CalculatePreliminaryLayout();
 			cellsCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, bounds.Left + width, top + height));
@@ -170,15 +181,18 @@ namespace DevExpress.PeldaTia.Drawing {
 		void CalcVerticalWeeksLayout(Rectangle bounds, List<Resource> resources, List<TimeInterval> days) {
 			int width = Math.Max(resources.Count * 2, bounds.Width);
 			bool groupByResource = IsGroupedByResource(resources);
+			bool groupByDate = IsGroupedByDate(resources);
 			WeekViewGroupHeadersLayoutCalculator headersCalculator = groupByResource
 				? new WeekViewGroupByResourceHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: groupByDate ? new WeekViewGroupByDateHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
 				: (WeekViewGroupHeadersLayoutCalculator)new WeekViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			headersCalculator.CalculatePreliminaryLayout();
 			headersCalculator.CalcLayout(new Rectangle(bounds.Left, bounds.Top, width, bounds.Height));
-			int top = bounds.Top + (groupByResource ? HeaderHeight : 0);
+			int top = bounds.Top + (groupByResource || groupByDate ? HeaderHeight : 0);
 			int height = Math.Max(6, bounds.Bottom - top);
 			WeekViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
 				? new WeekViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
+				: groupByDate ? new WeekViewGroupByDateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
 				: (WeekViewGroupCellsLayoutCalculator)new WeekViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			cellsCalculator.CalculatePreliminaryLayout();
 			cellsCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, bounds.Left + width, top + height));
@@ -193,7 +207,8 @@ namespace DevExpress.PeldaTia.Drawing {
 						cell.Header.TextBounds = Rectangle.Inflate(cell.HeaderBounds, -2, 0);
 						cell.SetHeaderCaption(null, cache);
 					}
-					foreach (VisuallyContinuousCellsInfo cellsInfo in ContinuousCellsHelper.CreateVerticalWeekContinuousCells(week))
+					VisuallyContinuousCellsInfoCollection cellsInfos = week is HorizontalSingleWeekViewInfo ? CreateHorizontalWeekContinuousCells(week) : ContinuousCellsHelper.CreateVerticalWeekContinuousCells(week);
+					foreach (VisuallyContinuousCellsInfo cellsInfo in cellsInfos)
 						CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
 				}
 			}
@@ -246,6 +261,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		bool IsGroupedByResource(List<Resource> resources) {
 			return View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
+		}
+		/// <summary>Grouped by date: the resources' weeks one under another, each beside its header.</summary>
+		bool IsGroupedByDate(List<Resource> resources) {
+			return View.Control.InnerControl.GroupType == SchedulerGroupType.Date && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
 		}
 		public override void Paint(GraphicsCache cache) {
 			base.Paint(cache);
