@@ -66,5 +66,36 @@ namespace Tests.PeldaTia {
 				Assert.Empty(form.OwnedForms);
 			}
 		}
+			// A status strip along an appointment's side is cut by the skin's status mask: between its
+		// ends the strip's outer edge (left, or right in right-to-left layouts) is cleared, and a
+		// selected appointment's strip is cut wider by the skin's selection offset. The factory knows
+		// only the left and top masks.
+		[Fact]
+		public void StatusStripIsMaskedAlongItsOuterEdge() {
+			DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel = new DevExpress.LookAndFeel.UserLookAndFeel();
+			DevExpress.Skins.Skin skin = DevExpress.Skins.Skin.Default;
+			string name = DevExpress.Skins.SchedulerSkins.SkinAppointmentStatusLeftMask;
+			DevExpress.Skins.SkinElement old = skin[name];
+			skin[name] = new DevExpress.Skins.SkinElement(name) { Image = new DevExpress.Skins.SkinImage { Image = new Bitmap(4, 10) } };
+			try {
+				IAppointmentStatus status = SchedulerDataStorage.CreateWithoutTimers().Appointments.Statuses.GetByType(AppointmentStatusType.Busy);
+				AppointmentViewInfoStatusItem item = new AppointmentViewInfoStatusItem(new AppointmentStatusViewInfo(status, Color.Black), new AppointmentStatusViewInfo(status, Color.Black));
+				foreach (bool rightToLeft in new[] { false, true }) {
+					AppointmentStatusImageCalculator calculator = new AppointmentStatusImageCalculatorFactory(lookAndFeel, rightToLeft).GetStatusImageCalculator(name);
+					using (Bitmap strip = new Bitmap(6, 20)) {
+						using (Graphics g = Graphics.FromImage(strip))
+							g.Clear(Color.Blue);
+						calculator.MaskStatusBitmap(strip, item, false);
+						int outer = rightToLeft ? 5 : 0, inner = rightToLeft ? 4 : 1;
+						Assert.All(Enumerable.Range(0, 20), y => Assert.Equal(0, strip.GetPixel(outer, y).A));
+						Assert.All(Enumerable.Range(0, 20), y => Assert.Equal(255, strip.GetPixel(inner, y).A));
+					}
+				}
+				Assert.ThrowsAny<Exception>(() => new AppointmentStatusImageCalculatorFactory(lookAndFeel, false).GetStatusImageCalculator("Other"));
+			}
+			finally {
+				skin[name] = old;
+			}
+		}
 	}
 }
