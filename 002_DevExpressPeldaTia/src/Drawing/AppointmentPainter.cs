@@ -15,6 +15,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>Set while the view is drawn into a bitmap, so that cached status images are made anew.</summary>
 		internal bool IsInDirectXBitmapDrawing { get; set; }
+		/// <summary>Whether strips are cut by the alpha of the skin's mask (the skin says so) rather than by its outline.</summary>
+		protected internal bool NewMaskEngine { get; set; }
 		protected internal virtual SkinPaddingEdges Padding { get { return new SkinPaddingEdges(); } }
 		protected internal virtual SkinPaddingEdges SelectedPadding { get { return new SkinPaddingEdges(); } }
 		/// <summary>The background strip in its back colour framed in its border colour, then the foreground strip in the status's brush.</summary>

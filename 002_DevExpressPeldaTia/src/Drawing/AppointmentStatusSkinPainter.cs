@@ -150,7 +150,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				AppointmentStatusType type = ((AppointmentStatus)item.ForegroundViewInfo.Status).Type;
 				float[][] grayScaleMatrix = ImageColorizer.GetGrayscaleMatrix();
 				Color newColor = item.AppointmentColor;
-				Color baseColor = AppointmentStatusCollection.GetDefaultStatusColor(type);
+				Color baseColor = PersistentAppointmentStatusCollection.GetDefaultStatusColor(type);
 				// Luminance of the default status colour on a 0–1 scale, weighted 0.3/0.59/0.11;
 				// pure white gives 1.0 and pure red (255,0,0) gives 0.3.
 				float threshold = (baseColor.R * 0.3f + baseColor.G * 0.59f + baseColor.B * 0.11f) / 255;

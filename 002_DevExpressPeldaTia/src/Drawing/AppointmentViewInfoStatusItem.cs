@@ -42,6 +42,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public bool IsAppointmentSelected { get; set; }
 		/// <summary>The masked strip images a skin status painter keeps, by target bounds; null until cached.</summary>
 		public Dictionary<Rectangle, Image> CachedImages { get; set; }
+		/// <summary>The colour of the strip's appointment (its label's), which a skinned strip is tinted with; empty for none.</summary>
+		public Color AppointmentColor { get; set; }
 		/// <summary>A strip keeps the size it was laid out with.</summary>
 		protected internal override Size CalcContentSize(GraphicsCache cache, Rectangle availableBounds) {
 			return Bounds.Size;

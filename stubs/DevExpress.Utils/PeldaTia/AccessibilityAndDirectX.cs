@@ -9,7 +9,7 @@ namespace DevExpress.Accessibility {
 }
 namespace DevExpress.Utils.DirectXPaint {
 	/// <summary>Painting through DirectX; none is ever made here.</summary>
-	public class DirectXPaint : DevExpress.Utils.Paint.XPaint {
+	public partial class DirectXPaint : DevExpress.Utils.Paint.XPaint {
 	}
 }
 namespace DevExpress.Utils.Drawing.DirectX {

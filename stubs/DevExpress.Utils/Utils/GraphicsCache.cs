@@ -25,6 +25,8 @@ namespace DevExpress.Utils.Drawing {
 		public float? ScaleFactor { get { return ScaleDPI?.ScaleFactorHorz; } }
 		readonly DevExpress.Utils.Paint.XPaint paint = new DevExpress.Utils.Paint.XPaint();
 		public DevExpress.Utils.Paint.XPaint Paint { get { return paint; } }
+		/// <summary>Whether the cache paints through DirectX (never, here: its paint is GDI+).</summary>
+		public bool UseDirectXPaint { get { return paint is DevExpress.Utils.DirectXPaint.DirectXPaint; } }
 		public SmoothingMode SmoothingMode { get { return Graphics.SmoothingMode; } set { Graphics.SmoothingMode = value; } }
 		public InterpolationMode InterpolationMode { get { return Graphics.InterpolationMode; } set { Graphics.InterpolationMode = value; } }
 		public SolidBrush GetSolidBrush(Color color) {

@@ -30,7 +30,7 @@ namespace DevExpress.Skins {
 			get { object result; return name != null && values.TryGetValue(name, out result) ? result : null; }
 			set { values[name] = value; }
 		}
-		T Get<T>(string name, T defaultValue) { object value = this[name]; return value is T ? (T)value : defaultValue; }
+		public T Get<T>(string name, T defaultValue) { object value = this[name]; return value is T ? (T)value : defaultValue; }
 		public bool ContainsProperty(string name) { return this[name] != null; }
 		public Color GetColor(string name) { return Get(name, Color.Empty); }
 		public Color GetColor(string name, Color defaultValue) { return Get(name, defaultValue); }
