@@ -32,6 +32,8 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IFileOperationService), new DevExpress.PeldaTia.Services.Internal.FileOperationService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerPrintService), new DevExpress.PeldaTia.Services.Implementation.SchedulerPrintService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerStateService), new DevExpress.PeldaTia.Services.Implementation.WinSchedulerStateService(this));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IHeaderCaptionService), new DevExpress.PeldaTia.Services.Implementation.HeaderCaptionService());
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IHeaderToolTipService), new DevExpress.PeldaTia.Services.Implementation.HeaderToolTipService());
 			innerControl.AddService(typeof(DevExpress.Services.IMouseHandlerService), new DevExpress.PeldaTia.Services.Internal.MouseHandlerServiceEx(MouseHandler));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService), new DevExpress.PeldaTia.Services.Internal.WinFormsAppointmentRestrictionService(this));

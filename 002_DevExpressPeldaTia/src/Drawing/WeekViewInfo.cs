@@ -231,9 +231,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		public virtual bool CompressWeekend { get { return false; } }
 		public DayOfWeek FirstDayOfWeek { get { return View.Control.FirstDayOfWeek; } }
 		WeekViewAppearance ISupportWeekCells.PaintAppearance { get { return View.Appearance; } }
-		/// <summary>The caption formats of the control's header caption service; none is registered, so cells use their own.</summary>
+		/// <summary>The caption formats of the control's header caption service (the default one gives none, so cells use their own).</summary>
 		public virtual HeaderCaptionFormatProviderBase GetCaptionFormatProvider() {
-			return null;
+			return new HeaderCaptionFormatProvider(View.Control.GetService<DevExpress.PeldaTia.Services.IHeaderCaptionService>());
 		}
 		/// <summary>Whether a cell is laid out but its appointments are not shown in it; every cell shows them here.</summary>
 		public virtual bool ShouldHideCellContent(SchedulerViewCellBase cell) {
