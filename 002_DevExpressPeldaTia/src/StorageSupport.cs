@@ -205,6 +205,8 @@ namespace DevExpress.PeldaTia.Native {
 	public static class DateTimeHelper {
 		public static DateTime Now { get { return DateTime.Now; } }
 		public static DateTime Today { get { return DateTime.Today; } }
+		/// <summary>The length of a day.</summary>
+		public static readonly TimeSpan DaySpan = TimeSpan.FromDays(1);
 		public static DateTime Min(DateTime value1, DateTime value2) { return value1 < value2 ? value1 : value2; }
 		public static DateTime Max(DateTime value1, DateTime value2) { return value1 > value2 ? value1 : value2; }
 		public static TimeSpan Min(TimeSpan value1, TimeSpan value2) { return value1 < value2 ? value1 : value2; }

@@ -52,8 +52,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The cell's colours (back and border) when it is not selected, and when it is.</summary>
 		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
 		public AppearanceObject SelectionAppearance { get { return selectionAppearance; } set { selectionAppearance = value; } }
+		/// <summary>A cell of the view's grid, unless the cell says otherwise.</summary>
+		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.Cell; } }
 		/// <summary>The cell inside its borders.</summary>
-		public Rectangle ContentBounds {
+		public virtual Rectangle ContentBounds {
 			get {
 				return Rectangle.FromLTRB(LeftBorderBounds.IsEmpty ? Bounds.Left : LeftBorderBounds.Right, TopBorderBounds.IsEmpty ? Bounds.Top : TopBorderBounds.Bottom,
 					RightBorderBounds.IsEmpty ? Bounds.Right : RightBorderBounds.Left, BottomBorderBounds.IsEmpty ? Bounds.Bottom : BottomBorderBounds.Top);
@@ -112,8 +114,31 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual SchedulerViewCellBase CreateCellInstance() {
 			return new TimeCell();
 		}
-		public TimeInterval Interval { get; private set; }
-		public Resource Resource { get; private set; }
+		/// <summary>A new cell of the kind the container holds, over the interval.</summary>
+		protected internal SchedulerViewCellBase CreateCell(TimeInterval interval) {
+			SchedulerViewCellBase cell = CreateCellInstance();
+			InitializeCell(cell, interval);
+			return cell;
+		}
+		/// <summary>The cells' colours: back and border from the colour schema, the selection the system's.</summary>
+		protected internal virtual void CalculateFinalAppearance(BaseViewAppearance appearance, SchedulerColorSchema colorSchema) {
+			foreach (SchedulerViewCellBase cell in Cells) {
+				cell.Appearance.BackColor = cell.CalculateAppearanceBackColor(colorSchema);
+				cell.Appearance.BorderColor = cell.CalculateAppearanceBorderColor(colorSchema);
+				cell.SelectionAppearance.BackColor = SystemColors.Highlight;
+				cell.SelectionAppearance.BorderColor = colorSchema.CellBorderDark;
+			}
+		}
+		/// <summary>A new cell of the container gets the interval, and the container's resource and colours.</summary>
+		protected internal virtual void InitializeCell(SchedulerViewCellBase cell, TimeInterval interval) {
+			cell.Interval = interval;
+			cell.Resource = Resource;
+			cell.ColorSchema = ColorSchema;
+		}
+		public TimeInterval Interval { get; protected set; }
+		public Resource Resource { get; protected set; }
+		/// <summary>Whether the container was laid out in an earlier pass and is kept as it is.</summary>
+		public bool IsCalculated { get; set; }
 		/// <summary>The resource category the container shows, when resources are grouped by category.</summary>
 		public ResourceCategory ResourceCategory { get; set; }
 		public virtual Rectangle Bounds { get; set; }

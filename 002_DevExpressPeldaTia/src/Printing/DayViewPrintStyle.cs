@@ -306,6 +306,14 @@ namespace DevExpress.PeldaTia.Printing {
 			return new YearViewCellHeader(Appearance, EnhancedBorderCalculation);
 		}
 		#endregion
+		/// <summary>Shrinks the caption's font by the delta that lets the widest caption of its kind fit.</summary>
+		internal void SetOptimalAppearance(int fontSizeDelta) {
+			CaptionAppearance.FontSizeDelta = fontSizeDelta;
+		}
+		/// <summary>Gives the caption its font back.</summary>
+		internal void ResetOptimalAppearance() {
+			CaptionAppearance.FontSizeDelta = 0;
+		}
 	}
 	#endregion
 	#region YearViewDayOfWeekHeader

@@ -124,7 +124,7 @@ namespace DevExpress.Utils {
 		public Color ForeColor { get { return foreColor; } set { foreColor = value; options.UseForeColor = !value.IsEmpty; OnChanged(); } }
 		public Color BorderColor { get { return borderColor; } set { borderColor = value; options.UseBorderColor = !value.IsEmpty; OnChanged(); } }
 		public Font Font { get { return font ?? GetFont(); } set { font = value; options.UseFont = value != null; OnChanged(); } }
-		public float FontSizeDelta { get; set; }
+		public int FontSizeDelta { get; set; }
 		public FontStyle FontStyleDelta { get; set; }
 		public Color GetBackColor() { return options.UseBackColor || ParentAppearance == null ? backColor : ParentAppearance.GetBackColor(); }
 		public Color GetBackColor2() { return backColor2; }

@@ -42,6 +42,11 @@ namespace DevExpress.Utils {
 		public static System.Drawing.Color White { get { return System.Drawing.Color.White; } }
 		public static System.Drawing.Color Empty { get { return System.Drawing.Color.Empty; } }
 		public static System.Drawing.Color Transparent { get { return System.Drawing.Color.Transparent; } }
+		/// <summary>The first colour laid over the second by its alpha.</summary>
+		public static System.Drawing.Color Blend(System.Drawing.Color color, System.Drawing.Color backColor) {
+			int a = color.A;
+			return System.Drawing.Color.FromArgb(255, (color.R * a + backColor.R * (255 - a)) / 255, (color.G * a + backColor.G * (255 - a)) / 255, (color.B * a + backColor.B * (255 - a)) / 255);
+		}
 	}
 	public static class Algorithms {
 		public static T Min<T>(T a, T b) where T : IComparable<T> {
