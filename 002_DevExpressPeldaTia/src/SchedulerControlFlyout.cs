@@ -8,7 +8,7 @@ namespace DevExpress.PeldaTia {
 	#region SchedulerControl
 	/// <summary>
 	/// Appointment flyouts: resting the mouse on an appointment shows its details beside it (where
-	/// the state service allows); resting on no appointment closes them.
+	/// the state service allows); resting on no appointment, or the control losing the focus, closes them.
 	/// </summary>
 	public partial class SchedulerControl {
 		FlyoutController flyoutController;
@@ -50,6 +50,12 @@ namespace DevExpress.PeldaTia {
 			base.OnMouseHover(e);
 			ShowAppointmentFlyout(PointToClient(Control.MousePosition));
 			ResetMouseEventArgs();
+		}
+		/// <summary>Losing the focus closes the flyouts, unless the focus went into one.</summary>
+		protected override void OnLostFocus(EventArgs e) {
+			base.OnLostFocus(e);
+			if (flyoutController != null)
+				flyoutController.CloseAllFlyoutsOnLostFocus();
 		}
 	}
 	#endregion
