@@ -106,5 +106,32 @@ namespace Tests.PeldaTia {
 				Assert.True(column.StatusLineBounds.Contains(status.Bounds));
 			}
 		}
+		// The day view's all-day boxes lie in the area's scroll container: they show where they were
+		// laid out while the area fits them, and move up by as far as the area is scrolled once its
+		// content is higher than it shows.
+		[Fact]
+		public void AllDayAreaBoxesMoveWithTheAreaScroll() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment trip = Add(storage, "Line trip", null, Day, Day.AddDays(1));
+			Host(storage, SchedulerViewType.Day, Day, scheduler => {
+				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				AllDayAreaScrollContainer area = viewInfo.AllDayAreaScrollContainer;
+				Assert.Equal(viewInfo.AllDayAreaBounds, area.Bounds);
+				AppointmentViewInfo box = viewInfo.AllDayAppointmentViewInfos.Single(x => x.Appointment == trip);
+				Assert.IsType<AllDayAppointmentViewInfo>(box);
+				Assert.Same(area, box.ScrollContainer);
+				Assert.False(area.ScrollController.CanScroll);
+				Assert.Equal(box.Bounds, box.GetVisualBounds());
+
+				area.ScrollController.SetScrollRange(area.Bounds.Height * 3, area.Bounds.Height);
+				Assert.True(area.ScrollController.CanScroll);
+				area.ScrollController.ScrollDown();
+				int offset = area.CalculateScrollOffset();
+				Assert.True(offset > 0);
+				Assert.Equal(new Rectangle(box.Bounds.X, box.Bounds.Y - offset, box.Bounds.Width, box.Bounds.Height), box.GetVisualBounds());
+				area.ScrollController.ScrollUp();
+				Assert.Equal(box.Bounds, box.GetVisualBounds());
+			});
+		}
 	}
 }

@@ -45,7 +45,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerViewCellContainer ScrollContainer { get; set; }
 		/// <summary>The box where it is drawn on the control.</summary>
 		public Rectangle GetVisualBounds() {
-			return Bounds;
+			return ConvertToVisualBounds(Bounds);
+		}
+		/// <summary>Where bounds laid out in the box's container show on the control: where they are, unless the container scrolls.</summary>
+		public virtual Rectangle ConvertToVisualBounds(Rectangle bounds) {
+			return bounds;
 		}
 		/// <summary>The box less its borders, where it is drawn on the control.</summary>
 		public Rectangle GetVisualInnerBounds() {

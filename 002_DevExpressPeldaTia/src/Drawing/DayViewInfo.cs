@@ -38,6 +38,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public new DayView View { get { return (DayView)base.View; } }
 		public Rectangle AllDayAreaBounds { get; private set; }
+		/// <summary>The container of the all-day area's boxes, which scrolls them where they are more than the area shows; AllDayAreaScrollContainer.Empty where the area is hidden.</summary>
+		public AllDayAreaScrollContainer AllDayAreaScrollContainer { get; private set; } = AllDayAreaScrollContainer.Empty;
+		/// <summary>What scrolls the view's resources pixel by pixel, across the all-day area too; null where they scroll by whole columns.</summary>
+		internal DevExpress.PeldaTia.Drawing.Internal.IPerPixelScrollInfo PerPixelScrollInfo { get { return ResourcePerPixelScrollManager as DevExpress.PeldaTia.Drawing.Internal.IPerPixelScrollInfo; } }
 		public Rectangle TimeRulerBounds { get; private set; }
 		/// <summary>Where the columns of time cells lie: under the headers and the all-day area, beside the time ruler.</summary>
 		public Rectangle CellContainerBounds { get; private set; }
@@ -130,9 +134,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			top += ActualHeaderHeight;
 			int allDayHeight = 0;
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
+			AllDayAreaScrollContainer = AllDayAreaScrollContainer.Empty;
 			if (View.ShowAllDayArea) {
+				AllDayAreaScrollContainer = new AllDayAreaScrollContainer(this) { IsRightToLeft = View.Control.IsRightToLeft };
 				allDayHeight = LayoutAllDayArea(cache, appointments, resources, days, columnsLeft, columnsWidth, columnCount, top);
 				AllDayAreaBounds = new Rectangle(columnsLeft, top, columnsWidth, allDayHeight);
+				AllDayAreaScrollContainer.Bounds = AllDayAreaBounds;
+				AllDayAreaScrollContainer.ScrollController.SetScrollRange(allDayHeight, allDayHeight);
 			}
 			top += allDayHeight;
 			int rowCount = Math.Max(1, (bounds.Bottom - top) / RowHeight);
@@ -417,7 +425,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			foreach (KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]> box in boxes) {
 				AppointmentIntermediateViewInfo info = box.Key;
-				AppointmentViewInfo viewInfo = (AppointmentViewInfo)info.ViewInfo;
+				AppointmentViewInfo source = (AppointmentViewInfo)info.ViewInfo;
+				AllDayAppointmentViewInfo viewInfo = new AllDayAppointmentViewInfo(source.Appointment, TimeZoneHelper) { Resource = source.Resource, ScrollContainer = AllDayAreaScrollContainer };
 				int left = box.Value[info.FirstCellIndex].Bounds.Left, right = box.Value[info.LastCellIndex].Bounds.Right;
 				viewInfo.Bounds = new Rectangle(left + 2, top + 2 + info.FirstIndexPosition * RowHeight, right - left - 4, RowHeight - 2);
 				viewInfo.HasTopBorder = viewInfo.HasBottomBorder = true;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Internal;
 
@@ -46,6 +47,35 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region SchedulerViewCellContainer
 	public partial class SchedulerViewCellContainer {
 		readonly List<IntervalObject> intervalResources = new List<IntervalObject>();
+		ScrollContainerController scrollController;
+		/// <summary>What scrolls the container's resources pixel by pixel, if anything does.</summary>
+		internal DevExpress.PeldaTia.Drawing.Internal.IPerPixelScrollInfo ScrollInfo { get; set; }
+		/// <summary>Whether the container is laid out from right to left.</summary>
+		public bool IsRightToLeft { get; set; }
+		/// <summary>How far above the container's clip its appointments may still show (over the headers above it).</summary>
+		public int ScrollAreaTopExtensionSize { get; set; }
+		/// <summary>What scrolls the container's content up and down, where it holds more than it shows.</summary>
+		public ScrollContainerController ScrollController {
+			get {
+				if (scrollController == null)
+					scrollController = new ScrollContainerController(this);
+				return scrollController;
+			}
+		}
+		/// <summary>How far, in pixels, the container's content is scrolled up; 0 where it does not scroll.</summary>
+		public int CalculateScrollOffset() {
+			return scrollController != null ? scrollController.ScrollPosition : 0;
+		}
+		/// <summary>Where the container's appointments may be drawn, its content scrolled by the offset given.</summary>
+		protected internal virtual Rectangle GetAppointmentClipBounds(int scrollOffset) {
+			Rectangle result = ClipBounds;
+			result.Offset(0, scrollOffset);
+			return result;
+		}
+		/// <summary>Drops the container's cells.</summary>
+		protected virtual void DisposeCells() {
+			Cells.Clear();
+		}
 		/// <summary>
 		/// The intervals of resources (or resource categories) whose appointments the container
 		/// shows, one after another; the container's own interval and resource (or category) where

@@ -23,8 +23,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>Whether the row's appointments are laid out for its present bounds.</summary>
 		public bool IsCalculated { get; set; }
-		/// <summary>What scrolls the row pixel by pixel, if anything does.</summary>
-		internal IPerPixelScrollInfo ScrollInfo { get; set; }
 		protected internal abstract TimelineWorkTimeCalculatorBase CreateWorkTimeCalculator();
 		/// <summary>Adds a cell of the row's resource for each interval, shaded as work time where the work time calculator says so.</summary>
 		public void CreateCells(TimeIntervalCollection intervals) {
