@@ -165,5 +165,25 @@ namespace Tests.PeldaTia {
 				}
 			});
 		}
+		// Grouped by resource, the work-week view stands each resource's header over the headers
+		// of its five work days, the day headers in a row under the resource headers.
+		[Fact]
+		public void WorkWeekViewGroupedByResourcePutsEachResourceHeaderOverItsWorkDays() {
+			Host(SchedulerViewType.WorkWeek, scheduler => {
+				scheduler.DataStorage.Resources.Add(1, "Gauge bench");
+				scheduler.DataStorage.Resources.Add(2, "Seal line");
+				scheduler.GroupType = SchedulerGroupType.Resource;
+				scheduler.RefreshLayout();
+				SchedulerViewInfoBase viewInfo = scheduler.WorkWeekView.ViewInfo;
+				Assert.Equal(2, viewInfo.ResourceHeaders.Count);
+				Assert.Equal(10, viewInfo.DateHeaders.Count);
+				foreach (SchedulerHeader resourceHeader in viewInfo.ResourceHeaders) {
+					SchedulerHeader[] days = viewInfo.DateHeaders.Where(h => h.Resource == resourceHeader.Resource).ToArray();
+					Assert.Equal(Enumerable.Range(0, 5).Select(d => Day.AddDays(d)), days.Select(h => h.Interval.Start));
+					Assert.Equal(new[] { resourceHeader.Bounds.Left, resourceHeader.Bounds.Right }, new[] { days[0].Bounds.Left, days[4].Bounds.Right });
+					Assert.True(days.All(h => h.Bounds.Top == resourceHeader.Bounds.Bottom));
+				}
+			});
+		}
 	}
 }

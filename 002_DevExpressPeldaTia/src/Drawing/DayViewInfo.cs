@@ -53,7 +53,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The day view's painter in the control's paint style.</summary>
 		public new DayViewPainter Painter { get { return (DayViewPainter)base.Painter; } }
 		/// <summary>The height of the header rows, as the headers' layout measured their captions.</summary>
-		public int ActualHeaderHeight { get; private set; }
+		public int ActualHeaderHeight { get; internal set; }
 		/// <summary>Appointments of a day or longer, drawn across the all-day area.</summary>
 		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
 		/// <summary>The statuses of the all-day appointments, each on the status line of a column it covers, over the time in sight it takes.</summary>
@@ -102,36 +102,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			int columnCount = Math.Max(1, resources.Count * days.Count);
 			int columnsWidth = Math.Max(columnCount, bounds.Right - columnsLeft);
 			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
-			for (int r = 0; r < resources.Count; r++) {
-				for (int d = 0; d < days.Count; d++) {
-					DayHeader header = new DayHeader(headerAppearance) { Interval = days[d], Resource = resources[r], Caption = days[d].Start.ToString("dddd, MMMM d", View.Control.Culture) };
-					header.Alternate = days[d].Start.Date == View.Control.InnerControl.TimeZoneHelper.ToClientTime(DevExpress.PeldaTia.Native.DateTimeHelper.Now).Date;
-					DateHeaders.Add(header);
-				}
-			}
-			if (groupByResource) {
-				for (int i = 0; i < resources.Count; i++)
-					ResourceHeaders.Add(new HorizontalResourceHeader(headerAppearance, null) { Interval = View.InnerView.GetVisibleInterval(), Resource = resources[i], Caption = resources[i].Caption });
-			}
-			ActualHeaderHeight = CalculateHeadersHeight(cache, ResourceHeaders.Concat(DateHeaders));
-			if (groupByResource) {
-				for (int i = 0; i < resources.Count; i++) {
-					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, i * days.Count);
-					int right = ColumnLeft(columnsLeft, columnsWidth, columnCount, (i + 1) * days.Count);
-					LayoutHeader(cache, ResourceHeaders[i], new Rectangle(left, top, right - left, ActualHeaderHeight));
-				}
-				top += ActualHeaderHeight;
-			}
-			DayViewHeaderCaptionCalculator captionCalculator = new DayViewOptimalHeaderCaptionCalculator();
-			for (int index = 0; index < DateHeaders.Count; index++) {
-				int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);
-				int width = ColumnLeft(columnsLeft, columnsWidth, columnCount, index + 1) - left;
-				DayHeader header = (DayHeader)DateHeaders[index];
-				LayoutHeader(cache, header, new Rectangle(left, top, width, ActualHeaderHeight));
-				captionCalculator.CalculateOptimalHeaderCaption(header, cache.Graphics, header.TextBounds.Size);
-				captionCalculator.CalculateHeaderToolTip(header);
-			}
-			top += ActualHeaderHeight;
+			// The headers come from the headers calculator of the view's grouping (the work-week
+			// view's own ones for it): a row of day headers, under a row of resource headers when
+			// grouped by resource.
+			DayViewGroupHeadersLayoutCalculator headersCalculator = CreateHeadersLayoutCalculator(cache, groupByResource);
+			headersCalculator.CalculatePreliminaryLayout();
+			headersCalculator.CalcLayout(new Rectangle(columnsLeft, top, columnsWidth, bounds.Height));
+			top += (groupByResource ? 2 : 1) * ActualHeaderHeight;
 			int allDayHeight = 0;
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 			AllDayAreaScrollContainer = AllDayAreaScrollContainer.Empty;
@@ -215,7 +192,24 @@ namespace DevExpress.PeldaTia.Drawing {
 			target.AssignDefault(defaults);
 		}
 		/// <summary>The height of the tallest header, as each header's first layout pass measures it.</summary>
-		int CalculateHeadersHeight(GraphicsCache cache, IEnumerable<SchedulerHeader> headers) {
+		DayViewGroupHeadersLayoutCalculator CreateHeadersLayoutCalculator(GraphicsCache cache, bool groupByResource) {
+			bool workWeek = View is WorkWeekView;
+			if (groupByResource)
+				return workWeek ? new WorkWeekViewGroupByResourceHeadersLayoutCalculator(cache, this, HeaderPainter) : new DayViewGroupByResourceHeadersLayoutCalculator(cache, this, HeaderPainter);
+			if (View.Control.InnerControl.GroupType == SchedulerGroupType.Date)
+				return workWeek ? new WorkWeekViewGroupByDateHeadersLayoutCalculator(cache, this, HeaderPainter) : new DayViewGroupByDateHeadersLayoutCalculator(cache, this, HeaderPainter);
+			return workWeek ? new WorkWeekViewGroupByNoneHeadersLayoutCalculator(cache, this, HeaderPainter) : (DayViewGroupHeadersLayoutCalculator)new DayViewGroupByNoneHeadersLayoutCalculator(cache, this, HeaderPainter);
+		}
+		/// <summary>The header of the day in the resource's columns, marked alternate on today.</summary>
+		internal DayHeader CreateDayHeader(TimeInterval day, Resource resource) {
+			DayHeader header = new DayHeader(headerAppearance) { Interval = day, Resource = resource, Caption = day.Start.ToString("dddd, MMMM d", View.Control.Culture) };
+			header.Alternate = day.Start.Date == View.Control.InnerControl.TimeZoneHelper.ToClientTime(DevExpress.PeldaTia.Native.DateTimeHelper.Now).Date;
+			return header;
+		}
+		internal SchedulerHeader CreateResourceHeader(Resource resource) {
+			return new HorizontalResourceHeader(headerAppearance, null) { Interval = View.InnerView.GetVisibleInterval(), Resource = resource, Caption = resource.Caption };
+		}
+		internal int CalculateHeadersHeight(GraphicsCache cache, IEnumerable<SchedulerHeader> headers) {
 			int height = 0;
 			foreach (SchedulerHeader header in headers) {
 				header.Bounds = new Rectangle(0, 0, int.MaxValue / 2, 0);
@@ -223,7 +217,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			return height;
 		}
-		void LayoutHeader(GraphicsCache cache, SchedulerHeader header, Rectangle bounds) {
+		internal void LayoutHeader(GraphicsCache cache, SchedulerHeader header, Rectangle bounds) {
 			header.Bounds = bounds;
 			header.AnchorBounds = bounds;
 			SchedulerHeaderPreliminaryLayoutResult preliminaryResult = header.CalculateHeaderPreliminaryLayout(cache, HeaderPainter);
