@@ -96,6 +96,8 @@ namespace DevExpress.PeldaTia {
 			get { return showClippedText; }
 			set { SetValue(ref showClippedText, value, "ShowClippedText"); }
 		}
+		/// <summary>Along which side of a box laid across a row of cells its status shows: its top.</summary>
+		public virtual DevExpress.PeldaTia.Drawing.ViewInfoItemAlignment StatusAlignment { get { return DevExpress.PeldaTia.Drawing.ViewInfoItemAlignment.Top; } }
 		internal virtual AppointmentStatusDisplayType DefaultStatusDisplayType { get { return AppointmentStatusDisplayType.Never; } }
 		internal virtual AppointmentContinueArrowDisplayType DefaultContinueArrowDisplayType { get { return AppointmentContinueArrowDisplayType.None; } }
 		protected internal virtual AppointmentTimeDisplayType DefaultTimeDisplayType { get { return AppointmentTimeDisplayType.Auto; } }

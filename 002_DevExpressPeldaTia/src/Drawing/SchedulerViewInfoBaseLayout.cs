@@ -72,6 +72,33 @@ namespace DevExpress.PeldaTia.Drawing {
 			result.Offset(0, scrollOffset);
 			return result;
 		}
+		/// <summary>The bounds the container's appointments were last laid out in; the next layout moves kept boxes by the difference.</summary>
+		public Rectangle PrevCalculatedBounds { get; set; }
+		int? lastVisibleIndex;
+		/// <summary>The first of the container's cells in sight, and the one after the last; all its cells unless set.</summary>
+		public int FirstVisibleIndex { get; set; }
+		public int LastVisibleIndex { get { return lastVisibleIndex ?? Cells.Count; } set { lastVisibleIndex = value; } }
+		/// <summary>The widest range of cells in sight the container's appointments were laid out for; a negative first index: none yet.</summary>
+		public int MinFirstVisibleIndex { get; set; } = -1;
+		public int MaxLastVisibleIndex { get; set; } = -1;
+		double[] maxAppointmentPositionByCells;
+		int[] invisibleAppointmentCountByCells;
+		/// <summary>For each cell, the lowest line an appointment over it was laid out in.</summary>
+		public double[] MaxAppointmentPositionByCells {
+			get {
+				if (maxAppointmentPositionByCells == null || maxAppointmentPositionByCells.Length != Cells.Count)
+					maxAppointmentPositionByCells = new double[Cells.Count];
+				return maxAppointmentPositionByCells;
+			}
+		}
+		/// <summary>For each cell, how many of the appointments over it did not fit.</summary>
+		public int[] InvisibleAppointmentCountByCells {
+			get {
+				if (invisibleAppointmentCountByCells == null || invisibleAppointmentCountByCells.Length != Cells.Count)
+					invisibleAppointmentCountByCells = new int[Cells.Count];
+				return invisibleAppointmentCountByCells;
+			}
+		}
 		/// <summary>Drops the container's cells.</summary>
 		protected virtual void DisposeCells() {
 			Cells.Clear();

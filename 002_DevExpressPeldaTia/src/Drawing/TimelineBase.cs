@@ -23,6 +23,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>Whether the row's appointments are laid out for its present bounds.</summary>
 		public bool IsCalculated { get; set; }
+		/// <summary>The interval the row showed when its appointments were last laid out, if it was kept from that layout.</summary>
+		public TimeInterval PrevInterval { get; set; }
 		protected internal abstract TimelineWorkTimeCalculatorBase CreateWorkTimeCalculator();
 		/// <summary>Adds a cell of the row's resource for each interval, shaded as work time where the work time calculator says so.</summary>
 		public void CreateCells(TimeIntervalCollection intervals) {

@@ -23,6 +23,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public new TimelineView View { get { return (TimelineView)base.View; } }
 		/// <summary>The scale of the timeline's cells, each of its width.</summary>
 		public TimeScale BaseScale { get { return View.InnerView.BaseScale; } }
+		public TimeScaleCollection Scales { get { return View.Scales; } }
 		/// <summary>The height of one appointment line; in the Gantt view within its options' AppointmentMinHeight and AppointmentMaxHeight.</summary>
 		public int RowHeight {
 			get {

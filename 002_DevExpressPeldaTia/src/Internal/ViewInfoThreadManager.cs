@@ -11,6 +11,9 @@ namespace DevExpress.PeldaTia.Internal {
 		public void Run<T1>(Action<T1> action, T1 arg1) {
 			Run<T1, object, object>((a, b, c) => action(a), arg1, null, null);
 		}
+		public void Run<T1, T2>(Action<T1, T2> action, T1 arg1, T2 arg2) {
+			Run<T1, T2, object>((a, b, c) => action(a, b), arg1, arg2, null);
+		}
 		/// <summary>Starts the action with its arguments on a pool thread and keeps track of it.</summary>
 		public void Run<T1, T2, T3>(Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3) {
 			Task task = Task.Run(() => action(arg1, arg2, arg3));

@@ -56,7 +56,9 @@ namespace DevExpress.Utils.Html {
 		public Dom.DxHtmlDocumentRootNode Node { get; private set; }
 		public IDxHtmlClient Client { get; set; }
 		public Padding ContentMargins { get; set; }
-		public Rectangle Bounds { get; private set; }
+		public Rectangle Bounds { get; set; }
+		/// <summary>The element's laid-out state: here the element itself holds its bounds.</summary>
+		public DxHtmlRootElement ViewInfo { get { return this; } }
 		public Size Calc(GraphicsCache cache, Rectangle bounds, Font font, Color foreColor) {
 			Bounds = new Rectangle(bounds.Location, Size.Empty);
 			return Size.Empty;
