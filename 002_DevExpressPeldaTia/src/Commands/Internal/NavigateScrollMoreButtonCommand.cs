@@ -1,6 +1,5 @@
 using DevExpress.Utils;
 using DevExpress.Utils.Commands;
-using DevExpress.PeldaTia.Accessibility.Accessibles.Internal;
 using DevExpress.PeldaTia.Localization;
 using DevExpress.PeldaTia.Native;
 namespace DevExpress.PeldaTia.Commands.Internal {
