@@ -85,18 +85,6 @@ namespace DevExpress.PeldaTia.Internal {
 		}
 	}
 	#endregion
-	#region GridSelectableIntervalViewInfo
-	/// <summary>What a hit on the agenda's grid that is neither an appointment nor a day reports.</summary>
-	public class GridSelectableIntervalViewInfo : SelectableIntervalViewInfo {
-		public GridSelectableIntervalViewInfo(GridHitInfo hitInfo) {
-			HitInfo = hitInfo;
-			if (hitInfo.RowInfo != null)
-				Bounds = hitInfo.RowInfo.TotalBounds;
-		}
-		public GridHitInfo HitInfo { get; private set; }
-		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.AgendaViewAppointment; } }
-	}
-	#endregion
 }
 namespace DevExpress.PeldaTia.Internal.Drawing {
 	#region SchedulerToGridSelectionSynchronizer
