@@ -51,6 +51,8 @@ namespace DevExpress.PeldaTia {
 			get { return snapToCellsMode; }
 			set { SetValue(ref snapToCellsMode, value, "SnapToCellsMode"); }
 		}
+		/// <summary>The room between lines of appointments; a negative value takes the painter's.</summary>
+		protected internal virtual int InnerAppointmentVerticalInterspacing { get { return -1; } }
 		protected void SetValue<T>(ref T field, T value, string name) {
 			if (Equals(field, value))
 				return;
@@ -171,6 +173,13 @@ namespace DevExpress.PeldaTia {
 	#region WeekViewAppointmentDisplayOptions
 	/// <summary>The week view's appointment options.</summary>
 	public class WeekViewAppointmentDisplayOptions : AppointmentDisplayOptions {
+		bool showBordersForSameDayAppointments = true;
+		/// <summary>Whether appointments within one day are drawn with borders (those spanning days always are).</summary>
+		[DefaultValue(true), NotifyParentProperty(true)]
+		public bool ShowBordersForSameDayAppointments {
+			get { return showBordersForSameDayAppointments; }
+			set { SetValue(ref showBordersForSameDayAppointments, value, "ShowBordersForSameDayAppointments"); }
+		}
 	}
 	#endregion
 	#region MonthViewAppointmentDisplayOptions

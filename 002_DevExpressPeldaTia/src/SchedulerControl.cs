@@ -136,6 +136,9 @@ namespace DevExpress.PeldaTia {
 		public T GetService<T>() where T : class {
 			return innerControl.GetService<T>();
 		}
+		public new object GetService(Type serviceType) {
+			return innerControl.GetService(serviceType);
+		}
 		/// <summary>Whether the form that holds the control is the active one (pop-up hints show only then).</summary>
 		internal bool IsOwnerFormActive() {
 			Form form = FindForm();

@@ -55,7 +55,7 @@ namespace DevExpress.PeldaTia {
 			}
 		}
 		[Browsable(false)]
-		protected ViewBaseHtmlTemplates HtmlTemplatesBase {
+		protected internal ViewBaseHtmlTemplates HtmlTemplatesBase {
 			get {
 				if (htmlTemplates == null)
 					htmlTemplates = CreateHtmlTemplates();
@@ -165,6 +165,11 @@ namespace DevExpress.PeldaTia {
 			View = view;
 		}
 		public SchedulerViewBase View { get; private set; }
+	}
+	/// <summary>The year view's: it has no continuous scroll position (see YearView.GetScrollValue).</summary>
+	public class YearViewDateTimeScrollController : ViewDateTimeScrollController {
+		public YearViewDateTimeScrollController(SchedulerViewBase view) : base(view) {
+		}
 	}
 	#endregion
 	#region ResourceNavigator

@@ -131,6 +131,9 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region DayView (resource scrolling)
 	public partial class DayView {
+		/// <summary>Whether each day column shows its own more buttons, rather than one pair at the time ruler.</summary>
+		[DefaultValue(false)]
+		public bool ShowMoreButtonsOnEachColumn { get; set; }
 		int columnWidth;
 		ColumnWidthMode columnWidthMode;
 		[Browsable(false)]

@@ -216,6 +216,13 @@ namespace DevExpress.PeldaTia.Native {
 		public static DateTime GetBeginOfMonth(DateTime value) { return new DateTime(value.Year, value.Month, 1); }
 		/// <summary>The last day of the date's month.</summary>
 		public static DateTime GetEndOfMonth(DateTime value) { return GetBeginOfMonth(value).AddMonths(1).AddDays(-1); }
+		/// <summary>The start of each day the interval touches, in order.</summary>
+		public static DateTime[] GetDates(TimeInterval interval) {
+			List<DateTime> result = new List<DateTime>();
+			for (DateTime date = interval.Start.Date; date < interval.End || date == interval.Start.Date; date = date.AddDays(1))
+				result.Add(date);
+			return result.ToArray();
+		}
 	}
 }
 namespace DevExpress.PeldaTia.Design {

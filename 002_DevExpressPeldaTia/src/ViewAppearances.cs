@@ -12,6 +12,15 @@ namespace DevExpress.PeldaTia {
 		public AppearanceObject TodayCellHeaderCaption { get; private set; }
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public AppearanceObject TodayCellHeaderCaptionLine { get; private set; }
+		DevExpress.PeldaTia.Drawing.BaseHeaderAppearanceContainer singleWeekCellHeaderAppearance;
+		/// <summary>The header appearance of the day cells: their header captions, and today's as the alternate.</summary>
+		internal DevExpress.PeldaTia.Drawing.BaseHeaderAppearanceContainer SingleWeekCellHeaderAppearance {
+			get {
+				if (singleWeekCellHeaderAppearance == null)
+					singleWeekCellHeaderAppearance = new DevExpress.PeldaTia.Drawing.BaseHeaderAppearanceContainer(this);
+				return singleWeekCellHeaderAppearance;
+			}
+		}
 		protected override void CreateAppearances() {
 			base.CreateAppearances();
 			CellHeaderCaption = CreateAppearance("CellHeaderCaption");

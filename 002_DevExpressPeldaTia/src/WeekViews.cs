@@ -34,6 +34,10 @@ namespace DevExpress.PeldaTia {
 		public new WeekViewInfo ViewInfo { get { return (WeekViewInfo)base.ViewInfo; } }
 		/// <summary>How many weeks the view shows.</summary>
 		public virtual int WeekCount { get { return InnerView.WeekCount; } set { InnerView.WeekCount = value; } }
+		/// <summary>Whether Saturday and Sunday share one cell (where the weekend is shown).</summary>
+		public virtual bool CompressWeekend { get; set; }
+		/// <summary>Whether the weekend days are shown.</summary>
+		public virtual bool ShowWeekend { get; set; } = true;
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
 			return new InnerWeekView(this, new WeekViewProperties());
 		}

@@ -15,6 +15,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			this.lookAndFeel = lookAndFeel;
 		}
 		public UserLookAndFeel LookAndFeel { get { return lookAndFeel; } }
+		/// <summary>The view info whose appointments are drawn: its coloured skin element cache.</summary>
+		internal DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal SupportAppointmentsInternal { get; set; }
 		/// <summary>The size of one image of the skin element; empty where the skin has no such element or image.</summary>
 		protected internal Size CalculateObjectMinSize(string skinElementName) {
 			SkinElement element = GetSkinElement(LookAndFeel, skinElementName);

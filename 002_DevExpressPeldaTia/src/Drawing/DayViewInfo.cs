@@ -43,6 +43,17 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>What scrolls the view's resources pixel by pixel, across the all-day area too; null where they scroll by whole columns.</summary>
 		internal DevExpress.PeldaTia.Drawing.Internal.IPerPixelScrollInfo PerPixelScrollInfo { get { return ResourcePerPixelScrollManager as DevExpress.PeldaTia.Drawing.Internal.IPerPixelScrollInfo; } }
 		public Rectangle TimeRulerBounds { get; private set; }
+		readonly DayViewCellsPreliminaryLayoutResult cellsPreliminaryLayoutResult = new DayViewCellsPreliminaryLayoutResult();
+		/// <summary>Where the rows of time cells were laid out.</summary>
+		public DayViewCellsPreliminaryLayoutResult CellsPreliminaryLayoutResult { get { return cellsPreliminaryLayoutResult; } }
+		/// <summary>The strip between the time ruler at the left and the cells.</summary>
+		public Rectangle GapBetweenLeftTimeRulerAndCellsAreaBounds { get { return Rectangle.FromLTRB(TimeRulerBounds.Right, CellContainerBounds.Top, Math.Max(TimeRulerBounds.Right, CellContainerBounds.Left), CellContainerBounds.Bottom); } }
+		/// <summary>The first time ruler on the side given: the view's one ruler stands at the left.</summary>
+		public TimeRulerViewInfo GetFirstTimeRuler(TimeRulerHorizontalAlignment alignment) {
+			return alignment == TimeRulerHorizontalAlignment.Left ? TimeRulerViewInfo : null;
+		}
+		/// <summary>Whether each column gets its own more buttons; the view's option.</summary>
+		public bool ShowMoreButtonsOnEachColumn { get { return View.ShowMoreButtonsOnEachColumn; } }
 		/// <summary>Where the columns of time cells lie: under the headers and the all-day area, beside the time ruler.</summary>
 		public Rectangle CellContainerBounds { get; private set; }
 		/// <summary>Whether a date-time scroll bar shows beside the time cells; the rows move through TopRowTime, with no bar of the view's own.</summary>
@@ -131,6 +142,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				LastVisibleTime = View.VisibleTime.End;
 			TimeRulerBounds = new Rectangle(bounds.Left, top, TimeRulerWidth, visibleRows * RowHeight);
 			CellContainerBounds = new Rectangle(columnsLeft, top, columnsWidth, visibleRows * RowHeight);
+			CellsPreliminaryLayoutResult.RowsBounds = CellContainerBounds;
 			for (int r = 0; r < resources.Count; r++) {
 				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
 				for (int d = 0; d < days.Count; d++) {
@@ -560,4 +572,16 @@ namespace DevExpress.PeldaTia.Drawing {
 		#endregion
 	}
 	#endregion
+}
+namespace DevExpress.PeldaTia.Drawing {
+	#region DayViewCellsPreliminaryLayoutResult
+	/// <summary>What the day view's layout found of its time cells: the bounds of their rows.</summary>
+	public class DayViewCellsPreliminaryLayoutResult {
+		public Rectangle RowsBounds { get; set; }
+	}
+	#endregion
+}
+namespace DevExpress.PeldaTia {
+	/// <summary>Which side of the cells a time ruler stands on.</summary>
+	public enum TimeRulerHorizontalAlignment { Left, Right }
 }

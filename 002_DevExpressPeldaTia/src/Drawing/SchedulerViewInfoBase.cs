@@ -135,7 +135,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			cell.Resource = Resource;
 			cell.ColorSchema = ColorSchema;
 		}
-		public TimeInterval Interval { get; protected set; }
+		public TimeInterval Interval { get; set; }
 		public Resource Resource { get; protected set; }
 		/// <summary>Whether the container was laid out in an earlier pass and is kept as it is.</summary>
 		public bool IsCalculated { get; set; }
@@ -235,6 +235,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AppearanceObject AppearanceHovered { get; private set; }
 		/// <summary>Whether the hidden appointments lie above (true) or below the visible area.</summary>
 		public bool DirectionUp { get; set; }
+		/// <summary>The date the view goes to when the button is clicked.</summary>
+		public DateTime TargetViewStart { get; set; }
 		public bool IsUp { get { return DirectionUp; } }
 		public bool Visible { get; set; }
 		public bool HotTracked { get { return HotTrackedInternal; } }

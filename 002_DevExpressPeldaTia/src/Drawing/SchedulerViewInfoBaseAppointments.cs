@@ -32,11 +32,11 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 		}
 		object ISupportAppointments.AppointmentImages { get { return null; } }
-		Size ISupportAppointments.CalculateMoreButtonMinSize() {
+		public Size CalculateMoreButtonMinSize() {
 			return Size.Empty;
 		}
 		AppearanceObject ISupportAppointments.AppointmentAppearance { get { return PaintAppearance.Appointment; } }
-		MoreButton ISupportAppointments.CreateMoreButton() {
+		public MoreButton CreateMoreButton() {
 			return new MoreButton(PaintAppearance.MoreButton, PaintAppearance.MoreButtonHovered);
 		}
 		bool ISupportAppointments.ShowMoreButtons { get { return View.ShowMoreButtons; } }
@@ -54,7 +54,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return storage == null ? Color.Empty : storage.GetLabelColor(labelId);
 		}
 		bool ISupportAppointments.DrawMoreButtonsOverAppointments { get { return false; } }
-		bool ISupportAppointments.ShouldShowContainerScrollBar() {
+		public bool ShouldShowContainerScrollBar() {
 			return false;
 		}
 		SchedulerHtmlTemplateContext ISupportAppointments.HtmlTemplateContext { get { return View.Control.HtmlTemplateContext; } }

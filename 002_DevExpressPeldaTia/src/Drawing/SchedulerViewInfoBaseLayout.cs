@@ -90,6 +90,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					maxAppointmentPositionByCells = new double[Cells.Count];
 				return maxAppointmentPositionByCells;
 			}
+			set { maxAppointmentPositionByCells = value; }
 		}
 		/// <summary>For each cell, how many of the appointments over it did not fit.</summary>
 		public int[] InvisibleAppointmentCountByCells {
@@ -98,7 +99,11 @@ namespace DevExpress.PeldaTia.Drawing {
 					invisibleAppointmentCountByCells = new int[Cells.Count];
 				return invisibleAppointmentCountByCells;
 			}
+			set { invisibleAppointmentCountByCells = value; }
 		}
+		readonly List<TimeRegionViewInfo> timeRegions = new List<TimeRegionViewInfo>();
+		/// <summary>The time regions shown over the container's cells.</summary>
+		public List<TimeRegionViewInfo> TimeRegions { get { return timeRegions; } }
 		/// <summary>Drops the container's cells.</summary>
 		protected virtual void DisposeCells() {
 			Cells.Clear();
@@ -121,6 +126,9 @@ namespace DevExpress.PeldaTia.Drawing {
 	public partial class AppointmentViewInfo {
 		/// <summary>How wide the frame of a selected box is drawn; a box is never laid out narrower than it.</summary>
 		public const int SelectedBorderWidth = 2;
+		readonly AppointmentViewInfoVisibility visibility = new AppointmentViewInfoVisibility();
+		/// <summary>What hides the box, if anything (a more button over it, a resource or interval out of sight).</summary>
+		public AppointmentViewInfoVisibility Visibility { get { return visibility; } }
 	}
 	#endregion
 }

@@ -226,10 +226,18 @@ namespace DevExpress.PeldaTia.Drawing {
 				return ContinuousCellsHelper.CreateHorizontalWeekCompressWeekendContinuousCells(week);
 			return ContinuousCellsHelper.CreateHorizontalWeekContinuousCells(week);
 		}
+		/// <summary>Disposes the day-of-week headers; views without them do nothing.</summary>
+		protected internal virtual void DisposeWeekDaysHeaders() {
+			weekDaysHeaders.Clear();
+		}
 		#region ISupportWeekCells
 		/// <summary>Whether Saturday and Sunday share one cell; the views here give each day its own.</summary>
 		public virtual bool CompressWeekend { get { return false; } }
-		public DayOfWeek FirstDayOfWeek { get { return View.Control.FirstDayOfWeek; } }
+		DayOfWeek? firstDayOfWeek;
+		/// <summary>The day weeks start on: the control's, unless the view set its own (the year view copies the control's).</summary>
+		public DayOfWeek FirstDayOfWeek { get { return firstDayOfWeek ?? View.Control.FirstDayOfWeek; } set { firstDayOfWeek = value; } }
+		/// <summary>Whether the weekend days are shown; the view's option.</summary>
+		public virtual bool ShowWeekend { get { return View.ShowWeekend; } }
 		WeekViewAppearance ISupportWeekCells.PaintAppearance { get { return View.Appearance; } }
 		/// <summary>The caption formats of the control's header caption service (the default one gives none, so cells use their own).</summary>
 		public virtual HeaderCaptionFormatProviderBase GetCaptionFormatProvider() {

@@ -13,7 +13,6 @@ using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services;
 using DevExpress.PeldaTia.Printing;
 using DevExpress.Utils.Serializing;
-using DevExpress.Utils.Base;
 namespace DevExpress.PeldaTia.Drawing {
 	#region YearViewGroupCellsLayoutCalculator (abstract class)
 	[EditorBrowsable(EditorBrowsableState.Never)]

@@ -10,8 +10,6 @@ using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Printing;
 using DevExpress.Utils;
-using DevExpress.Data.Selection;
-using DevExpress.Utils.Layout;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region YearViewInfo

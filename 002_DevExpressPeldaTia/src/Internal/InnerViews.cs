@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DevExpress.Utils;
 
 namespace DevExpress.PeldaTia {
 	#region InnerFullWeekView
@@ -20,6 +21,9 @@ namespace DevExpress.PeldaTia {
 	public class InnerWeekView : InnerSchedulerViewBase {
 		int weekCount = 1;
 		public InnerWeekView(IInnerSchedulerViewOwner owner, IWeekViewProperties properties) : base(owner, properties) {
+		}
+		/// <summary>For views of whole weeks whose properties are not a week view's (the year view).</summary>
+		protected InnerWeekView(IInnerSchedulerViewOwner owner, ISchedulerViewPropertiesBase properties) : base(owner, properties) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Week; } }
 		/// <summary>How many weeks are shown, one row each.</summary>
@@ -49,6 +53,49 @@ namespace DevExpress.PeldaTia {
 			WeekCount = 5;
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
+	}
+	#endregion
+	#region InnerYearView
+	/// <summary>The year view's logic: MonthCount months (twelve at first), from the month that holds the start date.</summary>
+	public class InnerYearView : InnerWeekView {
+		int monthCount = 12;
+		DefaultBoolean highlightWeekends = DefaultBoolean.Default;
+		DefaultBoolean showOutOfScopeDays = DefaultBoolean.Default;
+		public InnerYearView(IInnerSchedulerViewOwner owner, IYearViewProperties properties) : base(owner, properties) {
+		}
+		public override SchedulerViewType Type { get { return SchedulerViewType.Year; } }
+		/// <summary>How many months are shown, one row each.</summary>
+		public int MonthCount {
+			get { return monthCount; }
+			set {
+				if (value < 1)
+					throw new ArgumentOutOfRangeException("value");
+				monthCount = value;
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>Whether the weekend days are shaded.</summary>
+		public DefaultBoolean HighlightWeekends {
+			get { return highlightWeekends; }
+			set {
+				highlightWeekends = value;
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>Whether the days of the months before and after, in the first and last weeks, are shown.</summary>
+		public DefaultBoolean ShowOutOfScopeDays {
+			get { return showOutOfScopeDays; }
+			set {
+				showOutOfScopeDays = value;
+				Control.RaiseChanged();
+			}
+		}
+		/// <summary>The days of the MonthCount months from the first of the start date's month.</summary>
+		public override List<TimeInterval> GetVisibleDays() {
+			DateTime start = new DateTime(Control.Start.Year, Control.Start.Month, 1);
+			int dayCount = (int)(start.AddMonths(MonthCount) - start).TotalDays;
+			return Enumerable.Range(0, dayCount).Select(i => new TimeInterval(start.AddDays(i), TimeSpan.FromDays(1))).ToList();
+		}
 	}
 	#endregion
 	#region InnerTimelineView

@@ -87,3 +87,31 @@ namespace DevExpress.PeldaTia.Native
 
 	}
 }
+namespace DevExpress.PeldaTia.Native {
+	/// <summary>The mirror of the forward zone: a strip at the top of the first row's cells, reaching upward, scrolls to earlier resources.</summary>
+	public class SchedulerTimelineViewScrollResourceBackwardHotZone : SchedulerTimelineViewSlowAutoScrollerHotZone {
+		public SchedulerTimelineViewScrollResourceBackwardHotZone(WinFormsSchedulerMouseHandler mouseHandler)
+			: base(mouseHandler) {
+		}
+		protected override Rectangle CalculateHotZoneBounds() {
+			SchedulerViewCellBaseCollection cells = GetActiveCells();
+			int count = cells.Count;
+			if (count == 0)
+				return Rectangle.Empty;
+			Rectangle firstCellBounds = cells[0].Bounds;
+			Rectangle lastCellBounds = cells[count - 1].Bounds;
+			return Rectangle.FromLTRB(firstCellBounds.Left, -536870912, lastCellBounds.Right, firstCellBounds.Top + HotZoneHeight);
+		}
+		protected override Rectangle AdjustHotZoneBounds(Rectangle bounds, Point mousePosition) {
+			if (mousePosition.Y <= bounds.Bottom)
+				return Rectangle.FromLTRB(bounds.Left, bounds.Top, bounds.Right, mousePosition.Y - 1);
+			return bounds;
+		}
+		protected override bool CanActivateCore(Point mousePosition) {
+			return mousePosition.Y <= Bounds.Bottom;
+		}
+		protected override void Execute() {
+			MouseHandler.ScrollResourceBackward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
+		}
+	}
+}

@@ -127,6 +127,8 @@ namespace DevExpress.Utils {
 		public int FontSizeDelta { get; set; }
 		public FontStyle FontStyleDelta { get; set; }
 		public Color GetBackColor() { return options.UseBackColor || ParentAppearance == null ? backColor : ParentAppearance.GetBackColor(); }
+		/// <summary>The back colour as the skin of the provider shows it: no skin colours here, so the appearance's own.</summary>
+		public Color GetBackColor(DevExpress.Skins.ISkinProvider provider) { return GetBackColor(); }
 		public Color GetBackColor2() { return backColor2; }
 		public Color GetForeColor() { return options.UseForeColor || ParentAppearance == null ? foreColor : ParentAppearance.GetForeColor(); }
 		public Color GetBorderColor() { return options.UseBorderColor || ParentAppearance == null ? borderColor : ParentAppearance.GetBorderColor(); }
