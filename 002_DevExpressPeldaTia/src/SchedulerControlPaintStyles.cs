@@ -22,7 +22,11 @@ namespace DevExpress.PeldaTia {
 		/// <summary>The look the views are painted in: the first style that is available here; null when none is.</summary>
 		[Browsable(false)]
 		public SchedulerPaintStyle PaintStyle { get { return PaintStyles.FirstOrDefault(x => x.IsAvailable); } }
+		/// <summary>The looks the control offers: ultra flat, Windows XP (where themes are on) and Office 2003.</summary>
 		protected virtual void RegisterPaintStyles() {
+			RegisterPaintStyle(new SchedulerUltraFlatPaintStyle());
+			RegisterPaintStyle(new SchedulerWindowsXPPaintStyle());
+			RegisterPaintStyle(new SchedulerOffice2003PaintStyle());
 		}
 		/// <summary>Takes a style in: it paints this control from now on (when it is the first available one).</summary>
 		protected void RegisterPaintStyle(SchedulerPaintStyle paintStyle) {

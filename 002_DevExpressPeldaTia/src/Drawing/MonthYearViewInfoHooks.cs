@@ -9,6 +9,23 @@ namespace DevExpress.PeldaTia.Drawing {
 	public abstract partial class SchedulerViewInfoBase : DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal {
 		bool DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal.ShowHorizontalAppointmentStatusVertically { get { return ShowHorizontalAppointmentStatusVertically; } }
 		DevExpress.PeldaTia.Native.ColoredSkinElementCache DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal.ColoredSkinElementCache { get { return View.Control.ColoredSkinElementCache; } }
+		System.Collections.Generic.List<TimeRegionScheme> timeRegionSchemes;
+		/// <summary>The colours and hatches time regions are drawn with: the default ones.</summary>
+		public System.Collections.Generic.IList<TimeRegionScheme> TimeRegionSchemes {
+			get {
+				if (timeRegionSchemes == null) {
+					timeRegionSchemes = new System.Collections.Generic.List<TimeRegionScheme>();
+					TimeRegionScheme.LoadDefault(timeRegionSchemes);
+				}
+				return timeRegionSchemes;
+			}
+		}
+		/// <summary>What raises the custom draw events: the control.</summary>
+		public ISupportCustomDraw CustomDrawProvider { get { return View.Control as ISupportCustomDraw; } }
+		/// <summary>The containers whose content scrolls (each draws its appointments within its own bounds): the cell containers.</summary>
+		public SchedulerViewCellContainerCollection GetScrollContainers() {
+			return CellContainers;
+		}
 		readonly SchedulerHeaderCollection corners = new SchedulerHeaderCollection();
 		/// <summary>The corners between the view's header row and header column.</summary>
 		public SchedulerHeaderCollection Corners { get { return corners; } }
@@ -89,6 +106,8 @@ namespace DevExpress.PeldaTia {
 		/// <summary>Sets the view's options back; views with options of their own add to it.</summary>
 		protected internal virtual void Reset() {
 		}
+		/// <summary>Whether only the appointments are drawn (while they are scrolled), not the cells under them.</summary>
+		public bool DrawOnlyAppointments { get; set; }
 		/// <summary>Whether today's cell headers are drawn in the alternate (today) appearance.</summary>
 		public bool HeaderAlternateEnabled { get; set; } = true;
 		protected internal AppointmentDisplayOptions GetAppointmentDisplayOptionsBase() {
