@@ -1,33 +1,102 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
-using DevExpress.DalratraGrid;
-using DevExpress.DalratraGrid.Columns;
+using System.Windows.Forms;
+using DevExpress.DalratraGrid.Views.Grid;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
-using DevExpress.PeldaTia.Internal;
 using Xunit;
 
 namespace Tests.PeldaTia {
 	public class AgendaViewTests {
-		// The agenda view hosts a grid in the control while it is the active view: a scheduler
-		// grid view showing time, subject and resource columns, its rows grouped by date; another
-		// view taking over removes and disposes the grid.
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		static Appointment Add(SchedulerDataStorage storage, string subject, double fromHour, double toHour, object resourceId) {
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(fromHour), Day.AddHours(toHour), subject);
+			appointment.ResourceId = resourceId;
+			storage.Appointments.Add(appointment);
+			return appointment;
+		}
+		// A form hosts the control in the agenda view: its grid lists the visible days' appointments
+		// under one row per day, in start order within a day; an appointment over midnight is listed
+		// on both days it covers, with continue marks; clicking a row selects its appointment.
 		[Fact]
-		public void TheAgendaHostsItsGridOfDaysWhileActive() {
-			using (SchedulerControl scheduler = new SchedulerControl { DataStorage = SchedulerDataStorage.CreateWithoutTimers(), Start = new DateTime(2026, 3, 2) }) {
+		public void FormHostsTheSchedulerAndTheAgendaListsAppointmentsByDay() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Resources.Add(1, "Gauge bench");
+			storage.Resources.Add(2, "Seal line");
+			Add(storage, "Seal scan", 28, 29, 2);
+			Add(storage, "Night shift", 22, 30, 1);
+			Add(storage, "Door gap audit", 9, 10, 1);
+			Add(storage, "Calibration", 49, 50, 2);
+			Add(storage, "Out of sight", 80, 81, 1);
+			using (Form form = new Form { ClientSize = new Size(800, 600) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day };
+				scheduler.AgendaView.DayCount = 3;
+				form.Controls.Add(scheduler);
+				form.Show();
 				scheduler.ActiveViewType = SchedulerViewType.Agenda;
+				Application.DoEvents();
+				scheduler.Refresh();
+
 				AgendaViewInfo viewInfo = (AgendaViewInfo)scheduler.ActiveView.ViewInfo;
-				GridControl grid = viewInfo.GridControl;
-				Assert.Contains(grid, scheduler.Controls.Cast<object>());
-				SchedulerGridView gridView = Assert.IsType<SchedulerGridView>(grid.MainView);
-				Assert.Same(scheduler, gridView.Scheduler);
-				Assert.Equal(new[] { "Time", "Subject", "ResourceText" },
-					gridView.Columns.Where(c => c.Visible && c.GroupIndex < 0).OrderBy(c => c.VisibleIndex).Select(c => c.FieldName));
-				Assert.Equal("Date", gridView.Columns.Single(c => c.GroupIndex >= 0).FieldName);
+				Assert.True(scheduler.Controls.Contains(viewInfo.GridControl));
+				Assert.Equal(scheduler.ClientRectangle, viewInfo.GridControl.Bounds);
+				GridView grid = (GridView)viewInfo.GridControl.MainView;
+				List<string> rows = new List<string>();
+				for (int i = 0; i < grid.RowCount; i++) {
+					int handle = grid.GetVisibleRowHandle(i);
+					if (grid.IsGroupRow(handle))
+						rows.Add(((DateTime)grid.GetGroupRowValue(handle)).ToString("yyyy-MM-dd"));
+					else {
+						AgendaAppointmentViewInfo row = (AgendaAppointmentViewInfo)grid.GetRow(handle);
+						rows.Add(row.Subject + " | " + row.ResourceText + (row.HasStartContinueItem ? " <" : "") + (row.HasEndContinueItem ? " >" : ""));
+					}
+				}
+				Assert.Equal(new[] {
+					"2026-03-02", "Door gap audit | Gauge bench", "Night shift | Gauge bench >",
+					"2026-03-03", "Night shift | Gauge bench <", "Seal scan | Seal line",
+					"2026-03-04", "Calibration | Seal line" }, rows);
+				AgendaAppointmentViewInfo nightOnFirstDay = viewInfo.AgendaAppointmentViewInfos.First(v => v.Subject == "Night shift");
+				Assert.Equal(Day, nightOnFirstDay.Date);
+				Assert.Equal(Day.AddHours(22).ToString("t") + " - " + Day.AddDays(1).ToString("t"), nightOnFirstDay.Time);
+
+				Rectangle sealScanRow = grid.GetViewInfo() is DevExpress.DalratraGrid.Views.Grid.ViewInfo.GridViewInfo gridInfo
+					? gridInfo.RowsInfo.Single(r => r.RowHandle >= 0 && ((AgendaAppointmentViewInfo)grid.GetRow(r.RowHandle)).Subject == "Seal scan").TotalBounds
+					: Rectangle.Empty;
+				SchedulerHitInfo hit = scheduler.ActiveView.CalcHitInfo(new Point(sealScanRow.Left + 5, sealScanRow.Top + 2), false);
+				Assert.Equal("Seal scan", ((AppointmentViewInfo)hit.ViewInfo).Appointment.Subject);
+				grid.FocusedRowHandle = grid.GetVisibleRowHandle(rows.IndexOf("Seal scan | Seal line"));
+				Assert.Equal("Seal scan", scheduler.SelectedAppointments.Single().Subject);
 
 				scheduler.ActiveViewType = SchedulerViewType.Day;
-				Assert.DoesNotContain(grid, scheduler.Controls.Cast<object>());
-				Assert.True(grid.IsDisposed);
+				Assert.False(scheduler.Controls.Contains(viewInfo.GridControl));
+			}
+		}
+		// With CustomAppointmentGroup handled, entries come out by ascending group key whatever
+		// order the keys first appear in, each day of a split appointment on its own, and
+		// CustomAppointmentSort orders entries within a group only.
+		[Fact]
+		public void CustomGroupsComeOutByKeyAndSortStaysInsideAGroup() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Resources.Add(1, "Gauge bench");
+			storage.Resources.Add(2, "Seal line");
+			Add(storage, "Audit", 9, 10, 1);
+			Add(storage, "Night shift", 22, 30, 1);
+			Add(storage, "Calibration", 11, 12, 2);
+			Add(storage, "Seal scan", 28, 29, 2);
+			using (Form form = new Form { ClientSize = new Size(600, 400) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day, ActiveViewType = SchedulerViewType.Agenda };
+				scheduler.AgendaView.DayCount = 2;
+				scheduler.CustomAppointmentGroup += (sender, e) => e.GroupKey = Equals(e.AppointmentLayoutInfo.Appointment.ResourceId, 2) ? 0 : 1;
+				scheduler.CustomAppointmentSort += (sender, e) => e.Result = -string.CompareOrdinal(e.AppointmentLayoutInfo1.Appointment.Subject, e.AppointmentLayoutInfo2.Appointment.Subject);
+				form.Controls.Add(scheduler);
+				form.Show();
+				Application.DoEvents();
+				scheduler.Refresh();
+				AgendaViewInfo viewInfo = (AgendaViewInfo)scheduler.ActiveView.ViewInfo;
+				Assert.Equal(new[] { "Seal scan 03", "Calibration 02", "Night shift 02", "Night shift 03", "Audit 02" },
+					viewInfo.AgendaAppointmentViewInfos.Select(v => v.Subject + " " + v.Date.ToString("dd")));
 			}
 		}
 	}
