@@ -45,6 +45,7 @@ namespace DevExpress.PeldaTia {
 			TimelineView = new TimelineView(this);
 			GanttView = new GanttView(this);
 			AgendaView = new AgendaView(this);
+			YearView = new YearView(this);
 			views.Add(DayView);
 			views.Add(WorkWeekView);
 			views.Add(FullWeekView);
@@ -53,6 +54,7 @@ namespace DevExpress.PeldaTia {
 			views.Add(TimelineView);
 			views.Add(GanttView);
 			views.Add(AgendaView);
+			views.Add(YearView);
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }
@@ -82,6 +84,8 @@ namespace DevExpress.PeldaTia {
 		public TimelineView TimelineView { get; private set; }
 		[Browsable(false)]
 		public GanttView GanttView { get; private set; }
+		[Browsable(false)]
+		public YearView YearView { get; private set; }
 		[Browsable(false)]
 		public IList<SchedulerViewBase> Views { get { return views; } }
 		[Browsable(false)]
@@ -234,8 +238,8 @@ namespace DevExpress.PeldaTia {
 				return new ResourceBaseCollection(resources.Skip(ActualFirstVisibleResourceIndex).Take(ResourcesPerPage > 0 ? ResourcesPerPage : resources.Count));
 			}
 		}
-		/// <summary>The days the view shows, as intervals.</summary>
-		public TimeIntervalCollection GetVisibleIntervals() {
+		/// <summary>The days the view shows, as intervals (the year view: its months).</summary>
+		public virtual TimeIntervalCollection GetVisibleIntervals() {
 			TimeIntervalCollection result = new TimeIntervalCollection();
 			foreach (TimeInterval day in InnerView.GetVisibleDays())
 				result.Add(day);

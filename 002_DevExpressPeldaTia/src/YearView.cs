@@ -140,6 +140,9 @@ namespace DevExpress.PeldaTia {
 		/// Only True keeps the whole visible span, including days of adjacent months. Default and
 		/// False trim the span to whole months, and that path needs at least one visible interval.
 		/// </summary>
+		public override TimeIntervalCollection GetVisibleIntervals() {
+			return ((InnerYearView)InnerView).GetVisibleMonths();
+		}
 		internal override TimeInterval GetActiveInterval() {
 			TimeIntervalCollection collection = GetVisibleIntervals();
 			if (ShowOutOfScopeDays == DefaultBoolean.True) 

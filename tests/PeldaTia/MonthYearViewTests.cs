@@ -185,5 +185,24 @@ namespace Tests.PeldaTia {
 				}
 			});
 		}
+		// The year view is among the control's views: made the active one, it lays out a row a
+		// month (MonthCount of them) from the start month, each six weeks from the first day of
+		// the week that holds the month's first day, under a month header of its own and the
+		// shared day-of-week headers.
+		[Fact]
+		public void YearViewHostedInTheControlLaysOutItsMonths() {
+			Host(SchedulerViewType.Year, scheduler => {
+				scheduler.YearView.MonthCount = 3;
+				scheduler.RefreshLayout();
+				Assert.Same(scheduler.YearView, scheduler.ActiveView);
+				YearViewInfo viewInfo = Assert.IsType<YearViewInfo>(scheduler.YearView.ViewInfo);
+				YearHorizontalMonthViewInfo[] months = viewInfo.CellContainers.OfType<YearHorizontalMonthViewInfo>().ToArray();
+				Assert.Equal(new[] { new DateTime(2026, 2, 23), new DateTime(2026, 3, 30), new DateTime(2026, 4, 27) }, months.Select(m => m.Interval.Start));
+				Assert.All(months, m => Assert.Equal(TimeSpan.FromDays(42), m.Interval.Duration));
+				Assert.True(months[0].Bounds.Bottom <= months[1].Bounds.Top && months[1].Bounds.Bottom <= months[2].Bounds.Top);
+				Assert.Equal(3, viewInfo.MonthHeaders.Count);
+				Assert.Equal(42, viewInfo.WeekDaysHeaders.Count);
+			});
+		}
 	}
 }

@@ -44,12 +44,15 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>What the container shows beside its cells (its time regions).</summary>
 		protected virtual void CalculateAreaLayout(SchedulerViewCellContainer cellContainer) {
 		}
-		/// <summary>Lays out the headers of the view's strategy for its grouping in the bounds.</summary>
+		/// <summary>Makes the headers of the view's strategy for its grouping anew, in place of the former ones, and lays them out in the bounds.</summary>
 		protected internal virtual void ExecuteHeadersLayoutCalculator(GraphicsCache cache, Rectangle bounds) {
 			ViewFactoryHelper factoryHelper = View.FactoryHelper;
 			if (factoryHelper == null || Painter == null)
 				return;
 			SchedulerViewHeadersLayoutCalculator calculator = factoryHelper.CreateGroupTypeStrategy(View.ActualGroupType).CreateHeadersLayoutCalculator(cache, this, Painter.HorizontalHeaderPainter);
+			if (calculator is VerticalHeadersSupportedLayoutCalculator)
+				((VerticalHeadersSupportedLayoutCalculator)calculator).ClearViewInfoHeadersLayout();
+			calculator.CalculatePreliminaryLayout();
 			calculator.ReCalcLayout(bounds);
 		}
 		/// <summary>Gives the cells of the preliminary pass their bounds.</summary>

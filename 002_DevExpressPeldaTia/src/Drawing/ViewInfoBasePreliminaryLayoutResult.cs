@@ -35,15 +35,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		SchedulerViewCellsLayoutCalculator cellsLayoutCalculator;
 		GraphicsInfo measureGraphics;
 		protected internal ViewInfoBasePreliminaryLayoutResult PreliminaryLayoutResult { get { return preliminaryLayoutResult; } }
-		/// <summary>The client-time days the view shows.</summary>
-		public TimeIntervalCollection VisibleIntervals {
-			get {
-				TimeIntervalCollection result = new TimeIntervalCollection();
-				foreach (TimeInterval day in View.InnerView.GetVisibleDays())
-					result.Add(day);
-				return result;
-			}
-		}
+		/// <summary>The client-time days the view shows (the year view: its months).</summary>
+		public TimeIntervalCollection VisibleIntervals { get { return View.GetVisibleIntervals(); } }
 		public BaseViewAppearance PaintAppearance { get { return View.Appearance; } }
 		public AppointmentDisplayOptions AppointmentDisplayOptions { get { return View.AppointmentDisplayOptions; } }
 		public DevExpress.Utils.DPI.ScaleHelper ScaleDPI { get { return DevExpress.Utils.DPI.ScaleHelper.DefaultDpiScale; } }
@@ -96,9 +89,10 @@ namespace DevExpress.PeldaTia.Drawing {
 				return measureGraphics.Cache;
 			}
 		}
-		/// <summary>Empties the containers' appointments, to be filled again.</summary>
+		/// <summary>Empties the containers' appointments, to be filled again, and lays the appointments out in lines where the view does.</summary>
 		public virtual void CalcPreliminaryAppointments() {
 			ClearCellContainerAppointments();
+			CalculateAppointmentsPreliminaryLayout(MeasureCache);
 		}
 		protected virtual void ClearCellContainerAppointments() {
 			foreach (SchedulerViewCellContainer container in PreliminaryLayoutResult.CellContainers)

@@ -93,7 +93,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The height of the date strip at the top of each cell.</summary>
 		public int CellHeaderHeight { get { return Font.Height + 2; } }
 		/// <summary>What the layout made before giving anything bounds: the headers and the weeks.</summary>
-		internal new WeekViewPreliminaryLayoutResult PreliminaryLayoutResult { get; private set; }
+		/// <summary>The year view lays out through the base passes, and its result is the base's.</summary>
+		internal new WeekViewPreliminaryLayoutResult PreliminaryLayoutResult {
+			get { return weekPreliminaryLayoutResult ?? base.PreliminaryLayoutResult as WeekViewPreliminaryLayoutResult; }
+			private set { weekPreliminaryLayoutResult = value; }
+		}
+		WeekViewPreliminaryLayoutResult weekPreliminaryLayoutResult;
 		protected internal override ViewInfoBasePreliminaryLayoutResult CreatePreliminaryLayoutResult() {
 			return new WeekViewPreliminaryLayoutResult();
 		}
@@ -131,7 +136,19 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// the weeks of the cells calculator for the grouping, whose cells lie under the headers,
 		/// then each cell's date strip, and the appointments laid across the runs of cells.
 		/// </summary>
+		/// <summary>The final pass of the view infos that lay out through the base passes (the year view's): its steps.</summary>
+		public override void CalcFinalLayout() {
+			CalcFinalLayoutCore(MeasureCache);
+		}
 		protected override void CalcLayoutCore(Rectangle bounds) {
+			if (View is YearView) {
+				// The control lays a view out again after a change (appointments among them), so
+				// the preliminary pass is redone, as the week and month layouts below are.
+				if (PreliminaryLayoutResult != null)
+					InvalidatePreliminaryLayout();
+				base.CalcLayoutCore(bounds);
+				return;
+			}
 			List<Resource> resources = GetLayoutResources();
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
 			weekDaysHeaders.Clear();

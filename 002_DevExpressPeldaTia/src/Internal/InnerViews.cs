@@ -96,6 +96,17 @@ namespace DevExpress.PeldaTia {
 			int dayCount = (int)(start.AddMonths(MonthCount) - start).TotalDays;
 			return Enumerable.Range(0, dayCount).Select(i => new TimeInterval(start.AddDays(i), TimeSpan.FromDays(1))).ToList();
 		}
+		/// <summary>
+		/// A span a month: the six weeks from the first day of the week that holds the month's first
+		/// day, so that every month lies under the same day-of-week headers.
+		/// </summary>
+		public TimeIntervalCollection GetVisibleMonths() {
+			TimeIntervalCollection result = new TimeIntervalCollection();
+			DateTime month = new DateTime(Control.Start.Year, Control.Start.Month, 1);
+			for (int i = 0; i < MonthCount; i++, month = month.AddMonths(1))
+				result.Add(new TimeInterval(month.AddDays(-(((int)month.DayOfWeek - (int)Control.FirstDayOfWeek + 7) % 7)), TimeSpan.FromDays(42)));
+			return result;
+		}
 	}
 	#endregion
 	#region InnerTimelineView
