@@ -188,11 +188,12 @@ namespace Tests.PeldaTia {
 		// The year view is among the control's views: made the active one, it lays out a row a
 		// month (MonthCount of them) from the start month, each six weeks from the first day of
 		// the week that holds the month's first day, under a month header of its own and the
-		// shared day-of-week headers.
+		// shared day-of-week headers; an appointment added shows in the row of its month only.
 		[Fact]
 		public void YearViewHostedInTheControlLaysOutItsMonths() {
 			Host(SchedulerViewType.Year, scheduler => {
 				scheduler.YearView.MonthCount = 3;
+				scheduler.DataStorage.Appointments.Add(scheduler.DataStorage.CreateAppointment(AppointmentType.Normal, new DateTime(2026, 4, 16, 9, 0, 0), new DateTime(2026, 4, 16, 10, 0, 0), "Audit"));
 				scheduler.RefreshLayout();
 				Assert.Same(scheduler.YearView, scheduler.ActiveView);
 				YearViewInfo viewInfo = Assert.IsType<YearViewInfo>(scheduler.YearView.ViewInfo);
@@ -202,6 +203,7 @@ namespace Tests.PeldaTia {
 				Assert.True(months[0].Bounds.Bottom <= months[1].Bounds.Top && months[1].Bounds.Bottom <= months[2].Bounds.Top);
 				Assert.Equal(3, viewInfo.MonthHeaders.Count);
 				Assert.Equal(42, viewInfo.WeekDaysHeaders.Count);
+				Assert.Equal(new[] { 0, 1, 0 }, months.Select(m => m.AppointmentViewInfos.Count));
 			});
 		}
 	}

@@ -92,8 +92,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The height of the date strip at the top of each cell.</summary>
 		public int CellHeaderHeight { get { return Font.Height + 2; } }
-		/// <summary>What the layout made before giving anything bounds: the headers and the weeks.</summary>
-		/// <summary>The year view lays out through the base passes, and its result is the base's.</summary>
+		/// <summary>What the layout made before giving anything bounds: the headers and the weeks (the year view, laid out through the base passes: the base's result).</summary>
 		internal new WeekViewPreliminaryLayoutResult PreliminaryLayoutResult {
 			get { return weekPreliminaryLayoutResult ?? base.PreliminaryLayoutResult as WeekViewPreliminaryLayoutResult; }
 			private set { weekPreliminaryLayoutResult = value; }
@@ -132,14 +131,23 @@ namespace DevExpress.PeldaTia.Drawing {
 			return cell;
 		}
 		/// <summary>
-		/// Headers first (resource headers over their day-of-week headers in the month view), then
-		/// the weeks of the cells calculator for the grouping, whose cells lie under the headers,
-		/// then each cell's date strip, and the appointments laid across the runs of cells.
+		/// The appointments of the months laid out (in the base passes: the year view's) are fetched
+		/// anew from the storage, as the week and month layouts do, before they are laid out in lines.
 		/// </summary>
+		public override void CalcPreliminaryAppointments() {
+			View.LayoutContext.Clear();
+			View.LayoutContext.UpdateVisibleAppointmentsCache();
+			base.CalcPreliminaryAppointments();
+		}
 		/// <summary>The final pass of the view infos that lay out through the base passes (the year view's): its steps.</summary>
 		public override void CalcFinalLayout() {
 			CalcFinalLayoutCore(MeasureCache);
 		}
+		/// <summary>
+		/// Headers first (resource headers over their day-of-week headers in the month view), then
+		/// the weeks of the cells calculator for the grouping, whose cells lie under the headers,
+		/// then each cell's date strip, and the appointments laid across the runs of cells.
+		/// </summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			if (View is YearView) {
 				// The control lays a view out again after a change (appointments among them), so
