@@ -17,7 +17,7 @@ namespace DevExpress.PeldaTia {
 	[ToolboxItem(true)]
 	public partial class SchedulerControl : Control, IInnerSchedulerControlOwner, DevExpress.PeldaTia.Commands.ISchedulerCommandTarget {
 		readonly InnerSchedulerControl innerControl;
-		readonly List<SchedulerViewBase> views = new List<SchedulerViewBase>();
+		readonly SchedulerViewRepository views = new SchedulerViewRepository();
 		readonly SchedulerColorSchema baseColorScheme = new SchedulerColorSchema();
 		readonly List<SchedulerColorSchema> resourceColorSchemas = new List<SchedulerColorSchema> {
 			new SchedulerColorSchema(Color.FromArgb(255, 244, 188), Color.FromArgb(255, 255, 213)),
@@ -37,24 +37,7 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.Services.IMouseHandlerService), new DevExpress.PeldaTia.Services.Internal.MouseHandlerServiceEx(MouseHandler));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService), new DevExpress.PeldaTia.Services.Internal.WinFormsAppointmentRestrictionService(this));
-			DayView = new DayView(this);
-			WorkWeekView = new WorkWeekView(this);
-			FullWeekView = new FullWeekView(this);
-			WeekView = new WeekView(this);
-			MonthView = new MonthView(this);
-			TimelineView = new TimelineView(this);
-			GanttView = new GanttView(this);
-			AgendaView = new AgendaView(this);
-			YearView = new YearView(this);
-			views.Add(DayView);
-			views.Add(WorkWeekView);
-			views.Add(FullWeekView);
-			views.Add(WeekView);
-			views.Add(MonthView);
-			views.Add(TimelineView);
-			views.Add(GanttView);
-			views.Add(AgendaView);
-			views.Add(YearView);
+			views.CreateViews(innerControl);
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }
@@ -71,23 +54,23 @@ namespace DevExpress.PeldaTia {
 			}
 		}
 		[Browsable(false)]
-		public DayView DayView { get; private set; }
+		public DayView DayView { get { return views.DayView; } }
 		[Browsable(false)]
-		public WorkWeekView WorkWeekView { get; private set; }
+		public WorkWeekView WorkWeekView { get { return views.WorkWeekView; } }
 		[Browsable(false)]
-		public FullWeekView FullWeekView { get; private set; }
+		public FullWeekView FullWeekView { get { return views.FullWeekView; } }
 		[Browsable(false)]
-		public WeekView WeekView { get; private set; }
+		public WeekView WeekView { get { return views.WeekView; } }
 		[Browsable(false)]
-		public MonthView MonthView { get; private set; }
+		public MonthView MonthView { get { return views.MonthView; } }
 		[Browsable(false)]
-		public TimelineView TimelineView { get; private set; }
+		public TimelineView TimelineView { get { return views.TimelineView; } }
 		[Browsable(false)]
-		public GanttView GanttView { get; private set; }
+		public GanttView GanttView { get { return views.GanttView; } }
 		[Browsable(false)]
-		public YearView YearView { get; private set; }
+		public YearView YearView { get { return views.YearView; } }
 		[Browsable(false)]
-		public IList<SchedulerViewBase> Views { get { return views; } }
+		public SchedulerViewRepository Views { get { return views; } }
 		[Browsable(false)]
 		public SchedulerViewBase ActiveView { get { return views.First(v => v.Type == innerControl.ActiveViewType); } }
 		[Category("Scheduler"), DefaultValue(SchedulerViewType.Day)]

@@ -22,7 +22,7 @@ namespace DevExpress.PeldaTia {
 		[Browsable(false)]
 		public AppointmentChangeHelper AppointmentChangeHelper { get { return appointmentChangeHelper; } }
 		[Browsable(false)]
-		public AgendaView AgendaView { get; private set; }
+		public AgendaView AgendaView { get { return views.AgendaView; } }
 		/// <summary>Whether every resource is shown in the base colour scheme rather than its own; each has its own here.</summary>
 		[Browsable(false)]
 		public bool HasBaseColorScheme { get { return false; } }
