@@ -60,13 +60,16 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region MonthView
 	/// <summary>
-	/// Shows several weeks (five at first) as rows of day cells. Its layout is the week view's:
-	/// the month view info (Drawing/MonthViewInfo.cs) builds on the layout calculators, which are not in the build yet.
+	/// Shows several weeks (five at first) as rows of day cells, laid out by the month view info
+	/// (on the week view's layout of the weeks).
 	/// </summary>
 	public class MonthView : WeekView {
 		public MonthView(SchedulerControl control) : base(control) {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.Month; } }
+		protected internal override SchedulerViewInfoBase CreateViewInfoCore() {
+			return new MonthViewInfo(this);
+		}
 		protected override DevExpress.PeldaTia.Internal.LayoutContextBase CreateLayoutContext() {
 			return new DevExpress.PeldaTia.Internal.MonthViewLayoutContext(this);
 		}

@@ -65,7 +65,7 @@ namespace Tests.PeldaTia {
 				scheduler.DataStorage.Resources.Add(2, "Seal line");
 				scheduler.GroupType = SchedulerGroupType.Resource;
 				scheduler.RefreshLayout();
-				WeekViewInfo viewInfo = (WeekViewInfo)scheduler.MonthView.ViewInfo;
+				WeekViewInfo viewInfo = Assert.IsType<MonthViewInfo>(scheduler.MonthView.ViewInfo);
 				Assert.Equal(10, viewInfo.CellContainers.Count);
 				for (int r = 0; r < 2; r++) {
 					SchedulerHeader resourceHeader = viewInfo.ResourceHeaders[r];
@@ -144,7 +144,7 @@ namespace Tests.PeldaTia {
 				scheduler.DataStorage.Appointments.Add(appointment);
 				scheduler.GroupType = SchedulerGroupType.Date;
 				scheduler.RefreshLayout();
-				WeekViewInfo viewInfo = (WeekViewInfo)scheduler.MonthView.ViewInfo;
+				WeekViewInfo viewInfo = Assert.IsType<MonthViewInfo>(scheduler.MonthView.ViewInfo);
 				Assert.Equal(10, viewInfo.CellContainers.Count);
 				Assert.Equal(7, viewInfo.WeekDaysHeaders.Count);
 				for (int r = 0; r < 2; r++) {
