@@ -59,22 +59,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new TimeIndicatorUltraFlatPainter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return new AppearanceDefaultInfo[] {
-				HeaderAppearanceUltraFlatHelper.CreateHeaderCaptionAppearance(HorzAlignment.Center),
-				HeaderAppearanceUltraFlatHelper.CreateHeaderCaptionLineAppearance(),
-				HeaderAppearanceUltraFlatHelper.CreateAlternateHeaderCaptionAppearance(HorzAlignment.Center),
-				HeaderAppearanceUltraFlatHelper.CreateAlternateHeaderCaptionLineAppearance(),
-				HeaderAppearanceUltraFlatHelper.CreateResourceHeaderCaptionAppearance(HorzAlignment.Center),
-				HeaderAppearanceUltraFlatHelper.CreateResourceHeaderCaptionLineAppearance(),
-				HeaderAppearanceUltraFlatHelper.CreateSelectionAppearance(HorzAlignment.Center),
-				HeaderAppearanceUltraFlatHelper.CreateHeaderSelectionAppearance(HorzAlignment.Center),
-				HeaderAppearanceUltraFlatHelper.CreateHeaderAlternateSelectionAppearance(HorzAlignment.Center),
-				AppointmentDefaultAppearancesHelper.CreateAppointmentAppearance(VertAlignment.Top),
-				NavigationButtonUltraFlatAppearancesHelper.CreateNavigationButtonAppearance(),
-				NavigationButtonUltraFlatAppearancesHelper.CreateNavigationButtonDisabledAppearance(),
-				MoreButtonAppearanceHelper.CreateUltraFlatAppearance(),
-				MoreButtonAppearanceHelper.CreateUltraFlatAppearanceHovered()
-			};
+			return ViewPainterAppearances.CreateUltraFlat(HorzAlignment.Center, VertAlignment.Top);
 		}
 	}
 	#endregion

@@ -84,7 +84,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new NavigationButtonUltraFlatPainter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return WeekViewPainterAppearances.CreateUltraFlat();
+			return ViewPainterAppearances.CreateUltraFlat(HorzAlignment.Far, VertAlignment.Default);
 		}
 	}
 	#endregion
@@ -103,7 +103,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new NavigationButtonWindowsXPPainter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return WeekViewPainterAppearances.CreateFlat();
+			return ViewPainterAppearances.CreateFlat();
 		}
 	}
 	#endregion
@@ -122,7 +122,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new NavigationButtonOffice2003Painter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return WeekViewPainterAppearances.CreateOffice2003();
+			return ViewPainterAppearances.CreateOffice2003();
 		}
 	}
 	#endregion
@@ -143,7 +143,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new NavigationButtonUltraFlatPainter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return WeekViewPainterAppearances.CreateUltraFlat();
+			return ViewPainterAppearances.CreateUltraFlat(HorzAlignment.Far, VertAlignment.Default);
 		}
 	}
 	#endregion
@@ -162,7 +162,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new NavigationButtonWindowsXPPainter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return WeekViewPainterAppearances.CreateFlat();
+			return ViewPainterAppearances.CreateFlat();
 		}
 	}
 	#endregion
@@ -181,14 +181,14 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new NavigationButtonOffice2003Painter(IsRightToLeft);
 		}
 		protected internal override AppearanceDefaultInfo[] GetDefaultAppearances() {
-			return WeekViewPainterAppearances.CreateOffice2003();
+			return ViewPainterAppearances.CreateOffice2003();
 		}
 	}
 	#endregion
-	#region WeekViewPainterAppearances
-	/// <summary>The default appearances of the week and month views in each style: headers centred, cell headers and selection to the far side.</summary>
-	static class WeekViewPainterAppearances {
-		public static AppearanceDefaultInfo[] CreateUltraFlat() {
+	#region ViewPainterAppearances
+	/// <summary>The default appearances of the views in each style, headers centred. The week and month views put cell headers and selection to the far side; the ultra-flat list also serves the day and timeline views, which centre the selection.</summary>
+	static class ViewPainterAppearances {
+		public static AppearanceDefaultInfo[] CreateUltraFlat(HorzAlignment selectionAlignment, VertAlignment appointmentAlignment) {
 			return new AppearanceDefaultInfo[] {
 				HeaderAppearanceUltraFlatHelper.CreateHeaderCaptionAppearance(HorzAlignment.Center),
 				HeaderAppearanceUltraFlatHelper.CreateHeaderCaptionLineAppearance(),
@@ -196,10 +196,10 @@ namespace DevExpress.PeldaTia.Drawing {
 				HeaderAppearanceUltraFlatHelper.CreateAlternateHeaderCaptionLineAppearance(),
 				HeaderAppearanceUltraFlatHelper.CreateResourceHeaderCaptionAppearance(HorzAlignment.Center),
 				HeaderAppearanceUltraFlatHelper.CreateResourceHeaderCaptionLineAppearance(),
-				HeaderAppearanceUltraFlatHelper.CreateSelectionAppearance(HorzAlignment.Far),
-				HeaderAppearanceUltraFlatHelper.CreateHeaderSelectionAppearance(HorzAlignment.Far),
-				HeaderAppearanceUltraFlatHelper.CreateHeaderAlternateSelectionAppearance(HorzAlignment.Far),
-				AppointmentDefaultAppearancesHelper.CreateAppointmentAppearance(VertAlignment.Default),
+				HeaderAppearanceUltraFlatHelper.CreateSelectionAppearance(selectionAlignment),
+				HeaderAppearanceUltraFlatHelper.CreateHeaderSelectionAppearance(selectionAlignment),
+				HeaderAppearanceUltraFlatHelper.CreateHeaderAlternateSelectionAppearance(selectionAlignment),
+				AppointmentDefaultAppearancesHelper.CreateAppointmentAppearance(appointmentAlignment),
 				NavigationButtonUltraFlatAppearancesHelper.CreateNavigationButtonAppearance(),
 				NavigationButtonUltraFlatAppearancesHelper.CreateNavigationButtonDisabledAppearance(),
 				MoreButtonAppearanceHelper.CreateUltraFlatAppearance(),
