@@ -418,7 +418,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			using (StringFormat format = new StringFormat { Alignment = alignment, LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter })
 				cache.DrawString(text, Font, cache.GetSolidBrush(fore.IsEmpty ? SystemColors.ControlText : fore), bounds, format);
 		}
-		void PaintAppointment(GraphicsCache cache, AppointmentViewInfo viewInfo, AppearanceObject appearance) {
+		protected virtual void PaintAppointment(GraphicsCache cache, AppointmentViewInfo viewInfo, AppearanceObject appearance) {
 			Color back = appearance.GetBackColor();
 			cache.FillRectangle(back.IsEmpty ? Color.White : back, viewInfo.Bounds);
 			cache.DrawRectangle(Color.FromArgb(93, 140, 201), viewInfo.Bounds);

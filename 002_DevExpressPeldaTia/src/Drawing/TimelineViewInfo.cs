@@ -151,6 +151,22 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			dependencyViewInfos.Clear();
 			base.CalcLayoutCore(bounds);
+			ExecuteDependenciesLayoutCalculator();
+		}
+		/// <summary>The bars show their percent complete.</summary>
+		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
+			return new GanttViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);
+		}
+		/// <summary>The view's appointment painter draws the bars, with their percent complete.</summary>
+		protected override void PaintAppointment(GraphicsCache cache, AppointmentViewInfo viewInfo, AppearanceObject appearance) {
+			if (Painter == null)
+				base.PaintAppointment(cache, viewInfo, appearance);
+			else
+				Painter.AppointmentPainter.DrawAppointment(cache, viewInfo, View.Control);
+		}
+		/// <summary>Lays out a connector for each dependency whose two appointments are laid out now.</summary>
+		protected internal virtual void ExecuteDependenciesLayoutCalculator() {
+			dependencyViewInfos.Clear();
 			SchedulerDataStorage storage = View.Control.DataStorage;
 			if (storage == null)
 				return;

@@ -64,10 +64,13 @@ namespace DevExpress.PeldaTia.Drawing {
 	}
 	#endregion
 	#region GanttViewPainterUltraFlat
-	/// <summary>The Gantt view is a timeline whose bars are joined by dependencies, so it is painted as one.</summary>
+	/// <summary>The Gantt view is a timeline whose bars are joined by dependencies, so it is painted as one, its bars showing their percent complete.</summary>
 	public class GanttViewPainterUltraFlat : TimelineViewPainterUltraFlat {
 		public GanttViewPainterUltraFlat(bool isRightToLeft)
 			: base(isRightToLeft) {
+		}
+		protected internal override AppointmentPainter CreateAppointmentPainter() {
+			return new GanttViewAppointmentPainter(IsRightToLeft);
 		}
 	}
 	#endregion
@@ -76,12 +79,18 @@ namespace DevExpress.PeldaTia.Drawing {
 		public GanttViewPainterWindowsXP(bool isRightToLeft)
 			: base(isRightToLeft) {
 		}
+		protected internal override AppointmentPainter CreateAppointmentPainter() {
+			return new GanttViewAppointmentPainter(IsRightToLeft);
+		}
 	}
 	#endregion
 	#region GanttViewPainterOffice2003
 	public class GanttViewPainterOffice2003 : TimelineViewPainterOffice2003 {
 		public GanttViewPainterOffice2003(bool isRightToLeft)
 			: base(isRightToLeft) {
+		}
+		protected internal override AppointmentPainter CreateAppointmentPainter() {
+			return new GanttViewAppointmentPainter(IsRightToLeft);
 		}
 	}
 	#endregion
