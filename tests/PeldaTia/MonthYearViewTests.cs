@@ -185,6 +185,26 @@ namespace Tests.PeldaTia {
 				}
 			});
 		}
+		// A resource with an image shows it in its header beside the caption, the two centred
+		// together in the header's content; a resource without one shows its caption alone.
+		[Fact]
+		public void ResourceHeaderShowsTheResourcesImageBesideItsCaption() {
+			Host(SchedulerViewType.Day, scheduler => {
+				using (Bitmap image = new Bitmap(16, 16)) {
+					scheduler.DataStorage.Resources.Add(1, "Gauge bench").Image = image;
+					scheduler.DataStorage.Resources.Add(2, "Seal line");
+					scheduler.GroupType = SchedulerGroupType.Resource;
+					scheduler.RefreshLayout();
+					SchedulerHeader withImage = scheduler.DayView.ViewInfo.ResourceHeaders[0];
+					Assert.Equal(new Size(16, 16), withImage.ImageBounds.Size);
+					Assert.True(withImage.ContentBounds.Contains(withImage.ImageBounds) && withImage.ContentBounds.Contains(withImage.TextBounds));
+					Assert.True(withImage.ImageBounds.Right < withImage.TextBounds.Left);
+					Assert.InRange((withImage.ImageBounds.Left - withImage.ContentBounds.Left) - (withImage.ContentBounds.Right - withImage.TextBounds.Right), -1, 1);
+					SchedulerHeader withoutImage = scheduler.DayView.ViewInfo.ResourceHeaders[1];
+					Assert.Equal(withoutImage.ContentBounds, withoutImage.TextBounds);
+				}
+			});
+		}
 		// The year view is among the control's views: made the active one, it lays out a row a
 		// month (MonthCount of them) from the start month, each six weeks from the first day of
 		// the week that holds the month's first day, under a month header of its own and the

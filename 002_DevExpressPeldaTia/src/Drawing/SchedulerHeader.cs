@@ -140,8 +140,20 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual SchedulerHeaderPreliminaryLayoutResult CreatePreliminaryLayoutResultObject() {
 			return new SchedulerHeaderPreliminaryLayoutResult();
 		}
+		/// <summary>The caption alone, or, where the header shows an image, the image placed by its alignment beside or over the caption.</summary>
 		protected internal virtual SchedulerHeaderContentLayoutCalculator CreateContentLayoutCalculator(SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
-			return CreateSimpleContentLayoutCalculator(preliminaryResult);
+			if (preliminaryResult.Image == null)
+				return CreateSimpleContentLayoutCalculator(preliminaryResult);
+			switch (preliminaryResult.ImageAlign) {
+				case HeaderImageAlign.Top:
+					return new SchedulerHeaderComplexContentLayoutCalculatorTopImageAlign(this, preliminaryResult);
+				case HeaderImageAlign.Bottom:
+					return new SchedulerHeaderComplexContentLayoutCalculatorBottomImageAlign(this, preliminaryResult);
+				case HeaderImageAlign.Right:
+					return new SchedulerHeaderComplexContentLayoutCalculatorRightImageAlign(this, preliminaryResult);
+				default:
+					return new SchedulerHeaderComplexContentLayoutCalculatorLeftImageAlign(this, preliminaryResult);
+			}
 		}
 		protected internal virtual SchedulerHeaderSimpleContentLayoutCalculator CreateSimpleContentLayoutCalculator(SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
 			return new SchedulerHeaderSimpleContentLayoutCalculator(this, preliminaryResult);
@@ -272,6 +284,20 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public SchedulerResourceHeaderOptions Options { get; private set; }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.ResourceHeader; } }
+		/// <summary>The header shows its resource's image.</summary>
+		protected override void InitializeHeaderImage() {
+			Image = Resource != null ? Resource.Image : null;
+		}
+		/// <summary>The image is placed and sized, and the header's height fixed, as the resource header options say.</summary>
+		protected internal override void CalculateIntermediateParameters(SchedulerHeaderPreliminaryLayoutResult preliminaryResult) {
+			base.CalculateIntermediateParameters(preliminaryResult);
+			if (Options == null)
+				return;
+			preliminaryResult.FixedHeaderHeight = Options.Height;
+			preliminaryResult.FixedImageSize = Options.ImageSize;
+			preliminaryResult.ImageAlign = Options.ImageAlign;
+			preliminaryResult.ImageSizeMode = Options.ImageSizeMode;
+		}
 		protected internal override string CalcActualSkinElementName(bool hideSelection) {
 			return SchedulerSkins.SkinHeaderResource;
 		}

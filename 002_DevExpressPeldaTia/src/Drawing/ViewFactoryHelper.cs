@@ -48,7 +48,10 @@ namespace DevExpress.PeldaTia.Drawing {
 	public abstract class ViewGroupTypeStrategy {
 		public abstract SchedulerViewCellsLayoutCalculator CreateCellsLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, ViewPainterBase painter);
 		public abstract SchedulerViewHeadersLayoutCalculator CreateHeadersLayoutCalculator(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerHeaderPainter painter);
-		public abstract VisuallyContinuousCellsInfosCalculator CreateVisuallyContinuousCellsInfosCalculator(SchedulerViewInfoBase viewInfo, bool alternate);
+		/// <summary>The runs of cells appointments are laid across; none where the view's appointment calculators find their cells themselves (the year view's).</summary>
+		public virtual VisuallyContinuousCellsInfosCalculator CreateVisuallyContinuousCellsInfosCalculator(SchedulerViewInfoBase viewInfo, bool alternate) {
+			return null;
+		}
 		public virtual NavigationButtonsLayoutCalculator CreateNavigationButtonsLayoutCalculator(PrevNextAppointmentIntervalPairCollection data, GraphicsCache cache, SchedulerViewInfoBase viewInfo, NavigationButtonPainter painter) {
 			return new NavigationButtonsLayoutCalculator(data, cache, viewInfo, painter, false);
 		}

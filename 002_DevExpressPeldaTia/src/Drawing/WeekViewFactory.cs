@@ -1,5 +1,4 @@
 using DevExpress.Utils.Drawing;
-using DevExpress.Utils.Layout;
 using DevExpress.DalratraEditors.ButtonPanel;
 using System.Windows.Forms;
 using System.Drawing;
