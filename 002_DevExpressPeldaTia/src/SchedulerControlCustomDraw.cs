@@ -40,13 +40,19 @@ namespace DevExpress.PeldaTia {
 		void ISupportCustomDraw.RaiseCustomDrawDayOfWeekHeader(CustomDrawObjectEventArgs e) { Raise(CustomDrawDayOfWeekHeader, e); }
 		void ISupportCustomDraw.RaiseCustomDrawDayViewTimeRuler(CustomDrawObjectEventArgs e) { Raise(CustomDrawDayViewTimeRuler, e); }
 		void ISupportCustomDraw.RaiseCustomDrawTimeIndicator(CustomDrawObjectEventArgs e) { Raise(CustomDrawTimeIndicator, e); }
-		void ISupportCustomDraw.RaiseCustomDrawAppointmentBackground(CustomDrawObjectEventArgs e) { Raise(CustomDrawAppointmentBackground, e); }
-		void ISupportCustomDraw.RaiseCustomDrawAppointment(CustomDrawObjectEventArgs e) { Raise(CustomDrawAppointment, e); }
+		void ISupportCustomDraw.RaiseCustomDrawAppointmentBackground(CustomDrawObjectEventArgs e) { RaiseCustomDrawAppointmentBackground(e); }
+		protected internal virtual void RaiseCustomDrawAppointmentBackground(CustomDrawObjectEventArgs e) { Raise(CustomDrawAppointmentBackground, e); }
+		void ISupportCustomDraw.RaiseCustomDrawAppointment(CustomDrawObjectEventArgs e) { RaiseCustomDrawAppointment(e); }
+		protected internal virtual void RaiseCustomDrawAppointment(CustomDrawObjectEventArgs e) { Raise(CustomDrawAppointment, e); }
 		void ISupportCustomDraw.RaiseCustomDrawDependency(CustomDrawObjectEventArgs e) { Raise(CustomDrawDependency, e); }
 		void ISupportCustomDraw.RaiseCustomDrawAppointmentFlyoutSubject(CustomDrawAppointmentFlyoutSubjectEventArgs e) { Raise(CustomDrawAppointmentFlyoutSubject, e); }
 		void ISupportCustomDraw.RaiseCustomDrawTimeRegion(CustomDrawTimeRegionEventArgs e) { Raise(CustomDrawTimeRegion, e); }
 		void ISupportCustomDraw.RaiseCustomDrawTabHeader(CustomDrawObjectEventArgs e) { Raise(CustomDrawTabHeader, e); }
 		protected internal virtual void RaiseCustomDrawNavigationButton(CustomDrawObjectEventArgs e) { Raise(CustomDrawNavigationButton, e); }
+		/// <summary>The storage's label of the key; null where it has none.</summary>
+		protected internal AppointmentLabel GetLabel(object labelKey) {
+			return (AppointmentLabel)DataStorage.Appointments.Labels.GetById(labelKey);
+		}
 	}
 	#endregion
 }

@@ -105,6 +105,14 @@ namespace DevExpress.DalratraGrid.Registrator {
 	public abstract class BaseInfoRegistrator {
 		public abstract string ViewName { get; }
 		public abstract BaseView CreateView(GridControl grid);
+		/// <summary>The painter that draws the views this registrator makes.</summary>
+		public virtual DevExpress.DalratraGrid.Views.Grid.Drawing.GridPainter CreatePainter(BaseView view) {
+			return new DevExpress.DalratraGrid.Views.Grid.Drawing.GridPainter((GridView)view);
+		}
+		/// <summary>The painter of the rows' parts (group rows, previews) in the look the view is drawn in.</summary>
+		public virtual DevExpress.DalratraGrid.Drawing.GridElementsPainter CreateElementsPainter(BaseView view) {
+			return new DevExpress.DalratraGrid.Drawing.GridElementsPainter(view);
+		}
 	}
 	public class InfoCollection : List<BaseInfoRegistrator> {
 	}
@@ -188,11 +196,27 @@ namespace DevExpress.DalratraGrid.Views.Base {
 		public int FocusedRowHandle { get; private set; }
 	}
 	public class BaseViewInfo {
+		public BaseViewAppearanceCollection PaintAppearance { get; protected set; }
+	}
+	/// <summary>The appearances a view paints with.</summary>
+	public abstract class BaseViewAppearanceCollection {
+		protected abstract AppearanceObject[] GetAppearances();
+		/// <summary>Sets the text direction of every appearance.</summary>
+		public void UpdateRightToLeft(bool rightToLeft) {
+			foreach (AppearanceObject appearance in GetAppearances())
+				appearance.TextOptions.RightToLeft = rightToLeft;
+		}
 	}
 	public class BaseHitInfo {
 	}
-	public abstract class BaseView {
+	public abstract class BaseView : DevExpress.Skins.ISkinProvider {
 		public GridControl GridControl { get; internal set; }
+		/// <summary>No skins ship with the stand-in: a view names none.</summary>
+		public virtual string SkinName { get { return null; } }
+		/// <summary>The registrator of this view among its grid's available views (by view name), if any.</summary>
+		protected internal BaseInfoRegistrator FindRegistrator() {
+			return GridControl == null ? null : GridControl.AvailableViews.FirstOrDefault(r => r.ViewName == GetType().Name);
+		}
 		public DevExpress.DalratraEditors.Controls.BorderStyles BorderStyle { get; set; }
 		public abstract object GetRow(int rowHandle);
 		public abstract BaseHitInfo CalcHitInfo(Point pt);
@@ -278,7 +302,10 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 		public bool EnableAppearanceFocusedCell { get; set; } = true;
 		public bool MultiSelect { get; set; }
 	}
-	public class GridViewAppearances {
+	public class GridViewAppearances : BaseViewAppearanceCollection {
+		protected override AppearanceObject[] GetAppearances() {
+			return new[] { Row, GroupRow, FocusedRow, Preview };
+		}
 		public AppearanceObject Row { get; } = new AppearanceObject { ForeColor = SystemColors.WindowText };
 		public AppearanceObject GroupRow { get; } = new AppearanceObject { ForeColor = SystemColors.ControlText };
 		public AppearanceObject FocusedRow { get; } = new AppearanceObject();
@@ -297,6 +324,7 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 		int topRowIndex;
 		int updateCount;
 		GridViewInfo viewInfo;
+		DevExpress.DalratraGrid.Views.Grid.Drawing.GridPainter painter;
 		public GridView() {
 			columns = new GridColumnCollection(this);
 		}
@@ -309,6 +337,16 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 		public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
 		public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
 		public GridViewAppearances Appearance { get; } = new GridViewAppearances();
+		/// <summary>The painter of the view: the one its registrator makes, else a plain grid painter.</summary>
+		public DevExpress.DalratraGrid.Views.Grid.Drawing.GridPainter Painter {
+			get {
+				if (painter == null) {
+					BaseInfoRegistrator registrator = FindRegistrator();
+					painter = registrator != null ? registrator.CreatePainter(this) : new DevExpress.DalratraGrid.Views.Grid.Drawing.GridPainter(this);
+				}
+				return painter;
+			}
+		}
 		public DrawFocusRectStyle FocusRectStyle { get; set; }
 		public string PreviewFieldName { get; set; }
 		public int PreviewIndent { get; set; }
@@ -449,16 +487,6 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 			viewInfo = new GridViewInfo(this);
 			Rectangle client = GridControl == null ? Rectangle.Empty : GridControl.ClientRectangle;
 			Font font = Appearance.Row.GetFont();
-			int top = client.Top;
-			for (int i = topRowIndex; i < visibleRows.Count && top < client.Bottom; i++) {
-				int handle = visibleRows[i];
-				bool group = handle < 0;
-				int height = group ? font.Height + 8 : GetRowHeight(handle, font);
-				GridRowInfo row = group ? (GridRowInfo)CreateGroupRowInfo(viewInfo, handle, 0) : CreateDataRowInfo(viewInfo, handle, 1);
-				row.TotalBounds = new Rectangle(client.Left, top, client.Width, height);
-				viewInfo.RowsInfo.Add(row);
-				top += height;
-			}
 			int left = client.Left;
 			List<GridColumn> visible = columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
 			int fixedWidth = visible.Where(c => c.OptionsColumn.FixedWidth).Sum(c => c.Width);
@@ -473,7 +501,35 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 				viewInfo.ColumnsInfo.Add(new DevExpress.DalratraGrid.Drawing.GridColumnInfoArgs(column, new Rectangle(left, client.Top, width, client.Height)));
 				left += width;
 			}
+			int groupRowHeight = CalcGroupRowHeight();
+			int top = client.Top;
+			for (int i = topRowIndex; i < visibleRows.Count && top < client.Bottom; i++) {
+				int handle = visibleRows[i];
+				bool group = handle < 0;
+				int height = group ? groupRowHeight : GetRowHeight(handle, font);
+				GridRowInfo row = group ? (GridRowInfo)CreateGroupRowInfo(viewInfo, handle, 0) : CreateDataRowInfo(viewInfo, handle, 1);
+				row.TotalBounds = new Rectangle(client.Left, top, client.Width, height);
+				row.Bounds = row.TotalBounds;
+				row.Appearance = group ? Appearance.GroupRow : Appearance.Row;
+				GridDataRowInfo dataRow = row as GridDataRowInfo;
+				if (dataRow != null)
+					foreach (DevExpress.DalratraGrid.Drawing.GridColumnInfoArgs column in viewInfo.ColumnsInfo) {
+						Rectangle cell = new Rectangle(column.Bounds.Left, top, column.Bounds.Width, height);
+						dataRow.Cells.Add(new GridCellInfo(column.Column, cell, viewInfo.CellPadding));
+					}
+				viewInfo.RowsInfo.Add(row);
+				top += height;
+			}
 			return viewInfo;
+		}
+		/// <summary>The height of a group row, as the group row painter of the view's look measures it.</summary>
+		int CalcGroupRowHeight() {
+			using (Bitmap bitmap = new Bitmap(1, 1))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (GraphicsCache cache = new GraphicsCache(graphics)) {
+				DevExpress.DalratraGrid.Drawing.GridGroupRowPainter groupRowPainter = Painter.ElementsPainter.GroupRow;
+				return groupRowPainter.CalcObjectDefaultBounds(new ObjectInfoArgs(cache)).Height;
+			}
 		}
 		protected virtual GridDataRowInfo CreateDataRowInfo(GridViewInfo viewInfo, int rowHandle, int level) {
 			return new GridDataRowInfo(viewInfo, rowHandle, level);
@@ -482,33 +538,20 @@ namespace DevExpress.DalratraGrid.Views.Grid {
 			return new GridGroupRowInfo(viewInfo, rowHandle, level);
 		}
 		internal void Draw(GraphicsCache cache, Rectangle bounds) {
-			GridViewInfo info = CalcViewInfo();
-			foreach (GridRowInfo row in info.RowsInfo) {
-				if (row is GridGroupRowInfo) {
-					AppearanceObject groupAppearance = Appearance.GroupRow;
-					object value = GetGroupRowValue(row.RowHandle);
-					string text = value is DateTime ? ((DateTime)value).ToString("D") : Convert.ToString(value);
-					cache.FillRectangle(SystemColors.Control, row.TotalBounds);
-					groupAppearance.DrawString(cache, text, Rectangle.Inflate(row.TotalBounds, -info.CellPadding.Left, 0));
-					continue;
-				}
-				if (row.RowHandle == focusedRowHandle)
-					cache.FillRectangle(SystemColors.Highlight, row.TotalBounds);
-				foreach (DevExpress.DalratraGrid.Drawing.GridColumnInfoArgs column in info.ColumnsInfo) {
-					Rectangle cell = new Rectangle(column.Bounds.Left, row.TotalBounds.Top, column.Bounds.Width, row.TotalBounds.Height);
-					cell = new Rectangle(cell.Left + info.CellPadding.Left, cell.Top + info.CellPadding.Top, Math.Max(0, cell.Width - info.CellPadding.Horizontal), Math.Max(0, cell.Height - info.CellPadding.Vertical));
-					AppearanceObject appearance = (AppearanceObject)Appearance.Row.Clone();
-					if (row.RowHandle == focusedRowHandle)
-						appearance.ForeColor = SystemColors.HighlightText;
-					if (RowCellStyle != null)
-						RowCellStyle(this, new RowCellStyleEventArgs(row.RowHandle, column.Column, appearance));
-					RowCellCustomDrawEventArgs e = new RowCellCustomDrawEventArgs(cache, cell, appearance, row.RowHandle, column.Column, GetRowCellDisplayText(row.RowHandle, column.Column));
-					if (CustomDrawCell != null)
-						CustomDrawCell(this, e);
-					if (!e.Handled)
-						appearance.DrawString(cache, e.DisplayText, cell);
-				}
-			}
+			Painter.Draw(new DevExpress.DalratraGrid.Views.Grid.Drawing.GridViewDrawArgs(cache, CalcViewInfo(), bounds));
+		}
+		/// <summary>The appearance a cell is drawn in: the row's, focused or not, as the RowCellStyle handlers change it.</summary>
+		internal AppearanceObject GetCellAppearance(int rowHandle, GridColumn column) {
+			AppearanceObject appearance = (AppearanceObject)Appearance.Row.Clone();
+			if (rowHandle == focusedRowHandle)
+				appearance.ForeColor = SystemColors.HighlightText;
+			if (RowCellStyle != null)
+				RowCellStyle(this, new RowCellStyleEventArgs(rowHandle, column, appearance));
+			return appearance;
+		}
+		internal void RaiseCustomDrawCell(RowCellCustomDrawEventArgs e) {
+			if (CustomDrawCell != null)
+				CustomDrawCell(this, e);
 		}
 		/// <summary>Asks the handlers whether a group row may collapse; rows stay expanded either way here.</summary>
 		public bool CanCollapseGroupRow(int rowHandle) {
@@ -528,7 +571,7 @@ namespace DevExpress.DalratraGrid.Views.Grid.ViewInfo {
 		public GridRowInfo RowInfo { get; set; }
 		public int RowHandle { get { return RowInfo == null ? GridControl.InvalidRowHandle : RowInfo.RowHandle; } }
 	}
-	public class GridRowInfo {
+	public class GridRowInfo : ObjectInfoArgs {
 		public GridRowInfo(GridViewInfo viewInfo, int rowHandle, int level) {
 			ViewInfo = viewInfo;
 			RowHandle = rowHandle;
@@ -539,10 +582,25 @@ namespace DevExpress.DalratraGrid.Views.Grid.ViewInfo {
 		public int RowHandle { get; private set; }
 		public int Level { get; private set; }
 		public Rectangle TotalBounds { get; set; }
+		public AppearanceObject Appearance { get; set; }
 	}
 	public class GridDataRowInfo : GridRowInfo {
 		public GridDataRowInfo(GridViewInfo viewInfo, int rowHandle, int level) : base(viewInfo, rowHandle, level) {
 		}
+		public List<GridCellInfo> Cells { get; } = new List<GridCellInfo>();
+		/// <summary>The preview area under the row's cells (the stand-in shows no previews: empty).</summary>
+		public Rectangle PreviewBounds { get; set; }
+	}
+	/// <summary>A cell of a data row: its bounds, and inside the cell padding the bounds of its value.</summary>
+	public class GridCellInfo {
+		public GridCellInfo(GridColumn column, Rectangle bounds, Padding padding) {
+			Column = column;
+			Bounds = bounds;
+			CellValueRect = new Rectangle(bounds.Left + padding.Left, bounds.Top + padding.Top, Math.Max(0, bounds.Width - padding.Horizontal), Math.Max(0, bounds.Height - padding.Vertical));
+		}
+		public GridColumn Column { get; private set; }
+		public Rectangle Bounds { get; private set; }
+		public Rectangle CellValueRect { get; private set; }
 	}
 	public class GridGroupRowInfo : GridRowInfo {
 		public GridGroupRowInfo(GridViewInfo viewInfo, int rowHandle, int level) : base(viewInfo, rowHandle, level) {
@@ -552,13 +610,12 @@ namespace DevExpress.DalratraGrid.Views.Grid.ViewInfo {
 	public class GridViewInfo : BaseViewInfo {
 		public GridViewInfo(GridView view) {
 			View = view;
-			PaintAppearance = view.Appearance;
-			Painter = new DevExpress.DalratraGrid.Drawing.GridPainter();
+			base.PaintAppearance = view.Appearance;
 		}
 		public GridView View { get; private set; }
 		public Padding CellPadding { get; set; } = new Padding(2);
-		public GridViewAppearances PaintAppearance { get; private set; }
-		public DevExpress.DalratraGrid.Drawing.GridPainter Painter { get; private set; }
+		public new GridViewAppearances PaintAppearance { get { return (GridViewAppearances)base.PaintAppearance; } }
+		public DevExpress.DalratraGrid.Views.Grid.Drawing.GridPainter Painter { get { return View.Painter; } }
 		public List<GridRowInfo> RowsInfo { get; } = new List<GridRowInfo>();
 		public List<DevExpress.DalratraGrid.Drawing.GridColumnInfoArgs> ColumnsInfo { get; } = new List<DevExpress.DalratraGrid.Drawing.GridColumnInfoArgs>();
 	}
@@ -573,17 +630,6 @@ namespace DevExpress.DalratraGrid.Drawing {
 		public GridColumn Column { get; private set; }
 		public string Caption { get { return Column.Caption; } }
 		public Rectangle Bounds { get; private set; }
-	}
-	public class GridRowPreviewPainter {
-		public int GetPreviewTextHorizontalPadding(DevExpress.DalratraGrid.Views.Grid.ViewInfo.GridViewInfo viewInfo) {
-			return viewInfo.CellPadding.Horizontal;
-		}
-	}
-	public class GridElementsPainter {
-		public GridRowPreviewPainter RowPreview { get; } = new GridRowPreviewPainter();
-	}
-	public class GridPainter {
-		public GridElementsPainter ElementsPainter { get; } = new GridElementsPainter();
 	}
 }
 

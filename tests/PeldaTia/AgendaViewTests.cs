@@ -4,8 +4,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.DalratraGrid.Views.Grid;
+using DevExpress.DalratraGrid.Views.Grid.Drawing;
+using DevExpress.DalratraGrid.Views.Grid.ViewInfo;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Internal;
+using DevExpress.PeldaTia.Internal.Drawing;
+using DevExpress.Utils.Drawing;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -71,6 +76,61 @@ namespace Tests.PeldaTia {
 
 				scheduler.ActiveViewType = SchedulerViewType.Day;
 				Assert.False(scheduler.Controls.Contains(viewInfo.GridControl));
+			}
+		}
+		// The agenda's grid draws its rows through the first commit's painters, which the grid view's
+		// registrator hands it: an appointment row raises the custom draw events (a handler that sets
+		// Handled draws the row itself), and otherwise gets its cells, the status line at its leading
+		// edge and the label mark left of the subject; the day rows are drawn as scheduler headers.
+		[Fact]
+		public void AgendaGridDrawsAppointmentRowsAndDayRowsThroughTheSchedulerPainters() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			int labelIndex = storage.Labels.Items.Add(Color.Orange, "Audit");
+			AppointmentStatus status = storage.Statuses.Items.Cast<AppointmentStatus>().First(x => x.GetBrush() is SolidBrush && ((SolidBrush)x.GetBrush()).Color.ToArgb() != Color.White.ToArgb());
+			Appointment audit = Add(storage, "Door gap audit", 9, 10, null);
+			audit.LabelKey = storage.Labels.Items[labelIndex].Id;
+			audit.StatusKey = status.Id;
+			Add(storage, "Seal scan", 11, 12, null);
+			using (Form form = new Form { ClientSize = new Size(600, 300) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day, ActiveViewType = SchedulerViewType.Agenda };
+				scheduler.AgendaView.DayCount = 1;
+				scheduler.AgendaView.AppointmentDisplayOptions.StatusDisplayType = AppointmentStatusDisplayType.Bounds;
+				List<string> drawn = new List<string>();
+				scheduler.CustomDrawAppointment += (sender, e) => {
+					AppointmentViewInfo box = (AppointmentViewInfo)e.ObjectInfo;
+					drawn.Add(box.Appointment.Subject);
+					if (box.Appointment.Subject == "Seal scan") {
+						e.Cache.FillRectangle(Color.Magenta, e.Bounds);
+						e.Handled = true;
+					}
+				};
+				form.Controls.Add(scheduler);
+				form.Show();
+				Application.DoEvents();
+				scheduler.Refresh();
+
+				AgendaViewInfo viewInfo = (AgendaViewInfo)scheduler.ActiveView.ViewInfo;
+				SchedulerGridView grid = (SchedulerGridView)viewInfo.GridControl.MainView;
+				Assert.IsType<AgendaGridViewPainter>(grid.Painter);
+				GridViewInfo gridInfo = (GridViewInfo)grid.GetViewInfo();
+				drawn.Clear();
+				using (Bitmap bitmap = new Bitmap(viewInfo.GridControl.Width, viewInfo.GridControl.Height))
+				using (Graphics graphics = Graphics.FromImage(bitmap)) {
+					using (GraphicsCache cache = new GraphicsCache(graphics))
+						grid.Painter.Draw(new GridViewDrawArgs(cache, gridInfo, viewInfo.GridControl.ClientRectangle));
+					Assert.Equal(new[] { "Door gap audit", "Seal scan" }, drawn);
+					GridRowInfo auditRow = gridInfo.RowsInfo.Single(r => r.RowHandle >= 0 && ((AgendaAppointmentViewInfo)grid.GetRow(r.RowHandle)).Subject == "Door gap audit");
+					GridRowInfo sealRow = gridInfo.RowsInfo.Single(r => r.RowHandle >= 0 && r != auditRow);
+					Assert.Equal(Color.Magenta.ToArgb(), bitmap.GetPixel(sealRow.TotalBounds.X + sealRow.TotalBounds.Width / 2, sealRow.TotalBounds.Y + sealRow.TotalBounds.Height / 2).ToArgb());
+					Point statusLine = new Point(auditRow.TotalBounds.X + grid.StatusLinePadding.Left + 1, auditRow.TotalBounds.Y + grid.StatusLinePadding.Top + 2);
+					Assert.Equal(((SolidBrush)status.GetBrush()).Color.ToArgb(), bitmap.GetPixel(statusLine.X, statusLine.Y).ToArgb());
+					GridCellInfo subject = ((GridDataRowInfo)auditRow).Cells.Single(c => c.Column.FieldName == "Subject");
+					Point label = new Point(subject.CellValueRect.X - 12, subject.CellValueRect.Y + 4);
+					Assert.Equal(Color.Orange.ToArgb(), bitmap.GetPixel(label.X, label.Y).ToArgb());
+					SchedulerGridGroupRowInfo dayRow = gridInfo.RowsInfo.OfType<SchedulerGridGroupRowInfo>().Single();
+					Assert.Equal(Day.ToLongDateString(), dayRow.Header.Caption);
+					Assert.True(dayRow.TotalBounds.Contains(dayRow.Header.TextBounds));
+				}
 			}
 		}
 		// With CustomAppointmentGroup handled, entries come out by ascending group key whatever

@@ -8,7 +8,9 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>The steps of the final layout that the month and year view infos fill in.</summary>
 	public abstract partial class SchedulerViewInfoBase : DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal {
 		bool DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal.ShowHorizontalAppointmentStatusVertically { get { return ShowHorizontalAppointmentStatusVertically; } }
-		DevExpress.PeldaTia.Native.ColoredSkinElementCache DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal.ColoredSkinElementCache { get { return View.Control.ColoredSkinElementCache; } }
+		DevExpress.PeldaTia.Native.ColoredSkinElementCache DevExpress.PeldaTia.Drawing.Internal.ISupportAppointmentsInternal.ColoredSkinElementCache { get { return ColoredSkinElementCache; } }
+		/// <summary>The control's cache of skin elements coloured per appointment.</summary>
+		internal DevExpress.PeldaTia.Native.ColoredSkinElementCache ColoredSkinElementCache { get { return View.Control.ColoredSkinElementCache; } }
 		System.Collections.Generic.List<TimeRegionScheme> timeRegionSchemes;
 		/// <summary>The colours and hatches time regions are drawn with: the default ones.</summary>
 		public System.Collections.Generic.IList<TimeRegionScheme> TimeRegionSchemes {

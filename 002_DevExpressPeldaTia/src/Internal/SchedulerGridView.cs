@@ -6,6 +6,10 @@ using DevExpress.DalratraGrid.Registrator;
 using DevExpress.DalratraGrid.Views.Base;
 using DevExpress.DalratraGrid.Views.Grid;
 using DevExpress.DalratraGrid.Views.Grid.ViewInfo;
+using DevExpress.DalratraGrid.Drawing;
+using DevExpress.DalratraGrid.Views.Grid.Drawing;
+using DevExpress.LookAndFeel;
+using DevExpress.PeldaTia.Internal.Drawing;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Internal.Implementations;
 namespace DevExpress.PeldaTia.Internal {
@@ -65,10 +69,31 @@ namespace DevExpress.PeldaTia.Internal {
 		public override BaseView CreateView(GridControl grid) {
 			return new SchedulerGridView(grid, scheduler);
 		}
+		/// <summary>Rows are drawn by the agenda's grid painter (status line, label, custom draw events).</summary>
+		public override GridPainter CreatePainter(BaseView view) {
+			return new AgendaGridViewPainter((SchedulerGridView)view);
+		}
+		/// <summary>Day rows are drawn as scheduler headers, by the elements painter of the control's look.</summary>
+		public override GridElementsPainter CreateElementsPainter(BaseView view) {
+			if (scheduler.LookAndFeel.ActiveStyle == ActiveLookAndFeelStyle.Skin)
+				return new SchedulerGridSkinElementsPainter(view);
+			switch (scheduler.PaintStyle == null ? null : scheduler.PaintStyle.Name) {
+				case "UltraFlat":
+					return new SchedulerGridUltraFlatElementsPainter(view);
+				case "WindowsXP":
+					return new SchedulerGridWindowsXPElementsPainter(view);
+				case "Office2003":
+					return new SchedulerGridOffice2003ElementsPainter(view);
+			}
+			return new SchedulerGridElementsPainter(view);
+		}
 	}
 	#endregion
 	#region SchedulerGridGroupRowInfo
-	/// <summary>A day row of the agenda; its header is what a hit on it reports.</summary>
+	/// <summary>
+	/// A day row of the agenda; its header is what a hit on it reports, and what the group row
+	/// painters draw, laid out in the row by the active view's horizontal header painter.
+	/// </summary>
 	public class SchedulerGridGroupRowInfo : GridGroupRowInfo {
 		SchedulerHeader header;
 		public SchedulerGridGroupRowInfo(GridViewInfo viewInfo, int rowHandle, int level) : base(viewInfo, rowHandle, level) {
@@ -79,9 +104,19 @@ namespace DevExpress.PeldaTia.Internal {
 					DateTime date = (DateTime)EditValue;
 					header = new SchedulerHeader(new TimeInterval(date, TimeSpan.FromDays(1)), ResourceBase.Empty, date.ToLongDateString());
 					header.Bounds = TotalBounds;
+					CalcHeaderLayout(((SchedulerGridView)View).Scheduler);
 				}
 				return header;
 			}
+		}
+		void CalcHeaderLayout(SchedulerControl scheduler) {
+			if (scheduler == null || scheduler.ActiveView.ViewInfo == null)
+				return;
+			SchedulerHeaderPainter painter = scheduler.ActiveView.ViewInfo.Painter.CreateHorizontalHeaderPainter();
+			using (Bitmap bitmap = new Bitmap(1, 1))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (DevExpress.Utils.Drawing.GraphicsCache cache = new DevExpress.Utils.Drawing.GraphicsCache(graphics))
+				header.CalcLayout(cache, header.CalculateHeaderPreliminaryLayout(cache, painter));
 		}
 	}
 	#endregion

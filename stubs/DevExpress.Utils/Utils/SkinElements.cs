@@ -15,6 +15,10 @@ namespace DevExpress.Skins {
 	public class Skin {
 		public static readonly Skin Default = new Skin();
 		readonly Dictionary<string, SkinElement> elements = new Dictionary<string, SkinElement>();
+		/// <summary>The one element a skin holds here: the label mark (no image: drawn in the colour it is given).</summary>
+		public Skin() {
+			elements[SchedulerSkins.SkinLabelCircle] = new SkinElement(SchedulerSkins.SkinLabelCircle);
+		}
 		public SkinElement this[string name] {
 			get { SkinElement result; return name != null && elements.TryGetValue(name, out result) ? result : null; }
 			set { elements[name] = value; }
@@ -55,6 +59,7 @@ namespace DevExpress.Skins {
 		}
 	}
 	public enum SkinImageLayout { Vertical, Horizontal }
+	public enum SkinImageStretch { NoResize, Tile, Stretch }
 	public class SkinImage {
 		public Image Image { get; set; }
 		public int ImageCount { get; set; } = 1;
@@ -67,6 +72,8 @@ namespace DevExpress.Skins {
 			return Layout == SkinImageLayout.Horizontal ? new Rectangle(new Point(part.Width * index, 0), part) : new Rectangle(new Point(0, part.Height * index), part);
 		}
 		public SkinImageLayout Layout { get; set; }
+		/// <summary>Whether the image is drawn stretched to the bounds or in its own size.</summary>
+		public SkinImageStretch Stretch { get; set; }
 		/// <summary>The size of one of the ImageCount parts the image is cut into.</summary>
 		public Size ImagePartSize {
 			get {
