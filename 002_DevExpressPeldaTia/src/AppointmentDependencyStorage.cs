@@ -6,7 +6,7 @@ namespace DevExpress.PeldaTia {
 	/// Storage for links between appointments, built on the given scheduler storage; it adds no
 	/// state of its own.
 	/// </summary>
-	public class AppointmentDependencyStorage : AppointmentDependencyStorageBase {
+	public class AppointmentDependencyStorage : AppointmentDependencyDataStorage {
 		public AppointmentDependencyStorage(SchedulerStorage storage)
 			: base(storage) {
 		}

@@ -28,7 +28,7 @@ namespace DevExpress.PeldaTia.Drawing {
             // Left snaps to the obstacle's left edge but no further left than the available
             // bounds. Otherwise it snaps to the right edge, clamped on the right. For example,
             // intersection Left 30 with bounds Left 50 gives X 50.
-            if (type == PathVerticalItemType.Left) {
+            if (type == PathVerticalItemType.MoveLeft) {
                 newPos = Math.Max(intersection.Left, AvailableBounds.Left);
             } else {
                 newPos = Math.Min(intersection.Right, AvailableBounds.Right);
@@ -42,7 +42,7 @@ namespace DevExpress.PeldaTia.Drawing {
         /// chosen direction.
         /// </summary>
         protected override bool CanValidate() {
-            if (Type == PathVerticalItemType.Left)
+            if (Type == PathVerticalItemType.MoveLeft)
                 return Start.X > AvailableBounds.Left;
             return Start.X < AvailableBounds.Right;
         }

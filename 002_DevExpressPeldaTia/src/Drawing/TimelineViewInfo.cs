@@ -170,14 +170,24 @@ namespace DevExpress.PeldaTia.Drawing {
 			SchedulerDataStorage storage = View.Control.DataStorage;
 			if (storage == null)
 				return;
-			List<AppointmentViewInfo> boxes = AppointmentViewInfos.ToList();
+			// Each bar in sight stands once for the dependency layout: as an obstacle to the paths of
+			// the others, and as the corner where the connectors of its dependencies meet.
+			GanttAppointmentViewInfoCollection bars = new GanttAppointmentViewInfoCollection(AppointmentViewInfos.Select(x => new GanttAppointmentViewInfoWrapper(x)));
+			IntersectionObjectsInfo intersectionObjects = new IntersectionObjectsInfo(bars);
+			Dictionary<GanttAppointmentViewInfoWrapper, DependencyViewInfoCorner> corners = bars.ToDictionary(x => x, x => new DependencyViewInfoCorner(x));
 			foreach (AppointmentDependency dependency in storage.AppointmentDependencies.Items) {
 				if (dependency.ParentId == null || dependency.DependentId == null)
 					continue;
-				AppointmentViewInfo parent = boxes.FirstOrDefault(x => Object.Equals(x.Appointment.Id, dependency.ParentId));
-				AppointmentViewInfo dependent = boxes.FirstOrDefault(x => Object.Equals(x.Appointment.Id, dependency.DependentId));
-				if (parent != null && dependent != null)
-					dependencyViewInfos.Add(new DependencyViewInfo(dependency, parent, dependent));
+				GanttAppointmentViewInfoWrapper parent = bars.FirstOrDefault(x => Object.Equals(x.Appointment.Id, dependency.ParentId));
+				GanttAppointmentViewInfoWrapper dependent = bars.FirstOrDefault(x => Object.Equals(x.Appointment.Id, dependency.DependentId));
+				if (parent == null || dependent == null)
+					continue;
+				DependencyViewInfo dependencyViewInfo = new DependencyViewInfo(dependency, parent, dependent, intersectionObjects, Bounds);
+				dependencyViewInfo.StartCorner = corners[parent];
+				dependencyViewInfo.EndCorner = corners[dependent];
+				corners[parent].AdjacentDependencyViewInfos.Add(dependencyViewInfo);
+				corners[dependent].AdjacentDependencyViewInfos.Add(dependencyViewInfo);
+				dependencyViewInfos.Add(dependencyViewInfo);
 			}
 			dependencyViewInfos.CalculateBounds(System.Threading.CancellationToken.None);
 		}
@@ -191,20 +201,32 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region DependencyViewInfo
 	/// <summary>A drawn dependency: a connector from the end of the parent's box to the start of the dependent's.</summary>
 	public class DependencyViewInfo {
-		public DependencyViewInfo(AppointmentDependency dependency, AppointmentViewInfo parent, AppointmentViewInfo dependent) {
+		public DependencyViewInfo(AppointmentDependency dependency, GanttAppointmentViewInfoWrapper parent, GanttAppointmentViewInfoWrapper dependent, IntersectionObjectsInfo intersectionObjects, Rectangle availableBounds) {
 			Dependency = dependency;
-			Parent = parent;
-			Dependent = dependent;
+			StartGanttViewInfo = parent;
+			EndGanttViewInfo = dependent;
+			IntersectionObjects = intersectionObjects;
+			AvailableBounds = availableBounds;
 		}
 		public AppointmentDependency Dependency { get; private set; }
-		public AppointmentViewInfo Parent { get; private set; }
-		public AppointmentViewInfo Dependent { get; private set; }
+		public GanttAppointmentViewInfoWrapper StartGanttViewInfo { get; private set; }
+		public GanttAppointmentViewInfoWrapper EndGanttViewInfo { get; private set; }
+		public AppointmentViewInfo Parent { get { return StartGanttViewInfo.ViewInfo; } }
+		public AppointmentViewInfo Dependent { get { return EndGanttViewInfo.ViewInfo; } }
+		public AppointmentViewInfo EndAppointmentViewInfo { get { return Dependent; } }
+		/// <summary>Where the connector leaves the parent's bar and where it meets the dependent's, with the other connectors there.</summary>
+		public DependencyViewInfoCorner StartCorner { get; set; }
+		public DependencyViewInfoCorner EndCorner { get; set; }
+		/// <summary>The other bars, which the connector's vertical run keeps clear of, within the view's bounds.</summary>
+		public IntersectionObjectsInfo IntersectionObjects { get; private set; }
+		public Rectangle AvailableBounds { get; private set; }
 		public Point[] Points { get; private set; }
 		/// <summary>
 		/// Routes the connector between the two boxes as they are laid out now: from the parent's end
 		/// (finish-to-...) or start (start-to-...) to the dependent's start (...-to-start) or end
 		/// (...-to-finish), its vertical run between the two, or just outside both when they leave
-		/// from the same side.
+		/// from the same side; a vertical run that would cross another bar moves out past it, to
+		/// its left where the connector ends at a start and to its right where it ends at a finish.
 		/// </summary>
 		protected internal virtual void CalculateBounds() {
 			AppointmentDependencyType type = Dependency.Type;
@@ -217,7 +239,10 @@ namespace DevExpress.PeldaTia.Drawing {
 				middle = fromFinish ? Math.Max(from.X + 4, Math.Min(to.X - 4, (from.X + to.X) / 2)) : Math.Min(from.X - 4, Math.Max(to.X + 4, (from.X + to.X) / 2));
 			else
 				middle = fromFinish ? Math.Max(from.X, to.X) + 8 : Math.Min(from.X, to.X) - 8;
-			Points = new[] { from, new Point(middle, from.Y), new Point(middle, to.Y), to };
+			GanttAppointmentViewInfoCollection owners = new GanttAppointmentViewInfoCollection { StartGanttViewInfo, EndGanttViewInfo };
+			PathVerticalItem verticalRun = new PathVerticalItem(new Point(middle, from.Y), new Point(middle, to.Y), IntersectionObjects, toStart ? PathVerticalItemType.MoveLeft : PathVerticalItemType.MoveRight, AvailableBounds, owners);
+			verticalRun.Validate();
+			Points = new[] { from, verticalRun.Start, verticalRun.End, to };
 		}
 	}
 	#endregion

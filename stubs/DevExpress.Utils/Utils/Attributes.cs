@@ -5,6 +5,8 @@ namespace DevExpress {
 	/// <summary>Names of the product's assemblies, as design-time attributes refer to them.</summary>
 	public static class AssemblyInfo {
 		public const string SRAssemblySchedulerDesign = "DevExpress.PeldaTia.Design";
+		public const string SRAssemblyScheduler = "DevExpress.PeldaTia";
+		public const string SRAssemblySystemDrawing = "System.Drawing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a";
 	}
 }
 namespace System.ComponentModel {
