@@ -50,7 +50,8 @@ namespace Tests.PeldaTia {
 			// A connector's vertical run keeps clear of the bars between its two: it moves past the
 		// left of one that is in its way, where it ends at the dependent's start; and the
 		// connectors that meet at a bar lead from one dependency on to the next (the path tracer
-		// follows them from a dependency to a bar further down the chain).
+		// follows them from a dependency to a bar further down the chain); connectors are drawn
+		// in the view's dependency appearance.
 		[Fact]
 		public void DependencyConnectorsGoAroundOtherBarsAndChain() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
@@ -79,6 +80,9 @@ namespace Tests.PeldaTia {
 				GanttAppointmentViewInfoWrapper reportBar = second.EndGanttViewInfo;
 				Assert.Equal(new[] { first, second }, new DependencyViewInfoPathTracer(first, reportBar).FindPath());
 				Assert.Empty(new DependencyViewInfoPathTracer(second, new GanttAppointmentViewInfoWrapper(Box(scheduler, "Audit"))).FindPath());
+				scheduler.GanttView.Appearance.Dependency.ForeColor = Color.Red;
+				using (Bitmap bitmap = Render(scheduler))
+					Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(second.Points[1].X, (second.Points[1].Y + second.Points[2].Y) / 2).ToArgb());
 			}
 		}
 	}

@@ -191,10 +191,12 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			dependencyViewInfos.CalculateBounds(System.Threading.CancellationToken.None);
 		}
+		/// <summary>The connectors are drawn over the bars in the fore colour of the view's dependency appearance (dark where it has none).</summary>
 		public override void Paint(GraphicsCache cache) {
 			base.Paint(cache);
+			Color color = View.Appearance.Dependency.GetForeColor();
 			foreach (DependencyViewInfo dependency in dependencyViewInfos)
-				cache.Graphics.DrawLines(cache.GetPen(SystemColors.ControlDarkDark), dependency.Points);
+				cache.Graphics.DrawLines(cache.GetPen(color.IsEmpty ? SystemColors.ControlDarkDark : color), dependency.Points);
 		}
 	}
 	#endregion
