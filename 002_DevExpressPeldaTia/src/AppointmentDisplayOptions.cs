@@ -154,6 +154,20 @@ namespace DevExpress.PeldaTia {
 			set { SetValue(ref allDayAppointmentsStatusDisplayType, value, "AllDayAppointmentsStatusDisplayType"); }
 		}
 		protected virtual AppointmentStatusDisplayType DefaultAllDayAppointmentsStatusDisplayType { get { return AppointmentStatusDisplayType.Never; } }
+		bool showShadows = true;
+		/// <summary>Whether boxes cast a shadow, where the view's painter draws shadows.</summary>
+		[DefaultValue(true), NotifyParentProperty(true)]
+		public bool ShowShadows {
+			get { return showShadows; }
+			set { SetValue(ref showShadows, value, "ShowShadows"); }
+		}
+		System.Windows.Forms.Padding columnPadding;
+		/// <summary>The room left free at the left and right of each column of time cells, beside its boxes.</summary>
+		[NotifyParentProperty(true)]
+		public System.Windows.Forms.Padding ColumnPadding {
+			get { return columnPadding; }
+			set { SetValue(ref columnPadding, value, "ColumnPadding"); }
+		}
 		public override void Reset() {
 			base.Reset();
 			ResetCore();

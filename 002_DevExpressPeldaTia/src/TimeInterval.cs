@@ -56,7 +56,7 @@ namespace DevExpress.PeldaTia {
 			set { duration = value < TimeSpan.Zero ? TimeSpan.Zero : value; }
 		}
 		public bool AllDay { get { return allDay; } set { allDay = value; } }
-		public bool LongerThanADay { get { return Duration > OneDay; } }
+		public bool LongerThanADay { get { return Duration >= OneDay; } }
 		/// <summary>True when the interval ends no later than the midnight after its start.</summary>
 		public bool SameDay { get { return End <= Start.Date.AddDays(1); } }
 		public bool Contains(DateTime date) {

@@ -16,6 +16,9 @@ namespace Tests.PeldaTia {
 		static AppointmentViewInfo Box(DayViewInfo viewInfo, string subject) {
 			return viewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.DisplayText == subject);
 		}
+		static SchedulerViewCellBase Cell(DayViewInfo viewInfo, double hour) {
+			return viewInfo.CellContainers[0].Cells.Single(c => c.Interval.Start == Day.AddHours(hour));
+		}
 		// Overlapping appointments take the first free lane and widen into lanes to their right
 		// that stay free; short ones fill their cells; a box cut by the top row has no top border.
 		[Fact]
@@ -29,15 +32,17 @@ namespace Tests.PeldaTia {
 			Add(storage, "Early", 7, 8.5);
 			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
 				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.DayView.AppointmentDisplayOptions.StatusDisplayType = AppointmentStatusDisplayType.Appointment;
 				scheduler.RefreshLayout();
 				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
 				Rectangle first = Box(viewInfo, "First").Bounds, second = Box(viewInfo, "Second").Bounds, later = Box(viewInfo, "Later").Bounds;
 				Assert.True(Box(viewInfo, "Long").Bounds.Right <= first.Left && first.Right <= second.Left);
 				Assert.Equal(first.Left, later.Left);
 				Assert.Equal(second.Right, later.Right);
-				Assert.Equal(first.Bottom, later.Top);
+				Assert.Equal(Cell(viewInfo, 9.5).ContentBounds.Bottom, first.Bottom);
+				Assert.Equal(Cell(viewInfo, 10).Bounds.Top, later.Top);
 				AppointmentViewInfo shortBox = Box(viewInfo, "Short");
-				Assert.Equal(viewInfo.RowHeight, shortBox.Bounds.Height);
+				Assert.Equal(Cell(viewInfo, 13).ContentBounds.Height, shortBox.Bounds.Height);
 				AppointmentViewInfoStatusItem status = (AppointmentViewInfoStatusItem)shortBox.StatusItems.Single();
 				Assert.InRange(status.ForegroundViewInfo.Bounds.Height, 0, status.BackgroundViewInfo.Bounds.Height / 5);
 				Assert.Equal(first.Top + viewInfo.RowHeight * 8, shortBox.Bounds.Top);

@@ -41,7 +41,8 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { "Door gap audit", "Calibration" }, bench.AppointmentViewInfos.Select(a => a.DisplayText));
 				Rectangle auditBox = bench.AppointmentViewInfos[0].Bounds, calibrationBox = bench.AppointmentViewInfos[1].Bounds;
 				Assert.True(auditBox.Right <= calibrationBox.Left, "overlapping appointments share the column side by side");
-				Assert.Equal(viewInfo.RowHeight * 2, auditBox.Height);
+				Assert.Equal(bench.Cells[2].Bounds.Top, auditBox.Top);
+				Assert.Equal(bench.Cells[3].ContentBounds.Bottom, auditBox.Bottom);
 				Assert.Equal(auditBox.Top + viewInfo.RowHeight, calibrationBox.Top);
 				Rectangle scanBox = line.AppointmentViewInfos.Single().Bounds;
 				Assert.True(scanBox.Left >= line.Bounds.Left && scanBox.Top == auditBox.Top + viewInfo.RowHeight * 6);

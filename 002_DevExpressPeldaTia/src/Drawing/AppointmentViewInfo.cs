@@ -23,7 +23,9 @@ namespace DevExpress.PeldaTia.Drawing {
 			TimeZoneHelper = timeZoneHelper;
 			TimeInterval storageInterval = ((IInternalAppointment)appointment).CreateInterval();
 			Interval = timeZoneHelper != null ? timeZoneHelper.ToClientTime(storageInterval, true) : storageInterval;
+			appointmentInterval = Interval.Clone();
 		}
+		readonly TimeInterval appointmentInterval;
 		public Appointment Appointment { get; private set; }
 		public TimeZoneHelper TimeZoneHelper { get; private set; }
 		public override SchedulerHitTest HitTestType { get { return SchedulerHitTest.AppointmentContent; } }
@@ -31,10 +33,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The item that shows DisplayText inside the box, once laid out; null before.</summary>
 		public ViewInfoTextItem DisplayTextItem { get; set; }
 		public AppearanceObject Appearance { get { return appearance; } set { appearance = value; } }
-		/// <summary>Whether the shown interval spans more than a day (such appointments go to the all-day area).</summary>
-		/// <summary>The appointment's own interval, in client time.</summary>
-		public TimeInterval AppointmentInterval { get { return Interval; } }
-		public bool LongerThanADay { get { return Interval.Duration > TimeSpan.FromDays(1); } }
+		/// <summary>The appointment's own interval, in client time; Interval is the part of it the box shows.</summary>
+		public TimeInterval AppointmentInterval { get { return appointmentInterval; } }
+		/// <summary>Whether the shown interval spans a day or more (such appointments go to the all-day area).</summary>
+		public bool LongerThanADay { get { return Interval.Duration >= TimeSpan.FromDays(1); } }
 		/// <summary>Whether long appointments are painted apart from those within a day.</summary>
 		public bool HighlightLongAppointments { get; set; }
 		/// <summary>Whether the appearance's fore colour was already adjusted to the skinned background.</summary>

@@ -17,7 +17,6 @@ using DevExpress.Utils.Serializing;
 using DevExpress.DalratraPrinting;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.Utils.Drawing;
-using DevExpress.DalratraPrinting.Native.LayoutAdjustment;
 #endif
 
 namespace DevExpress.PeldaTia.Drawing {

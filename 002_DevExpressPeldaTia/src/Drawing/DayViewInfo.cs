@@ -96,6 +96,17 @@ namespace DevExpress.PeldaTia.Drawing {
 			using (GraphicsCache cache = new GraphicsCache(graphics))
 				measure(cache);
 		}
+		/// <summary>What the preliminary pass found: the columns, and the all-day area's container.</summary>
+		protected internal new DayViewPreliminaryLayoutResult PreliminaryLayoutResult { get { return (DayViewPreliminaryLayoutResult)base.PreliminaryLayoutResult; } }
+		protected internal override ViewInfoBasePreliminaryLayoutResult CreatePreliminaryLayoutResult() {
+			return new DayViewPreliminaryLayoutResult();
+		}
+		/// <summary>
+		/// Lays the view out through the base passes, the preliminary one made anew each time (the
+		/// control lays a view out again after every change): the headers, the all-day area and the
+		/// columns of time cells in sight; the appointments of the columns placed in lanes by the day
+		/// view's preliminary calculator; then the final calculator gives them their bounds.
+		/// </summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			allDayAppointmentViewInfos.Clear();
 			allDayAppointmentsStatuses.Clear();
@@ -103,8 +114,40 @@ namespace DevExpress.PeldaTia.Drawing {
 			TimeIndicator = null;
 			TimeRulerViewInfo = null;
 			headerAppearance = CreateHeaderAppearance();
-			Measure(cache => CalcLayoutCore(cache, bounds));
+			InvalidatePreliminaryLayout();
+			base.CalcLayoutCore(bounds);
 		}
+		protected internal override void CalcPreliminaryLayout() {
+			PreliminaryLayoutResult.CellContainers.Clear();
+			Measure(cache => CalcLayoutCore(cache, Bounds));
+		}
+		/// <summary>The appointments of the columns in sight, fetched anew through the view's layout context, placed in lanes.</summary>
+		protected override void CalculateAppointmentsPreliminaryLayout(GraphicsCache cache) {
+			View.LayoutContext.Clear();
+			View.LayoutContext.UpdateVisibleAppointmentsCache();
+			PreliminaryLayoutResult.AppointmentLayoutInfoCollections.AddRange(new DayViewAppointmentPreliminaryLayoutCalculator(this).CalculatePreliminaryLayout());
+		}
+		/// <summary>
+		/// The columns become the view's; the final calculator gives their appointments bounds and
+		/// content; columns whose appointments lie out of sight get their more buttons; then the
+		/// all-day statuses, the time ruler and the time indicator.
+		/// </summary>
+		public override void CalcFinalLayout() {
+			CellContainers.AddRange(PreliminaryLayoutResult.CellContainers);
+			Measure(cache => {
+				ExecuteAppointmentLayoutCalculatorCore(cache);
+				AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
+				foreach (DayViewColumn column in CellContainers.OfType<DayViewColumn>())
+					CreateMoreButtons(column, appointments);
+				allDayAppointmentsStatuses.AddRange(new DayViewAllDayAppointmentStatusesCalculator(this).CreateAllDayAppointmentStatuses(allDayAppointmentViewInfos, CellContainers));
+				CalculateTimeRuler(cache, VisibleIntervals.Start + FirstVisibleTime, visibleRowCount);
+				CalculateTimeIndicator(cache);
+			});
+		}
+		protected internal override void ExecuteAppointmentLayoutCalculatorCore(GraphicsCache cache) {
+			new DayViewAppointmentFinalLayoutCalculator(this, cache).CalculateLayout();
+		}
+		int visibleRowCount;
 		void CalcLayoutCore(GraphicsCache cache, Rectangle bounds) {
 			List<Resource> resources = View.GetVisibleResources();
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
@@ -124,18 +167,20 @@ namespace DevExpress.PeldaTia.Drawing {
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 			AllDayAreaScrollContainer = AllDayAreaScrollContainer.Empty;
 			if (View.ShowAllDayArea) {
-				AllDayAreaScrollContainer = new AllDayAreaScrollContainer(this) { IsRightToLeft = View.Control.IsRightToLeft };
+				AllDayAreaScrollContainer = new AllDayAreaScrollContainer(this) { IsRightToLeft = View.Control.IsRightToLeft, Interval = new TimeInterval(days[0].Start, days[days.Count - 1].End) { AllDay = true } };
 				allDayHeight = LayoutAllDayArea(cache, appointments, resources, days, columnsLeft, columnsWidth, columnCount, top);
 				AllDayAreaBounds = new Rectangle(columnsLeft, top, columnsWidth, allDayHeight);
 				AllDayAreaScrollContainer.Bounds = AllDayAreaBounds;
 				AllDayAreaScrollContainer.ScrollController.SetScrollRange(allDayHeight, allDayHeight);
 			}
+			PreliminaryLayoutResult.AllDayAreaScrollContainer = AllDayAreaScrollContainer;
 			top += allDayHeight;
 			int rowCount = Math.Max(1, (bounds.Bottom - top) / RowHeight);
 			TimeSpan scale = View.TimeScale;
 			TimeSpan firstTime = View.TopRowTime;
 			int visibleRows = Math.Min(rowCount, (int)Math.Ceiling((View.VisibleTime.End - firstTime).Ticks / (double)scale.Ticks));
 			visibleRows = Math.Max(visibleRows, 0);
+			visibleRowCount = visibleRows;
 			FirstVisibleTime = firstTime;
 			LastVisibleTime = firstTime + TimeSpan.FromTicks(scale.Ticks * visibleRows);
 			if (LastVisibleTime > View.VisibleTime.End)
@@ -165,13 +210,11 @@ namespace DevExpress.PeldaTia.Drawing {
 						InitializeCell(cell, schema);
 						column.Cells.Add(cell);
 					}
-					LayoutColumnAppointments(cache, column, appointments);
-					CellContainers.Add(column);
+					// The column shows the appointments of its cells in sight, not of its whole day.
+					column.IntervalResources[0] = new IntervalResource(column.VisibleInterval, column.Resource);
+					PreliminaryLayoutResult.CellContainers.Add(column);
 				}
 			}
-			allDayAppointmentsStatuses.AddRange(new DayViewAllDayAppointmentStatusesCalculator(this).CreateAllDayAppointmentStatuses(allDayAppointmentViewInfos, CellContainers));
-			CalculateTimeRuler(cache, days[0].Start + firstTime, visibleRows);
-			CalculateTimeIndicator(cache);
 		}
 		static int ColumnLeft(int left, int width, int count, int index) {
 			return left + (int)((long)width * index / count);
@@ -261,17 +304,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		#endregion
 		#region Appointments
 		/// <summary>
-		/// Lays the column's appointments shorter than a day down its time cells through the day
-		/// view's intermediate calculator: each takes the first lane free over the cells it covers
-		/// and widens into the lanes to its right that stay free; one covering at most two cells
-		/// fills them (Auto snapping), a longer one starts and ends where its times fall within its
-		/// cells. A side whose time lies past the cells in sight has no border. Appointments out of
-		/// sight get a more button at the top or bottom.
+		/// A column whose appointments (shorter than a day) lie above or below its cells in sight
+		/// gets a more button at the top or bottom, leading to the nearest of them.
 		/// </summary>
-		void LayoutColumnAppointments(GraphicsCache cache, DayViewColumn column, AppointmentBaseCollection appointments) {
-			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, column.Interval, column.Resource)
-				.Where(x => !IsAllDayAreaAppointment(x))
-				.OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.End).ToList();
+		void CreateMoreButtons(DayViewColumn column, AppointmentBaseCollection appointments) {
+			List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, column.Interval, column.Resource).Where(x => !IsAllDayAreaAppointment(x)).ToList();
 			DateTime visibleStart = column.Interval.Start + FirstVisibleTime;
 			DateTime visibleEnd = column.Interval.Start + LastVisibleTime;
 			AppointmentViewInfo above = viewInfos.Where(x => x.Interval.End <= visibleStart).OrderByDescending(x => x.Interval.Start).FirstOrDefault();
@@ -281,47 +318,6 @@ namespace DevExpress.PeldaTia.Drawing {
 				column.MoreButtons[new TimeIntervalWrapper(column.Interval)] = new[] {
 					above != null ? CreateMoreButton(above, column, true, new Rectangle(b.Right - MoreButtonSize - 2, b.Top + 2, MoreButtonSize, MoreButtonSize)) : MoreButton.Empty,
 					below != null ? CreateMoreButton(below, column, false, new Rectangle(b.Right - MoreButtonSize - 2, b.Bottom - MoreButtonSize - 2, MoreButtonSize, MoreButtonSize)) : MoreButton.Empty };
-			List<AppointmentViewInfo> inSight = viewInfos.Where(x => x.Interval.End > visibleStart && x.Interval.Start < visibleEnd).ToList();
-			if (inSight.Count == 0 || column.Cells.Count == 0)
-				return;
-			VisuallyContinuousCellsInfo cellsInfo = new VisuallyContinuousCellsInfo(column);
-			VerticalAppointmentIntermediateLayoutCalculator intermediateCalculator = new VerticalAppointmentIntermediateLayoutCalculator(new TimeScaleFixedInterval(View.TimeScale), AppointmentSnapToCellsMode.Auto, TimeZoneHelper, false);
-			DayViewAppointmentIntermediateViewInfosCalculator calculator = new DayViewAppointmentIntermediateViewInfosCalculator(AppointmentSnapToCellsMode.Auto, 0, 0, intermediateCalculator, System.Threading.CancellationToken.None);
-			AppointmentIntermediateViewInfoCollection result = (AppointmentIntermediateViewInfoCollection)intermediateCalculator.CreateIntermediateViewInfoCollection(column.Resource, column.Interval);
-			calculator.CalculateAppointmentIntermediateViewInfos(res => {
-				AppointmentBaseCollection cellAppointments = new AppointmentBaseCollection();
-				foreach (AppointmentViewInfo viewInfo in inSight)
-					if (viewInfo.Interval.IntersectsWithExcludingBounds(res.Interval) || (viewInfo.Interval.Duration == TimeSpan.Zero && res.Interval.Contains(viewInfo.Interval.Start)))
-						cellAppointments.Add(viewInfo.Appointment);
-				return cellAppointments;
-			}, cellsInfo, result, int.MaxValue, false);
-			foreach (AppointmentIntermediateViewInfo info in result) {
-				AppointmentViewInfo viewInfo = (AppointmentViewInfo)info.ViewInfo;
-				viewInfo.Resource = column.Resource;
-				viewInfo.ScrollContainer = column;
-				viewInfo.Bounds = CalculateAppointmentBounds(column, info);
-				viewInfo.HasLeftBorder = viewInfo.HasRightBorder = true;
-				viewInfo.HasTopBorder = info.HasStartBorder;
-				viewInfo.HasBottomBorder = info.HasEndBorder;
-				CalculateAppointmentContent(cache, viewInfo, info.Interval);
-				column.AppointmentViewInfos.Add(viewInfo);
-			}
-		}
-		/// <summary>
-		/// Across: the lanes from the first to the last position the appointment takes, of the
-		/// group's lanes, within the column less room for the more buttons. Down: from its start
-		/// offset within its first cell to its end offset within its last.
-		/// </summary>
-		Rectangle CalculateAppointmentBounds(DayViewColumn column, AppointmentIntermediateViewInfo info) {
-			Rectangle b = Rectangle.FromLTRB(column.StatusLineBounds.Right, column.Bounds.Top, column.Bounds.Right, column.Bounds.Bottom);
-			int usable = b.Width - MoreButtonSize - 4;
-			int lanes = info.MaxIndexInGroup + 1;
-			int left = b.Left + usable * info.FirstIndexPosition / lanes;
-			int right = b.Left + usable * (info.LastIndexPosition + 1) / lanes;
-			Rectangle first = column.Cells[info.FirstCellIndex].Bounds, last = column.Cells[info.LastCellIndex].Bounds;
-			int top = first.Top + (int)Math.Round(first.Height * info.StartRelativeOffset);
-			int bottom = last.Bottom - (int)Math.Round(last.Height * info.EndRelativeOffset);
-			return Rectangle.FromLTRB(left, top, right, Math.Max(bottom, top + RowHeight / 2));
 		}
 		/// <summary>Where an in-place editor goes over the box: all of it for a new appointment, else inside its borders and status strip.</summary>
 		public Rectangle GetInplaceEditorBounds(AppointmentViewInfo appointmentViewInfo, bool isNewAppointment) {
@@ -347,25 +343,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// laid out in the content bounds.
 		/// </summary>
 		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo) {
-			CalculateAppointmentContent(cache, viewInfo, null);
-		}
-		/// <summary>
-		/// As above; a box of the time cells (shownInterval: the time its height stands for) also
-		/// gets its status strip along its left side, the status's colour over the part that is the
-		/// appointment's own time, and its subject to the right of the strip.
-		/// </summary>
-		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo, TimeInterval shownInterval) {
 			viewInfo.Appearance.Assign(View.Appearance.Appointment);
 			viewInfo.Appearance.AssignDefault(new AppearanceDefault(SystemColors.WindowText, Color.White, AppointmentBorderColor, Font));
 			viewInfo.CalcBorderBounds(AppointmentPainter);
 			viewInfo.InnerBounds = Rectangle.FromLTRB(viewInfo.LeftBorderBounds.Right, viewInfo.TopBorderBounds.Bottom, viewInfo.RightBorderBounds.Left, viewInfo.BottomBorderBounds.Top);
 			viewInfo.Status = ((ISupportAppointments)this).GetStatus(viewInfo.Appointment.StatusKey);
 			Rectangle contentBounds = viewInfo.CalcContentBounds(AppointmentPainter);
-			if (shownInterval != null && viewInfo.Status != null) {
-				AppointmentViewInfoStatusItem status = CreateStatusItem(viewInfo, shownInterval);
-				viewInfo.StatusItems.Add(status);
-				contentBounds = Rectangle.FromLTRB(Math.Min(contentBounds.Right, status.Bounds.Right + 2), contentBounds.Top, contentBounds.Right, contentBounds.Bottom);
-			}
 			ViewInfoHorizontalTextItem subject = new ViewInfoHorizontalTextItem { Text = viewInfo.DisplayText };
 			subject.Appearance.Assign(viewInfo.Appearance);
 			subject.Appearance.TextOptions.WordWrap = WordWrap.Wrap;
@@ -373,19 +356,6 @@ namespace DevExpress.PeldaTia.Drawing {
 			subject.ApplyLayout(subject.CalculateLayout(cache, contentBounds));
 			viewInfo.Items.Add(subject);
 			viewInfo.DisplayTextItem = subject;
-		}
-		AppointmentViewInfoStatusItem CreateStatusItem(AppointmentViewInfo viewInfo, TimeInterval shownInterval) {
-			Rectangle inner = viewInfo.InnerBounds;
-			Rectangle strip = new Rectangle(inner.Left, inner.Top, Math.Min(inner.Width, AppointmentPainter.VerticalStatusLineWidth), inner.Height);
-			AppointmentStatusViewInfo background = new AppointmentStatusViewInfo(viewInfo.Status, viewInfo.Appearance.GetBorderColor()) { Bounds = strip, ActualColor = Color.White, IsVerticalStatus = true };
-			AppointmentStatusViewInfo foreground = new AppointmentStatusViewInfo(viewInfo.Status, viewInfo.Appearance.GetBorderColor()) { IsVerticalStatus = true };
-			double shownTicks = Math.Max(1, shownInterval.Duration.Ticks);
-			DateTime start = viewInfo.Interval.Start < shownInterval.Start ? shownInterval.Start : viewInfo.Interval.Start;
-			DateTime end = viewInfo.Interval.End > shownInterval.End ? shownInterval.End : viewInfo.Interval.End;
-			int top = strip.Top + (int)Math.Round(strip.Height * (start - shownInterval.Start).Ticks / shownTicks);
-			int bottom = strip.Top + (int)Math.Round(strip.Height * (end - shownInterval.Start).Ticks / shownTicks);
-			foreground.Bounds = Rectangle.FromLTRB(strip.Left, top, strip.Right, Math.Max(top + 1, bottom));
-			return new AppointmentViewInfoStatusItem(background, foreground);
 		}
 		/// <summary>
 		/// Lays appointments of a day or longer across the days they cover through the month view's
@@ -409,7 +379,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			List<KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>> boxes = new List<KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>>();
 			for (int r = 0; r < resources.Count; r++) {
 				List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, all, resources[r]).Where(IsAllDayAreaAppointment).OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.End).ToList();
-				if (viewInfos.Count == 0)
+				// Where all appointments are laid down the time cells, the area holds none.
+				if (viewInfos.Count == 0 || View.ShowAllAppointmentsAtTimeCells)
 					continue;
 				AllDayAreaCell[] cells = allDayAreaCells.Skip(r * days.Count).Take(days.Count).ToArray();
 				SchedulerViewCellContainer area = new SchedulerViewCellContainer(all, resources[r]);

@@ -72,3 +72,10 @@ namespace DevExpress.PeldaTia.Services {
 	}
 	#endregion
 }
+namespace DevExpress.PeldaTia.Services {
+	#region ITimeRulerFormatStringService
+	/// <summary>Format strings an application supplies for the time ruler's captions, as a control service.</summary>
+	public interface ITimeRulerFormatStringService {
+	}
+	#endregion
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class DayLayoutTests {
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		static Appointment Add(SchedulerDataStorage storage, string subject, double fromHour, double toHour) {
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(fromHour), Day.AddHours(toHour), subject);
+			storage.Appointments.Add(appointment);
+			return appointment;
+		}
+		static Rectangle Box(DayViewInfo viewInfo, string subject) {
+			return viewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.DisplayText == subject).Bounds;
+		}
+		// The day view's columns take their appointments from the view's layout context and lay
+		// them out with the day view's preliminary and final calculators: the options of the
+		// appointment display reach the boxes (lanes stretched or not, column padding).
+		[Fact]
+		public void TimeCellAppointmentsFollowTheStretchAndPaddingOptions() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Add(storage, "First", 9, 10);
+			Add(storage, "Second", 9, 10);
+			Add(storage, "Later", 10, 11);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				Assert.Equal(Box(viewInfo, "Second").Right, Box(viewInfo, "Later").Right);
+				int stretchedLeft = Box(viewInfo, "First").Left;
+
+				scheduler.DayView.AppointmentDisplayOptions.StretchAppointments = false;
+				scheduler.DayView.AppointmentDisplayOptions.ColumnPadding = new Padding(20, 0, 0, 0);
+				scheduler.RefreshLayout();
+				viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				Rectangle first = Box(viewInfo, "First"), later = Box(viewInfo, "Later");
+				Assert.Equal(stretchedLeft + 20, first.Left);
+				Assert.Equal(first.Left, later.Left);
+				Assert.True(later.Right <= Box(viewInfo, "Second").Left, "an unstretched box keeps its one lane");
+			}
+		}
+		// An appointment of a whole day goes to the all-day area only; where all appointments are
+		// shown at the time cells, the layout context hands it to its column instead.
+		[Fact]
+		public void DayLongAppointmentsGoToTheAllDayAreaOrToTheTimeCells() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment allDay = Add(storage, "Audit day", 0, 24);
+			allDay.AllDay = true;
+			Add(storage, "Seal scan", 9, 10);
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
+				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+				scheduler.RefreshLayout();
+				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				Assert.Equal("Audit day", viewInfo.AllDayAppointmentViewInfos.Single().DisplayText);
+				Assert.Equal(new[] { "Seal scan" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText));
+
+				scheduler.DayView.ShowAllAppointmentsAtTimeCells = true;
+				scheduler.RefreshLayout();
+				viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				Assert.Empty(viewInfo.AllDayAppointmentViewInfos);
+				Assert.Equal(new[] { "Audit day", "Seal scan" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText).OrderBy(x => x));
+			}
+		}
+	}
+}
