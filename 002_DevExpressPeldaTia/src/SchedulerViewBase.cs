@@ -215,6 +215,8 @@ namespace DevExpress.PeldaTia.Native {
 	#region DateTimeScrollBar
 	/// <summary>The control's scroll bar that moves the visible dates.</summary>
 	public class DateTimeScrollBar {
+		/// <summary>How wide the bar stands beside the view; 0 while the control shows none.</summary>
+		public int Width { get; set; }
 	}
 	#endregion
 }

@@ -61,7 +61,7 @@ namespace DevExpress.PeldaTia {
 	#region MonthView
 	/// <summary>
 	/// Shows several weeks (five at first) as rows of day cells, laid out by the month view info
-	/// (on the week view's layout of the weeks).
+	/// through the strategies of its factory helper.
 	/// </summary>
 	public class MonthView : WeekView {
 		public MonthView(SchedulerControl control) : base(control) {
@@ -72,6 +72,12 @@ namespace DevExpress.PeldaTia {
 		}
 		protected override DevExpress.PeldaTia.Internal.LayoutContextBase CreateLayoutContext() {
 			return new DevExpress.PeldaTia.Internal.MonthViewLayoutContext(this);
+		}
+		protected internal override ViewFactoryHelper CreateFactoryHelper() {
+			return new MonthViewFactoryHelper();
+		}
+		protected override ViewBaseHtmlTemplates CreateHtmlTemplates() {
+			return new MonthViewHtmlTemplates();
 		}
 		public new MonthViewAppearance Appearance { get { return (MonthViewAppearance)base.Appearance; } }
 		public new MonthViewAppointmentDisplayOptionsEx AppointmentDisplayOptions { get { return (MonthViewAppointmentDisplayOptionsEx)base.AppointmentDisplayOptions; } }

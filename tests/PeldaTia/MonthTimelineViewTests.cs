@@ -45,8 +45,8 @@ namespace Tests.PeldaTia {
 		}
 		// The month view shows five weeks from the start date's week, one row of day cells each;
 		// appointments lie across the days they cover, broken at the week's end, and a day with
-		// more appointments than lines gets a more button; a larger minimum appointment height
-		// leaves fewer lines.
+		// more appointments than lines gets a more button leading to its day; with boxes grown to
+		// their content, a larger minimum appointment height leaves fewer lines.
 		[Fact]
 		public void MonthViewPlacesAppointmentsInTheirDayCells() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
@@ -73,10 +73,11 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Enumerable.Range(0, checks.Length).Select(i => "Check " + i), checks);
 				MoreButton more = weeks[1].AllMoreButtons.Single();
 				Assert.True(weeks[1].Cells[3].Bounds.Contains(more.Bounds));
-				Assert.Equal(Day.AddDays(10).AddHours(8 + checks.Length), more.Interval.Start);
+				Assert.Equal(Day.AddDays(10), more.Interval.Start);
 
-				int rowHeight = scheduler.MonthView.ViewInfo.RowHeight;
-				scheduler.MonthView.AppointmentDisplayOptions.AppointmentMinHeight = 2 * rowHeight;
+				int boxHeight = weeks[1].AppointmentViewInfos.First(a => a.DisplayText == "Check 0").Bounds.Height;
+				scheduler.MonthView.AppointmentDisplayOptions.AppointmentAutoHeight = true;
+				scheduler.MonthView.AppointmentDisplayOptions.AppointmentMinHeight = 2 * boxHeight;
 				scheduler.RefreshLayout();
 				Assert.Equal(checks.Length / 2, Held(scheduler.MonthView.ViewInfo.CellContainers[1], 3).Length);
 			});

@@ -55,7 +55,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (calculator is VerticalHeadersSupportedLayoutCalculator)
 				((VerticalHeadersSupportedLayoutCalculator)calculator).ClearViewInfoHeadersLayout();
 			calculator.CalculatePreliminaryLayout();
-			calculator.ReCalcLayout(bounds);
+			calculator.CalcLayout(bounds);
 		}
 		/// <summary>Gives the cells of the preliminary pass their bounds.</summary>
 		protected internal virtual void ExecuteCellsLayoutCalculator(GraphicsCache cache, Rectangle bounds) {

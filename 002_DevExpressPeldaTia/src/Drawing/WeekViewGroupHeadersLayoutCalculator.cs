@@ -14,6 +14,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerHeaderCollection DateHeaders { get { return dateHeaders; } }
 		public SchedulerHeaderCollection ResourceHeaders { get { return resourceHeaders; } }
 		public SchedulerHeaderCollection GroupSeparators { get { return groupSeparators; } }
+		readonly SchedulerHeaderCollection groupHeaderAreaSeparators = new SchedulerHeaderCollection();
+		/// <summary>The separators between the tab areas of resource categories, in the headers' row.</summary>
+		public SchedulerHeaderCollection GroupHeaderAreaSeparators { get { return groupHeaderAreaSeparators; } }
+		public SchedulerHeaderPreliminaryLayoutResultCollection GroupHeaderAreaSeparatorsPreliminaryLayoutResult { get; set; }
 	}
 	#endregion
 	#region WeekViewGroupHeadersLayoutCalculator
@@ -27,14 +31,41 @@ namespace DevExpress.PeldaTia.Drawing {
 			: base(cache, viewInfo, painter) {
 		}
 		protected internal new WeekViewInfo ViewInfo { get { return (WeekViewInfo)base.ViewInfo; } }
+		/// <summary>The header painter the calculator was given.</summary>
+		protected internal new SchedulerHeaderPainter Painter { get { return (SchedulerHeaderPainter)base.Painter; } }
 		/// <summary>The resources given headers of their own.</summary>
 		protected ResourceBaseCollection VisibleResources { get { return ViewInfo.VisibleResources; } }
 		protected override IList<Resource> HeaderResources { get { return VisibleResources; } }
+		/// <summary>The painters the top and sub level headers are measured and drawn with, and the separators between groups: the one given.</summary>
+		protected virtual SchedulerHeaderPainter TopLevelHeadersPainter { get { return Painter; } }
+		protected virtual SchedulerHeaderPainter SubLevelHeadersPainter { get { return Painter; } }
+		protected virtual SchedulerHeaderPainter GroupSeparatorPainter { get { return Painter; } }
+		/// <summary>Whether the separators between groups run across, between rows of groups, rather than down between columns.</summary>
+		protected virtual bool IsHorizontalSeparators { get { return true; } }
+		/// <summary>The most date headers shown: a day-of-week header per day of a week and resource header.</summary>
+		protected virtual int MaxDateHeadersCount { get { return CalcWeekDays().Length * Math.Max(1, MaxResourceHeadersCount); } }
+		/// <summary>The days of the week the view shows, from its first.</summary>
+		protected DayOfWeek[] CalcWeekDays() {
+			TimeIntervalCollection days = View.GetVisibleIntervals();
+			DayOfWeek[] result = new DayOfWeek[Math.Min(7, days.Count)];
+			for (int d = 0; d < result.Length; d++)
+				result[d] = days[d].Start.DayOfWeek;
+			return result;
+		}
+		/// <summary>Empties what the view info holds of the headers, to be laid out again.</summary>
+		protected internal virtual void ClearViewInfoHeadersLayout() {
+			ViewInfo.WeekDaysHeaders.Clear();
+			ViewInfo.GroupSeparators.Clear();
+			ViewInfo.Corners.Clear();
+		}
 		protected internal override void CalculatePreliminaryLayout() {
+			ClearViewInfoHeadersLayout();
 			WeekViewPreliminaryLayoutResult data = ViewInfo.PreliminaryLayoutResult;
 			data.DateHeaders.Clear();
 			data.ResourceHeaders.Clear();
 			data.GroupSeparators.Clear();
+			data.GroupHeaderAreaSeparators.Clear();
+			data.Corners.Clear();
 			TopLevelHeaders.AddRange(CreateTopLevelHeaders());
 			SubLevelHeaders.AddRange(CreateSubLevelHeaders());
 			data.GroupSeparators.AddRange(CreateGroupSeparators());
@@ -92,6 +123,106 @@ namespace DevExpress.PeldaTia.Drawing {
 			SchedulerHeaderCollection headers = ViewInfo.PreliminaryLayoutResult.ResourceHeaders;
 			LayoutInColumns(headers, new Rectangle(bounds.Left, bounds.Top, bounds.Width, ViewInfo.HeadersRowHeight));
 			ViewInfo.ResourceHeaders.AddRange(headers);
+		}
+		/// <summary>
+		/// The top level (resource) headers in a row at the top of the bounds, as high as the
+		/// highest needs (at most maxHeight): of the widths given, a separator's width apart where
+		/// asked, or in equal parts; each anchors the cells under it.
+		/// </summary>
+		protected void CalculateResourceHeadersBounds(Rectangle bounds, int maxHeight, bool leaveSeparatorsRoom, int[] headerWidths, SchedulerHeaderPainter painter) {
+			SchedulerHeaderCollection headers = TopLevelHeaders;
+			if (headers.Count == 0)
+				return;
+			CalculateInitialHeadersBounds(headers, bounds);
+			SchedulerHeaderPreliminaryLayoutResultCollection results = CalculateHeadersPreliminaryLayout(headers, painter);
+			int height = 0;
+			foreach (SchedulerHeaderPreliminaryLayoutResult result in results)
+				height = Math.Max(height, result.Size.Height);
+			height = Math.Min(maxHeight, height);
+			int separatorWidth = leaveSeparatorsRoom ? CalculateGroupSeparatorSize() : 0;
+			int left = bounds.Left;
+			for (int i = 0; i < headers.Count; i++) {
+				Rectangle headerBounds = headers[i].Bounds;
+				if (headerWidths.Length == headers.Count) {
+					headerBounds = new Rectangle(left, bounds.Top, headerWidths[i], height);
+					left += headerWidths[i] + separatorWidth;
+				} else
+					headerBounds.Height = height;
+				headers[i].Bounds = CoordConverter.Transform(bounds, headerBounds);
+				headers[i].AnchorBounds = headers[i].Bounds;
+			}
+			CalcFinalLayout(headers, results);
+		}
+		protected internal SchedulerHeaderPreliminaryLayoutResultCollection CalculateHeadersPreliminaryLayout(SchedulerHeaderCollection headers, SchedulerHeaderPainter painter) {
+			SchedulerHeaderPreliminaryLayoutResultCollection result = new SchedulerHeaderPreliminaryLayoutResultCollection();
+			foreach (SchedulerHeader header in headers)
+				result.Add(header.CalculateHeaderPreliminaryLayout(Cache, painter));
+			return result;
+		}
+		/// <summary>The final layout of each header in its bounds.</summary>
+		protected void CalcFinalLayout(SchedulerHeaderCollection headers, SchedulerHeaderPreliminaryLayoutResultCollection preliminaryResults) {
+			for (int i = 0; i < headers.Count && i < preliminaryResults.Count; i++)
+				headers[i].CalcLayout(Cache, preliminaryResults[i]);
+		}
+		/// <summary>The headers side by side in the bounds, in equal parts (mirrored right to left).</summary>
+		protected void CalculateInitialHeadersBounds(SchedulerHeaderCollection headers, Rectangle bounds) {
+			if (headers.Count == 0)
+				return;
+			Rectangle[] rectangles = RectUtils.SplitHorizontally(bounds, headers.Count, IsRightToLeft);
+			for (int i = 0; i < headers.Count && i < rectangles.Length; i++)
+				headers[i].Bounds = rectangles[i];
+		}
+		/// <summary>Each header anchors the cells under it in its own bounds.</summary>
+		protected void CalculateInitialHeadersAnchorBounds(SchedulerHeaderCollection headers, bool groupSeparatorBeforeHeaders, bool groupSeparatorAfterHeaders) {
+			foreach (SchedulerHeader header in headers)
+				header.AnchorBounds = header.Bounds;
+		}
+		/// <summary>The day-of-week headers measured with the sub level painter, all as high as the highest, and laid out in their bounds.</summary>
+		protected void CalculateWeekDayHeadersLayout(SchedulerHeaderCollection headers) {
+			SchedulerHeaderPreliminaryLayoutResultCollection results = CalculateHeadersPreliminaryLayout(headers, SubLevelHeadersPainter);
+			int height = 0;
+			foreach (SchedulerHeaderPreliminaryLayoutResult result in results)
+				height = Math.Max(height, result.Size.Height);
+			foreach (SchedulerHeader header in headers) {
+				header.Bounds = new Rectangle(header.Bounds.Left, header.Bounds.Top, header.Bounds.Width, height);
+				header.AnchorBounds = header.Bounds;
+			}
+			CalcFinalLayout(headers, results);
+		}
+		/// <summary>A separator after each header but the last, as high as given.</summary>
+		protected virtual void CalculateInitialGroupSeparatorsBounds(SchedulerHeaderCollection headers, SchedulerHeaderCollection groupSeparators, int groupSeparatorWidth, int groupSeparatorHeight) {
+			for (int i = 0; i < groupSeparators.Count && i < headers.Count - 1; i++) {
+				Rectangle bounds = headers[i].Bounds;
+				groupSeparators[i].Bounds = IsRightToLeft ? new Rectangle(bounds.Left - groupSeparatorWidth, bounds.Top, groupSeparatorWidth, groupSeparatorHeight) : new Rectangle(bounds.Right, bounds.Top, groupSeparatorWidth, groupSeparatorHeight);
+			}
+		}
+		/// <summary>How thick a separator between groups is: its height where separators run across, else its width.</summary>
+		protected int CalculateGroupSeparatorSize() {
+			return IsHorizontalSeparators ? GroupSeparatorPainter.GetHorizontalGroupSeparatorHeight(Cache) : GroupSeparatorPainter.GetVerticalGroupSeparatorWidth(Cache);
+		}
+		/// <summary>The final layout of the separators in their bounds.</summary>
+		protected void CalculateGroupSeparatorsLayout(SchedulerHeaderCollection groupSeparators) {
+			CalcFinalLayout(groupSeparators, CalculateHeadersPreliminaryLayout(groupSeparators, GroupSeparatorPainter));
+		}
+		/// <summary>Each resource header is drawn in its resource's colour.</summary>
+		protected internal virtual void CacheResourceHeadersSkinElementInfos(SchedulerHeaderCollection headers, SchedulerHeaderPainter painter) {
+			for (int i = 0; i < headers.Count; i++)
+				CacheHeaderSkinElementInfo(headers[i], i, CalcVisibleResourceIndexByResourceHeaderIndex, ViewInfo.ShouldAdjustForeColor, painter);
+		}
+		/// <summary>The first maxCount headers are drawn in the colours of the resources the delegate gives for them.</summary>
+		protected void CacheHeadersSkinElementInfos(SchedulerHeaderCollection headers, int maxCount, CalcHeaderResourceIndexDelegate calcResourceIndex, SchedulerHeaderPainter painter) {
+			for (int i = 0; i < headers.Count && i < maxCount; i++)
+				CacheHeaderSkinElementInfo(headers[i], i, calcResourceIndex, ViewInfo.ShouldAdjustForeColor, painter);
+		}
+		/// <summary>The header takes the skin element of its resource's colour (the colour of the resource's index among those shown, past the children of collapsed ones), and a fore colour that reads on it where asked.</summary>
+		protected void CacheHeaderSkinElementInfo(SchedulerHeader header, int headerIndex, CalcHeaderResourceIndexDelegate calcResourceIndex, bool shouldAdjustForeColor, SchedulerHeaderPainter painter) {
+			if (header.Resource == null)
+				return;
+			int visibleResourceIndex = calcResourceIndex(headerIndex);
+			int colorIndex = CalculateResourceColorIndex(visibleResourceIndex + GetCountOfInnerChildResourcesInCollapsedVisibleResources(visibleResourceIndex));
+			header.CachedSkinElement = painter.PrepareCachedSkinElement(View.Control.ColoredSkinElementCache, header, View.GetResourceColorSchema(header.Resource, colorIndex).Cell);
+			if (shouldAdjustForeColor)
+				painter.AdjustForeColor(header);
 		}
 		static void LayoutInColumns(SchedulerHeaderCollection headers, Rectangle row) {
 			int count = headers.Count;

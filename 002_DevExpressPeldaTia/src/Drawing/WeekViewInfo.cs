@@ -31,7 +31,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The strip at the top of the cell that shows its date: the header's bounds.</summary>
 		public Rectangle HeaderBounds { get { return header.Bounds; } set { header.Bounds = value; } }
 		/// <summary>Where the cell's appointments go: below the date strip.</summary>
-		public Rectangle ContentBounds { get { return Rectangle.FromLTRB(Bounds.Left, HeaderBounds.Bottom, Bounds.Right, Bounds.Bottom); } }
+		public override Rectangle ContentBounds { get { return Rectangle.FromLTRB(Bounds.Left, HeaderBounds.Bottom, Bounds.Right, Bounds.Bottom); } }
 		protected internal virtual DayHeader CreateHeaderInstance(BaseHeaderAppearance appearance, bool enhancedBorderCalculation) {
 			return new DayHeader(appearance);
 		}
@@ -64,12 +64,12 @@ namespace DevExpress.PeldaTia.Drawing {
 	#endregion
 	#region WeekViewInfo
 	/// <summary>
-	/// The month view's layout (the week view's is CalcVerticalWeeksLayout): a row of day-of-week
-	/// headers (under resource headers when grouped by resource, resources side by side), then one
-	/// row per week of day cells, each laid out by the headers and cells calculators of the
-	/// grouping. A cell shows its date at its top; appointments are laid below it across the days
-	/// they cover within the week (see CellRunAppointmentLayout), with more buttons where they do
-	/// not all fit.
+	/// The week view's layout (CalcVerticalWeeksLayout): per resource its week in two columns of
+	/// day cells, each listing its day's appointments (see CellRunAppointmentLayout). The month and
+	/// year views lay out through the base passes and the strategies of their factory helpers: a
+	/// row of day-of-week headers (under resource headers when grouped by resource, resources side
+	/// by side), then one row per week of day cells, the appointments laid over them by the month
+	/// view's layout calculators, with more buttons where they do not all fit.
 	/// </summary>
 	public class WeekViewInfo : SchedulerViewInfoBase, ISupportWeekCells {
 		WeekVisuallyContinuousCellsCalculatorHelper continuousCellsHelper;
@@ -144,14 +144,16 @@ namespace DevExpress.PeldaTia.Drawing {
 			CalcFinalLayoutCore(MeasureCache);
 		}
 		/// <summary>
-		/// Headers first (resource headers over their day-of-week headers in the month view), then
-		/// the weeks of the cells calculator for the grouping, whose cells lie under the headers,
-		/// then each cell's date strip, and the appointments laid across the runs of cells.
+		/// The month and year views lay out through the base passes: the preliminary pass makes the
+		/// weeks (months) of the cells calculator of the view's strategy and lays their
+		/// appointments out in lines, the final pass (CalcFinalLayoutCore) gives them bounds. The
+		/// week view lays itself out in CalcVerticalWeeksLayout.
 		/// </summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
-			if (View is YearView) {
+			headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
+			if (View is MonthView) {
 				// The control lays a view out again after a change (appointments among them), so
-				// the preliminary pass is redone, as the week and month layouts below are.
+				// the preliminary pass is redone.
 				if (PreliminaryLayoutResult != null)
 					InvalidatePreliminaryLayout();
 				base.CalcLayoutCore(bounds);
@@ -161,31 +163,21 @@ namespace DevExpress.PeldaTia.Drawing {
 			List<TimeInterval> days = View.InnerView.GetVisibleDays();
 			weekDaysHeaders.Clear();
 			PreliminaryLayoutResult = (WeekViewPreliminaryLayoutResult)CreatePreliminaryLayoutResult();
-			headerAppearance = new BaseHeaderAppearanceContainer(View.Appearance);
-			if (!(View is MonthView)) {
-				CalcVerticalWeeksLayout(bounds, resources, days);
+			CalcVerticalWeeksLayout(bounds, resources, days);
+		}
+		/// <summary>
+		/// The month view's final pass: the headers of its strategy (resource headers over their
+		/// day-of-week headers, or beside their weeks), then the weeks under the day-of-week
+		/// headers, each cell's date strip, and the appointments of the preliminary pass laid
+		/// over the cells, with more buttons where they do not all fit.
+		/// </summary>
+		protected internal override void CalcFinalLayoutCore(GraphicsCache cache) {
+			if (Bounds.Width <= 0 || Bounds.Height <= 0)
 				return;
-			}
-			int weekCount = days.Count / 7;
-			int width = Math.Max(resources.Count * 7, bounds.Width);
-			bool groupByResource = IsGroupedByResource(resources);
-			bool groupByDate = IsGroupedByDate(resources);
-			WeekViewGroupHeadersLayoutCalculator headersCalculator = groupByResource
-				? new MonthViewGroupByResourceHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: groupByDate ? new MonthViewGroupByDateHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: (WeekViewGroupHeadersLayoutCalculator)new MonthViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
-			headersCalculator.CalculatePreliminaryLayout();
-			headersCalculator.CalcLayout(new Rectangle(bounds.Left, bounds.Top, width, bounds.Height));
-			int top = bounds.Top + (groupByResource ? 2 : 1) * HeaderHeight;
-			int height = Math.Max(weekCount, bounds.Bottom - top);
-			MonthViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
-				? (MonthViewGroupCellsLayoutCalculator)new MonthViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: groupByDate ? new MonthViewGroupByDateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: new MonthViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
-			cellsCalculator.CalculatePreliminaryLayout();
-			cellsCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, bounds.Left + width, top + height));
-			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
-			TimeScale dayScale = new TimeScaleDay();
+			weekDaysHeaders.Clear();
+			ExecuteHeadersLayoutCalculator(cache, Bounds);
+			int cellsTop = weekDaysHeaders.Count > 0 ? weekDaysHeaders.Max(h => h.Bounds.Bottom) : Bounds.Top;
+			ExecuteCellsLayoutCalculator(cache, Rectangle.FromLTRB(Bounds.Left, cellsTop, Bounds.Right, Math.Max(cellsTop, Bounds.Bottom)));
 			foreach (SchedulerViewCellContainer week in CellContainers) {
 				bool firstWeek = week is MonthSingleWeekViewInfo && ((MonthSingleWeekViewInfo)week).FirstVisible;
 				for (int d = 0; d < week.Cells.Count; d++) {
@@ -193,9 +185,12 @@ namespace DevExpress.PeldaTia.Drawing {
 					cell.HeaderBounds = new Rectangle(cell.Bounds.Left, cell.Bounds.Top, cell.Bounds.Width, Math.Min(CellHeaderHeight, cell.Bounds.Height));
 					cell.Header.Caption = cell.Date.Day == 1 || firstWeek && d == 0 ? cell.Date.ToString("MMM d", View.Control.Culture) : cell.Date.Day.ToString(View.Control.Culture);
 				}
-				foreach (VisuallyContinuousCellsInfo cellsInfo in CreateHorizontalWeekContinuousCells(week))
-					CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
 			}
+			ClearCellContainerAppointments();
+			ClearCellContainerMoreButtons();
+			ExecuteNavigationButtonsLayoutCalculator(cache);
+			ExecuteAppointmentLayoutCalculator(cache);
+			ExecuteAreasFinalLayout();
 		}
 		/// <summary>
 		/// The week view's layout: per resource (side by side, under their headers when grouped by
@@ -236,6 +231,13 @@ namespace DevExpress.PeldaTia.Drawing {
 					foreach (VisuallyContinuousCellsInfo cellsInfo in cellsInfos)
 						CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, dayScale, RowHeight);
 				}
+			}
+		}
+		/// <summary>The painter the weeks' cells are laid out with: the date header painter of the view's week painter (the year view's month painter as it is).</summary>
+		protected internal override ViewPainterBase CellsLayoutPainter {
+			get {
+				SingleWeekPainter weekPainter = base.CellsLayoutPainter as SingleWeekPainter;
+				return weekPainter != null ? weekPainter.HeaderPainter : base.CellsLayoutPainter;
 			}
 		}
 		/// <summary>Splits a week row into the runs of cells appointments are laid across.</summary>
