@@ -6,12 +6,10 @@ using DevExpress.Utils.Extensions;
 using DevExpress.Utils.Svg;
 using DevExpress.DalratraEditors;
 using DevExpress.PeldaTia.Native;
-using DevExpress.PeldaTia.Resources;
 using DevExpress.PeldaTia.UI;
 using System.Linq;
 using DevExpress.Data;
 using DevExpress.DalratraEditors.ViewInfo;
-using DevExpress.DalratraEditors.Registrator;
 namespace DevExpress.PeldaTia {
 	[TypeConverter("System.ComponentModel.ExpandableObjectConverter, System")]
 	public class SchedulerResourceNavigatorButtons : ControlNavigatorButtons {

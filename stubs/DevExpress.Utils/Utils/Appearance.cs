@@ -140,6 +140,7 @@ namespace DevExpress.Utils {
 		}
 		public Brush GetBackBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetBackColor()); }
 		public Brush GetForeBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetForeColor()); }
+		public Pen GetForePen(GraphicsCache cache) { return cache.GetPen(GetForeColor()); }
 		public Brush GetBorderBrush(GraphicsCache cache) { return cache.GetSolidBrush(GetBorderColor()); }
 		public StringFormat GetStringFormat() { return TextOptions.GetStringFormat(); }
 		public StringFormat GetStringFormatInfo() { return GetStringFormat(); }
