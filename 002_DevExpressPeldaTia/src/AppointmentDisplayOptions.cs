@@ -202,8 +202,15 @@ namespace DevExpress.PeldaTia {
 	}
 	#endregion
 	#region TimelineViewAppointmentDisplayOptions
-	/// <summary>The timeline's appointment options.</summary>
+	/// <summary>The timeline's appointment options; the WinForms options (TimelineViewAppointmentDisplayOptionsEx, GanttViewAppointmentDisplayOptionsEx) publish those below.</summary>
 	public class TimelineViewAppointmentDisplayOptions : AppointmentDisplayOptions {
+		/// <summary>Whether the appointments of a row stretch to share its height.</summary>
+		public virtual bool StretchAppointments { get; set; }
+		public virtual StretchAppointmentsMode StretchAppointmentsMode { get; set; }
+		/// <summary>The least height of an appointment sized to its content; 0 sets none.</summary>
+		public virtual int AppointmentMinHeight { get; set; }
+		/// <summary>The greatest height of an appointment sized to its content; 0 sets none.</summary>
+		public virtual int AppointmentMaxHeight { get; set; }
 	}
 	#endregion
 	#region GanttViewAppointmentDisplayOptions

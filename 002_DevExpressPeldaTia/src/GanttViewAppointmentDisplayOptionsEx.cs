@@ -70,7 +70,7 @@ DalratraSerializableProperty(),
 Category("Appearance"),
 NotifyParentProperty(true)
 ]
-        public bool StretchAppointments {
+        public override bool StretchAppointments {
             get { return stretchAppointments; }
             set
             {
@@ -90,7 +90,7 @@ NotifyParentProperty(true)
     Category("Appearance"),
     NotifyParentProperty(true)
     ]
-        public StretchAppointmentsMode StretchAppointmentsMode {
+        public override StretchAppointmentsMode StretchAppointmentsMode {
             get { return stretchAppointmentsMode; }
             set
             {
@@ -112,7 +112,7 @@ NotifyParentProperty(true)
     Category("Appearance"),
     NotifyParentProperty(true)
     ]
-        public int AppointmentMinHeight {
+        public override int AppointmentMinHeight {
             get { return appointmentMinHeight; }
             set
             {
@@ -130,7 +130,7 @@ NotifyParentProperty(true)
         Category("Appearance"),
         NotifyParentProperty(true)
         ]
-        public int AppointmentMaxHeight {
+        public override int AppointmentMaxHeight {
             get { return appointmentMaxHeight; }
             set
             {

@@ -20,6 +20,9 @@ namespace DevExpress.PeldaTia {
 		public new TimelineViewAppointmentDisplayOptions AppointmentDisplayOptions { get { return (TimelineViewAppointmentDisplayOptions)base.AppointmentDisplayOptions; } }
 		[Browsable(false)]
 		public new TimelineViewInfo ViewInfo { get { return (TimelineViewInfo)base.ViewInfo; } }
+		/// <summary>Whether the rows show scroll bars of their own, to reach the appointments that do not fit.</summary>
+		[Browsable(false)]
+		public bool TimelineScrollBarVisible { get { return ViewInfo != null && ViewInfo.ShouldShowContainerScrollBar(); } }
 		/// <summary>The time scales; enabled ones make the header levels, the finest enabled one the cells.</summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public TimeScaleCollection Scales { get { return InnerView.Scales; } }

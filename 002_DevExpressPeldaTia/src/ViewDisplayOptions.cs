@@ -105,7 +105,7 @@ namespace DevExpress.PeldaTia {
 		[
 		Description("Gets or sets whether Timeline View appointments should automatically stretch to occupy the entire time cell height. When this property is enabled, you can also use the TimelineViewAppointmentDisplayOptionsEx.StretchAppointmentsMode property to specify whether appointments can also shrink to prevent the “More Appointments” button from being displayed."),
 		DefaultValue(false), DalratraSerializableProperty, Category("Appearance"), NotifyParentProperty(true)]
-		public bool StretchAppointments {
+		public override bool StretchAppointments {
 			get { return stretchAppointments; }
 			set {
 				if(StretchAppointments == value)
@@ -124,7 +124,7 @@ namespace DevExpress.PeldaTia {
 		[
 		Description("When a Scheduler cell has too many appointments, the Scheduler hides some of them under the “More Appointments” button to maintain readability. This property allows you to force the Scheduler cells to display all of their appointments. This property is in effect only when the TimelineViewAppointmentDisplayOptionsEx.StretchAppointments setting is on."),
 		DefaultValue(StretchAppointmentsMode.GrowOnly), DalratraSerializableProperty, Category("Appearance"), NotifyParentProperty(true)]
-		public StretchAppointmentsMode StretchAppointmentsMode {
+		public override StretchAppointmentsMode StretchAppointmentsMode {
 			get { return stretchAppointmentsMode; }
 			set {
 				if(stretchAppointmentsMode == value)
@@ -142,7 +142,7 @@ namespace DevExpress.PeldaTia {
 		[
 		Description("Gets or sets the minimum appointment height. This property is in effect when appointments can automatically resize based on their content (the AppointmentDisplayOptions.AppointmentAutoHeight property is enabled)."),
 		DefaultValue(0), DalratraSerializableProperty, Category("Appearance"), NotifyParentProperty(true)]
-		public int AppointmentMinHeight {
+		public override int AppointmentMinHeight {
 			get { return appointmentMinHeight; }
 			set {
 				// The validation runs before the no-change test, so a negative value always
@@ -162,7 +162,7 @@ namespace DevExpress.PeldaTia {
 		[
 		Description("Gets or sets the maximum appointment height. This property is in effect when appointments can automatically resize based on their content (the AppointmentDisplayOptions.AppointmentAutoHeight property is enabled)."),
 		DefaultValue(0), DalratraSerializableProperty, Category("Appearance"), NotifyParentProperty(true)]
-		public int AppointmentMaxHeight {
+		public override int AppointmentMaxHeight {
 			get { return appointmentMaxHeight; }
 			set {
 				if(value < 0)

@@ -146,9 +146,10 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { "Plant visit" }, Held(bench, 2));
 				Assert.Empty(Held(bench, 3));
 				Rectangle visit = bench.AppointmentViewInfos[0].Bounds, audit = bench.AppointmentViewInfos[1].Bounds;
-				Assert.Equal(bench.Cells[1].Bounds.Left + 2, visit.Left);
-				Assert.Equal(bench.Cells[2].Bounds.Right - 2, visit.Right);
-				Assert.Equal(new[] { visit.Left, bench.Cells[1].Bounds.Right - 2 }, new[] { audit.Left, audit.Right });
+				AppointmentPainter painter = viewInfo.Painter.AppointmentPainter;
+				Assert.Equal(bench.Cells[1].Bounds.Left + painter.LeftPadding, visit.Left);
+				Assert.Equal(bench.Cells[2].Bounds.Right - painter.RightPadding, visit.Right);
+				Assert.Equal(new[] { visit.Left, bench.Cells[1].Bounds.Right - painter.RightPadding }, new[] { audit.Left, audit.Right });
 				Assert.True(audit.Top >= visit.Bottom, "an overlapping appointment takes the next line");
 				Assert.Equal(new[] { "Seal scan" }, Held(line, 5));
 				Assert.Single(line.AppointmentViewInfos);
@@ -173,8 +174,8 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { 2, 3, 4, 5, 6, 9, 10 }, row.Cells.Take(7).Select(c => c.Interval.Start.Day));
 				Assert.Equal(new[] { "Line trip" }, row.AppointmentViewInfos.Select(a => a.DisplayText));
 				Rectangle trip = row.AppointmentViewInfos[0].Bounds;
-				Assert.Equal(row.Cells[3].Bounds.Left + row.Cells[3].Bounds.Width / 2 + 2, trip.Left);
-				Assert.Equal(row.Cells[5].Bounds.Left + row.Cells[5].Bounds.Width / 2 - 2, trip.Right);
+				Assert.Equal(row.Cells[3].Bounds.Left + (int)Math.Round(row.Cells[3].Bounds.Width / 2.0), trip.Left);
+				Assert.Equal(row.Cells[5].Bounds.Left + (int)Math.Round(row.Cells[5].Bounds.Width / 2.0), trip.Right);
 			});
 		}
 		// The Gantt view lays out as the timeline and joins the boxes of a dependency's parent and

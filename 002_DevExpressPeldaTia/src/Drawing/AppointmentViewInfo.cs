@@ -36,7 +36,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The appointment's own interval, in client time; Interval is the part of it the box shows.</summary>
 		public TimeInterval AppointmentInterval { get { return appointmentInterval; } }
 		/// <summary>Whether the shown interval spans a day or more (such appointments go to the all-day area).</summary>
-		public bool LongerThanADay { get { return Interval.Duration >= TimeSpan.FromDays(1); } }
+		protected internal virtual bool LongerThanADay { get { return Interval.Duration >= TimeSpan.FromDays(1); } }
 		/// <summary>Whether long appointments are painted apart from those within a day.</summary>
 		public bool HighlightLongAppointments { get; set; }
 		/// <summary>Whether the appearance's fore colour was already adjusted to the skinned background.</summary>
@@ -52,6 +52,14 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>Where bounds laid out in the box's container show on the control: where they are, unless the container scrolls.</summary>
 		public virtual Rectangle ConvertToVisualBounds(Rectangle bounds) {
 			return bounds;
+		}
+		/// <summary>The box measured from the top of its container's content: as laid out where the container lays its boxes out relative to itself.</summary>
+		public Rectangle GetBoundsInContainer() {
+			if (ScrollContainer == null || ScrollContainer.AppointmentLayoutMode == AppointmentLayoutMode.Relative)
+				return Bounds;
+			Rectangle result = Bounds;
+			result.Offset(0, -ScrollContainer.ContentBounds.Y);
+			return result;
 		}
 		/// <summary>The box less its borders, where it is drawn on the control.</summary>
 		public Rectangle GetVisualInnerBounds() {

@@ -33,6 +33,21 @@ namespace DevExpress.PeldaTia.Drawing {
 				TimeCell cell = new TimeCell(interval, Resource) { ColorSchema = ColorSchema, IsWorkTime = calculator.IsWorkTime(interval) };
 				Cells.Add(cell);
 			}
+			// The row's appointments are asked for over each run of cells that follow one another
+			// without a gap: time the scale passes over (a weekend on a work-day scale) shows none.
+			if (Cells.Count == 0)
+				return;
+			System.Collections.Generic.List<IntervalObject> runs = IntervalResources;
+			runs.Clear();
+			DateTime runStart = Cells[0].Interval.Start;
+			for (int i = 0; i < Cells.Count; i++) {
+				if (i + 1 < Cells.Count && Cells[i + 1].Interval.Start == Cells[i].Interval.End)
+					continue;
+				TimeInterval run = new TimeInterval(runStart, Cells[i].Interval.End);
+				runs.Add(ResourceCategory != null ? (IntervalObject)new DevExpress.PeldaTia.Internal.IntervalCategory(run, ResourceCategory) : new DevExpress.PeldaTia.Internal.IntervalResource(run, Resource));
+				if (i + 1 < Cells.Count)
+					runStart = Cells[i + 1].Interval.Start;
+			}
 		}
 	}
 	#endregion

@@ -4,15 +4,16 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.PeldaTia.Internal;
 
 namespace DevExpress.PeldaTia.Drawing {
 	#region TimelineViewInfo
 	/// <summary>
 	/// The timeline's layout: one header row per actual time scale, coarsest on top, over one row
 	/// of cells per resource (resource headers at the left when grouped by resource). As many cells
-	/// of the base scale are shown as fit at the scale's width. Appointments are laid across the
-	/// cells they cover (see CellRunAppointmentLayout); one wholly in time the scale hides is not
-	/// shown.
+	/// of the base scale are shown as fit at the scale's width. Appointments are laid in lines
+	/// over each row by the preliminary calculator and given bounds across the cells they cover by
+	/// the final one; one wholly in time the scale hides is not shown.
 	/// </summary>
 	public partial class TimelineViewInfo : SchedulerViewInfoBase, ISupportTimeline {
 		public const int ResourceHeaderWidth = 100;
@@ -35,8 +36,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The cells of the base scale that the last layout showed.</summary>
 		public new TimeScaleIntervalCollection VisibleIntervals { get; private set; }
-		/// <summary>What the layout found before placing anything: how many base-scale cells fit.</summary>
-		internal new ViewInfoBasePreliminaryLayoutResult PreliminaryLayoutResult { get; private set; }
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			List<Resource> resources = View.GetVisibleResources();
 			bool groupByResource = View.Control.InnerControl.GroupType == SchedulerGroupType.Resource && !(resources.Count == 1 && Object.Equals(resources[0].Id, EmptyResourceId.Id));
@@ -76,11 +75,86 @@ namespace DevExpress.PeldaTia.Drawing {
 			SchedulerViewCellsLayoutCalculator cellsCalculator = strategy.CreateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			cellsCalculator.CalculatePreliminaryLayout();
 			cellsCalculator.CalcLayout(Rectangle.FromLTRB(cellsLeft, top, lefts[count], top + height));
-			VisuallyContinuousCellsInfosCalculator cellsInfosCalculator = strategy.CreateVisuallyContinuousCellsInfosCalculator(this, false);
-			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(visible);
-			foreach (SchedulerViewCellContainer row in CellContainers)
-				foreach (VisuallyContinuousCellsInfo cellsInfo in cellsInfosCalculator.CreateContainerVisuallyContinuousCellsInfos(this, row))
-					CellRunAppointmentLayout.Layout(this, cellsInfo, appointments, baseScale, RowHeight);
+			// The rows' appointments, fetched anew from the storage: laid in lines by the preliminary
+			// pass, then given bounds across the cells they cover by the final one.
+			View.LayoutContext.Clear();
+			View.LayoutContext.UpdateVisibleAppointmentsCache();
+			PreliminaryLayoutResult.AppointmentLayoutInfoCollections.AddRange(CreateAppointmentPreliminaryLayoutCalculator().CalculatePreliminaryLayout());
+			CreateAppointmentFinalLayoutCalculator(MeasureCache).CalculateLayout();
+		}
+		/// <summary>Appointments as high as their content are laid in rows by the auto-height calculators, others in lines of one height.</summary>
+		internal virtual AppointmentPreliminaryLayoutCalculator CreateAppointmentPreliminaryLayoutCalculator() {
+			if (AppointmentAutoHeight)
+				return new TimelineViewAppointmentAutoHeightPreliminaryLayoutCalculator(this);
+			return new TimelineViewAppointmentPreliminaryLayoutCalculator(this);
+		}
+		internal virtual AppointmentFinalLayoutCalculator CreateAppointmentFinalLayoutCalculator(GraphicsCache cache) {
+			if (AppointmentAutoHeight)
+				return new TimelineViewAppointmentAutoHeightFinalLayoutCalculator(this, cache);
+			return new TimelineViewAppointmentFinalLayoutCalculator(this, cache);
+		}
+		/// <summary>Whether the rows are scrolled by pixels, through the view's per-pixel scroll manager.</summary>
+		internal bool IsPerPixelScrollActive { get { return View.IsPerPixelScroll() && View.ResourcePerPixelScrollManager != null; } }
+		/// <summary>Whether the rows grow to show their appointments (the view's CellsAutoHeightOptions).</summary>
+		internal bool IsAutoHeightCellsEnabled() {
+			return View.CellsAutoHeightOptions.AutoHeightMode != SchedulerCellAutoHeightMode.None;
+		}
+		/// <summary>
+		/// The height each row needs for the appointments the preliminary pass laid in it (its lines
+		/// of minAppointmentHeight, or the pixels they take where appointments are as high as their
+		/// content, within the painter's paddings), kept within the auto-height options' MinHeight
+		/// and, when Limited, MaxHeight; empty where every row has that height already.
+		/// </summary>
+		internal int[] RecalculateCellContainerHeights(int minAppointmentHeight) {
+			AppointmentPainter painter = LayoutAppointmentPainter;
+			SchedulerCellAutoHeightOptions options = View.CellsAutoHeightOptions;
+			int[] heights = new int[CellContainers.Count];
+			bool changed = false;
+			for (int i = 0; i < heights.Length; i++) {
+				SchedulerViewCellContainer row = CellContainers[i];
+				AppointmentLayoutInfoCollection layoutInfos = PreliminaryLayoutResult.AppointmentLayoutInfoCollections.Find(c => c.Resource == row.Resource && c.Interval.Equals(row.Interval));
+				int lines = layoutInfos == null ? 0 : layoutInfos.MaxPosition;
+				int content = AppointmentAutoHeight ? lines : lines * minAppointmentHeight;
+				int height = Math.Max(options.MinHeight > 0 ? options.MinHeight : minAppointmentHeight, painter.TopPadding + content + painter.BottomPadding);
+				if (options.AutoHeightMode == SchedulerCellAutoHeightMode.Limited && options.MaxHeight > 0)
+					height = Math.Min(height, options.MaxHeight);
+				heights[i] = height;
+				changed |= height != row.Bounds.Height;
+			}
+			return changed ? heights : new int[0];
+		}
+		/// <summary>Gives each row's scroll bar the range of its appointments: from its top down to the lowest one's bottom, a row's height at a time.</summary>
+		internal void UpdateContainerScrollBars() {
+			foreach (SchedulerViewCellContainer row in CellContainers) {
+				int contentHeight = 0;
+				lock (row.AppointmentViewInfos) {
+					foreach (AppointmentViewInfo viewInfo in row.AppointmentViewInfos)
+						contentHeight = Math.Max(contentHeight, viewInfo.GetBoundsInContainer().Bottom + LayoutAppointmentPainter.BottomPadding);
+				}
+				row.ScrollController.SetScrollRange(contentHeight, row.ContentBounds.Height);
+			}
+		}
+		/// <summary>
+		/// Stacks the rows, with their cells and resource headers, at the heights given from the top
+		/// of the first one, keeping the gaps between them.
+		/// </summary>
+		internal void CalculateAutoHeightHeadersAndCells(GraphicsCache cache, int[] heights) {
+			if (CellContainers.Count == 0)
+				return;
+			int top = CellContainers[0].Bounds.Top;
+			for (int i = 0; i < CellContainers.Count && i < heights.Length; i++) {
+				SchedulerViewCellContainer row = CellContainers[i];
+				int gap = i + 1 < CellContainers.Count ? Math.Max(0, CellContainers[i + 1].Bounds.Top - row.Bounds.Bottom) : 0;
+				row.Bounds = new Rectangle(row.Bounds.Left, top, row.Bounds.Width, heights[i]);
+				foreach (SchedulerViewCellBase cell in row.Cells)
+					cell.Bounds = new Rectangle(cell.Bounds.Left, top, cell.Bounds.Width, heights[i]);
+				if (i < ResourceHeaders.Count) {
+					SchedulerHeader header = ResourceHeaders[i];
+					header.Bounds = new Rectangle(header.Bounds.Left, top, header.Bounds.Width, heights[i]);
+					header.AnchorBounds = header.Bounds;
+				}
+				top += heights[i] + gap;
+			}
 		}
 		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
 			return new TimelineViewAppointmentContentLayoutCalculator(this, LayoutAppointmentPainter);

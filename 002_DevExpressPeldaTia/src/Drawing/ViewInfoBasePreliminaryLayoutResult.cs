@@ -34,7 +34,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		readonly List<ResourceCategory> visibleResourceCategories = new List<ResourceCategory>();
 		SchedulerViewCellsLayoutCalculator cellsLayoutCalculator;
 		GraphicsInfo measureGraphics;
-		protected internal ViewInfoBasePreliminaryLayoutResult PreliminaryLayoutResult { get { return preliminaryLayoutResult; } }
+		protected internal ViewInfoBasePreliminaryLayoutResult PreliminaryLayoutResult { get { return preliminaryLayoutResult; } protected set { preliminaryLayoutResult = value; } }
 		/// <summary>The client-time days the view shows (the year view: its months).</summary>
 		public TimeIntervalCollection VisibleIntervals { get { return View.GetVisibleIntervals(); } }
 		public BaseViewAppearance PaintAppearance { get { return View.Appearance; } }

@@ -205,7 +205,7 @@ namespace DevExpress.PeldaTia.Internal {
 
         int GetAppointmentVerticalOffset(Rectangle cellBounds, SchedulerViewCellContainer cellContainer) {
             int appointmentVerticalOffset = Painter.TopPadding;
-            if (cellContainer.AppointmentLayoutMode == RectScaleMode.Fixed)
+            if (cellContainer.AppointmentLayoutMode == AppointmentLayoutMode.Absolute)
                 appointmentVerticalOffset += cellBounds.Top;
             return appointmentVerticalOffset;
         }

@@ -22,6 +22,18 @@ namespace DevExpress.PeldaTia.Internal {
 				runningTasks.Add(task);
 			}
 		}
+		/// <summary>Runs the action with its argument once every action started so far has finished: at once when none is running.</summary>
+		public void WhenAllRunningThreadsFinish<T>(Action<T> action, T arg) {
+			Task[] tasks;
+			lock(runningTasks) {
+				runningTasks.RemoveAll(t => t.IsCompleted);
+				tasks = runningTasks.ToArray();
+			}
+			if(tasks.Length == 0)
+				action(arg);
+			else
+				Task.WhenAll(tasks).ContinueWith(t => action(arg));
+		}
 		/// <summary>Blocks until every action started so far has finished.</summary>
 		public void WaitForAllThreads() {
 			Task[] tasks;

@@ -1,7 +1,7 @@
-// Stand-in for DevExpress.Utils' HumanReadableTimeSpanHelper (outside assembly): a time span as words, e.g. "1 day 2 hours 30 minutes".
 using System;
 using System.Collections.Generic;
-namespace DevExpress.Utils {
+namespace DevExpress.PeldaTia.Native {
+	/// <summary>A time span as words, e.g. "1 day 2 hours 30 minutes" (reminder and duration texts).</summary>
 	public static class HumanReadableTimeSpanHelper {
 		public static string ToString(TimeSpan span) {
 			List<string> parts = new List<string>();
