@@ -72,7 +72,8 @@ namespace DevExpress.PeldaTia.Internal {
 			cellContainer.IsCalculated = true;
 		}
 		protected override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {
-			return new TimelineViewAppointmentContentLayoutCalculator(this.ViewInfo, this.Painter);
+			// The view info's own: the timeline's, or the Gantt view's that adds the percent-complete bar.
+			return ViewInfo.CreateAppointmentContentLayoutCalculator();
 		}
 		internal override bool ShouldCalculatedLayout(SchedulerViewCellContainer cellContainer) {
 			return cellContainer.IsCalculated;
