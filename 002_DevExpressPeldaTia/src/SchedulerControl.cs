@@ -285,7 +285,7 @@ namespace DevExpress.PeldaTia {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public TimeIndicatorDisplayOptions TimeIndicatorDisplayOptions { get; } = new TimeIndicatorDisplayOptions();
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerDayView(this);
+			return new DevExpress.PeldaTia.Native.WinInnerDayView(this, new DevExpress.PeldaTia.Native.DayViewProperties());
 		}
 		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
 			return paintStyle.CreateDayViewPainter(Control.IsRightToLeft);
@@ -315,7 +315,7 @@ namespace DevExpress.PeldaTia {
 		public override SchedulerViewType Type { get { return SchedulerViewType.WorkWeek; } }
 		public new WorkWeekViewAppearance Appearance { get { return (WorkWeekViewAppearance)base.Appearance; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerWorkWeekView(this);
+			return new DevExpress.PeldaTia.Native.WinInnerWorkWeekView(this, new DevExpress.PeldaTia.Native.WorkWeekViewProperties());
 		}
 		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
 			return paintStyle.CreateWorkWeekViewPainter(Control.IsRightToLeft);

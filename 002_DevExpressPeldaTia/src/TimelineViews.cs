@@ -45,7 +45,7 @@ namespace DevExpress.PeldaTia {
 			return new TimelineViewFactoryHelper();
 		}
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerTimelineView(this, new TimelineViewProperties());
+			return new WinInnerTimelineView(this, new TimelineViewProperties());
 		}
 		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
 			return paintStyle.CreateTimelineViewPainter(Control.IsRightToLeft);

@@ -11,7 +11,7 @@ namespace DevExpress.PeldaTia {
 		}
 		public override SchedulerViewType Type { get { return SchedulerViewType.FullWeek; } }
 		protected internal override InnerSchedulerViewBase CreateInnerView() {
-			return new InnerFullWeekView(this, new FullWeekViewProperties());
+			return new WinInnerFullWeekView(this, new FullWeekViewProperties());
 		}
 		protected internal override DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle) {
 			return paintStyle.CreateWorkWeekViewPainter(Control.IsRightToLeft);

@@ -29,6 +29,37 @@ namespace Tests.PeldaTia {
 		static object[] RowResourceIds(SchedulerControl scheduler) {
 			return scheduler.TimelineView.ViewInfo.CellContainers.Select(c => c.Resource.Id).ToArray();
 		}
+		// Rows of a set height scroll by pixels: the navigator's scroll bar runs over all rows'
+		// height, and scrolling it 250 pixels down puts the third resource first, half scrolled
+		// out of sight (drawn and hit 50 pixels up), with the rows that fit below it laid out
+		// ResourceHeight apart; a repaint keeps the position.
+		[Fact]
+		public void TimelineRowsOfSetHeightScrollByPixels() {
+			HostTimeline(view => view.ResourceHeight = 100, scheduler => {
+				ScrollBarBase scrollBar = scheduler.ResourceNavigator.NavigatorControl.ScrollBar;
+				Assert.True(scheduler.ResourceNavigator.Visible);
+				Assert.Equal(999, scrollBar.Maximum);
+				Assert.Equal(0, scrollBar.Value);
+				Assert.Equal(0, RowResourceIds(scheduler)[0]);
+
+				scrollBar.Value = 250;
+				Assert.Equal(2, scheduler.TimelineView.FirstVisibleResourceIndex);
+				object[] rows = RowResourceIds(scheduler);
+				Assert.Equal(new object[] { 2, 3, 4, 5 }, rows.Take(4));
+				SchedulerViewCellContainerCollection containers = scheduler.TimelineView.ViewInfo.CellContainers;
+				Assert.Equal(100, containers[1].Bounds.Top - containers[0].Bounds.Top);
+				Assert.Equal(250, scrollBar.Value);
+				// The rows are drawn 50 pixels up: 60 pixels under the first row's top lies the
+				// fourth resource's row, and 40 pixels under it still the third's.
+				Rectangle first = containers[0].Bounds;
+				Assert.Equal(3, scheduler.TimelineView.ViewInfo.CalcHitInfo(new Point(first.Left + 5, first.Top + 60), true).ViewInfo.Resource.Id);
+				Assert.Equal(2, scheduler.TimelineView.ViewInfo.CalcHitInfo(new Point(first.Left + 5, first.Top + 40), true).ViewInfo.Resource.Id);
+
+				scheduler.Refresh();
+				Assert.Equal(2, RowResourceIds(scheduler)[0]);
+				Assert.Equal(250, scrollBar.Value);
+			});
+		}
 		// Rows that share the view's height scroll a resource at a time: the scroll bar counts
 		// resources, a page is ResourcesPerPage of them, and it cannot scroll past the last page.
 		[Fact]
