@@ -37,6 +37,7 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.Services.IMouseHandlerService), new DevExpress.PeldaTia.Services.Internal.MouseHandlerServiceEx(MouseHandler));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService), new DevExpress.PeldaTia.Services.Internal.WinFormsAppointmentRestrictionService(this));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IDragDropTestService), new DevExpress.PeldaTia.Services.Internal.Implementation.SchedulerDragDropTestService(this));
 			views.CreateViews(innerControl);
 		}
 		[Browsable(false)]

@@ -27,7 +27,7 @@ namespace DevExpress.PeldaTia {
 	public enum TimeIndicatorVisibility { Never, Always, TodayView }
 	public enum PercentCompleteDisplayType { Bar, Both }
 	[Flags]
-	public enum ChangeActions { None = 0, RecalcPreliminaryLayout = 1, ApplyResourceDisplayStyle = 2 }
+	public enum ChangeActions { None = 0, RecalcPreliminaryLayout = 1, ApplyResourceDisplayStyle = 2, Redraw = 4, Draw = 8, RaiseControlChanged = 16, DisableChangeStacks = 32, EnsureSelectionVisible = 64, ShowEditForm = 128, RaiseDragIsOverControlChanged = 256 }
 }
 namespace DevExpress.PeldaTia.Native {
 	/// <summary>What changed in the control, so only that is laid out again.</summary>

@@ -52,6 +52,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AppointmentStatusPainter StatusPainter { get { return statusPainter; } }
 		/// <summary>The HTML text source lent to this painter while a caller draws through it; null otherwise.</summary>
 		internal ISupportHtmlText SupportHtmlText { get; set; }
+		/// <summary>The appointments source lent to this painter while a caller draws through it; null otherwise.</summary>
+		internal ISupportAppointments SupportAppointments { get; set; }
 		/// <summary>Space between a cell's left and right edges and the appointments in it.</summary>
 		public virtual int LeftPadding { get { return 2; } }
 		public virtual int RightPadding { get { return 2; } }
@@ -158,6 +160,19 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (viewInfo.RaiseCustomDrawEvent(cache, customDrawProvider, defaultDraw))
 				return;
 			defaultDraw();
+		}
+		/// <summary>Draws the appointment where its container scrolls it to with useScrolling, else at its laid-out bounds.</summary>
+		public void DrawAppointment(GraphicsCache cache, AppointmentViewInfo viewInfo, ISupportCustomDraw customDrawProvider, bool useScrolling) {
+			Rectangle visualBounds = viewInfo.GetVisualBounds();
+			int dx = useScrolling ? visualBounds.X - viewInfo.Bounds.X : 0;
+			int dy = useScrolling ? visualBounds.Y - viewInfo.Bounds.Y : 0;
+			cache.TranslateTransform(dx, dy);
+			try {
+				DrawAppointment(cache, viewInfo, customDrawProvider);
+			}
+			finally {
+				cache.TranslateTransform(-dx, -dy);
+			}
 		}
 		protected virtual void DrawAppointmentCore(GraphicsCache cache, AppointmentViewInfo viewInfo) {
 			GraphicsClipState clipState = cache.SaveAndSetClip(viewInfo.Bounds, true);

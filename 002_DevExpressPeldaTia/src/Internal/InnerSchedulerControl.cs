@@ -96,7 +96,7 @@ namespace DevExpress.PeldaTia {
 	/// view type, the grouping and the views. Changes are reported to the owner, batched between
 	/// BeginUpdate and EndUpdate.
 	/// </summary>
-	public class InnerSchedulerControl : IStorageVisualClient, ITimeZoneHost, IDisposable, DevExpress.PeldaTia.Commands.ISchedulerCommandTarget, DevExpress.PeldaTia.Internal.ISchedulerControlChangeTarget {
+	public partial class InnerSchedulerControl : IStorageVisualClient, ITimeZoneHost, IDisposable, DevExpress.PeldaTia.Commands.ISchedulerCommandTarget, DevExpress.PeldaTia.Internal.ISchedulerControlChangeTarget {
 		readonly IInnerSchedulerControlOwner owner;
 		/// <summary>Counts the final layouts of the views, so that what keeps a laid-out state can tell whether it is still the latest.</summary>
 		internal int StateIdentity { get; private set; }

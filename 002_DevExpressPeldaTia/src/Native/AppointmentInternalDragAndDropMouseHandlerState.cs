@@ -9,6 +9,7 @@ using DevExpress.Utils.KeyboardHandler;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Services.Internal;
+using Schedulers = DevExpress.PeldaTia;
 namespace DevExpress.PeldaTia.Native {
 	public class AppointmentInternalDragAndDropMouseHandlerState : AppointmentInternalDragMouseHandlerStateBase {
 		/// <summary>

@@ -1,6 +1,5 @@
 using DevExpress.Utils;
 using DevExpress.Utils.Svg;
-using DevExpress.DalratraBars.Docking2010;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Localization;
 #region Using Directives

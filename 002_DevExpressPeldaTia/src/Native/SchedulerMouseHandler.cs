@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia.Native {
 	/// Handles the mouse over the scheduler through its current state (the default state when
 	/// nothing is going on); before each event it works out what the mouse is over.
 	/// </summary>
-	public abstract class SchedulerMouseHandler : MouseHandler {
+	public abstract partial class SchedulerMouseHandler : MouseHandler {
 		SchedulerMouseHandlerState state;
 		protected SchedulerMouseHandler(InnerSchedulerControl control) {
 			Control = control;
@@ -66,7 +66,7 @@ namespace DevExpress.PeldaTia.Native {
 	#endregion
 	#region SchedulerMouseHandlerState
 	/// <summary>One state of the mouse handler; the base does nothing with the events.</summary>
-	public class SchedulerMouseHandlerState {
+	public partial class SchedulerMouseHandlerState {
 		public SchedulerMouseHandlerState(SchedulerMouseHandler mouseHandler) {
 			MouseHandler = mouseHandler;
 		}
@@ -90,20 +90,26 @@ namespace DevExpress.PeldaTia.Native {
 	#endregion
 	#region SchedulerDefaultMouseHandlerState
 	/// <summary>
-	/// Nothing is being dragged: a left press on an appointment selects it alone; on a cell it
-	/// selects the cell and, while the button is held, the cells the mouse is dragged over (in
-	/// the pressed cell's resource); a left click (press and release) on a more button brings the
-	/// view to the appointments it stands for.
+	/// Nothing is being dragged: a left press on an appointment selects it alone (a press on the
+	/// edge of its start or end starts resizing it, and moving the held button past the drag size
+	/// starts dragging it); on a cell it selects the cell and, while the button is held, the cells
+	/// the mouse is dragged over (in the pressed cell's resource); a left click (press and release)
+	/// on a more button brings the view to the appointments it stands for.
 	/// </summary>
 	public class SchedulerDefaultMouseHandlerState : SchedulerMouseHandlerState {
+		/// <summary>How close to an appointment's edge a press resizes it.</summary>
+		const int ResizingEdgeSize = 4;
 		SelectableIntervalViewInfo pressedCell;
 		MoreButton pressedMoreButton;
+		SchedulerHitInfo pressedAppointment;
+		Point pressedPoint;
 		public SchedulerDefaultMouseHandlerState(SchedulerMouseHandler mouseHandler) : base(mouseHandler) {
 		}
 		WinFormsSchedulerMouseHandler WinMouseHandler { get { return (WinFormsSchedulerMouseHandler)MouseHandler; } }
 		public override void OnMouseDown(PortableMouseEventArgs e) {
 			pressedCell = null;
 			pressedMoreButton = null;
+			pressedAppointment = null;
 			if (e.Button != MouseButtons.Left)
 				return;
 			SchedulerHitInfo hitInfo = MouseHandler.CurrentHitInfo;
@@ -114,6 +120,15 @@ namespace DevExpress.PeldaTia.Native {
 			SchedulerControl control = WinMouseHandler.WinControl;
 			if (appointmentView != null) {
 				control.AppointmentSelectionController.SelectSingleAppointment(appointmentView.Appointment);
+				SchedulerHitInfo appointmentHitInfo = hitInfo.FindHitInfo(SchedulerHitTest.AppointmentContent);
+				AppointmentResizingEdge? edge = CalculateResizingEdge(appointmentHitInfo.ViewInfo as AppointmentViewInfo, e.Location);
+				DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService restrictions = Control.GetService<DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService>();
+				if (edge.HasValue && (restrictions == null || restrictions.CanResizeAppointment(appointmentView.Appointment))) {
+					MouseHandler.SwitchToResizeState(appointmentView.Appointment, edge.Value);
+					return;
+				}
+				pressedAppointment = hitInfo;
+				pressedPoint = e.Location;
 				return;
 			}
 			SchedulerHitInfo cellHitInfo = hitInfo.FindHitInfo(SchedulerHitTest.Cell | SchedulerHitTest.AllDayArea | SchedulerHitTest.SelectionBarCell);
@@ -124,6 +139,13 @@ namespace DevExpress.PeldaTia.Native {
 			SelectCells(pressedCell.Interval);
 		}
 		public override void OnMouseMove(PortableMouseEventArgs e) {
+			if (pressedAppointment != null && e.Button == MouseButtons.Left && IsBeyondDragSize(e.Location)) {
+				SchedulerHitInfo hitInfo = pressedAppointment;
+				pressedAppointment = null;
+				Appointment appointment = ((IAppointmentView)hitInfo.FindHitInfo(SchedulerHitTest.AppointmentContent).ViewInfo).Appointment;
+				MouseHandler.SwitchToInternalDragState(pressedPoint, appointment, hitInfo, hitInfo);
+				return;
+			}
 			if (pressedCell == null || e.Button != MouseButtons.Left)
 				return;
 			SchedulerHitInfo cellHitInfo = MouseHandler.CurrentHitInfo.FindHitInfo(SchedulerHitTest.Cell | SchedulerHitTest.AllDayArea | SchedulerHitTest.SelectionBarCell);
@@ -135,12 +157,41 @@ namespace DevExpress.PeldaTia.Native {
 		}
 		public override void OnMouseUp(PortableMouseEventArgs e) {
 			pressedCell = null;
+			pressedAppointment = null;
 			MoreButton moreButton = pressedMoreButton;
 			pressedMoreButton = null;
 			if (moreButton == null || e.Button != MouseButtons.Left || MouseHandler.CurrentHitInfo.FindHitInfo(SchedulerHitTest.MoreButton).ViewInfo != moreButton)
 				return;
 			SchedulerControl control = WinMouseHandler.WinControl;
 			control.ActiveView.CreateNavigateMoreButtonCommand(moreButton.Interval, moreButton.Resource, moreButton.Interval.Start).Execute();
+		}
+		bool IsBeyondDragSize(Point pt) {
+			Size dragSize = SystemInformation.DragSize;
+			return Math.Abs(pt.X - pressedPoint.X) > dragSize.Width / 2 || Math.Abs(pt.Y - pressedPoint.Y) > dragSize.Height / 2;
+		}
+		/// <summary>
+		/// The edge of the appointment's box that the point presses, if the box has it (a box cut
+		/// off by the view has no border there): top and bottom in the day view's time cells, the
+		/// left and right elsewhere (mirrored right to left).
+		/// </summary>
+		AppointmentResizingEdge? CalculateResizingEdge(AppointmentViewInfo viewInfo, Point pt) {
+			if (viewInfo == null)
+				return null;
+			Rectangle bounds = viewInfo.GetVisualBounds();
+			DayViewInfo dayViewInfo = WinMouseHandler.WinControl.ActiveView.ViewInfo as DayViewInfo;
+			if (dayViewInfo != null && !dayViewInfo.AllDayAppointmentViewInfos.Contains(viewInfo)) {
+				if (viewInfo.HasTopBorder && pt.Y < bounds.Top + ResizingEdgeSize)
+					return AppointmentResizingEdge.Start;
+				if (viewInfo.HasBottomBorder && pt.Y >= bounds.Bottom - ResizingEdgeSize)
+					return AppointmentResizingEdge.End;
+				return null;
+			}
+			bool rightToLeft = WinMouseHandler.WinControl.IsRightToLeft;
+			if (viewInfo.HasLeftBorder && pt.X < bounds.Left + ResizingEdgeSize)
+				return rightToLeft ? AppointmentResizingEdge.End : AppointmentResizingEdge.Start;
+			if (viewInfo.HasRightBorder && pt.X >= bounds.Right - ResizingEdgeSize)
+				return rightToLeft ? AppointmentResizingEdge.Start : AppointmentResizingEdge.End;
+			return null;
 		}
 		void SelectCells(TimeInterval interval) {
 			SchedulerControl control = WinMouseHandler.WinControl;
@@ -166,6 +217,21 @@ namespace DevExpress.PeldaTia.Native {
 		}
 		protected override SchedulerMouseHandlerState CreateDefaultState() {
 			return new SchedulerDefaultMouseHandlerState(this);
+		}
+		protected override AppointmentInternalDragMouseHandlerStateBase CreateInternalDragState(SafeAppointment appointment, ISchedulerHitInfo hitInfo, ISchedulerHitInfo prevHitInfo) {
+			return new AppointmentInternalDragAndDropMouseHandlerState(appointment, this, hitInfo, prevHitInfo);
+		}
+		protected override AppointmentResizeMouseHandlerState CreateResizeState(Appointment appointment, AppointmentResizingEdge edge) {
+			return new WinAppointmentResizeMouseHandlerState(this, appointment, edge);
+		}
+		protected override AppointmentExternalDragAndDropMouseHandlerState CreateExternalDragState(DragEventArgs e, ISchedulerHitInfo hitInfo) {
+			return new AppointmentExternalDragAndDropMouseHandlerStateWin(e, this, hitInfo);
+		}
+		protected override SchedulerAutoScroller CreateAutoScroller() {
+			return new SchedulerAutoScroller(this);
+		}
+		protected override Point ScreenToClient(Point screenPoint) {
+			return WinControl.PointToClient(screenPoint);
 		}
 		public override void OnMouseMove(PortableMouseEventArgs e) {
 			base.OnMouseMove(e);

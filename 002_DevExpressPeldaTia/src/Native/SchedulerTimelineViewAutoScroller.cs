@@ -172,6 +172,11 @@ namespace DevExpress.PeldaTia.Native
 		{
 			get { return (WinFormsSchedulerMouseHandler)base.MouseHandler; }
 		}
+		/// <summary>The drag has ended: scrolling stops.</summary>
+		public void Deactivate()
+		{
+			Stop();
+		}
 		protected override void PopulateHotZones()
 		{
 			SchedulerViewInfoBase viewInfo = MouseHandler.WinControl.ActiveView.ViewInfo;

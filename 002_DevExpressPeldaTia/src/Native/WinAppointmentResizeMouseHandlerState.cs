@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using DevExpress.PeldaTia.Drawing;
-using DevExpress.PeldaTia.Events;
 using DevExpress.PeldaTia.Internal;
 using DevExpress.PeldaTia.Services;
 namespace DevExpress.PeldaTia.Native {

@@ -4,7 +4,7 @@
 using System;
 using System.ComponentModel;
 namespace DevExpress.Utils.Behaviors {
-	public class BehaviorManager : Component, ISupportInitialize {
+	public partial class BehaviorManager : Component, ISupportInitialize {
 		public BehaviorManager(IContainer container) {
 			if (container != null)
 				container.Add(this);

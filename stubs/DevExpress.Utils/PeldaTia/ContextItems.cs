@@ -19,6 +19,8 @@ namespace DevExpress.Utils {
 		public Image Glyph { get; set; }
 		public bool Visible { get; set; } = true;
 		public object Tag { get; set; }
+		public bool ShowToolTips { get; set; } = true;
+		public string ToolTip { get; set; }
 	}
 	/// <summary>A context item clicked as a button.</summary>
 	public class ContextButton : ContextItem {

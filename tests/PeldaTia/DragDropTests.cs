@@ -1,0 +1,101 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Native;
+using DevExpress.PeldaTia.Services.Internal;
+using DevExpress.Utils.Behaviors;
+using DevExpress.Utils.DragDrop;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class DragDropTests {
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		// Raises a mouse event on the control as WinForms would (OnMouseDown and the like).
+		static void Mouse(SchedulerControl scheduler, string method, MouseButtons button, Point pt) {
+			typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+				.Invoke(scheduler, new object[] { new MouseEventArgs(button, 1, pt.X, pt.Y, 0) });
+		}
+		static Point Center(Rectangle bounds) {
+			return new Point(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
+		}
+		static Point CellCenter(SchedulerControl scheduler, double hour) {
+			return Center(scheduler.DayView.ViewInfo.CellContainers[0].Cells.First(c => c.Interval.Start == Day.AddHours(hour)).Bounds);
+		}
+		static Rectangle Box(SchedulerControl scheduler, Appointment appointment) {
+			scheduler.RefreshLayout();
+			return scheduler.DayView.ViewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.Appointment == appointment).Bounds;
+		}
+		static SchedulerControl CreateScheduler(out Appointment appointment) {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(9), Day.AddHours(10), "Seal check");
+			storage.Appointments.Add(appointment);
+			SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day };
+			scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
+			scheduler.RefreshLayout();
+			return scheduler;
+		}
+		// Dragging the bottom edge of an appointment in the day view down to the 11:30 cell makes it
+		// end with that cell; dragging its top edge past its end stops the start at the end.
+		[Fact]
+		public void DraggingAnAppointmentEdgeResizesIt() {
+			Appointment appointment;
+			using (SchedulerControl scheduler = CreateScheduler(out appointment)) {
+				Rectangle box = Box(scheduler, appointment);
+				Point bottomEdge = new Point(box.Left + box.Width / 2, box.Bottom - 2);
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, bottomEdge);
+				Assert.IsType<WinAppointmentResizeMouseHandlerState>(scheduler.MouseHandler.State);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, CellCenter(scheduler, 11.5));
+				Assert.Equal(Day.AddHours(10), appointment.End);
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, CellCenter(scheduler, 11.5));
+				Assert.Equal(Day.AddHours(9), appointment.Start);
+				Assert.Equal(Day.AddHours(12), appointment.End);
+				Assert.IsType<SchedulerDefaultMouseHandlerState>(scheduler.MouseHandler.State);
+				box = Box(scheduler, appointment);
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, new Point(box.Left + box.Width / 2, box.Top + 1));
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, CellCenter(scheduler, 14));
+				Assert.Equal(Day.AddHours(12), appointment.Start);
+				Assert.Equal(Day.AddHours(12), appointment.End);
+			}
+		}
+		// With the drag-drop behavior attached, pressing on an appointment and moving the mouse four
+		// hours down drags it there and the release drops it (same duration); a drag released
+		// outside the control leaves the appointment where it was; the control's drag test service
+		// drags it back.
+		[Fact]
+		public void DraggingAnAppointmentWithTheMouseMovesItToTheDroppedTime() {
+			Appointment appointment;
+			using (SchedulerControl scheduler = CreateScheduler(out appointment))
+			using (BehaviorManager behaviors = new BehaviorManager(null)) {
+				behaviors.Attach<DragDropBehavior>(scheduler);
+				Assert.True(scheduler.IsAttachedDragDropBehavior);
+				Point start = Center(Box(scheduler, appointment));
+				Point target = new Point(start.X, start.Y + (CellCenter(scheduler, 13).Y - CellCenter(scheduler, 9).Y));
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, start);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, new Point(start.X, start.Y + 20));
+				Assert.NotNull(scheduler.MouseHandler.State.SchedulerDragData);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, target);
+				Assert.Equal(Day.AddHours(9), appointment.Start);
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, target);
+				Assert.Equal(Day.AddHours(13), appointment.Start);
+				Assert.Equal(Day.AddHours(14), appointment.End);
+				Assert.Null(scheduler.MouseHandler.State.SchedulerDragData);
+				start = Center(Box(scheduler, appointment));
+				Mouse(scheduler, "OnMouseDown", MouseButtons.Left, start);
+				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, CellCenter(scheduler, 10));
+				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, new Point(-20, -20));
+				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, new Point(-20, -20));
+				Assert.Equal(Day.AddHours(13), appointment.Start);
+				Assert.IsType<SchedulerDefaultMouseHandlerState>(scheduler.MouseHandler.State);
+				IDragDropTestService dragService = scheduler.GetService<IDragDropTestService>();
+				dragService.StartDrag(appointment);
+				dragService.DoDrag(new Point(0, CellCenter(scheduler, 9).Y - CellCenter(scheduler, 13).Y));
+				dragService.CommitDrag();
+				Assert.Equal(Day.AddHours(9), appointment.Start);
+			}
+		}
+	}
+}
