@@ -62,7 +62,8 @@ namespace Tests.PeldaTia {
 			}
 		}
 		// With the drag-drop behavior attached, pressing on an appointment and moving the mouse four
-		// hours down drags it there and the release drops it (same duration); a drag released
+		// hours down drags it there (the view shows it there meanwhile) and the release drops it
+		// (same duration); a drag released
 		// outside the control leaves the appointment where it was; the control's drag test service
 		// drags it back.
 		[Fact]
@@ -79,6 +80,9 @@ namespace Tests.PeldaTia {
 				Assert.NotNull(scheduler.MouseHandler.State.SchedulerDragData);
 				Mouse(scheduler, "OnMouseMove", MouseButtons.Left, target);
 				Assert.Equal(Day.AddHours(9), appointment.Start);
+				scheduler.RefreshLayout();
+				AppointmentViewInfo dragged = Assert.Single(scheduler.DayView.ViewInfo.AppointmentViewInfos);
+				Assert.Equal(Day.AddHours(13), dragged.Interval.Start);
 				Mouse(scheduler, "OnMouseUp", MouseButtons.Left, target);
 				Assert.Equal(Day.AddHours(13), appointment.Start);
 				Assert.Equal(Day.AddHours(14), appointment.End);

@@ -222,8 +222,11 @@ namespace DevExpress.PeldaTia.Native {
 		public override void Start() {
 			PrepareControlForDrag();
 		}
+		/// <summary>Copies still edited are dropped, and the control shows the appointments as they are.</summary>
 		public override void Finish() {
+			AppointmentChangeHelper.CancelChanges();
 			PrepareControlAfterDrag();
+			Redraw();
 		}
 		protected virtual void PrepareControlForDrag() {
 		}
@@ -410,6 +413,7 @@ namespace DevExpress.PeldaTia.Native {
 		public override void Finish() {
 			AppointmentChangeHelper.CancelChanges();
 			PrepareControlAfterResize();
+			Redraw();
 		}
 		protected virtual void PrepareControlForResize() {
 		}
