@@ -18,7 +18,7 @@ namespace DevExpress.PeldaTia {
 	/// the dates that hold appointments in bold, and picking dates in it moves the scheduler to them.
 	/// </summary>
 	[ToolboxItem(true)]
-	public class DateNavigator : DateNavigatorBase {
+	public class DateNavigator : DateNavigatorBase, DevExpress.DalratraEditors.Popup.IDateTouchCalendarControl {
 		readonly DateNavigatorController controller;
 		readonly SchedulerLocker syncSelectionLocker = new SchedulerLocker();
 		bool boldAppointmentDates = true;
@@ -103,6 +103,8 @@ namespace DevExpress.PeldaTia {
 					return new VistaDateNavigatorViewInfo(this);
 				case CalendarView.Fluent:
 					return new FluentDateNavigatorViewInfo(this);
+				case CalendarView.TouchUI:
+					return new TouchDateNavigatorViewInfo(this);
 				default:
 					return new DateNavigatorViewInfo(this);
 			}
@@ -113,6 +115,8 @@ namespace DevExpress.PeldaTia {
 					return new VistaDateNavigatorHandler(this);
 				case CalendarView.Fluent:
 					return new FluentDateNavigatorHandler(this);
+				case CalendarView.TouchUI:
+					return new TouchDateNavigatorHandler(this);
 				default:
 					return new DateNavigatorHandler(this);
 			}

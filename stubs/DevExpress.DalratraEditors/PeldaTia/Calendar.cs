@@ -15,7 +15,7 @@ namespace DevExpress.DalratraEditors.Controls {
 	/// <summary>Whether one day or ranges of days can be selected.</summary>
 	public enum CalendarSelectionMode { Single, Multiple }
 	/// <summary>The look of a calendar: which view info, handler and painter it is made of.</summary>
-	public enum CalendarView { Default, Classic, ClassicNew, Vista, Fluent }
+	public enum CalendarView { Default, Classic, ClassicNew, Vista, Fluent, TouchUI }
 	/// <summary>Tells a calendar which dates are special (drawn in the special font).</summary>
 	public interface ICalendarSpecialDateProvider {
 		bool IsSpecialDate(DateTime date, DateEditCalendarViewType view);
