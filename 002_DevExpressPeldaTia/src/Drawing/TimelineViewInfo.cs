@@ -101,20 +101,24 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>
 		/// The height each row needs for the appointments the preliminary pass laid in it (its lines
-		/// of minAppointmentHeight, or the pixels they take where appointments are as high as their
-		/// content, within the painter's paddings), kept within the auto-height options' MinHeight
+		/// of minAppointmentHeight with the appointments' vertical interspacing between them, or the
+		/// pixels they take where appointments are as high as their content, within the painter's
+		/// paddings), kept within the auto-height options' MinHeight
 		/// and, when Limited, MaxHeight; empty where every row has that height already.
 		/// </summary>
 		internal int[] RecalculateCellContainerHeights(int minAppointmentHeight) {
 			AppointmentPainter painter = LayoutAppointmentPainter;
 			SchedulerCellAutoHeightOptions options = View.CellsAutoHeightOptions;
+			int spacing = View.AppointmentDisplayOptions.InnerAppointmentVerticalInterspacing;
+			if (spacing < 0)
+				spacing = painter.VerticalInterspacing;
 			int[] heights = new int[CellContainers.Count];
 			bool changed = false;
 			for (int i = 0; i < heights.Length; i++) {
 				SchedulerViewCellContainer row = CellContainers[i];
 				AppointmentLayoutInfoCollection layoutInfos = PreliminaryLayoutResult.AppointmentLayoutInfoCollections.Find(c => c.Resource == row.Resource && c.Interval.Equals(row.Interval));
 				int lines = layoutInfos == null ? 0 : layoutInfos.MaxPosition;
-				int content = AppointmentAutoHeight ? lines : lines * minAppointmentHeight;
+				int content = AppointmentAutoHeight || lines == 0 ? lines : lines * (minAppointmentHeight + spacing) - spacing;
 				int height = Math.Max(options.MinHeight > 0 ? options.MinHeight : minAppointmentHeight, painter.TopPadding + content + painter.BottomPadding);
 				if (options.AutoHeightMode == SchedulerCellAutoHeightMode.Limited && options.MaxHeight > 0)
 					height = Math.Min(height, options.MaxHeight);
