@@ -25,15 +25,6 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The scale of the timeline's cells, each of its width.</summary>
 		public TimeScale BaseScale { get { return View.InnerView.BaseScale; } }
 		public TimeScaleCollection Scales { get { return View.Scales; } }
-		/// <summary>The height of one appointment line; in the Gantt view within its options' AppointmentMinHeight and AppointmentMaxHeight.</summary>
-		public int RowHeight {
-			get {
-				GanttView ganttView = View as GanttView;
-				if (ganttView == null)
-					return Font.Height + 6;
-				return CellRunAppointmentLayout.LimitLineHeight(Font.Height + 6, ganttView.AppointmentDisplayOptions.AppointmentMinHeight, ganttView.AppointmentDisplayOptions.AppointmentMaxHeight);
-			}
-		}
 		/// <summary>The cells of the base scale that the last layout showed.</summary>
 		public new TimeScaleIntervalCollection VisibleIntervals { get; private set; }
 		protected override void CalcLayoutCore(Rectangle bounds) {
