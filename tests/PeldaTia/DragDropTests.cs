@@ -101,5 +101,27 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Day.AddHours(9), appointment.Start);
 			}
 		}
+		// Dragged from one scheduler into another on the same storage, the appointment goes to the
+		// cell it is dropped on there: the drop is handed back to the drag of the control it came from.
+		[Fact]
+		public void DroppingIntoAnotherSchedulerMovesTheAppointmentToTheDroppedCell() {
+			Appointment appointment;
+			using (SchedulerControl source = CreateScheduler(out appointment))
+			using (SchedulerControl target = new SchedulerControl { Size = new Size(700, 900), DataStorage = source.DataStorage, Start = Day.AddDays(1) }) {
+				target.DayView.TopRowTime = TimeSpan.FromHours(8);
+				target.RefreshLayout();
+				IDragDropTestService dragService = source.GetService<IDragDropTestService>();
+				dragService.StartDrag(appointment);
+				IDataObject data = SchedulerDragService.CreateDataObject(source.InnerControl, source.MouseHandler.State.SchedulerDragData);
+				Point cell = target.PointToScreen(Center(target.DayView.ViewInfo.CellContainers[0].Cells.First(c => c.Interval.Start == Day.AddDays(1).AddHours(15)).Bounds));
+				foreach (string method in new[] { "OnDragEnter", "OnDragOver", "OnDragDrop" })
+					typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(DragEventArgs) }, null)
+						.Invoke(target, new object[] { new DragEventArgs(data, 0, cell.X, cell.Y, DragDropEffects.All, DragDropEffects.Move) });
+				dragService.CommitDrag();
+				Assert.Equal(Day.AddDays(1).AddHours(15), appointment.Start);
+				Assert.Equal(Day.AddDays(1).AddHours(16), appointment.End);
+				Assert.Equal(1, source.DataStorage.Appointments.Count);
+			}
+		}
 	}
 }

@@ -81,6 +81,8 @@ namespace DevExpress.PeldaTia.Native {
 		}
 		public AppointmentBaseCollection Appointments { get; private set; }
 		public Appointment PrimaryAppointment { get; private set; }
+		/// <summary>The control the appointments are dragged from.</summary>
+		public InnerSchedulerControl SourceControl { get; set; }
 	}
 	#endregion
 	#region SchedulerDragService
@@ -238,11 +240,12 @@ namespace DevExpress.PeldaTia.Native {
 		/// <summary>Moves the copies to the cell the hit info is over; false when it is over no cell.</summary>
 		protected bool MoveEditedAppointments(ISchedulerHitInfo hitInfo) {
 			ISelectableIntervalViewInfo cell = FindCell(hitInfo);
-			if (cell == null || StartCell == null)
+			TimeSpan? offsetOrNone = cell == null ? null : CalculateOffset(cell);
+			if (offsetOrNone == null)
 				return false;
-			TimeSpan offset = cell.Interval.Start - StartCell.Interval.Start;
+			TimeSpan offset = offsetOrNone.Value;
 			AppointmentRestrictionService restrictions = Control.GetService<AppointmentRestrictionService>();
-			bool changeResource = cell.Resource != null && StartCell.Resource != null && !Object.Equals(cell.Resource.Id, StartCell.Resource.Id) && !Object.Equals(cell.Resource.Id, EmptyResourceId.Id);
+			bool changeResource = ShouldChangeResource(cell);
 			foreach (Appointment edited in editedAppointments) {
 				Appointment source = AppointmentChangeHelper.GetCopySource(edited);
 				TimeZoneHelper timeZoneHelper = Control.TimeZoneHelper;
@@ -253,6 +256,16 @@ namespace DevExpress.PeldaTia.Native {
 					((IInternalAppointment)edited).CopyResources(source);
 			}
 			return true;
+		}
+		/// <summary>How far the cell moves the appointments: from the cell the drag started over; none without it.</summary>
+		protected virtual TimeSpan? CalculateOffset(ISelectableIntervalViewInfo cell) {
+			if (StartCell == null)
+				return null;
+			return cell.Interval.Start - StartCell.Interval.Start;
+		}
+		/// <summary>Whether the appointments take the cell's resource: a resource other than the start cell's.</summary>
+		protected virtual bool ShouldChangeResource(ISelectableIntervalViewInfo cell) {
+			return cell.Resource != null && StartCell != null && StartCell.Resource != null && !Object.Equals(cell.Resource.Id, StartCell.Resource.Id) && !Object.Equals(cell.Resource.Id, EmptyResourceId.Id);
 		}
 		protected static PortableDragDropEffects CalculateEffect(PortableDragEventArgs e, bool overCell) {
 			if (!overCell)
@@ -299,7 +312,7 @@ namespace DevExpress.PeldaTia.Native {
 			}
 			StartCell = FindCell(HitInfo);
 			BeginChanges(appointments);
-			dragData = new SchedulerDragData(appointments, Appointment.Appointment);
+			dragData = new SchedulerDragData(appointments, Appointment.Appointment) { SourceControl = Control };
 			if (MouseHandler.AutoScroller != null && WinSchedulerControl.OptionsDragDrop.AutoScrollEnabled)
 				MouseHandler.AutoScroller.Start(pt);
 			StartDragCore(dragData, HitInfo, null);
@@ -356,39 +369,63 @@ namespace DevExpress.PeldaTia.Native {
 	#region AppointmentExternalDragAndDropMouseHandlerState
 	/// <summary>
 	/// Appointments of another scheduler dragged over this one: copies of them are moved over this
-	/// control's cells (from the cell the drag entered), and a drop adds them to this control's storage.
+	/// control's cells and handed to the drag of the control they
+	/// come from, which commits them where they are dropped; when that drag is gone, a drop adds
+	/// the copies to this control's storage.
 	/// </summary>
 	public class AppointmentExternalDragAndDropMouseHandlerState : AppointmentDragMouseHandlerStateBase {
 		public AppointmentExternalDragAndDropMouseHandlerState(DragEventArgs dragEventArgs, SchedulerMouseHandler mouseHandler, ISchedulerHitInfo hitInfo) : base(mouseHandler) {
 			DragData = SchedulerDragService.GetDragData(dragEventArgs.Data);
-			StartCell = FindCell(hitInfo);
 		}
 		public SchedulerDragData DragData { get; private set; }
+		/// <summary>The appointment pressed first starts at the cell under the mouse; the others keep their distance to it.</summary>
+		protected override TimeSpan? CalculateOffset(ISelectableIntervalViewInfo cell) {
+			if (DragData == null || DragData.PrimaryAppointment == null)
+				return null;
+			return cell.Interval.Start - Control.TimeZoneHelper.ToClientTime(DragData.PrimaryAppointment.Start);
+		}
+		/// <summary>The appointments take the resource of the cell under the mouse, where it has one.</summary>
+		protected override bool ShouldChangeResource(ISelectableIntervalViewInfo cell) {
+			return cell.Resource != null && !Object.Equals(cell.Resource.Id, EmptyResourceId.Id);
+		}
+		/// <summary>The drag of the control the appointments come from, while it runs.</summary>
+		AppointmentInternalDragMouseHandlerStateBase SourceState {
+			get {
+				SchedulerControl source = DragData == null || DragData.SourceControl == null ? null : DragData.SourceControl.Owner as SchedulerControl;
+				return source == null ? null : source.MouseHandler.State as AppointmentInternalDragMouseHandlerStateBase;
+			}
+		}
 		public override void Start() {
 			base.Start();
 			if (DragData != null)
 				BeginChanges(DragData.Appointments);
 		}
 		public override void OnDragEnter(PortableDragEventArgs e) {
+			if (SourceState != null)
+				SourceState.OnDragEnterToExternalControl(DragData);
 			OnDragOver(e);
 		}
 		public override void OnDragOver(PortableDragEventArgs e) {
 			bool overCell = MoveEditedAppointments(MouseHandler.CurrentHitInfo);
 			e.Effect = CalculateEffect(e, overCell);
+			if (overCell && SourceState != null)
+				SourceState.OnDragOverExternalControl(DragData, EditedAppointments, e.Effect == PortableDragDropEffects.Copy, false, e.Data.ToPlatform());
 			Redraw();
 		}
 		public override void OnDragDrop(PortableDragEventArgs e) {
 			OnDragOver(e);
-			if (e.Effect != PortableDragDropEffects.None)
-				AppointmentChangeHelper.CommitChanges(EditedAppointments, true, WinSchedulerControl.DataStorage);
-			AppointmentChangeHelper.CancelChanges();
+			if (e.Effect != PortableDragDropEffects.None) {
+				AppointmentInternalDragMouseHandlerStateBase source = SourceState;
+				bool handed = source != null && source.OnDragDropExternalControl(DragData, EditedAppointments, new Point(e.X, e.Y), e.Effect == PortableDragDropEffects.Copy, false, e.Data.ToPlatform());
+				if (!handed)
+					AppointmentChangeHelper.CommitChanges(EditedAppointments, true, WinSchedulerControl.DataStorage);
+			}
 			MouseHandler.SwitchToDefaultState();
-			Redraw();
 		}
 		public override void OnDragLeave() {
-			AppointmentChangeHelper.CancelChanges();
+			if (SourceState != null)
+				SourceState.OnDragLeaveExternalControl();
 			MouseHandler.SwitchToDefaultState();
-			Redraw();
 		}
 	}
 	#endregion
