@@ -75,6 +75,14 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>Width of a status strip at an appointment's side, height of one along its top.</summary>
 		public virtual int VerticalStatusLineWidth { get { return 5; } }
 		public virtual int HorizontalStatusLineHeight { get { return 5; } }
+		/// <summary>Whether boxes keep the skin elements they are painted with between paints; a plain painter paints none.</summary>
+		public virtual bool ShouldCacheSkinElementInfos { get { return false; } }
+		/// <summary>The skin elements the box is painted with, in its colours; a plain painter has none.</summary>
+		internal virtual AppointmentViewInfoSkinElementInfoCache PrepareSkinElementInfoCache(AppointmentViewInfo viewInfo, DevExpress.PeldaTia.Native.ColoredSkinElementCache cache) {
+			return null;
+		}
+		/// <summary>Whether the painter can recolour a box's text to stand out on its background.</summary>
+		public virtual bool CanAdjustForeColor { get { return false; } }
 		#endregion
 		protected virtual AppointmentStatusPainter CreateStatusPainter() {
 			return new AppointmentStatusPainter(IsRightToLeft);

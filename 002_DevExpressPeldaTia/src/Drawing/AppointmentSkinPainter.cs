@@ -28,6 +28,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal virtual bool GetAdjustForeColor() {
 			return SkinPainterHelper.GetSkinBooleanProperty(LookAndFeel, SchedulerSkins.OptCanAdjustAppointmentForeColor);
 		}
+		public override bool CanAdjustForeColor { get { return GetAdjustForeColor(); } }
 		/// <summary>Sets the appearance's fore colour to one readable on the skin element's background, once per view info.</summary>
 		protected internal virtual void AdjustAppointmentForeColor(AppointmentViewInfo viewInfo, SkinElementInfo info, GraphicsCache cache) {
 			viewInfo.Appearance.ForeColor = SkinPainterHelper.CalculateForeColor(info, viewInfo.Appearance.GetForeColor());

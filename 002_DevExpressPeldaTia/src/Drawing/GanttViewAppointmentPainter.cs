@@ -14,6 +14,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The part of the box that shows the appointment's percent complete; empty where none is shown.</summary>
 		protected internal virtual Rectangle PercentCompleteBounds { get; set; }
 		protected internal virtual Color PercentCompleteColor { get; set; }
+		/// <summary>Recolours the text, once, to stand out on the skin element the box keeps, where the painter is a skinned one.</summary>
+		internal void AutoAdjustForeColor(AppointmentPainter painter) {
+			AppointmentSkinPainter skinPainter = painter as AppointmentSkinPainter;
+			if (IsAdjustedForeColor || skinPainter == null || CachedSkinElementInfos == null || CachedSkinElementInfos.Content == null)
+				return;
+			skinPainter.AdjustAppointmentForeColor(this, CachedSkinElementInfos.Content, null);
+		}
 	}
 	#endregion
 	#region GanttViewAppointmentPainter

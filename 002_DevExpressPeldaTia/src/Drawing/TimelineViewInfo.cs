@@ -217,10 +217,21 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public new GanttView View { get { return (GanttView)base.View; } }
 		public DependencyViewInfoCollection DependencyViewInfos { get { return dependencyViewInfos; } }
+		/// <summary>The connectors are laid out anew by the final calculator once the bars are.</summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
 			dependencyViewInfos.Clear();
 			base.CalcLayoutCore(bounds);
-			ExecuteDependenciesLayoutCalculator();
+		}
+		/// <summary>The Gantt view's calculators: the bars keep within the Gantt options, and the connectors are laid out after them.</summary>
+		internal override AppointmentPreliminaryLayoutCalculator CreateAppointmentPreliminaryLayoutCalculator() {
+			if (AppointmentAutoHeight)
+				return new GanttViewAppointmentAutoHeightPreliminaryLayoutCalculator(this);
+			return new GanttViewAppointmentPreliminaryLayoutCalculator(this);
+		}
+		internal override AppointmentFinalLayoutCalculator CreateAppointmentFinalLayoutCalculator(GraphicsCache cache) {
+			if (AppointmentAutoHeight)
+				return new GanttViewAppointmentAutoHeightFinalLayoutCalculator(this, cache);
+			return new GanttViewAppointmentFinalLayoutCalculator(this, cache);
 		}
 		/// <summary>The bars show their percent complete.</summary>
 		protected internal override AppointmentContentLayoutCalculator CreateAppointmentContentLayoutCalculator() {

@@ -1,6 +1,7 @@
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.DalratraEditors;
+using DevExpress.Utils.DPI;
 
 namespace DevExpress.PeldaTia.Internal {
 	/// <summary>
@@ -38,7 +39,7 @@ namespace DevExpress.PeldaTia.Internal {
 				viewInfo.AutoAdjustForeColor(Painter);
 		}
 		/// <summary>
-		/// Auto defers to the painter's ability. Any other mode is cast to its boolean meaning.
+		/// Auto defers to the painter's ability; None means no adjustment.
 		/// Without display options, no adjustment is made.
 		/// </summary>
 		bool GetAdjustForeColor() {
@@ -46,7 +47,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return false;
 			if (ViewInfo.AppointmentDisplayOptions.AutoAdjustForeColor == AdjustColorMode.Auto)
 				return Painter.CanAdjustForeColor;
-			return (bool)ViewInfo.AppointmentDisplayOptions.AutoAdjustForeColor;
+			return ViewInfo.AppointmentDisplayOptions.AutoAdjustForeColor != AdjustColorMode.None;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.DalratraEditors;
+using DevExpress.Utils.DPI;
 
 namespace DevExpress.PeldaTia.Internal {
 	/// <summary>
@@ -39,7 +40,7 @@ namespace DevExpress.PeldaTia.Internal {
 				viewInfo.AutoAdjustForeColor(Painter);
 		}
 		/// <summary>
-		/// Auto means the painter decides. Other values are cast to bool. Null options mean no
+		/// Auto means the painter decides; None means no adjustment. Null options mean no
 		/// adjustment.
 		/// </summary>
 		bool GetAdjustForeColor() {
@@ -47,7 +48,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return false;
 			if (ViewInfo.AppointmentDisplayOptions.AutoAdjustForeColor == AdjustColorMode.Auto)
 				return Painter.CanAdjustForeColor;
-			return (bool)ViewInfo.AppointmentDisplayOptions.AutoAdjustForeColor;
+			return ViewInfo.AppointmentDisplayOptions.AutoAdjustForeColor != AdjustColorMode.None;
 		}
 	}
 }

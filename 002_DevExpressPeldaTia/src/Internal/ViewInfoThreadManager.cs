@@ -34,6 +34,9 @@ namespace DevExpress.PeldaTia.Internal {
 			else
 				Task.WhenAll(tasks).ContinueWith(t => action(arg));
 		}
+		public void WhenAllRunningThreadsFinish(Action action) {
+			WhenAllRunningThreadsFinish<object>(arg => action(), null);
+		}
 		/// <summary>Blocks until every action started so far has finished.</summary>
 		public void WaitForAllThreads() {
 			Task[] tasks;
