@@ -43,26 +43,35 @@ namespace Tests.PeldaTia {
 				Assert.True(later.Right <= Box(viewInfo, "Second").Left, "an unstretched box keeps its one lane");
 			}
 		}
-		// An appointment of a whole day goes to the all-day area only; where all appointments are
-		// shown at the time cells, the layout context hands it to its column instead.
+		// An appointment of a whole day goes to the all-day area only, laid by the all-day
+		// calculators across the days it covers, overlapping ones in lines of their own; where all
+		// appointments are shown at the time cells, the layout context hands it to its column.
 		[Fact]
 		public void DayLongAppointmentsGoToTheAllDayAreaOrToTheTimeCells() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
 			Appointment allDay = Add(storage, "Audit day", 0, 24);
 			allDay.AllDay = true;
+			Add(storage, "Seal week", 0, 48).AllDay = true;
 			Add(storage, "Seal scan", 9, 10);
 			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
+				scheduler.DayView.DayCount = 2;
 				scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
 				scheduler.RefreshLayout();
 				DayViewInfo viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
-				Assert.Equal("Audit day", viewInfo.AllDayAppointmentViewInfos.Single().DisplayText);
+				Assert.Equal(new[] { "Audit day", "Seal week" }, viewInfo.AllDayAppointmentViewInfos.Select(a => a.DisplayText).OrderBy(x => x));
+				Rectangle audit = viewInfo.AllDayAppointmentViewInfos.Single(a => a.DisplayText == "Audit day").Bounds;
+				Rectangle week = viewInfo.AllDayAppointmentViewInfos.Single(a => a.DisplayText == "Seal week").Bounds;
+				Assert.True(audit.Bottom <= week.Top || week.Bottom <= audit.Top, "overlapping all-day appointments take lines of their own");
+				Assert.True(week.Left < viewInfo.CellContainers[0].Bounds.Right && week.Right > viewInfo.CellContainers[1].Bounds.Left, "a two-day appointment spans both days");
+				Assert.True(audit.Right <= viewInfo.CellContainers[1].Bounds.Left);
+				Assert.True(viewInfo.AllDayAreaBounds.Contains(audit) && viewInfo.AllDayAreaBounds.Contains(week));
 				Assert.Equal(new[] { "Seal scan" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText));
 
 				scheduler.DayView.ShowAllAppointmentsAtTimeCells = true;
 				scheduler.RefreshLayout();
 				viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
 				Assert.Empty(viewInfo.AllDayAppointmentViewInfos);
-				Assert.Equal(new[] { "Audit day", "Seal scan" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText).OrderBy(x => x));
+				Assert.Equal(new[] { "Audit day", "Seal scan", "Seal week" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText).OrderBy(x => x));
 			}
 		}
 	}

@@ -29,7 +29,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public ISupportAppointments ViewInfo { get { return viewInfo; } }
 		public AppointmentPainter Painter { get { return painter; } }
 		SchedulerViewInfoBase SchedulerViewInfo { get { return viewInfo as SchedulerViewInfoBase; } }
-		protected internal AppointmentStatusDisplayType StatusDisplayType {
+		protected internal virtual AppointmentStatusDisplayType StatusDisplayType {
 			get { return SchedulerViewInfo != null ? SchedulerViewInfo.AppointmentDisplayOptions.StatusDisplayType : AppointmentStatusDisplayType.Never; }
 		}
 		protected internal bool ShowAppointmentStatusVertically {

@@ -21,9 +21,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	public class DayViewInfo : SchedulerViewInfoBase {
 		public const int TimeRulerWidth = 60;
 		public const int MoreButtonSize = 10;
-		static readonly Color AppointmentBorderColor = Color.FromArgb(93, 140, 201);
 		static readonly Color TodayHeaderColor = Color.FromArgb(250, 227, 170);
-		readonly AppointmentViewInfoCollection allDayAppointmentViewInfos = new AppointmentViewInfoCollection();
+		readonly MoreButtonCollection scrollMoreButtons = new MoreButtonCollection();
 		readonly AppointmentStatusViewInfoCollection allDayAppointmentsStatuses = new AppointmentStatusViewInfoCollection();
 		readonly SchedulerHeaderPainter headerPainter = new SchedulerHeaderUltraFlatPainter(false);
 		readonly DayViewColumnPainter columnPainter = new DayViewColumnPainter(false);
@@ -66,7 +65,15 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>The height of the header rows, as the headers' layout measured their captions.</summary>
 		public int ActualHeaderHeight { get; internal set; }
 		/// <summary>Appointments of a day or longer, drawn across the all-day area.</summary>
-		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return allDayAppointmentViewInfos; } }
+		public AppointmentViewInfoCollection AllDayAppointmentViewInfos { get { return AllDayAreaScrollContainer.AppointmentViewInfos; } }
+		/// <summary>The buttons that scroll the all-day area to its boxes out of sight.</summary>
+		public MoreButtonCollection ScrollMoreButtons { get { return scrollMoreButtons; } }
+		/// <summary>The all-day area scrolls over all its lines.</summary>
+		internal void UpdateContainerScrollBars() {
+			double[] bottoms = AllDayAreaScrollContainer.MaxAppointmentPositionByCells;
+			int content = bottoms.Length == 0 ? 0 : (int)Math.Ceiling(bottoms.Max());
+			AllDayAreaScrollContainer.ScrollController.SetScrollRange(Math.Max(AllDayAreaBounds.Height, content), AllDayAreaBounds.Height);
+		}
 		/// <summary>The statuses of the all-day appointments, each on the status line of a column it covers, over the time in sight it takes.</summary>
 		public AppointmentStatusViewInfoCollection AllDayAppointmentsStatuses { get { return allDayAppointmentsStatuses; } }
 		/// <summary>The headers of the days shown.</summary>
@@ -108,7 +115,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// view's preliminary calculator; then the final calculator gives them their bounds.
 		/// </summary>
 		protected override void CalcLayoutCore(Rectangle bounds) {
-			allDayAppointmentViewInfos.Clear();
+			scrollMoreButtons.Clear();
 			allDayAppointmentsStatuses.Clear();
 			allDayAreaCells.Clear();
 			TimeIndicator = null;
@@ -126,6 +133,9 @@ namespace DevExpress.PeldaTia.Drawing {
 			View.LayoutContext.Clear();
 			View.LayoutContext.UpdateVisibleAppointmentsCache();
 			PreliminaryLayoutResult.AppointmentLayoutInfoCollections.AddRange(new DayViewAppointmentPreliminaryLayoutCalculator(this).CalculatePreliminaryLayout());
+			// The calculator fills its lines on the view's threads; the final pass reads them at
+			// once, so they are waited for.
+			View.ThreadManager.WaitForAllThreads();
 		}
 		/// <summary>
 		/// The columns become the view's; the final calculator gives their appointments bounds and
@@ -139,13 +149,14 @@ namespace DevExpress.PeldaTia.Drawing {
 				AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 				foreach (DayViewColumn column in CellContainers.OfType<DayViewColumn>())
 					CreateMoreButtons(column, appointments);
-				allDayAppointmentsStatuses.AddRange(new DayViewAllDayAppointmentStatusesCalculator(this).CreateAllDayAppointmentStatuses(allDayAppointmentViewInfos, CellContainers));
 				CalculateTimeRuler(cache, VisibleIntervals.Start + FirstVisibleTime, visibleRowCount);
 				CalculateTimeIndicator(cache);
 			});
 		}
 		protected internal override void ExecuteAppointmentLayoutCalculatorCore(GraphicsCache cache) {
 			new DayViewAppointmentFinalLayoutCalculator(this, cache).CalculateLayout();
+			if (AllDayAreaScrollContainer != AllDayAreaScrollContainer.Empty)
+				new DayViewAllDayAppointmentFinalLayoutCalculator(this, cache).CalculateLayout();
 		}
 		int visibleRowCount;
 		void CalcLayoutCore(GraphicsCache cache, Rectangle bounds) {
@@ -164,11 +175,11 @@ namespace DevExpress.PeldaTia.Drawing {
 			headersCalculator.CalcLayout(new Rectangle(columnsLeft, top, columnsWidth, bounds.Height));
 			top += (groupByResource ? 2 : 1) * ActualHeaderHeight;
 			int allDayHeight = 0;
-			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());
 			AllDayAreaScrollContainer = AllDayAreaScrollContainer.Empty;
 			if (View.ShowAllDayArea) {
 				AllDayAreaScrollContainer = new AllDayAreaScrollContainer(this) { IsRightToLeft = View.Control.IsRightToLeft, Interval = new TimeInterval(days[0].Start, days[days.Count - 1].End) { AllDay = true } };
-				allDayHeight = LayoutAllDayArea(cache, appointments, resources, days, columnsLeft, columnsWidth, columnCount, top);
+				PreliminaryLayoutResult.AllDayAreaScrollContainer = AllDayAreaScrollContainer;
+				allDayHeight = LayoutAllDayArea(cache, resources, days, columnsLeft, columnsWidth, columnCount, top);
 				AllDayAreaBounds = new Rectangle(columnsLeft, top, columnsWidth, allDayHeight);
 				AllDayAreaScrollContainer.Bounds = AllDayAreaBounds;
 				AllDayAreaScrollContainer.ScrollController.SetScrollRange(allDayHeight, allDayHeight);
@@ -338,32 +349,13 @@ namespace DevExpress.PeldaTia.Drawing {
 			return viewInfo.Appointment.AllDay || viewInfo.Interval.Duration >= TimeSpan.FromDays(1);
 		}
 		/// <summary>
-		/// The box's appearance (the view's appointment appearance, white with a blue border where
-		/// unset), its borders as the appointment painter draws them, and its subject as a text item
-		/// laid out in the content bounds.
+		/// The all-day area's cells (one per resource and day) in its container, with the interval of
+		/// each run of cells the area lays appointments across (a resource's days; each cell alone
+		/// when grouped by resource); the first commit's all-day preliminary calculator places the
+		/// appointments of a day or longer in lines over their cells, fetched through the view's
+		/// layout context. Returns the area's height: its lines and one empty line.
 		/// </summary>
-		void CalculateAppointmentContent(GraphicsCache cache, AppointmentViewInfo viewInfo) {
-			viewInfo.Appearance.Assign(View.Appearance.Appointment);
-			viewInfo.Appearance.AssignDefault(new AppearanceDefault(SystemColors.WindowText, Color.White, AppointmentBorderColor, Font));
-			viewInfo.CalcBorderBounds(AppointmentPainter);
-			viewInfo.InnerBounds = Rectangle.FromLTRB(viewInfo.LeftBorderBounds.Right, viewInfo.TopBorderBounds.Bottom, viewInfo.RightBorderBounds.Left, viewInfo.BottomBorderBounds.Top);
-			viewInfo.Status = ((ISupportAppointments)this).GetStatus(viewInfo.Appointment.StatusKey);
-			Rectangle contentBounds = viewInfo.CalcContentBounds(AppointmentPainter);
-			ViewInfoHorizontalTextItem subject = new ViewInfoHorizontalTextItem { Text = viewInfo.DisplayText };
-			subject.Appearance.Assign(viewInfo.Appearance);
-			subject.Appearance.TextOptions.WordWrap = WordWrap.Wrap;
-			subject.Appearance.TextOptions.Trimming = Trimming.EllipsisCharacter;
-			subject.ApplyLayout(subject.CalculateLayout(cache, contentBounds));
-			viewInfo.Items.Add(subject);
-			viewInfo.DisplayTextItem = subject;
-		}
-		/// <summary>
-		/// Lays appointments of a day or longer across the days they cover through the month view's
-		/// intermediate calculator over each resource's all-day cells: each takes the first line free
-		/// over its days, snapped to whole days; a side whose day lies out of sight has no border.
-		/// Returns the area's height: its lines and one empty line.
-		/// </summary>
-		int LayoutAllDayArea(GraphicsCache cache, AppointmentBaseCollection appointments, List<Resource> resources, List<TimeInterval> days, int columnsLeft, int columnsWidth, int columnCount, int top) {
+		int LayoutAllDayArea(GraphicsCache cache, List<Resource> resources, List<TimeInterval> days, int columnsLeft, int columnsWidth, int columnCount, int top) {
 			for (int r = 0; r < resources.Count; r++) {
 				for (int d = 0; d < days.Count; d++) {
 					int index = r * days.Count + d;
@@ -372,49 +364,33 @@ namespace DevExpress.PeldaTia.Drawing {
 					AllDayAreaCell cell = new AllDayAreaCell { Interval = days[d], Resource = resources[r] };
 					cell.Bounds = new Rectangle(left, top, right - left, RowHeight);
 					allDayAreaCells.Add(cell);
+					AllDayAreaScrollContainer.Cells.Add(cell);
+					int middle = (left + right) / 2;
+					PreliminaryLayoutResult.DateHeaders.Add(DateHeaders.FirstOrDefault(h => h.AnchorBounds.Left <= middle && middle < h.AnchorBounds.Right) ?? new DayHeader(headerAppearance) { AnchorBounds = cell.Bounds });
 				}
 			}
-			TimeInterval all = new TimeInterval(days[0].Start, days[days.Count - 1].End);
-			int rows = 1;
-			List<KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>> boxes = new List<KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>>();
-			for (int r = 0; r < resources.Count; r++) {
-				List<AppointmentViewInfo> viewInfos = CreateAppointmentViewInfos(appointments, all, resources[r]).Where(IsAllDayAreaAppointment).OrderBy(x => x.Interval.Start).ThenByDescending(x => x.Interval.End).ToList();
-				// Where all appointments are laid down the time cells, the area holds none.
-				if (viewInfos.Count == 0 || View.ShowAllAppointmentsAtTimeCells)
-					continue;
-				AllDayAreaCell[] cells = allDayAreaCells.Skip(r * days.Count).Take(days.Count).ToArray();
-				SchedulerViewCellContainer area = new SchedulerViewCellContainer(all, resources[r]);
-				area.Cells.AddRange(cells);
-				HorizontalAppointmentIntermediateLayoutCalculator intermediateCalculator = new HorizontalAppointmentIntermediateLayoutCalculator(new TimeScaleDay(), AppointmentSnapToCellsMode.Always, TimeZoneHelper, false);
-				MonthViewIntermediateViewInfosCalculator calculator = new MonthViewIntermediateViewInfosCalculator(AppointmentSnapToCellsMode.Always, 0, 0, intermediateCalculator, System.Threading.CancellationToken.None);
-				AppointmentIntermediateViewInfoCollection result = new AppointmentIntermediateViewInfoCollection(resources[r], all);
-				calculator.CalculateAppointmentIntermediateViewInfos(res => {
-					AppointmentBaseCollection dayAppointments = new AppointmentBaseCollection();
-					foreach (AppointmentViewInfo viewInfo in viewInfos)
-						if (viewInfo.Interval.IntersectsWithExcludingBounds(res.Interval) || viewInfo.Interval.Start == res.Interval.Start)
-							dayAppointments.Add(viewInfo.Appointment);
-					return dayAppointments;
-				}, new VisuallyContinuousCellsInfo(area), result, int.MaxValue, false);
-				foreach (AppointmentIntermediateViewInfo info in result) {
-					rows = Math.Max(rows, info.FirstIndexPosition + 2);
-					boxes.Add(new KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]>(info, cells));
-				}
+			List<IntervalObject> runs = AllDayAreaScrollContainer.IntervalResources;
+			runs.Clear();
+			bool eachCellAlone = View.ActualGroupType == SchedulerGroupType.Resource;
+			for (int first = 0; first < allDayAreaCells.Count; ) {
+				int last = first;
+				while (!eachCellAlone && last + 1 < allDayAreaCells.Count && allDayAreaCells[last + 1].Resource == allDayAreaCells[first].Resource)
+					last++;
+				runs.Add(new IntervalResource(new TimeInterval(allDayAreaCells[first].Interval.Start, allDayAreaCells[last].Interval.End) { AllDay = true }, allDayAreaCells[first].Resource));
+				first = last + 1;
 			}
-			foreach (KeyValuePair<AppointmentIntermediateViewInfo, AllDayAreaCell[]> box in boxes) {
-				AppointmentIntermediateViewInfo info = box.Key;
-				AppointmentViewInfo source = (AppointmentViewInfo)info.ViewInfo;
-				AllDayAppointmentViewInfo viewInfo = new AllDayAppointmentViewInfo(source.Appointment, TimeZoneHelper) { Resource = source.Resource, ScrollContainer = AllDayAreaScrollContainer };
-				int left = box.Value[info.FirstCellIndex].Bounds.Left, right = box.Value[info.LastCellIndex].Bounds.Right;
-				viewInfo.Bounds = new Rectangle(left + 2, top + 2 + info.FirstIndexPosition * RowHeight, right - left - 4, RowHeight - 2);
-				viewInfo.HasTopBorder = viewInfo.HasBottomBorder = true;
-				viewInfo.HasLeftBorder = info.HasStartBorder;
-				viewInfo.HasRightBorder = info.HasEndBorder;
-				CalculateAppointmentContent(cache, viewInfo);
-				allDayAppointmentViewInfos.Add(viewInfo);
-			}
+			View.LayoutContext.Clear();
+			View.LayoutContext.UpdateVisibleAppointmentsCache();
+			List<AppointmentLayoutInfoCollection> lines = new DayViewAllDayAppointmentPreliminaryLayoutCalculator(this).CalculatePreliminaryLayout();
+			View.ThreadManager.WaitForAllThreads();
+			PreliminaryLayoutResult.AppointmentLayoutInfoCollections.AddRange(lines);
+			AppointmentPainter painter = Painter.AllDayAppointmentPainter;
+			int lineHeight = new DayViewAllDayAppointmentFinalLayoutCalculator(this, cache).CalculateMinAppointmentHeight() + painter.VerticalInterspacing;
+			int lineCount = lines.Count == 0 ? 0 : lines.Max(x => x.MaxPosition);
+			int height = Math.Max(RowHeight, painter.TopPadding + painter.BottomPadding + (lineCount + 1) * lineHeight);
 			foreach (AllDayAreaCell cell in allDayAreaCells)
-				cell.Bounds = new Rectangle(cell.Bounds.Left, top, cell.Bounds.Width, rows * RowHeight);
-			return rows * RowHeight;
+				cell.Bounds = new Rectangle(cell.Bounds.Left, top, cell.Bounds.Width, height);
+			return height;
 		}
 		/// <summary>What the point hits among the headers and cells, the all-day area's cells included.</summary>
 		protected internal override SchedulerHitInfo CalculateLayoutHitInfo(Point pt) {

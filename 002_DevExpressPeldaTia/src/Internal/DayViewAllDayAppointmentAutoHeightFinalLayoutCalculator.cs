@@ -154,9 +154,9 @@ namespace DevExpress.PeldaTia.Internal {
 			if (!isVisible)
 				height = Math.Min(height, cellContentBounds.Height - Painter.TopPadding - Painter.BottomPadding - appointmentViewInfo.Bounds.Top);
 			int layoutYOffset = 0;
-			// Positions so far are relative to the cell content; in Show mode they are shifted
+			// Positions so far are relative to the cell content; in Absolute mode they are shifted
 			// into the cell's coordinates.
-			if (cellContainer.AppointmentLayoutMode == AppointmentModeLayout.Show)
+			if (cellContainer.AppointmentLayoutMode == AppointmentLayoutMode.Absolute)
 				layoutYOffset = cellContentBounds.Top;
 			appointmentViewInfo.Bounds = new Rectangle(appointmentViewInfo.Bounds.Left, appointmentViewInfo.Bounds.Top + layoutYOffset + Painter.TopPadding, appointmentViewInfo.Bounds.Width, height);
 			return appointmentViewInfo;
