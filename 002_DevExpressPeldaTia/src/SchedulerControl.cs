@@ -38,6 +38,7 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService), new DevExpress.PeldaTia.Services.Internal.WinFormsAppointmentRestrictionService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IDragDropTestService), new DevExpress.PeldaTia.Services.Internal.Implementation.SchedulerDragDropTestService(this));
+			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IAnimationService), new DevExpress.PeldaTia.Services.Internal.Implementation.AnimationService(this));
 			views.CreateViews(innerControl);
 		}
 		[Browsable(false)]
@@ -144,9 +145,18 @@ namespace DevExpress.PeldaTia {
 			layoutValid = false;
 			base.OnFontChanged(e);
 		}
+		/// <summary>Paints the control through its animation manager (the active view, or a frame of a running change).</summary>
 		protected override void OnPaint(PaintEventArgs e) {
 			base.OnPaint(e);
 			RefreshLayout();
+			using (GraphicsCache cache = new GraphicsCache(e)) {
+				if (AnimationManager.Paint(cache))
+					return;
+			}
+			PaintCore(e);
+		}
+		/// <summary>Paints the active view as it is laid out now.</summary>
+		protected internal void PaintCore(PaintEventArgs e) {
 			using (GraphicsCache cache = new GraphicsCache(e)) {
 				cache.FillRectangle(SystemColors.Window, ClientRectangle);
 				ActiveView.ViewInfo.Paint(cache);
@@ -156,6 +166,7 @@ namespace DevExpress.PeldaTia {
 			if (disposing) {
 				innerControl.Dispose();
 				DisposePaintStyles();
+				DisposeAnimationManager();
 			}
 			base.Dispose(disposing);
 		}

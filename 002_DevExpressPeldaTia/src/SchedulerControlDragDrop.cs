@@ -21,11 +21,9 @@ namespace DevExpress.PeldaTia {
 			SchedulerControlDragDropBehaviorSource.Register();
 		}
 		readonly AppointmentDragDropOptions optionsDragDrop = new AppointmentDragDropOptions();
-		ISchedulerAnimationManager animationManager;
 		int dragDropBehaviorCount;
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public AppointmentDragDropOptions OptionsDragDrop { get { return optionsDragDrop; } }
-		internal ISchedulerAnimationManager AnimationManager { get { return animationManager ?? (animationManager = new SchedulerAnimationManager()); } }
 		/// <summary>Whether a drag-drop behavior runs the control's drags.</summary>
 		[Browsable(false)]
 		public bool IsAttachedDragDropBehavior { get { return dragDropBehaviorCount > 0; } }

@@ -105,6 +105,9 @@ namespace DevExpress.PeldaTia {
 		protected internal override AppointmentDisplayOptions CreateAppointmentDisplayOptionsCore() {
 			return new MonthViewAppointmentDisplayOptionsEx();
 		}
+		protected internal override DevExpress.PeldaTia.Native.SchedulerAnimationInfo CreateAnimationInfo(DevExpress.PeldaTia.Native.SchedulerControlBitmapInfo bitmapInfo) {
+			return new DevExpress.PeldaTia.Native.MonthViewAnimationInfo(this, bitmapInfo);
+		}
 	}
 	#endregion
 }
