@@ -7,7 +7,7 @@ namespace DevExpress.PeldaTia {
 	/// The colour schemas resources are painted with: a resource with a colour of its own gets a
 	/// schema made from it, the others take the collection's schemas in turn by their index.
 	/// </summary>
-	public class SchedulerColorSchemaCollectionBase<T> : NotificationCollection<T> where T : SchedulerColorSchema {
+	public class SchedulerColorSchemaCollectionBase<T> : NotificationCollection<T>, ISchedulerColorSchemaCollection<T> where T : SchedulerColorSchema {
 		public virtual int Add(object value) {
 			return ((IList)this).Add(value);
 		}

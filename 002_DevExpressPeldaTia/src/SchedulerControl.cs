@@ -28,14 +28,13 @@ namespace DevExpress.PeldaTia {
 		bool layoutValid;
 		public SchedulerControl() {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
-			innerControl = new InnerSchedulerControl(this);
+			innerControl = new DevExpress.PeldaTia.Native.WinFormsInnerSchedulerControl(this);
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IFileOperationService), new DevExpress.PeldaTia.Services.Internal.FileOperationService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerPrintService), new DevExpress.PeldaTia.Services.Implementation.SchedulerPrintService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.ISchedulerStateService), new DevExpress.PeldaTia.Services.Implementation.WinSchedulerStateService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IHeaderCaptionService), new DevExpress.PeldaTia.Services.Implementation.HeaderCaptionService());
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IHeaderToolTipService), new DevExpress.PeldaTia.Services.Implementation.HeaderToolTipService());
 			innerControl.AddService(typeof(DevExpress.Services.IMouseHandlerService), new DevExpress.PeldaTia.Services.Internal.MouseHandlerServiceEx(MouseHandler));
-			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.IResourceNavigationService), new DevExpress.PeldaTia.Services.Implementation.WinResourceNavigationService(innerControl));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.AppointmentRestrictionService), new DevExpress.PeldaTia.Services.Internal.WinFormsAppointmentRestrictionService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IDragDropTestService), new DevExpress.PeldaTia.Services.Internal.Implementation.SchedulerDragDropTestService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IAnimationService), new DevExpress.PeldaTia.Services.Internal.Implementation.AnimationService(this));
@@ -115,6 +114,7 @@ namespace DevExpress.PeldaTia {
 			UpdateActiveViewControls();
 			ActiveView.ViewInfo.CalcLayout(ViewBounds);
 			layoutValid = true;
+			innerControl.OnViewInfoCalculated();
 		}
 		void IInnerSchedulerControlOwner.OnInnerControlChanged() {
 			UpdateActiveViewControls();
@@ -263,6 +263,9 @@ namespace DevExpress.PeldaTia {
 		protected internal abstract BaseViewAppearance CreateAppearance();
 		/// <summary>The painter of the view in the given paint style.</summary>
 		protected internal abstract DevExpress.PeldaTia.Drawing.ViewPainter CreatePainter(SchedulerPaintStyle paintStyle);
+		/// <summary>Lets the view prepare for the changes the control is about to apply; the base does nothing.</summary>
+		protected internal virtual void BeforeApplyChanges(List<DevExpress.PeldaTia.Native.SchedulerControlChangeType> changeTypes) {
+		}
 		protected internal virtual bool SupportHighlightTodayDate { get { return true; } }
 		protected internal virtual bool CanUseResourceColorForHighlightTodayDate { get { return true; } }
 		protected internal virtual Rectangle GetHighlightTodayDateClipBounds(BorderObjectViewInfo cell) {

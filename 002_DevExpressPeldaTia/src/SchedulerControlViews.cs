@@ -124,6 +124,15 @@ namespace DevExpress.PeldaTia {
 		public bool IsAppointmentSelected(Appointment appointment) {
 			return selectedAppointments.Contains(appointment);
 		}
+		/// <summary>Tells the listeners when an appointment changed in the storage is a selected one.</summary>
+		public void OnAppointmentsChanged(AppointmentBaseCollection appointments) {
+			foreach (Appointment appointment in appointments)
+				if (IsAppointmentSelected(appointment)) {
+					if (Changed != null)
+						Changed(this, EventArgs.Empty);
+					return;
+				}
+		}
 		/// <summary>Makes the appointment the only one selected; null clears the selection.</summary>
 		public void SelectSingleAppointment(Appointment appointment) {
 			if (appointment == null ? selectedAppointments.Count == 0 : selectedAppointments.Count == 1 && selectedAppointments[0] == appointment)

@@ -25,6 +25,8 @@ namespace DevExpress.PeldaTia {
 	public enum AppointmentSnapToCellsMode { Auto, Always, Never }
 	public enum AppointmentTimeDisplayType { Auto, Full, Text }
 	public enum TimeIndicatorVisibility { Never, Always, TodayView }
+	/// <summary>When the control marks the current time (OptionsBehavior.ShowCurrentTime).</summary>
+	public enum CurrentTimeVisibility { Auto, Always, Never }
 	public enum PercentCompleteDisplayType { Bar, Both }
 	[Flags]
 	public enum ChangeActions { None = 0, RecalcPreliminaryLayout = 1, ApplyResourceDisplayStyle = 2, Redraw = 4, Draw = 8, RaiseControlChanged = 16, DisableChangeStacks = 32, EnsureSelectionVisible = 64, ShowEditForm = 128, RaiseDragIsOverControlChanged = 256 }
@@ -32,7 +34,7 @@ namespace DevExpress.PeldaTia {
 namespace DevExpress.PeldaTia.Native {
 	/// <summary>What changed in the control, so only that is laid out again.</summary>
 	[Flags]
-	public enum SchedulerControlChangeType { None = 0, OptionsView = 1, DayCount = 2, ResourceCategories = 4, AppointmentDisplaySelect = 8, AppointmentViewInfosCalculated = 16, ActiveView = 32, Repaint = 64, All = OptionsView | DayCount | ResourceCategories | AppointmentDisplaySelect | AppointmentViewInfosCalculated | ActiveView | Repaint }
+	public enum SchedulerControlChangeType { None = 0, OptionsView = 1, DayCount = 2, ResourceCategories = 4, AppointmentDisplaySelect = 8, AppointmentViewInfosCalculated = 16, ActiveView = 32, Repaint = 64, Bounds = 128, All = OptionsView | DayCount | ResourceCategories | AppointmentDisplaySelect | AppointmentViewInfosCalculated | ActiveView | Repaint | Bounds }
 }
 namespace DevExpress.PeldaTia {
 	public enum AppointmentContinueArrowDisplayType { None, Never }

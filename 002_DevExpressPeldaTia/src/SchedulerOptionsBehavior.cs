@@ -66,6 +66,20 @@ namespace DevExpress.PeldaTia {
 			get { return InnerMouseWheelScrollAction; }
 			set { InnerMouseWheelScrollAction = value; }
 		}
+		CurrentTimeVisibility showCurrentTime = CurrentTimeVisibility.Auto;
+		/// <summary>When the views that have a time scale mark the current time: Auto marks it in a view that shows today.</summary>
+		[DefaultValue(CurrentTimeVisibility.Auto)]
+		[NotifyParentProperty(true)]
+		public CurrentTimeVisibility ShowCurrentTime {
+			get { return showCurrentTime; }
+			set {
+				if (showCurrentTime == value)
+					return;
+				CurrentTimeVisibility oldValue = showCurrentTime;
+				showCurrentTime = value;
+				OnChanged(new BaseOptionChangedEventArgs("ShowCurrentTime", oldValue, value));
+			}
+		}
 		[DalratraSerializableProperty]
 		[Description("Gets or sets whether the layout calculations are multi-threaded.")]
 		[DefaultValue(DefaultUseAsyncMode)]

@@ -39,7 +39,7 @@ namespace DevExpress.PeldaTia {
 			get {
 				if (optionsView == null) {
 					optionsView = new SchedulerOptionsView();
-					optionsView.Changed += (sender, e) => InnerControl.RaiseChanged();
+					optionsView.Changed += InnerControl.OnOptionsViewChanged;
 				}
 				return optionsView;
 			}

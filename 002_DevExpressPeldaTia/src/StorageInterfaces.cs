@@ -156,6 +156,8 @@ namespace DevExpress.PeldaTia {
 	}
 	/// <summary>A control that shows a storage's data.</summary>
 	public interface IStorageVisualClient {
+		/// <summary>How many of the client's open batch updates another client of the storage opened.</summary>
+		int SecondaryActiveBatchUpdateCount { get; set; }
 	}
 	public interface IFilteredComponentsProvider {
 		ICollection GetFilteredComponents();

@@ -207,6 +207,8 @@ namespace DevExpress.PeldaTia.Native {
 		public static DateTime Today { get { return DateTime.Today; } }
 		/// <summary>The length of a day.</summary>
 		public static readonly TimeSpan DaySpan = TimeSpan.FromDays(1);
+		/// <summary>The length of a week.</summary>
+		public static readonly TimeSpan WeekSpan = TimeSpan.FromDays(7);
 		public static DateTime Min(DateTime value1, DateTime value2) { return value1 < value2 ? value1 : value2; }
 		public static DateTime Max(DateTime value1, DateTime value2) { return value1 > value2 ? value1 : value2; }
 		public static TimeSpan Min(TimeSpan value1, TimeSpan value2) { return value1 < value2 ? value1 : value2; }

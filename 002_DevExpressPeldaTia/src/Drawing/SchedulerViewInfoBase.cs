@@ -12,7 +12,7 @@ namespace DevExpress.PeldaTia {
 	/// The colours of one resource's cells: CellLight for the usual cells (work time), Cell for the
 	/// alternate ones (time off, days out of scope), and the border colours of each.
 	/// </summary>
-	public class SchedulerColorSchema : ICloneable {
+	public class SchedulerColorSchema : SchedulerColorSchemaBase, ICloneable {
 		public SchedulerColorSchema() : this(Color.FromArgb(255, 244, 188), Color.FromArgb(255, 255, 213)) {
 		}
 		public SchedulerColorSchema(Color cell, Color cellLight) {

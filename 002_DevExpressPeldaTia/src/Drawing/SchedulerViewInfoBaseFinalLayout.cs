@@ -16,6 +16,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			foreach (SchedulerViewCellBase cell in container.Cells)
 				cell.UpdateSelection(selection);
 		}
+		/// <summary>Whether the layout is worked out for the control's current state; set once the control has laid the view out.</summary>
+		public bool IsValid { get; set; }
 		/// <summary>Has the control draw the laid-out view anew.</summary>
 		protected internal virtual void InvalidateVisualLayout() {
 			View.Control.Invalidate();

@@ -111,10 +111,10 @@ namespace DevExpress.PeldaTia {
 		SchedulerGroupType groupType = SchedulerGroupType.None;
 		TimeZoneInfo clientTimeZone = TimeZoneEngine.Local;
 		DayOfWeek firstDayOfWeek = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
-		int updateCount;
 		bool changedWhileLocked;
 		public InnerSchedulerControl(IInnerSchedulerControlOwner owner) {
 			this.owner = owner;
+			AddNavigationService();
 		}
 		readonly System.ComponentModel.Design.ServiceContainer services = new System.ComponentModel.Design.ServiceContainer();
 		/// <summary>The control's services; the command factory is made on first request.</summary>
@@ -139,7 +139,7 @@ namespace DevExpress.PeldaTia {
 		}
 		public IInnerSchedulerControlOwner Owner { get { return owner; } }
 		public bool IsDisposed { get; private set; }
-		public bool IsUpdateLocked { get { return updateCount > 0; } }
+		public bool IsUpdateLocked { get { return batchUpdateHelper.IsUpdateLocked; } }
 		public WorkDaysCollection WorkDays { get { return workDays; } }
 		public IList<InnerSchedulerViewBase> Views { get { return views; } }
 		public ISchedulerStorageBase Storage {
@@ -147,9 +147,9 @@ namespace DevExpress.PeldaTia {
 			set {
 				if (storage == value)
 					return;
-				UnsubscribeStorage();
+				UnsubscribeStorageEvents();
 				storage = value;
-				SubscribeStorage();
+				SubscribeStorageEvents();
 				RaiseChanged();
 			}
 		}
@@ -237,20 +237,20 @@ namespace DevExpress.PeldaTia {
 			return resources.GetFilteredResources(true);
 		}
 		public virtual void BeginUpdate() {
-			updateCount++;
+			batchUpdateHelper.BeginUpdate();
 		}
 		public virtual void EndUpdate() {
-			if (updateCount == 0)
+			if (!IsUpdateLocked)
 				return;
-			updateCount--;
-			if (updateCount == 0 && changedWhileLocked)
+			batchUpdateHelper.EndUpdate();
+			if (!IsUpdateLocked && changedWhileLocked)
 				RaiseChanged();
 		}
 		public virtual void CancelUpdate() {
-			if (updateCount == 0)
+			if (!IsUpdateLocked)
 				return;
-			updateCount--;
-			if (updateCount == 0)
+			batchUpdateHelper.CancelUpdate();
+			if (!IsUpdateLocked)
 				changedWhileLocked = false;
 		}
 		public event EventHandler Changed;
@@ -265,7 +265,7 @@ namespace DevExpress.PeldaTia {
 			if (owner != null)
 				owner.OnInnerControlChanged();
 		}
-		void SubscribeStorage() {
+		protected internal virtual void SubscribeStorageEvents() {
 			IInternalSchedulerStorageBase internalStorage = storage as IInternalSchedulerStorageBase;
 			if (internalStorage != null)
 				internalStorage.RegisterClientControl(this);
@@ -283,10 +283,8 @@ namespace DevExpress.PeldaTia {
 			dataStorage.ResourceCollectionLoaded += OnStorageChanged;
 			dataStorage.ResourceCollectionCleared += OnStorageChanged;
 		}
-		void UnsubscribeStorage() {
-			IInternalSchedulerStorageBase internalStorage = storage as IInternalSchedulerStorageBase;
-			if (internalStorage != null)
-				internalStorage.UnregisterClientControl(this);
+		protected internal virtual void UnsubscribeStorageEvents() {
+			UnregisterClientControl();
 			SchedulerDataStorage dataStorage = storage as SchedulerDataStorage;
 			if (dataStorage == null)
 				return;
@@ -308,9 +306,12 @@ namespace DevExpress.PeldaTia {
 			RaiseChanged();
 		}
 		public void Dispose() {
+			Dispose(true);
+		}
+		protected virtual void Dispose(bool disposing) {
 			if (IsDisposed)
 				return;
-			UnsubscribeStorage();
+			UnsubscribeStorageEvents();
 			storage = null;
 			IsDisposed = true;
 		}
@@ -396,7 +397,7 @@ namespace DevExpress.PeldaTia {
 			return new TimeInterval(days[0].Start, days[days.Count - 1].End);
 		}
 		/// <summary>The intervals shown (days, or a timeline's cells), in order.</summary>
-		public TimeIntervalCollection InnerVisibleIntervals {
+		public virtual TimeIntervalCollection InnerVisibleIntervals {
 			get {
 				TimeIntervalCollection result = new TimeIntervalCollection();
 				foreach (TimeInterval interval in GetVisibleDays())

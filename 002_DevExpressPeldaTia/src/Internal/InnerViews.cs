@@ -96,12 +96,14 @@ namespace DevExpress.PeldaTia {
 			int dayCount = (int)(start.AddMonths(MonthCount) - start).TotalDays;
 			return Enumerable.Range(0, dayCount).Select(i => new TimeInterval(start.AddDays(i), TimeSpan.FromDays(1))).ToList();
 		}
+		/// <summary>The months shown, as GetVisibleMonths gives them.</summary>
+		public override TimeIntervalCollection InnerVisibleIntervals { get { return GetVisibleMonths(); } }
 		/// <summary>
 		/// A span a month: the six weeks from the first day of the week that holds the month's first
 		/// day, so that every month lies under the same day-of-week headers.
 		/// </summary>
-		public TimeIntervalCollection GetVisibleMonths() {
-			TimeIntervalCollection result = new TimeIntervalCollection();
+		public FatMonthIntervalCollection GetVisibleMonths() {
+			FatMonthIntervalCollection result = new FatMonthIntervalCollection(Control.FirstDayOfWeek);
 			DateTime month = new DateTime(Control.Start.Year, Control.Start.Month, 1);
 			for (int i = 0; i < MonthCount; i++, month = month.AddMonths(1))
 				result.Add(new TimeInterval(month.AddDays(-(((int)month.DayOfWeek - (int)Control.FirstDayOfWeek + 7) % 7)), TimeSpan.FromDays(42)));

@@ -21,11 +21,6 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region InnerSchedulerControl (changes and drag events)
 	public partial class InnerSchedulerControl {
-		/// <summary>Applies a change: the control is laid out again and repainted where the actions ask for a redraw.</summary>
-		public void ApplyChangesCore(DevExpress.PeldaTia.Native.SchedulerControlChangeType changeType, ChangeActions actions) {
-			if ((actions & (ChangeActions.Redraw | ChangeActions.Draw | ChangeActions.RaiseControlChanged)) != 0 || changeType != DevExpress.PeldaTia.Native.SchedulerControlChangeType.None)
-				RaiseChanged();
-		}
 		protected internal virtual void RaiseAppointmentsDrag(List<AppointmentDragInfo> primaryInfos, List<AppointmentDragInfo> additionalInfos, IDataObject dataObject) {
 		}
 		protected internal virtual void RaiseAppointmentsDrop(List<AppointmentDragInfo> primaryInfos, List<AppointmentDragInfo> additionalInfos, IDataObject dataObject) {

@@ -1,5 +1,5 @@
 // Stand-in for DevExpress.Utils (outside assembly): platform-neutral drag arguments (handed on to
-// the WinForms ones), the keyboard handler base, and the drag-and-drop behavior: a behavior source
+// the WinForms ones), the drag-and-drop behavior: a behavior source
 // attached to a control runs a drag inside that control with the mouse (no system drag loop):
 // after DoDragDrop, the held button moved past the drag size begins the drag, each move is a drag
 // over the control, and the release drops on it (or ends the drag when the mouse is outside);
@@ -57,15 +57,6 @@ namespace DevExpress.Portable.Input {
 }
 namespace DevExpress.Utils.KeyboardHandler {
 	using DevExpress.Portable.Input;
-	/// <summary>Handles the keys pressed in a control; the base handles none.</summary>
-	public class KeyboardHandler {
-		public virtual bool HandleKey(Keys keyData) {
-			return false;
-		}
-	}
-	/// <summary>A keyboard handler that does nothing with any key.</summary>
-	public class EmptyKeyboardHandler : KeyboardHandler {
-	}
 	/// <summary>Asked during a drag whether it goes on: the key state, Escape, and the action chosen.</summary>
 	public class PortableQueryContinueDragEventArgs : EventArgs {
 		public PortableQueryContinueDragEventArgs(int keyState, bool escapePressed, PortableDragAction action) {
