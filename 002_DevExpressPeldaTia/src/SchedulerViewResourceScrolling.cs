@@ -35,7 +35,7 @@ namespace DevExpress.PeldaTia {
 	#endregion
 	#region SchedulerViewBase (resource scrolling)
 	public abstract partial class SchedulerViewBase {
-		/// <summary>The resource categories the view shows; none, as the view groups by resource alone.</summary>
+		/// <summary>The resource categories the view shows: its view info's (the month view, grouped, shows the control's categories).</summary>
 		[Browsable(false)]
 		public List<ResourceCategory> FilteredResourceCategories { get { return ViewInfo.VisibleResourceCategories; } }
 		int IInnerSchedulerViewOwner.FilteredCategoryCount {

@@ -185,6 +185,43 @@ namespace Tests.PeldaTia {
 				}
 			});
 		}
+		// Grouped by resource with resource categories, the month view gives each category the
+		// weeks under one header captioned with its resources, or, shown as tabs, under a tab area
+		// holding a tab per resource of the category (standing for its selected resource) over
+		// the category's day-of-week headers; a category's weeks show its resources' appointments.
+		[Fact]
+		public void MonthViewGroupedByResourceShowsResourceCategoriesAsHeadersOrTabs() {
+			Host(SchedulerViewType.Month, scheduler => {
+				Resource bench = scheduler.DataStorage.Resources.Add(1, "Gauge bench");
+				Resource seal = scheduler.DataStorage.Resources.Add(2, "Seal line");
+				Resource arm = scheduler.DataStorage.Resources.Add(3, "Arm");
+				Appointment appointment = scheduler.DataStorage.CreateAppointment(AppointmentType.Normal, Day.AddDays(1).AddHours(9), Day.AddDays(1).AddHours(10), "Seal test");
+				appointment.ResourceId = 2;
+				scheduler.DataStorage.Appointments.Add(appointment);
+				ResourceCategory benches = new ResourceCategory(new[] { bench, seal });
+				scheduler.ResourceCategories.Add(benches);
+				scheduler.ResourceCategories.Add(new ResourceCategory(new[] { arm }));
+				scheduler.GroupType = SchedulerGroupType.Resource;
+				scheduler.RefreshLayout();
+				WeekViewInfo viewInfo = scheduler.MonthView.ViewInfo;
+				Assert.Equal(new[] { "Gauge bench, Seal line", "Arm" }, viewInfo.ResourceHeaders.Select(h => h.Caption));
+				Assert.Equal(10, viewInfo.CellContainers.Count);
+				Assert.Same(benches, Assert.Single(viewInfo.CellContainers, c => c.AppointmentViewInfos.Count > 0).ResourceCategory);
+				scheduler.OptionsView.ResourceCategories.ResourceDisplayStyle = ResourceDisplayStyle.Tabs;
+				scheduler.RefreshLayout();
+				viewInfo = scheduler.MonthView.ViewInfo;
+				TabArea[] areas = viewInfo.ResourceHeaders.Cast<TabArea>().ToArray();
+				Assert.Equal(new[] { "Gauge bench", "Seal line", "Arm" }, areas.SelectMany(a => a.HeaderTabs).Select(t => t.Caption));
+				Assert.Equal(new[] { bench, arm }, areas.Select(a => a.Resource));
+				Assert.Equal(14, viewInfo.DateHeaders.Count);
+				for (int i = 0; i < 2; i++) {
+					Rectangle area = areas[i].Bounds;
+					Assert.True(viewInfo.DateHeaders.Skip(7 * i).Take(7).All(h => h.Bounds.Top >= area.Top && h.Bounds.Left >= area.Left && h.Bounds.Right <= area.Right));
+					Assert.All(viewInfo.CellContainers.Skip(5 * i).Take(5), week => Assert.True(week.Bounds.Left >= area.Left && week.Bounds.Right <= area.Right && week.Bounds.Top >= viewInfo.DateHeaders[7 * i].Bounds.Bottom));
+				}
+				Assert.Same(benches, Assert.Single(viewInfo.CellContainers, c => c.AppointmentViewInfos.Count > 0).ResourceCategory);
+			});
+		}
 		// A resource with an image shows it in its header beside the caption, the two centred
 		// together in the header's content; a resource without one shows its caption alone.
 		[Fact]

@@ -386,8 +386,12 @@ namespace DevExpress.PeldaTia.Drawing {
 			DevExpress.PeldaTia.Drawing.Internal.IResourceScrollManager scrollManager = ResourcePerPixelScrollManager;
 			scrollManager?.BeginResourceScroll(cache);
 			using (scrollManager != null ? scrollManager.ApplyScrollModifier(cache) : DevExpress.PeldaTia.Drawing.Internal.ScrollContainerModifier.Empty) {
-				foreach (SchedulerHeader header in ResourceHeaders)
-					PaintHeader(cache, header, appearance.HeaderCaption);
+				foreach (SchedulerHeader header in ResourceHeaders) {
+					if (header is TabArea && Painter != null)
+						Painter.TabAreaPainter.Draw(cache, header, View.Control);
+					else
+						PaintHeader(cache, header, appearance.HeaderCaption);
+				}
 				foreach (SchedulerViewCellContainer container in CellContainers) {
 					foreach (SchedulerViewCellBase cell in container.Cells) {
 						SchedulerColorSchema schema = cell.ColorSchema ?? View.Control.BaseColorScheme;

@@ -9,7 +9,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerHeaderCollection GroupSeparators { get { return groupSeparators; } }
 		/// <summary>The separators laid out between the tab areas of resource categories, in the headers' row.</summary>
 		public SchedulerHeaderCollection GroupHeaderAreaSeparators { get { return groupHeaderAreaSeparators; } }
-		/// <summary>The appearance of the tab areas: the view's TabArea appearance as their caption's.</summary>
+		/// <summary>The appearance of the tab areas: the view's TabArea appearance as their caption's, what it leaves unset taken from the header caption's.</summary>
 		protected internal virtual BaseHeaderAppearance GetHeaderTabAreaAppearance() {
 			return CreateHeaderAppearance(PaintAppearance.TabArea);
 		}
@@ -25,8 +25,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		BaseHeaderAppearance CreateHeaderAppearance(AppearanceObject caption) {
 			BaseHeaderAppearance appearance = new BaseHeaderAppearance();
 			appearance.HeaderCaption.Assign(caption);
+			appearance.HeaderCaption.ParentAppearance = PaintAppearance.HeaderCaption;
 			appearance.HeaderCaptionLine.Assign(PaintAppearance.HeaderCaptionLine);
 			appearance.AlternateHeaderCaption.Assign(caption);
+			appearance.AlternateHeaderCaption.ParentAppearance = PaintAppearance.AlternateHeaderCaption;
 			appearance.AlternateHeaderCaptionLine.Assign(PaintAppearance.AlternateHeaderCaptionLine);
 			appearance.Selection.Assign(PaintAppearance.Selection);
 			return appearance;

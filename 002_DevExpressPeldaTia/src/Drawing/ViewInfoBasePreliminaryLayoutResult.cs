@@ -44,7 +44,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public bool AppointmentAutoHeight { get { return AppointmentDisplayOptions.AppointmentAutoHeight; } }
 		/// <summary>Cancelled when the view info is disposed, so layout work still running stops.</summary>
 		protected internal CancellationTokenSource CancellationToken { get { return cancellationToken; } }
-		/// <summary>The resource categories shown, when resources are grouped by category; none here.</summary>
+		/// <summary>The resource categories shown, when resources are grouped by category; none unless the view info takes them (the month view's).</summary>
 		public List<ResourceCategory> VisibleResourceCategories { get { return visibleResourceCategories; } }
 		internal virtual bool HasVerticalSeparator { get { return true; } }
 		/// <summary>The appearance of the resource headers that stand beside their cells: the view's.</summary>

@@ -177,7 +177,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			foreach (SchedulerHeader header in headers)
 				header.AnchorBounds = header.Bounds;
 		}
-		/// <summary>The day-of-week headers measured with the sub level painter, all as high as the highest, and laid out in their bounds.</summary>
+		/// <summary>The day-of-week headers measured with the sub level painter, all as high as the highest, and laid out in their bounds; they become the view info's date headers.</summary>
 		protected void CalculateWeekDayHeadersLayout(SchedulerHeaderCollection headers) {
 			SchedulerHeaderPreliminaryLayoutResultCollection results = CalculateHeadersPreliminaryLayout(headers, SubLevelHeadersPainter);
 			int height = 0;
@@ -188,6 +188,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				header.AnchorBounds = header.Bounds;
 			}
 			CalcFinalLayout(headers, results);
+			ViewInfo.DateHeaders.AddRange(headers);
 		}
 		/// <summary>A separator after each header but the last, as high as given.</summary>
 		protected virtual void CalculateInitialGroupSeparatorsBounds(SchedulerHeaderCollection headers, SchedulerHeaderCollection groupSeparators, int groupSeparatorWidth, int groupSeparatorHeight) {

@@ -156,6 +156,11 @@ namespace DevExpress.PeldaTia.Drawing {
 				// the preliminary pass is redone.
 				if (PreliminaryLayoutResult != null)
 					InvalidatePreliminaryLayout();
+				// Grouped, the month view shows the control's resource categories that hold
+				// resources (its strategies then lay out category headers or tabs).
+				VisibleResourceCategories.Clear();
+				if (View.ActualGroupType != SchedulerGroupType.None)
+					VisibleResourceCategories.AddRange(View.Control.ResourceCategories.Where(c => c.Resources.Count > 0));
 				base.CalcLayoutCore(bounds);
 				return;
 			}
