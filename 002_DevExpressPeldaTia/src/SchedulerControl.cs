@@ -39,6 +39,7 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IDragDropTestService), new DevExpress.PeldaTia.Services.Internal.Implementation.SchedulerDragDropTestService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IAnimationService), new DevExpress.PeldaTia.Services.Internal.Implementation.AnimationService(this));
 			views.CreateViews(innerControl);
+			innerControl.AddService(typeof(DevExpress.Services.IKeyboardHandlerService), new DevExpress.Services.Implementation.KeyboardHandlerService(KeyboardHandler));
 		}
 		[Browsable(false)]
 		public InnerSchedulerControl InnerControl { get { return innerControl; } }

@@ -22,11 +22,14 @@ namespace DevExpress.PeldaTia {
 					keyboardHandler = new NormalKeyboardHandler();
 					keyboardHandler.InnerView = innerControl.ActiveView;
 					innerControl.InitializeKeyboardHandlerDefaults(keyboardHandler);
-					innerControl.AddService(typeof(IKeyboardHandlerService), new KeyboardHandlerService(keyboardHandler));
 				}
 				return keyboardHandler;
 			}
 		}
+		DevExpress.PeldaTia.Services.SchedulerServices services;
+		/// <summary>The control's services (mouse and keyboard handlers, state, printing).</summary>
+		[Browsable(false)]
+		public DevExpress.PeldaTia.Services.SchedulerServices Services { get { return services ?? (services = new DevExpress.PeldaTia.Services.SchedulerServices(innerControl)); } }
 		[Category("Options"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public SchedulerOptionsBehavior OptionsBehavior { get { return innerControl.OptionsBehavior; } }
 		/// <summary>Whether the layouts are worked out on other threads; the control lays out on its own thread.</summary>

@@ -1,5 +1,4 @@
 using DevExpress.Utils.Extensions;
-using DevExpress.Utils.Implementation;
 using DevExpress.PeldaTia.Drawing;
 using DevExpress.PeldaTia.Drawing.Internal;
 using System.Collections.Generic;

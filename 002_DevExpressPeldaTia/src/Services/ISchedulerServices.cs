@@ -2,7 +2,6 @@
 using System;
 using DevExpress.Services;
 using DevExpress.Services.Implementation;
-using DevExpress.Data.Linq;
 using DevExpress.PeldaTia.Native;
 using DevExpress.PeldaTia.Services.Implementation;
 using DevExpress.PeldaTia.UI;
