@@ -51,7 +51,8 @@ namespace Tests.PeldaTia {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
 			Appointment allDay = Add(storage, "Audit day", 0, 24);
 			allDay.AllDay = true;
-			Add(storage, "Seal week", 0, 48).AllDay = true;
+			Appointment sealWeek = Add(storage, "Seal week", 0, 48);
+			sealWeek.AllDay = true;
 			Add(storage, "Seal scan", 9, 10);
 			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
 				scheduler.DayView.DayCount = 2;
@@ -67,11 +68,22 @@ namespace Tests.PeldaTia {
 				Assert.True(viewInfo.AllDayAreaBounds.Contains(audit) && viewInfo.AllDayAreaBounds.Contains(week));
 				Assert.Equal(new[] { "Seal scan" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText));
 
+				// Boxes as high as their content: a subject wrapped over lines makes its box and the area higher.
+				int lineHeight = week.Height, areaHeight = viewInfo.AllDayAreaBounds.Height;
+				sealWeek.Subject = "Seal week: the door seals of every vehicle of the line are scanned again";
+				scheduler.DayView.AppointmentDisplayOptions.AppointmentAutoHeight = true;
+				scheduler.Width = 300;
+				scheduler.RefreshLayout();
+				viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
+				week = viewInfo.AllDayAppointmentViewInfos.Single(a => a.DisplayText.StartsWith("Seal week")).Bounds;
+				Assert.True(week.Height > lineHeight, "a wrapped subject makes its box higher");
+				Assert.True(viewInfo.AllDayAreaBounds.Height > areaHeight && viewInfo.AllDayAreaBounds.Contains(week));
+
 				scheduler.DayView.ShowAllAppointmentsAtTimeCells = true;
 				scheduler.RefreshLayout();
 				viewInfo = (DayViewInfo)scheduler.DayView.ViewInfo;
 				Assert.Empty(viewInfo.AllDayAppointmentViewInfos);
-				Assert.Equal(new[] { "Audit day", "Seal scan", "Seal week" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText).OrderBy(x => x));
+				Assert.Equal(new[] { "Audit day", "Seal scan", "Seal week" }, viewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText.Substring(0, Math.Min(9, a.DisplayText.Length))).OrderBy(x => x));
 			}
 		}
 	}

@@ -11,10 +11,10 @@ namespace DevExpress.PeldaTia.Drawing {
 	/// <summary>
 	/// Works out what an appointment box shows inside its bounds, in two steps: the preliminary
 	/// one gives the box its colours, status and items (the images InitAppointmentImages gives, the
-	/// text its helper makes as InitAppointmentDisplayText leaves it), the final one, once the box
-	/// has bounds, its borders and inner bounds, the status strip along the side StatusAlignment
-	/// names, the images in a row and the text in the rest; then AppointmentViewInfoCustomizing
-	/// may change the box. The continue-arrow images come from the product's image resources,
+	/// text its helper makes as InitAppointmentDisplayText leaves it), measured where the box has
+	/// bounds already; the final one, once the box has its bounds, its borders and inner bounds,
+	/// the status strip along the side StatusAlignment names, the images in a row and the text in
+	/// the rest; then AppointmentViewInfoCustomizing may change the box. The continue-arrow images come from the product's image resources,
 	/// which are not shipped: none is found.
 	/// </summary>
 	public abstract class AppointmentContentLayoutCalculator : IAppointmentContentCustomization {
@@ -76,8 +76,17 @@ namespace DevExpress.PeldaTia.Drawing {
 				textItem.Text = e.Text;
 			}
 			aptViewInfo.Items.Add(textItem);
+			// A box that already has bounds gets its items measured within them, so that boxes as
+			// high as their content can be measured from their items.
+			if (cache != null && !aptViewInfo.Bounds.IsEmpty)
+				CalculateItemsLayout(cache, aptViewInfo);
 		}
 		public virtual void CalculateFinalContentLayout(GraphicsCache cache, AppointmentViewInfo aptViewInfo) {
+			CalculateItemsLayout(cache, aptViewInfo);
+			if (AppointmentViewInfoCustomizing != null)
+				AppointmentViewInfoCustomizing(this, new AppointmentViewInfoCustomizingEventArgs(aptViewInfo));
+		}
+		void CalculateItemsLayout(GraphicsCache cache, AppointmentViewInfo aptViewInfo) {
 			CalculateViewInfoBounds(aptViewInfo);
 			Rectangle contentBounds = aptViewInfo.CalcContentBounds(Painter);
 			aptViewInfo.StatusItems.Clear();
@@ -95,8 +104,6 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			foreach (ViewInfoTextItem textItem in aptViewInfo.Items.OfType<ViewInfoTextItem>())
 				textItem.ApplyLayout(textItem.CalculateLayout(cache, contentBounds));
-			if (AppointmentViewInfoCustomizing != null)
-				AppointmentViewInfoCustomizing(this, new AppointmentViewInfoCustomizingEventArgs(aptViewInfo));
 		}
 		/// <summary>The box's appearance (the view's, in its label's colour), its resource's colour and its status.</summary>
 		protected internal virtual void CalculateViewInfoProperties(AppointmentViewInfo aptViewInfo) {

@@ -156,7 +156,12 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal override void ExecuteAppointmentLayoutCalculatorCore(GraphicsCache cache) {
 			new DayViewAppointmentFinalLayoutCalculator(this, cache).CalculateLayout();
 			if (AllDayAreaScrollContainer != AllDayAreaScrollContainer.Empty)
-				new DayViewAllDayAppointmentFinalLayoutCalculator(this, cache).CalculateLayout();
+				CreateAllDayAppointmentFinalLayoutCalculator(cache).CalculateLayout();
+		}
+		DayViewAllDayAppointmentFinalLayoutCalculator CreateAllDayAppointmentFinalLayoutCalculator(GraphicsCache cache) {
+			if (AppointmentAutoHeight)
+				return new DayViewAllDayAppointmentAutoHeightFinalLayoutCalculator(this, cache);
+			return new DayViewAllDayAppointmentFinalLayoutCalculator(this, cache);
 		}
 		int visibleRowCount;
 		void CalcLayoutCore(GraphicsCache cache, Rectangle bounds) {
@@ -385,9 +390,15 @@ namespace DevExpress.PeldaTia.Drawing {
 			View.ThreadManager.WaitForAllThreads();
 			PreliminaryLayoutResult.AppointmentLayoutInfoCollections.AddRange(lines);
 			AppointmentPainter painter = Painter.AllDayAppointmentPainter;
-			int lineHeight = new DayViewAllDayAppointmentFinalLayoutCalculator(this, cache).CalculateMinAppointmentHeight() + painter.VerticalInterspacing;
-			int lineCount = lines.Count == 0 ? 0 : lines.Max(x => x.MaxPosition);
-			int height = Math.Max(RowHeight, painter.TopPadding + painter.BottomPadding + (lineCount + 1) * lineHeight);
+			DayViewAllDayAppointmentFinalLayoutCalculator calculator = CreateAllDayAppointmentFinalLayoutCalculator(cache);
+			int lineHeight = calculator.CalculateMinAppointmentHeight() + painter.VerticalInterspacing;
+			int linesHeight = (lines.Count == 0 ? 0 : lines.Max(x => x.MaxPosition)) * lineHeight;
+			// Boxes as high as their content: their lines' heights are measured, in pixels.
+			if (AppointmentAutoHeight) {
+				((DayViewAllDayAppointmentAutoHeightFinalLayoutCalculator)calculator).CalculateAllDayAreaHeight();
+				linesHeight = lines.Count == 0 ? 0 : lines.Max(x => x.MaxPosition);
+			}
+			int height = Math.Max(RowHeight, painter.TopPadding + painter.BottomPadding + linesHeight + lineHeight);
 			foreach (AllDayAreaCell cell in allDayAreaCells)
 				cell.Bounds = new Rectangle(cell.Bounds.Left, top, cell.Bounds.Width, height);
 			return height;
