@@ -11,7 +11,8 @@ namespace DevExpress.PeldaTia {
 	/// <summary>
 	/// The control's keys: a key pressed in it goes to the keyboard handler service, whose
 	/// NormalKeyboardHandler runs the command the inner control bound to that key in the active
-	/// view (arrows move the selection in the year view, Tab steps through the appointments).
+	/// view (arrows move the selection in the year view, Tab steps through the appointments);
+	/// a mouse handler state may take the keys over while it lasts.
 	/// </summary>
 	public partial class SchedulerControl {
 		NormalKeyboardHandler keyboardHandler;
@@ -39,16 +40,24 @@ namespace DevExpress.PeldaTia {
 		readonly Internal.ActionQueue actionQueue = new Internal.ActionQueue();
 		/// <summary>Actions the control runs later, one by one.</summary>
 		internal Internal.ActionQueue ActionQueue { get { return actionQueue; } }
-		/// <summary>The keys that have a command in the active view reach OnKeyDown (arrows and Tab are taken by the form otherwise).</summary>
+		/// <summary>The keys that have a command in the active view (or in the mouse handler's state) reach OnKeyDown (arrows and Tab are taken by the form otherwise).</summary>
 		protected override bool IsInputKey(Keys keyData) {
 			KeyboardHandler.InnerView = innerControl.ActiveView;
-			return KeyboardHandler.GetKeyHandler((DevExpress.Portable.Input.PortableKeys)keyData) != null || base.IsInputKey(keyData);
+			DevExpress.Utils.KeyboardHandler.KeyboardHandler handler = MouseHandler.State.CreateKeyboardHandler() ?? KeyboardHandler;
+			return handler.GetKeyHandler((DevExpress.Portable.Input.PortableKeys)keyData) != null || base.IsInputKey(keyData);
 		}
+		/// <summary>A key goes to the keyboard handler of the mouse handler's state while it has one (keys do nothing during a drag), else to the keyboard handler service.</summary>
 		protected override void OnKeyDown(KeyEventArgs e) {
 			base.OnKeyDown(e);
 			if (e.Handled)
 				return;
 			KeyboardHandler.InnerView = innerControl.ActiveView;
+			DevExpress.Utils.KeyboardHandler.KeyboardHandler stateHandler = MouseHandler.State.CreateKeyboardHandler();
+			if (stateHandler != null) {
+				if (stateHandler.HandleKey((DevExpress.Portable.Input.PortableKeys)e.KeyData))
+					e.Handled = true;
+				return;
+			}
 			GetService<IKeyboardHandlerService>().OnKeyDown(e);
 		}
 	}

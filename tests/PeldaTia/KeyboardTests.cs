@@ -4,6 +4,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Native;
+using DevExpress.Utils.Behaviors;
+using DevExpress.Utils.DragDrop;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -15,6 +19,10 @@ namespace Tests.PeldaTia {
 			typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scheduler, new object[] { e });
 			Assert.Equal(isInputKey, e.Handled);
 			return e.Handled;
+		}
+		static void Mouse(SchedulerControl scheduler, string method, MouseButtons button, Point pt) {
+			typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+				.Invoke(scheduler, new object[] { new MouseEventArgs(button, 1, pt.X, pt.Y, 0) });
 		}
 		static SchedulerControl CreateYearView(DateTime start) {
 			return new SchedulerControl { Size = new Size(900, 600), DataStorage = SchedulerDataStorage.CreateWithoutTimers(), Start = start, FirstDayOfWeek = DayOfWeek.Monday, ActiveViewType = SchedulerViewType.Year };
@@ -59,7 +67,8 @@ namespace Tests.PeldaTia {
 			}
 		}
 		// The arrows are bound in the ungrouped year view only; Tab selects the next appointment
-		// in every view (Shift+Tab the one before), through the control's command factory.
+		// in every view (Shift+Tab the one before), through the control's command factory, but
+		// not while an appointment is dragged.
 		[Fact]
 		public void TabSelectsTheNextAppointmentInTheDayViewWhereTheArrowsAreNotBound() {
 			DateTime day = new DateTime(2026, 3, 2);
@@ -79,6 +88,20 @@ namespace Tests.PeldaTia {
 				Assert.Same(second, Assert.Single(scheduler.SelectedAppointments));
 				Press(scheduler, Keys.Tab | Keys.Shift);
 				Assert.Same(first, Assert.Single(scheduler.SelectedAppointments));
+				// While an appointment is dragged with the mouse the drag state's keyboard handler takes
+				// the keys: Tab does nothing until the drop.
+				using (BehaviorManager behaviors = new BehaviorManager(null)) {
+					behaviors.Attach<DragDropBehavior>(scheduler);
+					AppointmentViewInfo box = scheduler.DayView.ViewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.Appointment == first);
+					Point start = new Point(box.Bounds.Left + box.Bounds.Width / 2, box.Bounds.Top + box.Bounds.Height / 2);
+					Mouse(scheduler, "OnMouseDown", MouseButtons.Left, start);
+					Mouse(scheduler, "OnMouseMove", MouseButtons.Left, new Point(start.X, start.Y + 20));
+					Assert.IsType<AppointmentInternalDragAndDropMouseHandlerState>(scheduler.MouseHandler.State);
+					Assert.False(Press(scheduler, Keys.Tab));
+					Assert.Same(first, Assert.Single(scheduler.SelectedAppointments));
+					Mouse(scheduler, "OnMouseUp", MouseButtons.Left, new Point(start.X, start.Y + 20));
+				}
+				Assert.True(Press(scheduler, Keys.Tab));
 				scheduler.ActiveViewType = SchedulerViewType.Year;
 				scheduler.GroupType = SchedulerGroupType.Resource;
 				Assert.False(Press(scheduler, Keys.Right));
