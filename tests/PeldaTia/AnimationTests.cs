@@ -67,7 +67,8 @@ namespace Tests.PeldaTia {
 		}
 		// Which changes are animated and how: a change of grouping fades; in the month view a
 		// change of the week count fades; a later date in the timeline (and the Gantt view) comes in
-		// from the right; nothing is animated while the animation service is locked.
+		// from the right, the cells moving by the days moved; nothing is animated while the
+		// animation service is locked.
 		[Fact]
 		public void ChangesAnimateByTheEffectTheirViewGives() {
 			Host(SchedulerViewType.Day, (scheduler, manager) => {
@@ -91,7 +92,12 @@ namespace Tests.PeldaTia {
 					scheduler.Start = scheduler.Start.AddDays(7);
 					scheduler.Refresh();
 					HorizontalScrollEffect scroll = Assert.IsType<HorizontalScrollEffect>(manager.Effect);
-					Assert.True(scroll.ScrollDelta < 0);
+					// The new first day was in view: the cells move on by the week, not by the whole
+					// area, and at the end the days that came in from the right are the new ones.
+					Assert.InRange(scroll.ScrollDelta, -scroll.ScrollBounds.Width + 1, -1);
+					Rectangle cameIn = Rectangle.FromLTRB(scroll.ScrollBounds.Right + scroll.ScrollDelta, scroll.ScrollBounds.Top, scroll.ScrollBounds.Right, scroll.ScrollBounds.Bottom);
+					int y = scroll.ScrollBounds.Top + 8;
+					Assert.True(SameRow(Frame(scroll, 1), y, scroll.CurrentAnimationInfo.BitmapInfo.Bitmap, y, cameIn));
 					manager.CompleteAnimation();
 				}
 

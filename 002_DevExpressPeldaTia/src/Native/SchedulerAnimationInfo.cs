@@ -36,17 +36,26 @@ namespace DevExpress.PeldaTia.Native {
 			Start = intervals.Count > 0 ? intervals[0].Start : view.Control.Start;
 			FirstVisibleResourceIndex = view.ActualFirstVisibleResourceIndex;
 			Rectangle cells = Rectangle.Empty;
-			foreach (SchedulerViewCellContainer container in view.ViewInfo.CellContainers)
+			foreach (SchedulerViewCellContainer container in view.ViewInfo.CellContainers) {
 				cells = cells.IsEmpty ? container.Bounds : Rectangle.Union(cells, container.Bounds);
+				foreach (SchedulerViewCellBase cell in container.Cells)
+					if (!CellBoundsByStart.ContainsKey(cell.Interval.Start))
+						CellBoundsByStart.Add(cell.Interval.Start, cell.Bounds);
+			}
 			CellsBounds = cells;
+			ViewBounds = view.ViewInfo.Bounds;
 			BitmapInfo = bitmapInfo;
 		}
 		public SchedulerViewType ViewType { get; private set; }
 		public SchedulerGroupType GroupType { get; private set; }
 		public DateTime Start { get; private set; }
+		/// <summary>Where the view's cells are, by the time each starts (the first resource's).</summary>
+		public Dictionary<DateTime, Rectangle> CellBoundsByStart { get; } = new Dictionary<DateTime, Rectangle>();
 		public int FirstVisibleResourceIndex { get; private set; }
 		/// <summary>The area the view's cells take, where date changes scroll.</summary>
 		public Rectangle CellsBounds { get; private set; }
+		/// <summary>The area of the whole view: its headers too.</summary>
+		public Rectangle ViewBounds { get; private set; }
 		public SchedulerControlBitmapInfo BitmapInfo { get; private set; }
 	}
 	#endregion
@@ -126,6 +135,24 @@ namespace DevExpress.PeldaTia.Native {
 		public abstract bool CanCalculate(SchedulerAnimationInfo prevAnimationInfo, SchedulerAnimationInfo currentAnimationInfo);
 		/// <summary>The effect of the change; null: it is not animated.</summary>
 		public abstract AnimationEffect CalculateEffect(SchedulerControl control, SchedulerAnimationInfo prevAnimationInfo, SchedulerAnimationInfo currentAnimationInfo);
+		/// <summary>
+		/// How far a change of date scrolls the area of the given length: by the distance from the
+		/// earlier view's first cell to its cell of the later first date while that is in view, else
+		/// by the whole area; negative to later dates (they come in from the right or the bottom).
+		/// For example, a week later in a view whose week rows are 100 pixels high: -100.
+		/// </summary>
+		protected static int CalcScrollDelta(SchedulerAnimationInfo prevAnimationInfo, SchedulerAnimationInfo currentAnimationInfo, int length, bool vertical) {
+			bool forward = currentAnimationInfo.Start > prevAnimationInfo.Start;
+			SchedulerAnimationInfo earlier = forward ? prevAnimationInfo : currentAnimationInfo;
+			DateTime laterStart = forward ? currentAnimationInfo.Start : prevAnimationInfo.Start;
+			Rectangle cell;
+			int delta = 0;
+			if (earlier.CellBoundsByStart.TryGetValue(laterStart, out cell))
+				delta = vertical ? cell.Top - earlier.CellsBounds.Top : cell.Left - earlier.CellsBounds.Left;
+			if (delta <= 0 || delta > length)
+				delta = length;
+			return forward ? -delta : delta;
+		}
 	}
 	#endregion
 	#region AnimationEffectSimpleFadeEffectCalculatorBase
@@ -137,7 +164,7 @@ namespace DevExpress.PeldaTia.Native {
 	}
 	#endregion
 	#region AnimationEffectWeekViewCalculator
-	/// <summary>Week-to-week changes of date scroll the weeks up (to later dates) or down over the cells.</summary>
+	/// <summary>Week-to-week changes of date scroll the weeks up (to later dates) or down over the cells, by the weeks moved.</summary>
 	public class AnimationEffectWeekViewCalculator : AnimationEffectCalculator {
 		public override bool CanCalculate(SchedulerAnimationInfo prevAnimationInfo, SchedulerAnimationInfo currentAnimationInfo) {
 			return prevAnimationInfo.ViewType == currentAnimationInfo.ViewType && currentAnimationInfo.ViewType == SchedulerViewType.Week;
@@ -147,16 +174,16 @@ namespace DevExpress.PeldaTia.Native {
 				return null;
 			VerticalScrollEffect effect = new VerticalScrollEffect(control, prevAnimationInfo, currentAnimationInfo);
 			effect.ScrollBounds = currentAnimationInfo.CellsBounds;
-			int height = currentAnimationInfo.CellsBounds.Height;
-			effect.ScrollDelta = currentAnimationInfo.Start > prevAnimationInfo.Start ? -height : height;
+			effect.ScrollDelta = CalcScrollDelta(prevAnimationInfo, currentAnimationInfo, currentAnimationInfo.CellsBounds.Height, true);
 			return effect;
 		}
 	}
 	#endregion
 	#region AnimationEffectTimelineCalculator
 	/// <summary>
-	/// Timeline changes of date scroll the cells sideways (later dates come in from the right); a
-	/// change of the first visible resource scrolls them up or down.
+	/// Timeline changes of date scroll the cells and the scale headers over them sideways (later
+	/// dates come in from the right); a change of the first visible resource scrolls the cells and
+	/// the resource headers beside them up or down.
 	/// </summary>
 	public class AnimationEffectTimelineCalculator : AnimationEffectCalculator {
 		public override bool CanCalculate(SchedulerAnimationInfo prevAnimationInfo, SchedulerAnimationInfo currentAnimationInfo) {
@@ -172,15 +199,14 @@ namespace DevExpress.PeldaTia.Native {
 			if (previousInfo.Start == currentInfo.Start)
 				return null;
 			HorizontalScrollEffect effect = new HorizontalScrollEffect(control, previousInfo, currentInfo);
-			effect.ScrollBounds = currentInfo.CellsBounds;
-			int width = currentInfo.CellsBounds.Width;
-			effect.ScrollDelta = currentInfo.Start > previousInfo.Start ? -width : width;
+			effect.ScrollBounds = Rectangle.FromLTRB(currentInfo.CellsBounds.Left, currentInfo.ViewBounds.Top, currentInfo.CellsBounds.Right, currentInfo.CellsBounds.Bottom);
+			effect.ScrollDelta = CalcScrollDelta(previousInfo, currentInfo, currentInfo.CellsBounds.Width, false);
 			return effect;
 		}
 		/// <summary>Later resources (direction 1) come in from the bottom.</summary>
 		protected virtual AnimationEffect CalculateVisibleResourceIndexChangeAnimationEffect(SchedulerControl control, TimelineViewAnimationInfo previousInfo, TimelineViewAnimationInfo currentInfo, int direction) {
 			VerticalScrollEffect effect = new VerticalScrollEffect(control, previousInfo, currentInfo);
-			effect.ScrollBounds = currentInfo.CellsBounds;
+			effect.ScrollBounds = Rectangle.FromLTRB(currentInfo.ViewBounds.Left, currentInfo.CellsBounds.Top, currentInfo.CellsBounds.Right, currentInfo.CellsBounds.Bottom);
 			effect.ScrollDelta = -direction * currentInfo.CellsBounds.Height;
 			return effect;
 		}
