@@ -10,9 +10,7 @@ namespace Tests.PeldaTia {
 	public class DayLayoutTests {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
 		static Appointment Add(SchedulerDataStorage storage, string subject, double fromHour, double toHour) {
-			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(fromHour), Day.AddHours(toHour), subject);
-			storage.Appointments.Add(appointment);
-			return appointment;
+			return DayViewLayoutTests.Add(storage, subject, fromHour, toHour);
 		}
 		static Rectangle Box(DayViewInfo viewInfo, string subject) {
 			return viewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.DisplayText == subject).Bounds;

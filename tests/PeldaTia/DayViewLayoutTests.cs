@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.PeldaTia {
 	public class DayViewLayoutTests {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
-		static Appointment Add(SchedulerDataStorage storage, string subject, double fromHour, double toHour) {
+		internal static Appointment Add(SchedulerDataStorage storage, string subject, double fromHour, double toHour) {
 			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(fromHour), Day.AddHours(toHour), subject);
 			storage.Appointments.Add(appointment);
 			return appointment;

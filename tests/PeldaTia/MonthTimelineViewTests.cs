@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.PeldaTia {
 	public class MonthTimelineViewTests {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
-		static Appointment Add(SchedulerDataStorage storage, string subject, DateTime start, DateTime end, object resourceId = null) {
+		internal static Appointment Add(SchedulerDataStorage storage, string subject, DateTime start, DateTime end, object resourceId = null) {
 			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, start, end, subject);
 			if (resourceId != null)
 				appointment.ResourceId = resourceId;

@@ -12,10 +12,7 @@ namespace Tests.PeldaTia {
 	public class TimelineLayoutTests {
 		static readonly DateTime Day = new DateTime(2026, 3, 2);
 		static void Add(SchedulerDataStorage storage, string subject, DateTime start, DateTime end, object resourceId = null) {
-			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, start, end, subject);
-			if (resourceId != null)
-				appointment.ResourceId = resourceId;
-			storage.Appointments.Add(appointment);
+			MonthTimelineViewTests.Add(storage, subject, start, end, resourceId);
 		}
 		static void HostTimeline(SchedulerDataStorage storage, int height, SchedulerGroupType groupType, Action<TimelineView> setUp, Action<SchedulerControl> check) {
 			using (Form form = new Form { ClientSize = new Size(840, height) }) {
