@@ -93,9 +93,9 @@ namespace DevExpress.PeldaTia {
 		public CultureInfo Culture { get { return CultureInfo.CurrentCulture; } }
 		[Browsable(false)]
 		public bool IsRightToLeft { get { return RightToLeft == RightToLeft.Yes; } }
-		/// <summary>The bounds the active view is laid out in: the client area.</summary>
+		/// <summary>The bounds the active view is laid out in: the client area under the date navigation bar.</summary>
 		[Browsable(false)]
-		public Rectangle ViewBounds { get { return ClientRectangle; } }
+		public Rectangle ViewBounds { get { return dateNavigationBarViewInfo == null ? ClientRectangle : dateNavigationBarLayoutCalculator.ExcludeBoundsFromClientBounds(ClientRectangle, dateNavigationBarViewInfo); } }
 		/// <summary>The resource colour schemas repeat once every resource has had one.</summary>
 		public SchedulerColorSchema GetResourceColorSchema(int visibleResourceIndex) {
 			if (visibleResourceIndex < 0 || GroupType != SchedulerGroupType.Resource)
@@ -113,6 +113,7 @@ namespace DevExpress.PeldaTia {
 			if (layoutValid)
 				return;
 			UpdateActiveViewControls();
+			CalcDateNavigationBarLayout();
 			ActiveView.ViewInfo.CalcLayout(ViewBounds);
 			layoutValid = true;
 			innerControl.OnViewInfoCalculated();
@@ -161,10 +162,12 @@ namespace DevExpress.PeldaTia {
 			using (GraphicsCache cache = new GraphicsCache(e)) {
 				cache.FillRectangle(SystemColors.Window, ClientRectangle);
 				ActiveView.ViewInfo.Paint(cache);
+				PaintDateNavigationBar(cache);
 			}
 		}
 		protected override void Dispose(bool disposing) {
 			if (disposing) {
+				DateNavigationBar = null;
 				innerControl.Dispose();
 				DisposePaintStyles();
 				DisposeAnimationManager();

@@ -21,6 +21,9 @@ namespace DevExpress.PeldaTia {
 		public virtual SchedulerMenuItemId MenuItemId { get { return SchedulerMenuItemId.None; } }
 		/// <summary>The caption of the view's menu item; the view type's name until one is set.</summary>
 		public virtual string MenuCaption { get { return menuCaption ?? Type.ToString(); } set { menuCaption = value; } }
+		/// <summary>The name accessibility clients are told the view by; none until one is set.</summary>
+		[DefaultValue(null)]
+		public string DisplayName { get; set; }
 		[DefaultValue(0)]
 		public virtual int GroupSeparatorWidth { get; set; }
 		/// <summary>How many resources the view shows at once when grouped by resource; 0 shows them all.</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 namespace DevExpress.PeldaTia.Localization {
 	public enum SchedulerStringId {
-		AccButtonViewSelectorCountAppointmentFormat, AccButtonViewSelectorDayAppointmentFormat, AccButtonViewSelectorPeriodAppointmentFormat,
 		AppointmentFlyout_EndDateCaption, AppointmentFlyout_LocationCaption, AppointmentFlyout_ReminderCaption, AppointmentFlyout_StartDateCaption,
 		Category_ResourcePopupSearchField, DateNavigationBar_BackwardButtonName, DateNavigationBar_ForwardButtonName,
 		DropDownMenu_Cancel, DropDownMenu_OK, FlyoutControlReminderNone, MenuCmd_None, MenuItem_Command_NavigateScrollMoreButton,
@@ -15,9 +14,6 @@ namespace DevExpress.PeldaTia.Localization {
 	/// <summary>The scheduler's user interface texts (English).</summary>
 	public static class SchedulerLocalizer {
 		static readonly Dictionary<SchedulerStringId, string> strings = new Dictionary<SchedulerStringId, string> {
-			{ SchedulerStringId.AccButtonViewSelectorCountAppointmentFormat, "{0} appointments" },
-			{ SchedulerStringId.AccButtonViewSelectorDayAppointmentFormat, "{0:d}" },
-			{ SchedulerStringId.AccButtonViewSelectorPeriodAppointmentFormat, "{0:d} - {1:d}" },
 			{ SchedulerStringId.AppointmentFlyout_EndDateCaption, "End" },
 			{ SchedulerStringId.AppointmentFlyout_LocationCaption, "Location" },
 			{ SchedulerStringId.AppointmentFlyout_ReminderCaption, "Reminder" },

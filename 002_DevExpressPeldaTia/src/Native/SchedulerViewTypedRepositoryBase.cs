@@ -13,6 +13,8 @@ namespace DevExpress.PeldaTia.Native {
 		readonly List<T> views = new List<T>();
 		public T this[SchedulerViewType type] { get { return views.FirstOrDefault(v => v.Type == type); } }
 		public int Count { get { return views.Count; } }
+		/// <summary>The registered views, in order.</summary>
+		public System.Collections.ObjectModel.ReadOnlyCollection<T> Views { get { return views.AsReadOnly(); } }
 		/// <summary>Makes and registers the views of the control that owns the inner control.</summary>
 		protected internal abstract void CreateViews(InnerSchedulerControl control);
 		protected internal void RegisterView(T view) {

@@ -12,7 +12,7 @@ namespace DevExpress.DalratraEditors {
 	}
 	public enum DateTimeCulture { Default, CurrentCulture, CurrentUICulture }
 	/// <summary>Application-wide settings of the editors.</summary>
-	public static class WindowsFormsSettings {
+	public static partial class WindowsFormsSettings {
 		public static DateTimeCulture PreferredDateTimeCulture { get; set; }
 		/// <summary>Whether controls are sized for touch; an application sets it.</summary>
 		public static TouchUIMode TouchUIMode { get; set; }

@@ -11,11 +11,11 @@ using DevExpress.DalratraEditors.Controls;
 using DevExpress.Utils;
 namespace DevExpress.DalratraEditors {
 	/// <summary>A user control whose look is given by its appearance.</summary>
-	public class DalratraUserControl : UserControl {
+	public partial class DalratraUserControl : UserControl {
 		readonly AppearanceObject appearance = new AppearanceObject();
 		public AppearanceObject Appearance { get { return appearance; } }
 	}
-	public class SimpleButton : Button {
+	public partial class SimpleButton : Button {
 	}
 	/// <summary>The settings of a search box: its prompt, its buttons and the list it searches.</summary>
 	public class RepositoryItemSearchControl : ISupportInitialize {

@@ -3,7 +3,7 @@
 using System.Windows.Forms;
 namespace DevExpress.Accessibility {
 	/// <summary>An accessible object of a suite control; AdditionalState adds to the states it reports.</summary>
-	public class BaseAccessible {
+	public partial class BaseAccessible {
 		public AccessibleStates AdditionalState { get; set; }
 	}
 }

@@ -13,6 +13,7 @@ namespace System.ComponentModel {
 	[AttributeUsage(AttributeTargets.Class)]
 	public class DXToolboxItemAttribute : ToolboxItemAttribute {
 		public DXToolboxItemAttribute(bool defaultType) : base(defaultType) { }
+		public DXToolboxItemAttribute(DevExpress.DXToolboxItemKind kind) : base(kind != DevExpress.DXToolboxItemKind.Hidden) { }
 	}
 }
 namespace DevExpress.Utils {

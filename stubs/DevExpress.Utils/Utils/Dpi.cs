@@ -46,6 +46,8 @@ namespace DevExpress.Utils {
 		public static SizeF GetScaleFactor() { return new SizeF(1f, 1f); }
 		/// <summary>The value at the screen's scale.</summary>
 		public static int ScaleValue(int value) { return (int)Math.Round(value * GetScaleFactor().Height); }
+		/// <summary>The padding at the screen's scale.</summary>
+		public static Padding ScalePadding(Padding padding) { return ScalePadding(padding, GetScaleFactor().Height); }
 		public static Padding ScalePadding(Padding padding, float scaleFactor) {
 			Func<int, int> scale = value => (int)Math.Round(value * scaleFactor);
 			return new Padding(scale(padding.Left), scale(padding.Top), scale(padding.Right), scale(padding.Bottom));
