@@ -29,6 +29,9 @@ namespace DevExpress.PeldaTia {
 		/// <summary>How many resources the view shows at once when grouped by resource; 0 shows them all.</summary>
 		[DefaultValue(0)]
 		public int ResourcesPerPage { get { return InnerView.ResourcesPerPage; } set { InnerView.ResourcesPerPage = value; } }
+		/// <summary>When the buttons to a resource's previous and next appointments show at the view's edges.</summary>
+		[DefaultValue(NavigationButtonVisibility.Auto)]
+		public NavigationButtonVisibility NavigationButtonVisibility { get { return InnerView.NavigationButtonVisibility; } set { InnerView.NavigationButtonVisibility = value; } }
 		/// <summary>The index, among the filtered resources, of the first one shown when grouped by resource.</summary>
 		[Browsable(false), DefaultValue(0)]
 		public int FirstVisibleResourceIndex { get { return InnerView.FirstVisibleResourceIndex; } set { InnerView.FirstVisibleResourceIndex = value; } }

@@ -64,6 +64,22 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>Places the buttons to earlier and later appointments; views without them have none.</summary>
 		protected internal virtual void ExecuteNavigationButtonsLayoutCalculator(GraphicsCache cache) {
+			ViewFactoryHelper factoryHelper = View.FactoryHelper;
+			if (Painter == null)
+				return;
+			if (NavigationButtonsData == null) {
+				lock (NavigationButtons) {
+					foreach (NavigationButton button in NavigationButtons)
+						button.Dispose();
+					NavigationButtons.Clear();
+				}
+				return;
+			}
+			ViewGroupTypeStrategy strategy = factoryHelper == null ? null : factoryHelper.CreateGroupTypeStrategy(View.ActualGroupType);
+			NavigationButtonsLayoutCalculator calculator = strategy != null
+				? strategy.CreateNavigationButtonsLayoutCalculator(NavigationButtonsData, cache, this, Painter.NavigationButtonPainter)
+				: new NavigationButtonsLayoutCalculator(NavigationButtonsData, cache, this, Painter.NavigationButtonPainter, false);
+			calculator.CalcLayout(Bounds);
 		}
 		protected internal void ExecuteAppointmentLayoutCalculator(GraphicsCache cache) {
 			ExecuteAppointmentLayoutCalculatorCore(cache);

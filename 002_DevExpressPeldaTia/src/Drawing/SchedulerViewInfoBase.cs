@@ -301,6 +301,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				CalcPreliminaryLayout();
 				CalcPreliminaryAppointments();
 			}
+			CalcPreliminaryNavigationButtons(CancellationToken.Token);
 			CalcFinalLayout();
 		}
 		/// <summary>
@@ -334,7 +335,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return result;
 		}
 		protected virtual IEnumerable<SelectableIntervalViewInfo> GetAppointmentLayerItems() {
-			return AppointmentViewInfos.Cast<SelectableIntervalViewInfo>().Concat(MoreButtons);
+			return AppointmentViewInfos.Cast<SelectableIntervalViewInfo>().Concat(MoreButtons).Concat(NavigationButtons.Where(x => x.Visible));
 		}
 		/// <summary>
 		/// The appointments the view shows for a container: those of its resource (an appointment of
@@ -408,6 +409,8 @@ namespace DevExpress.PeldaTia.Drawing {
 				}
 			}
 			scrollManager?.EndResourceScroll();
+			if (Painter != null)
+				Painter.DrawNavigationButtons(cache, this, NavigationButtons, View.Control);
 		}
 		protected virtual void PaintTimeRuler(GraphicsCache cache) {
 		}

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Native;
+using DevExpress.PeldaTia.Localization;
 namespace DevExpress.PeldaTia.Drawing {
 	#region ViewFactoryHelper
 	/// <summary>
@@ -170,6 +172,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		public Resource Resource { get; private set; }
 		public TimeInterval PrevAppointmentInterval { get; set; }
 		public TimeInterval NextAppointmentInterval { get; set; }
+		/// <summary>Whether the button to the previous appointment shows.</summary>
+		public bool PrevVisible { get; set; }
+		/// <summary>Whether the button to the next appointment shows.</summary>
+		public bool NextVisible { get; set; }
 	}
 	public class PrevNextAppointmentIntervalPairCollection : List<PrevNextAppointmentIntervalPair> {
 	}
@@ -177,7 +183,8 @@ namespace DevExpress.PeldaTia.Drawing {
 	#region NavigationButtonsLayoutCalculator
 	/// <summary>
 	/// Places the buttons that jump to a resource's previous and next appointments, at the left
-	/// and right edges of the view (alternate: of each resource's containers).
+	/// and right edges of each resource's containers (alternate: across the width of all
+	/// containers, at the height of the resource's, for views whose resources' cells lie apart).
 	/// </summary>
 	public class NavigationButtonsLayoutCalculator : SchedulerViewLayoutCalculatorBase {
 		public NavigationButtonsLayoutCalculator(PrevNextAppointmentIntervalPairCollection data, GraphicsCache cache, SchedulerViewInfoBase viewInfo, NavigationButtonPainter painter, bool alternate)
@@ -187,7 +194,94 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public PrevNextAppointmentIntervalPairCollection Data { get; private set; }
 		public bool Alternate { get; private set; }
+		protected NavigationButtonPainter ButtonPainter { get { return (NavigationButtonPainter)Painter; } }
+		/// <summary>
+		/// Makes the visible buttons of each resource in Data, the previous one at the leading edge of
+		/// the resource's area and the next one at the trailing edge, centred on it; they become the
+		/// view info's buttons. A button with no interval to go to is disabled.
+		/// </summary>
 		public override void CalcLayout(Rectangle bounds) {
+			NavigationButtonCollection buttons = new NavigationButtonCollection();
+			if (Data != null) {
+				foreach (PrevNextAppointmentIntervalPair pair in Data) {
+					if (!pair.PrevVisible && !pair.NextVisible)
+						continue;
+					Rectangle area = CalcResourceArea(pair.Resource, bounds);
+					if (area.Width <= 0 || area.Height <= 0)
+						continue;
+					if (pair.PrevVisible)
+						buttons.Add(CreateButton(new NavigationButtonPrev(CreateButtonAppearance(ViewInfo.PaintAppearance.NavigationButton), CreateButtonAppearance(ViewInfo.PaintAppearance.NavigationButtonDisabled)), pair.Resource, pair.PrevAppointmentInterval, SchedulerStringId.Caption_PrevAppointment, area, IsRightToLeft));
+					if (pair.NextVisible)
+						buttons.Add(CreateButton(new NavigationButtonNext(CreateButtonAppearance(ViewInfo.PaintAppearance.NavigationButton), CreateButtonAppearance(ViewInfo.PaintAppearance.NavigationButtonDisabled)), pair.Resource, pair.NextAppointmentInterval, SchedulerStringId.Caption_NextAppointment, area, !IsRightToLeft));
+				}
+			}
+			NavigationButtonCollection viewInfoButtons = ViewInfo.NavigationButtons;
+			lock (viewInfoButtons) {
+				foreach (NavigationButton button in viewInfoButtons)
+					button.Dispose();
+				viewInfoButtons.Clear();
+				viewInfoButtons.AddRange(buttons);
+			}
+		}
+		/// <summary>The view's appearance of the name, taking what it leaves unset from the view painter's default of that name.</summary>
+		protected internal virtual AppearanceObject CreateButtonAppearance(AppearanceObject appearance) {
+			AppearanceDefaultInfo defaultInfo = ViewInfo.Painter == null ? null : ViewInfo.Painter.GetDefaultAppearances().FirstOrDefault(x => x.Name == appearance.Name);
+			return AppearanceObject.Combine(new[] { appearance }, defaultInfo == null ? null : defaultInfo.DefaultAppearance);
+		}
+		/// <summary>
+		/// Where the resource's buttons stand: around its cell containers (all of them where none is
+		/// the resource's); alternate, at the height of its containers across the width of all.
+		/// </summary>
+		protected internal virtual Rectangle CalcResourceArea(Resource resource, Rectangle bounds) {
+			SchedulerViewCellContainerCollection containers = ViewInfo.CellContainers;
+			Rectangle all = Rectangle.Empty;
+			Rectangle own = Rectangle.Empty;
+			foreach (SchedulerViewCellContainer container in containers) {
+				all = all.IsEmpty ? container.Bounds : Rectangle.Union(all, container.Bounds);
+				if (container.Resource != null && Object.Equals(container.Resource.Id, resource.Id))
+					own = own.IsEmpty ? container.Bounds : Rectangle.Union(own, container.Bounds);
+			}
+			if (all.IsEmpty)
+				return bounds;
+			if (own.IsEmpty)
+				return all;
+			return Alternate ? Rectangle.FromLTRB(all.Left, own.Top, all.Right, own.Bottom) : own;
+		}
+		protected internal virtual NavigationButton CreateButton(NavigationButton button, Resource resource, TimeInterval interval, SchedulerStringId captionId, Rectangle area, bool atRight) {
+			NavigationButtonPainter painter = ButtonPainter;
+			button.Resource = resource;
+			button.HasLeftBorder = button.HasRightBorder = button.HasTopBorder = button.HasBottomBorder = true;
+			button.Enabled = interval != null;
+			button.Interval = interval ?? ViewInfo.VisibleIntervals.Interval;
+			button.DisplayText = SchedulerLocalizer.GetString(captionId);
+			button.ToolTipText = button.DisplayText;
+			Image image = painter.GetButtonImage(button);
+			Size imageSize = image.Size;
+			int imageCount = painter.GetButtonImageCount(button);
+			if (imageCount > 1)
+				imageSize.Height /= imageCount;
+			button.ImageItem = new ViewInfoImageItem(image);
+			button.DisplayTextItem = new ViewInfoVerticalTextItem { Text = button.DisplayText };
+			button.Items.Add(button.ImageItem);
+			button.Items.Add(button.DisplayTextItem);
+			Rectangle available = Rectangle.FromLTRB(0, 0, area.Width, area.Height);
+			Size textSize = button.DisplayTextItem.CalcContentSize(Cache, available);
+			int left = painter.GetLeftBorderWidth(button) + painter.GetContentLeftPadding(button);
+			int top = painter.GetTopBorderWidth(button) + painter.GetContentTopPadding(button);
+			int gap = painter.GetContentVerticalGap(button);
+			Size size = new Size(
+				left + Math.Max(imageSize.Width, textSize.Width) + painter.GetContentRightPadding(button) + painter.GetRightBorderWidth(button),
+				top + imageSize.Height + gap + textSize.Height + painter.GetContentBottomPadding(button) + painter.GetBottomBorderWidth(button));
+			size = DevExpress.Utils.Text.MathUtils.Max(size, painter.CalculateObjectMinSize(Cache, button, new NavigationButtonPreliminaryLayoutResult { ImageSize = imageSize }));
+			size = new Size(Math.Min(size.Width, area.Width / 2), Math.Min(size.Height, area.Height));
+			int x = atRight ? area.Right - size.Width : area.Left;
+			button.Bounds = new Rectangle(x, area.Top + (area.Height - size.Height) / 2, size.Width, size.Height);
+			button.CalcBorderBounds(painter);
+			int contentWidth = size.Width - left - painter.GetContentRightPadding(button) - painter.GetRightBorderWidth(button);
+			button.ImageItem.Bounds = new Rectangle(button.Bounds.Left + left + (contentWidth - imageSize.Width) / 2, button.Bounds.Top + top, imageSize.Width, imageSize.Height);
+			int textTop = button.ImageItem.Bounds.Bottom + gap;
+			button.DisplayTextItem.Bounds = Rectangle.FromLTRB(button.Bounds.Left + left, textTop, button.Bounds.Left + left + contentWidth, Math.Max(textTop, button.Bounds.Bottom - painter.GetContentBottomPadding(button) - painter.GetBottomBorderWidth(button)));
+			return button;
 		}
 	}
 	#endregion

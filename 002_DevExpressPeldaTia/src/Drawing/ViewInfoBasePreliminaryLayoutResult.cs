@@ -117,10 +117,22 @@ namespace DevExpress.PeldaTia.Drawing {
 			foreach (AppointmentViewInfo viewInfo in container.AppointmentViewInfos)
 				viewInfo.Selected = View.Control.SelectedAppointments.Contains(viewInfo.Appointment);
 		}
-		/// <summary>The navigation buttons to earlier and later appointments; views without them have none.</summary>
+		/// <summary>For each resource shown, the intervals its navigation buttons go to and whether they show (null where no button can show).</summary>
+		protected internal PrevNextAppointmentIntervalPairCollection NavigationButtonsData { get; private set; }
+		/// <summary>
+		/// The navigation buttons' data before the appointments are examined: a pair per resource
+		/// shown, keeping what the last pass found for it (views with no appointment cache have none).
+		/// </summary>
 		protected internal virtual void CalcPreliminaryNavigationButtons(CancellationToken token) {
+			NavigationButtonsData = View.LayoutContext == null ? null : new WinNavigationButtonCalculator(View.Control, this).CalculatePreliminary(NavigationButtonsData);
 		}
+		/// <summary>Finds the appointments the navigation buttons go to, once the appointments are laid out, and places the buttons anew.</summary>
 		protected internal virtual void ExecuteNavigationButtonsIntervalCalculation(CancellationToken token) {
+			PrevNextAppointmentIntervalPairCollection data = NavigationButtonsData;
+			if (data != null)
+				new WinNavigationButtonCalculator(View.Control, this).Calculate(data, token);
+			if (!token.IsCancellationRequested)
+				ExecuteNavigationButtonsLayoutCalculator(MeasureCache);
 		}
 		public virtual bool MakeAppointmentVisibleInScrollContainers(Appointment appointment) {
 			return false;

@@ -343,6 +343,27 @@ namespace DevExpress.PeldaTia {
 		public InnerSchedulerControl Control { get { return Owner.InnerControl; } }
 		public abstract SchedulerViewType Type { get; }
 		public ResourceBaseCollection FilteredResources { get { return Control.GetFilteredResources(); } }
+		/// <summary>The resources the view lays out: grouped by resource, a page of the filtered ones from the first visible one; else the one column of any resource.</summary>
+		public ResourceBaseCollection VisibleResources {
+			get {
+				ResourceBaseCollection filtered = FilteredResources;
+				if (Control.GroupType != SchedulerGroupType.Resource || filtered.Count == 0)
+					return new ResourceBaseCollection(new Resource[] { DevExpress.PeldaTia.Internal.Implementations.ResourceBase.Empty });
+				int count = ActualResourcesPerPage;
+				return new ResourceBaseCollection(filtered.Skip(Math.Max(0, Math.Min(FirstVisibleResourceIndex, filtered.Count - count))).Take(count));
+			}
+		}
+		/// <summary>When the buttons to a resource's previous and next appointments show.</summary>
+		public NavigationButtonVisibility NavigationButtonVisibility {
+			get { return navigationButtonVisibility; }
+			set {
+				if (navigationButtonVisibility == value)
+					return;
+				navigationButtonVisibility = value;
+				Control.RaiseChanged();
+			}
+		}
+		NavigationButtonVisibility navigationButtonVisibility;
 		int firstVisibleResourceIndex;
 		int resourcesPerPage;
 		/// <summary>How many resources are shown at once when grouped by resource; 0 shows them all.</summary>

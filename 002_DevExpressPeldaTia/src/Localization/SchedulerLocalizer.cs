@@ -9,7 +9,7 @@ namespace DevExpress.PeldaTia.Localization {
 		StatusBusy, StatusBusyMenuCaption, StatusFree, StatusFreeMenuCaption, StatusOutOfOffice, StatusOutOfOfficeMenuCaption,
 		StatusTentative, StatusTentativeMenuCaption, StatusWorkingElsewhere, StatusWorkingElsewhereMenuCaption,
 		TimeScaleWorkDays, TimeScaleWorkDaysMenuCaption, TimeScaleWorkHours, TimeScaleWorkHoursMenuCaption, TodayButtonText, UI_Duration_EmptyItemMessage,
-		MenuCmd_SplitAppointment, MenuCmd_SplitAppointmentDescription
+		MenuCmd_SplitAppointment, MenuCmd_SplitAppointmentDescription, Caption_PrevAppointment, Caption_NextAppointment
 	}
 	/// <summary>The scheduler's user interface texts (English).</summary>
 	public static class SchedulerLocalizer {
@@ -18,6 +18,8 @@ namespace DevExpress.PeldaTia.Localization {
 			{ SchedulerStringId.AppointmentFlyout_LocationCaption, "Location" },
 			{ SchedulerStringId.AppointmentFlyout_ReminderCaption, "Reminder" },
 			{ SchedulerStringId.AppointmentFlyout_StartDateCaption, "Start" },
+			{ SchedulerStringId.Caption_NextAppointment, "Next Appointment" },
+			{ SchedulerStringId.Caption_PrevAppointment, "Previous Appointment" },
 			{ SchedulerStringId.Category_ResourcePopupSearchField, "Search" },
 			{ SchedulerStringId.DateNavigationBar_BackwardButtonName, "Backward" },
 			{ SchedulerStringId.DateNavigationBar_ForwardButtonName, "Forward" },

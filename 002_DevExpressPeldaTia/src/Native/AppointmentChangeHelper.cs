@@ -40,6 +40,18 @@ namespace DevExpress.PeldaTia.Native {
 			}
 			return GetEditedAppointments();
 		}
+		/// <summary>The appointments a view shows: the edited copies in place of the appointments they were made from.</summary>
+		public AppointmentBaseCollection GetActualVisibleAppointments(AppointmentBaseCollection appointments) {
+			if (sourceAppointments.Count == 0)
+				return appointments;
+			AppointmentBaseCollection result = new AppointmentBaseCollection(DXCollectionUniquenessProviderType.None);
+			foreach(Appointment appointment in appointments)
+				if(!sourceAppointments.ContainsValue(appointment))
+					result.Add(appointment);
+			foreach(Appointment edited in sourceAppointments.Keys)
+				result.Add(edited);
+			return result;
+		}
 		public AppointmentBaseCollection GetChangedAppointments() {
 			return GetEditedAppointments();
 		}

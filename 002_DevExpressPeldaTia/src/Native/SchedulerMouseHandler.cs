@@ -94,13 +94,15 @@ namespace DevExpress.PeldaTia.Native {
 	/// edge of its start or end starts resizing it, and moving the held button past the drag size
 	/// starts dragging it); on a cell it selects the cell and, while the button is held, the cells
 	/// the mouse is dragged over (in the pressed cell's resource); a left click (press and release)
-	/// on a more button brings the view to the appointments it stands for.
+	/// on a more button brings the view to the appointments it stands for, on an enabled navigation
+	/// button to the appointment it goes to.
 	/// </summary>
 	public class SchedulerDefaultMouseHandlerState : SchedulerMouseHandlerState {
 		/// <summary>How close to an appointment's edge a press resizes it.</summary>
 		const int ResizingEdgeSize = 4;
 		SelectableIntervalViewInfo pressedCell;
 		MoreButton pressedMoreButton;
+		NavigationButton pressedNavigationButton;
 		SchedulerHitInfo pressedAppointment;
 		Point pressedPoint;
 		public SchedulerDefaultMouseHandlerState(SchedulerMouseHandler mouseHandler) : base(mouseHandler) {
@@ -109,12 +111,16 @@ namespace DevExpress.PeldaTia.Native {
 		public override void OnMouseDown(PortableMouseEventArgs e) {
 			pressedCell = null;
 			pressedMoreButton = null;
+			pressedNavigationButton = null;
 			pressedAppointment = null;
 			if (e.Button != MouseButtons.Left)
 				return;
 			SchedulerHitInfo hitInfo = MouseHandler.CurrentHitInfo;
 			pressedMoreButton = hitInfo.FindHitInfo(SchedulerHitTest.MoreButton).ViewInfo as MoreButton;
 			if (pressedMoreButton != null)
+				return;
+			pressedNavigationButton = hitInfo.FindHitInfo(SchedulerHitTest.NavigationButton).ViewInfo as NavigationButton;
+			if (pressedNavigationButton != null)
 				return;
 			IAppointmentView appointmentView = hitInfo.FindHitInfo(SchedulerHitTest.AppointmentContent).ViewInfo as IAppointmentView;
 			SchedulerControl control = WinMouseHandler.WinControl;
@@ -160,6 +166,12 @@ namespace DevExpress.PeldaTia.Native {
 			pressedAppointment = null;
 			MoreButton moreButton = pressedMoreButton;
 			pressedMoreButton = null;
+			NavigationButton navigationButton = pressedNavigationButton;
+			pressedNavigationButton = null;
+			if (navigationButton != null && e.Button == MouseButtons.Left && navigationButton.Enabled && MouseHandler.CurrentHitInfo.FindHitInfo(SchedulerHitTest.NavigationButton).ViewInfo == navigationButton) {
+				WinMouseHandler.WinControl.OnNavigationButtonClick(navigationButton);
+				return;
+			}
 			if (moreButton == null || e.Button != MouseButtons.Left || MouseHandler.CurrentHitInfo.FindHitInfo(SchedulerHitTest.MoreButton).ViewInfo != moreButton)
 				return;
 			SchedulerControl control = WinMouseHandler.WinControl;

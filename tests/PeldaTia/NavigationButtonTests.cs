@@ -1,0 +1,82 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.PeldaTia;
+using DevExpress.PeldaTia.Drawing;
+using Xunit;
+
+namespace Tests.PeldaTia {
+	public class NavigationButtonTests {
+		static readonly DateTime Day = new DateTime(2026, 3, 2);
+		static void Mouse(SchedulerControl scheduler, string method, Point pt) {
+			typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
+				.Invoke(scheduler, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0) });
+		}
+		// A form hosts the day view grouped by one resource, whose only appointment is a week later.
+		static void Host(Action<SchedulerControl, Appointment> check) {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Resources.Add(1, "Gauge 1");
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddDays(7).AddHours(14), Day.AddDays(7).AddHours(15), "Seal check");
+			appointment.ResourceId = 1;
+			storage.Appointments.Add(appointment);
+			using (Form form = new Form { ClientSize = new Size(700, 700) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day, GroupType = SchedulerGroupType.Resource };
+				form.Controls.Add(scheduler);
+				form.Show();
+				Application.DoEvents();
+				scheduler.Refresh();
+				check(scheduler, appointment);
+			}
+		}
+		// With no appointment in sight, the day view shows only the next button (none lies before),
+		// at its right edge; clicking it shows the appointment's day, where the buttons go away.
+		[Fact]
+		public void NextButtonGoesToTheResourcesNextAppointment() {
+			Host((scheduler, appointment) => {
+				scheduler.RefreshLayout();
+				DayViewInfo viewInfo = scheduler.DayView.ViewInfo;
+				NavigationButton button = Assert.Single(viewInfo.NavigationButtons);
+				Assert.IsType<NavigationButtonNext>(button);
+				Assert.True(button.Enabled);
+				Assert.Equal(appointment.Start, button.Interval.Start);
+				Assert.Equal(viewInfo.CellContainers[0].Bounds.Right, button.Bounds.Right);
+				Point center = new Point(button.Bounds.Left + button.Bounds.Width / 2, button.Bounds.Top + button.Bounds.Height / 2);
+				Mouse(scheduler, "OnMouseDown", center);
+				Mouse(scheduler, "OnMouseUp", center);
+				Assert.Equal(appointment.Start.Date, scheduler.Start.Date);
+				Assert.Equal(TimeSpan.FromHours(14), scheduler.DayView.TopRowTime);
+				scheduler.RefreshLayout();
+				Assert.Contains(scheduler.DayView.ViewInfo.AppointmentViewInfos, x => x.Appointment == appointment);
+				Assert.Empty(scheduler.DayView.ViewInfo.NavigationButtons);
+			});
+		}
+		// Always shows both buttons whatever is in sight, the one with no appointment before
+		// disabled; a click a handler handles goes nowhere; Never shows none.
+		[Fact]
+		public void VisibilitySettingDecidesWhichButtonsShow() {
+			Host((scheduler, appointment) => {
+				scheduler.DayView.NavigationButtonVisibility = NavigationButtonVisibility.Always;
+				scheduler.Start = appointment.Start.Date;
+				scheduler.RefreshLayout();
+				NavigationButton[] buttons = scheduler.DayView.ViewInfo.NavigationButtons.ToArray();
+				Assert.Equal(2, buttons.Length);
+				Assert.False(buttons.OfType<NavigationButtonPrev>().Single().Enabled);
+				Assert.False(buttons.OfType<NavigationButtonNext>().Single().Enabled);
+				scheduler.Start = Day;
+				scheduler.RefreshLayout();
+				NavigationButton next = scheduler.DayView.ViewInfo.NavigationButtons.OfType<NavigationButtonNext>().Single();
+				Assert.True(next.Enabled);
+				scheduler.NavigationButtonClick += (sender, e) => e.Handled = true;
+				Point center = new Point(next.Bounds.Left + next.Bounds.Width / 2, next.Bounds.Top + next.Bounds.Height / 2);
+				Mouse(scheduler, "OnMouseDown", center);
+				Mouse(scheduler, "OnMouseUp", center);
+				Assert.Equal(Day, scheduler.Start);
+				scheduler.DayView.NavigationButtonVisibility = NavigationButtonVisibility.Never;
+				scheduler.RefreshLayout();
+				Assert.Empty(scheduler.DayView.ViewInfo.NavigationButtons);
+			});
+		}
+	}
+}
