@@ -15,12 +15,20 @@ namespace Tests.PeldaTia {
 				.Invoke(scheduler, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0) });
 		}
 		// A form hosts the day view grouped by one resource, whose only appointment is a week later.
+		static Appointment Add(SchedulerDataStorage storage, DateTime start, object resourceId) {
+			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, start, start.AddHours(1), "Seal check");
+			appointment.ResourceId = resourceId;
+			storage.Appointments.Add(appointment);
+			return appointment;
+		}
 		static void Host(Action<SchedulerControl, Appointment> check) {
+			Host(storage => { }, check);
+		}
+		static void Host(Action<SchedulerDataStorage> setUp, Action<SchedulerControl, Appointment> check) {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
 			storage.Resources.Add(1, "Gauge 1");
-			Appointment appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddDays(7).AddHours(14), Day.AddDays(7).AddHours(15), "Seal check");
-			appointment.ResourceId = 1;
-			storage.Appointments.Add(appointment);
+			Appointment appointment = Add(storage, Day.AddDays(7).AddHours(14), 1);
+			setUp(storage);
 			using (Form form = new Form { ClientSize = new Size(700, 700) }) {
 				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day, GroupType = SchedulerGroupType.Resource };
 				form.Controls.Add(scheduler);
@@ -76,6 +84,29 @@ namespace Tests.PeldaTia {
 				scheduler.DayView.NavigationButtonVisibility = NavigationButtonVisibility.Never;
 				scheduler.RefreshLayout();
 				Assert.Empty(scheduler.DayView.ViewInfo.NavigationButtons);
+			});
+		}
+			// Grouped by resource, a resource gets its buttons only while none of its own appointments is
+		// in sight: the second gauge, busy today, gets none (though it has a later one); the first gets its next button at the
+		// right edge of its own column, and its previous one where an earlier appointment of its lies.
+		[Fact]
+		public void EachResourceGetsButtonsOnlyWhileItsAppointmentsAreOutOfSight() {
+			Host(storage => {
+				storage.Resources.Add(2, "Gauge 2");
+				Add(storage, Day.AddHours(9), 2);
+				Add(storage, Day.AddDays(2).AddHours(9), 2);
+				Add(storage, Day.AddDays(-3).AddHours(10), 1);
+			}, (scheduler, appointment) => {
+				scheduler.RefreshLayout();
+				DayViewInfo viewInfo = scheduler.DayView.ViewInfo;
+				Rectangle firstColumn = viewInfo.CellContainers.Single(c => Equals(c.Resource.Id, 1)).Bounds;
+				Assert.All(viewInfo.NavigationButtons, x => Assert.Equal(1, x.Resource.Id));
+				NavigationButton next = viewInfo.NavigationButtons.OfType<NavigationButtonNext>().Single();
+				NavigationButton prev = viewInfo.NavigationButtons.OfType<NavigationButtonPrev>().Single();
+				Assert.Equal(firstColumn.Right, next.Bounds.Right);
+				Assert.Equal(firstColumn.Left, prev.Bounds.Left);
+				Assert.Equal(Day.AddDays(-3).AddHours(10), prev.Interval.Start);
+				Assert.Equal(appointment.Start, next.Interval.Start);
 			});
 		}
 	}

@@ -60,8 +60,6 @@ namespace DevExpress.PeldaTia.Native {
 	/// visible dates and the nearest after them, and whether their buttons show.
 	/// </summary>
 	public abstract class NavigationButtonCalculator {
-		/// <summary>How far the first search for an appointment reaches; each further one reaches twice as far.</summary>
-		static readonly TimeSpan MinSearchSpan = TimeSpan.FromDays(7);
 		protected NavigationButtonCalculator(InnerSchedulerControl innerControl, InnerSchedulerViewBase view) {
 			InnerControl = innerControl;
 			View = view;
@@ -81,54 +79,38 @@ namespace DevExpress.PeldaTia.Native {
 		protected internal virtual NavigationButtonsDataCriteriaCalculator CreateCriteriaCalculator() {
 			return new NavigationButtonsDataCriteriaCalculator(UseGroupByNoneCriteriaCalculator());
 		}
-		/// <summary>For each resource of the pairs, the intervals of its nearest appointments out of sight before and after the visible dates (null where it has none); null once cancelled.</summary>
+		/// <summary>
+		/// For each resource of the pairs, the intervals of its nearest appointments out of sight
+		/// before and after the visible dates (null where it has none), as the storage finds them for
+		/// the filtered resources; null once cancelled.
+		/// </summary>
 		protected internal virtual PrevNextAppointmentIntervalPairCollection CalculatePairs(ResourcePredicatePairCollection pairs, CancellationToken token) {
 			PrevNextAppointmentIntervalPairCollection result = new PrevNextAppointmentIntervalPairCollection();
 			// Grouped by none, an appointment in sight hides both buttons in the automatic mode.
 			if (UseGroupByNoneCriteriaCalculator() && CalculateActualNavigationButtonVisibility() == NavigationButtonVisibility.Auto && GetAppointmentsCount() > 0)
 				return result;
-			TimeInterval visible = View.GetVisibleInterval();
+			IInternalSchedulerStorageBase storage = InnerControl.Storage as IInternalSchedulerStorageBase;
+			if (storage == null)
+				return result;
+			TimeZoneHelper timeZoneHelper = InnerControl.TimeZoneHelper;
+			TimeInterval searchInterval = timeZoneHelper.FromClientTime(View.GetVisibleInterval());
+			string timeZoneId = ((ITimeZoneHost)InnerControl).TimeZone.Id;
+			ResourceBaseCollection resources = new ResourceBaseCollection(View.FilteredResources);
+			resources.Add(ResourceBase.Empty);
+			AppointmentResourcesMatchFilter filter = InnerControl.CreateAppointmentResourcesMatchFilter(resources);
+			Dictionary<object, Appointment> prev = storage.FindNearestAppointmentInterval(searchInterval, timeZoneId, filter, true, token);
+			Dictionary<object, Appointment> next = storage.FindNearestAppointmentInterval(searchInterval, timeZoneId, filter, false, token);
 			foreach (ResourceAppointmentsPredicatePair pair in pairs) {
 				if (token.IsCancellationRequested)
 					return null;
-				result.Add(new PrevNextAppointmentIntervalPair(pair.Resource, FindPrevInterval(visible, pair.Predicate), FindNextInterval(visible, pair.Predicate)));
+				Appointment prevAppointment = prev == null ? null : prev.Values.Where(x => pair.Predicate(x)).OrderByDescending(x => x.End).FirstOrDefault();
+				Appointment nextAppointment = next == null ? null : next.Values.Where(x => pair.Predicate(x)).OrderBy(x => x.Start).FirstOrDefault();
+				result.Add(new PrevNextAppointmentIntervalPair(pair.Resource, ToClientInterval(prevAppointment), ToClientInterval(nextAppointment)));
 			}
 			return result;
 		}
-		/// <summary>The interval of the latest-ending appointment that ends by the visible start, searched back in growing spans.</summary>
-		protected virtual TimeInterval FindPrevInterval(TimeInterval visible, Predicate<Appointment> predicate) {
-			TimeSpan span = MaxSpan(visible.Duration);
-			DateTime end = visible.Start;
-			while (end > DateTime.MinValue) {
-				DateTime start = end - DateTime.MinValue > span ? end - span : DateTime.MinValue;
-				TimeInterval found = GetClientIntervals(new TimeInterval(start, visible.Start), predicate).Where(x => x.End <= visible.Start).OrderByDescending(x => x.End).FirstOrDefault();
-				if (found != null)
-					return found;
-				end = start;
-				span = span + span;
-			}
-			return null;
-		}
-		/// <summary>The interval of the earliest-starting appointment that starts at or after the visible end, searched on in growing spans.</summary>
-		protected virtual TimeInterval FindNextInterval(TimeInterval visible, Predicate<Appointment> predicate) {
-			TimeSpan span = MaxSpan(visible.Duration);
-			DateTime start = visible.End;
-			while (start < DateTime.MaxValue) {
-				DateTime end = DateTime.MaxValue - start > span ? start + span : DateTime.MaxValue;
-				TimeInterval found = GetClientIntervals(new TimeInterval(visible.End, end), predicate).Where(x => x.Start >= visible.End).OrderBy(x => x.Start).FirstOrDefault();
-				if (found != null)
-					return found;
-				start = end;
-				span = span + span;
-			}
-			return null;
-		}
-		IEnumerable<TimeInterval> GetClientIntervals(TimeInterval interval, Predicate<Appointment> predicate) {
-			TimeZoneHelper timeZoneHelper = InnerControl.TimeZoneHelper;
-			return InnerControl.GetAppointments(interval).Where(x => predicate(x)).Select(x => timeZoneHelper.ToClientTime(new TimeInterval(x.Start, x.End))).ToList();
-		}
-		static TimeSpan MaxSpan(TimeSpan duration) {
-			return duration > MinSearchSpan ? duration : MinSearchSpan;
+		TimeInterval ToClientInterval(Appointment appointment) {
+			return appointment == null ? null : InnerControl.TimeZoneHelper.ToClientTime(new TimeInterval(appointment.Start, appointment.End));
 		}
 	}
 	#endregion
