@@ -4,6 +4,9 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.DalratraBars;
+using DevExpress.DalratraEditors;
+using DevExpress.DalratraEditors.Controls;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Design;
 using Xunit;
@@ -23,15 +26,20 @@ namespace Tests.PeldaTia {
 		}
 		// A form hosts a scheduler with a date navigation bar bound to it: the bar sits above the view
 		// and shows the visible dates as its caption; its forward, back and today buttons move the
-		// scheduler through the command factory, and the caption follows (a range in the work week view).
+		// scheduler through the command factory, and the caption follows (a range in the work week view);
+		// its calendar button drops a date navigator down that selects the visible days and shows the
+		// days holding appointments in bold.
 		[Fact]
 		public void BarShowsTheVisibleDatesAndItsButtonsMoveTheScheduler() {
 			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
 			try {
 				using (Form form = new Form { ClientSize = new Size(800, 600) }) {
-					SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = SchedulerDataStorage.CreateWithoutTimers(), Start = Day };
+					SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+					storage.Appointments.Add(storage.CreateAppointment(AppointmentType.Normal, Day.AddDays(3).AddHours(9), Day.AddDays(3).AddHours(10), "Door gap audit"));
+					SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day };
 					scheduler.DateNavigationBar = new SchedulerDateNavigationBar(scheduler) { ShowTodayButton = true };
+					scheduler.DateNavigationBar.CalendarButton.Show = true;
 					form.Controls.Add(scheduler);
 					form.Show();
 					Application.DoEvents();
@@ -58,6 +66,19 @@ namespace Tests.PeldaTia {
 					scheduler.ActiveViewType = SchedulerViewType.WorkWeek;
 					scheduler.Refresh();
 					Assert.Equal("March 2 - 6, 2026", caption.Text);
+
+					DropDownButton calendarButton = Find<DropDownButton>(panel, "btnDateNavigator");
+					Assert.True(calendarButton.Visible);
+					calendarButton.ShowDropDown();
+					DateNavigator calendar = (DateNavigator)((PopupControlContainer)calendarButton.DropDownControl).Controls[0];
+					Assert.Equal(Day, calendar.SelectionStart);
+					Assert.Equal(Day.AddDays(5), calendar.SelectedRanges.Cast<DateRange>().Max(r => r.EndDate));
+					Assert.True(calendar.SpecialDateProvider.IsSpecialDate(Day.AddDays(3), DateEditCalendarViewType.MonthInfo));
+					Assert.False(calendar.SpecialDateProvider.IsSpecialDate(Day.AddDays(4), DateEditCalendarViewType.MonthInfo));
+					calendarButton.HideDropDown();
+					Application.DoEvents();
+					Assert.Empty(((PopupControlContainer)calendarButton.DropDownControl).Controls);
+
 					prev.PerformClick();
 					scheduler.Refresh();
 					Assert.Equal("February 23 - 27, 2026", caption.Text);

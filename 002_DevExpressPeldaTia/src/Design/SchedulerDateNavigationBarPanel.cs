@@ -462,10 +462,11 @@ namespace DevExpress.PeldaTia.Design {
                 dateNavigator.BoldAppointmentDates = BoldAppointmentDates;
                 DateNavigatorPopupControlContainer.Controls.Add(dateNavigator);
             }
-            // Special dates are computed over the calendar's own start and end range. When bolding
-            // is off, an empty list is supplied.
-            UpdateSpecialDate(dateNavigator);
+            // Special dates are computed over the calendar's own start and end range, once the
+            // selection has moved it to the scheduler's dates. When bolding is off, an empty list is
+            // supplied.
             UpdateSelection(dateNavigator);
+            UpdateSpecialDate(dateNavigator);
         }
 
         void OnPopupControlContainerCloseUp(object sender, EventArgs e) {

@@ -39,13 +39,15 @@ namespace DevExpress.DalratraEditors.Controls {
 			HighlightHolidays = true;
 			SelectionMode = CalendarSelectionMode.Multiple;
 		}
-		/// <summary>The edit date (the date picked last).</summary>
+		/// <summary>The edit date (the date picked last); the calendar turns to its month where it shows another.</summary>
 		public DateTime DateTime {
 			get { return dateTime; }
 			set {
 				if (dateTime == value)
 					return;
 				dateTime = value;
+				if (value < StartDate || value >= GetEndDate())
+					StartDate = value;
 				Invalidate();
 				if (DateTimeChanged != null)
 					DateTimeChanged(this, EventArgs.Empty);
