@@ -9,6 +9,7 @@ using DevExpress.DalratraEditors;
 using DevExpress.DalratraEditors.Controls;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Design;
+using DevExpress.Utils.Menu;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -28,7 +29,7 @@ namespace Tests.PeldaTia {
 		// and shows the visible dates as its caption; its forward, back and today buttons move the
 		// scheduler through the command factory, and the caption follows (a range in the work week view);
 		// its calendar button drops a date navigator down that selects the visible days and shows the
-		// days holding appointments in bold.
+		// days holding appointments in bold; its view selector drops the views down and switches to the one picked.
 		[Fact]
 		public void BarShowsTheVisibleDatesAndItsButtonsMoveTheScheduler() {
 			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
@@ -40,6 +41,7 @@ namespace Tests.PeldaTia {
 					SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day };
 					scheduler.DateNavigationBar = new SchedulerDateNavigationBar(scheduler) { ShowTodayButton = true };
 					scheduler.DateNavigationBar.CalendarButton.Show = true;
+					scheduler.DateNavigationBar.ShowViewSelectorButton = true;
 					form.Controls.Add(scheduler);
 					form.Show();
 					Application.DoEvents();
@@ -82,6 +84,14 @@ namespace Tests.PeldaTia {
 					prev.PerformClick();
 					scheduler.Refresh();
 					Assert.Equal("February 23 - 27, 2026", caption.Text);
+
+					DropDownButton viewSelector = Find<DropDownButton>(panel, "btnViewSelector");
+					Assert.Equal("WorkWeek", viewSelector.Text);
+					viewSelector.ShowDropDown();
+					DXPopupMenu views = (DXPopupMenu)viewSelector.DropDownControl;
+					views.OnItemClick(views.Items.First(i => i.Caption == "Month"));
+					Assert.Equal(SchedulerViewType.Month, scheduler.ActiveViewType);
+					Assert.Equal("Month", viewSelector.Text);
 
 					today.PerformClick();
 					scheduler.Refresh();
