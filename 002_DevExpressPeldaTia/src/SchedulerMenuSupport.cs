@@ -34,6 +34,18 @@ namespace DevExpress.PeldaTia {
 	}
 	/// <summary>The data an in-place editor is initialized with.</summary>
 	public class SchedulerInplaceEditorEventArgs : EventArgs {
+		public SchedulerInplaceEditorEventArgs(SchedulerControl control, System.Drawing.Rectangle bounds, System.Drawing.Color backColor, System.Drawing.Font font) {
+			Control = control;
+			Bounds = bounds;
+			BackColor = backColor;
+			Font = font;
+		}
+		/// <summary>The control the editor is shown in.</summary>
+		public SchedulerControl Control { get; private set; }
+		/// <summary>Where the editor goes, in the control's coordinates.</summary>
+		public System.Drawing.Rectangle Bounds { get; private set; }
+		public System.Drawing.Color BackColor { get; private set; }
+		public System.Drawing.Font Font { get; private set; }
 	}
 	/// <summary>An appointment's laid-out box, as event handlers see it.</summary>
 	public interface IAppointmentViewInfo : DevExpress.PeldaTia.Drawing.IAppointmentView {
