@@ -19,12 +19,6 @@ namespace DevExpress.PeldaTia {
 		readonly InnerSchedulerControl innerControl;
 		readonly SchedulerViewRepository views = new SchedulerViewRepository();
 		readonly SchedulerColorSchema baseColorScheme = new SchedulerColorSchema();
-		readonly List<SchedulerColorSchema> resourceColorSchemas = new List<SchedulerColorSchema> {
-			new SchedulerColorSchema(Color.FromArgb(255, 244, 188), Color.FromArgb(255, 255, 213)),
-			new SchedulerColorSchema(Color.FromArgb(193, 244, 156), Color.FromArgb(230, 255, 213)),
-			new SchedulerColorSchema(Color.FromArgb(244, 206, 147), Color.FromArgb(255, 237, 213)),
-			new SchedulerColorSchema(Color.FromArgb(181, 167, 213), Color.FromArgb(234, 228, 255)),
-		};
 		bool layoutValid;
 		public SchedulerControl() {
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
@@ -39,6 +33,12 @@ namespace DevExpress.PeldaTia {
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IDragDropTestService), new DevExpress.PeldaTia.Services.Internal.Implementation.SchedulerDragDropTestService(this));
 			innerControl.AddService(typeof(DevExpress.PeldaTia.Services.Internal.IAnimationService), new DevExpress.PeldaTia.Services.Internal.Implementation.AnimationService(this));
 			views.CreateViews(innerControl);
+			ResourceColorSchemas.AddRange(new[] {
+				new SchedulerColorSchema(Color.FromArgb(255, 244, 188), Color.FromArgb(255, 255, 213)),
+				new SchedulerColorSchema(Color.FromArgb(193, 244, 156), Color.FromArgb(230, 255, 213)),
+				new SchedulerColorSchema(Color.FromArgb(244, 206, 147), Color.FromArgb(255, 237, 213)),
+				new SchedulerColorSchema(Color.FromArgb(181, 167, 213), Color.FromArgb(234, 228, 255)),
+			});
 			innerControl.AddService(typeof(DevExpress.Services.IKeyboardHandlerService), new DevExpress.Services.Implementation.KeyboardHandlerService(KeyboardHandler));
 		}
 		[Browsable(false)]
@@ -96,11 +96,18 @@ namespace DevExpress.PeldaTia {
 		/// <summary>The bounds the active view is laid out in: the client area under the date navigation bar.</summary>
 		[Browsable(false)]
 		public Rectangle ViewBounds { get { return dateNavigationBarViewInfo == null ? ClientRectangle : dateNavigationBarLayoutCalculator.ExcludeBoundsFromClientBounds(ClientRectangle, dateNavigationBarViewInfo); } }
+		/// <summary>The colour schemas the resources are painted with (the inner control's); a change of them lays the control out again.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public SchedulerColorSchemaCollection ResourceColorSchemas { get { return ((DevExpress.PeldaTia.Native.WinFormsInnerSchedulerControl)innerControl).ResourceColorSchemas; } }
 		/// <summary>The resource colour schemas repeat once every resource has had one.</summary>
 		public SchedulerColorSchema GetResourceColorSchema(int visibleResourceIndex) {
+			return GetResourceColorSchema(Color.Empty, visibleResourceIndex);
+		}
+		/// <summary>Ungrouped, the base schema; else the schema made from the resource's colour where it has one, or the next of ResourceColorSchemas.</summary>
+		internal SchedulerColorSchema GetResourceColorSchema(Color resourceColor, int visibleResourceIndex) {
 			if (visibleResourceIndex < 0 || GroupType != SchedulerGroupType.Resource)
 				return baseColorScheme;
-			return resourceColorSchemas[visibleResourceIndex % resourceColorSchemas.Count];
+			return ResourceColorSchemas.GetSchema(resourceColor, visibleResourceIndex);
 		}
 		public void BeginUpdate() {
 			innerControl.BeginUpdate();
@@ -139,8 +146,11 @@ namespace DevExpress.PeldaTia {
 		internal bool ProcessDialogKeyInternal(Keys keyData) {
 			return ProcessDialogKey(keyData);
 		}
+		/// <summary>A new size reaches the change manager as a change of the control's bounds.</summary>
 		protected override void OnSizeChanged(EventArgs e) {
 			layoutValid = false;
+			if (innerControl != null)
+				innerControl.ApplyChangesCore(DevExpress.PeldaTia.Native.SchedulerControlChangeType.Bounds, DevExpress.PeldaTia.Internal.ChangeActionsCalculator.CalculateChangeActions(DevExpress.PeldaTia.Native.SchedulerControlChangeType.Bounds));
 			base.OnSizeChanged(e);
 		}
 		protected override void OnFontChanged(EventArgs e) {
@@ -193,7 +203,7 @@ namespace DevExpress.PeldaTia {
 		public virtual bool Enabled { get { return InnerView.Enabled; } set { InnerView.Enabled = value; } }
 		/// <summary>The colour schema of the resource shown at the given visible index.</summary>
 		public SchedulerColorSchema GetResourceColorSchema(Resource resource, int visibleResourceIndex) {
-			return Control.GetResourceColorSchema(visibleResourceIndex);
+			return Control.GetResourceColorSchema(resource.Color, visibleResourceIndex);
 		}
 		readonly Dictionary<object, Color> resourceColors = new Dictionary<object, Color>();
 		/// <summary>Keeps the cell colour the layout gave a resource, for painters that colour its items.</summary>

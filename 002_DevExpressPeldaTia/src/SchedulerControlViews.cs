@@ -16,11 +16,11 @@ namespace DevExpress.PeldaTia {
 	public partial class SchedulerControl : ISupportCustomAppointmentLayout {
 		readonly AppointmentSelectionController appointmentSelectionController = new AppointmentSelectionController();
 		readonly ColoredSkinElementCache coloredSkinElementCache = new ColoredSkinElementCache();
-		readonly AppointmentChangeHelper appointmentChangeHelper = new AppointmentChangeHelper();
+		AppointmentChangeHelper appointmentChangeHelper;
 		SchedulerViewBase viewWithControls;
 		/// <summary>The copies of appointments being edited in the control, with their sources.</summary>
 		[Browsable(false)]
-		public AppointmentChangeHelper AppointmentChangeHelper { get { return appointmentChangeHelper; } }
+		public AppointmentChangeHelper AppointmentChangeHelper { get { return appointmentChangeHelper ?? (appointmentChangeHelper = new AppointmentChangeHelper(innerControl)); } }
 		[Browsable(false)]
 		public AgendaView AgendaView { get { return views.AgendaView; } }
 		/// <summary>Whether every resource is shown in the base colour scheme rather than its own; each has its own here.</summary>

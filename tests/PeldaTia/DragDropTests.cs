@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -99,6 +100,43 @@ namespace Tests.PeldaTia {
 				dragService.DoDrag(new Point(0, CellCenter(scheduler, 9).Y - CellCenter(scheduler, 13).Y));
 				dragService.CommitDrag();
 				Assert.Equal(Day.AddHours(9), appointment.Start);
+			}
+		}
+		// A mouse drag in the hosted day view raises AppointmentsDrag while it moves and
+		// AppointmentsDrop at the drop; a drop handler that takes the appointment's info out of the
+		// list refuses the drop (the appointment stays, no drop completes); else the drop completes
+		// with the moved appointment once it is committed.
+		[Fact]
+		public void AnAppointmentsDropHandlerRefusesTheDropOrTheDropCompletesAfterTheCommit() {
+			Appointment appointment;
+			using (SchedulerControl scheduler = CreateScheduler(out appointment))
+			using (BehaviorManager behaviors = new BehaviorManager(null)) {
+				behaviors.Attach<DragDropBehavior>(scheduler);
+				int drags = 0;
+				bool refuse = true;
+				List<DateTime> completed = new List<DateTime>();
+				scheduler.AppointmentsDrag += (sender, e) => drags++;
+				scheduler.AppointmentsDrop += (sender, e) => {
+					Assert.Equal(Day.AddHours(13), e.PrimaryAppointmentInfos.Single().EditedAppointment.Start);
+					if (refuse)
+						e.PrimaryAppointmentInfos.Clear();
+				};
+				scheduler.AppointmentDropComplete += (sender, e) => {
+					Assert.Same(appointment, Assert.Single(e.Appointments));
+					completed.Add(appointment.Start);
+				};
+				for (int i = 0; i < 2; i++) {
+					Point start = Center(Box(scheduler, appointment));
+					Point target = new Point(start.X, start.Y + (CellCenter(scheduler, 13).Y - CellCenter(scheduler, 9).Y));
+					Mouse(scheduler, "OnMouseDown", MouseButtons.Left, start);
+					Mouse(scheduler, "OnMouseMove", MouseButtons.Left, new Point(start.X, start.Y + 20));
+					Mouse(scheduler, "OnMouseMove", MouseButtons.Left, target);
+					Mouse(scheduler, "OnMouseUp", MouseButtons.Left, target);
+					Assert.True(drags > 0);
+					Assert.Equal(Day.AddHours(refuse ? 9 : 13), appointment.Start);
+					Assert.Equal(refuse ? new DateTime[0] : new[] { Day.AddHours(13) }, completed);
+					refuse = false;
+				}
 			}
 		}
 		// Dragged from one scheduler into another on the same storage, the appointment goes to the

@@ -205,7 +205,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			CellContainerBounds = new Rectangle(columnsLeft, top, columnsWidth, visibleRows * RowHeight);
 			CellsPreliminaryLayoutResult.RowsBounds = CellContainerBounds;
 			for (int r = 0; r < resources.Count; r++) {
-				SchedulerColorSchema schema = View.Control.GetResourceColorSchema(r);
+				SchedulerColorSchema schema = View.GetResourceColorSchema(resources[r], r);
 				for (int d = 0; d < days.Count; d++) {
 					int index = r * days.Count + d;
 					int left = ColumnLeft(columnsLeft, columnsWidth, columnCount, index);

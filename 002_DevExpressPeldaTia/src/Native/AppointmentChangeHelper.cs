@@ -9,9 +9,14 @@ namespace DevExpress.PeldaTia.Native {
 	/// to the storage, for a copy), a cancel drops them.
 	/// </summary>
 	public class AppointmentChangeHelper {
+		readonly InnerSchedulerControl control;
 		readonly Dictionary<Appointment, Appointment> sourceAppointments = new Dictionary<Appointment, Appointment>();
 		// Every copy of the latest change with its appointment, kept after a cancel (for the menu of a right-button drop).
 		readonly Dictionary<Appointment, Appointment> copySources = new Dictionary<Appointment, Appointment>();
+		/// <summary>The helper of the control whose drops it reports (AppointmentDropComplete).</summary>
+		public AppointmentChangeHelper(InnerSchedulerControl control) {
+			this.control = control;
+		}
 		/// <summary>The copies being edited; empty when nothing is being edited.</summary>
 		public AppointmentBaseCollection GetEditedAppointments() {
 			AppointmentBaseCollection result = new AppointmentBaseCollection(DXCollectionUniquenessProviderType.None);
@@ -67,14 +72,22 @@ namespace DevExpress.PeldaTia.Native {
 		public void CancelChanges() {
 			sourceAppointments.Clear();
 		}
+		/// <summary>The copy is dropped; its appointment stays as it was, the other copies are still edited.</summary>
+		public void CancelChange(Appointment editedAppointment) {
+			sourceAppointments.Remove(editedAppointment);
+		}
 		/// <summary>
 		/// Ends a drag by its effect: a move puts the copies into their appointments, a copy adds
-		/// them to the storage of their appointments, and no effect drops them.
+		/// them to the storage of their appointments, and no effect drops them; the control then
+		/// reports the appointments dropped (AppointmentDropComplete).
 		/// </summary>
 		public void CommitDrag(DragDropEffects effects, bool externalDrop, IDataObject data) {
+			List<Appointment> dropped = null;
 			if((effects & (DragDropEffects.Move | DragDropEffects.Copy)) != 0)
-				CommitChanges(GetEditedAppointments(), (effects & DragDropEffects.Move) == 0, null);
+				dropped = CommitChanges(GetEditedAppointments(), (effects & DragDropEffects.Move) == 0, null);
 			CancelChanges();
+			if(dropped != null && dropped.Count > 0)
+				control.RaiseAppointmentDropComplete(dropped);
 		}
 		/// <summary>
 		/// Takes the appointments changed by another control for the dragged ones: the copies take
@@ -93,17 +106,23 @@ namespace DevExpress.PeldaTia.Native {
 		}
 		/// <summary>
 		/// Puts the copies' intervals and resources into their appointments; for a copy, the copies
-		/// are added to the storage (the given one, else their appointment's).
+		/// are added to the storage (the given one, else their appointment's). Returns the
+		/// appointments changed or added.
 		/// </summary>
-		public void CommitChanges(IEnumerable<Appointment> copies, bool copy, SchedulerDataStorage storage) {
+		public List<Appointment> CommitChanges(IEnumerable<Appointment> copies, bool copy, SchedulerDataStorage storage) {
+			List<Appointment> result = new List<Appointment>();
 			foreach(Appointment edited in copies) {
 				Appointment source = GetCopySource(edited);
 				if(copy || source == null) {
 					AppointmentDataStorage appointments = storage != null ? storage.Appointments : source is DevExpress.PeldaTia.Internal.Implementations.AppointmentItem ? ((DevExpress.PeldaTia.Internal.Implementations.AppointmentItem)source).AppointmentStorage : null;
-					if(appointments != null)
-						appointments.Add(source == null ? edited : edited.Copy());
+					if(appointments != null) {
+						Appointment added = source == null ? edited : edited.Copy();
+						appointments.Add(added);
+						result.Add(added);
+					}
 					continue;
 				}
+				result.Add(source);
 				source.BeginUpdate();
 				try {
 					source.Start = edited.Start;
@@ -115,6 +134,7 @@ namespace DevExpress.PeldaTia.Native {
 					source.EndUpdate();
 				}
 			}
+			return result;
 		}
 	}
 }

@@ -335,13 +335,25 @@ namespace DevExpress.PeldaTia.Native {
 				Control.RaiseAppointmentsDrag(CreateDragInfos(), new List<AppointmentDragInfo>(), e.Data.ToPlatform());
 			Redraw();
 		}
-		/// <summary>The drop: the copies go where it is, and the effect is set for the commit.</summary>
+		/// <summary>
+		/// The drop: the copies go where it is, and the effect is set for the commit. The copies
+		/// whose infos an AppointmentsDrop handler took out of the lists stay where their
+		/// appointments are; with none left the drop is refused (no effect).
+		/// </summary>
 		protected void DragAppointments(DragEventArgs e, ISchedulerHitInfo info) {
 			PortableDragEventArgs args = new PortableDragEventArgs(e);
 			OnDragCore(args, info);
 			e.Effect = (DragDropEffects)args.Effect;
-			if (args.Effect != PortableDragDropEffects.None)
-				Control.RaiseAppointmentsDrop(CreateDragInfos(), new List<AppointmentDragInfo>(), e.Data);
+			if (args.Effect == PortableDragDropEffects.None)
+				return;
+			List<AppointmentDragInfo> primaryInfos = CreateDragInfos();
+			List<AppointmentDragInfo> additionalInfos = new List<AppointmentDragInfo>();
+			Control.RaiseAppointmentsDrop(primaryInfos, additionalInfos, e.Data);
+			foreach (Appointment edited in EditedAppointments)
+				if (!primaryInfos.Exists(i => i.EditedAppointment == edited) && !additionalInfos.Exists(i => i.EditedAppointment == edited))
+					AppointmentChangeHelper.CancelChange(edited);
+			if (AppointmentChangeHelper.GetEditedAppointments().Count == 0)
+				e.Effect = DragDropEffects.None;
 		}
 		public virtual bool OnDragEnterToExternalControl(SchedulerDragData dragData) {
 			return false;
