@@ -109,5 +109,20 @@ namespace Tests.PeldaTia {
 				Assert.Equal(appointment.Start, next.Interval.Start);
 			});
 		}
+			// The timeline lays its rows out itself: its buttons stand at the right edge of the resource's row.
+		[Fact]
+		public void TimelineShowsTheButtonsAtItsResourceRow() {
+			Host(storage => storage.Resources.Add(2, "Gauge 2"), (scheduler, appointment) => {
+				scheduler.ActiveViewType = SchedulerViewType.Timeline;
+				scheduler.Start = Day.AddDays(-20);
+				scheduler.RefreshLayout();
+				SchedulerViewInfoBase viewInfo = scheduler.TimelineView.ViewInfo;
+				NavigationButton next = Assert.Single(viewInfo.NavigationButtons);
+				Rectangle row = viewInfo.CellContainers.Single(c => Equals(c.Resource.Id, 1)).Bounds;
+				Assert.Equal(row.Right, next.Bounds.Right);
+				Assert.InRange(next.Bounds.Top, row.Top, row.Bottom - next.Bounds.Height);
+				Assert.Equal(appointment.Start, next.Interval.Start);
+			});
+		}
 	}
 }

@@ -407,10 +407,11 @@ namespace DevExpress.PeldaTia.Drawing {
 					foreach (MoreButton button in container.AllMoreButtons)
 						PaintMoreButton(cache, button);
 				}
+				// The buttons stand by their resources' containers, so they scroll with them.
+				if (Painter != null)
+					Painter.DrawNavigationButtons(cache, this, NavigationButtons, View.Control);
 			}
 			scrollManager?.EndResourceScroll();
-			if (Painter != null)
-				Painter.DrawNavigationButtons(cache, this, NavigationButtons, View.Control);
 		}
 		protected virtual void PaintTimeRuler(GraphicsCache cache) {
 		}

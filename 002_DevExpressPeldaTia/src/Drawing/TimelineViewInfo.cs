@@ -71,6 +71,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			View.LayoutContext.Clear();
 			View.LayoutContext.UpdateVisibleAppointmentsCache();
 			PreliminaryLayoutResult.AppointmentLayoutInfoCollections.AddRange(CreateAppointmentPreliminaryLayoutCalculator().CalculatePreliminaryLayout());
+			// The navigation buttons' data, whose intervals the final calculator has found once done.
+			CalcPreliminaryNavigationButtons(CancellationToken.Token);
 			CreateAppointmentFinalLayoutCalculator(MeasureCache).CalculateLayout();
 		}
 		/// <summary>Appointments as high as their content are laid in rows by the auto-height calculators, others in lines of one height.</summary>
@@ -172,7 +174,10 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (SelectionBar == null)
 				return;
 			UpdateSelectionBarSelection(View.Control.Selection);
-			selectionBarPainter.Draw(cache, SelectionBar, View.Control);
+			// The cell painter fills on below its last cell down to the clip, so the bar is clipped
+			// to its bounds (else its last cell's colour covers the rows under it).
+			using (new IntersectClipper(cache, SelectionBar.Bounds))
+				selectionBarPainter.Draw(cache, SelectionBar, View.Control);
 		}
 		/// <summary>Whether borders are worked out the skins' enhanced way; the view's painter says.</summary>
 		public bool EnhancedBorderCalculation { get { return Painter != null && Painter.EnhancedBorderCalculation; } }
