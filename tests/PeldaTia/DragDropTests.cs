@@ -30,7 +30,7 @@ namespace Tests.PeldaTia {
 			scheduler.RefreshLayout();
 			return scheduler.DayView.ViewInfo.CellContainers[0].AppointmentViewInfos.Single(a => a.Appointment == appointment).Bounds;
 		}
-		static SchedulerControl CreateScheduler(out Appointment appointment) {
+		internal static SchedulerControl CreateScheduler(out Appointment appointment) {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
 			appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(9), Day.AddHours(10), "Seal check");
 			storage.Appointments.Add(appointment);

@@ -26,13 +26,7 @@ namespace Tests.PeldaTia {
 			return scheduler.GetService<ISchedulerStateService>().IsInplaceEditorOpened;
 		}
 		static SchedulerControl CreateScheduler(out Appointment appointment) {
-			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
-			appointment = storage.CreateAppointment(AppointmentType.Normal, Day.AddHours(9), Day.AddHours(10), "Seal check");
-			storage.Appointments.Add(appointment);
-			SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day };
-			scheduler.DayView.TopRowTime = TimeSpan.FromHours(8);
-			scheduler.RefreshLayout();
-			return scheduler;
+			return DragDropTests.CreateScheduler(out appointment);
 		}
 		// A character typed on a selected cell of the day view opens a text box over the cell with
 		// it; Enter makes a new appointment of the cell's time with the text typed.
