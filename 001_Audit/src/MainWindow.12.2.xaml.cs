@@ -161,9 +161,9 @@ namespace Audit
             // active device of its type exists.
             if (_toggleVisibility)
             {
-                ezspeedSettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.TorqueSpeed && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
-                ezpressureSettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.Force && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
-                ezenergySettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.TorqueAngle && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
+                ezspeedSettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.EZSpeed && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
+                ezpressureSettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.EZPressure && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
+                ezenergySettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.EZEnergy && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
                 nextGenSettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.PulseMeterNG100 && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
                 ezpinchSettingsGrid.Visibility = mainViewModel.Connect.Devices.Any(d => d.Type == DeviceType.StrainGauge && d.IsActive) ? Visibility.Visible : Visibility.Collapsed;
             }
@@ -295,15 +295,15 @@ namespace Audit
                     // Moves this type's settings group to index 1 of mainSettingsGrid so the group
                     // for the newest device sits near the top. A Remove that finds nothing does
                     // not throw, so the catch only covers Insert errors.
-                    case DeviceType.TorqueAngle:
+                    case DeviceType.EZEnergy:
                         mainSettingsGrid.Children.Remove(ezenergySettingsGrid);
                         mainSettingsGrid.Children.Insert(1, ezenergySettingsGrid);
                         break;
-                    case DeviceType.TorqueSpeed:
+                    case DeviceType.EZSpeed:
                         mainSettingsGrid.Children.Remove(ezspeedSettingsGrid);
                         mainSettingsGrid.Children.Insert(1, ezspeedSettingsGrid);
                         break;
-                    case DeviceType.Force:
+                    case DeviceType.EZPressure:
                         mainSettingsGrid.Children.Remove(ezpressureSettingsGrid);
                         mainSettingsGrid.Children.Insert(1, ezpressureSettingsGrid);
                         break;
@@ -314,7 +314,7 @@ namespace Audit
                 Console.WriteLine(string.Format("Error Occurred - Couldn't bring {0}'s settings group to the top of the list.", device.Type.ToString()));
             }
             Console.WriteLine("configure device");
-            if (device.Type == DeviceType.TorqueSpeed)
+            if (device.Type == DeviceType.EZSpeed)
             {
                 // Speed limits go through ConvertandRoundTolerance before they are sent, while
                 // energy limits further down are sent as stored base values.
@@ -344,7 +344,7 @@ namespace Audit
                 mainViewModel.Connect.Select(device).SendAllSpeedSettings();
                 await Task.Delay(2000);
             }
-            else if (device.Type == DeviceType.TorqueAngle)
+            else if (device.Type == DeviceType.EZEnergy)
             {
                 mainViewModel.Connect.Select(device).SetUnitsOfMeasurement(App.SessionSettings.EnergyUnits);
                 mainViewModel.Connect.Select(device).SetUpperTolerance(App.SessionSettings.EzEnergyUtBase);
@@ -370,7 +370,7 @@ namespace Audit
                 mainViewModel.Connect.Select(device).SendAllEnergySettings();
                 await Task.Delay(2000);
             }
-            else if (device.Type == DeviceType.Force)
+            else if (device.Type == DeviceType.EZPressure)
             {
                 mainViewModel.Connect.Select(device).SetUnitsOfMeasurement(App.SessionSettings.PressureUnits);
                 mainViewModel.Connect.Select(device).SetMode(App.SessionSettings.EZPressureMode);
@@ -428,7 +428,7 @@ namespace Audit
             ToggleRecordState();
             // Download is offered only for a torque-angle or force device with an active session,
             // and only when LOLEditPlugin is licensed.
-            if (mainViewModel.Connect.Devices.Any(m => (m.Type == DeviceType.TorqueAngle || m.Type == DeviceType.Force) && m.SessionActive == true) && listLicTypes.Contains(AuditFeature.LOLEditPluginEnabled))
+            if (mainViewModel.Connect.Devices.Any(m => (m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZPressure) && m.SessionActive == true) && listLicTypes.Contains(AuditFeature.LOLEditPluginEnabled))
                 Application.Current.Dispatcher.Invoke(() => downloadDataButton.IsEnabled = true);
             else
                 Application.Current.Dispatcher.Invoke(() => downloadDataButton.IsEnabled = false);

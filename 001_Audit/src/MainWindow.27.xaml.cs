@@ -65,21 +65,21 @@ namespace Audit
                 App.SessionSettings.EzEnergyGtBase = newVal;
             }
 
-            // Only initialized pinch devices get the gap tolerance; devices of other types or
+            // Only initialized energy devices get the gap tolerance; devices of other types or
             // still initializing are skipped.
             foreach (var t in this.mainViewModel.Connect.Devices)
                 {
-                    if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.AuditPinch)
+                    if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.EZEnergy)
                     {
 
-                    // With gap mode disabled, pinch devices get a gap tolerance of 0 instead of
+                    // With gap mode disabled, energy devices get a gap tolerance of 0 instead of
                     // the stored base value.
                     if (!App.SessionSettings.EzEnergyGapModeDisabled)
                         this.mainViewModel.Connect.Select(t).SetGapTolerance(App.SessionSettings.EzEnergyGtBase);
                     else
                         this.mainViewModel.Connect.Select(t).SetGapTolerance(0);
                         // Each send is awaited with a 500 ms pause, so devices get the value one
-                        // at a time; three pinch devices keep the spinner going for about 1.5 s.
+                        // at a time; three energy devices keep the spinner going for about 1.5 s.
                         this.EnableSpinnyGif(true);
                         this.mainViewModel.Connect.Select(t).SendGapTolerance();
                         await Task.Delay(500);
@@ -134,7 +134,7 @@ namespace Audit
 
             foreach (var t in this.mainViewModel.Connect.Devices)
             {
-                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.AuditSpeed)
+                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.EZSpeed)
                 {
                     // The stored limit is converted and rounded per device before it is set, so
                     // each device can get a different number for the same setting.
@@ -199,7 +199,7 @@ namespace Audit
 
             foreach (var t in this.mainViewModel.Connect.Devices)
             {
-                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.AuditSpeed)
+                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.EZSpeed)
                 {
                     var temp = ConvertandRoundTolerance(t, App.SessionSettings.ActualEzSpeedUpperWarning);
                     this.mainViewModel.Connect.Select(t).SetUpperWarning(temp);
@@ -260,7 +260,7 @@ namespace Audit
 
             foreach (var t in this.mainViewModel.Connect.Devices)
             {
-                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.AuditSpeed)
+                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.EZSpeed)
                 {
                     var temp = ConvertandRoundTolerance(t, App.SessionSettings.ActualEzSpeedLowerWarning);
                     this.mainViewModel.Connect.Select(t).SetLowerWarning(temp);
@@ -289,7 +289,7 @@ namespace Audit
 
                 foreach (EZSimpleDevice dev in this.mainViewModel.Connect.Devices)
                 {
-                    if (dev.Status == InitializationStatus.Initialized && dev.Type == DeviceType.AuditSpeed)
+                    if (dev.Status == InitializationStatus.Initialized && dev.Type == DeviceType.EZSpeed)
                     {
                         this.mainViewModel.Connect.Select(dev).SetGapTolerance(0);
                         this.mainViewModel.Connect.Select(dev).SendGapTolerance();
@@ -304,7 +304,7 @@ namespace Audit
             {
                 foreach (EZSimpleDevice dev in this.mainViewModel.Connect.Devices)
                 {
-                    if (dev.Status == InitializationStatus.Initialized && dev.Type == DeviceType.AuditSpeed)
+                    if (dev.Status == InitializationStatus.Initialized && dev.Type == DeviceType.EZSpeed)
                     {
                         // Re-enabling sends the stored gap tolerance, converted and rounded for
                         // each device.
@@ -371,7 +371,7 @@ namespace Audit
 
             foreach (var t in this.mainViewModel.Connect.Devices)
             {
-                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.AuditSpeed)
+                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.EZSpeed)
                 {
                     var temp = ConvertandRoundTolerance(t, App.SessionSettings.ActualEzSpeedLowerTolerance);
 
@@ -422,7 +422,7 @@ namespace Audit
             // Only initialized speed devices get the gap tolerance; others are left as they are.
             foreach (var t in this.mainViewModel.Connect.Devices)
             {
-                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.AuditSpeed)
+                if (t.Status == InitializationStatus.Initialized && t.Type == DeviceType.EZSpeed)
                 {
                     var temp = ConvertandRoundTolerance(t, App.SessionSettings.ActualEzSpeedGapTolerance);
 

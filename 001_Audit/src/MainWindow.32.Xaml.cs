@@ -112,7 +112,7 @@ namespace Audit
         private Random _rng = new Random();
 
         /// <summary> Represents the manager of connected devices. </summary>
-        private DeviceConnectionManager? DeviceManager;
+        private DeviceConnectionManager? DeviceManager = new DeviceConnectionManager();
 
         /// <summary> Timer for the application. </summary>
         /// <value> The timer. </value>
@@ -198,15 +198,14 @@ namespace Audit
         IInputElement Temp;
 
         /// <summary>
-        /// These collections are declared but not created here, so they are null until assigned.
-        /// Once bound to WPF views, they may only be changed on the UI thread unless collection
-        /// synchronization is enabled.
+        /// Once bound to WPF views, these collections may only be changed on the UI thread unless
+        /// collection synchronization is enabled.
         /// </summary>
-        public ObservableCollection<EZSimpleDevice> SpeedList;
-        public ObservableCollection<EZSimpleDevice> EnergyList;
-        public ObservableCollection<EZSimpleDevice> PressureList;
-        public ObservableCollection<EZSimpleDevice> NextGenList;
-        public ObservableCollection<EZSimpleDevice> PinchList;
+        public ObservableCollection<EZSimpleDevice> SpeedList = new ObservableCollection<EZSimpleDevice>();
+        public ObservableCollection<EZSimpleDevice> EnergyList = new ObservableCollection<EZSimpleDevice>();
+        public ObservableCollection<EZSimpleDevice> PressureList = new ObservableCollection<EZSimpleDevice>();
+        public ObservableCollection<EZSimpleDevice> NextGenList = new ObservableCollection<EZSimpleDevice>();
+        public ObservableCollection<EZSimpleDevice> PinchList = new ObservableCollection<EZSimpleDevice>();
 
         /// <summary>
         /// This starts as true, meaning no devices. It has to be cleared when a device appears and

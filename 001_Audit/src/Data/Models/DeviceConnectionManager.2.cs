@@ -37,12 +37,12 @@ namespace Audit.Data.Models
                     SpeedList.Add(d);
                     continue;
                 }
-                if (d.Type == DeviceType.Pressure)
+                if (d.Type == DeviceType.EZEnergy)
                 {
                     EnergyList.Add(d);
                     continue;
                 }
-                if (d.Type == DeviceType.Load)
+                if (d.Type == DeviceType.EZPressure)
                 {
                     PressureList.Add(d);
                     continue;
