@@ -10,6 +10,7 @@ using System.Linq;
 using DevExpress.Data.Entity;
 using DevExpress.DataAccess.ConnectionParameters;
 using DevExpress.DataAccess.Native.Sql;
+using DevExpress.DataAccess.Native.Sql.ConnectionProviders;
 using DevExpress.Xpo.DB;
 
 namespace DevExpress.DataAccess {
@@ -157,6 +158,11 @@ namespace DevExpress.DataAccess.Native {
 namespace DevExpress.DataAccess.Native.Sql {
     public static class DataConnectionHelper {
         public static readonly HashSet<string> KeysToObscure = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "password", "pwd", "user id", "uid", "userid" };
+
+        /// <summary>DataAccess serves the MySql key with its own providers in place of Xpo's plain ones.</summary>
+        static DataConnectionHelper() {
+            DataStoreBase.Factories[DataStoreBase.Factories.FindIndex(f => f is MySqlProviderFactory)] = new DataAccessMySqlProviderFactory();
+        }
 
         public static ProviderFactory GetProviderFactory(string providerKey) {
             return DataStoreBase.GetFactory(providerKey) ?? throw new NotSupportedException("Unknown provider key '" + providerKey + "'.");

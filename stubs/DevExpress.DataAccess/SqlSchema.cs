@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using DevExpress.Data.Filtering;
 using DevExpress.DataAccess.ConnectionParameters;
+using DevExpress.DataAccess.Native.Sql.ConnectionProviders;
 using DevExpress.DataAccess.Sql;
 using DevExpress.Xpo.DB;
 using DevExpress.Xpo.DB.Helpers;
@@ -36,10 +37,15 @@ namespace DevExpress.DataAccess.Native.Sql {
             if(connection.ConnectionOptions.CloseConnection)
                 dbConnection.Close();
         }
+        /// <summary>A schema collection's rows; MySql's span the whole server, so only its connection's database (the schema column) is kept.</summary>
+        static IEnumerable<DataRow> Rows(SqlDataConnection connection, DbConnection dbConnection, string collection, string schemaColumn, string[] restrictions = null) {
+            var rows = (restrictions == null ? dbConnection.GetSchema(collection) : dbConnection.GetSchema(collection, restrictions)).Rows.Cast<DataRow>();
+            return connection.DataStore is DataAccessMySqlConnectionProvider ? rows.Where(r => Equals(r[schemaColumn], dbConnection.Database)) : rows;
+        }
         DBTable[] GetTablesOfType(SqlDataConnection connection, string[] names, bool views) {
             var dbConnection = Open(connection);
             try {
-                var rows = dbConnection.GetSchema(views ? "Views" : "Tables").Rows.Cast<DataRow>();
+                var rows = Rows(connection, dbConnection, views ? "Views" : "Tables", "TABLE_SCHEMA");
                 var tables = rows.Select(r => new DBTable(Convert.ToString(r["TABLE_NAME"])) { IsView = views })
                     .Where(t => names == null || names.Length == 0 || names.Contains(t.Name));
                 return tables.ToArray();
@@ -52,7 +58,7 @@ namespace DevExpress.DataAccess.Native.Sql {
         public DBStoredProcedure[] GetProcedures(SqlDataConnection connection, params string[] procedureList) {
             var dbConnection = Open(connection);
             try {
-                return dbConnection.GetSchema("Procedures").Rows.Cast<DataRow>()
+                return Rows(connection, dbConnection, "Procedures", "ROUTINE_SCHEMA")
                     .Select(r => new DBStoredProcedure { Name = Convert.ToString(r["ROUTINE_NAME"]) })
                     .Where(p => procedureList == null || procedureList.Length == 0 || procedureList.Contains(p.Name)).ToArray();
             } finally {
@@ -63,7 +69,7 @@ namespace DevExpress.DataAccess.Native.Sql {
             var dbConnection = Open(connection);
             try {
                 foreach(var table in tables) {
-                    table.Columns = dbConnection.GetSchema("Columns", new[] { null, null, table.Name }).Rows.Cast<DataRow>()
+                    table.Columns = Rows(connection, dbConnection, "Columns", "TABLE_SCHEMA", new[] { null, null, table.Name })
                         .Select(r => new DBColumn { Name = Convert.ToString(r["COLUMN_NAME"]), ColumnType = Convert.ToString(r["DATA_TYPE"]) }).ToList();
                 }
             } finally {
@@ -158,6 +164,11 @@ namespace DevExpress.DataAccess.Native.Sql {
 }
 
 namespace DevExpress.DataAccess.Native.Sql.ConnectionProviders {
+    /// <summary>Xpo's MySql factory, making DataAccess' providers.</summary>
+    public class DataAccessMySqlProviderFactory : MySqlProviderFactory {
+        protected override IDataStore CreateProvider(IDbConnection connection, AutoCreateOption autoCreateOption) => new DataAccessMySqlConnectionProvider(connection, autoCreateOption);
+    }
+
     public class DataAccessMySqlConnectionProvider : ConnectionProviderSql {
         public DataAccessMySqlConnectionProvider(IDbConnection connection, AutoCreateOption autoCreateOption) : base(connection, autoCreateOption) { }
         /// <summary>Asks the server whether table names are case sensitive.</summary>
@@ -195,15 +206,18 @@ namespace DevExpress.DataAccess.Native.Sql.ConnectionStrategies {
     public static class ProviderLookupItemHelper {
         /// <summary>One item for each provider factory this process knows.</summary>
         public static IEnumerable<ProviderLookupItem> GetPredefinedItems(object filter) =>
-            DataStoreBase.Factories.Select(f => new ProviderLookupItem { ProviderKey = f.ProviderKey, Strategy = new ServerStrategy(f) }).ToList();
+            DataStoreBase.Factories.Select(f => new ProviderLookupItem { ProviderKey = f.ProviderKey, Strategy = f is MySqlProviderFactory ? new MySqlServerStrategy(f) : new ServerStrategy(f) }).ToList();
     }
 
     /// <summary>Lists the databases of a server through the provider's own schema collection.</summary>
     class ServerStrategy : IConnectionParametersStrategy {
         readonly ProviderFactory factory;
         public ServerStrategy(ProviderFactory factory) { this.factory = factory; }
+        protected virtual Dictionary<string, string> GetParameters(DevExpress.DataAccess.UI.Wizard.IConnectionParametersControl control) =>
+            new Dictionary<string, string> { { "Data Source", string.IsNullOrEmpty(control.Port) || control.Port == "0" ? control.ServerName : control.ServerName + "," + control.Port } };
+        protected virtual string GetDatabaseName(DataRow row) => Convert.ToString(row[0]);
         public IEnumerable<string> GetDatabases(DevExpress.DataAccess.UI.Wizard.IConnectionParametersControl control) {
-            var parameters = new Dictionary<string, string> { { "Data Source", string.IsNullOrEmpty(control.Port) || control.Port == "0" ? control.ServerName : control.ServerName + "," + control.Port } };
+            var parameters = GetParameters(control);
             if(!string.IsNullOrEmpty(control.UserName)) {
                 parameters["User ID"] = control.UserName;
                 parameters["Password"] = control.Password;
@@ -211,8 +225,20 @@ namespace DevExpress.DataAccess.Native.Sql.ConnectionStrategies {
             var provider = (ConnectionProviderSql)factory.CreateProvider(parameters, AutoCreateOption.SchemaAlreadyExists, out var disposables);
             using(var connection = (DbConnection)provider.Connection) {
                 connection.Open();
-                return connection.GetSchema("Databases").Rows.Cast<DataRow>().Select(r => Convert.ToString(r[0])).ToList();
+                return connection.GetSchema("Databases").Rows.Cast<DataRow>().Select(GetDatabaseName).ToList();
             }
         }
+    }
+
+    /// <summary>MySql takes its port and SSL mode apart from the server; its databases are the schema names.</summary>
+    class MySqlServerStrategy : ServerStrategy {
+        public MySqlServerStrategy(ProviderFactory factory) : base(factory) { }
+        protected override Dictionary<string, string> GetParameters(DevExpress.DataAccess.UI.Wizard.IConnectionParametersControl control) {
+            var parameters = new Dictionary<string, string> { { "Server", control.ServerName }, { "SslMode", control.MySqlSslMode.ToString() } };
+            if(!string.IsNullOrEmpty(control.Port) && control.Port != "0")
+                parameters["Port"] = control.Port;
+            return parameters;
+        }
+        protected override string GetDatabaseName(DataRow row) => Convert.ToString(row["SCHEMA_NAME"]);
     }
 }

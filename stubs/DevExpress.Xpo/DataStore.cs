@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Xpo's data-store layer (outside code, not served): providers that wrap an
-// ADO.NET connection, created by key through a provider factory, and the schema types part 008 uses.
+// ADO.NET connection, created by key through a provider factory (MSSqlServer; MySql through the
+// MySqlConnector package), and the schema types part 008 uses.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -55,9 +56,15 @@ namespace DevExpress.Xpo.DB {
         protected override IDbConnection CreateConnection(string connectionString) => new SqlConnection(connectionString);
     }
 
+    /// <summary>MySQL and MariaDB servers, through MySqlConnector.</summary>
+    public class MySqlProviderFactory : ProviderFactory {
+        public override string ProviderKey => "MySql";
+        protected override IDbConnection CreateConnection(string connectionString) => new MySqlConnector.MySqlConnection(connectionString);
+    }
+
     /// <summary>The provider factories known to this process, by key.</summary>
     public static class DataStoreBase {
-        public static readonly List<ProviderFactory> Factories = new List<ProviderFactory> { new MSSqlProviderFactory() };
+        public static readonly List<ProviderFactory> Factories = new List<ProviderFactory> { new MSSqlProviderFactory(), new MySqlProviderFactory() };
         public static ProviderFactory GetFactory(string providerKey) => Factories.FirstOrDefault(f => f.ProviderKey == providerKey);
     }
 

@@ -6,6 +6,8 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using DevExpress.DalratraReports.Design.VSCore;
@@ -13,8 +15,10 @@ using DevExpress.DalratraReports.Design.VSCore.Communication;
 using DevExpress.DalratraReports.Design.VSCore.DataContracts;
 using DevExpress.DalratraReports.Design.VSCore.TypeInfoDiscovery;
 using DevExpress.DalratraReports.Design.VSCore.WizardServices;
+using DevExpress.DataAccess.Sql;
 using DevExpress.DocumentServices.ServiceModel.DataContracts;
 using DevExpress.Xpo.DB;
+using DevExpress.Xpo.DB.Helpers;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -145,6 +149,79 @@ namespace DemoProject {
             }
             Assert.Contains("Terminate!", File.ReadAllText(log));
             Directory.Delete(work, true);
+        }
+
+        /// <summary>A MariaDB server of the test's own: a temporary data folder, a free loopback port, and a socket for the root user's setup; killed on Dispose.</summary>
+        sealed class MariaDb : IDisposable {
+            public readonly string Folder = NewFolder();
+            public readonly int Port;
+            readonly Process server;
+            string Socket => Path.Combine(Folder, "mariadb.sock");
+
+            public MariaDb() {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                var data = "--no-defaults --user=root --datadir=\"" + Path.Combine(Folder, "data") + "\"";
+                Run("mariadb-install-db", data + " --auth-root-authentication-method=normal --skip-test-db", null);
+                server = Process.Start(new ProcessStartInfo("mariadbd", data + " --socket=\"" + Socket + "\" --port=" + Port
+                    + " --bind-address=127.0.0.1 --log-error=\"" + Path.Combine(Folder, "server.log") + "\"") { UseShellExecute = false });
+                var watch = Stopwatch.StartNew();
+                while(!File.Exists(Socket) && !server.HasExited && watch.Elapsed.TotalSeconds < 60)
+                    System.Threading.Thread.Sleep(100);
+                if(!File.Exists(Socket)) {
+                    Dispose();
+                    throw new TimeoutException("MariaDB did not start");
+                }
+            }
+            public void Sql(string sql) => Run("mariadb", "--no-defaults -u root --socket=\"" + Socket + "\"", sql);
+            static void Run(string program, string args, string input) {
+                using(var process = Process.Start(new ProcessStartInfo(program, args) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true })) {
+                    process.StandardInput.Write(input);
+                    process.StandardInput.Close();
+                    var output = process.StandardOutput.ReadToEndAsync();
+                    var errors = process.StandardError.ReadToEndAsync();
+                    Assert.True(process.WaitForExit(60000), program + " timed out");
+                    Assert.True(process.ExitCode == 0, program + ": " + errors.Result + output.Result);
+                }
+            }
+            public void Dispose() {
+                if(!server.HasExited) {
+                    server.Kill();
+                    server.WaitForExit(30000);
+                }
+                Directory.Delete(Folder, true);
+            }
+        }
+
+        [Fact]
+        public void ToolReadsAMySqlDatabaseForTheWizard() {
+            using(var db = new MariaDb()) {
+                db.Sql("CREATE DATABASE Shop; CREATE TABLE Shop.Customers (Id INT PRIMARY KEY, Name VARCHAR(40)); INSERT INTO Shop.Customers VALUES (1, 'Ada'), (2, 'Bo');"
+                    + " CREATE USER designer@'%' IDENTIFIED BY 'Pw-22'; GRANT ALL ON Shop.* TO designer@'%';");
+                var pipeName = "rdt-" + Guid.NewGuid().ToString("N");
+                using(var pipe = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
+                using(var tool = StartTool(db.Folder, "-p " + pipeName + " -l \"" + Path.Combine(db.Folder, "tool.log") + "\"")) {
+                    Assert.True(pipe.WaitForConnectionAsync().Wait(30000), "the tool did not connect");
+                    using(var channel = new PipeChannel(pipe, new Host(), typeof(IDesignerClient))) {
+                        var connection = "Server=127.0.0.1;Port=" + db.Port + ";Database=Shop;User ID=designer;Password=";
+                        int id = Call<int>(channel, "CreateConnection", "MySql", connection + "Pw-22", AutoCreateOption.SchemaAlreadyExists);
+                        Assert.Contains("Shop", Call<string[]>(channel, "GetDatabases", "MySql", "127.0.0.1", db.Port, "designer", "Pw-22", new[] { "None" }));
+                        var tables = Call<DBTable[]>(channel, "GetTables", id, new string[0]);
+                        Assert.Equal(new[] { "Customers" }, tables.Select(t => t.Name));
+                        Assert.Equal(new[] { "Id", "Name" }, Call<DBTable[]>(channel, "LoadColumns", id, tables).Single().Columns.Select(c => c.Name));
+                        var query = new Query("SELECT Name FROM Customers WHERE Id > @id") { ParametersNames = { "@id" }, Parameters = { 1 } };
+                        Assert.Equal("Bo", Call<ColumnarData>(channel, "SelectData", id, query, null, null).Values.Single().Single());
+                        Assert.True(Call<bool>(channel, "MySqlConnectionIsCaseSensitive", id, new ConnectionOptions()));
+
+                        int wrong = Call<int>(channel, "CreateConnection", "MySql", connection + "wrong", AutoCreateOption.SchemaAlreadyExists);
+                        var failure = Assert.Throws<AggregateException>(() => Call<object>(channel, "OpenConnection", wrong)).InnerException;
+                        Assert.Contains("Access denied for user 'designer'", JsonConvert.DeserializeObject<ExceptionData>(failure.Message).Message);
+                    }
+                    Assert.True(tool.WaitForExit(30000), "the tool did not end");
+                }
+            }
         }
 
         [Fact]
