@@ -135,6 +135,8 @@ namespace DevExpress.PeldaTia {
 		]
 		public override SchedulerMenuItemId MenuItemId { get { return SchedulerMenuItemId.ViewYear; } }
 		internal override bool IsSupportInplaceEditor { get { return false; } }
+		// The year is laid out ungrouped (YearViewFactoryHelper), so appointments are not filed under resources either.
+		protected internal override SchedulerGroupType ActualGroupType { get { return SchedulerGroupType.None; } }
 		protected internal override bool CanUseResourceColorForHighlightTodayDate { get { return false; } }
 		/// <summary>
 		/// Only True keeps the whole visible span, including days of adjacent months. Default and

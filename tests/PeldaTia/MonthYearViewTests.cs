@@ -263,5 +263,32 @@ namespace Tests.PeldaTia {
 				Assert.Equal(new[] { 0, 1, 0 }, months.Select(m => m.AppointmentViewInfos.Count));
 			});
 		}
+		// Grouped by resource, the year view is laid out ungrouped and shows a resource's
+		// appointment in its month, with no more button where nothing is hidden; its picture shows
+		// the month's name beside its row, the day-of-week letters over the columns and each day's
+		// number in its cell.
+		[Fact]
+		public void YearViewGroupedByResourceShowsItsAppointmentsMonthNamesAndDayNumbers() {
+			Host(SchedulerViewType.Year, scheduler => {
+				scheduler.DataStorage.Resources.Add(1, "Gauge bench");
+				scheduler.DataStorage.Resources.Add(2, "Seal line");
+				Appointment appointment = scheduler.DataStorage.CreateAppointment(AppointmentType.Normal, new DateTime(2026, 4, 16, 9, 0, 0), new DateTime(2026, 4, 16, 10, 0, 0), "Audit");
+				appointment.ResourceId = 2;
+				scheduler.DataStorage.Appointments.Add(appointment);
+				scheduler.YearView.MonthCount = 3;
+				scheduler.GroupType = SchedulerGroupType.Resource;
+				scheduler.RefreshLayout();
+				YearViewInfo viewInfo = (YearViewInfo)scheduler.YearView.ViewInfo;
+				Assert.Equal(new[] { 0, 1, 0 }, viewInfo.CellContainers.Select(m => m.AppointmentViewInfos.Count));
+				Assert.Empty(viewInfo.MoreButtons);
+				YearSingleMonthCell firstOfApril = viewInfo.CellContainers[1].Cells.OfType<YearSingleMonthCell>().Single(c => c.Date == new DateTime(2026, 4, 1));
+				Assert.Equal(new[] { "Apr", "1" }, new[] { viewInfo.MonthHeaders[1].Caption, firstOfApril.Header.Caption });
+				using (Bitmap bitmap = new Bitmap(scheduler.Width, scheduler.Height)) {
+					scheduler.DrawToBitmap(bitmap, new Rectangle(Point.Empty, scheduler.Size));
+					foreach (Rectangle r in new[] { viewInfo.MonthHeaders[1].Bounds, viewInfo.WeekDaysHeaders[0].Bounds, firstOfApril.HeaderBounds })
+						Assert.Contains(Enumerable.Range(r.Left, r.Width), x => Enumerable.Range(r.Top, r.Height).Any(y => bitmap.GetPixel(x, y).GetBrightness() < 0.3f));
+				}
+			});
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using DevExpress.Utils.Drawing;
 using DevExpress.PeldaTia.Internal;
@@ -83,11 +84,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		public int MaxLastVisibleIndex { get; set; } = -1;
 		double[] maxAppointmentPositionByCells;
 		int[] invisibleAppointmentCountByCells;
-		/// <summary>For each cell, the lowest line an appointment over it was laid out in.</summary>
+		/// <summary>For each cell, the lowest line an appointment over it was laid out in; -1 where none is hidden.</summary>
 		public double[] MaxAppointmentPositionByCells {
 			get {
 				if (maxAppointmentPositionByCells == null || maxAppointmentPositionByCells.Length != Cells.Count)
-					maxAppointmentPositionByCells = new double[Cells.Count];
+					maxAppointmentPositionByCells = Enumerable.Repeat(-1d, Cells.Count).ToArray();
 				return maxAppointmentPositionByCells;
 			}
 			set { maxAppointmentPositionByCells = value; }

@@ -199,6 +199,15 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new YearViewAppointmentFinalLayoutCalculator(this, cache);
 		}
 
+		/// <summary>Paints the month and day-of-week headers and the corners, and each day's number in its cell's header, as the month view paints its own.</summary>
+		public override void Paint(GraphicsCache cache) {
+			base.Paint(cache);
+			foreach (SchedulerHeader header in MonthHeaders.Concat(WeekDaysHeaders).Concat(Corners))
+				PaintHeader(cache, header, header.CaptionAppearance);
+			foreach (SchedulerViewCellContainer month in CellContainers)
+				foreach (YearSingleMonthCell cell in month.Cells.OfType<YearSingleMonthCell>())
+					DrawText(cache, cell.Header.Caption, PaintAppearance.HeaderCaption, cell.HeaderBounds, StringAlignment.Far);
+		}
 		protected internal override void DisposeWeekDaysHeaders() {
 			//No Implementation for Year View
 		}
