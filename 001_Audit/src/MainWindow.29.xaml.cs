@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -362,8 +363,16 @@ namespace Audit
         private void InitializeComponent()
         {
             InitializeLayout();
+            // Each element is named after its field, as x:Name does: tabs, grid columns and dock
+            // panels are found and saved by their names.
+            foreach (FieldInfo field in typeof(MainWindow).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                if (!field.IsAssembly) continue;
+                if (field.GetValue(this) is FrameworkElement element) element.Name = field.Name;
+                else if (field.GetValue(this) is FrameworkContentElement contentElement) contentElement.Name = field.Name;
+            }
             // The parts are put together as the XAML would: the ribbon above the dock layout and
-            // the status bar below, with the loading overlay over all of them.
+            // the status bars below, with the loading overlay over all of them.
             foreach (RibbonPage page in new[] { pgDevices, deviceRibbonPage, pgReporting, pgDatabase, pgView, pgSettings })
                 mainRibbonControl.Pages.Add(page);
             foreach (Docking.BaseLayoutItem panel in new Docking.BaseLayoutItem[] { ezDevicesDock, graphDock, ActiveVehicleDock, measurementsDock, vehiclesDock })
@@ -371,8 +380,10 @@ namespace Audit
             DockPanel layout = new DockPanel();
             DockPanel.SetDock(mainRibbonControl, Dock.Top);
             DockPanel.SetDock(StatusBarControl, Dock.Bottom);
+            DockPanel.SetDock(RibbonControl, Dock.Bottom);
             layout.Children.Add(mainRibbonControl);
             layout.Children.Add(StatusBarControl);
+            layout.Children.Add(RibbonControl);
             layout.Children.Add(dockManager);
             RealAuditGrid.Children.Add(layout);
             Grid root = new Grid();
@@ -435,9 +446,24 @@ namespace Audit
                 doorLocationMenu.Items.Add(doorButton);
                 doorButton.ItemClick += doorButton_ItemClick;
             }
+            // doorButton_ItemClick takes the location's name from the clicked button's content.
+            leftFrontButton.Content = "Left Front Door";
+            leftRearButton.Content = "Left Rear Door";
+            rightFrontButton.Content = "Right Front Door";
+            rightRearButton.Content = "Right Rear Door";
+            hoodButton.Content = "Hood";
+            trunkButton.Content = "Trunk";
+            leftFrontWindowButton.Content = "Left Front Window";
+            leftRearWindowButton.Content = "Left Rear Window";
+            rightFrontWindowButton.Content = "Right Front Window";
+            rightRearButtonWindow.Content = "Right Rear Window";
+            // toggleSessionButton_ItemClick tells a start from an end by the button's content.
+            toggleSessionButton.Content = "Start Session";
             toggleSessionButton.ItemClick += toggleSessionButton_ItemClick;
             downloadDataButton.ItemClick += downloadDataButton_ItemClick;
             recordDataButton.ItemClick += recordDataButton_ItemClick;
+            AddGroup(deviceRibbonPage, createVehicleButton, doorLocationMenu);
+            AddGroup(deviceRibbonPage, toggleSessionButton, downloadDataButton, recordDataButton);
 
             exportVehiclesButton.Items.Add(exportVehiclesCsvButton);
             exportVehiclesButton.Items.Add(exportVehiclesExcelButton);
@@ -457,6 +483,7 @@ namespace Audit
             exportCurrnetGraphCopyButton.ItemClick += exportCurrentGraphCopyButton_ItemClick;
             exportCurrnetGraphCsvButton.ItemClick += exportCurrentGraphCsvButton_ItemClick;
             exportCurrnetGraphExcelButton.ItemClick += exportCurrentGraphExcelButton_ItemClick;
+            AddGroup(pgReporting, exportVehiclesButton, exportMeasurementsButton, exportCurrentGraphButton);
 
             VehicleSelection.Items.Add(selectAllVehiclesButton);
             VehicleSelection.Items.Add(deselectAllVehiclesButton);
@@ -483,6 +510,8 @@ namespace Audit
             btnInvertSelected.ItemClick += invertSelectedMeasurements_Click;
             BtnEditSelectedMeasurements.ItemClick += editSelectedMeasurements_Click;
             BtnDeleteSelectedMeasurements.ItemClick += deleteSelectedMeasurements_Click;
+            AddGroup(pgDatabase, VehicleSelection, ManageVehicles);
+            AddGroup(pgDatabase, MeasurementSelection, managemeasurmentsbtn);
 
             ToggleDevicesViewButton.ItemClick += ToggleDevicesButton_ButtonClick;
             ToggleVehiclesViewButton.ItemClick += ToggleVehiclesButton_ButtonClick;
@@ -494,9 +523,12 @@ namespace Audit
             viewNoneButton.ItemClick += viewNoneButton_Click;
             viewAllButton.ItemClick += viewAllButton_Click;
             ToggleAutoUpdateMeasurementsButton.ItemClick += autoUpdateButton_Click;
+            AddGroup(pgView, ToggleDevicesViewButton, ToggleVehiclesViewButton, ToggleMeasurementsViewButton, ToggleGraphsViewButton, ToggleActiveVehicleViewButton, setDefaultLayoutButton);
+            AddGroup(pgView, ToggleshowActiveOnlyButton, viewNoneButton, viewAllButton, ToggleAutoUpdateMeasurementsButton);
 
             softwareButton.ItemClick += softwareButton_ItemClick;
             HelpButton.ItemClick += LaunchManual_Click;
+            AddGroup(pgSettings, softwareButton, HelpButton);
 
             // Docking
             dockManager.LayoutRoot = DockLayout;
@@ -505,10 +537,25 @@ namespace Audit
             // buttons have to handle both a hidden panel and a closed one.
             dockManager.DockItemHidden += Trythishandler;
             dockManager.DockItemClosed += dockManager_DockItemClosed;
+            // Trythishandler knows the devices panel by its caption.
+            ezDevicesDock.Caption = "Devices";
+            ezDevicesDock.Content = devicesTabControl;
+            graphDock.Content = graphTabControl;
+            ActiveVehicleDock.Content = new StackPanel { Children = { ActiveDoorImage, ActiveDoorVehicle, ActiveDoorLocation, lblUserMessage } };
+            measurementsDock.Content = measurementGrid;
+            vehiclesDock.Content = locationsGrid;
 
             // Device settings
             devicesTabControl.Items.Add(devicesOverviewTab);
             devicesTabControl.Items.Add(devicesSettingsTab);
+            Grid overviewGrid = new Grid();
+            AddRows(overviewGrid, connectionProgressBar, connectionMessageTextBlock);
+            devicesOverviewTab.Content = AddRow(overviewGrid, new GridLength(1, GridUnitType.Star), ezDevicesListView);
+            devicesSettingsTab.Content = mainSettingsGrid;
+            // The general settings come first: InitializeConnectedDevice moves the settings of the
+            // device that is set up to index 1, right below them.
+            foreach (Grid settingsGrid in new[] { generalGrid, ezspeedSettingsGrid, ezpressureSettingsGrid, nextGenSettingsGrid, ezpinchSettingsGrid, ezenergySettingsGrid })
+                mainSettingsGrid.Children.Add(settingsGrid);
 
             // Each settings grid gets its own header TextBlock, and every header shares
             // RowDefinition_MouseUp. A new device settings grid needs the same call to get a
@@ -519,6 +566,15 @@ namespace Audit
             AddSettingsHeader(nextGenSettingsGrid);
             AddSettingsHeader(ezpinchSettingsGrid);
             AddSettingsHeader(ezenergySettingsGrid);
+            AddRows(generalGrid, connectionTypeComboBox, hideSettingsCheckbox);
+            AddRows(ezspeedSettingsGrid, ezspeedUpperToleranceEditor, ezspeedUpperWarningToleranceEditor, ezspeedLowerWarningToleranceEditor,
+                ezspeedLowerToleranceEditor, speedGapModeDisabledCheckbox, ezspeedGapToleranceEditor, ezspeedUnitsCombobox);
+            AddRows(ezpressureSettingsGrid, ezpressureUnitsCombobox);
+            AddRows(nextGenSettingsGrid, nextGenGyroUnitsCombobox, nextGenAccelUnitsCombobox);
+            AddRows(ezpinchSettingsGrid, ezPinchUnitsCombobox);
+            AddRows(ezenergySettingsGrid, ezenergyUpperToleranceEditor, ezenergyUpperWarningToleranceEditor, ezenergyLowerWarningToleranceEditor,
+                ezenergyLowerToleranceEditor, ezenergyMaxAngleEditor, energyGapModeDisabledCheckbox, ezenergyGapToleranceEditor, ezenergyRadiusEditor,
+                ezEnergyMultimodeEditor, ezenergyModeCombobox, ezenergyForceUnitsCombobox, ezenergySpeedUnitsCombobox);
 
             connectionTypeComboBox.GotFocus += DeviceSettingsItems_GotFocus;
             connectionTypeComboBox.PopupClosed += ComboBoxEdit_PopupClosed;
@@ -579,6 +635,18 @@ namespace Audit
             graphTabControl.Items.Add(ezPinchPointsGraph);
             graphTabControl.Items.Add(pinchgraphtab);
             graphTabControl.SelectionChanged += GraphTabControl_SelectionChanged;
+            // HideorShowGraphFromMeasurements turns to the tab of the last measurement's kind
+            // unless the selected tab's Tag already names that kind.
+            speedPointsGraphTab.Tag = "Speed";
+            pressureCurveGraphTab.Tag = "Pressure";
+            energyPointsGraphTab.Tag = "Energy";
+            energyCurveGraphTab.Tag = "Energy";
+            energyspeedgraphtab.Tag = "Energy";
+            energyforcegraphtab.Tag = "Energy";
+            nextGenGraphTab.Tag = "NextGen";
+            pinchgraphtab.Tag = "Pinch";
+            defaulttab.Content = defaulttabgrid;
+            pressureCurveGraphTab.Content = ezPressureChart;
 
             ezSpeedAxisOptionComboBox.SelectedIndexChanged += ezSpeedAxisOptionComboBox_SelectedIndexChanged;
             showToleranceLinesCheckbox.Checked += showToleranceLinesCheckbox_Checked;
@@ -593,6 +661,12 @@ namespace Audit
             // titles on each layout pass.
             ezSpeedChart.Diagram = new Charts.XYDiagram2D { AxisY = ezSpeedChartAxisY2D };
             ezSpeedChartAxisY2D.LayoutUpdated += ezSpeedChartAxisY2D_FormatGapTitles;
+            ezSpeedChartAxisY2D.Title = speedTitle;
+            ezSpeedChartAxisY2D.Strips.Add(SpeedGapToleranceStrip);
+            AddLines(ezSpeedChartAxisY2D, upperToleranceSpeedLine, upperWarningSpeedLine, lowerWarningSpeedLine, lowerToleranceSpeedLine,
+                SpeedCurrentGapLine, SpeedHighestNotClosedLine, SpeedLowestClosedLine);
+            AddPointSeries(ezSpeedChart.Diagram, assumedclosedpointseries, closepointseries, lowestclosedpointseries, unclosedpointseries);
+            speedPointsGraphTab.Content = LayOutGraph(speedPointsGraphGrid, new UIElement[] { ezSpeedAxisOptionComboBox, showToleranceLinesCheckbox, showActiveMeasurementsCheckbox }, ezSpeedChart);
 
             ezPressureChart.CustomDrawSeries += ezPressureChart_CustomDrawSeries;
             AttachLegend(ezPressureChart);
@@ -603,6 +677,10 @@ namespace Audit
             Charts.AxisY2D pressureAxisY = new Charts.AxisY2D();
             pressureAxisY.LayoutUpdated += ezPressureChartAxisY2D_FormatPeakVacuumTitles;
             pressureDiagram.AxisY = pressureAxisY;
+            pressureAxisY.Title = pressureTitle;
+            AddLines(pressureAxisY, pressurePeak1Line, pressureVacuum1Line, pressurePeak2Line, pressureVacuum2Line,
+                pressurePeak3Line, pressureVacuum3Line, pressurePeak4Line, pressureVacuum4Line);
+            pressureDiagram.Series.AddRange(new Charts.Series[] { pressureSeries1, pressureSeries2, pressureSeries3, pressureSeries4 });
 
             ezenergyEnergyAxisOptionComboBox.SelectedIndexChanged += ezenergyEnergyAxisOptionComboBox_SelectedIndexChanged;
             showEnergyToleranceLinesCheckbox.Checked += showEnergyToleranceLinesCheckbox_Checked;
@@ -615,6 +693,11 @@ namespace Audit
             Charts.AxisY2D energyAxisY = new Charts.AxisY2D();
             energyAxisY.LayoutUpdated += ezenergyEnergyChartAxisY2D_FormatGapTitles;
             ezenergyEnergyChart.Diagram = new Charts.XYDiagram2D { AxisY = energyAxisY };
+            energyAxisY.Strips.Add(energyGapToleranceStrip);
+            AddLines(energyAxisY, upperToleranceEnergyLine, upperWarningEnergyLine, lowerWarningEnergyLine, lowerTolerenceEnergyLine,
+                maxAngleEnergyLine, energyCurrentGapLine, energyHighestNotClosedLine, energyLowestClosedLine);
+            AddPointSeries(ezenergyEnergyChart.Diagram, energyAssumedClosedSeries, energyClosedSeries, energyLowestClosedSeries, energyUnclosedSeries);
+            energyPointsGraphTab.Content = LayOutGraph(new Grid(), new UIElement[] { ezenergyEnergyAxisOptionComboBox, showEnergyToleranceLinesCheckbox, showEnergyActiveMeasurementsCheckbox }, ezenergyEnergyChart);
 
             Button updateForceSpeedAverageButton = new Button();
             updateForceSpeedAverageButton.Click += UpdateForceSpeedAverage_Click;
@@ -631,16 +714,31 @@ namespace Audit
             // btnresetforcecurvezoom is the way back to the full range.
             energyForceDiagram.Zoom += energyForceDiagram_Zoom;
             energyForceDiagram.Scroll += energyForceDiagram_Scroll;
+            // Force is read on the diagram's Y axis, speed on its secondary axis (speedAxis).
+            energyForceDiagram.AxisY = new Charts.AxisY2D { Title = forceTitle };
+            energyForceDiagram.AxisX = new Charts.AxisX2D { Title = bottomtitle, CrosshairAxisLabelOptions = crosshairEnergyCurve };
+            speedAxis.Title = energySpeedTitle;
+            energyForceDiagram.SecondaryAxesY.Add(speedAxis);
+            energyForceDiagram.Series.AddRange(new Charts.Series[] { energyForceSeries, energySpeedSeries, averagedForceSeries, averageSpeedSeries });
+            // The loading image lies over the chart while the curves are read.
+            energyCurveGraphTab.Content = LayOutGraph(new Grid(), new UIElement[] { averageForceSpeedEditor, updateForceSpeedAverageButton, btnresetforcecurvezoom, lblcurvetime, cmbcurvetime },
+                ezenergyEnergyForceChart, energyLoadingPanel);
 
             ezEnergySpeedAxisOptionComboBox.SelectedIndexChanged += ezEnergySpeedAxisOptionComboBox_SelectedIndexChanged;
             showESActiveMeasurementsCheckbox.Checked += showEnergySpeedActiveMeasurementsCheckbox_Checked;
             showESActiveMeasurementsCheckbox.Unchecked += showEnergySpeedActiveMeasurementsCheckbox_unchecked;
             AttachLegend(ezEnergySpeedChart);
+            ezEnergySpeedChart.Diagram = new Charts.XYDiagram2D { AxisY = new Charts.AxisY2D { Title = ezenergySpeedTitle } };
+            AddPointSeries(ezEnergySpeedChart.Diagram, ESassumedclosedpointseries, ESclosepointseries, ESlowestclosedpointseries, ESunclosedpointseries);
+            energyspeedgraphtab.Content = LayOutGraph(energySpeedPointsGraphGrid, new UIElement[] { ezEnergySpeedAxisOptionComboBox, showESActiveMeasurementsCheckbox }, ezEnergySpeedChart);
 
             ezEnergyForceAxisOptionComboBox.SelectedIndexChanged += ezEnergyForceAxisOptionComboBox_SelectedIndexChanged;
             showEFActiveMeasurementsCheckbox.Checked += showEnergyForceActiveMeasurementsCheckbox_Checked;
             showEFActiveMeasurementsCheckbox.Unchecked += showEnergyForceActiveMeasurementsCheckbox_unchecked;
             AttachLegend(ezEnergyForceChart);
+            ezEnergyForceChart.Diagram = new Charts.XYDiagram2D { AxisY = new Charts.AxisY2D { Title = ezenergyForceTitle } };
+            AddPointSeries(ezEnergyForceChart.Diagram, EFassumedclosedpointseries, EFclosepointseries, EFlowestclosedpointseries, EFunclosedpointseries);
+            energyforcegraphtab.Content = LayOutGraph(energyForcePointsGraphGrid, new UIElement[] { ezEnergyForceAxisOptionComboBox, showEFActiveMeasurementsCheckbox }, ezEnergyForceChart);
 
             averageNextGenEditor.EditValueChanged += averageNextGenEditor_EditValueChanged;
             btnresetnextgencurvezoom.Click += btnResetNextGenCurveZoom_Click;
@@ -661,6 +759,13 @@ namespace Audit
             nextGenChart.Diagram = nextGenDiagram;
             nextGenDiagram.Zoom += nextGenDiagram_Zoom;
             nextGenDiagram.Scroll += nextGenDiagram_Scroll;
+            // Gyro is read on the diagram's Y axis, acceleration on its secondary axis.
+            nextGenDiagram.AxisY = new Charts.AxisY2D { Title = nextGenGyroTitle };
+            nextGenDiagram.AxisX = new Charts.AxisX2D { Title = nextgenbottomtitle, CrosshairAxisLabelOptions = crosshairNextGenCurve };
+            nextgenAccelAxis.Title = nextGenAccelTitle;
+            nextGenDiagram.SecondaryAxesY.Add(nextgenAccelAxis);
+            nextGenDiagram.Series.AddRange(new Charts.Series[] { nextGenGyroSeriesX, nextGenGyroSeriesY, nextGenGyroSeriesZ, nextGenAccelSeriesX, nextGenAccelSeriesY, nextGenAccelSeriesZ });
+            nextGenGraphTab.Content = LayOutGraph(new Grid(), new UIElement[] { averageNextGenEditor, btnresetnextgencurvezoom, lblnextgenDimension, cmbNextGenDimension }, nextGenChart);
 
             ezpinchPinchAxisOptionComboBox.SelectedIndexChanged += ezpinchPinchAxisOptionComboBox_SelectedIndexChanged;
             showPinchToleranceLinesCheckbox.Checked += showPinchToleranceLinesCheckbox_Checked;
@@ -673,6 +778,11 @@ namespace Audit
             Charts.AxisY2D pinchAxisY = new Charts.AxisY2D();
             pinchAxisY.LayoutUpdated += ezpinchPinchChartAxisY2D_FormatGapTitles;
             ezpinchPinchChart.Diagram = new Charts.XYDiagram2D { AxisY = pinchAxisY };
+            pinchAxisY.Strips.Add(pinchGapToleranceStrip);
+            AddLines(pinchAxisY, upperTolerancePinchLine, upperWarningPinchLine, lowerWarningPinchLine, lowerTolerencePinchLine,
+                maxAnglePinchLine, pinchCurrentGapLine, pinchHighestNotClosedLine, pinchLowestClosedLine);
+            AddPointSeries(ezpinchPinchChart.Diagram, pinchAssumedClosedSeries, pinchClosedSeries, pinchLowestClosedSeries, pinchUnclosedSeries);
+            ezPinchPointsGraph.Content = LayOutGraph(new Grid(), new UIElement[] { ezpinchPinchAxisOptionComboBox, showPinchToleranceLinesCheckbox, showPinchActiveMeasurementsCheckbox }, ezpinchPinchChart);
 
             Button updatePinchAverageButton = new Button();
             updatePinchAverageButton.Click += UpdatePinchAverage_Click;
@@ -687,10 +797,17 @@ namespace Audit
             ezPinchForceChart.Diagram = pinchForceDiagram;
             pinchForceDiagram.Zoom += pinchForceDiagram_Zoom;
             pinchForceDiagram.Scroll += pinchForceDiagram_Scroll;
+            pinchForceDiagram.AxisY = new Charts.AxisY2D { Title = pinchforceTitle };
+            pinchForceDiagram.AxisX = new Charts.AxisX2D { Title = pinchbottomtitle, CrosshairAxisLabelOptions = crosshairPinchCurve };
+            pinchForceDiagram.Series.AddRange(new Charts.Series[] { pinchForceSeriesX, pinchForceSeriesY, pinchForceSeriesZ, pinchForceSeriesMagnitude,
+                pinchAveragedForceSeriesX, pinchAveragedForceSeriesY, pinchAveragedForceSeriesZ, pinchAveragedForceSeriesMagnitude });
+            pinchgraphtab.Content = LayOutGraph(new Grid(), new UIElement[] { averagePinchEditor, updatePinchAverageButton, btnresetpinchcurvezoom, lblpinchDimension, cmbpinchDimension },
+                ezPinchForceChart, pinchLoadingPanel);
 
             // Measurements and vehicles
             measurementGrid.View = measurementTableView;
             measurementGrid.Columns.Add(colDelete);
+            colDelete.EditSettings = new Editors.Settings.ButtonEditSettings { Buttons = { deleteMeasurementButton } };
             measurementGrid.CustomUnboundColumnData += measurementGrid_CustomUnboundColumnData;
             measurementGrid.CustomColumnDisplayText += measurementGrid_CustomColumnDisplayText;
             measurementGrid.Loaded += MeasurementGrid_Loaded;
@@ -699,12 +816,22 @@ namespace Audit
             measurementTableView.CellValueChanging += measurementTableView_CellValueChanging;
 
             locationsGrid.View = locationTableView;
+            // The columns that the location handlers, ShowWantedColumns and ResetLayout read by
+            // field name, then the delete button's column.
+            foreach (string fieldName in new[] { "IsSelected", "Vehicle.Name", "LowestClosedSpeed", "LowestClosedEnergy", "LowestClosedEnergySpeed", "SpeedGapValue", "EnergyGapValue" })
+                locationsGrid.Columns.Add(new DxGrid.GridColumn { FieldName = fieldName });
+            deleteButton.Buttons.Add(deleteLocationButton);
+            locationsGrid.Columns.Add(new DxGrid.GridColumn { EditSettings = deleteButton });
             locationsGrid.CustomColumnDisplayText += locationsGrid_CustomColumnDisplayText;
             // The handler named CellValueChanging is wired to CellValueChanged here, so it runs
             // after the location cell value has been committed.
             locationTableView.CellValueChanged += locationTableView_CellValueChanging;
 
             // Status bar
+            StatusBarControl.Items.Add(statusBarText);
+            StatusBarControl.Items.Add(progressControl);
+            StatusBarControl.Items.Add(progressBarGrid);
+            StatusBarControl.Items.Add(manualBarGrid);
             progressControl.Children.Add(progressRing);
             progressControl.Children.Add(progressTextblock);
             progressBarGrid.Children.Add(downloadProgressBar);
@@ -714,15 +841,86 @@ namespace Audit
         }
 
         /// <summary>
-        /// Creates a header TextBlock and adds it as a child of the given settings grid. It does
-        /// not set a row, so its placement depends on the grid's layout. Calling it twice on one
-        /// grid adds two headers.
+        /// Creates a header TextBlock and puts it, in a Border, in a row of its own below the given
+        /// settings grid's rows so far. Calling it twice on one grid adds two headers.
         /// </summary>
         private void AddSettingsHeader(Grid settingsGrid)
         {
             TextBlock header = new TextBlock();
             header.MouseUp += RowDefinition_MouseUp;
-            settingsGrid.Children.Add(header);
+            // RowDefinition_MouseUp folds the grid of a header that sits in a Border.
+            AddRows(settingsGrid, new Border { Child = header });
+        }
+
+        /// <summary>
+        /// Puts each element in a row of its own, below the grid's rows so far.
+        /// </summary>
+        private static void AddRows(Grid grid, params UIElement[] elements)
+        {
+            foreach (UIElement element in elements)
+                AddRow(grid, GridLength.Auto, element);
+        }
+
+        /// <summary>
+        /// Puts the elements together in one new row of the given height, below the grid's rows so
+        /// far; the later ones lie over the earlier ones.
+        /// </summary>
+        private static Grid AddRow(Grid grid, GridLength height, params UIElement[] elements)
+        {
+            foreach (UIElement element in elements)
+            {
+                Grid.SetRow(element, grid.RowDefinitions.Count);
+                grid.Children.Add(element);
+            }
+            grid.RowDefinitions.Add(new RowDefinition { Height = height });
+            return grid;
+        }
+
+        /// <summary>
+        /// A graph tab's grid: its controls side by side on top, the chart (and what lies over it)
+        /// in the rest.
+        /// </summary>
+        private static Grid LayOutGraph(Grid grid, UIElement[] controls, params UIElement[] chart)
+        {
+            StackPanel bar = new StackPanel { Orientation = Orientation.Horizontal };
+            foreach (UIElement control in controls)
+                bar.Children.Add(control);
+            AddRow(grid, GridLength.Auto, bar);
+            return AddRow(grid, new GridLength(1, GridUnitType.Star), chart);
+        }
+
+        /// <summary>
+        /// Adds a ribbon group holding the given items to the page.
+        /// </summary>
+        private static void AddGroup(RibbonPage page, params Bars.BarItem[] items)
+        {
+            RibbonPageGroup group = new RibbonPageGroup();
+            foreach (Bars.BarItem item in items)
+                group.Items.Add(item);
+            page.Groups.Add(group);
+        }
+
+        /// <summary>
+        /// Puts the constant lines in front of the chart on the axis.
+        /// </summary>
+        private static void AddLines(Charts.Axis2D axis, params Charts.ConstantLine[] lines)
+        {
+            foreach (Charts.ConstantLine line in lines)
+                axis.ConstantLinesInFront.Add(line);
+        }
+
+        /// <summary>
+        /// Adds a points chart's four series to its diagram under the names SetupChart finds them
+        /// by.
+        /// </summary>
+        private static void AddPointSeries(Charts.XYDiagram2D diagram, Charts.PointSeries2D assumedClosed, Charts.PointSeries2D closed,
+            Charts.PointSeries2D lowestClosed, Charts.PointSeries2D unclosed)
+        {
+            assumedClosed.DisplayName = "Assumed Closed";
+            closed.DisplayName = "Closed";
+            lowestClosed.DisplayName = "Lowest Closed";
+            unclosed.DisplayName = "Unclosed";
+            diagram.Series.AddRange(new Charts.Series[] { assumedClosed, closed, lowestClosed, unclosed });
         }
 
         /// <summary>

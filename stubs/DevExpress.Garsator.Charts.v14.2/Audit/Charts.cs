@@ -161,6 +161,8 @@ namespace DevExpress.Garsator.Charts
         public Range VisualRange => ActualVisualRange;
         public ConstantLineCollection ConstantLinesInFront { get; } = new ConstantLineCollection();
         public ConstantLineCollection ConstantLinesBehind { get; } = new ConstantLineCollection();
+        public Collection<Strip> Strips { get; } = new Collection<Strip>();
+        public CrosshairAxisLabelOptions CrosshairAxisLabelOptions { get; set; }
     }
 
     public partial class XYDiagram2D
