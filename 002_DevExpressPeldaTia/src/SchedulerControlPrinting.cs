@@ -38,6 +38,7 @@ namespace DevExpress.PeldaTia {
 			Rectangle bounds = e.MarginBounds;
 			try {
 				ActiveView.ViewInfo.CalcLayout(new Rectangle(Point.Empty, bounds.Size));
+				e.Graphics.SetClip(bounds);
 				e.Graphics.TranslateTransform(bounds.X, bounds.Y);
 				using (GraphicsCache cache = new GraphicsCache(e.Graphics))
 					ActiveView.ViewInfo.Paint(cache);

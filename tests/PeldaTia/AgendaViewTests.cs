@@ -74,6 +74,16 @@ namespace Tests.PeldaTia {
 				grid.FocusedRowHandle = grid.GetVisibleRowHandle(rows.IndexOf("Seal scan | Seal line"));
 				Assert.Equal("Seal scan", scheduler.SelectedAppointments.Single().Subject);
 
+				// The control's own picture shows the grid: day rows with their caption, rows with
+				// their resource.
+				using (Bitmap picture = new Bitmap(scheduler.Width, scheduler.Height)) {
+					scheduler.DrawToBitmap(picture, scheduler.ClientRectangle);
+					GridViewInfo drawn = (GridViewInfo)grid.GetViewInfo();
+					Rectangle dayCaption = drawn.RowsInfo.OfType<SchedulerGridGroupRowInfo>().First().Header.TextBounds;
+					Rectangle resource = drawn.RowsInfo.OfType<GridDataRowInfo>().First().Cells.Single(c => c.Column.FieldName == "ResourceText").CellValueRect;
+					foreach (Rectangle text in new[] { dayCaption, resource })
+						Assert.Contains(Enumerable.Range(text.Left, text.Width), x => Enumerable.Range(text.Top, text.Height).Any(y => picture.GetPixel(x, y).GetBrightness() < 0.4));
+				}
 				scheduler.ActiveViewType = SchedulerViewType.Day;
 				Assert.False(scheduler.Controls.Contains(viewInfo.GridControl));
 			}

@@ -149,14 +149,20 @@ namespace Tests.PeldaTia {
 				Assert.Equal(Color.White.ToArgb(), page.GetPixel(5, 5).ToArgb());
 			}
 		}
-		// The document the control prints (and previews) holds one page with the active view, laid
-		// out and painted inside the page's margins.
+		// The document the control (hosted by a form) prints (and previews) holds one page with the
+		// active view, laid out and painted inside the page's margins and clipped to them.
 		[Fact]
 		public void PrintedPageShowsTheActiveViewInTheMargins() {
-			using (SchedulerControl scheduler = new SchedulerControl { Bounds = new Rectangle(0, 0, 400, 300), DataStorage = SchedulerDataStorage.CreateWithoutTimers() })
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Resources.Add(1, "Gauge bench");
+			storage.Resources.Add(2, "Seal line");
+			using (Form form = new Form { ClientSize = new Size(400, 300) })
+			using (SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, GroupType = SchedulerGroupType.Resource })
 			using (PrintDocument document = scheduler.CreatePrintDocument())
 			using (Bitmap page = new Bitmap(850, 1100))
 			using (Graphics graphics = Graphics.FromImage(page)) {
+				form.Controls.Add(scheduler);
+				form.Show();
 				// Mono refuses PrintDocument.Print without an installed printer, so the page is
 				// printed as the print loop prints it: through the document's OnPrintPage.
 				graphics.Clear(Color.White);
@@ -165,6 +171,7 @@ namespace Tests.PeldaTia {
 				Assert.False(args.HasMorePages);
 				Assert.Equal(Color.White.ToArgb(), page.GetPixel(50, 550).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), page.GetPixel(800, 550).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), page.GetPixel(400, 1050).ToArgb());
 				Assert.Contains(Enumerable.Range(100, 650), x => page.GetPixel(x, 550).ToArgb() != Color.White.ToArgb());
 			}
 		}

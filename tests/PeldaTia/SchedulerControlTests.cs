@@ -17,7 +17,8 @@ namespace Tests.PeldaTia {
 			return appointment;
 		}
 		// A form hosts the control bound to a storage; the day view, grouped by resource, lays out
-		// each resource's appointments by time and follows changes made in the storage.
+		// each resource's appointments by time and follows changes made in the storage (an
+		// appointment added is announced once, AppointmentsInserted, and laid out).
 		[Fact]
 		public void FormHostsTheSchedulerAndTheDayViewLaysOutTheStoragesAppointments() {
 			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
@@ -66,6 +67,13 @@ namespace Tests.PeldaTia {
 				viewInfo = (DayViewInfo)scheduler.ActiveView.ViewInfo;
 				Assert.Equal("Calibration", viewInfo.CellContainers[0].AppointmentViewInfos.Single().DisplayText);
 				Assert.Equal(auditBox.Top + viewInfo.RowHeight * 10, viewInfo.CellContainers[1].AppointmentViewInfos.Single().Bounds.Top);
+
+				int inserted = 0;
+				storage.AppointmentsInserted += (sender, e) => inserted++;
+				Add(storage, "Seal check", 12, 13, 1);
+				scheduler.Refresh();
+				Assert.Equal(new[] { "Calibration", "Seal check" }, scheduler.ActiveView.ViewInfo.CellContainers[0].AppointmentViewInfos.Select(a => a.DisplayText));
+				Assert.Equal(1, inserted);
 			}
 		}
 		// The view shows storage times in the control's time zone, expands a daily rule into one

@@ -155,6 +155,12 @@ namespace DevExpress.PeldaTia.Drawing {
 			gridView.PreviewIndent = indentCorrection + AppointmentImageIndent + gridViewInfo.CellPadding.Left + column.Width;
 			ExecuteNavigationButtonsIntervalCalculation(CancellationToken.Token);
 		}
+		/// <summary>The control paints the agenda as its grid draws itself, at the view's place.</summary>
+		public override void Paint(GraphicsCache cache) {
+			cache.Graphics.TranslateTransform(Bounds.X, Bounds.Y);
+			((AgendaGridControl)GridControl).DrawToBitmap(cache.Graphics, GridControl.ClientRectangle);
+			cache.Graphics.TranslateTransform(-Bounds.X, -Bounds.Y);
+		}
 		public override bool MakeAppointmentVisibleInScrollContainers(Appointment appointment) {
 			return base.MakeAppointmentVisibleInScrollContainers(appointment);
 		}
