@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Garsator.Grid (outside assembly, not served): the state the Gantt control reads from
-// its tree-list base classes. Plain: nodes, rows and columns hold values; nothing lays out, sorts or edits.
+// its tree-list base classes. Plain: the view's data controller builds one node per item of the items source,
+// nested by key and parent; rows and columns hold values; nothing lays out, sorts or edits.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +48,48 @@ namespace DevExpress.Data.TreeList {
         public DevExpress.Garsator.Grid.TreeListDataProvider DataProvider { get; set; }
         public virtual void RePopulateColumns() { }
         public TreeListDataColumnInfoCollection Columns { get; } = new TreeListDataColumnInfoCollection();
+        /// <summary>
+        /// Binds the data source and builds the nodes again: the former nodes are removed, then one
+        /// node per item, made by the view, goes under the node whose key is the item's parent key,
+        /// else under the root. Row handles follow the list, visible indexes the tree.
+        /// </summary>
+        public void SetDataSource(object dataSource) {
+            var view = DataProvider.View;
+            var root = DataProvider.RootNode;
+            BeginUpdate();
+            try {
+                foreach(var node in root.Nodes.ToList()) {
+                    OnNodeCollectionChanging(node, NodeChangeType.Remove);
+                    root.Nodes.Remove(node);
+                    OnNodeAddedRemoved(node, NodeChangeType.Remove);
+                    foreach(var removed in node.SelfAndDescendants()) removed.Controller = null;
+                }
+                DataSource = dataSource;
+                DataHelper = CreateDataHelper();
+                DataHelper.View = view;
+                var items = System.Windows.Forms.ListBindingHelper.GetList(dataSource) as IEnumerable;
+                var nodes = (items?.Cast<object>() ?? Enumerable.Empty<object>()).Select(view.CreateNode).ToList();
+                var nodeByKey = new Dictionary<object, Garsator.Grid.TreeListNode>();
+                foreach(var node in nodes) {
+                    var key = DataHelper.GetValue(node.Content, view.ActualKeyFieldName());
+                    if(key != null) nodeByKey[key] = node;
+                }
+                for(int i = 0; i < nodes.Count; i++) {
+                    var parentKey = DataHelper.GetValue(nodes[i].Content, view.ActualParentFieldName());
+                    (parentKey != null && nodeByKey.TryGetValue(parentKey, out var parent) ? parent : root).Nodes.Add(nodes[i]);
+                    nodes[i].RowHandleCore = i;
+                }
+                var visibleIndex = 0;
+                foreach(var node in root.Descendants()) {
+                    node.VisibleIndexCore = visibleIndex++;
+                    node.Controller = this;
+                }
+                TotalNodesCount = nodes.Count;
+                foreach(var node in root.Nodes) OnNodeAddedRemoved(node, NodeChangeType.Add);
+            } finally {
+                EndUpdate();
+            }
+        }
     }
     /// <summary>
     /// A bound column of the data controller, found by field name.
@@ -65,6 +108,7 @@ namespace DevExpress.Data.TreeList {
 namespace DevExpress.Data.TreeList.DataHelpers {
     public partial class TreeListDataHelperBase {
         public virtual object GetValue(object item, string fieldName) => item == null || string.IsNullOrEmpty(fieldName) ? null : TypeDescriptor.GetProperties(item)[fieldName]?.GetValue(item);
+        public virtual object GetValue(TreeListNodeBase node, string fieldName) => GetValue(node?.Content, fieldName);
         public object GetValue(TreeListNodeBase node, PropertyDescriptor column) => node?.Content == null || column == null ? null : column.GetValue(node.Content);
         public virtual void SetValue(object item, string fieldName, object value) => TypeDescriptor.GetProperties(item)[fieldName]?.SetValue(item, value);
         internal DevExpress.Garsator.Grid.TreeListView View { get; set; }
@@ -107,7 +151,32 @@ namespace DevExpress.Garsator.Grid {
         public int Value { get; }
     }
     public partial class TreeListNode {
-        public TreeListDataControllerBase Controller { get; protected set; }
+        TreeListDataControllerBase controller;
+        /// <summary>
+        /// A node leaves its former controller and is initialized in the new one.
+        /// </summary>
+        public TreeListDataControllerBase Controller {
+            get { return controller; }
+            protected internal set {
+                var oldController = controller;
+                if(oldController == value) return;
+                controller = value;
+                if(oldController != null) UninitializeController(oldController);
+                if(value != null) InitializeController();
+            }
+        }
+        /// <summary>
+        /// Every node under this one, depth first.
+        /// </summary>
+        internal IEnumerable<TreeListNode> Descendants() {
+            var stack = new Stack<TreeListNode>(Nodes.Reverse());
+            while(stack.Count > 0) {
+                var node = stack.Pop();
+                yield return node;
+                foreach(var child in node.Nodes.Reverse()) stack.Push(child);
+            }
+        }
+        internal IEnumerable<TreeListNode> SelfAndDescendants() => new[] { this }.Concat(Descendants());
         TreeListNodeCollection nodes;
         public TreeListNodeCollection Nodes => nodes ?? (nodes = new TreeListNodeCollection(this));
         public TreeListNode ParentNode => ParentNodeCore as TreeListNode;
@@ -124,8 +193,17 @@ namespace DevExpress.Garsator.Grid {
         public static void OnViewChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((DataControlBase)d).OnViewChanged((DataViewBase)e.OldValue, (DataViewBase)e.NewValue);
         public static DataViewBase OnCoerceView(DependencyObject d, object view) => view as DataViewBase;
         public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
-        protected virtual void OnItemsSourceChanged(object oldValue, object newValue) { }
-        protected internal virtual void OnViewChanged(DataViewBase oldValue, DataViewBase newValue) { }
+        protected virtual void OnItemsSourceChanged(object oldValue, object newValue) => BindView();
+        protected internal virtual void OnViewChanged(DataViewBase oldValue, DataViewBase newValue) {
+            if(oldValue != null) oldValue.DataControl = null;
+            viewCore = newValue;
+            if(newValue != null) newValue.DataControl = this;
+            BindView();
+        }
+        /// <summary>
+        /// The view's data controller takes the items source.
+        /// </summary>
+        void BindView() => (viewCore as TreeListView)?.DataProviderBase.Controller.SetDataSource(ItemsSource);
         internal DataViewBase viewCore;
         public IColumnCollection ColumnsCore { get; protected set; }
         public IBandsCollection BandsCore { get; protected set; }
@@ -212,7 +290,8 @@ namespace DevExpress.Garsator.Grid {
         public TreeListView View { get; set; }
         public TreeListDataController Controller { get; set; }
         public TreeListNode RootNode { get; set; }
-        public TreeListDataHelperBase DataHelper { get; set; }
+        public TreeListDataHelperBase DataHelper => Controller?.DataHelper;
+        TreeListNodeBase IDataProvider.CreateRootNode(TreeListDataControllerBase controller) => new TreeListNode(true) { Controller = controller };
         public bool IsCurrentRowEditing { get; set; }
         public object GetNodeValue(TreeListNode node, string fieldName) => DataHelper?.GetValue(node?.Content, fieldName);
         public bool IsColumnReadonly(string fieldName, bool checkEditable) => false;
@@ -289,28 +368,18 @@ namespace DevExpress.Garsator.Grid {
         public bool PrintAllNodes { get; set; } = true;
         public bool ShowNodeFooters { get; set; }
         public string TreeColumnFieldName { get; set; }
-        public string KeyFieldName { get; set; }
-        public string ParentFieldName { get; set; }
+        string keyFieldName, parentFieldName;
+        public string KeyFieldName { get { return keyFieldName; } set { keyFieldName = value; OnKeyFieldNameChanged(value); } }
+        public string ParentFieldName { get { return parentFieldName; } set { parentFieldName = value; OnParentFieldNameChanged(value); } }
         public string ChildNodesPath { get; set; }
         public IChildNodesSelector ChildNodesSelector { get; set; }
+        public TreeListView() { DataProviderBase = CreateDataProvider(); }
         public int FocusedRowHandle { get; set; }
         public TreeListNode FocusedNode { get; set; }
         public int TotalNodesCount => DataProviderBase?.Controller?.TotalNodesCount ?? 0;
         public object HeadersData { get; set; }
         public static readonly DependencyProperty PrintAutoWidthProperty = DependencyProperty.Register("PrintAutoWidth", typeof(bool), typeof(TreeListView), new PropertyMetadata(true));
-        /// <summary>
-        /// Every node under the data provider's root, depth first.
-        /// </summary>
-        IEnumerable<TreeListNode> AllNodes() {
-            var root = DataProviderBase?.RootNode;
-            if(root == null) yield break;
-            var stack = new Stack<TreeListNode>(root.Nodes.Reverse());
-            while(stack.Count > 0) {
-                var node = stack.Pop();
-                yield return node;
-                foreach(var child in node.Nodes.Reverse()) stack.Push(child);
-            }
-        }
+        IEnumerable<TreeListNode> AllNodes() => DataProviderBase?.RootNode?.Descendants() ?? Enumerable.Empty<TreeListNode>();
         public TreeListNode GetNodeByRowHandle(int rowHandle) => AllNodes().FirstOrDefault(x => x.RowHandleCore == rowHandle);
         public TreeListNode GetNodeByVisibleIndex(int visibleIndex) => AllNodes().FirstOrDefault(x => x.VisibleIndexCore == visibleIndex);
         public TreeListNode GetNodeByContent(object content) => AllNodes().FirstOrDefault(x => Equals(x.Content, content));
@@ -320,7 +389,7 @@ namespace DevExpress.Garsator.Grid {
         public TreeListNode AddNewNode() => null;
         public bool CommitEditing(bool forceCommit, bool cleanError) => CommitEditingImpl(forceCommit, cleanError);
         public virtual bool EndCurrentRowEdit() => true;
-        public void DoRefresh(bool keepSelection) { }
+        public void DoRefresh(bool keepSelection) => DataProviderBase.Controller.SetDataSource(DataProviderBase.Controller.DataSource);
         public void UpdateColumnsPositions() { }
         public void UpdateRowData(Action<RowData> updateMethod) { }
         public void EnqueueImmediateAction(Action action) => action();
@@ -336,7 +405,10 @@ namespace DevExpress.Garsator.Grid {
         public DataControlBase Owner { get; }
     }
     public partial class TreeListControlBase {
-        public TreeListControlBase(object dataControllerOwner) { }
+        public TreeListControlBase(object dataControllerOwner) {
+            ColumnsCore = CreateColumns();
+            DataView = CreateDefaultView();
+        }
     }
     public partial class DataControlBase {
         public bool IsLoading { get; set; }
@@ -415,7 +487,11 @@ namespace DevExpress.Garsator.Grid {
         public override int GetHashCode() => (FieldName?.GetHashCode() ?? 0) ^ CustomType.GetHashCode() ^ SummaryType.GetHashCode();
     }
     public partial class TreeListDataProvider {
-        public TreeListDataProvider(TreeListView view) { View = view; }
+        public TreeListDataProvider(TreeListView view) {
+            View = view;
+            Controller = CreateDataController();
+            RootNode = (TreeListNode)((IDataProvider)this).CreateRootNode(Controller);
+        }
     }
     public partial class TreeListPrintingDataTreeBuilder {
         public TreeListPrintingDataTreeBuilder(TreeListView view, double totalHeaderWidth, BandsLayoutBase bandsLayout) { View = view; }

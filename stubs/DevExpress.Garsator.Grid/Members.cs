@@ -23,8 +23,6 @@ namespace DevExpress.Garsator.Grid {
         protected virtual void OnOwnerChanged() { }
     }
     public partial class TreeListControlBase {
-        protected virtual void OnItemsSourceChanged(object oldValue, object newValue) { }
-        protected internal virtual void OnViewChanged(DataViewBase oldValue, DataViewBase newValue) { }
         protected internal virtual DataViewBase CreateDefaultView() { return default(DataViewBase); }
         internal virtual DataViewBase DataView { get; set; }
         internal virtual IColumnCollection CreateColumns() { return default(IColumnCollection); }
@@ -108,14 +106,14 @@ namespace DevExpress.Garsator.Grid {
         protected internal virtual FrameworkElement CreateRowsPanelBackgroundContainer() { return default(FrameworkElement); }
         protected internal virtual FrameworkElement CreateSplitterAdditionalElement() { return default(FrameworkElement); }
         protected internal virtual FrameworkElement CreateHeaderAdditionalElement() { return default(FrameworkElement); }
-        protected virtual TreeListDataProvider CreateDataProvider() { return default(TreeListDataProvider); }
+        protected virtual TreeListDataProvider CreateDataProvider() { return new TreeListDataProvider(this); }
         internal virtual IEnumerable<Grid.Core.Native.DataDependentEntityInfo> GetDataDependentEntityInfo() { return default(IEnumerable<Grid.Core.Native.DataDependentEntityInfo>); }
         internal virtual bool IsTreeColumnSpecified { get; set; }
         protected internal virtual ColumnBase GetTreeColumn() { return default(ColumnBase); }
         protected internal virtual bool IsTreeColumn(ColumnBase column) { return default(bool); }
         protected internal virtual void OnBeginArrangeRows() { }
         protected internal virtual void OnEndArrangeRows() { }
-        internal virtual Grid.TreeListNode CreateNode(object content) { return default(Grid.TreeListNode); }
+        internal virtual Grid.TreeListNode CreateNode(object content) { return new Grid.TreeListNode(false) { Content = content }; }
         internal virtual DependencyObject GetMouseLeftButtonDownSourceObject(MouseButtonEventArgs e) { return default(DependencyObject); }
         internal virtual IDataViewHitInfo CalcHitInfoCore(DependencyObject source) { return default(IDataViewHitInfo); }
         internal virtual TreeListViewHitInfo CalcTreeListHitInfo(DependencyObject source) { return default(TreeListViewHitInfo); }
@@ -136,7 +134,7 @@ namespace DevExpress.Garsator.Grid {
         public virtual bool InRow { get; set; }
     }
     public partial class TreeListDataProvider {
-        protected virtual TreeListDataController CreateDataController() { return default(TreeListDataController); }
+        protected virtual TreeListDataController CreateDataController() { return new TreeListDataController(this); }
         public virtual bool EndCurrentRowEdit() { return default(bool); }
         internal virtual DevExpress.Data.ComplexColumnInfoCollection GetComplexColumns() { return default(DevExpress.Data.ComplexColumnInfoCollection); }
         internal virtual DevExpress.Data.UnboundColumnInfoCollection GetUnboundColumns() { return default(DevExpress.Data.UnboundColumnInfoCollection); }
@@ -176,10 +174,9 @@ namespace DevExpress.Data.TreeList {
         protected virtual void CalcSummary(IEnumerable<TreeListSummaryItem> summaryItems, Dictionary<TreeListNodeBase, SummaryDataItem> summaryData, IEnumerable<TreeListNodeBase> nodes, IEnumerable<TreeListNodeBase> selectedNodes = null) { }
         protected virtual void OnNodeIsVisibleChanged(TreeListNodeBase nodeBase) { }
         protected virtual void OnVisibleIndexChanged(TreeListNodeBase nodeBase) { }
-        protected virtual DevExpress.Data.TreeList.DataHelpers.TreeListDataHelperBase CreateDataHelper() { return default(DevExpress.Data.TreeList.DataHelpers.TreeListDataHelperBase); }
+        protected virtual DevExpress.Data.TreeList.DataHelpers.TreeListDataHelperBase CreateDataHelper() { return new DevExpress.Data.TreeList.DataHelpers.TreeListSelfReferenceDataHelper(this, DataSource); }
         public virtual TreeListNodeBase FindNodeByValue(object value) { return default(TreeListNodeBase); }
         public virtual IList<TreeListNode> FindNodesByValue(object value) { return default(IList<TreeListNode>); }
-        protected virtual void UpdateUnlocked() { }
         public virtual TreeListNodeBase FindNodeByValue(string fieldName, object value) { return default(TreeListNodeBase); }
         protected virtual void OnNodeExpandedOrCollapsed(TreeListNodeBase node) { }
         public virtual bool BeforeListChanged(object sender, ListChangedEventArgs e) { return default(bool); }
@@ -214,8 +211,6 @@ namespace DevExpress.Data.TreeList.DataHelpers {
     }
     public partial class TreeListSelfReferenceDataHelper {
         protected virtual bool IsValidColumnName(string fieldName) { return default(bool); }
-        public virtual object GetValue(object item, string fieldName) { return default(object); }
-        public virtual object GetValue(TreeListNodeBase node, string fieldName) { return default(object); }
         protected virtual bool CheckParentIDChanging(TreeListNodeBase nodeBase, string memberName) { return default(bool); }
     }
 }

@@ -35,7 +35,7 @@ namespace DevExpress.Garsator.Grid {
     public partial interface IBandColumnsCollection { }
     public partial class ColumnCollectionBase<TColumn> : DevExpress.Garsator.Core.ObservableCollectionCore<TColumn>, IColumnCollection where TColumn : ColumnBase { }
     public partial interface IChildNodesSelector { }
-    public partial class TreeListDataProvider { }
+    public partial class TreeListDataProvider : DevExpress.Data.TreeList.IDataProvider { }
     public partial class NodeContainer { }
     public partial class DetailNodeContainer : NodeContainer { }
     public partial class RowNode { }
