@@ -37,7 +37,26 @@ namespace CalvoMex.EZAnything
         public Connect(ProductChecker masterChecker = null)
         {
             _productChecker = masterChecker;
-            SerialPortService.PortsChanged += (sender, e) => Listener_ComPortChanged(this, new ComPortChangedEventArgs(null, null, ComType.Unknown));
+            SerialPortService.PortsChanged += (sender, e) =>
+            {
+                foreach (var change in ComPortChanges(SerialPortService.GetPorts().ToList()))
+                    Listener_ComPortChanged(this, change);
+            };
+        }
+
+        private IReadOnlyCollection<string> _comPorts = new string[0];
+
+        /// <summary>
+        /// A device came or went (WMI tells no more): from the COM ports listed again, a change
+        /// for each known device whose port came or went since the last listing.
+        /// </summary>
+        private List<ComPortChangedEventArgs> ComPortChanges(IReadOnlyCollection<string> ports)
+        {
+            var before = _comPorts;
+            _comPorts = ports;
+            return EZDevices.ToList().Where(d => d.COMPortAddress != null && ports.Contains(d.COMPortAddress) != before.Contains(d.COMPortAddress))
+                .Select(d => new ComPortChangedEventArgs(new EZSimpleDevice(d), d.COMPortAddress, ports.Contains(d.COMPortAddress) ? ComType.Connect : ComType.Disconnect))
+                .ToList();
         }
 
         public Connect(bool isDebugMode, bool isUnitTestMode, bool isGraphingMode, ProductChecker appProdChecker, bool isDebugModeEnabled)

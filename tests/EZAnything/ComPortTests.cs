@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using CalvoMex.EZAnything;
 using CalvoMex.EZAnything.Data;
@@ -45,6 +47,23 @@ namespace Tests.EZAnything
             Assert.Equal("4321", device.SerialNumber);
             Assert.Equal(DeviceType.SpeedPod, device.Type);
             Assert.Equal(ConnectionStatuses.Connected, device.ConnectionStatus);
+        }
+
+        [Fact]
+        public async Task PortChangeIsToldWithTheDeviceOnThatPort()
+        {
+            // The watcher's WMI and the listener's dispatcher (WPF) do not run under Mono: the
+            // ports listed after each change go in here, the changes handed to the listener come out.
+            var device = await _connect.ConnectToAddressAsync(_line.PortName, ConnectionType.ComPort);
+            var portChanges = typeof(Connect).GetMethod("ComPortChanges", BindingFlags.NonPublic | BindingFlags.Instance);
+            List<ComPortChangedEventArgs> Listed(params string[] ports) => (List<ComPortChangedEventArgs>)portChanges.Invoke(_connect, new object[] { ports });
+
+            var came = Listed("COM1", _line.PortName).Single();
+            Assert.Empty(Listed("COM1", _line.PortName));
+            var went = Listed("COM1").Single();
+
+            Assert.Equal((device.Name, _line.PortName, ComType.Connect), (came.Device.Name, came.PortChanged, came.ChangeType));
+            Assert.Equal((device.Name, _line.PortName, ComType.Disconnect), (went.Device.Name, went.PortChanged, went.ChangeType));
         }
     }
 }

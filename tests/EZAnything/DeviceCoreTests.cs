@@ -129,6 +129,35 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task ActiveProfileIsDownloadedWhenANewRunConfiguresTheDevice()
+        {
+            var device = await ConnectAsync();
+            await _connect.ConfigureDeviceAsync(device);
+            var setting = device.ProfileSettings.First(s => s.DataType == global::CalvoMex.Enums.DataType.Single);
+            var value = new DynamicSetting(setting) { Value = (float)setting.Default + 2f };
+            device.Profiles.Add(new SettingProfile(302u, DateTimeOffset.Now, "Rear doors", new[] { value }));
+            await Eventually(() => _simulator.Profiles.ContainsKey(302));
+            _connect.GetEZDevice(device).ActivateProfile(device.Profiles.Single(p => p.UniqueID == 302u));
+            await Eventually(() => _simulator.ActiveProfile == 302);
+            _connect.Select(device).DisconnectFromDevice(true);
+
+            var again = new Connect();
+            var reconnected = await again.ConnectToAddressAsync(_simulator.Address, ConnectionType.Wifi);
+            try
+            {
+                await again.ConfigureDeviceAsync(reconnected);
+
+                Assert.Equal(DeviceReadyStatus.Ready, reconnected.DeviceReady);
+                Assert.Equal(302u, (uint)reconnected.ActiveProfile.UniqueID);
+                Assert.Equal((float)setting.Default + 2f, reconnected.ActiveProfile.Settings[setting.UniqueKey].Value);
+            }
+            finally
+            {
+                again.Select(reconnected).DisconnectFromDevice(true);
+            }
+        }
+
+        [Fact]
         public async Task StreamedSamplesArriveWithTheirDimensions()
         {
             var device = await ConnectAsync();

@@ -480,7 +480,7 @@ namespace CalvoMex.EZAnything.Data.Models
         /// </summary>
         public Task StartTask(Action action, Action<AggregateException> onError = null)
         {
-            var task = Task.Factory.StartNew(action, CancellationToken.None, TaskCreationOptions.None, DeviceScheduler.ExclusiveScheduler);
+            var task = Task.Factory.StartNew(OnQueue(action), CancellationToken.None, TaskCreationOptions.None, DeviceScheduler.ExclusiveScheduler);
             if (onError != null)
                 task.ContinueWith(t => onError(t.Exception), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
             return task;
@@ -491,19 +491,36 @@ namespace CalvoMex.EZAnything.Data.Models
         /// </summary>
         public Task StartChildTask(Action action, Action<AggregateException> onError = null)
         {
-            var task = Task.Factory.StartNew(action, CancellationToken.None, TaskCreationOptions.AttachedToParent, DeviceScheduler.ExclusiveScheduler);
+            var task = Task.Factory.StartNew(OnQueue(action), CancellationToken.None, TaskCreationOptions.AttachedToParent, DeviceScheduler.ExclusiveScheduler);
             if (onError != null)
                 task.ContinueWith(t => onError(t.Exception), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
             return task;
         }
 
         /// <summary>
-        /// Runs the function at once when already on the device's queue (so a task on the queue
-        /// never waits for one queued behind it), else queues it.
+        /// Set while a task of the device's queue runs; it flows on into the tasks and awaits that
+        /// task starts (a lazy profile's download the task waits for), where the scheduler is
+        /// another one.
+        /// </summary>
+        private readonly AsyncLocal<bool> _onQueue = new AsyncLocal<bool>();
+
+        private Action OnQueue(Action action) => () => OnQueue<object>(() => { action(); return null; })();
+
+        private Func<T> OnQueue<T>(Func<T> function) => () =>
+        {
+            _onQueue.Value = true;
+            try { return function(); }
+            finally { _onQueue.Value = false; }
+        };
+
+        /// <summary>
+        /// Runs the function at once when already on the device's queue, or in what a task of the
+        /// queue started (so a task on the queue never waits for one queued behind it), else
+        /// queues it.
         /// </summary>
         public Task<T> RunOrStartTask<T>(Func<T> function, Action<AggregateException> onError = null)
         {
-            if (TaskScheduler.Current == DeviceScheduler.ExclusiveScheduler)
+            if (TaskScheduler.Current == DeviceScheduler.ExclusiveScheduler || _onQueue.Value)
             {
                 try
                 {
@@ -516,7 +533,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     return Task.FromException<T>(exception);
                 }
             }
-            var task = Task.Factory.StartNew(function, CancellationToken.None, TaskCreationOptions.None, DeviceScheduler.ExclusiveScheduler);
+            var task = Task.Factory.StartNew(OnQueue(function), CancellationToken.None, TaskCreationOptions.None, DeviceScheduler.ExclusiveScheduler);
             if (onError != null)
                 task.ContinueWith(t => onError(t.Exception), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
             return task;
