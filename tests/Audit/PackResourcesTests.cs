@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
@@ -38,6 +39,20 @@ namespace Tests.Audit
                 Assert.NotEmpty(named);
                 Assert.Empty(named.Where(name => !entries.Contains(name)));
             }
+        }
+
+        /// <summary>
+        /// The pictures the code reads through Properties.Resources (the splash image, the active door's picture in
+        /// FindRightImage and Utility.GetDoorIcon) are Bitmaps in Audit.Properties.Resources.resources; a missing one
+        /// throws MissingManifestResourceException where it is read.
+        /// </summary>
+        [Fact]
+        public void EachPictureTheCodeReadsThroughPropertiesResourcesIsABitmap()
+        {
+            var resources = typeof(global::Audit.Data.AuditDataContext).Assembly.GetType("Audit.Properties.Resources", true);
+            foreach (var name in new[] { "softsplash_Audit_02", "FrontLeftDoor", "RearLeftDoor", "FrontRightDoor", "RearRightDoor", "FrontLeftWindow",
+                                         "RearLeftWindow", "FrontRightWindow", "RearRightWindow", "Hood", "Trunk", "carbutton", "NoDoor" })
+                Assert.NotNull(resources.GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
         }
     }
 }
