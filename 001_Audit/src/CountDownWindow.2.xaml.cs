@@ -50,11 +50,11 @@ namespace Audit
             downloadchecktimer.Start();
 
             // Get list of devices that will have its manual measurement recorded
-            devices = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized).ToList();
+            devices = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).ToList();
             foreach (EZSimpleDevice d in devices)
             {
                 // Start New Session for manual measurement for each device
-                if (d.Type == DeviceType.EZMeasure || d.Type == DeviceType.EZTorque || d.Type == DeviceType.SpeedPod || d.Type == DeviceType.EZPinch)
+                if (d.Type == DeviceType.EZMeasure || d.Type == DeviceType.EZTorque || d.Type == DeviceType.SpeedPod || d.Type == DeviceType.ForcePod)
                 {
                     // Each device is switched to static manual capture and a fresh session is
                     // started before the countdown can begin, so a capture never mixes with an
@@ -76,7 +76,7 @@ namespace Audit
             if (devices.Count == 1)
             {
                  // get buffersize and samplerate for specific device
-                 var device = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
+                 var device = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
 
                 // The first matching initialized device is the same one that was selected into
                 // devices, because both use the same filter.
@@ -97,7 +97,7 @@ namespace Audit
                     seconds = (int)(device.DownloadBufferSize / device.SampleRate);
                     timerTextToolTip.Text = $"At it's set sample rate of {device.SampleRate}, SpeedPod can record for {seconds} second(s).";
                 }
-                if (device.Type == DeviceType.EZPinch)
+                if (device.Type == DeviceType.ForcePod)
                 {
                     seconds = (int)(device.DownloadBufferSize / device.SampleRate);
                     timerTextToolTip.Text = $"At it's set sample rate of {device.SampleRate}, EZPinch can record for {seconds} second(s).";
@@ -107,7 +107,7 @@ namespace Audit
             else
             {
                 // display the device with the shortest recording time
-                var selected = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized);
+                var selected = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized);
                 // Recording time per device is buffer size divided by sample rate, cast to int so
                 // any fraction is dropped. For example, a buffer of 1000 at a rate of 300 gives 3
                 // seconds, not 3.33. MinBy returns every device tied for the lowest value, so
@@ -257,14 +257,14 @@ namespace Audit
                     // get buffersize and samplerate for specific device
                     if (devices.Count == 1)
                     {
-                        var onedevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
+                        var onedevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
                         // reset time to max seconds
                         seconds = (int)(onedevice.DownloadBufferSize / onedevice.SampleRate);
                     }
                     else
                     {
                         // use the device with the shortest recording time
-                        var manydevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized);
+                        var manydevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized);
                         // reset time to max seconds
                         seconds = (int)manydevice.Select(d => d.DownloadBufferSize / d.SampleRate).Min();
                     }
@@ -362,14 +362,14 @@ namespace Audit
             // get buffersize and samplerate for specific device
             if (devices.Count == 1)
             {
-                var device = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
+                var device = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
                 // reset time to max seconds
                 seconds = (int)(device.DownloadBufferSize / device.SampleRate);
             }
             else
             {
                 // use the device with the shortest recording time
-                var devicearray = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.Initialized);
+                var devicearray = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized);
                 // reset time to max seconds
                 seconds = (int)devicearray.Select(d => d.DownloadBufferSize / d.SampleRate).Min();
             }
@@ -512,7 +512,7 @@ namespace Audit
                     {
                         // place holder in case we need to reconfigure
                     }
-                    else if (device.Type == DeviceType.EZPinch)
+                    else if (device.Type == DeviceType.ForcePod)
                     {
                         // place holder in case we need to reconfigure
                     }

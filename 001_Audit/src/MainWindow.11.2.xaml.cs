@@ -139,10 +139,10 @@ namespace Audit
 
                     foreach (var deviceStillInSession in ezEnergyDevicesStillInSession)
                     {
-                        if (deviceStillInSession.Type == DeviceType.Energy
-                             || (deviceStillInSession.Type == DeviceType.Pressure)
+                        if (deviceStillInSession.Type == DeviceType.EZEnergy
+                             || (deviceStillInSession.Type == DeviceType.EZPressure)
                              || (deviceStillInSession.Type == DeviceType.Measurement)
-                             || (deviceStillInSession.Type == DeviceType.Pinch))
+                             || (deviceStillInSession.Type == DeviceType.ForcePod))
                         {
                             Application.Current.Dispatcher.Invoke(() => recordDataButton.IsEnabled = false);
                         }
@@ -152,7 +152,7 @@ namespace Audit
                     // Download is only disabled here, when none of the recording device types has
                     // an active session; it is never enabled in this handler.
                     if (!mainViewModel.Connect.Devices.Where(m =>
-                        m.Type == DeviceType.Energy || m.Type == DeviceType.Pressure || (m.Type == DeviceType.Pinch) || (m.Type == DeviceType.Measurement)).Where(m => m.SessionActive).Any())
+                        m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZPressure || (m.Type == DeviceType.ForcePod) || (m.Type == DeviceType.Measurement)).Where(m => m.SessionActive).Any())
                     {
                         Application.Current.Dispatcher.Invoke(() => downloadDataButton.IsEnabled = false);
                     }
@@ -160,7 +160,7 @@ namespace Audit
                     // Recording comes back only when no device of any type is in a session and at
                     // least one recording-type device is initialized. Both conditions must hold.
                     if (!mainViewModel.Connect.Devices.Where(m => m.SessionActive).Any() && mainViewModel.Connect.Devices.Where(m => m.Status == InitializationStatus.Initialized).Where(m =>
-                        m.Type == DeviceType.Energy || m.Type == DeviceType.Pressure || (m.Type == DeviceType.Measurement) || (m.Type == DeviceType.Pinch)).Any())
+                        m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZPressure || (m.Type == DeviceType.Measurement) || (m.Type == DeviceType.ForcePod)).Any())
                     {
                         if (listLicTypes.Contains(AuditFeature.FREEMIUM))
                         {
@@ -183,7 +183,7 @@ namespace Audit
             else if (e.PropertyName == "DeviceUninitialized")
             {
                 // Recording is disabled once the last initialized recording-type device is gone.
-                if (!mainViewModel.Connect.Devices.Where(m => m.Status == InitializationStatus.Initialized && (m.Type == DeviceType.Energy || m.Type == DeviceType.Pressure || (m.Type == DeviceType.Measurement) || (m.Type == DeviceType.Pinch))).Any())
+                if (!mainViewModel.Connect.Devices.Where(m => m.Status == InitializationStatus.Initialized && (m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZPressure || (m.Type == DeviceType.Measurement) || (m.Type == DeviceType.ForcePod))).Any())
                     Application.Current.Dispatcher.Invoke(() => recordDataButton.IsEnabled = false);
 
                 // The countdown window is closed only in manual operation, and only after no
@@ -244,7 +244,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     // Speed-type units go to the energy speed setting and force-type units to the
                     // energy force setting. Any other unit skips this block.
@@ -290,7 +290,7 @@ namespace Audit
                         }
                     }
                 }
-                else if (device.Type == DeviceType.Speed)
+                else if (device.Type == DeviceType.EZSpeed)
                 {
                     if (device.UnitsOfMeasurement != App.SessionSettings.SpeedUnits)
                     {
@@ -299,7 +299,7 @@ namespace Audit
                         SetUnitsSpeedComboBox();                        
                     }
                 }
-                else if (device.Type == DeviceType.Pressure)
+                else if (device.Type == DeviceType.EZPressure)
                 {
                     if (device.UnitsOfMeasurement != App.SessionSettings.PressureUnits)
                     {
@@ -308,7 +308,7 @@ namespace Audit
                         SetPressureUnitsComboBox();
                     }
                 }
-                else if (device.Type == DeviceType.Pinch)
+                else if (device.Type == DeviceType.ForcePod)
                 {
                     if (device.UnitsOfMeasurement != App.SessionSettings.PinchForceUnits)
                     {
@@ -327,7 +327,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if(device.Type == DeviceType.Energy)
+                if(device.Type == DeviceType.EZEnergy)
                 {
                     if(device.Mode != App.SessionSettings.EZEnergyMode)
                     {
@@ -345,7 +345,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.UpperTolerance != App.SessionSettings.EzEnergyUtBase)
                     {
@@ -355,7 +355,7 @@ namespace Audit
 
                     }
                 }
-                else if (device.Type == DeviceType.Speed)
+                else if (device.Type == DeviceType.EZSpeed)
                 {
                     if (device.UpperTolerance != App.SessionSettings.EzSpeedUtBase)
                     {
@@ -377,7 +377,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.UpperWarning != App.SessionSettings.EzEnergyUwBase)
                     {
@@ -387,7 +387,7 @@ namespace Audit
 
                     }
                 }
-                else if (device.Type == DeviceType.Speed)
+                else if (device.Type == DeviceType.EZSpeed)
                 {
                     if (device.UpperWarning != App.SessionSettings.EzSpeedUwBase)
                     {
@@ -406,7 +406,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.LowerTolerance != App.SessionSettings.EzEnergyLtBase)
                     {
@@ -416,7 +416,7 @@ namespace Audit
 
                     }
                 }
-                else if (device.Type == DeviceType.Speed)
+                else if (device.Type == DeviceType.EZSpeed)
                 {
                     if (device.LowerTolerance != App.SessionSettings.EzSpeedLtBase)
                     {
@@ -434,7 +434,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.LowerWarning != App.SessionSettings.EzEnergyLwBase)
                     {
@@ -444,7 +444,7 @@ namespace Audit
 
                     }
                 }
-                else if (device.Type == DeviceType.Speed)
+                else if (device.Type == DeviceType.EZSpeed)
                 {
                     if (device.LowerWarning != App.SessionSettings.EzSpeedLwBase)
                     {
@@ -462,7 +462,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.GapTolerance != App.SessionSettings.EzEnergyGtBase)
                     {
@@ -487,7 +487,7 @@ namespace Audit
 
                     }
                 }
-                else if (device.Type == DeviceType.Speed)
+                else if (device.Type == DeviceType.EZSpeed)
                 {
                     if (device.GapTolerance != App.SessionSettings.EzSpeedGtBase)
                     {
@@ -516,7 +516,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.MaxAngle != App.SessionSettings.EzEnergyMaBase)
                     {
@@ -533,7 +533,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.RadiusofCurvature != App.SessionSettings.EzEnergyRaBase)
                     {
@@ -550,7 +550,7 @@ namespace Audit
         {
             foreach (var device in mainViewModel.Connect.DevicesConnected)
             {
-                if (device.Type == DeviceType.Energy)
+                if (device.Type == DeviceType.EZEnergy)
                 {
                     if (device.AngleForSpeed != App.SessionSettings.EzEnergyMmAngleBase)
                     {

@@ -472,7 +472,7 @@ namespace Audit
         /// </summary>
         private async void ezpressureModeCombobox_SelectedIndexChanged(object sender, RoutedEventArgs e)
         {
-            foreach (var i in mainViewModel.Connect.Devices.Where(m => m.Type == DeviceType.EzPressure))
+            foreach (var i in mainViewModel.Connect.Devices.Where(m => m.Type == DeviceType.EZPressure))
             {
                 mainViewModel.Connect.Select(i).SetMode(App.SessionSettings.EZPressureMode);
 
@@ -634,7 +634,7 @@ namespace Audit
             // SetUnitsOfMeasurement is sent to every pressure device, but ChangeUnit only goes to
             // initialised ones. The indicator is turned on and off with no await between, so it
             // may never show.
-            foreach (var i in mainViewModel.Connect.Devices.Where(m => m.Type == DeviceType.EzPressure))
+            foreach (var i in mainViewModel.Connect.Devices.Where(m => m.Type == DeviceType.EZPressure))
             {
                 mainViewModel.Connect.Select(i).SetUnitsOfMeasurement(App.SessionSettings.PressureUnits);
 
@@ -701,7 +701,7 @@ namespace Audit
 
             // Units and mode are always set first. Devices that are not initialised are not
             // reconfigured.
-            foreach (var i in mainViewModel.Connect.Devices.Where(m => m.Type == DeviceType.EzEnergy))
+            foreach (var i in mainViewModel.Connect.Devices.Where(m => m.Type == DeviceType.EZEnergy))
             {
 
                 mainViewModel.Connect.Select(i).SetUnitsOfMeasurement(App.SessionSettings.EnergyUnits);

@@ -622,7 +622,7 @@ namespace Audit
                                 // Devices of this type get no columns.
                                 case DeviceType.EZTorqueControl:
                                     break;
-                                case DeviceType.EZPinch:
+                                case DeviceType.ForcePod:
                                     // No existence check is made here because the outer test
                                     // already ensured that no column with this label exists. The
                                     // column is always visible.

@@ -358,7 +358,7 @@ namespace Audit
                     var dt = cm.Measurements.FirstOrDefault().EZDevice_Type;
                     switch (dt)
                     {
-                        case DeviceType.Energy:
+                        case DeviceType.EZEnergy:
                             // In Range mode the graph tabs are left as they are. Only
                             // single-measurement mode makes the energy graph tabs visible.
                             if (App.SessionSettings.EZEnergyMode == DeviceMode.Range)

@@ -355,7 +355,7 @@ namespace Audit
                                 // reading; no code follows this chain inside the loop anyway.
                                 continue;
                             }
-                            else if (m.EZDevice_Type == DeviceType.EZPinch)
+                            else if (m.EZDevice_Type == DeviceType.ForcePod)
                             {
                                 // EZPinch also uses the bare field name. Its "EZ Pinch" prefix
                                 // keeps it apart from EZV columns that have the same serial.

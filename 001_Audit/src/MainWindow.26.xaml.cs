@@ -553,7 +553,7 @@ namespace Audit
             // handler takes about n times half a second.
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
                     this.mainViewModel.Connect.Select(dev).SetMaxAngle(App.SessionSettings.EzEnergyMaBase);
 
@@ -596,7 +596,7 @@ namespace Audit
             }
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
                     this.mainViewModel.Connect.Select(dev).SetAngleforSpeed(App.SessionSettings.EzEnergyMmAngleBase);
 
@@ -667,7 +667,7 @@ namespace Audit
             
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
                     this.mainViewModel.Connect.Select(dev).SetRadiusofCurvature(App.SessionSettings.EzEnergyRaBase);
 
@@ -707,7 +707,7 @@ namespace Audit
             }
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
                     var temp = App.SessionSettings.EzEnergyUtBase;
                     // Positive fractional values are cut, not rounded, to two decimals before
@@ -752,7 +752,7 @@ namespace Audit
             }
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
                     var temp = App.SessionSettings.EzEnergyUwBase;
                     if (temp % 1 > 0)
@@ -795,7 +795,7 @@ namespace Audit
 
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
 
                     var temp = App.SessionSettings.EzEnergyLwBase;
@@ -840,7 +840,7 @@ namespace Audit
 
             foreach (var dev in this.mainViewModel.Connect.Devices)
             {
-                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                 {
                     var temp = App.SessionSettings.EzEnergyLtBase;
                     if (temp % 1 > 0)
@@ -878,7 +878,7 @@ namespace Audit
                 ezenergyGapToleranceEditor.IsEnabled = false;
                 foreach (var dev in this.mainViewModel.Connect.Devices)
                 {
-                    if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                    if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                     {
                         // Disabling gap mode sends a gap tolerance of zero to every connected
                         // speed device. The setting in the session is not changed, so re-enabling
@@ -898,7 +898,7 @@ namespace Audit
 
                 foreach (var dev in this.mainViewModel.Connect.Devices)
                 {
-                    if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeedDevice)
+                    if (dev.Status == mainData.InitializationStatus.Connected && dev.Type == mainData.DeviceType.EZSpeed)
                     {
                         // On re-enable, the stored gap tolerance is converted and rounded for each
                         // device before it is sent. That is why the device is passed along with

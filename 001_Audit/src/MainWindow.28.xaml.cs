@@ -70,7 +70,7 @@ namespace Audit
                         break;
                     }
 
-                case DeviceType.EZPinch:
+                case DeviceType.ForcePod:
                     {
                         if (conStatus == ConnectionStatuses.Connected)
                             deviceIcon.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/Pinch_Connected.png"));

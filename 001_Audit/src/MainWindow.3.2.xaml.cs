@@ -320,7 +320,7 @@ namespace Audit
                                     {
                                         graphTabControl.SelectedItem = nextGenGraphTab;
                                     }
-                                    else if (cm.Measurements.Last().Type == MeasurementType.Force_and_Displacement && cm.Measurements.Last().EZDevice_Type == DeviceType.EZPinch && ((DevExpress.Garsator.Core.DXTabItem)graphTabControl.SelectedItem).Tag?.ToString() != "Pinch")
+                                    else if (cm.Measurements.Last().Type == MeasurementType.Force_and_Displacement && cm.Measurements.Last().EZDevice_Type == DeviceType.ForcePod && ((DevExpress.Garsator.Core.DXTabItem)graphTabControl.SelectedItem).Tag?.ToString() != "Pinch")
                                     {
                                         graphTabControl.SelectedItem = pinchgraphtab;
                                     }
@@ -440,7 +440,7 @@ namespace Audit
                     {
                         // EZSpeed is not in this device list, so a session that has only EZSpeed
                         // never enables downloading.
-                        if (mainViewModel.Connect.Devices.Any(m => (m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZSeries || m.Type == DeviceType.EZNextGen || m.Type == DeviceType.EZPinch) && m.SessionActive))
+                        if (mainViewModel.Connect.Devices.Any(m => (m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZSeries || m.Type == DeviceType.EZNextGen || m.Type == DeviceType.ForcePod) && m.SessionActive))
                             Application.Current.Dispatcher.Invoke(() => downloadDataButton.IsEnabled = true);
                     }
                     else

@@ -39,7 +39,7 @@ namespace Audit
                     // at least one measurement in the current session can be graphed.
                     List<EZSimpleDevice> connecteddevices = new List<EZSimpleDevice>(mainViewModel.Connect.Devices.Where(m =>
                         m.SessionActive
-                        && (m.Type == DeviceType.Energy || m.Type == DeviceType.Pressure || m.Type == DeviceType.Energy2 || m.Type == DeviceType.EZPinch)
+                        && (m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZPressure || m.Type == DeviceType.Energy2 || m.Type == DeviceType.ForcePod)
                         && m.CurSessionMeasurements.Count > 0));
 
                     if (connecteddevices.Count > 0)
@@ -52,7 +52,7 @@ namespace Audit
                         // so Last() is the device that measured most recently, and only its type
                         // picks the branch below. devices cannot be empty here, because
                         // connecteddevices already required at least one measurement.
-                        if (devices.Last().Type == DeviceType.Energy && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count() > 0)
+                        if (devices.Last().Type == DeviceType.EZEnergy && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count() > 0)
                         {
                             // A curve is downloaded only when the newest complete measurement
                             // differs from the last downloaded curve id. Otherwise the "already
@@ -64,7 +64,7 @@ namespace Audit
                                 // the list, which may differ from the most recent one tested
                                 // above. Manual, Standalone and ChangeRequest are the only Energy
                                 // modes that allow a download.
-                                if (devices.Where(m => m.Type == DeviceType.Energy && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Manual || devices.Where(m => m.Type == DeviceType.Energy && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Standalone || (devices.Where(m => m.Type == DeviceType.Energy && m.SessionActive).FirstOrDefault().Mode == DeviceMode.ChangeRequest))
+                                if (devices.Where(m => m.Type == DeviceType.EZEnergy && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Manual || devices.Where(m => m.Type == DeviceType.EZEnergy && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Standalone || (devices.Where(m => m.Type == DeviceType.EZEnergy && m.SessionActive).FirstOrDefault().Mode == DeviceMode.ChangeRequest))
                                 {
                                     // Triggers are stopped on every listed device before the
                                     // download and allowed again only after it completes, so no
@@ -87,9 +87,9 @@ namespace Audit
                             }
 
                         }
-                        else if (devices.Last().Type == DeviceType.Pressure && (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve))
+                        else if (devices.Last().Type == DeviceType.EZPressure && (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve))
                         {
-                            if (devices.Where(m => m.Type == DeviceType.Pressure && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Pressure)
+                            if (devices.Where(m => m.Type == DeviceType.EZPressure && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Pressure)
                             {
                                 devices.ForEach(d => mainViewModel.Connect.Select(d).StopDeviceTrigger());
                                 await DownloadData();
@@ -103,9 +103,9 @@ namespace Audit
 
                         }
 
-                        else if (devices.Last().Type == DeviceType.EZPinch && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
+                        else if (devices.Last().Type == DeviceType.ForcePod && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
                         {
-                            if (devices.Where(m => m.Type == DeviceType.EZPinch && m.SessionActive).FirstOrDefault().Mode == DeviceMode.PinchTool)
+                            if (devices.Where(m => m.Type == DeviceType.ForcePod && m.SessionActive).FirstOrDefault().Mode == DeviceMode.PinchTool)
                             {
                                 devices.ForEach(d => mainViewModel.Connect.Select(d).StopDeviceTrigger());
                                 await DownloadData();
@@ -165,7 +165,7 @@ namespace Audit
         {
             // Manual recording needs at least one initialised device of a curve-capable type. A
             // session does not need to be active.
-            List<EZSimpleDevice> devices = mainViewModel.Connect.Devices.Where((m) => (m.Type == DeviceType.Energy || m.Type == DeviceType.Pressure || m.Type == DeviceType.Energy2 || m.Type == DeviceType.EZPinch) && m.Status == InitializationStatus.OK).ToList();
+            List<EZSimpleDevice> devices = mainViewModel.Connect.Devices.Where((m) => (m.Type == DeviceType.EZEnergy || m.Type == DeviceType.EZPressure || m.Type == DeviceType.Energy2 || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.OK).ToList();
             if (mainViewModel.LocationViewModel.Locations.Any((m) => m.IsActive))
             {
                 if (devices.Count > 0)

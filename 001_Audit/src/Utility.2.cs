@@ -113,20 +113,20 @@ namespace Audit
             switch (deviceName.ToLower())
             {
                 case "speed":
-                    return DeviceType.Speed;
+                    return DeviceType.EZSpeed;
                 case "pressure":
-                    return DeviceType.Pressure;
+                    return DeviceType.EZPressure;
                 case "energy":
-                    return DeviceType.Energy_Legacy;
+                    return DeviceType.EZEnergy;
                 case "kinetic":
-                    return DeviceType.Kinetic_Legacy;
+                    return DeviceType.EZKinetic;
                 // "nextgen" is the name used for Force devices.
                 case "nextgen": 
                     return DeviceType.Force;
                 case "pinch": 
-                    return DeviceType.Pinch;
+                    return DeviceType.ForcePod;
                 default:
-                    return DeviceType.None;
+                    return DeviceType.NotEzDevice;
             }
         }
 
@@ -384,10 +384,10 @@ namespace Audit
             var numDecPoints = 0;
             switch (deviceType)
             {
-                case DeviceType.None:
+                case DeviceType.NotEzDevice:
                     break;
-                case DeviceType.Speed:
-                case DeviceType.Pressure:
+                case DeviceType.EZSpeed:
+                case DeviceType.EZPressure:
                     switch (deviceUnits)
                     {
                         case EZUnits.Degree:
@@ -410,7 +410,7 @@ namespace Audit
                             throw new ArgumentOutOfRangeException("deviceUnits", deviceUnits, null);
                     }
                     break;
-                case DeviceType.Energy_Legacy: //find out how many num dec points are needed for units
+                case DeviceType.EZEnergy: //find out how many num dec points are needed for units
                     switch (deviceUnits)
                     {
                         case EZUnits.Degree:
@@ -430,7 +430,7 @@ namespace Audit
                             throw new ArgumentOutOfRangeException("deviceUnits", deviceUnits, null);
                     }
                     break;
-                case DeviceType.Kinetic_Legacy: //find out how many num dec points are needed for units
+                case DeviceType.EZKinetic: //find out how many num dec points are needed for units
                     switch (deviceUnits)
                     {
                         case EZUnits.Degree:
@@ -458,7 +458,7 @@ namespace Audit
                             break;
                     }
                     break;
-                case DeviceType.Pinch:
+                case DeviceType.ForcePod:
                     switch (deviceUnits)
                     {
                         case EZUnits.Degree:

@@ -24,7 +24,7 @@ namespace Audit.Templetes
                 {
                     units = App.SessionSettings.EnergyUnits;
                 }
-                else if (deviceType == DeviceType.EZSPEED)
+                else if (deviceType == DeviceType.EZSpeed)
                 {
                     units = App.SessionSettings.SpeedUnits;
                 }
@@ -34,7 +34,7 @@ namespace Audit.Templetes
                     // reached, so that later branch never runs.
                     return string.Empty;
                 }
-                else if (deviceType == DeviceType.EZPINCH)
+                else if (deviceType == DeviceType.ForcePod)
                 {
                     units = App.SessionSettings.PinchForceUnits;
                 }
@@ -56,12 +56,12 @@ namespace Audit.Templetes
                     // For a pressure device the "Three" field is a time reading, so its unit
                     // becomes "ms" regardless of the pressure unit setting; the later pressure
                     // conversion still runs on it.
-                    if (parameter.ToString( ) == "Three" && deviceType == DeviceType.EZPRESS)
+                    if (parameter.ToString( ) == "Three" && deviceType == DeviceType.EZPressure)
                     {
                         strUnits = "ms";
                     }
                 }
-                if (deviceType == DeviceType.EZPRESS)
+                if (deviceType == DeviceType.EZPressure)
                 {
                     Value = UnitConverters.ConvertEZPressureUnits(Value);
                 }
@@ -70,7 +70,7 @@ namespace Audit.Templetes
                     //Inclinometer only
                     Value = Converter.ConvertAngularSpeedUnits(Value, units, angle);
                 }
-                else if (deviceType == DeviceType.EZSPEED)
+                else if (deviceType == DeviceType.EZSpeed)
                 {
                     Value = UnitConverters.ConvertEZSpeedUnits(Value);
                 }
@@ -87,7 +87,7 @@ namespace Audit.Templetes
                     }
                     Value = UnitConverters.ConvertGyroUnits(Value, App.SessionSettings.NextGenGyroUnits);
                 }
-                else if (deviceType == DeviceType.EZPINCH)
+                else if (deviceType == DeviceType.ForcePod)
                 {
                     if (parameter != null)
                     {

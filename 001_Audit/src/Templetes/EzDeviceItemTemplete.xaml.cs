@@ -47,11 +47,11 @@ namespace Audit.Templetes
                 {
                     return Utility.GetUnitAbbrevation(App.SessionSettings.SpeedUnits);
                 }
-                else if (supportedDeviceType == DeviceType.Energy)
+                else if (supportedDeviceType == DeviceType.EZEnergy)
                 {
                     return Utility.GetUnitAbbrevation(App.SessionSettings.EnergyUnits);
                 }
-                else if (supportedDeviceType == DeviceType.Pressure)
+                else if (supportedDeviceType == DeviceType.EZPressure)
                 {
                     return Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits);
                 }
@@ -65,7 +65,7 @@ namespace Audit.Templetes
                     // - ".
                     return Utility.GetUnitAbbrevation(App.SessionSettings.NextGenGyroUnits) + " - " + Utility.GetUnitAbbrevation(App.SessionSettings.NextGenAccelUnits);
                 }
-                else if (supportedDeviceType == DeviceType.Pinch)
+                else if (supportedDeviceType == DeviceType.ForcePod)
                 {
                     return Utility.GetUnitAbbrevation(App.SessionSettings.PinchForceUnits);
                 }

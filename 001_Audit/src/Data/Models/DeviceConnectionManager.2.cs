@@ -32,7 +32,7 @@ namespace Audit.Data.Models
         {
             foreach (EZSimpleDevice d in Devices)
             {
-                if (d.Type == DeviceType.Speed)
+                if (d.Type == DeviceType.EZSpeed)
                 {
                     SpeedList.Add(d);
                     continue;
@@ -52,7 +52,7 @@ namespace Audit.Data.Models
                     NextGenList.Add(d);
                     continue;
                 }
-                if (d.Type == DeviceType.Pinch)
+                if (d.Type == DeviceType.ForcePod)
                 {
                     PinchList.Add(d);
                     continue;

@@ -306,7 +306,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    speedList = Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.EZDevice_Type == DeviceType.CombEnergyMeter && (m.Type == MeasurementType.EnergySpeed || m.Type == MeasurementType.EnergySpeed)).ToList();
+                    speedList = Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.EnergySpeed || m.Type == MeasurementType.EnergySpeed)).ToList();
 
                 }
                 catch (Exception ex)
@@ -318,7 +318,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    speedList = Measurements.Local.Where(m => m.Location.IsViewed && m.EZDevice_Type == DeviceType.CombEnergyMeter && (m.Type == MeasurementType.EnergySpeed || m.Type == MeasurementType.EnergySpeed)).ToList();
+                    speedList = Measurements.Local.Where(m => m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.EnergySpeed || m.Type == MeasurementType.EnergySpeed)).ToList();
                 }
                 catch (Exception ex)
                 {
@@ -335,7 +335,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    CurrentEZEnergyForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.CombEnergyMeter));
+                    CurrentEZEnergyForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZEnergy));
                 }
                 catch
                 {
@@ -344,7 +344,7 @@ namespace Audit.Data.ViewModels
             }
             else
             {
-                CurrentEZEnergyForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.CombEnergyMeter));
+                CurrentEZEnergyForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZEnergy));
             }
         }
         public void FilterPinchForceGraphMeasurements(bool activeOnly)
@@ -353,7 +353,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    CurrentEZPinchForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZPinch));
+                    CurrentEZPinchForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.ForcePod));
                 }
                 catch
                 {
@@ -362,7 +362,7 @@ namespace Audit.Data.ViewModels
             }
             else
             {
-                CurrentEZPinchForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZPinch));
+                CurrentEZPinchForceGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.ForcePod));
             }
         }
         public void FilterEnergyAngleGraphMeasurements(bool activeOnly)
@@ -371,7 +371,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    CurrentEZEnergyAngleGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.CombEnergyMeter));
+                    CurrentEZEnergyAngleGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZEnergy));
                 }
                 catch
                 {
@@ -380,7 +380,7 @@ namespace Audit.Data.ViewModels
             }
             else
             {
-                CurrentEZEnergyAngleGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.CombEnergyMeter));
+                CurrentEZEnergyAngleGraphData = new BulkObservableCollection<Measurement>(Measurements.Local.Where(m => m.Location.IsViewed && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZEnergy));
             }
         }
         public void FilterKineticGraphMeasurements(bool activeOnly)
@@ -477,11 +477,11 @@ namespace Audit.Data.ViewModels
                     }, DispatcherPriority.Send);
                 }
             }
-            if (measurements.Any(m => m.EZDevice_Type == DeviceType.CombEnergyMeter && (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed)))
+            if (measurements.Any(m => m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed)))
             {
                 if (App.SessionSettings.ShowActiveDevicesOnly)
                 {
-                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed) && m.Location.IsViewed && m.EZDevice_Type == DeviceType.CombEnergyMeter);
+                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed) && m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy);
                     foreach (Measurement m in addedMeasurements)
                     {
                         m.Unit = App.SessionSettings.EnergySpeedUnits;
@@ -493,7 +493,7 @@ namespace Audit.Data.ViewModels
                 }
                 else
                 {
-                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed) && m.EZDevice_Type == DeviceType.CombEnergyMeter);
+                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed) && m.EZDevice_Type == DeviceType.EZEnergy);
                     foreach (Measurement m in addedMeasurements)
                     {
                         m.Unit = App.SessionSettings.EnergySpeedUnits;
@@ -506,11 +506,11 @@ namespace Audit.Data.ViewModels
 
             }
 
-            if (measurements.Any(m => m.EZDevice_Type == DeviceType.CombEnergyMeter && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.CombEnergyMeter))
+            if (measurements.Any(m => m.EZDevice_Type == DeviceType.EZEnergy && m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZEnergy))
             {
                 if (App.SessionSettings.ShowActiveDevicesOnly)
                 {
-                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.Type == MeasurementType.Force && m.Location.IsViewed && m.EZDevice_Type == DeviceType.CombEnergyMeter);
+                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.Type == MeasurementType.Force && m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy);
                     foreach (Measurement m in addedMeasurements)
                     {
                         m.ForceUnit = App.SessionSettings.EnergyForceUnits;
@@ -522,7 +522,7 @@ namespace Audit.Data.ViewModels
                 }
                 else
                 {
-                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.CombEnergyMeter);
+                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.Type == MeasurementType.Force && m.EZDevice_Type == DeviceType.EZEnergy);
                     foreach (Measurement m in addedMeasurements)
                     {
                         m.ForceUnit = App.SessionSettings.EnergyForceUnits;
@@ -535,12 +535,12 @@ namespace Audit.Data.ViewModels
             }
             // This checks the whole Measurements set, not the batch passed in, so it holds once
             // any pinch reading exists.
-            if (Measurements.Any(m => m.EZDevice_Type == DeviceType.EZPinch))
+            if (Measurements.Any(m => m.EZDevice_Type == DeviceType.ForcePod))
             {
                 if (App.SessionSettings.ShowActiveDevicesOnly)
                 {
                     // Every pinch reading in the batch is added, whatever its type.
-                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZPinch);
+                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.Location.IsViewed && m.EZDevice_Type == DeviceType.ForcePod);
 
                     foreach (Measurement m in addedMeasurements)
                     {
@@ -554,7 +554,7 @@ namespace Audit.Data.ViewModels
                 }
                 else
                 {
-                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.EZDevice_Type == DeviceType.EZPinch);
+                    IEnumerable<Measurement> addedMeasurements = measurements.Where(m => m.EZDevice_Type == DeviceType.ForcePod);
                     foreach (Measurement m in addedMeasurements)
                     {
                         m.ForceUnit = App.SessionSettings.PinchForceUnits;
@@ -1042,7 +1042,7 @@ namespace Audit.Data.ViewModels
                             // meter expect 1 + 1 + 3 = 5.
                             foreach (EZSimpleDevice ed in latestConnectedDevices)
                             {
-                                if (ed.Type == DeviceType.CombEnergyMeter && ed.Mode == DeviceMode.SpinUp)
+                                if (ed.Type == DeviceType.EZEnergy && ed.Mode == DeviceMode.SpinUp)
                                     doorEnergyMeterCount += 3;
                                 else
                                     doorEnergyMeterCount++;

@@ -118,7 +118,7 @@ namespace CalvoMex.EZAnything.Data.Models
         public int GetNumberOfAngleMeasurements() => Count(MeasurementType.Angle);
         public int GetNumberOfPressureMeasurements() => Measurements.Count(m => m.Type == MeasurementType.PeakPressure || m.Type == MeasurementType.Pressure || m.Type == MeasurementType.Vacuum);
         public int GetNumberOfNextGenMeasurements() => Measurements.Count(m => m.EZDevice_Type == DeviceType.NextGen);
-        public int GetNumberOfPinchMeasurements() => Measurements.Count(m => m.EZDevice_Type == DeviceType.Pinch);
+        public int GetNumberOfPinchMeasurements() => Measurements.Count(m => m.EZDevice_Type == DeviceType.ForcePod);
 
         private int Count(MeasurementType type) => Measurements.Count(m => m.Type == type);
     }

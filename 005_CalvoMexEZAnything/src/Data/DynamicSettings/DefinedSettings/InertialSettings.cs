@@ -129,7 +129,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
 
                 void RegisterGeneralInertialPack(DynamicSettingSet set, uint firmwareNum)
                 {
-                    Register(set, DynamicSettingGroup.GeneralSettings, firmwareNum, DeviceType.InertialPack);
+                    Register(set, DynamicSettingGroup.GeneralSettings, firmwareNum, DeviceType.InertiaPack);
                 }
                 void RegisterGeneral(DynamicSettingSet set, uint firmwareNum) 
                 { 
