@@ -957,9 +957,8 @@ namespace BRAVOVEX
                     if (SimpleDevice != null)
                     {
                         // Waits until the library has fully torn down the device before clearing
-                        // state. This spins forever if the status never becomes Uninitialized, and
-                        // a null SimpleDevice also never equals Uninitialized.
-                        while (SimpleDevice?.ConnectionStatus != ConnectionStatuses.Uninitialized)
+                        // state. A null SimpleDevice never equals Disconnected.
+                        while (SimpleDevice?.ConnectionStatus != ConnectionStatuses.Disconnected)
                             await Task.Delay(200);
                         // Clean up the session/scanning state.
                         if (SessionEnabled)
@@ -974,7 +973,7 @@ namespace BRAVOVEX
                         MessagetoQCAD(new QCADMessageEventArgs("^Measurement$SN#" + SerialNumber + "~"));
                         MessagetoQCAD(new QCADMessageEventArgs("^Measurement$FV#" + FirmwareVersion + "~"));
                         MessagetoQCAD(new QCADMessageEventArgs("^Connection$ARM#" + SimpleDevice.ConnectionStatus.ToString()));
-                        ConnectionStatus = ConnectionStatuses.Uninitialized;
+                        ConnectionStatus = ConnectionStatuses.Disconnected;
                         OnConStatusChanged(new ConnectionStatusChangedEventArgs(SimpleDevice.ConnectionStatus));
                     }
                     break;
@@ -1009,6 +1008,7 @@ namespace BRAVOVEX
                     // Configure settings
                     if (SimpleDevice.Status == InitializationStatus.Uninitialized || SimpleDevice.Status == InitializationStatus.DevicesFound)
                     {
+                        ConnectionStatus = ConnectionStatuses.FetchingCalibration;
                         ScanConnect.Select(SimpleDevice)
                           .SetMode(DeviceMode.Standard)
                           .SetUnitsOfMeasurement(UnitsOfMeasurement_Legacy.Millimeters)

@@ -69,8 +69,7 @@ namespace Tests.SealScan
             var vm = ViewModel();
             vm.Arm = new Arm();
             vm.TCPServer = new TCPServer();
-            vm.Arm.PropertyChanged += (PropertyChangedEventHandler)Delegate.CreateDelegate(typeof(PropertyChangedEventHandler), vm,
-                typeof(MainViewModel).GetMethod("Arm_PropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic));
+            vm.Arm.PropertyChanged += Handler(vm, "Arm_PropertyChanged");
             vm.ArmCalculations = new ArmCalculations { B0 = 0, D0 = 82, D1 = 300, D2 = 250, DL1 = 2.5, DL2 = 79 };
             string folder = Path.Combine(Path.GetTempPath(), "SealScan_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -132,7 +131,11 @@ namespace Tests.SealScan
         [Fact]
         public void ConnectedArmHandsItsCalibrationAndSettingsToTheTabs() => global::Tests.Audit.AuditDomain.Run(typeof(MainViewModelTests), nameof(DeviceReady));
 
-        /// <summary>DeviceReady: the view model reads the arm's calibration, encoder timeout and scanner settings.</summary>
+        /// <summary>
+        /// The arm's connection statuses in the view model: FetchingCalibration starts the calibration watchdog; DeviceReady
+        /// reads the arm's calibration, encoder timeout and scanner settings and stops the watchdog; Disconnected forgets
+        /// the calibration files.
+        /// </summary>
         private static void DeviceReady() => DeviceReadyAsync().GetAwaiter().GetResult();
 
         private static async Task DeviceReadyAsync()
@@ -145,16 +148,26 @@ namespace Tests.SealScan
                 simulator.GeneralSettings[(DynamicSettingInfo.Key)(ushort)505].Value = (byte)2;
                 var vm = ViewModel();
                 vm.TCPServer = new TCPServer();
-                typeof(MainViewModel).GetField("CalibrationDataTimer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(vm, new System.Timers.Timer());
+                var watchdog = new System.Timers.Timer();
+                typeof(MainViewModel).GetField("CalibrationDataTimer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(vm, watchdog);
                 vm.Arm = await global::Tests.BRAVOVEX.ArmDriverTests.ConnectedArm(simulator);
+                var changed = Handler(vm, "Arm_PropertyChanged");
+                vm.Arm.PropertyChanged += changed;
                 try
                 {
-                    typeof(MainViewModel).GetMethod("Arm_PropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, new object[] { vm.Arm, new PropertyChangedEventArgs("DeviceReady") });
+                    vm.Arm.ConnectionStatus = ConnectionStatuses.FetchingCalibration;
+                    Assert.True(watchdog.Enabled);
+                    changed(vm.Arm, new PropertyChangedEventArgs("DeviceReady"));
 
+                    Assert.False(watchdog.Enabled);
                     Assert.Equal(81.5, vm.ArmCalculations.D0_arm);
                     Assert.Equal(300, vm.Arm.EncoderTimeout);
                     Assert.Equal(0.25f, vm.Arm.EncoderTimeoutSamplePercentage);
                     Assert.Equal(2, (int)vm.SelectedSampleRate);
+
+                    vm.AvailableCalibFiles = new System.Collections.Generic.List<string> { "Calibration_1357_240703_1405.csv" };
+                    vm.Arm.ConnectionStatus = ConnectionStatuses.Disconnected;
+                    Assert.Null(vm.AvailableCalibFiles);
                 }
                 finally
                 {
@@ -162,6 +175,9 @@ namespace Tests.SealScan
                 }
             }
         }
+
+        private static PropertyChangedEventHandler Handler(object target, string method) =>
+            (PropertyChangedEventHandler)Delegate.CreateDelegate(typeof(PropertyChangedEventHandler), target, target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic));
 
         [Fact]
         public void DeviceInfoOptionsAreInTheDeviceSettingOrder()
