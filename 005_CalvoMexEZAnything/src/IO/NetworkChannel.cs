@@ -28,6 +28,7 @@ namespace CalvoMex.EZAnything.IO
         private NetworkChannelStatus _status = NetworkChannelStatus.Closed;
         private System.IO.Stream _stream;
         private CancellationTokenSource _reading;
+        private Task _reader;
 
         public NetworkChannelStatus Status
         {
@@ -60,10 +61,17 @@ namespace CalvoMex.EZAnything.IO
             }
             _reading = new CancellationTokenSource();
             Status = NetworkChannelStatus.Opened;
-            _ = Task.Run(() => ReadLoop(_stream, _reading.Token));
+            _reader = Task.Run(() => ReadLoop(_stream, _reading.Token));
         }
 
         protected abstract System.IO.Stream OpenStream();
+
+        /// <summary>
+        /// True where a read wakes up at a timeout (a serial port's): closing lets the reader stop
+        /// first, since under Mono a read still waiting on a closed port reads whatever is opened
+        /// next under the port's number (another port, a socket).
+        /// </summary>
+        protected virtual bool ReadsTimeOut => false;
 
         protected virtual void CloseLink() { }
 
@@ -93,7 +101,9 @@ namespace CalvoMex.EZAnything.IO
             {
                 while (!token.IsCancellationRequested)
                 {
-                    var count = stream.Read(buffer, 0, buffer.Length);
+                    int count;
+                    try { count = stream.Read(buffer, 0, buffer.Length); }
+                    catch (TimeoutException) when (ReadsTimeOut) { continue; }
                     if (count <= 0)
                         break;
                     var fragment = new byte[count];
@@ -114,6 +124,8 @@ namespace CalvoMex.EZAnything.IO
             if (Status == NetworkChannelStatus.Closed || Status == NetworkChannelStatus.Closing) return;
             Status = NetworkChannelStatus.Closing;
             _reading?.Cancel();
+            if (ReadsTimeOut && _reader != null && Task.CurrentId != _reader.Id)
+                Task.WaitAny(new[] { _reader }, TimeSpan.FromSeconds(1));
             try
             {
                 _stream?.Dispose();
@@ -185,9 +197,11 @@ namespace CalvoMex.EZAnything.IO
             _portName = portName;
         }
 
+        protected override bool ReadsTimeOut => true;
+
         protected override System.IO.Stream OpenStream()
         {
-            _port = new SerialPort(_portName);
+            _port = new SerialPort(_portName) { ReadTimeout = 100 };
             _port.Open();
             return _port.BaseStream;
         }

@@ -247,8 +247,8 @@ namespace CalvoMex.EZAnything.Data.Models
 
         /// <summary>
         /// Opens the channel for the current connection type and address, then asks the device
-        /// who it is (serial number, then device info). Ready (Initialize) follows; a failure is
-        /// raised as Error and closes the channel.
+        /// who it is (serial number, then device info). Ready (Initialize) follows; a failure
+        /// closes the channel, then is raised as Error, whose listener may open the next one.
         /// </summary>
         public void UpdateStatusToConnecting(bool userInitiated)
         {
@@ -257,9 +257,9 @@ namespace CalvoMex.EZAnything.Data.Models
             StartTask(() => ConnectAndInitialize().GetAwaiter().GetResult(), aex =>
             {
                 Status = InitializationStatus.Uninitialized;
+                messagingService?.Dispose();
                 OnError(this, new ErrorEventArgs($"Could not connect to {Name}.", "Connect Error", nameof(UpdateStatusToConnecting),
                     aex.InnerExceptions.Count == 1 ? aex.InnerException : aex, new EZSimpleDevice(this)));
-                messagingService?.Dispose();
             });
         }
 
