@@ -91,12 +91,12 @@ namespace Audit
         /// </summary>
         private void DXWindow_Activated(object now, EventArgs e)
         {
-            var screen = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
+            var screen = new Rect(0, 0, SystemParameters.PrimaryScreenWidth, SystemParameters.PrimaryScreenHeight);
             // This is the full bounds minus the working area, e.g. 1080 - 1040 = 40. A taskbar
             // docked at the side gives 0. With Height 100 and count 2, targetY = 1080 - 200 - 40 =
             // 840.
-            var taskBarHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height -
-                                System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
+            var taskBarHeight = SystemParameters.PrimaryScreenHeight -
+                                SystemParameters.WorkArea.Height;
             //Move the window to the bottom right of the screen
             targetY = screen.Height - (count * Height) - taskBarHeight;
             Left = screen.Width - Width;
