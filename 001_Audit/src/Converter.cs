@@ -101,6 +101,7 @@ namespace Audit
                     return value * 1000;
                 case UnitsOfMeasurement.Inch:
                     return value * 304.8;
+                case UnitsOfMeasurement.Energy:
                 case UnitsOfMeasurement.Degree:
                     // Reverses the degree formula: with radius 1, 180 gives 3141.6.
                     return App.SessionSettings.EzEnergyRaBase * 1000 * value * (3.1416 / 180);
