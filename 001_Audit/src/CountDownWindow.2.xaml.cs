@@ -257,7 +257,7 @@ namespace Audit
                     // get buffersize and samplerate for specific device
                     if (devices.Count == 1)
                     {
-                        var onedevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
+                        var onedevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault() ?? devices[0];
                         // reset time to max seconds
                         seconds = (int)(onedevice.DownloadBufferSize / onedevice.SampleRate);
                     }
@@ -362,7 +362,7 @@ namespace Audit
             // get buffersize and samplerate for specific device
             if (devices.Count == 1)
             {
-                var device = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault();
+                var device = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZTorque || m.Type == DeviceType.EZMeasure || m.Type == DeviceType.SpeedPod || m.Type == DeviceType.ForcePod) && m.Status == InitializationStatus.Initialized).FirstOrDefault() ?? devices[0];
                 // reset time to max seconds
                 seconds = (int)(device.DownloadBufferSize / device.SampleRate);
             }
@@ -417,13 +417,14 @@ namespace Audit
 
             await mainViewModel.OnDownloadBtnPressed();
           
-            // This loop spins without yielding until Downloading becomes false. It also ends when
+            // This loop waits until Downloading becomes false. It also ends when
             // no devices are still connected, so unplugging every device cannot leave it running
             // forever.
             while (mainViewModel.Downloading)
             {
                 if (mainViewModel.Connect.DevicesConnected.Count() == 0)
                     mainViewModel.Downloading = false;
+                await Task.Delay(TimeSpan.FromMilliseconds(downloadchecktimer.Interval));
             }
 
 

@@ -174,7 +174,7 @@ namespace Audit
                     // seconds is reset here so the next Start counts down the full period again.
                     if (devices.Count == 1)
                     {
-                        EZSimpleDevice onedevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZPressure || m.Type == DeviceType.EZEnergy) && m.Status == InitializationStatus.READY).FirstOrDefault();
+                        EZSimpleDevice onedevice = mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZPressure || m.Type == DeviceType.EZEnergy) && m.Status == InitializationStatus.READY).FirstOrDefault() ?? devices[0];
                         if (onedevice.Type == DeviceType.EZPressure)
                         { seconds = 5; }
                         else if(onedevice.Type == DeviceType.EZEnergy )
@@ -267,7 +267,7 @@ namespace Audit
             }
             if (devices.Count == 1)
             {
-                EZSimpleDevice onedevice =  mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZPressure || m.Type == DeviceType.EZEnergy) && m.Status == InitializationStatus.READY).FirstOrDefault();
+                EZSimpleDevice onedevice =  mainViewModel.Connect.Devices.Where(m => (m.Type == DeviceType.EZPressure || m.Type == DeviceType.EZEnergy) && m.Status == InitializationStatus.READY).FirstOrDefault() ?? devices[0];
                 if (onedevice.Type == DeviceType.EZPressure)
                 { seconds = 5; }
                 else if (onedevice.Type == DeviceType.EZEnergy)
@@ -317,6 +317,7 @@ namespace Audit
             {
                 if(mainViewModel.Connect.DevicesConnected.Count == 0)
                     mainViewModel.Downloading = false;
+                await Task.Delay(TimeSpan.FromMilliseconds(downloadchecktimer.Interval));
             }
             Application.Current.Dispatcher.Invoke(() => { timerTextBlock.FontSize = 72; timerTextBlock.Text = seconds.ToString(); SpinnySpinnyControlArea.Visibility = Visibility.Collapsed;  stopdownloadButton.IsEnabled = false; startButton.IsEnabled = true; stopButton.IsEnabled = false; closeButton.IsEnabled = true; });
             downloadchecktimer.Start();
@@ -341,6 +342,7 @@ namespace Audit
         /// </summary>
         private async void OnClose(object sender, CancelEventArgs e)
         {
+            downloadchecktimer.Stop();
             // Devices are restored one after another. Each takes at least 2 s plus 800 ms per
             // command, for example 2 + 4 × 0.8 = 5.2 s for a pressure device.
             foreach (EZSimpleDevice device in devices)
