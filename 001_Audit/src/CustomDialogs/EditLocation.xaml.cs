@@ -90,8 +90,7 @@ namespace Audit.CustomDialogs
 
                     try
                     {
-                        // Only the first complete measurement whose location matches is collected,
-                        // because the loop breaks after one match.
+                        // Every complete measurement whose location matches is collected.
                         foreach (CompleteMeasurement cm in ViewModel.DataContext.CompleteMeasurements)
                         {
                             if (cm.GetLocation().Id == location.Id)
@@ -100,13 +99,13 @@ namespace Audit.CustomDialogs
                                 // removed together.
                                 curve_data_to_remove.AddRange(ViewModel.DataContext.CurveData.Where(d => d.CompleteMeasurementId == cm.Id));
                                 complete_measurements_to_remove.Add(cm);
-                                break;
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        return;
+                        DevExpress.Garsator.Core.DXMessageBox.Show(ex.Message, "Delete Vehicles", MessageBoxButton.OK);
+                        continue;
                     }
 
 
