@@ -30,6 +30,7 @@ namespace Audit.CustomDialogs
             catch (Exception)
             {
             }
+            Open = false;
         }
 
         public void CloseBox()

@@ -1012,8 +1012,8 @@ namespace Audit.Data.ViewModels
                                                 if (message.Open)
                                                 {
                                                     message.CloseBox();
-                                                    message = new MeasurementNotReceivedBox();
                                                 }
+                                                message = new MeasurementNotReceivedBox();
                                                 message.Show("A measurement wasn't received from " + deviceList + ". Please take another measurement with all devices.");
                                                 nomoremeasurementnotreceivedmessages = message.Checkbox.IsChecked.Value;
                                             });
