@@ -763,10 +763,9 @@ namespace Audit.Data
             foreach (var id in resultcmIds.Distinct())
             {
                 // Distinct means a complete measurement shared by several measurements is fetched
-                // once. If no complete measurement has the id, FirstOrDefault adds null to the
-                // list.
+                // once. If no complete measurement has the id, the id is skipped.
                 var result = mainViewModel.DataContext.CompleteMeasurements.Where(x => x.Id.ToString() == id).FirstOrDefault();
-                resultCM.Add(result);
+                if (result != null) resultCM.Add(result);
             }
 
             return resultCM;

@@ -209,8 +209,8 @@ namespace Audit.Data {
             csvElements.Add(line2);
 
             foreach (ImportHolders.Abstract.ImportHolder.IImportHolder export in holders) {
-                // Null holders are skipped rather than written as blank rows. This matters because
-                // GetCompleteMeasurementsByMeasurements can add null entries.
+                // Null holders are skipped rather than written as blank rows, so only holders that
+                // exist produce a row.
                 if (export is null) continue;
                 // A field that returns null becomes an empty column, so the number of columns in a
                 // row stays the same as in the header. Values are not quoted or escaped, so a
@@ -744,8 +744,9 @@ namespace Audit.Data {
                 var cm = mainViewModel.DataContext.CompleteMeasurements
                                       .Where(x => x.Id.ToString() == id)
                                       .FirstOrDefault();
-                // FirstOrDefault can add null when no complete measurement has that id. CreateCSV
-                // skips such entries, but the workbook tab does not.
+                // FirstOrDefault returns null when no complete measurement has that id, and such
+                // ids are skipped.
+                if (cm is null) continue;
                 completemeaslist.Add(cm);
             }
             return completemeaslist;
