@@ -823,7 +823,7 @@ namespace Audit.Data
                 {
                     Thread.Sleep(Timeout.Infinite);
                 }
-                return true;
+                return addvehicle && addlocation && addcompletemeasurement && addmeasurements && addcurvedata;
             }
             catch (Exception)
             {
@@ -1061,7 +1061,7 @@ namespace Audit.Data
                         // The measurement is pointed at the location instance tracked by this
                         // context, so the location is not inserted again. If no such location
                         // exists, the imported location object is kept.
-                        var loc = (existingLocations.Any(l => l.Id == meas.Location.Id)) ? existingLocations.First(l => l.Id == meas.Location.Id) : null;
+                        var loc = (meas.Location != null && existingLocations.Any(l => l.Id == meas.Location.Id)) ? existingLocations.First(l => l.Id == meas.Location.Id) : null;
                         if (loc != null) meas.Location = loc; //we have our reference
                         am.Measurements.Add(meas);
                     }
