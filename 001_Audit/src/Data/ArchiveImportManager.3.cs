@@ -580,7 +580,7 @@ namespace Audit.Data
                 PendingMigrationIds.AddRange(AI_MigrationIds);
                 return true;
             }
-            catch (IndexOutOfRangeException)
+            catch (ArgumentOutOfRangeException)
             {
                 return true;
             }
@@ -860,34 +860,34 @@ namespace Audit.Data
                 bool v = AddVehiclesToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool l = AddLocationsToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool cm = AddCompleteMeasurementsToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool meas = AddMeasurementsToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool cd = AddCurveDataToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
-                return true;
+                return v && l && cm && meas && cd;
             }
             catch (Exception ex)
             {
