@@ -556,10 +556,10 @@ namespace Audit.Data
                         {
                             try
                             {
-                                string calendar = Timestamp.Substring(0, Timestamp.Length - Timestamp.IndexOf(' ') - 2);
+                                string calendar = Timestamp.Substring(0, Timestamp.IndexOf(' '));
                                 string time = Timestamp.Substring(Timestamp.IndexOf(' ') + 1, Timestamp.Length - Timestamp.IndexOf(' ') - 1);
                                 string month = calendar.Substring(0, calendar.IndexOf('/'));
-                                string day = calendar.Substring(calendar.IndexOf('/') + 1, calendar.LastIndexOf('/') - 2);
+                                string day = calendar.Substring(calendar.IndexOf('/') + 1, calendar.LastIndexOf('/') - calendar.IndexOf('/') - 1);
                                 string year = calendar.Substring(calendar.LastIndexOf('/') + 1, calendar.Length - calendar.LastIndexOf('/') - 1);
 
                                 Timestamp = day + "/" + month + "/" + year + " " + time;
@@ -615,10 +615,10 @@ namespace Audit.Data
                             {
                                 try
                                 {
-                                    string calendar = Timestamp.Substring(0, Timestamp.Length - Timestamp.IndexOf(' ') - 2);
+                                    string calendar = Timestamp.Substring(0, Timestamp.IndexOf(' '));
                                     string time = Timestamp.Substring(Timestamp.IndexOf(' ') + 1, Timestamp.Length - Timestamp.IndexOf(' ') - 1);
                                     string month = calendar.Substring(0, calendar.IndexOf('/'));
-                                    string day = calendar.Substring(calendar.IndexOf('/') + 1, calendar.LastIndexOf('/') - 2);
+                                    string day = calendar.Substring(calendar.IndexOf('/') + 1, calendar.LastIndexOf('/') - calendar.IndexOf('/') - 1);
                                     string year = calendar.Substring(calendar.LastIndexOf('/') + 1, calendar.Length - calendar.LastIndexOf('/') - 1);
 
                                     Timestamp = day + "/" + month + "/" + year + " " + time;
@@ -669,10 +669,10 @@ namespace Audit.Data
                                 {
                                     try
                                     {
-                                        string calendar = Timestamp.Substring(0, Timestamp.Length - Timestamp.IndexOf(' ') - 2);
+                                        string calendar = Timestamp.Substring(0, Timestamp.IndexOf(' '));
                                         string time = Timestamp.Substring(Timestamp.IndexOf(' ') + 1, Timestamp.Length - Timestamp.IndexOf(' ') - 1);
                                         string month = calendar.Substring(0, calendar.IndexOf('/'));
-                                        string day = calendar.Substring(calendar.IndexOf('/') + 1, calendar.LastIndexOf('/') - 2);
+                                        string day = calendar.Substring(calendar.IndexOf('/') + 1, calendar.LastIndexOf('/') - calendar.IndexOf('/') - 1);
                                         string year = calendar.Substring(calendar.LastIndexOf('/') + 1, calendar.Length - calendar.LastIndexOf('/') - 1);
 
                                         Timestamp = day + "/" + month + "/" + year + " " + time;
@@ -1100,33 +1100,33 @@ namespace Audit.Data
                 bool vehicle = AddVehiclesToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool location = AddLocationsToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool completemeasurement = AddCompleteMeasurementsToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool measurement = AddMeasurementsToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
 
                 bool curvedata = AddCurveDataToDatabase();
                 if (mainViewModel.CancelImport)
                 {
-                    Thread.Sleep(-1);
+                    return false;
                 }
-                return true;
+                return vehicle && location && completemeasurement && measurement && curvedata;
             }
             catch (Exception ex)
             {
