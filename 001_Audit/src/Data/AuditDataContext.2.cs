@@ -178,6 +178,8 @@ namespace Audit.Data
                         Database.Delete();
                         // EmptyDatabase is set around the rebuild so the migrations treat the new
                         // file as empty.
+                        MigrationFlags.AlreadyInitialized = false;
+                        MigrationFlags.NoRawLaserColumn = false;
                         MigrationFlags.EmptyDatabase = true;
                         Database.Initialize(force: true);
                         MigrationFlags.EmptyDatabase = false;
@@ -205,6 +207,8 @@ namespace Audit.Data
                 MigrationFlags.EmptyDatabase = false;
                 MigrationFlags.DatabaseFilepath = null;
                 MigrationFlags.GotUpdateConsent = false;
+                MigrationFlags.AlreadyInitialized = false;
+                MigrationFlags.NoRawLaserColumn = false;
             }
         }
 
