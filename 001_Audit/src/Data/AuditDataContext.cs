@@ -52,7 +52,8 @@ namespace Audit.Data
                 // The file-time suffix gives each archive a distinct name, so File.Copy, which
                 // does not overwrite, does not collide with earlier copies.
                 string newFile = Path.Combine(Settings.AppFullPath, "DBArchive", "data" + DateTime.Now.ToFileTime() + ".mdf");
-                File.Copy(origFile, newFile);
+                if (File.Exists(origFile))
+                    File.Copy(origFile, newFile);
                 // Delete only after the copy, so the archive keeps the old data.
                 this.Database.Delete();
                 // A new context repeats initialization, which recreates the database now that it
