@@ -27,6 +27,7 @@ namespace Audit.Data
     {
         DbConnection con;
         AuditDataContext DataContext;
+        AuditDataContext SharedContext;
         List<Location> ImportedLocations = new List<Location>();
         List<Vehicle> ImportedVehicles = new List<Vehicle>();
         List<CompleteMeasurement> ImportedCM = new List<CompleteMeasurement>();
@@ -41,6 +42,7 @@ namespace Audit.Data
         public void ConvertDB(DbConnection connection, MainViewModel mvm)
         {
             DataContext = mvm.DataContext;
+            SharedContext = mvm.DataContext;
             con = connection;
             con.Open();
             string MeasSqlCommand = "Select * from CompleteMeasurements";
@@ -415,7 +417,7 @@ namespace Audit.Data
                 // Rows whose location is still unknown are dropped. Eval, Type and EZDevice_Type
                 // arrive as numeric codes and are passed on as enum names: a Type code of 1
                 // becomes the name of MeasurementType value 1.
-                if (LocationID != "") ImportedMeasurementHolder.Add(new MeasurementHolder(ID, CompleteMeasurementID, Timestamp, RawValue, RawAverageValue, ((LedState)Convert.ToInt16(Eval)).ToString(), ((MeasurementType)Convert.ToInt16(Type)).ToString(), IsClosed, IsLowestClosed, IsAssumedClosed, EZDevice_Serial, ((DeviceType)Convert.ToInt16(EZDevice_Type)).ToString(), RawHighestUnclosedValue, RawLowestClosedValue, LocationID, SensorName, SensorASICValue, Radius));
+                if (LocationID != "") ImportedMeasurementHolder.Add(new MeasurementHolder(ID, CompleteMeasurementID, Timestamp, RawValue, RawAverageValue, ((LedState)Convert.ToInt16(Eval)).ToString(), ((MeasurementType)Convert.ToInt16(string.IsNullOrEmpty(Type) ? "0" : Type)).ToString(), IsClosed, IsLowestClosed, IsAssumedClosed, EZDevice_Serial, ((DeviceType)Convert.ToInt16(string.IsNullOrEmpty(EZDevice_Type) ? "0" : EZDevice_Type)).ToString(), RawHighestUnclosedValue, RawLowestClosedValue, LocationID, SensorName, SensorASICValue, Radius));
             }
         }
         void ConvertToMeasurements(List<MeasurementHolder> MeasurementHolder)
@@ -469,12 +471,12 @@ namespace Audit.Data
                     OnImportProgressChanged(this, new ImportChangedEvent("Saving curve data " + count.ToString() + " out of " + totalcount.ToString()));
                 }, DispatcherPriority.Background);
                 // Invoke is synchronous, so by this point count already includes the current item.
-                // Every 1000 rows the context is disposed and rebuilt, which drops everything the
-                // old context tracked. cdList still holds items loaded through the earlier
-                // context.
+                // Every 1000 rows the context is replaced, which drops everything the old context
+                // tracked; a context created here is disposed, the shared one is left open.
+                // cdList still holds items loaded through the earlier context.
                 if (count%1000 == 0)
                 {
-                    DataContext.Dispose();
+                    if (DataContext != SharedContext) DataContext.Dispose();
                     DataContext = new AuditDataContext(Path.Combine(Settings.AppFullPath, "data.mdf"));
                 }
             }
