@@ -27,6 +27,7 @@ namespace Audit.Data
         #region variables
         private DbConnection con;
         private AuditDataContext DataContext;
+        private AuditDataContext SharedDataContext;
 
         //These are used as containers to store lists of Core data before SQL conversion
         private List<Location> ImportedLocations = new List<Location>();
@@ -50,6 +51,7 @@ namespace Audit.Data
 
           
             DataContext = mvm.DataContext;
+            SharedDataContext = mvm.DataContext;
             con = connection;
             con.Open();
 
@@ -660,7 +662,7 @@ namespace Audit.Data
                 // DeviceType values.
                 if (location != "")//if the vehicle even has a location this will check further to try and pair rather than there may not be a location connection
                     ImportedMeasurementHolder.Add(new MeasurementHolder(Id, CompleteMeasurementId, timestamp, raw, raAV, ((CalvoMex.EZAnything.Data.LedState)(Convert.ToInt16(eval))).ToString(),
-                        ((MeasurementType)Convert.ToInt16(type)).ToString(), closed, lowClose, assumClose, seri, ((DeviceType)Convert.ToInt16(devType)).ToString(), highUnclose, lowClosed, location, "", ""));
+                        ((MeasurementType)Convert.ToInt16(type)).ToString(), closed, lowClose, assumClose, seri, (devType == "" ? default(DeviceType) : (DeviceType)Convert.ToInt16(devType)).ToString(), highUnclose, lowClosed, location, "", ""));
 
 
             }
@@ -724,9 +726,10 @@ namespace Audit.Data
                 // before the loop.
                 if (count % 1000 == 0)
                 {
-                    // The context is disposed and replaced with one opened on data.mdf in the
-                    // application folder. Later saves go through the new instance.
-                    DataContext.Dispose();
+                    // The context is disposed, unless it is the view model's, and replaced with one
+                    // opened on data.mdf in the application folder. Later saves go through the new instance.
+                    if (DataContext != SharedDataContext)
+                        DataContext.Dispose();
                     DataContext = new AuditDataContext(Path.Combine(Settings.AppFullPath, "data.mdf"));
                 }
             }
