@@ -52,11 +52,14 @@ namespace Audit.Data.Models
         }
 
         /// <summary>
-        /// Appends to the sorted lists without clearing them, so each call adds the devices again;
+        /// Clears and refills the sorted lists from Devices on each call;
         /// devices of any other type go to no list.
         /// </summary>
         public void ParseDevices()
         {
+            SpeedList.Clear();
+            EnergyList.Clear();
+            PressureList.Clear();
             foreach (EZSimpleDevice d in Devices)
             {
                 if (d.Type == DeviceType.EZSpeed)
