@@ -112,9 +112,8 @@ namespace Audit.Data
                 }
                 catch //old version 
                 {
-                    // The format "{0:0},-" rounds to a whole number and appends ",-", so 1200.0
-                    // becomes "1200,-" before the parse.
-                    return Convert.ToDouble(string.Format(nfi, "{0:0},-", settings.GetSetting("ezspeedUpperTolerance", 1200.0)));
+                    // Older versions stored the value as a number, so it is read back as a double.
+                    return settings.GetSetting("ezspeedUpperTolerance", 1200.0);
                 }
             }
             set => settings.SetSetting("ezspeedUpperTolerance", value);
@@ -136,7 +135,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(string.Format(nfi, "{0:0},-", settings.GetSetting("ezspeedLowerTolerance", 400.0)));
+                    return settings.GetSetting("ezspeedLowerTolerance", 400.0);
                 }
             }
             set => settings.SetSetting("ezspeedLowerTolerance", value);
@@ -157,7 +156,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(string.Format(nfi, "{0:0},-", settings.GetSetting("EZSpeedUpperWarningBase", 1000.0)));
+                    return settings.GetSetting("EZSpeedUpperWarningBase", 1000.0);
                 }
             }
             set => settings.SetSetting("EZSpeedUpperWarningBase", value);
@@ -178,7 +177,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(string.Format(nfi, "{0:0},-", settings.GetSetting("EZSpeedLowerWarningBase", 800.0)));
+                    return settings.GetSetting("EZSpeedLowerWarningBase", 800.0);
                 }
             }
             set => settings.SetSetting("EZSpeedLowerWarningBase", value);
@@ -253,9 +252,8 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    // Unlike the speed fallbacks, nfi here formats the key string rather than the
-                    // value; the key passes through the format unchanged.
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyUpperTolerance"), 5.0)));
+                    // As with the speed fallbacks, the older numeric value is read as a double.
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyUpperTolerance", 5.0)));
                 }
             }
             set => settings.SetSetting("ezenergyUpperTolerance", value);
@@ -276,7 +274,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyLowerTolerance"), 4.0)));
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyLowerTolerance", 4.0)));
                 }
             }
             set => settings.SetSetting("ezenergyLowerTolerance", value);
@@ -298,7 +296,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyUpperWarningTolerance"), 4.8)));
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyUpperWarningTolerance", 4.8)));
                 }
             }
             set => settings.SetSetting("ezenergyUpperWarningTolerance", value);
@@ -336,7 +334,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyMaxAngle"), 15.0)));
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyMaxAngle", 15.0)));
                 }
             }
             set => settings.SetSetting("ezenergyMaxAngle", value);
@@ -357,7 +355,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyGapTolerance"), 0.5)));
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyGapTolerance", 0.5)));
                 }
             }
             set => settings.SetSetting("ezenergyGapTolerance", value);
@@ -377,7 +375,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyRadius"), 1.0)));
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyRadius", 1.0)));
                 }
             }
             set => settings.SetSetting("ezenergyRadius", value);
@@ -397,7 +395,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezenergyMultimodeAngle"), 3.0)));
+                    return Convert.ToDouble(Convert.ToString(settings.GetSetting("ezenergyMultimodeAngle", 3.0)));
                 }
             }
             set => settings.SetSetting("ezenergyMultimodeAngle", value);
