@@ -897,7 +897,7 @@ namespace Audit.Data.ViewModels
             duodownloadtimerdone = true;
             try
             {
-                currentCompleteMeasurement = IKnowAWay;
+                currentCompleteMeasurement = new CompleteMeasurement(true);
                 currentCompleteMeasurement.TimeStamp = DateTime.Now.ToString();
                 Console.WriteLine("m added");
                 // Each reading gets the set's id before being added; exceptions are swallowed, so
@@ -908,7 +908,7 @@ namespace Audit.Data.ViewModels
                     currentCompleteMeasurement.Measurements.Add(m);
                 }
 
-
+                measurementTimer.Start();
             }
             catch (Exception exception)
             {

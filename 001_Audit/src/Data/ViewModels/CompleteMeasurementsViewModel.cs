@@ -989,7 +989,7 @@ namespace Audit.Data.ViewModels
             duodownloadtimerdone = true;
             try
             {
-                currentCompleteMeasurement = IKnowAWay;
+                currentCompleteMeasurement = new CompleteMeasurement(true);
                 currentCompleteMeasurement.TimeStamp = DateTime.Now.ToString();
                 Console.WriteLine("m added");
                 foreach (Measurement m in IKnowAWay.Measurements)
@@ -997,6 +997,8 @@ namespace Audit.Data.ViewModels
                     m.CompleteMeasurementId = currentCompleteMeasurement.Id;
                     currentCompleteMeasurement.Measurements.Add(m);
                 }
+
+                measurementTimer.Start();
             }
             catch (Exception)
             {
