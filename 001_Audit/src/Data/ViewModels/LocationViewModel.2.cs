@@ -687,7 +687,7 @@ namespace Audit.Data.ViewModels
                 else
                 {
                     ExpVehicle v = ExpVehicles.FirstOrDefault(x => x.Name == carname);
-                    Vehicle veh = Vehicles.FirstOrDefault(x => x.Name == carname);
+                    Vehicle veh = Vehicles.Local.FirstOrDefault(x => x.Name == carname);
                     DoorLocation loc = ConvertStringToLocation(locationname);
                     exp = new ExpLocation(locationname, v, loc);
                     l = new Location(locationname, veh, loc);
@@ -736,7 +736,7 @@ namespace Audit.Data.ViewModels
                         if (expLoc == null)
                         {
                             DoorLocation convertedLoc = this.ConvertStringToLocation(locationName);
-                            expLoc = new ExpLocation(locationName, new ExpVehicle(vehicle), convertedLoc);
+                            expLoc = new ExpLocation(locationName, this.ExpVehicles.FirstOrDefault(v => v.Name == vehicle.Name && v.Vin == vehicle.Vin) ?? new ExpVehicle(vehicle), convertedLoc);
                             loc = new Location(locationName, vehicle, convertedLoc);
                             // The id is copied so that the Id filters below treat the two objects
                             // as one location.

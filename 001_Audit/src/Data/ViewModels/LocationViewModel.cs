@@ -574,7 +574,7 @@ namespace Audit.Data.ViewModels
                 if (expl == null)
                 {
                     ExpVehicle expVeh = ExpVehicles.FirstOrDefault(x => x.Name == carname);
-                    Vehicle veh = Vehicles.FirstOrDefault(x => x.Name == carname);
+                    Vehicle veh = Vehicles.Local.FirstOrDefault(x => x.Name == carname);
                     DoorLocation dLoc = DoorLocation.Invalid;
                     if (locationname == "Left Front Door") dLoc = DoorLocation.LeftFront;
                     else if (locationname == "Left Rear Door") dLoc = DoorLocation.LeftRear;
@@ -627,7 +627,7 @@ namespace Audit.Data.ViewModels
                             else if (locationName == "Right Rear Door") dLoc = DoorLocation.RightRear;
                             else if (locationName == "Hood") dLoc = DoorLocation.Hood;
                             else if (locationName == "Trunk") dLoc = DoorLocation.Rear;
-                            expLoc = new ExpLocation(locationName, new ExpVehicle(veh), dLoc);
+                            expLoc = new ExpLocation(locationName, ExpVehicles.FirstOrDefault(v => v.Name == veh.Name && v.Vin == veh.Vin) ?? new ExpVehicle(veh), dLoc);
                             loc = new Location(locationName, veh, dLoc);
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
