@@ -221,6 +221,7 @@ namespace Audit.Data.ViewModels {
                         string backupFileName = myFile.Last().FullName;
 
                         bool restoreStarted = OpenConnection(backupFileName, "");
+                        if (!restoreStarted) throw new InvalidOperationException("Database conversion did not complete.");
 
                         // Let user know app needs to restart for fully backup, and avoid calls to database if savechanges is enabled.
                         Application.Current.Dispatcher.Invoke(() =>
@@ -378,7 +379,7 @@ namespace Audit.Data.ViewModels {
 
             // Curves always go to the newest complete measurement, so this must run after that
             // record exists.
-            var targetCm = this.CompleteMeasurementsViewModel.CompleteMeasurements.Last();
+            var targetCm = this.CompleteMeasurementsViewModel.CompleteMeasurements.LastOrDefault();
 
 
             var devicesWithMeas = new List<Tuple<string, DeviceType>>();
@@ -386,7 +387,7 @@ namespace Audit.Data.ViewModels {
             // Only the four curve-capable device types are collected. Tuple equality compares
             // values, so each serial/type pair is listed once even when a device produced several
             // measurements.
-            foreach (Measurement m in targetCm.Measurements)
+            foreach (Measurement m in targetCm?.Measurements ?? Enumerable.Empty<Measurement>())
             {
                 if (m.EZDevice_Type == DeviceType.EZSpeed || m.EZDevice_Type == DeviceType.EZPressure || m.EZDevice_Type == DeviceType.NextGen
                     || m.EZDevice_Type == DeviceType.ThirdGen)
@@ -1315,12 +1316,11 @@ namespace Audit.Data.ViewModels {
                 {
                     foreach (CompleteMeasurement cm in DataContext.CompleteMeasurements.Local)
                     {
-                        // Stops at the first complete measurement found for this location.
+                        // Every complete measurement found for this location is collected.
                         if (cm.GetLocation().Id == location.Id)
                         {
                             deletedCurveData.AddRange(DataContext.CurveData.Where(d => d.CompleteMeasurementId == cm.Id));
                             deletedCompleteMeasurements.Add(cm);
-                            break;
                         }
                     }
                 }
@@ -1434,15 +1434,11 @@ namespace Audit.Data.ViewModels {
                     OnUpdateDBSaveStatus(this, new EventArgs());
                     try
                     {
-                        // Exceptions from SaveChanges are caught here, so the outer handlers only
-                        // see failures from the surrounding calls.
+                        // Exceptions from SaveChanges, but for an access violation, go on to the outer
+                        // handlers.
                         DataContext.SaveChanges();
                     }
                     catch (AccessViolationException)
-                    {
-
-                    }
-                    catch (Exception)
                     {
 
                     }

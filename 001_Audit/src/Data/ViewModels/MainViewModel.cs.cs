@@ -230,6 +230,7 @@ namespace Audit.Data.ViewModels
                         // An empty password leaves the Password clause out of the connection
                         // string.
                         bool restorecheck = OpenConnection(newestdb, "");
+                        if (!restorecheck) throw new InvalidOperationException("Database conversion did not complete.");
                         Application.Current.Dispatcher.Invoke(new System.Action(() =>
                         {
                             DXMessageBox.Show(Application.Current.MainWindow, "Audit needs to restart in order to work correctly. Restart will begin now. ", "Finish Backup", MessageBoxButton.OK, MessageBoxImage.Information);
@@ -261,8 +262,8 @@ namespace Audit.Data.ViewModels
             if (!(this.DataContext.Vehicles.Count() == 0 &&
                 this.DataContext.Locations.Count() == 0 &&
                 this.DataContext.CompleteMeasurements.Count() == 0 &&
-                this.DataContext.Measurements.Count() == 0 ||
-                this.DataContext.CurveData.Count() != 0))
+                this.DataContext.Measurements.Count() == 0 &&
+                this.DataContext.CurveData.Count() == 0))
             {
                 Directory.CreateDirectory(Path.Combine(Settings.AppFullPath, "DBArchive"));
 
@@ -392,14 +393,14 @@ namespace Audit.Data.ViewModels
             }
 
             // Get complete measurement to set curves
-            CompleteMeasurement targetCm = this.CompleteMeasurementsViewModel.CompleteMeasurements.Last();
+            CompleteMeasurement targetCm = this.CompleteMeasurementsViewModel.CompleteMeasurements.LastOrDefault();
 
             // Find connected devices with current session measurements that need to download data
             var devicesWithMeas = new List<Tuple<string, DeviceType>>();
             // Collects each distinct serial and type pair among forcegyro and pantilt
             // measurements. Tuple equality is by value, so Contains drops repeats from several
             // measurements of one device.
-            foreach (var m in targetCm.Measurements)
+            foreach (var m in targetCm?.Measurements ?? Enumerable.Empty<Measurement>())
             {
                 if (m.EZDevice_Type == DeviceType.forcegyro || m.EZDevice_Type == DeviceType.pantilt)
                 {
@@ -939,7 +940,8 @@ namespace Audit.Data.ViewModels
                     newlocation.IsActive = true;
                     this.OnUpdateStatus(this, new EventArgs());
 
-                    this.LocationViewModel.Locations.Add(newlocation);
+                    if (!this.LocationViewModel.Locations.Contains(newlocation))
+                        this.LocationViewModel.Locations.Add(newlocation);
                     EZSimpleDevice cmDevice = null;
 
                     // Save the location to the measurements
@@ -1119,7 +1121,6 @@ namespace Audit.Data.ViewModels
                         {
                             deletedCurveData.AddRange(this.DataContext.CurveData.Where(d => d.CompleteMeasurementId == cm.Id));
                             deletedCompleteMeasurements.Add(cm);
-                            break;
                         }
                     }
                 }
@@ -1241,7 +1242,7 @@ namespace Audit.Data.ViewModels
                     {
                         // this is a very unfortunate sql CE bug - the fix is to not manually dispose connections and just wait for garbage collector but that's a problem
                     }
-                    catch (Exception excep) { }
+                    catch (Exception excep) { throw; }
                     Console.WriteLine("saved database");
                 }
                 catch (System.Data.Entity.Validation.DbEntityValidationException dbEntityValidationException)
@@ -1366,9 +1367,9 @@ namespace Audit.Data.ViewModels
                                 writer.Write("device,pressure(" + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + "),");
                             }
                             writer.WriteLine("time(ms)");
-                            for (int i = 0; i < eachCurveList.Count; i++)
+                            // Rows follow the first device's point list.
                             {
-                                for (int j = 0; j < eachCurveList[i].Count; j++)
+                                for (int j = 0; j < eachCurveList[0].Count; j++)
                                 {
                                     string str = "";
                                     for (int k = 0; k < pressureDevices.Count(); k++)
@@ -1426,12 +1427,12 @@ namespace Audit.Data.ViewModels
                                 char[] alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray();
                                 int i = 0;
                                 worksheet.Row(1).Style.Font.Bold = true;
-                                for (int digit = 0; digit < pressureDevices.Count; digit += 2)
+                                for (int digit = 0; digit < pressureDevices.Count * 2; digit += 2)
                                 {
                                     worksheet.Cells[alphabet[digit] + "1"].Value = "device";
                                     worksheet.Cells[alphabet[digit + 1] + "1"].Value = "pressure(" + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + ")";
-                                    worksheet.Cells[alphabet[digit + 2] + "1"].Value = "time(sec)";
                                 }
+                                worksheet.Cells[alphabet[pressureDevices.Count * 2] + "1"].Value = "time(sec)";
                                 // Data starts at row 2 below the bold header row. Row count
                                 // follows the first device's point list.
                                 for (int i1 = 0; i1 < eachCurveList[0].Count; i1++)
