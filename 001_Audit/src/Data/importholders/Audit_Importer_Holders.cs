@@ -93,10 +93,8 @@ namespace Audit.Data.importholders
 
         public LocationHolder(string id, string name, string isviewd, string isactive, string lowestclosedspeed, string lowestclosedenergy, string door, string kineectedgapenergy, string vehicleid)
         {
-            // The first failing conversion stops the rest. Fields assigned before it keep their
-            // parsed values, later ones keep their defaults, and the holder is still returned. For
-            // example, a bad speed leaves Door and Vehicle_id unset, with Vehicle_id as
-            // Guid.Empty.
+            // The first failing conversion stops the rest and its exception is passed on to the
+            // caller, so no holder is built.
             try
             {
                 ID = new Guid(id);
@@ -109,7 +107,7 @@ namespace Audit.Data.importholders
                 KinecticGapEnergy = Convert.ToDouble(kineectedgapenergy);
                 Vehicle_id = new Guid(vehicleid);
             }
-            catch { }
+            catch { throw; }
         }
 
         /// <summary>
