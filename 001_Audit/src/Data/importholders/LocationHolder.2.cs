@@ -33,8 +33,8 @@ namespace Audit.Data.ImportHolders
             {
                 ID = new System.Guid(id);
                 Name = name;
-                IsViewed = System.Convert.ToBoolean(false);
-                IsActive = System.Convert.ToBoolean(false);
+                IsViewed = System.Convert.ToBoolean(isviewd);
+                IsActive = System.Convert.ToBoolean(isactive);
                 LowestClosedSpeed = System.Convert.ToDouble(lowestclosedspeed);
                 LowestClosedEnergy = System.Convert.ToDouble(lowestclosedenergy);
                 LowestClosedEnergySpeed = System.Convert.ToDouble(lowestclosedenergyspeed);
@@ -42,7 +42,7 @@ namespace Audit.Data.ImportHolders
                 KineticGapEnergy = System.Convert.ToDouble(kineectedgapenergy);
                 VehicleID = new System.Guid(vehicleid);
             }
-            catch {}
+            catch { throw; }
         }
         private DoorLocation ConvertDoorLocation(string door) => (DoorLocation)System.Enum.Parse(typeof(DoorLocation), door);
         #endregion Constructors
