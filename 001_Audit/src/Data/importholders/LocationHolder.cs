@@ -37,8 +37,8 @@ namespace Audit.Data.importholders
             {
                 ID = new Guid(id);
                 Name = name;
-                IsViewed = Convert.ToBoolean(false);
-                IsActive = Convert.ToBoolean(false);
+                IsViewed = Convert.ToBoolean(isviewd);
+                IsActive = Convert.ToBoolean(isactive);
                 LowestClosedSpeed = Convert.ToDouble(lowestclosedspeed);
                 LowestClosedEnergy = Convert.ToDouble(lowestclosedenergy);
                 Door = ConvertDoorLocation(door);
