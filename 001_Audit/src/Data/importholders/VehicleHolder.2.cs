@@ -29,7 +29,7 @@ namespace Audit.Data.ImportHolders
                 Name = name;
                 Vin = vin;
                 Description = description;
-                IsActive = System.Convert.ToBoolean(false);
+                IsActive = System.Convert.ToBoolean(isactive);
                 DateCreated = datecreated;
                 Age = System.Convert.ToInt32(age);
             }
