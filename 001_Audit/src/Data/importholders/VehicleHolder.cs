@@ -34,7 +34,7 @@ namespace Audit.Data.importholders
                 Name = name;
                 Vin = vin;
                 Description = description;
-                IsActive = Convert.ToBoolean(false);
+                IsActive = Convert.ToBoolean(isactive);
                 DateCreated = datecreated;
                 Age = Convert.ToInt32(age);
 
