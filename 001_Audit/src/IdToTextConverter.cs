@@ -13,7 +13,7 @@ namespace Audit
         {
             // A label counts as a type label only when value[0] is an AxisLabelItem whose content
             // text is non-empty; a null item or null content falls to the else branch.
-            bool isTypeLabel = !String.IsNullOrEmpty(((DevExpress.Garsator.Charts.AxisLabelItem)value[0])?.Content.ToString());
+            bool isTypeLabel = !String.IsNullOrEmpty(((DevExpress.Garsator.Charts.AxisLabelItem)value[0])?.Content?.ToString());
 
 
             if (isTypeLabel)
