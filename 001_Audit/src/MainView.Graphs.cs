@@ -42,7 +42,7 @@ namespace Audit
             this.ezSpeedChart.Diagram.Series.First(s => s.DisplayName == "Assumed Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, false));
 
             this.ezSpeedChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, true));
-            this.ezSpeedChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Double", DataFilterCondition.Equal, true));
+            this.ezSpeedChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Boolean", DataFilterCondition.Equal, true));
 
             // Only points already in the collection get the session unit here. It is set before
             // binding so the first render already uses it.
@@ -80,7 +80,7 @@ namespace Audit
             this.ezenergyEnergyChart.Diagram.Series.First(s => s.DisplayName == "Assumed Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, false));
 
             this.ezenergyEnergyChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, true));
-            this.ezenergyEnergyChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Double", DataFilterCondition.Equal, true));
+            this.ezenergyEnergyChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Boolean", DataFilterCondition.Equal, true));
             
             this.ezenergyEnergyChart.DataSource = this.mainViewModel.CompleteMeasurementsViewModel.CurrentEnergyGraphData;
 
@@ -101,7 +101,7 @@ namespace Audit
             this.ezEnergySpeedChart.Diagram.Series.First(s => s.DisplayName == "Assumed Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, false));
 
             this.ezEnergySpeedChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, true));
-            this.ezEnergySpeedChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Double", DataFilterCondition.Equal, true));
+            this.ezEnergySpeedChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Boolean", DataFilterCondition.Equal, true));
 
             // Radius and unit are written before binding, and only to the points present now.
             foreach (var m in this.mainViewModel.CompleteMeasurementsViewModel.CurrentEZEnergySpeedGraphData)
@@ -124,7 +124,7 @@ namespace Audit
             this.ezEnergyForceChart.Diagram.Series.First(s => s.DisplayName == "Assumed Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, false));
 
             this.ezEnergyForceChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsClosed", "Boolean", DataFilterCondition.Equal, true));
-            this.ezEnergyForceChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Double", DataFilterCondition.Equal, true));
+            this.ezEnergyForceChart.Diagram.Series.First(s => s.DisplayName == "Lowest Closed").DataFilters.Add(new DataFilter("IsLowestClosed", "Boolean", DataFilterCondition.Equal, true));
 
             foreach (var m in this.mainViewModel.CompleteMeasurementsViewModel.CurrentEZEnergyForceGraphData)
                 m.ForceUnit = App.SessionSettings.EnergyForceUnits;
