@@ -603,8 +603,8 @@ namespace Audit
             UpdateSpeedChartLines();
 
 
-            ((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
-            ((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
 
         }
 
