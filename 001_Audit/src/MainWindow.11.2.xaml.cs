@@ -491,7 +491,7 @@ namespace Audit
                 {
                     if (device.GapTolerance != App.SessionSettings.EzSpeedGtBase)
                     {
-                        App.SessionSettings.EzSpeedGtBase = device.GapTolerance;
+                        App.SessionSettings.EzSpeedGtBase = CalvoMex.EZAnything.Utils.Converter.ConvertLinearSpeedUnitsToBase(device.GapTolerance, device.UnitsOfMeasurement);
                         App.SessionSettings.ActualEzSpeedGapTolerance = device.GapTolerance;
 
                         // Same rule as for energy: a positive value re-enables gap mode, and zero
