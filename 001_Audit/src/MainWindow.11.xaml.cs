@@ -225,11 +225,18 @@ namespace Audit
                         {
                             Application.Current.Dispatcher.Invoke(() => SetStatusText(WarningColor, "Measurement has already been deleted"));
                         }
-                        // Runs after success or IndexOutOfRangeException, restoring the UI and
-                        // allowing the next delete.
-                        progressControl.Visibility = Visibility.Collapsed;
-                        this.IsEnabled = true;
-                        canDelete = true;
+                        catch (Exception)
+                        {
+                            Application.Current.Dispatcher.Invoke(() => SetStatusText(ErrorColor, "Failed To Delete Measurement"));
+                        }
+                        finally
+                        {
+                            // Runs after success or any failure, restoring the UI and
+                            // allowing the next delete.
+                            progressControl.Visibility = Visibility.Collapsed;
+                            this.IsEnabled = true;
+                            canDelete = true;
+                        }
                     }
                 });
             }
