@@ -114,6 +114,7 @@ namespace Audit
                         // With no value entered, every control disabled above is enabled again
                         // before returning, so the list does not stay locked.
                         AlertQueue.Enqueue(new AlertInfo { Title = "Error", Caption = "No value entered.", ButtonOptions = MessageBoxButton.OK });
+                        ToggleDeviceControls(true, "");
                         ezDevicesListView.IsEnabled = true;
                         toggleSessionButton.IsEnabled = true;
                         CheckActiveDoorLocation();
@@ -147,15 +148,23 @@ namespace Audit
                     }
                     else
                     {
-                        // Unlike the right-click branch, this path enables only the list again
-                        // before returning. The session button and the device controls are not
-                        // restored here.
+                        // As in the right-click branch, the list, the session button and the
+                        // device controls are enabled again before returning.
                         AlertQueue.Enqueue(new AlertInfo { Title = "Error", Caption = "No value entered.", ButtonOptions = MessageBoxButton.OK });
+                        ToggleDeviceControls(true, "");
                         ezDevicesListView.IsEnabled = true;
+                        toggleSessionButton.IsEnabled = true;
+                        CheckActiveDoorLocation();
+                        EnableSpinnyGif(false);
                         return;
                     }
                 }
             }
+            if (device == null)
+            {
+                return;
+            }
+
             // Disconnect path. The session is ended and the buttons updated before the link is
             // dropped. The download button is disabled only when no X300 or AllCal device still
             // has an active session.
