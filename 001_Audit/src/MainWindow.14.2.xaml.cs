@@ -304,8 +304,8 @@ namespace Audit
         /// <summary>
         /// Applies a new upper tolerance. A zero input clears the upper tolerance. Above the
         /// current upper it widens in place. Below the lower tolerance the edit is rejected and
-        /// newVal reverts to the stored upper. Otherwise any warning above the new value is first
-        /// set to the old upper, then the upper is replaced.
+        /// newVal reverts to the stored upper. Otherwise any warning above the new value is
+        /// set to it, then the upper is replaced.
         /// </summary>
         private void HandleUpperToleranceInput(ref double newVal, ref double upperTolerance, ref double upperWarning,
             ref double lowerWarning, ref double lowerTolerance)
@@ -315,7 +315,7 @@ namespace Audit
                 upperTolerance = newVal;
             }
 
-            if (newVal > (upperTolerance))
+            else if (newVal > (upperTolerance))
             {
                 upperTolerance = newVal;
             }
@@ -325,11 +325,10 @@ namespace Audit
             }
             else
             {
-                // This runs before upperTolerance is overwritten, so a warning that is now out of
-                // range takes the old upper value, not the new one. A zero warning counts as unset
-                // and is left alone.
-                if (newVal < upperWarning && upperWarning != 0) upperWarning = upperTolerance;
-                if (newVal < lowerWarning && lowerWarning != 0) lowerWarning = upperTolerance;
+                // A warning that is now out of range takes the new upper value. A zero warning
+                // counts as unset and is left alone.
+                if (newVal < upperWarning && upperWarning != 0) upperWarning = newVal;
+                if (newVal < lowerWarning && lowerWarning != 0) lowerWarning = newVal;
                 upperTolerance = newVal;
             }
         }
@@ -378,7 +377,7 @@ namespace Audit
         /// <summary>
         /// Applies a new lower tolerance. Below the current lower it widens directly. Above a set
         /// upper tolerance it is rejected. Otherwise warnings below the new value are set to the
-        /// old lower, then the lower is replaced.
+        /// new lower, then the lower is replaced.
         /// </summary>
         private void HandleLowerToleranceInput(ref double newVal, ref double upperTolerance, ref double upperWarning,
             ref double lowerWarning, ref double lowerTolerance)
@@ -397,10 +396,9 @@ namespace Audit
             }
             else
             {
-                // As in the upper case, this must run before lowerTolerance is reassigned, so
-                // out-of-range warnings take the previous lower value.
-                if (newVal > upperWarning && upperWarning != 0) upperWarning = lowerTolerance;
-                if (newVal > lowerWarning && lowerWarning != 0) lowerWarning = lowerTolerance;
+                // As in the upper case, out-of-range warnings take the new lower value.
+                if (newVal > upperWarning && upperWarning != 0) upperWarning = newVal;
+                if (newVal > lowerWarning && lowerWarning != 0) lowerWarning = newVal;
                 lowerTolerance = newVal;
             }
         }
