@@ -162,7 +162,7 @@ namespace Audit
                             {
                                 if (App.SessionSettings.EnergySpeedUnits == UnitsOfMeasurement.MillimetersPerSecond || App.SessionSettings.EnergySpeedUnits == UnitsOfMeasurement.InchesPerSecond)
                                 {
-                                    e.DisplayText = $"{m.ConvertedRawValue:n0} {"mm/s"}";
+                                    e.DisplayText = $"{m.ConvertedRawValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits)}";
                                 }
                                 else
                                 {
