@@ -349,9 +349,8 @@ namespace Audit
                                 // While _deleting is true, the speed, energy and pinch collection
                                 // handlers return early. If they ran against a half-removed
                                 // measurement, they would recompute gap values mid-delete. The
-                                // flag is cleared before the recompute below. It is set to false
-                                // only on the success path, so an IndexOutOfRangeException leaves
-                                // it true.
+                                // flag is cleared before the recompute below, and again in the
+                                // finally block so a failed delete does not leave it set.
                                 await mainViewModel.DeleteMeasurement(index);
                                 _deleting = false;
                                 // Only viewed locations are recomputed. Bounds are zeroed first so
@@ -379,6 +378,10 @@ namespace Audit
 
                             } catch (System.IndexOutOfRangeException) {
                                 Application.Current.Dispatcher.Invoke(() => SetStatusText(WarningColor, "Measurement has already been deleted"));
+                            } catch (Exception) {
+                                Application.Current.Dispatcher.Invoke(() => SetStatusText(ErrorColor, "Failed To Delete Measurement"));
+                            } finally {
+                                _deleting = false;
                             }
                             progressControl.Visibility = Visibility.Collapsed;
                             this.IsEnabled = true;
