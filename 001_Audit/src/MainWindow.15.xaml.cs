@@ -78,10 +78,10 @@ namespace Audit
                 //if there is more than one measurement, goes into the foreach loop
                 if (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count > 1)
                 {
-                    // Only the newest filtered set is scanned, and Last() throws if
+                    // Only the newest filtered set is scanned, and nothing is scanned if
                     // FilteredMeasurements is empty. When there is one complete measurement or
                     // none, PopulateMeasurementColumns builds the columns instead.
-                    foreach (Measurement m in mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.Last().Measurements)
+                    foreach (Measurement m in mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.LastOrDefault()?.Measurements ?? Enumerable.Empty<Measurement>())
                     {
                         //calculate the field name where the EZ type are being read from
                         string fieldname = "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString();
