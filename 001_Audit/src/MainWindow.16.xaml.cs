@@ -146,6 +146,7 @@ namespace Audit
                                         // Otherwise the measurements of every viewed door are
                                         // appended. They are matched on location name and vehicle
                                         // name.
+                                        mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.Clear();
                                         foreach (var l in mainViewModel.LocationViewModel.Locations.Where(u => u.IsViewed == true))
                                         {
                                             mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.AddRange(
@@ -282,10 +283,9 @@ namespace Audit
 
             locationsGrid.ShowLoadingPanel = true;
 
-            // The delegate is an async Action, so the awaited operation completes at the
-            // delegate's first await. The lines that follow can therefore run before
-            // FilterMeasurementsByLocation finishes.
-            await Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
+            // The delegate returns a Task, and that Task is awaited, so the lines that follow run
+            // only after FilterMeasurementsByLocation finishes.
+            await Application.Current.Dispatcher.InvokeAsync(new Func<Task>(async () =>
             {
                 if (mainViewModel.LocationViewModel.SelectedLocation != null) { 
                     ViewNoLocations();
@@ -315,7 +315,7 @@ namespace Audit
                         mainViewModel.LocationViewModel.SelectedLocation.Measurements = locList.First(l => l.Id == mainViewModel.LocationViewModel.SelectedLocation.Id).Measurements;
                     await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(mainViewModel.LocationViewModel.SelectedLocation);
                 }
-            }));
+            })).Task.Unwrap();
 
             viewAllButton.IsEnabled = true;
             viewNoneButton.IsEnabled = true;
