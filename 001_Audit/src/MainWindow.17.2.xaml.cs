@@ -551,12 +551,12 @@ namespace Audit
                                     {
                                         if (mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.Any(fm => fm.HasCurveData))
                                         {
-                                            // This lookup reads Visible directly from
-                                            // HasCurveData, so it assumes a HasCurveData column
-                                            // already exists, which is created only under an
-                                            // EZTorqueLite device.
-                                            if (!measurementGrid.Columns.FirstOrDefault(c => c.FieldName == @"HasCurveData").Visible)
-                                                measurementGrid.Columns.FirstOrDefault(c => c.FieldName == @"HasCurveData").Visible = true;
+                                            // This lookup reads Visible from HasCurveData only
+                                            // when that column exists, which is created only
+                                            // under an EZTorqueLite device.
+                                            var curveColumn = measurementGrid.Columns.FirstOrDefault(c => c.FieldName == @"HasCurveData");
+                                            if (curveColumn != null && !curveColumn.Visible)
+                                                curveColumn.Visible = true;
                                             if (!measurementGrid.Columns.FirstOrDefault(c => c.FieldName == @"ShowCurve").Visible)
                                                 measurementGrid.Columns.FirstOrDefault(c => c.FieldName == @"ShowCurve").Visible = true;
                                         }
