@@ -108,10 +108,9 @@ namespace Audit
                             mainViewModel.DeleteLocation(i);
                         }
                     });
+                    SetStatusText(PositiveColor, "Locations Deleted");
                }
-                catch(Exception e) { }
-
-                SetStatusText(PositiveColor, "Locations Deleted");
+                catch(Exception e) { SetStatusText(ErrorColor, "Could Not Delete Locations"); }
 
                 
                 if (mainViewModel.LocationViewModel.Locations.Any(x => x.IsActive))
@@ -319,7 +318,9 @@ namespace Audit
                         }
                         else
                         {
-                            SetStatusText(ErrorColor, "Could Not Successfully Export Data");
+                            Application.Current.Dispatcher.Invoke(new Action(() => {
+                                SetStatusText(ErrorColor, "Could Not Successfully Export Data");
+                            }));
                         }
                        Application.Current.Dispatcher.Invoke(new Action(() => {
                             EnableSpinnyGif(false);
