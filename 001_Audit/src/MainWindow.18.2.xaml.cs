@@ -111,6 +111,7 @@ namespace Audit
             var messageresult = DXMessageBox.Show("Would you like to delete these measurements?", "Delete Measurments?", MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (messageresult == MessageBoxResult.Yes)
             {
+                var deleted = true;
                 try
                 {
                     var indexofmestodelete = mainViewModel.CompleteMeasurementsViewModel.GetSelectedMeasurementsIndex();
@@ -129,6 +130,7 @@ namespace Audit
                 {
                     // On failure only a status message is shown. The cleanup below still runs, and
                     // the records deleted before the error stay removed in memory.
+                    deleted = false;
                     Application.Current.Dispatcher.Invoke(() => SetStatusText(WarningColor, "Measurements failed to delete"));
                 }
                 progressControl.Visibility = Visibility.Collapsed;
@@ -151,7 +153,10 @@ namespace Audit
                 UpdateSpeedCharts();
                 ShowWantedColumns();
                 HideorShowGraphFromMeasurements(false);
-                SetStatusText(PositiveColor, "Measurements deleted");
+                if (deleted)
+                {
+                    SetStatusText(PositiveColor, "Measurements deleted");
+                }
             }
          
         }
