@@ -93,7 +93,7 @@ namespace Audit
 
             // Runs only when no location is active. The first location, with its vehicle, becomes
             // active and viewed, so the views below have something to show.
-            if (locs != null && !locs.Any(l => l.IsActive))
+            if (locs != null && locs.Any() && !locs.Any(l => l.IsActive))
             {
                 var newActiveLoc = locs.FirstOrDefault();
                 newActiveLoc.IsActive = true;
