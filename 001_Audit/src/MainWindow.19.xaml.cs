@@ -202,7 +202,7 @@ namespace Audit
                 // ExportToImage has actually run.
                 await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
-                    chart.ExportToImage(s, new DevExpress.DalratraPrinting.ImageExportOptions(ImageFormat.MemoryBmp));
+                    chart.ExportToImage(s, new DevExpress.DalratraPrinting.ImageExportOptions(ImageFormat.Png));
                 }));
 
                 ThemeManager.SetThemeName(chart, "DRADAVO");
