@@ -408,11 +408,11 @@ namespace Audit
                 {
                     mainViewModel.Connect.Select(e).SetUnitsOfMeasurement(App.SessionSettings.EnergyUnits);
                     // The energy gauge's mode follows its units. FtLbf, InLbf and InOz use the
-                    // session speed mode; KgF uses Standard; N uses Advanced; GmF, OzF and LbF use
+                    // session energy mode; KgF uses Standard; N uses Advanced; GmF, OzF and LbF use
                     // Measure. Any other unit leaves the mode unchanged.
                     if (e.UnitsOfMeasurement == CalvoMex.EZAnything.Data.UnitsOfMeasurement.FtLbf || e.UnitsOfMeasurement == CalvoMex.EZAnything.Data.UnitsOfMeasurement.InLbf || e.UnitsOfMeasurement == CalvoMex.EZAnything.Data.UnitsOfMeasurement.InOz)
                     {
-                        mainViewModel.Connect.Select(e).SetMode(App.SessionSettings.EZSpeedMode);
+                        mainViewModel.Connect.Select(e).SetMode(App.SessionSettings.EZEnergyMode);
                         continue;
                     }
                     else
