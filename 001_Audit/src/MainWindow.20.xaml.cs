@@ -233,7 +233,7 @@ namespace Audit
         {
             if (q == "Left Front Door")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.FrontLeftDoor.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -241,7 +241,7 @@ namespace Audit
             }
             else if (q == "Left Rear Door")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.RearLeftDoor.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -249,7 +249,7 @@ namespace Audit
             }
             else if (q == "Right Front Door")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.FrontRightDoor.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -257,7 +257,7 @@ namespace Audit
             }
             else if (q == "Right Rear Door")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.RearRightDoor.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -265,7 +265,7 @@ namespace Audit
             }
             else if (q == "Trunk")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.Trunk.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -274,7 +274,7 @@ namespace Audit
             else if (q == "Hood")
             {
 
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.Hood.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -282,7 +282,7 @@ namespace Audit
             }
             else if (q == "Left Front Window")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.FrontLeftWindow.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -290,7 +290,7 @@ namespace Audit
             }
             else if (q == "Left Rear Window")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.RearLeftWindow.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -298,7 +298,7 @@ namespace Audit
             }
             else if (q == "Right Front Window")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.FrontRightWindow.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -306,7 +306,7 @@ namespace Audit
             }
             else if (q == "Right Rear Window")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.RearRightWindow.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -314,7 +314,7 @@ namespace Audit
             }
             else if (q == "Default Door")
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.carbutton.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
@@ -322,11 +322,26 @@ namespace Audit
             }
             else
             {
-                return Imaging.CreateBitmapSourceFromHBitmap(
+                return CreateBitmapSourceAndRelease(
                 Properties.Resources.NoDoor.GetHbitmap(),
                 IntPtr.Zero,
                 Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+            }
+        }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        private static BitmapSource CreateBitmapSourceAndRelease(IntPtr hBitmap, IntPtr palette, Int32Rect sourceRect, BitmapSizeOptions sizeOptions)
+        {
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, palette, sourceRect, sizeOptions);
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
             }
         }
 
