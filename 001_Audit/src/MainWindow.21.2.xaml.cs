@@ -124,12 +124,12 @@ namespace Audit
                 {
                     // With more than one complete measurement, the new columns come only from the
                     // last filtered entry, so columns built earlier stay in place. With a count of
-                    // one or zero, PopulateMeasurementColumns builds the columns instead. Last()
-                    // throws if FilteredMeasurements is empty while CompleteMeasurements holds
-                    // more than one.
+                    // one or zero, PopulateMeasurementColumns builds the columns instead. If
+                    // FilteredMeasurements is empty while CompleteMeasurements holds more than
+                    // one, no columns are added.
                     if (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count > 1)
                     {
-                        foreach (var m in mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.Last().Measurements)
+                        foreach (var m in Enumerable.Reverse(mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements).Take(1).SelectMany(cm => cm.Measurements))
                         {
                             // Substring(2) drops the first two characters of the device type name.
                             // For DeviceType.EZV with serial "1234" this gives "EZ V 1234". Every
