@@ -125,14 +125,14 @@ namespace Audit
                                         {
                                             // Otherwise the filtered list gets measurements
                                             // matching each viewed door by location name and
-                                            // vehicle name. This is added on top of what
-                                            // FilteredMeasurements already holds, because it is
-                                            // not cleared first.
+                                            // vehicle name. Measurements that FilteredMeasurements
+                                            // already holds are skipped.
                                             foreach (Location l in mainViewModel.LocationViewModel.Locations.Where(t => t.IsViewed == true).ToList())
                                             {
                                                 mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.AddRange(
                                                     mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements
-                                                        .Where(u => (u.Location == l.Name && u.Vehicle == l.Vehicle.Name) ));
+                                                        .Where(u => (u.Location == l.Name && u.Vehicle == l.Vehicle.Name)
+                                                            && !mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.Contains(u)).ToList());
                                             }
                                             HideorShowGraphFromMeasurements(false);
                                             if (!StaticColumns) ShowWantedColumns();
@@ -232,7 +232,7 @@ namespace Audit
             locationsGrid.ShowLoadingPanel = true;
             // The filter work is queued on the dispatcher and awaited, so the buttons are
             // re-enabled and the mode saved only after it completes.
-            await System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
+            await await System.Windows.Application.Current.Dispatcher.InvokeAsync(new Func<Task>(async () =>
             {
                 if (mainViewModel.LocationViewModel.SelectedLocation != null)
                 {
