@@ -292,10 +292,7 @@ namespace Audit
             Location location = (Location)RowData.GetRowData(sender as DependencyObject).Row;
             int index = RowData.GetRowData(sender as DependencyObject).RowHandle.Value;
 
-            // Row and handle are read on the UI thread before the background task starts. The
-            // index is used against Locations, so the grid's row handle must match the position in
-            // that list.
-            await Task.Run(async () =>
+            // The row is read on the UI thread before the load starts.
             {
                     // With no devices present the location is not opened: it is marked as not
                     // viewed and an error is logged instead.
@@ -307,12 +304,12 @@ namespace Audit
                     else
                     {
                         mainViewModel.LocationViewModel.SelectedLocation = location;
-                        await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(mainViewModel.LocationViewModel.Locations[index]);
+                        await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(location);
                         ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
                         ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
                 }
 
-            });
+            }
 
             HookAllListeners();
             EnableSpinnyGif(false);
@@ -366,7 +363,7 @@ namespace Audit
                     {
 
                         mainViewModel.Connect.Select(active).DisplayDoors(DoorLocation.ADC);
-                        Task.Delay(2000);
+                        await Task.Delay(2000);
                         mainViewModel.Connect.Select(active).ActivateDoor(DoorLocation.ADC);
 
                         active.Location = null;
@@ -383,6 +380,7 @@ namespace Audit
                 ShowWantedColumns();
             }
 
+            EnableSpinnyGif(false);
         }
 
 
@@ -401,7 +399,7 @@ namespace Audit
             EnableSpinnyGif(true);
 
             await Task.Delay(1500);
-            await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(mainViewModel.LocationViewModel.Locations[index]);
+            await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(location);
 
             // Reset the chart ranges and hide/show the graphs
             ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
