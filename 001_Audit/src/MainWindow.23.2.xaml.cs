@@ -523,9 +523,11 @@ namespace Audit
                         }
                         else
                         {
-                            // This runs on the continuation's thread and not through the
-                            // dispatcher as the success branch does.
-                            SetStatusText(ErrorColor, "Could Not Successfully Export Data");
+                            // This goes through the dispatcher as the success branch does.
+                            Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                SetStatusText(ErrorColor, "Could Not Successfully Export Data");
+                            });
                         }
                         Application.Current.Dispatcher.Invoke(() => { EnableSpinnyGif(false); });
                     }); 
