@@ -81,6 +81,7 @@ namespace Audit
                         {
                             if (!mainViewModel.CancelImport)
                             {
+                                PostImportReset();
                                 PermaSplashScreen = false;
                                 this.EnableSpinnyGifWithText(false, "");
                                 DevExpress.Garsator.Core.DXMessageBox.Show("Invalid ZIP file. Data importing cancelled. ", "Invalid ZIP file", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -226,11 +227,11 @@ namespace Audit
                     mainViewModel.LocationViewModel.SelectedLocation.IsActive = true;
                     mainViewModel.LocationViewModel.SelectedLocation.IsViewed = true;
                     ExpVehicle expveh = new ExpVehicle();
-                    // If the list has no locations, newActiveLoc stays null here and this line
-                    // throws, while SelectedLocation is still non-null from before.
-                    if (mainViewModel.LocationViewModel.ExpVehicles != null && mainViewModel.LocationViewModel.ExpVehicles.Count > 0 && mainViewModel.LocationViewModel.ExpVehicles.Any(x => x.Id == newActiveLoc.Vehicle.Id))
+                    // If the list has no locations, newActiveLoc stays null here while
+                    // SelectedLocation may still be non-null from before.
+                    if (newActiveLoc != null && mainViewModel.LocationViewModel.ExpVehicles != null && mainViewModel.LocationViewModel.ExpVehicles.Count > 0 && mainViewModel.LocationViewModel.ExpVehicles.Any(x => x.Id == newActiveLoc.Vehicle.Id))
                         expveh = mainViewModel.LocationViewModel.ExpVehicles.FirstOrDefault(x => x.Id == newActiveLoc.Vehicle.Id);
-                    else expveh = new ExpVehicle(newActiveLoc.Vehicle);
+                    else if (newActiveLoc != null) expveh = new ExpVehicle(newActiveLoc.Vehicle);
                     if (expveh != null)
                     {
                         expveh.IsActive = true;
@@ -409,9 +410,8 @@ namespace Audit
                 Location a = (Location)e.Row;
                 // Energy speed is converted using the smallest beam-array radius among this
                 // location's energy-speed measurements that match the cell value. If there is
-                // none, Min throws on an empty set; the ?? 1 only applies when the row or its
-                // measurements are null.
-                var temp = a?.Measurements?.Where(m => m.RawValue == (double)e.Value && m.Radius != null && m.Type == MeasurementType.Energy_Speed && m.EZDevice_Type == DeviceType.EZ_BeamArray).Min(m => m.Radius.Value) ?? 1;
+                // none, or the row or its measurements are null, 1 is used.
+                var temp = a?.Measurements?.Where(m => m.RawValue == (double)e.Value && m.Radius != null && m.Type == MeasurementType.Energy_Speed && m.EZDevice_Type == DeviceType.EZ_BeamArray).Min(m => m.Radius) ?? 1;
 
                 if (App.SessionSettings.EnergySpeedUnits == UnitsOfMeasurement_Legacy.Millimeters_SEC)
                 {
