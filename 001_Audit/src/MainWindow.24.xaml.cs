@@ -323,7 +323,7 @@ namespace Audit
           if (Globals.Current.RobotController != null)
           {
             LocationService.RobotMoveToCommentId(mainViewModel.LocationViewModel.SelectedLocation, false);
-            SetStatusText("[x] Robot moved to " + location.RobotProperty.RobotMoveCommentId + ".");
+            SetStatusText("[x] Robot moved to " + location.RobotProperty?.RobotMoveCommentId + ".");
 
             bool locationIsPulsable = LocationService.LocationIsPulsable(mainViewModel.LocationViewModel.SelectedLocation);
 
@@ -378,7 +378,7 @@ namespace Audit
                 pause = false;
 
                 //Overwrite location using controller settings
-                location = controller.Device.GetData<CalvoMex.EZAnything.Data.Models.Location>(EZDV.LocationData);
+                location = controller.Device.GetData<CalvoMex.EZAnything.Data.Models.Location>(EZDV.LocationData) ?? location;
 
 
                 await controller.Device.SetTouchProbeTypeAsync((int)connect.Teach.TouchProbe.WideLineLaserProbe);
@@ -482,11 +482,11 @@ namespace Audit
                                                           && l.Door != null).FirstOrDefault().Id;
         var doorLocation = context.Locations.FirstOrDefault(l => l.Id == doorLocationId);
 
-        await Task.Run(() =>
+        await Task.Run(async () =>
         {
           // A missing box number or missing teach values fall back to 0.
           double boxNumber = doorLocation.TeachInspectionConstructBoxNumber ?? default(double);
-          connect.Device.InspectionConstructMoveToBoxAsync(boxNumber);
+          await connect.Device.InspectionConstructMoveToBoxAsync(boxNumber);
         });
 
         var coordinateVehicleViewModelForDoor = new CoordinateVehicleViewModel
