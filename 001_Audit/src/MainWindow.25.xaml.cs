@@ -429,51 +429,56 @@ namespace Audit
             // window would export an empty or zero-sized image.
             window.Show();
 
-            using (Stream s = new MemoryStream())
+            try
             {
-                ChartControl chart = SelectedChartTab;
-                // The capture uses the "Office 2013" theme and turns axis navigation off. Both are
-                // restored to "DRADAVO" and navigation on once the image is taken.
-                ThemeManager.SetThemeName(chart, "Office 2013");
-                if (chart.Diagram is XYDiagram2D)
+                using (Stream s = new MemoryStream())
                 {
-                    ((XYDiagram2D)chart.Diagram).EnableAxisXNavigation = false;
-                    ((XYDiagram2D)chart.Diagram).EnableAxisYNavigation = false;
-                }
+                    ChartControl chart = SelectedChartTab;
+                    // The capture uses the "Office 2013" theme and turns axis navigation off. Both are
+                    // restored to "DRADAVO" and navigation on once the image is taken.
+                    ThemeManager.SetThemeName(chart, "Office 2013");
+                    if (chart.Diagram is XYDiagram2D)
+                    {
+                        ((XYDiagram2D)chart.Diagram).EnableAxisXNavigation = false;
+                        ((XYDiagram2D)chart.Diagram).EnableAxisYNavigation = false;
+                    }
 
-                // The export is queued on the dispatcher so that the theme change and the new
-                // window layout are applied before the image is taken.
-                await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                {
-                    chart.ExportToImage(s, new ImageExportOptions(ImageFormat.MemoryBmp));
-                }));
-                ThemeManager.SetThemeName(chart, "DRADAVO");
-                if (chart.Diagram is XYDiagram2D)
-                {
-                    ((XYDiagram2D)chart.Diagram).EnableAxisXNavigation = true;
-                    ((XYDiagram2D)chart.Diagram).EnableAxisYNavigation = true;
-                }
-                // An empty stream means nothing was rendered, so no report is shown. The tab is
-                // still put back below.
-                if (s.Length > 0)
-                {
-                    GraphReport graph = new GraphReport(s);
-                    graph.Landscape = false;
-                    ReportPrintTool printTool = new ReportPrintTool(graph, false);
-                    printTool.Report.CreateDocument(false);
-                    // ShowPreviewDialog is modal. The tab is only returned to the main window
-                    // after the user closes the preview.
-                    printTool.ShowPreviewDialog();
+                    // The export is queued on the dispatcher so that the theme change and the new
+                    // window layout are applied before the image is taken.
+                    await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        chart.ExportToImage(s, new ImageExportOptions(ImageFormat.Png));
+                    }));
+                    ThemeManager.SetThemeName(chart, "DRADAVO");
+                    if (chart.Diagram is XYDiagram2D)
+                    {
+                        ((XYDiagram2D)chart.Diagram).EnableAxisXNavigation = true;
+                        ((XYDiagram2D)chart.Diagram).EnableAxisYNavigation = true;
+                    }
+                    // An empty stream means nothing was rendered, so no report is shown. The tab is
+                    // still put back below.
+                    if (s.Length > 0)
+                    {
+                        GraphReport graph = new GraphReport(s);
+                        graph.Landscape = false;
+                        ReportPrintTool printTool = new ReportPrintTool(graph, false);
+                        printTool.Report.CreateDocument(false);
+                        // ShowPreviewDialog is modal. The tab is only returned to the main window
+                        // after the user closes the preview.
+                        printTool.ShowPreviewDialog();
+                    }
                 }
             }
-
-            // The tab is detached from the temporary control before the window closes, so it has
-            // no parent when it is reinserted. Inserting it back at tabindex keeps the
-            // SelectedIndex-to-chart mapping used by the other handlers.
-            newtabcontrol.Items.Remove(tab);
-            window.Close();
-            window.Content = null;
-            graphTabControl.Items.Insert(tabindex, tab);
+            finally
+            {
+                // The tab is detached from the temporary control before the window closes, so it has
+                // no parent when it is reinserted. Inserting it back at tabindex keeps the
+                // SelectedIndex-to-chart mapping used by the other handlers.
+                newtabcontrol.Items.Remove(tab);
+                window.Close();
+                window.Content = null;
+                graphTabControl.Items.Insert(tabindex, tab);
+            }
         }
 
         /// <summary>
