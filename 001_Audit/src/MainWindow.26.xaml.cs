@@ -583,15 +583,15 @@ namespace Audit
             if (newVal > 99.99)
             {
                 newVal = 99.99;
-                // This handler clamps the multimode angle but writes the clamped value into the
-                // max-angle editor. The multimode editor is left as it was.
-                ezenergyMaxAngleEditor.Value = new decimal(9999, 0, 0, false, 2);
+                // This handler clamps the multimode angle and writes the clamped value back into
+                // the multimode editor.
+                ezEnergyMultimodeEditor.Value = new decimal(9999, 0, 0, false, 2);
                 App.SessionSettings.EzEnergyMmAngleBase = newVal;
             }
             else if (newVal < 0)
             {
                 newVal = 0;
-                ezenergyMaxAngleEditor.Value = new decimal(0);
+                ezEnergyMultimodeEditor.Value = new decimal(0);
                 App.SessionSettings.EzEnergyMmAngleBase = newVal;
             }
             foreach (var dev in this.mainViewModel.Connect.Devices)
