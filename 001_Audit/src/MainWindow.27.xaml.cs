@@ -407,7 +407,7 @@ namespace Audit
                 }
                 catch (Exception exce) { }
 
-                if (App.SessionSettings.ActualEzSpeedGapTolerance < 0)
+                if (newVal < 0)
                 {
                     this.ezspeedGapToleranceEditor.Value = decimal.Zero;
                     App.SessionSettings.ActualEzSpeedGapTolerance = 0;
