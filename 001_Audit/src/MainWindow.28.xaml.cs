@@ -429,6 +429,7 @@ namespace Audit
             {
                 ShowWantedColumns();
             }
+            EnableSpinnyGif(false);
         }
 
         private async void IsViewed_Clicked(object sender, RoutedEventArgs e)
@@ -440,10 +441,9 @@ namespace Audit
 
 
             // This handler toggles IsViewed first, then waits 1.5 seconds before filtering by the
-            // location found at the clicked row handle. That handle is assumed to index Locations
-            // directly.
+            // location bound to the clicked row.
             await Task.Delay(1500);
-            await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(mainViewModel.LocationViewModel.Locations[index]);
+            await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(r);
             // Curve series are rebuilt only when the location has just been switched to not
             // viewed.
             if (!r.IsViewed) UpdateAllCurveSeries();
