@@ -304,7 +304,7 @@ namespace Audit
                                     {
                                         graphTabControl.SelectedItem = speedPointsGraphTab;
                                     }
-                                    else if (cm.Measurements.Last().Type == MeasurementType.Energy_and_Time && ((DevExpress.Garsator.Core.DXTabItem)graphTabControl.SelectedItem).Tag?.ToString() != "Energy")
+                                    else if (cm.Measurements.Last().Type == MeasurementType.Energy_and_Time && cm.Measurements.Last().EZDevice_Type != DeviceType.EZNextGen && !(cm.ShowCurve && cm.HasCurveData) && ((DevExpress.Garsator.Core.DXTabItem)graphTabControl.SelectedItem).Tag?.ToString() != "Energy")
                                     {
                                         graphTabControl.SelectedItem = energyPointsGraphTab;
                                     }
