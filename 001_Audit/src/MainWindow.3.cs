@@ -55,7 +55,7 @@ namespace Audit
             var checklocs = new ObservableCollection<Location>();
             try
             {
-                checklocs = mainViewModel.LocationViewModel.Locations;
+                checklocs = new ObservableCollection<Location>(mainViewModel.LocationViewModel.Locations);
             }
             catch
             {
@@ -129,10 +129,10 @@ namespace Audit
                     tempVeh = mainViewModel.LocationViewModel.ExpVehicles.Where(x => x.Id == mainViewModel.LocationViewModel.SelectedLocation.Vehicle.Id).FirstOrDefault();
                 }
 
-                else if (mainViewModel.LocationViewModel.ExpVehicles != null && mainViewModel.LocationViewModel.ExpVehicles.Count > 0 && mainViewModel.LocationViewModel.ExpVehicles.Any(x => x.Id == loc.Vehicle.Id))
+                else if (loc != null && mainViewModel.LocationViewModel.ExpVehicles != null && mainViewModel.LocationViewModel.ExpVehicles.Count > 0 && mainViewModel.LocationViewModel.ExpVehicles.Any(x => x.Id == loc.Vehicle.Id))
                     tempVeh = mainViewModel.LocationViewModel.ExpVehicles.Where(x => x.Id == loc.Vehicle.Id).FirstOrDefault();
                 else
-                    tempVeh = new ExpVehicle(loc.Vehicle);
+                    tempVeh = loc != null ? new ExpVehicle(loc.Vehicle) : null;
 
 
 
