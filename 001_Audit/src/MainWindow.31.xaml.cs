@@ -418,7 +418,13 @@ namespace Audit
             base.Close();
 
             // Set after the close attempt, whether or not the base window was closed.
-            DialogResult = true;
+            try
+            {
+                DialogResult = true;
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
       
@@ -494,8 +500,15 @@ namespace Audit
                 // follow each call so that later config reads use the usual file.
                 var unsavedConfig = EA.Folder.ConfigFilePath;
                 EA.Folder.ConfigFilePath = filePath;
-                var loadedConfig = EA.GetConfig<EZManagerConfig>();
-                EA.Folder.ConfigFilePath = unsavedConfig;
+                EZManagerConfig loadedConfig;
+                try
+                {
+                    loadedConfig = EA.GetConfig<EZManagerConfig>();
+                }
+                finally
+                {
+                    EA.Folder.ConfigFilePath = unsavedConfig;
+                }
 
                 // Only the IP address is changed. All other settings loaded from the file are
                 // written back as they were.
@@ -505,8 +518,14 @@ namespace Audit
                 // filePath rather than to the current config file.
                 unsavedConfig = EA.Folder.ConfigFilePath;
                 EA.Folder.ConfigFilePath = filePath;
-                EA.SaveConfig(loadedConfig);
-                EA.Folder.ConfigFilePath = unsavedConfig;
+                try
+                {
+                    EA.SaveConfig(loadedConfig);
+                }
+                finally
+                {
+                    EA.Folder.ConfigFilePath = unsavedConfig;
+                }
             }
             catch 
             {
