@@ -40,7 +40,7 @@ namespace Audit
             mainViewModel.LocationViewModel.SelectedLocation = new ExpLocation(r);
             ObservableCollection<Location> checklocs = new();
 
-            try { checklocs = this.mainViewModel.LocationViewModel.Locations; } catch (Exception exp) { }
+            try { checklocs = new ObservableCollection<Location>(this.mainViewModel.LocationViewModel.Locations); } catch (Exception exp) { }
             int i = 0;
             List<int> loctoremove = new();
             foreach (var l in checklocs)
@@ -106,7 +106,7 @@ namespace Audit
                 {
                     selectedveh = mainViewModel.LocationViewModel.ExpVehicles.Where(x => x.Id == mainViewModel.LocationViewModel.SelectedLocation.Vehicle.Id).FirstOrDefault();
                 }
-                else
+                else if (loc is not null)
                 {
                     if (mainViewModel.LocationViewModel.ExpVehicles != null && mainViewModel.LocationViewModel.ExpVehicles.Count > 0 && mainViewModel.LocationViewModel.ExpVehicles.Any(x => x.Id == loc.Vehicle.Id))
                         selectedveh = mainViewModel.LocationViewModel.ExpVehicles.Where(x => x.Id == loc.Vehicle.Id).FirstOrDefault();
