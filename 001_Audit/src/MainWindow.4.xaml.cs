@@ -137,9 +137,18 @@ namespace Audit
         {
         }
 
+        private bool closeInProgress;
+
         private async void DXRibbonWindow_Closing(object sender, CancelEventArgs e)
         {
         
+
+            // The first close is cancelled so the work below can finish; Shutdown at the end
+            // closes the window.
+            if (closeInProgress)
+                return;
+            closeInProgress = true;
+            e.Cancel = true;
 
             SetToClose = true;
             alertTimer.Stop();
@@ -521,8 +530,15 @@ namespace Audit
             }
             dockManager.Margin = new Thickness(0, 0, 0, 0);
             Console.WriteLine("About to enter UPDATECHARTS()");
-            // Last() needs at least one complete measurement; an empty list throws here and
-            // everywhere else Last() is used below.
+            // Last() needs at least one complete measurement, so an empty list ends the download
+            // here.
+            if (!mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Any())
+            {
+                progressBarGrid.Visibility = Visibility.Collapsed;
+                progressControl.Visibility = System.Windows.Visibility.Collapsed;
+                IsEnabled = true;
+                return;
+            }
             SetPressureSeriesNames(mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last());
 
             UpdateCharts();
@@ -546,8 +562,8 @@ namespace Audit
 
             if (StaticColumns == false)
             {
-                // Columns are built only when neither curve column exists. Otherwise both are
-                // expected to exist, since First throws if one of them is missing.
+                // Columns are built only when neither curve column exists. Otherwise ShowCurve
+                // exists; HasCurveData may not (the pressure case builds ShowCurve alone).
                 if (!measurementGrid.Columns.Any(c => c.FieldName == "ShowCurve") && !measurementGrid.Columns.Any(c => c.FieldName == "HasCurveData"))
                 {
                     await PopulateMeasurementColumns();
@@ -555,7 +571,8 @@ namespace Audit
                 else
                 {
                     measurementGrid.Columns.First(c => c.FieldName == "ShowCurve").Visible = true;
-                    measurementGrid.Columns.First(c => c.FieldName == "HasCurveData").Visible = true;
+                    var curveColumn = measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "HasCurveData");
+                    if (curveColumn != null) curveColumn.Visible = true;
                 }
             }
 
