@@ -175,6 +175,8 @@ namespace Audit
         {
         }
 
+        private bool closingHandled;
+
         /// <summary>
         /// Runs when the window is closing: saves layouts and settings, ends active sessions,
         /// disconnects devices, saves the database, and then calls Application.Current.Shutdown
@@ -182,6 +184,9 @@ namespace Audit
         /// </summary>
         private async void DXRibbonWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (closingHandled) return;
+            closingHandled = true;
+            e.Cancel = true;
             // This flag is set first, before anything is awaited, so any code that checks
             // SetToClose sees the closing state for the rest of shutdown.
             SetToClose = true;
@@ -504,19 +509,22 @@ namespace Audit
             //else when you click on a graph before completely refreshing it bad things happen
 
             ZoomOutInGraphs();
-            // The next line calls Last(), which throws if CompleteMeasurements is empty after the
-            // download.
+            // The lines below call Last(), so they run only when CompleteMeasurements is not empty
+            // after the download.
             abc = 0;
             // Only the newest measurement is set to show its curve, and only if it has curve data.
             // Its curves are graphed before the charts update.
-            if (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().HasCurveData) mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().ShowCurve = true;
-            await mainViewModel.CompleteMeasurementsViewModel.GraphCurvesAsync(mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id).ContinueWith(t =>
+            if (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Any())
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                if (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().HasCurveData) mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().ShowCurve = true;
+                await mainViewModel.CompleteMeasurementsViewModel.GraphCurvesAsync(mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id).ContinueWith(t =>
                 {
-                    UpdateCharts();
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        UpdateCharts();
+                    });
                 });
-            });
+            }
             UpdateAllCurveSeries();
 
             await Task.Run(() => HideorShowGraphFromMeasurements(false));
@@ -531,7 +539,8 @@ namespace Audit
                 } else
                 {
                     measurementGrid.Columns.First(c => c.FieldName == "ShowCurve").Visible = true;
-                    measurementGrid.Columns.First(c => c.FieldName == "HasCurveData").Visible = true;
+                    var curveColumn = measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "HasCurveData");
+                    if (curveColumn != null) curveColumn.Visible = true;
                 }
             }
             // The third graph tab is preferred, then the fifth, depending on which is visible.
