@@ -72,7 +72,7 @@ namespace Audit
                                 AlertQueue.Enqueue(new AlertInfo { Title = "Attention", Caption = "This operation can not be performed in this mode", ButtonOptions = MessageBoxButton.OK });
                             }
                         }
-                        else if (devices.Last().Type == DeviceType.Pressure && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
+                        else if (devices.Last().Type == DeviceType.Pressure && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count() > 0 && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
                         {
                             // A pressure device accepts a download only in Ready mode.
                             if (devices.Where(m => m.Type == DeviceType.Pressure && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Ready)
