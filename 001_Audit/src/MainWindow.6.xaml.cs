@@ -449,8 +449,8 @@ namespace Audit
             }
 
             // This runs on every call, whatever the outcome above. In MetersAngle units only the
-            // max-angle line at EzEnergyMaBase is shown. Otherwise all four tolerance and warning
-            // lines are made visible, whatever ShowEzenergyToleranceLines holds.
+            // max-angle line at EzEnergyMaBase is shown. Otherwise the four tolerance and warning
+            // lines follow ShowEzenergyToleranceLines.
             if (App.SessionSettings.EnergyUnits == UnitsOfMeasurement.MetersAngle)
             {
                 maxAngleEnergyLine.Visible = true;
@@ -463,10 +463,10 @@ namespace Audit
             else
             {
                 maxAngleEnergyLine.Visible = false;
-                upperToleranceEnergyLine.Visible = true;
-                upperWarningEnergyLine.Visible = true;
-                lowerWarningEnergyLine.Visible = true;
-                lowerTolerenceEnergyLine.Visible = true;
+                upperToleranceEnergyLine.Visible = App.SessionSettings.ShowEzenergyToleranceLines;
+                upperWarningEnergyLine.Visible = App.SessionSettings.ShowEzenergyToleranceLines;
+                lowerWarningEnergyLine.Visible = App.SessionSettings.ShowEzenergyToleranceLines;
+                lowerTolerenceEnergyLine.Visible = App.SessionSettings.ShowEzenergyToleranceLines;
             }
         }
 
