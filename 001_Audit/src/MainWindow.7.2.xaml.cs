@@ -26,10 +26,9 @@ namespace Audit
 		private void UpdatePressureLineValues()
 		{
 		    ConstantLineCollection constantLines = ((Axis2D)pressureDiagram.AxisY).ConstantLinesInFront;
-			// DistinctBy keeps the first entry per measurement id, so each measurement gives one
-			// pair of marker lines. The "Pressure" name test runs after that, so it only sees the
-			// first entry's device name.
-			List<CurveData> list = (from d in mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.DistinctBy((CurveData d) => d.CompleteMeasurementId)
+			// DistinctBy keeps the first entry per pair of measurement and device, so each
+			// pressure device of a measurement gives one pair of marker lines.
+			List<CurveData> list = (from d in mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
                 where d.DeviceName.Contains("Pressure")
                 select d).ToList();
             // This is true when no device name repeats across measurements. Then the device name
@@ -46,10 +45,10 @@ namespace Audit
                 // MoreLINQ MaxBy yields every element that ties for the maximum, and First picks
                 // one of them. The sequence is not empty, because the measurement id was taken
                 // from this same data.
-                double graphValue = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId).MaxBy((CurveData d) => d.GraphValue).First()
+                double graphValue = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId && d.DeviceName == pressure.DeviceName).MaxBy((CurveData d) => d.GraphValue).First()
                     .GraphValue;
                 // Same as above for the minimum, which becomes the vacuum line.
-                double graphValue2 = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId).MinBy((CurveData d) => d.GraphValue).First()
+                double graphValue2 = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId && d.DeviceName == pressure.DeviceName).MinBy((CurveData d) => d.GraphValue).First()
                     .GraphValue;
                 constantLine.Value = graphValue;
                 constantLine2.Value = graphValue2;
@@ -317,8 +316,7 @@ namespace Audit
 		{
 	        ObservableCollection<CompleteMeasurement> completeMeasurements = mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements;
 			List<CurveData> source = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData;
-			// This gives one series per pair of device and measurement, unlike the marker lines,
-			// which are grouped by measurement only.
+			// This gives one series per pair of device and measurement, as for the marker lines.
 			List<CurveData> list = (from d in source.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
                 where d.DeviceName.Contains("Pressure")
                 select d).ToList();
