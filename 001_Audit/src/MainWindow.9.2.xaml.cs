@@ -101,8 +101,7 @@ namespace Audit
                         DataSource = CurrentEZPinchAllCurves,
                         DataFilters = { new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.EZPulseForceZ) }
                     });
-                // The check looks at the magnitude list, but the series binds to the list of all
-                // curves. It therefore draws only the magnitude points that are in that list.
+                // The check looks at the magnitude list, and the series binds to that same list.
                 if (CurrentEZPinchMagnitudeCurves.Any(d => d.Type == CurveType.EZPulseForceMagnitude))
                     curveSeries.Add(new LineSeries2D()
                     {
@@ -112,7 +111,7 @@ namespace Audit
                         ValueDataMember = "GraphValue",
                         MarkerSize = 5,
                         Visible = true,
-                        DataSource = CurrentEZPinchAllCurves,
+                        DataSource = CurrentEZPinchMagnitudeCurves,
                         DataFilters = { new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.EZPulseForceMagnitude) }
                     });
                 if (CurrentEZPinchAverageCurves.Any(d => d.Type == CurveType.EZPulseForceX))
