@@ -580,7 +580,7 @@ namespace Audit
             {
                 upperTolerance = newVal;
             }
-            if (newVal > upperTolerance)//주어진 값이 높은 값보다 높으면
+            else if (newVal > upperTolerance)//주어진 값이 높은 값보다 높으면
             {
                 upperTolerance = newVal;
             }
@@ -590,8 +590,8 @@ namespace Audit
             }
             else
             {
-                if (newVal < upperWarning && upperWarning != 0) upperWarning = upperTolerance;
-                if (newVal < lowerWarning && lowerWarning != 0) lowerWarning = upperTolerance;
+                if (newVal < upperWarning && upperWarning != 0) upperWarning = newVal;
+                if (newVal < lowerWarning && lowerWarning != 0) lowerWarning = newVal;
 
                 upperTolerance = newVal;
             }
@@ -657,8 +657,8 @@ namespace Audit
             else
             {
 
-                if (newVal > upperWarning && upperWarning != 0) upperWarning = lowerTolerance;
-                if (newVal > lowerWarning && lowerWarning != 0) lowerWarning = lowerTolerance;
+                if (newVal > upperWarning && upperWarning != 0) upperWarning = newVal;
+                if (newVal > lowerWarning && lowerWarning != 0) lowerWarning = newVal;
 
                 lowerTolerance = newVal;
             }
