@@ -64,7 +64,7 @@ namespace Audit
                 #region Change the IP Address
                 // Right-button double-click lets the user replace the stored IP address. Entering
                 // one also zeroes the Bluetooth address.
-                if (e.RightButton == MouseButtonState.Pressed)
+                if (e.RightButton == MouseButtonState.Pressed && device != null)
                 {
                     InputDialog inputBox = new InputDialog("Wifi Connection", "Enter the IP address for the device:", device.IpAddress);
                     inputBox.ShowDialog();
@@ -82,6 +82,7 @@ namespace Audit
                         toggleSessionButton.IsEnabled = true;
                         CheckActiveDoorLocation();
                         EnableSpinnyGif(false);
+                        ToggleDeviceControls(true, "");
                         return;
                     }
                 }
@@ -103,12 +104,17 @@ namespace Audit
                     {
                         AlertQueue.Enqueue(new AlertInfo() { Title = "Error", Caption = "No value entered.", ButtonOptions = MessageBoxButton.OK });
                         ezDevicesListView.IsEnabled = true;
+                        toggleSessionButton.IsEnabled = true;
+                        CheckActiveDoorLocation();
+                        EnableSpinnyGif(false);
+                        ToggleDeviceControls(true, "");
                         return;
                     }
                 }
                 #endregion
             }
             #endregion
+            if (device == null) return;
             #region Disconnect from Device
             // Disconnecting needs both Connected and a completed initialization. A device still
             // initializing does not match here and falls through to the connect path below.
