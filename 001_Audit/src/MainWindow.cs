@@ -523,7 +523,7 @@ namespace Audit
                                         // filtered measurement has curve data.
                                         if (mainViewModel.CompleteMeasurementsViewModel.FilteredMeasurements.Any(fm => fm.HasCurveData))
                                         {
-                                            if (!measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "HasCurveData").Visible)
+                                            if (measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "HasCurveData") != null && !measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "HasCurveData").Visible)
                                                 measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "HasCurveData").Visible = true;
                                             if (!measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "ShowCurve").Visible)
                                                 measurementGrid.Columns.FirstOrDefault(c => c.FieldName == "ShowCurve").Visible = true;
