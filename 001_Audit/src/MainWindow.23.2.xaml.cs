@@ -138,7 +138,7 @@ namespace Audit
                 // second request only shows a message.
                 if (!mainViewModel.LocationViewModel.Locations.Any(m => m.Name == "Unassigned Door"))
                 {
-                    CreateUnassignedDoor();
+                    await CreateUnassignedDoor();
                 }
                 else
                 {

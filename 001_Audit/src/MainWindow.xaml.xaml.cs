@@ -335,7 +335,7 @@ namespace Audit
             {
                 // Without Measurements, the user is locked to the unassigned door, and the scan,
                 // create and edit buttons are disabled.
-                CreateUnassignedDoor();
+                await CreateUnassignedDoor();
                 viewActiveButton_Click(new object(), new RoutedEventArgs());
                 barcodeReaderButton.IsEnabled = createVehicleButton.IsEnabled = BtnEditSelectedMeasurements.IsEnabled = false;
             }
@@ -388,7 +388,7 @@ namespace Audit
             ToggleshowActiveOnlyButton.IsEnabled = viewNoneButton.IsEnabled = viewAllButton.IsEnabled = ToggleDevicesViewButton.IsEnabled = ToggleMeasurementsViewButton.IsEnabled = ToggleGraphsViewButton.IsEnabled = setDefaultLayoutButton.IsEnabled = true;
             ToggleActiveVehicleViewButton.IsEnabled = true;
             softwareButton.IsEnabled = generalGrid.IsEnabled = energyCurveGraphTab.IsEnabled = pressureCurveGraphTab.IsEnabled = ezpressureSettingsGrid.IsEnabled = ezenergySettingsGrid.IsEnabled = ezspeedSettingsGrid.IsEnabled = true;
-            CreateUnassignedDoor();
+            await CreateUnassignedDoor();
             viewActiveButton_Click(new object(), new RoutedEventArgs());
             if (barcodeReaderButton.IsChecked == true) barcodeReaderButton.IsChecked = false;
             await Task.Delay(500);
@@ -400,7 +400,7 @@ namespace Audit
 
         }
 
-        async void CreateUnassignedDoor()
+        async Task CreateUnassignedDoor()
         {
             // Creates the placeholder vehicle only once, matching by vehicle name. The call is
             // awaited before the loop, so the new location is included in it.
