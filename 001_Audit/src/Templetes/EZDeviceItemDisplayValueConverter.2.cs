@@ -13,9 +13,9 @@ namespace Audit.Templetes
     {
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Only slots 1 and 3 are null-checked; slots 2 and 4 are cast and read
-            // unconditionally, so the binding must always supply at least five values.
-            if (values [ 1 ] != null && values [ 3 ] != null)
+            // Slots 1 and 3 must hold a device type and a reading, and slot 2 a mode; slot 4 may be
+            // null. The binding must always supply at least five values.
+            if (values [ 1 ] is DeviceType && values [ 3 ] != null)
             {
                 UnitsOfMeasurement_Legacy units;
                 DeviceMode deviceMode;
@@ -44,24 +44,28 @@ namespace Audit.Templetes
                 }
                 double Value;
                 string strUnits = Audit.Utility.GetUnitAbbrevation(units);
+                if (!(values [ 2 ] is DeviceMode))
+                {
+                    return string.Empty;
+                }
                 deviceMode = (DeviceMode) values [ 2 ];
                 // A failed parse leaves Value at 0, so an unparsable reading shows as zero in the
                 // chosen unit rather than blank.
                 double.TryParse(values [ 3 ].ToString( ), out Value);
                 double angle;
-                double.TryParse(values [ 4 ].ToString( ), out angle);
+                double.TryParse(System.Convert.ToString(values [ 4 ]), out angle);
 
                 if (parameter != null)
                 {
                     // For a pressure device the "Three" field is a time reading, so its unit
                     // becomes "ms" regardless of the pressure unit setting; the later pressure
-                    // conversion still runs on it.
+                    // conversion is skipped for it.
                     if (parameter.ToString( ) == "Three" && deviceType == DeviceType.EZPressure)
                     {
                         strUnits = "ms";
                     }
                 }
-                if (deviceType == DeviceType.EZPressure)
+                if (deviceType == DeviceType.EZPressure && strUnits != "ms")
                 {
                     Value = UnitConverters.ConvertEZPressureUnits(Value);
                 }
