@@ -120,7 +120,7 @@ namespace Audit.Templetes
                     {
                         // The "Three" parameter relabels a pressure reading as "ms", so it is then
                         // printed with no decimals, e.g. 12.6 gives "13 ms". The pressure unit
-                        // conversion below still runs on it.
+                        // conversion below is skipped for it.
                         if (parameter.ToString() == "Three")
                         {
                             if (TypeOfDevice == DeviceType.EZPressure)
@@ -130,7 +130,7 @@ namespace Audit.Templetes
                         }
                     }
 
-                    if (TypeOfDevice == DeviceType.EZPressure)
+                    if (TypeOfDevice == DeviceType.EZPressure && unitAbbrevation != "ms")
                     {
                         valueInDecimal = UnitConverters.ConvertEZPressureUnits(valueInDecimal);
                     }
