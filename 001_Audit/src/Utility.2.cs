@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using CalvoMex.EZAnything.Data;
@@ -333,6 +334,26 @@ namespace Audit
             return (DoorReturnLocation)(-1);
         }
 
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        private static BitmapSource CreateDoorBitmapSource(System.Drawing.Bitmap bitmap)
+        {
+            using (bitmap)
+            {
+                var hBitmap = bitmap.GetHbitmap();
+                try
+                {
+                    return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
+            }
+        }
+
         /// <summary>
         /// Unlike ParseDoorLocation, windows get their own icons, while both trunk names share one.
         /// An unknown or null name returns null.
@@ -343,32 +364,32 @@ namespace Audit
             {
                 case "Left Front Door":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.FrontLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.FrontLeftDoor);
                 case "Left Rear Door":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.RearLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.RearLeftDoor);
                 case "Right Front Door":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.FrontRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.FrontRightDoor);
                 case "Right Rear Door":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.RearRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.RearRightDoor);
                 case "Left Front Window":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.FrontLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.FrontLeftWindow);
                 case "Right Front Window":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.FrontRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.FrontRightWindow);
                 case "Left Rear Window":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.RearLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.RearLeftWindow);
                 case "Right Rear Window":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.RearRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.RearRightWindow);
                 case "Trunk/Decklid":
                 case "Trunk":
                     return
-                        Imaging.CreateBitmapSourceFromHBitmap(Audit.Properties.Resources.Trunk.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        CreateDoorBitmapSource(Audit.Properties.Resources.Trunk);
             }
             return null;
         }

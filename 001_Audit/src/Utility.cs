@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 
@@ -224,6 +225,26 @@ namespace Audit
             return (DoorReturnLocation)(-1);
         }
 
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        private static BitmapSource CreateDoorBitmapSource(System.Drawing.Bitmap bitmap)
+        {
+            using (bitmap)
+            {
+                var hBitmap = bitmap.GetHbitmap();
+                try
+                {
+                    return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
+            }
+        }
+
         /// <summary>
 	    /// Gets the Bitmap Source for a specified Door. This is the icon used to denote said door.
 	    /// </summary>
@@ -236,23 +257,23 @@ namespace Audit
     		switch (doorName)
 	    	{
     			case "Left Front Door":
-				    return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontLeftDoor.GetHbitmap(),IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+				    return CreateDoorBitmapSource(Properties.Resources.FrontLeftDoor);
 			    case "Left Rear Door":
-			    	return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			    	return CreateDoorBitmapSource(Properties.Resources.RearLeftDoor);
     			case "Right Front Door":
-	                return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+	                return CreateDoorBitmapSource(Properties.Resources.FrontRightDoor);
 			    case "Right Rear Door":
-    				return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    				return CreateDoorBitmapSource(Properties.Resources.RearRightDoor);
     			case "Left Front Window":
-    				return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    				return CreateDoorBitmapSource(Properties.Resources.FrontLeftWindow);
 			    case "Right Front Window":
-			    	return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			    	return CreateDoorBitmapSource(Properties.Resources.FrontRightWindow);
     			case "Left Rear Window":
-    				return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    				return CreateDoorBitmapSource(Properties.Resources.RearLeftWindow);
 	    		case "Right Rear Window":
-    				return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    				return CreateDoorBitmapSource(Properties.Resources.RearRightWindow);
 			    case "Trunk":
-			    	return Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.Trunk.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			    	return CreateDoorBitmapSource(Properties.Resources.Trunk);
 
                 default:
 				    return null;
@@ -344,7 +365,7 @@ namespace Audit
 
             if (numDecimalPoints < 0 || numDecimalPoints > 4)
                 throw new ArgumentException("Argument Out Of Range, must be between 0 and 4, inclusive.", "numDecPoints");
-            var checkResult = number.ToString();
+            var checkResult = number.ToString(CultureInfo.InvariantCulture);
             if (checkResult.IndexOf(".") == -1)
             {
                 checkResult += "."; //if number has no decimal place, add one to make other addings easier
