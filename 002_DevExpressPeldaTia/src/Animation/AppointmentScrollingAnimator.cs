@@ -143,7 +143,7 @@ namespace DevExpress.PeldaTia.Animation {
 				View.SuppressDrawHeaders = SuppressDrawHeaders;
 				View.SuppressDrawBorder = true;
 				View.SuppressRecalcNavigationButtons = true;
-				View.SuppressCalculateAppointments = false;
+				View.SuppressCalculateAppointments = true;
 			}
 		}
 		protected virtual void ForceDrawLastAppointmentFrame() {
