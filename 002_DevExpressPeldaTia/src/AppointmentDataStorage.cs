@@ -854,8 +854,8 @@ namespace DevExpress.PeldaTia {
 				if (IsTreeProperty(e.PropertyName)) {
 					if (apt.IsBase)
 						Tree.Add(apt);
-					if (apt.IsException)
-						Tree.Add(apt.RecurrencePattern);
+					if (apt.IsOccurrence && apt.Pattern != null)
+						Tree.Add(apt.Pattern);
 				}
 			}
 			// Any change to a pattern invalidates its expanded occurrences, which are regenerated
