@@ -122,7 +122,7 @@ namespace DevExpress.PeldaTia {
 		Description("Gets or sets whether dependencies are automatically fetched from the data source when it is modified."),
 		DXCategory("Behavior")
 		]
-		public bool AutoReload { get; set; }
+		public bool AutoReload { get; set; } = true;
 		[Browsable(false)]
 		public int Count { get { return Items.Count; } }
 		[
