@@ -38,12 +38,13 @@ namespace DevExpress.PeldaTia.Design {
 		}
 		protected override void OnVisibleChanged(System.EventArgs e) {
 			base.OnVisibleChanged(e);
-			// Hiding the control also hides the preview; only the next SetPrintDocument shows it
-			// again.
+			// Hiding the control also hides the preview; showing the control again shows the
+			// preview of the current document.
 			if (!Visible) {
 				reportPreviewControl1.Visible = false;
 				return;
 			}
+			UpdateReport();
 		}
 		protected override void OnFirstLoad() {
 			// Preselects the system default printer on first load, replacing the empty name set in
