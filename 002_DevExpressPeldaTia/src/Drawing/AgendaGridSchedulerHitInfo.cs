@@ -19,9 +19,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		public AgendaGridSchedulerHitInfo(GridHitInfo gridHitInfo)
 			: base(new GridSelectableIntervalViewInfo(gridHitInfo), SchedulerHitTest.AgendaViewAppointment) {
 			this.gridHitInfo = gridHitInfo;
-			this.ViewInfo = ObtainViewInfo(gridHitInfo);
-			if (this.ViewInfo != null)
+			SelectableIntervalViewInfo viewInfo = ObtainViewInfo(gridHitInfo);
+			if (viewInfo != null) {
+				this.ViewInfo = viewInfo;
 				SetProperties(this.ViewInfo, this.ViewInfo.HitTestType, SchedulerHitInfo.None);
+			}
 		}
 		#region Properties
 		public GridHitInfo GridHitInfo { get { return gridHitInfo; } }

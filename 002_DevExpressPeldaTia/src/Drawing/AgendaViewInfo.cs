@@ -200,7 +200,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if(hit == null)
 				return base.CalculateAppointmentsHitInfo(pt, layoutHitInfo);
 			GridHitInfo gridHitInfo = hit.GridHitInfo;
-			if(hit.ViewInfo == null)
+			if(hit.ViewInfo is GridSelectableIntervalViewInfo)
 				return base.CalculateAppointmentsHitInfo(pt, layoutHitInfo);
 			// Only row areas map to an appointment hit. Other grid parts keep the layout hit info.
 			if(gridHitInfo.HitTest == GridHitTest.EmptyRow || gridHitInfo.HitTest == GridHitTest.Row || gridHitInfo.HitTest == GridHitTest.RowIndicator) {
