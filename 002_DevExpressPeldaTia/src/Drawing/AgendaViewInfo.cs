@@ -480,14 +480,17 @@ namespace DevExpress.PeldaTia.Drawing {
 			GridViewInfo viewInfo = ((GridView)grid).GetViewInfo() as GridViewInfo;
 			int imageRectangleWidth = AppointmentImageIndent;
 			AgendaAppointmentViewInfo gridViewInfo = GetViewInfoByRowHandle(grid, e.RowHandle);
+			GraphicsInfo gInfo = new GraphicsInfo();
+			gInfo.AddGraphics(null, ScaleDPI);
 			foreach (ViewInfoItem item in gridViewInfo.Items) {
 				ViewInfoImageItem imageItem = item as ViewInfoImageItem;
 				if (imageItem != null) {
+					Size imageSize = CalcImageSize(imageItem.Image, imageItem.SvgImage, gInfo.Cache.ScaleFactor);
 					if(AppointmentAutoHeight) {
-						if(e.RowHeight < imageItem.Image.Size.Height + viewInfo.CellPadding.Bottom + viewInfo.CellPadding.Top)
-							e.RowHeight = imageItem.Image.Size.Height + viewInfo.CellPadding.Bottom + viewInfo.CellPadding.Top;
+						if(e.RowHeight < imageSize.Height + viewInfo.CellPadding.Bottom + viewInfo.CellPadding.Top)
+							e.RowHeight = imageSize.Height + viewInfo.CellPadding.Bottom + viewInfo.CellPadding.Top;
 					}
-					imageRectangleWidth += imageItem.Image.Width + AppointmentImageIndent;
+					imageRectangleWidth += imageSize.Width + AppointmentImageIndent;
 				}
 			}
 			GridColumn subjectColumn = grid.Columns["Subject"];
@@ -500,8 +503,6 @@ namespace DevExpress.PeldaTia.Drawing {
 			// Text width is the Subject width less the icons and the horizontal cell padding. The
 			// measuring area is unbounded in height, so only the wrap width limits it.
 			int imageRectangleTextWidth = width - imageRectangleWidth - viewInfo.CellPadding.Right - viewInfo.CellPadding.Left;
-			GraphicsInfo gInfo = new GraphicsInfo();
-			gInfo.AddGraphics(null, ScaleDPI);
 			string text = grid.GetRowCellDisplayText(e.RowHandle, subjectColumn);
 			SizeF size = SizeF.Empty;
 			viewInfo.PaintAppearance.Row.TextOptions.WordWrap = WordWrap.Wrap;
