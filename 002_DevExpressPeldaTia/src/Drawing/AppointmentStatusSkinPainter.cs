@@ -75,9 +75,9 @@ namespace DevExpress.PeldaTia.Drawing {
 					}
 					else {
 						if(colorMatrix == null)
-							cache.DrawImage(image, item.Bounds, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
+							cache.DrawImage(image, kvp.Key, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
 						else
-							cache.DrawImage(image, item.Bounds, 0, 0, image.Width, image.Height, colorMatrix);
+							cache.DrawImage(image, kvp.Key, 0, 0, image.Width, image.Height, colorMatrix);
 					}
 				}
 			}
@@ -120,7 +120,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				int stripe = targetRect.Y;
 				while(stripe < targetRect.Bottom) {
 					Rectangle bitmapRect = new Rectangle(targetRect.X, stripe, bitmapSize.Width, Math.Min(targetRect.Bottom - stripe, 16384));
-					result.Add(bitmapRect, bitmap.Clone(new Rectangle(0, 0, bitmapRect.Width, bitmapRect.Height), bitmap.PixelFormat));
+					result.Add(bitmapRect, bitmap.Clone(new Rectangle(0, stripe - targetRect.Y, bitmapRect.Width, bitmapRect.Height), bitmap.PixelFormat));
 					stripe += bitmapRect.Height;
 				}
 				bitmap.Dispose();
