@@ -29,7 +29,7 @@ namespace DevExpress.PeldaTia.Drawing {
 					// resource Id.
 					object currentResourceIdValue = currentColumn.ResourceCategory?.Id ?? currentColumn.Resource?.Id;
 					object nextResourceIdValue = nextColumn.ResourceCategory?.Id ?? nextColumn.Resource?.Id;
-					hasRightBorder = currentResourceIdValue != nextResourceIdValue;
+					hasRightBorder = !object.Equals(currentResourceIdValue, nextResourceIdValue);
 				}
 				currentColumn.HasRightBorder = hasRightBorder;
 			}
