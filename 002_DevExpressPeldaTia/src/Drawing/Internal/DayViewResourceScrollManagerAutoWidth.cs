@@ -97,7 +97,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
                 return false;
 
             var scrollArea = viewInfo.CalculateResourceScrollAreaBounds();
-            var globalBounds = bounds.WithOffset(0, CalculatePaintOffset());
+            var globalBounds = bounds.WithOffset(CalculatePaintOffset(), 0);
             // Already fully inside the scroll area horizontally, so no scrolling is needed.
             if (scrollArea.Left < bounds.Left && bounds.Right < scrollArea.Right)
                 return false;
