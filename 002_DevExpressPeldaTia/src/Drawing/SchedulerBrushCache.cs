@@ -54,8 +54,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		void CacheBrush(SchedulerBrushKey key, Brush brush) {
 			TextureBrush texturedBrush = brush as TextureBrush;
-			// The offset is applied once, at caching time; a later SetBrushOffset does not move
-			// brushes already cached.
+			// The offset is applied at caching time; a later SetBrushOffset moves the cached brushes.
 			if (texturedBrush != null)
 				texturedBrush.TranslateTransform(brushOffset.X, brushOffset.Y);
 			cache.Add(key, brush);
@@ -80,6 +79,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public void SetBrushOffset(Point brushOffset) {
 			this.brushOffset = brushOffset;
+			foreach (Brush brush in cache.Values) {
+				TextureBrush texturedBrush = brush as TextureBrush;
+				if (texturedBrush == null)
+					continue;
+				texturedBrush.ResetTransform();
+				texturedBrush.TranslateTransform(brushOffset.X, brushOffset.Y);
+			}
 		}
 	}
 	#endregion

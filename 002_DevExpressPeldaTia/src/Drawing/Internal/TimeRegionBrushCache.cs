@@ -33,6 +33,12 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
         }
         public void SetBrushOffset(Point brushOffset) {
             Offset = brushOffset;
+            foreach (Brush brush in Cache.Values) {
+                if (brush is TextureBrush textureBrush) {
+                    textureBrush.ResetTransform();
+                    textureBrush.TranslateTransform(Offset.X, Offset.Y);
+                }
+            }
         }
         #region IDisposable
         public void Dispose() {
