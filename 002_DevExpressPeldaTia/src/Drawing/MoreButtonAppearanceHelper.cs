@@ -35,7 +35,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return new AppearanceDefaultInfo("MoreButton", new AppearanceDefault(SystemColors.ControlText, Office2003Colors.Default[Office2003Color.Gray], Office2003Colors.Default[Office2003Color.Light], Office2003Colors.Default[Office2003Color.DarkBorder], LinearGradientMode.Horizontal, HorzAlignment.Default, VertAlignment.Default));
 		}
 		public static AppearanceDefaultInfo CreateOffice2003AppearanceHovered() {
-			return new ShadowAppearanceDefaultInfo("MoreButtonHovered", "MoreButtonHovered");
+			return new ShadowAppearanceDefaultInfo("MoreButtonHovered", "MoreButton");
 		}
 		public static AppearanceDefaultInfo CreateSkinAppearance(UserLookAndFeel lookAndFeel) {
 			// The flat-style defaults go to SkinPainterHelper together with the skin element and
