@@ -348,7 +348,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			// The cached coloured element is used only for unselected headers; selection always
 			// goes through the normal skin element so its selected look shows.
 			if (!header.Selected && header.CachedSkinElement != null)
-				el = GetSkinElementInfo(header.CachedSkinElement, header.Bounds);
+				el = GetSkinElementInfo(header.CachedSkinElement, header.ScrollBounds);
 			else {
 				string skinElementName = header.CalcActualSkinElementName(HideSelection);
 				SkinBorder headerBorder = GetHeaderBorder(header);
@@ -391,9 +391,9 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		protected override void DrawLeftBorder(GraphicsCache cache, BorderObjectViewInfo viewInfo) {
 			SkinBorder headerBorder = GetHeaderBorder(viewInfo);
-			// All three side borders fill TopBorderBounds using the skin colour for that side.
+			// Each side border fills its own border bounds using the skin colour for that side.
 			if (headerBorder != null)
-				DrawBorderCore(cache, headerBorder.Left, viewInfo.TopBorderBounds);
+				DrawBorderCore(cache, headerBorder.Left, viewInfo.LeftBorderBounds);
 		}
 		protected override void DrawTopBorder(GraphicsCache cache, BorderObjectViewInfo viewInfo) {
 			SkinBorder headerBorder = GetHeaderBorder(viewInfo);
@@ -403,7 +403,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected override void DrawRightBorder(GraphicsCache cache, BorderObjectViewInfo viewInfo) {
 			SkinBorder headerBorder = GetHeaderBorder(viewInfo);
 			if (headerBorder != null)
-				DrawBorderCore(cache, headerBorder.Right, viewInfo.TopBorderBounds);
+				DrawBorderCore(cache, headerBorder.Right, viewInfo.RightBorderBounds);
 		}
 		protected override void DrawBottomBorder(GraphicsCache cache, BorderObjectViewInfo viewInfo) {
 		}
