@@ -51,7 +51,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				// Example: available 100, offset 4, measured 80, distance 6: min(104, 82) = 82.
 				TabPreliminaryResult.TextSize = new Size(Math.Min(outputTextWidth + closeButtonOffsetH, outputTextSize.Width - closeButtonOffsetH + distance), contentHeight);
 				// Height is at least the panel's height so the buttons are never clipped.
-				TabPreliminaryResult.Size = new Size(Header.Bounds.Width + panelSize.Width, Math.Max(panelSize.Height, calculatedHeight));
+				TabPreliminaryResult.Size = new Size(Header.Bounds.Width, Math.Max(panelSize.Height, calculatedHeight));
 			} else {
 				TabPreliminaryResult.Size = new Size(Header.Bounds.Width, TabPreliminaryResult.FixedHeaderHeight);
 				TabPreliminaryResult.TextSize = new Size(outputTextWidth, CalculateAvailableContentHeight(TabPreliminaryResult.FixedHeaderHeight, TabPreliminaryResult.Painter, PreliminaryResult));
