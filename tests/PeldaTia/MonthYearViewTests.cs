@@ -222,6 +222,22 @@ namespace Tests.PeldaTia {
 				Assert.Same(benches, Assert.Single(viewInfo.CellContainers, c => c.AppointmentViewInfos.Count > 0).ResourceCategory);
 			});
 		}
+		// A category shown as tabs keeps the tab of its selected resource in sight, however far
+		// down its many resources that one stands.
+		[Fact]
+		public void TabAreaShowsTheSelectedResourceOfAManyResourceCategory() {
+			Host(SchedulerViewType.Month, scheduler => {
+				Resource[] gauges = Enumerable.Range(1, 150).Select(i => scheduler.DataStorage.Resources.Add(i, "Gauge " + i)).ToArray();
+				ResourceCategory category = new ResourceCategory(gauges);
+				category.SelectedResource = gauges[149];
+				scheduler.ResourceCategories.Add(category);
+				scheduler.GroupType = SchedulerGroupType.Resource;
+				scheduler.OptionsView.ResourceCategories.ResourceDisplayStyle = ResourceDisplayStyle.Tabs;
+				scheduler.RefreshLayout();
+				TabArea area = (TabArea)scheduler.MonthView.ViewInfo.ResourceHeaders.Single();
+				Assert.InRange(area.HeaderTabs[149].Bounds.Width, 1, area.Bounds.Width - 1);
+			});
+		}
 		// A resource with an image shows it in its header beside the caption, the two centred
 		// together in the header's content; a resource without one shows its caption alone.
 		[Fact]

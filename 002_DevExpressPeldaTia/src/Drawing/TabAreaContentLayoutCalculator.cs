@@ -316,7 +316,8 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>
 		/// Only the first tab's minimum width is used to estimate how many tabs could fit.
-		/// Preliminary results are built just for that many plus 2. For example, width 500 and
+		/// Preliminary results are built for that many plus 2, or up to the selected tab if it
+		/// lies further. For example, width 500 and
 		/// minimum 60 give 10. Results are added in tab order, so their index matches the tab
 		/// index.
 		/// </summary>
@@ -325,10 +326,11 @@ namespace DevExpress.PeldaTia.Drawing {
 			Point initial = Header.Bounds.Location;
 			int minimalTabWidth = -1;
 			int minCount = Int32.MaxValue;
+			int selectedIndex = TabArea.HeaderTabs.FindIndex(x => x.Resource == TabArea.ResourceCategory?.SelectedResource);
 			for (int i = 0; i < TabArea.HeaderTabs.Count; i++) {
 				SchedulerHeaderTab tabHeader = TabArea.HeaderTabs[i];
 				tabHeader.Bounds = new Rectangle(initial, new Size(width, Header.Bounds.Height + 1));
-				if (i >= minCount)
+				if (i >= minCount && i > selectedIndex)
 					break;
 				SchedulerHeaderPreliminaryLayoutResult result = tabHeader.CalculateHeaderPreliminaryLayout(cache, TabAreaPreliminaryResult.TabPainter, PreliminaryResult.ViewSize);
 				if (minimalTabWidth < 0) {
