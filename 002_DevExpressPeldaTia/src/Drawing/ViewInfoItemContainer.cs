@@ -54,8 +54,11 @@ namespace DevExpress.PeldaTia.Drawing {
 		protected internal override Size CalcContentSize(DevExpress.Utils.Drawing.GraphicsCache cache, Rectangle availableBounds) {
 			if (SvgImage != null)
 				return SvgImageSize ?? new Size((int)(SvgImage.Width * (cache.ScaleFactor ?? 1)), (int)(SvgImage.Height * (cache.ScaleFactor ?? 1)));
-			lock (Image)
-				return Image != null ? Image.Size : Size.Empty;
+			Image image = Image;
+			if (image == null)
+				return Size.Empty;
+			lock (image)
+				return image.Size;
 		}
 		public override void Draw(DevExpress.Utils.Drawing.GraphicsCache cache, IViewInfoItemPainter painter) {
 			painter.DrawImageItem(cache, this);
