@@ -56,7 +56,7 @@ namespace DevExpress.PeldaTia {
 			base.OnStateChanged(prevView, currView, shouldUpdateLayout);
 			// Leaving year view for month view makes the controller selection match the handler's
 			// selected date again.
-			if (prevView == DateEditCalendarViewType.YearInfo && currView == DateEditCalendarViewType.MonthInfo)
+			if (prevView == DateEditCalendarViewType.YearInfo && currView == DateEditCalendarViewType.MonthInfo && DateNavigator.Controller != null)
 				DateNavigator.Controller.SyncSelectionWithSelectedDate(DateNavigator.DateNavigatorHandler.SelectedDate);
 			// Appointment date marks are rebuilt only when the layout is updated and the view ends
 			// in month view; the controller may be null.
