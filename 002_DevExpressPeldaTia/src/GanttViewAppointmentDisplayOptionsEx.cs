@@ -143,26 +143,32 @@ NotifyParentProperty(true)
         }
         #endregion
         /// <summary>
-        /// Resets only the two height limits here; AllowHtmlText, StretchAppointments and
-        /// StretchAppointmentsMode keep their current values after Reset.
+        /// Resets the height limits, AllowHtmlText, StretchAppointments and
+        /// StretchAppointmentsMode to their declared defaults.
         /// </summary>
         public override void Reset() {
             base.Reset();
+            AllowHtmlText = false;
+            StretchAppointments = false;
+            StretchAppointmentsMode = StretchAppointmentsMode.GrowOnly;
             AppointmentMinHeight = 0;
             AppointmentMaxHeight = 0;
         }
 
         /// <summary>
-        /// Copies base options first, then the height limits only when the source is the same
-        /// extended type; any other BaseOptions leaves the heights untouched.
+        /// Copies base options first, then the extended options only when the source is the same
+        /// extended type; any other BaseOptions leaves them untouched.
         /// </summary>
         public override void Assign(BaseOptions baseOtherOptions) {
             base.Assign(baseOtherOptions);
             var otherOptions = baseOtherOptions as GanttViewAppointmentDisplayOptionsEx;
             if (otherOptions == null)
                 return;
-            // Each assignment goes through the setter, so OnChanged fires only for heights that
+            // Each assignment goes through the setter, so OnChanged fires only for values that
             // actually differ.
+            AllowHtmlText = otherOptions.AllowHtmlText;
+            StretchAppointments = otherOptions.StretchAppointments;
+            StretchAppointmentsMode = otherOptions.StretchAppointmentsMode;
             AppointmentMinHeight = otherOptions.AppointmentMinHeight;
             AppointmentMaxHeight = otherOptions.AppointmentMaxHeight;
         }
