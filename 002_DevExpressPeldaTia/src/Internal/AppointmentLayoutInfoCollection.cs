@@ -81,7 +81,9 @@ namespace DevExpress.PeldaTia.Internal {
             }
             if (b == null)
                 return -1;
-            return Comparer.Default.Compare(a.RowHandle, b.RowHandle);
+            if (a.RowHandle is IComparable || b.RowHandle is IComparable)
+                return Comparer.Default.Compare(a.RowHandle, b.RowHandle);
+            return 0;
         }
 
         /// <summary>
