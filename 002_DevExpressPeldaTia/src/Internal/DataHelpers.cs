@@ -210,7 +210,7 @@ namespace DevExpress.PeldaTia.Internal {
 	#region TypedList
 	/// <summary>
 	/// Reads and writes fields only through the typed list's item property descriptors, captured
-	/// once at construction.
+	/// at construction and fetched again while that set is empty.
 	/// </summary>
 	abstract class TypedListDataHelper : IDataHelper<IPersistentObject> {
 		IEnumerable enumerable;
@@ -245,6 +245,7 @@ namespace DevExpress.PeldaTia.Internal {
 		public void SavePropertyValue(IPersistentObject item, MappingBase mapping) {
 			if (mapping == null)
 				return;
+			EnsureCustomProperties();
 			mapping.SetRowDataContext(item);
 			try {
 				// Throws when the mapped member is not among the captured descriptors; no
@@ -258,6 +259,7 @@ namespace DevExpress.PeldaTia.Internal {
 		public void LoadPropertyValue(IPersistentObject item, MappingBase mapping) {
 			if (mapping == null)
 				return;
+			EnsureCustomProperties();
 			mapping.SetRowDataContext(item.RowHandle);
 			try {
 				mapping.SetValue(item, customProperties[mapping.Member].GetValue(item.RowHandle));
