@@ -168,14 +168,14 @@ namespace DevExpress.PeldaTia.Internal {
 			var view = (DayView)ViewInfo.View;
 
 			// The all-day strip keeps only appointments longer than a day. Time cells drop those
-			// appointments only while the all-day area is shown.
+			// appointments only while the all-day strip takes them.
 			if(intervalObject.Interval.AllDay) {
 				foreach(Appointment apt in unfilteredInApi)
 					if(apt.LongerThanADay)
 						filteredInApi.Add(apt);
 			} else {
 				foreach(Appointment apt in unfilteredInApi)
-					if(!view.ShowAllDayArea || !apt.LongerThanADay)
+					if(!IsAllDayAreaAvailable || !apt.LongerThanADay)
 						filteredInApi.Add(apt);
 			}
 
