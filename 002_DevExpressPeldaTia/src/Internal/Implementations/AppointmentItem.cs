@@ -722,10 +722,13 @@ namespace DevExpress.PeldaTia.Internal.Implementations {
 				DateTime newEnd = (end != null) ? end.GetValueOrDefault() : Interval.End;
 				if (newEnd == oldEnd)
 					return;
-				// With an explicit end, a cancelled End change stops here. Without one, the value
-				// is already in Interval, so the assignment below writes the same value back.
-				if (!RaisePropertyChanging("End", oldEnd, newEnd) && end != null)
+				// With an explicit end, a cancelled End change puts the old end back and stops
+				// here. Without one, the value is already in Interval, so the assignment below
+				// writes the same value back.
+				if (!RaisePropertyChanging("End", oldEnd, newEnd) && end != null) {
+					Interval.End = oldEnd;
 					return;
+				}
 				queryEnd = null;
 				Interval.End = newEnd;
 				OnPropertyChanged("End");
@@ -1119,7 +1122,7 @@ namespace DevExpress.PeldaTia.Internal.Implementations {
 			appointmentReminders = newContainer;
 			// This is computed after the swap, so it compares the new container with the old one.
 			// Plain occurrences never raise Reminders here.
-			bool isExceptionOrDeletedOccurrence = (Type != AppointmentType.Occurrence) && AppointmentReminders.Equals(oldContainer);
+			bool isExceptionOrDeletedOccurrence = (Type != AppointmentType.Occurrence) && !AppointmentReminders.Equals(oldContainer);
 			// The old container's events are detached before the new one is subscribed, so only
 			// the current container can report into this item.
 			DisposeReminders(oldContainer);
