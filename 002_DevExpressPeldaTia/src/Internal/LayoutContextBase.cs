@@ -106,9 +106,10 @@ namespace DevExpress.PeldaTia.Internal {
 			ThreadUtils.WaitFor(loadedEvent.WaitHandle, token.WaitHandle);
 			// The cache is read again after the wait, because another thread may have replaced or
 			// removed the container meanwhile.
-			if (token.IsCancellationRequested || !VisibleAppointmentsCache.Get(intervalObject).IsLoaded)
+			AsyncAppointmentsContainer currentState = VisibleAppointmentsCache.Get(intervalObject);
+			if (token.IsCancellationRequested || currentState == null || !currentState.IsLoaded)
 				return new AppointmentBaseCollection(DXCollectionUniquenessProviderType.None);
-			AppointmentBaseCollection appointments = VisibleAppointmentsCache.Get(intervalObject).Appointments;
+			AppointmentBaseCollection appointments = currentState.Appointments;
 			AppointmentBaseCollection result = new AppointmentBaseCollection(DXCollectionUniquenessProviderType.None);
 			if (appointments == null)
 				return result;
@@ -227,7 +228,7 @@ namespace DevExpress.PeldaTia.Internal {
 		public virtual bool Add(Appointment appointment) {
 			this.getAllAppointmentsCachedResult = null;
 			DataThreadManager.WaitForAllThreads();
-			return AddAppointmentToCache(appointment);
+			return UpdateAppointmentCacheCore(appointment);
 		}
 		public virtual void Remove(Appointment apt) {
 			this.getAllAppointmentsCachedResult = null;
@@ -456,7 +457,10 @@ namespace DevExpress.PeldaTia.Internal {
 		bool AddAppointmentToCacheCore(Appointment apt, List<IntervalResource> intervalResources) {
 			bool wasCanceled = true;
 			foreach (IntervalResource intervalResourceObject in intervalResources) {
-				AsyncAppointmentsContainer state = VisibleAppointmentsCache.GetOrAdd(intervalResourceObject, new AsyncAppointmentsContainer(intervalResourceObject) { IsLoaded = true });
+				AsyncAppointmentsContainer created = new AsyncAppointmentsContainer(intervalResourceObject) { IsLoaded = true };
+				AsyncAppointmentsContainer state = VisibleAppointmentsCache.GetOrAdd(intervalResourceObject, created);
+				if (ReferenceEquals(state, created))
+					created.LoadedEventSynchronization.Set();
 				if (state.CancellationTokenSource.IsCancellationRequested)
 					continue;
 				AppointmentBaseCollection appointments = state.Appointments;
