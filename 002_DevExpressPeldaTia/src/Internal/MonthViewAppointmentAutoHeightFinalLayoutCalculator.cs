@@ -222,11 +222,12 @@ namespace DevExpress.PeldaTia.Internal {
 			SchedulerViewCellContainer cellContainer = cellContainerLayoutInfo.CellContainer;
 			AppointmentViewInfo result = CreateViewInfo(appointmentLayoutInfo, cellContainerLayoutInfo, busyTimes);
 			FitIntoCellResult fit = CanFitIntoCells(appointmentLayoutInfo, result, cellContainerLayoutInfo);
-			// Unlike the base class, this path does not increment the invisible-appointment counts
+			// As in the base class, this path increments the invisible-appointment counts
 			// for an appointment that does not fit.
 			if (fit == FitIntoCellResult.NotFitted) {
 				busyTimes.AddPosition(result.Interval.Start, result.Interval.End, new BusyPosition(result.Bounds.Top, result.Bounds.Bottom + AppointmentOffset));
 				CalculatedMaxAppointmentPositionByCells(cellContainerLayoutInfo.CellContainer, appointmentLayoutInfo, result.Bounds.Top);
+				CalculatedInvisibleAppointmentCountByCells(cellContainerLayoutInfo.CellContainer, appointmentLayoutInfo);
 				if (!ViewInfo.ShouldShowContainerScrollBar())
 					return null;
 			}
