@@ -69,10 +69,10 @@ namespace DevExpress.PeldaTia.Internal {
 				}
 				AppointmentViewInfo viewInfo = CreateAppointmentViewInfo(layoutInfoPartForCreation, cellContainerLayoutInfo);
 				result.Add(viewInfo);
-				// Stores the layout from before truncation, so the hide pass checks every cell the
-				// appointment originally spanned.
+				// Stores the layout as created, so the hide pass checks only the cells the
+				// appointment still spans after any truncation.
 				if ((layoutInfoPartForCreation.Position > largestAppointmentMoreButtonIndex || canBeOverlappedByMoreButton) && mayHideByMoreButtonAppointments != null)
-					mayHideByMoreButtonAppointments.Add(new AppointmentViewInfoLayoutInfoPair(viewInfo, appointmentLayoutInfo));
+					mayHideByMoreButtonAppointments.Add(new AppointmentViewInfoLayoutInfoPair(viewInfo, layoutInfoPartForCreation));
 			}
 			if (ViewInfo.CancellationToken.IsCancellationRequested) {
 				result.ForEach((AppointmentViewInfo x) => x.Dispose());
