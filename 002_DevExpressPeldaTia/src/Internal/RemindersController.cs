@@ -121,11 +121,11 @@ namespace DevExpress.PeldaTia.Internal {
                 return;
             if (appointment.Type == AppointmentType.Occurrence || appointment.Type == AppointmentType.DeletedOccurrence)
                 return;
-            // A cancelled filter result stops the whole loop, so later reminders of the same
-            // appointment are not added either.
+            // A cancelled filter result skips only that reminder; later reminders of the same
+            // appointment are still added.
             foreach (Reminder reminder in appointment.Reminders) {
                 if (!RiseFilterReminder(reminder))
-                    return;
+                    continue;
                 Reminders.Add(reminder);
             }
             if (appointment.Type == AppointmentType.ChangedOccurrence || appointment.Type == AppointmentType.DeletedOccurrence) {
@@ -212,9 +212,9 @@ namespace DevExpress.PeldaTia.Internal {
         }
         bool RiseFilterReminder(Reminder reminder) {
             ReminderCancelEventArgs e = new ReminderCancelEventArgs(reminder);
-            // Raised without a null check, so a FilterReminder handler must be attached before
-            // appointments are added.
-            FilterReminder(this, e);
+            // Raised only when a FilterReminder handler is attached; otherwise nothing is cancelled.
+            if (FilterReminder != null)
+                FilterReminder(this, e);
             return !e.Cancel;
         }
         #region ITimerTickHandler
