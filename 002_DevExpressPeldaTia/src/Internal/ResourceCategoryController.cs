@@ -69,8 +69,8 @@ namespace DevExpress.PeldaTia.Internal
 		}
 		public ResourceCategory GetResourceCategoryById(object groupId)
 		{
-			// Ids are compared with ==, so boxed ids match only when they are the same reference.
-			return ResourceCategories.FirstOrDefault(x => x.Id == groupId);
+			// Ids are compared by value, so boxed ids with equal values match.
+			return ResourceCategories.FirstOrDefault(x => object.Equals(x.Id, groupId));
 		}
 		public ResourceCategory GetResourceCategoryByResource(Resource resource)
 		{
