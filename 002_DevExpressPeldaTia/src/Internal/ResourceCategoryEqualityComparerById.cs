@@ -10,9 +10,9 @@ namespace DevExpress.PeldaTia.Internal
 				return true;
 			if (x == null || y == null)
 				return false;
-			// Ids are compared by reference, while the hash uses Id.GetHashCode. GetHashCode
+			// Ids are compared by value, consistent with the hash from Id.GetHashCode. GetHashCode
 			// throws on a null argument or a null Id.
-			return x.Id == y.Id;
+			return object.Equals(x.Id, y.Id);
 		}
 		public int GetHashCode(ResourceCategory obj)
 		{
