@@ -90,7 +90,7 @@ namespace DevExpress.PeldaTia.Internal {
 					}
 					return result;
 			}
-			return new AppointmentCustomFieldMapping();
+			return new AppointmentLabelCustomFieldMapping();
 		}
 		protected override AppointmentLabel CreateObjectItem() {
 			// New labels start with an empty display name and get their values from the mappings

@@ -72,7 +72,7 @@ namespace DevExpress.PeldaTia.Internal {
                     }
                     return brushMapping;
                 default:
-                    return new AppointmentCustomFieldMapping();
+                    return new AppointmentStatusCustomFieldMapping();
             }
         }
         protected override AppointmentStatus CreateObjectItem() {

@@ -75,7 +75,7 @@ namespace DevExpress.PeldaTia.Internal {
 					return new ResourceParentIdMapping();
 				// Any name that is not a standard member gets a custom field mapping.
 				default:
-					return new AppointmentCustomFieldMapping();
+					return new ResourceCustomFieldMapping();
 			}
 		}
 		protected override Resource CreateObjectItem() {
