@@ -185,7 +185,7 @@ namespace DevExpress.PeldaTia.Internal {
 		/// Aligns to the day-view scale within the time of day, then re-anchors on the start date.
 		/// </summary>
 		protected override TimeInterval RoundInterval(TimeInterval actualInterval) {
-			TimeOfDayInterval result = DayViewCellsCalculatorHelper.CreateAlignedVisibleTime(actualInterval.ToTimeOfDayInterval(), this.TimeScale, false);
+			TimeOfDayInterval result = DayViewCellsCalculatorHelper.CreateAlignedVisibleTime(actualInterval.ToTimeOfDayInterval(), this.TimeScale, this.VisibleTimeSnapMode);
 			return actualInterval = result.ToTimeInterval(actualInterval.Start.Date);
 		}
 	}
