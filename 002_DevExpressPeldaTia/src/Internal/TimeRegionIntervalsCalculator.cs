@@ -40,7 +40,7 @@ namespace DevExpress.PeldaTia.Internal {
 					var beginDayOfWeek = begin.DayOfWeek;
 					var span = DateTimeHelper.Min(item.End - begin, TimeSpan.FromDays(6 - (int)beginDayOfWeek));
 					if (begin.DayOfWeek == DayOfWeek.Sunday || begin.DayOfWeek == DayOfWeek.Saturday || begin.DayOfWeek == DayOfWeek.Friday)
-						span = TimeSpan.FromDays(1);
+						span = DateTimeHelper.Min(item.End - begin, TimeSpan.FromDays(1));
 					result.Add(new TimeInterval(begin, span));
 					begin += span;
 				}
