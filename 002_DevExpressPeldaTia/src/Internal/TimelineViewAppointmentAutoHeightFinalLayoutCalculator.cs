@@ -296,9 +296,9 @@ namespace DevExpress.PeldaTia.Internal {
                         int htmlHeight = appViewInfo.HtmlElement.Calc(cache, new Rectangle(appViewInfo.InnerBounds.X, appViewInfo.InnerBounds.Y, appViewInfo.InnerBounds.Width, heighLimit), appViewInfo.Appearance.GetFont(), appViewInfo.Appearance.GetForeColor()).Height;
                         // Templates that fill the whole 10000-pixel probe are treated as
                         // unmeasurable and add nothing, so a template that stretches to its bounds
-                        // cannot inflate the height. Otherwise the HTML height is stacked on the
-                        // text and frame height; for example, 40 plus 24 gives 64.
-                        aptHeight = Math.Max(htmlHeight == heighLimit ? aptHeight : (htmlHeight + aptHeight), aptHeight);
+                        // cannot inflate the height. Otherwise the larger of the HTML height and
+                        // the text and frame height is used; for example, 40 and 24 give 40.
+                        aptHeight = Math.Max(htmlHeight == heighLimit ? aptHeight : htmlHeight, aptHeight);
                     }
             return aptHeight;
         }
