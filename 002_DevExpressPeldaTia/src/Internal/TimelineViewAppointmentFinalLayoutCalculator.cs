@@ -178,7 +178,7 @@ namespace DevExpress.PeldaTia.Internal {
 			int stretchDestination;
 			if(StretchAppointments) {
 				if(StretchAppointmentsMode == StretchAppointmentsMode.GrowAndShrink)
-					appointmentHeight = barBounds.Height / maxPosition;
+					appointmentHeight = barBounds.Height / (double)maxPosition;
 				else {
 					var cellMaxAppointmentsPerHeight = CalculateAppointmentMaxIndex(startCellContentBounds.Height) + 1;
 					// Rows are stretched to fill the cell only when every position fits; otherwise
