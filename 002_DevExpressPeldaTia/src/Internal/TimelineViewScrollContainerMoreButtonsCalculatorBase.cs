@@ -35,15 +35,15 @@ namespace DevExpress.PeldaTia.Internal {
                 SchedulerViewCellBase cell = cellContainer.Cells[i];
                 List<T> infos = null;
                 // Appointments are sorted into cells only when counts are shown. With infos left
-                // null both counts stay zero, so no up or down button is created at all in that
-                // mode.
+                // null both counts stay zero, and the buttons rest on scroll positions alone in
+                // that mode.
                 if (ViewInfo.ShowNumbersInMoreButtons) {
                     infos = new List<T>();
                     infos.AddRange(intermediateResult.Cast<T>().Where(x => IsFitToCell(i, cell, x)));
                 }
                 // This check only needs a non-negative position and a scroll offset above zero;
-                // the real decision is the count inside CreateUpMoreButton, which may still return
-                // null.
+                // when counts are shown, the real decision is the count inside CreateUpMoreButton,
+                // which may still return null.
                 if (IsAboveVisibleArea(cellContainer, cellContainer.MaxAppointmentPositionByCells[i])) {
                     MoreButton moreButton = CreateUpMoreButton(cellContainer, cell, infos);
                     if (moreButton != null)
@@ -54,7 +54,7 @@ namespace DevExpress.PeldaTia.Internal {
                 // below.
                 int containerBottom = cellContainer.Bounds.Height + cellContainer.CalculateScrollOffset();
                 int appointmentCount = infos == null ? 0 : infos.Count(x => CalculateAppointmentBottomScrollPosition(x, cellContainer) > containerBottom);
-                if (appointmentCount > 0)
+                if (infos == null ? IsBelowVisibleArea(cellContainer, cellContainer.MaxAppointmentPositionByCells[i]) : appointmentCount > 0)
                     result.Add(CreateDownMoreButton(cellContainer, cell, infos));
             }
             return result;
@@ -63,7 +63,7 @@ namespace DevExpress.PeldaTia.Internal {
             // An appointment counts as hidden above when its top starts before the current scroll
             // offset.
             int appointmentCount = infos == null ? 0 : infos.Count(x => CalculateAppointmentScrollPosition(x, cellContainer) < cellContainer.CalculateScrollOffset());
-            if (appointmentCount == 0)
+            if (appointmentCount == 0 && infos != null)
                 return null;
             ScrollMoreButton moreButton = new ScrollMoreButton(cellContainer, ViewInfo.PaintAppearance.MoreButton, ViewInfo.PaintAppearance.MoreButtonHovered);
             moreButton.DirectionUp = true;
