@@ -18,7 +18,8 @@ namespace DevExpress.PeldaTia.Internal {
                 // then Sun alone.
                 if (View.ActualGroupType == SchedulerGroupType.Resource && View.VisibleResources.Count > 0) {
                     int startIndex = 0;
-                    int endIndex = GetSundayCellIndex(week);
+                    int sundayIndex = GetSundayCellIndex(week);
+                    int endIndex = sundayIndex > 0 ? sundayIndex : (sundayIndex == 0 ? 1 : week.Cells.Count);
                     while (startIndex < week.Cells.Count) {
                         TimeInterval interval = new TimeInterval(week.Cells[startIndex].Interval.Start, week.Cells[endIndex - 1].Interval.End);
                         if (week.ResourceCategory != null)
