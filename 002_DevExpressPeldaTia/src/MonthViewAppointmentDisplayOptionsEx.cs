@@ -177,15 +177,21 @@ namespace DevExpress.PeldaTia {
 			AppointmentInterspacing = -1;
 			AppointmentMinHeight = 0;
 			AppointmentMaxHeight = 0;
+			StretchAppointments = false;
+			AllowHtmlText = false;
+			StretchAppointmentsMode = StretchAppointmentsMode.GrowOnly;
 		}
 		public override void Assign(BaseOptions baseOtherOptions) {
 			base.Assign(baseOtherOptions);
-			// Shared options are copied by the base first. The heights are taken only when the
-			// source is also MonthViewAppointmentDisplayOptionsEx; otherwise they keep their
-			// current values.
+			// Shared options are copied by the base first. HTML text, stretching and the heights
+			// are taken only when the source is also MonthViewAppointmentDisplayOptionsEx;
+			// otherwise they keep their current values.
 			MonthViewAppointmentDisplayOptionsEx otherOptions = baseOtherOptions as MonthViewAppointmentDisplayOptionsEx;
 			if (otherOptions == null)
 				return;
+			AllowHtmlText = otherOptions.AllowHtmlText;
+			StretchAppointments = otherOptions.StretchAppointments;
+			StretchAppointmentsMode = otherOptions.StretchAppointmentsMode;
 			AppointmentMinHeight = otherOptions.AppointmentMinHeight;
 			AppointmentMaxHeight = otherOptions.AppointmentMaxHeight;
 		}
