@@ -289,7 +289,7 @@ namespace DevExpress.PeldaTia.Native
 		{
 			if (mousePosition != Point.Empty)
 				if (mousePosition.X >= bounds.Left)
-					return Rectangle.FromLTRB(bounds.Left, bounds.Top, bounds.Right, mousePosition.Y - 1);
+					return Rectangle.FromLTRB(bounds.Left, bounds.Top, mousePosition.X + 1, bounds.Bottom);
 			return bounds;
 		}
 		public override bool CanActivate(Point mousePosition)
