@@ -558,9 +558,10 @@ namespace DevExpress.PeldaTia {
 			}
 		}
 		void ProcessReset() {
-			// A reset re-processes every item as new, so each one is subscribed again. Items that
-			// were already subscribed before the reset get their handlers attached twice.
+			// A reset re-processes every item as new, so each one is subscribed again. Handlers
+			// are detached first so items subscribed before the reset carry them only once.
 			foreach (ResourceItem resource in Items) {
+				UnsubscribeEvents(resource);
 				ProcessNewItem(resource);
 			}
 		}
