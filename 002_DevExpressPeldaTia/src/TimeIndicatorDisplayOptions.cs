@@ -42,7 +42,7 @@ namespace DevExpress.PeldaTia {
 				BeginUpdate();
 				try {
 					this.ShowOverAppointment = t.ShowOverAppointment;
-					this.Visibility = TimeIndicatorVisibility.Always;
+					this.Visibility = t.Visibility;
 				}
 				finally {
 					EndUpdate();
