@@ -72,6 +72,7 @@ namespace DevExpress.PeldaTia {
 			this.NotificationLocker = new Native.SchedulerLocker();
 			batchUpdateHelper = CreateBatchUpdateHelper();
 			this.customFields = new ItemCustomFieldCollection(this);
+			this.customFields.PropertyChanged += OnCustomFieldsPropertyChanged;
 		}
 		protected UserInterfaceObjectWin(object id, string displayName, string menuCaption)
 			: base(id, displayName, menuCaption) {
@@ -112,7 +113,7 @@ namespace DevExpress.PeldaTia {
 			if (src == null)
 				return;
 			DisposeBrush();
-			Brush = (Brush)src.Brush.Clone();
+			Brush = src.Brush == null ? null : (Brush)src.Brush.Clone();
 			CanDisposeBrush = true;
 		}
 		protected virtual BatchUpdateHelper CreateBatchUpdateHelper() {
