@@ -190,15 +190,18 @@ namespace DevExpress.PeldaTia {
 			get { return AppointmentTimeDisplayType.Auto; }
 		}
 		/// <summary>
-		/// The base Reset does not know about the -1 interspacing or the height limits, so they are
-		/// restored here after it runs. AllowHtmlText, stretch settings and the vertical-status
-		/// flag are not reset here.
+		/// The base Reset does not know about the -1 interspacing, the height limits, HTML text,
+		/// stretch settings or the vertical-status flag, so they are restored here after it runs.
 		/// </summary>
 		public override void Reset() {
 			base.Reset();
 			AppointmentInterspacing = -1;
 			AppointmentMinHeight = 0;
 			AppointmentMaxHeight = 0;
+			AllowHtmlText = false;
+			StretchAppointments = false;
+			StretchAppointmentsMode = StretchAppointmentsMode.GrowOnly;
+			ShowAppointmentStatusVertically = true;
 		}
 		/// <summary>
 		/// Changes are batched between BeginUpdate and EndUpdate, so the copied properties produce
@@ -213,9 +216,13 @@ namespace DevExpress.PeldaTia {
 				// Options of any other type copy only the base-class part.
 				if (source != null)
 				{
-					// Only AutoAdjustForeColor and the height limits are copied here. HTML text,
-					// stretching and status orientation are not copied.
+					// AutoAdjustForeColor, HTML text, stretching, status orientation and the
+					// height limits are copied here.
 					this.AutoAdjustForeColor = source.AutoAdjustForeColor;
+					AllowHtmlText = source.AllowHtmlText;
+					StretchAppointments = source.StretchAppointments;
+					StretchAppointmentsMode = source.StretchAppointmentsMode;
+					ShowAppointmentStatusVertically = source.ShowAppointmentStatusVertically;
 					AppointmentMinHeight = source.AppointmentMinHeight;
 					AppointmentMaxHeight = source.AppointmentMaxHeight;
 				}
@@ -312,6 +319,7 @@ Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializa
 		public override void Reset() {
 			base.Reset();
 			AppointmentInterspacing = DefaultAppointmentInterspacing;
+			AllowHtmlText = false;
 		}
 	}
 	#endregion
