@@ -31,7 +31,7 @@ namespace DevExpress.PeldaTia {
 			base.OnStateChanged(prevView, currView, shouldUpdateLayout);
 			// Coming back from the year view to the month view re-syncs the schedule selection
 			// with the selected date.
-			if (prevView == DateEditCalendarViewType.YearInfo && currView == DateEditCalendarViewType.MonthInfo)
+			if (DateNavigator.Controller != null && prevView == DateEditCalendarViewType.YearInfo && currView == DateEditCalendarViewType.MonthInfo)
 				DateNavigator.Controller.SyncSelectionWithSelectedDate(DateNavigator.DateNavigatorHandler.SelectedDate);
 			// The appointment dates map is refreshed only for the month view and only when a
 			// layout update is requested.
