@@ -2663,8 +2663,8 @@ namespace BRAVOVEX
         }
 
         /// <summary>
-        /// First folds the value into [-2pi, 2pi]. Values above pi then become 2pi - angle, which
-        /// stays positive. For example, 4 becomes 2.283. Values below -pi become 2pi + angle.
+        /// First folds the value into [-2pi, 2pi]. Values above pi then become angle - 2pi. For
+        /// example, 4 becomes -2.283. Values below -pi become 2pi + angle.
         /// </summary>
         private double SmallestAngleRads(double angle)
         {
@@ -2680,7 +2680,7 @@ namespace BRAVOVEX
 
             if (angle > Math.PI) //Quadrant 1 = 2
             {
-                angle = 2 * Math.PI - angle;
+                angle = angle - 2 * Math.PI;
             }
             else if (angle < -Math.PI) //Quadrant 3 = -2
             {
@@ -2958,8 +2958,8 @@ namespace BRAVOVEX
             {
 
                 // The X rows are packed by sample index, and lineCount counts the included ones.
-                // The Y rows below start at i + lineCount, so with no excluded samples they occupy
-                // rows TotalPoints to 2·TotalPoints - 1.
+                // The Y rows below start at i + TotalPoints, so they occupy rows TotalPoints to
+                // 2·TotalPoints - 1.
                 if (nX[i] != 0)
                 {
                     lineCount++;
@@ -2984,12 +2984,12 @@ namespace BRAVOVEX
                     E12 = E1_Rad[i] + O1Rad;
                     E123 = E12 + E2_Rad[i] + O2Rad;
                     E123_q = E123 + E3_Rad[i] + O3Rad;
-                    if (UseB0) param_M[i + lineCount, 0] = 0;
-                    param_M[i + lineCount, Ncolumns - 4] = 1;
-                    param_M[i + lineCount, Ncolumns - 3] = Math.Sin(E12);
-                    param_M[i + lineCount, Ncolumns - 2] = -Math.Sin(E123);
-                    param_M[i + lineCount, Ncolumns - 1] = Math.Sin(E123_q);
-                    param_C[i + lineCount, 0] = nY[i] - (L[i] + 25) * Math.Sin(E123_q) - Math.Cos(E123_q) * DL1;
+                    if (UseB0) param_M[i + TotalPoints, 0] = 0;
+                    param_M[i + TotalPoints, Ncolumns - 4] = 1;
+                    param_M[i + TotalPoints, Ncolumns - 3] = Math.Sin(E12);
+                    param_M[i + TotalPoints, Ncolumns - 2] = -Math.Sin(E123);
+                    param_M[i + TotalPoints, Ncolumns - 1] = Math.Sin(E123_q);
+                    param_C[i + TotalPoints, 0] = nY[i] - (L[i] + 25) * Math.Sin(E123_q) - Math.Cos(E123_q) * DL1;
                 }
 
             }
@@ -3109,13 +3109,13 @@ namespace BRAVOVEX
                     E12 = E1_Rad[i] + O1Rad;
                     E123 = E12 + E2_Rad[i] + O2Rad;
                     E123_q = E123 + E3_Rad[i] + O3Rad;
-                    param_M[i + lineCount, 0] = D1 * Math.Sin(E12);
-                    param_M[i + lineCount, 1] = D1 * Math.Cos(E12);
-                    param_M[i + lineCount, 2] = D2 * (-Math.Sin(E123));
-                    param_M[i + lineCount, 3] = D2 * (-Math.Cos(E123));
-                    param_M[i + lineCount, 4] = DL1 * Math.Cos(E123_q) + (DL2 + L[i] + 25) * Math.Sin(E123_q);
-                    param_M[i + lineCount, 5] = DL1 * (-Math.Sin(E123_q)) + (DL2 + L[i] + 25) * Math.Cos(E123_q);
-                    param_C[i + lineCount, 0] = nY[i] - 0 - D0;
+                    param_M[i + TotalPoints, 0] = D1 * Math.Sin(E12);
+                    param_M[i + TotalPoints, 1] = D1 * Math.Cos(E12);
+                    param_M[i + TotalPoints, 2] = D2 * (-Math.Sin(E123));
+                    param_M[i + TotalPoints, 3] = D2 * (-Math.Cos(E123));
+                    param_M[i + TotalPoints, 4] = DL1 * Math.Cos(E123_q) + (DL2 + L[i] + 25) * Math.Sin(E123_q);
+                    param_M[i + TotalPoints, 5] = DL1 * (-Math.Sin(E123_q)) + (DL2 + L[i] + 25) * Math.Cos(E123_q);
+                    param_C[i + TotalPoints, 0] = nY[i] - 0 - D0;
                 }
 
             }

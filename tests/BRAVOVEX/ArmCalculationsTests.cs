@@ -171,6 +171,22 @@ namespace Tests.BRAVOVEX
         }
 
         [Fact]
+        public void TrianglePassSetsTheSecondaryBaseAlongTheXAxis()
+        {
+            var calc = NewCalc();
+            calc.BaseTriangleX = 480;
+            var triangle = SampleAt(470, 30, -0.4, 10);
+            calc.E1Rad_Triangle = triangle.Encoder1;
+            calc.E2Rad_Triangle = triangle.Encoder2;
+            calc.E3Rad_Triangle = triangle.Encoder3;
+
+            typeof(ArmCalculations).GetMethod("DoRunT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calc, null);
+
+            // O3Rad_T turns the tool so that its angle plus 90° makes a whole turn: the base angle is 0.
+            Assert.Equal(0, calc.Triangle_A_Rad, 6);
+        }
+
+        [Fact]
         public void CalibrationWaitsForScansAndTheTrianglePose()
         {
             var calc = NewCalc();
