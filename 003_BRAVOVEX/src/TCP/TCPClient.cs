@@ -268,9 +268,8 @@ namespace BRAVOVEX.TCP
                 if (m.StartsWith("*"))
                 {
                     messageCompleted = false; 
-                    // A payload that itself holds "^" is cut at the first "^" after the header, so
-                    // the byte count no longer matches.
-                    string[] parts = (m).Split('^');
+                    // Only the first "^" after the header separates it from the payload.
+                    string[] parts = (m).Split(new[] { '^' }, 2);
                     if (parts.Length > 1)
                     {
                         bytes = Convert.ToInt32((parts[0].Substring(1)));//length of expected message
