@@ -70,14 +70,15 @@ namespace BRAVOVEX.TCP
                 // Each accepted socket gets its own thread because the handshake in TCPClient
                 // blocks while it waits for a reply.
                 th = new Thread(NewClient);
+                TcpClient acceptedClient;
                 try
                 {
-                    tcpClient = tcpServer.AcceptTcpClient();
+                    acceptedClient = tcpServer.AcceptTcpClient();
                 }
-                catch (Exception) { }
-                // When AcceptTcpClient throws, tcpClient keeps its previous value, so the previous
-                // socket is started again on the new thread.
-                th.Start(tcpClient);
+                catch (SocketException) { continue; }
+                catch (Exception) { break; }
+                // Only a socket accepted in this iteration is started on the new thread.
+                th.Start(acceptedClient);
             }
         }
 
@@ -124,7 +125,7 @@ namespace BRAVOVEX.TCP
         public void ClientAdded(object sender, EventArgs e)
         {
             //Create a new clioent object and  add it to the list of clients.
-            tcpClient = ((TCPClientEventArgs)e).clientSock;
+            TcpClient tcpClient = ((TCPClientEventArgs)e).clientSock;
             // The endpoint is read before the handshake, because a client that fails it is closed
             // inside the TCPClient constructor.
             string address = ((IPEndPoint)tcpClient.Client.RemoteEndPoint).Address.ToString();
@@ -160,9 +161,8 @@ namespace BRAVOVEX.TCP
             {
                 foreach (TcpClient tc in clientList)
                 {
-                    // Clients are matched by ToString, which gives the type name for every
-                    // TcpClient, so the first entry in the list matches whatever socket is passed.
-                    if (tc.ToString().Equals(client.ToString()))
+                    // Clients are matched by reference, so only the socket that is passed is removed.
+                    if (tc == client)
                     {
                         clientList.Remove(tc);
                         break;
@@ -194,6 +194,7 @@ namespace BRAVOVEX.TCP
                 // The client is removed from the list before the index search below, so the search
                 // runs over the remaining entries only.
                 UpdateClientList(tempClient, "Delete");
+                tempClient.Close();
                 int count = 0;
                 foreach (TcpClient client in clientList)
                 {
