@@ -108,7 +108,7 @@ namespace CalvoMex.BarcodeInput.Scanner
         public void Reset()
         {
             var scanners = GetScanners();
-            // The loop index, not the scanner's own id, is sent as scannerID.
+            // Each scanner's own id is sent as scannerID.
             for (int i = 0; i < scanners.Count(); i++)
             {
                 try
@@ -124,7 +124,7 @@ namespace CalvoMex.BarcodeInput.Scanner
 
                     int opcode = 2019;
                     string outXML = "";
-                    string inXML = @"<inArgs><scannerID>" + i + "</scannerID><cmdArgs><arg-int></arg-int></cmdArgs></inArgs>";
+                    string inXML = @"<inArgs><scannerID>" + scanners[i].ScannerId + "</scannerID><cmdArgs><arg-int></arg-int></cmdArgs></inArgs>";
                     _cCoreScannerClass.ExecCommand(opcode, ref inXML, out outXML, out status);
                     Console.WriteLine(outXML);
                 }
