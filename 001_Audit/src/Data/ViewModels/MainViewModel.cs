@@ -2246,7 +2246,11 @@ namespace Audit.Data.ViewModels {
                     {
                         while (_connectedScanner != null)
                         {
-                            if (!MotorolaBarcodeScanner.Scanners.Any(s => s.Guid == (_connectedScanner?.Guid ?? Guid.Empty)))
+                            // Each read makes new scanner objects that subscribe to the shared
+                            // scanner; they are released at once.
+                            var scanners = MotorolaBarcodeScanner.Scanners;
+                            scanners.ForEach(s => s.Disconnect());
+                            if (!scanners.Any(s => s.Guid == (_connectedScanner?.Guid ?? Guid.Empty)))
                             {
                                 DisconnectBarcodeScanner();
                                 break;

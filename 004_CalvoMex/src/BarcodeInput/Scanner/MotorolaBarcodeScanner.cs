@@ -56,11 +56,12 @@ namespace CalvoMex.BarcodeInput.Scanner
         }
 
         /// <summary>
-        /// Clears listeners but leaves the subscription to the shared scanner in place.
+        /// Clears listeners and removes the subscription to the shared scanner.
         /// </summary>
         public void Disconnect()
         {
             OnBarCodeReceived = null;
+            Manager.Scanners.WhenBarcodeScanned -= WhenBarcodeScanned;
         }
     }
 }
