@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Collections.Specialized;
 using System.Security.Cryptography;
 using CalvoMex.Collections;
@@ -25,6 +26,19 @@ namespace Tests.CalvoMex
             var change = Assert.Single(changes);
             Assert.Equal(1, change.NewStartingIndex);
             Assert.Equal(new[] { 2, 3 }, change.NewItems);
+        }
+
+        [Fact]
+        public void BulkRemoveOfScatteredItemsFilteredFromItselfRaisesOneReset()
+        {
+            var collection = new BulkObservableCollection<int> { 1, 2, 3, 4 };
+            var changes = new List<NotifyCollectionChangedEventArgs>();
+            collection.CollectionChanged += (s, e) => changes.Add(e);
+
+            collection.RemoveRange(collection.Where(i => i % 2 == 0));
+
+            Assert.Equal(new[] { 1, 3 }, collection);
+            Assert.Equal(NotifyCollectionChangedAction.Reset, Assert.Single(changes).Action);
         }
 
         [Fact]

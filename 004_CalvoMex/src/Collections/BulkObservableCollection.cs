@@ -39,16 +39,31 @@ namespace CalvoMex.Collections
         public void RemoveRange(IEnumerable<T> items)
         {
             if (!items.Any()) return;
-            // The index reported with the Remove event is that of the first item only; it is -1 if
-            // that item was absent.
-            var firstIndex = Items.IndexOf(items.FirstOrDefault());
+            // A Remove event with its start index is raised when the removed items formed one
+            // block; otherwise listeners get a Reset.
+            var toRemove = items.ToList();
+            var removed = new List<T>();
+            var firstIndex = -1;
+            var contiguous = true;
 
-            foreach (var item in items) Items.Remove(item);
+            foreach (var item in toRemove)
+            {
+                var index = Items.IndexOf(item);
+                if (index < 0) continue;
+                if (firstIndex < 0) firstIndex = index;
+                else if (index != firstIndex) contiguous = false;
+                Items.RemoveAt(index);
+                removed.Add(item);
+            }
+
+            if (removed.Count == 0) return;
 
             OnPropertyChanged(new PropertyChangedEventArgs("Count"));
             OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
 
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, items.ToList().AsReadOnly(), firstIndex));
+            OnCollectionChanged(contiguous
+                ? new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removed.AsReadOnly(), firstIndex)
+                : new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
