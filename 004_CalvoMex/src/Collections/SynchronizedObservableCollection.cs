@@ -76,9 +76,9 @@ namespace CalvoMex.Collections
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            // Post is asynchronous, so the event may arrive after more changes have been made to
-            // the collection.
-            if (PostRequired) SynchronizationContext.Post(delegate
+            // Send waits until the handlers have run, so the event arrives before any further
+            // changes are made to the collection.
+            if (PostRequired) SynchronizationContext.Send(delegate
             {
                 lock (_locker) { base.OnCollectionChanged(e); }
             }, null);
