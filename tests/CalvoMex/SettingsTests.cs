@@ -20,7 +20,7 @@ namespace Tests.CalvoMex
                 Assert.Equal(7.5, settings.GetSetting("Tolerance", 7.5));
                 settings.SetSetting("Mode", "Lab=2");
 
-                Assert.Equal(new[] { "DoorCount=4", "Tolerance=7.5", "Mode=Lab=2" }, File.ReadAllLines(path));
+                Assert.Equal(new[] { "ParentWindow=none", "DoorCount=4", "Tolerance=7.5", "Mode=Lab=2" }, File.ReadAllLines(path));
 
                 var reread = new Settings(new List<string>(), name);
                 Assert.Equal(4, reread.GetSetting("DoorCount", 0));
@@ -30,6 +30,25 @@ namespace Tests.CalvoMex
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void XmlSettingsInANewSubfolderAreSavedAndReadBack()
+        {
+            var folder = "Sub" + Guid.NewGuid().ToString("N");
+            try
+            {
+                var settings = new Settings(new List<string> { folder }, "Layout", "Main", "xml");
+                settings.SetSetting("DoorCount", 4);
+
+                var reread = new Settings(new List<string> { folder }, "Layout", "Main", "xml");
+                Assert.Equal(4, reread.GetSetting("DoorCount", 0));
+                Assert.Equal("Main", reread.GetSetting("ParentWindow", ""));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(Settings.AppFullPath, folder), true);
             }
         }
     }

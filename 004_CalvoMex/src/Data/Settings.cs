@@ -142,6 +142,8 @@ namespace CalvoMex.Data
 
         private string _settingsFilePath;
 
+        private readonly string _fileType;
+
         public Settings(List<string> subFolders, string fileName = "Settings") : this(subFolders, fileName, "none") { }
 
         /// <summary>
@@ -160,18 +162,27 @@ namespace CalvoMex.Data
             {
                 extension = fileName + ".data";
             }
-            // The subfolders are joined under AppFullPath but never created here, so a missing
-            // subfolder makes the file write below throw.
+            // The subfolders are joined under AppFullPath and created here if missing.
             _settingsFilePath = Path.Combine(AppFullPath, Path.Combine(subFolders.ToArray()), extension);
+            Directory.CreateDirectory(Path.GetDirectoryName(_settingsFilePath));
+            _fileType = fileType;
 
             // create the setting file if not exist
             Logger.Log($"Opening Settings File: {_settingsFilePath}");
             if (!File.Exists(_settingsFilePath))
             {
                 Logger.Log($"File {_settingsFilePath} does not exist.", LogType.Error);
-                // A new file holds only the ParentWindow line, with no line break, and is written
-                // as .data text even when fileType is "xml".
-                File.AppendAllText(_settingsFilePath, $"ParentWindow={parentSettingFileName}"); //ParentWindow must at the first place if fileType is data
+                // A new file holds only the ParentWindow setting; a .data file gets it as one line
+                // with no line break, an xml file gets it under the root Settings element.
+                _savedSettings.Add(new Setting("ParentWindow", parentSettingFileName));
+                if (fileType == "xml")
+                {
+                    SaveSettings();
+                }
+                else
+                {
+                    File.AppendAllText(_settingsFilePath, $"ParentWindow={parentSettingFileName}"); //ParentWindow must at the first place if fileType is data
+                }
             }
             else
             {
@@ -230,8 +241,8 @@ namespace CalvoMex.Data
         }
 
         /// <summary>
-        /// Deletes then appends, so the file always ends up holding exactly the in-memory list,
-        /// always written in name=value form.
+        /// Deletes then writes, so the file always ends up holding exactly the in-memory list,
+        /// as an xml document when fileType is "xml" and in name=value form otherwise.
         /// </summary>
         public void SaveSettings()
         {
@@ -249,9 +260,22 @@ namespace CalvoMex.Data
                     }
                 }
 
-                // Still runs when the delete failed, in which case the lines are appended after
-                // the old content and names become duplicated.
-                File.AppendAllLines(_settingsFilePath, _savedSettings.Select(s => s.Name + "=" + s.Value));
+                if (_fileType == "xml")
+                {
+                    var doc = new XmlDocument();
+                    var root = doc.AppendChild(doc.CreateElement("Settings"));
+                    foreach (var s in _savedSettings)
+                    {
+                        root.AppendChild(doc.CreateElement(s.Name)).InnerText = s.Value;
+                    }
+                    doc.Save(_settingsFilePath);
+                }
+                else
+                {
+                    // Still runs when the delete failed, in which case the lines are appended after
+                    // the old content and names become duplicated.
+                    File.AppendAllLines(_settingsFilePath, _savedSettings.Select(s => s.Name + "=" + s.Value));
+                }
             }
             catch (Exception e)
             {
