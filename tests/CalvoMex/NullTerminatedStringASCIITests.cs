@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CalvoMex.DataTypes.String;
 using Xunit;
 
@@ -13,6 +14,16 @@ namespace Tests.CalvoMex
             Assert.Equal(3, read);
             Assert.Equal("EZ", (string)parsed);
             Assert.Equal(new byte[] { (byte)'E', (byte)'Z', 0 }, parsed.GetBytes());
+        }
+
+        [Fact]
+        public void EqualTextsAreOneKeyAndDifferFromNull()
+        {
+            var names = new HashSet<NullTerminatedStringASCII> { (NullTerminatedStringASCII)"Channel 1" };
+
+            Assert.Contains((NullTerminatedStringASCII)"Channel 1", names);
+            Assert.False((NullTerminatedStringASCII)"Channel 1" == null);
+            Assert.True(null != (NullTerminatedStringASCII)"Channel 1");
         }
     }
 }

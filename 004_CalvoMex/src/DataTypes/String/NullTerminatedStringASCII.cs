@@ -223,9 +223,8 @@ namespace CalvoMex.DataTypes.String
         /// <returns>A unique number associated with a particular instance.</returns>
         public override int GetHashCode()
         {
-            // Array.GetHashCode through the default comparer is by reference, so two equal strings
-            // can give different hash codes.
-            return 741430867 + EqualityComparer<CharASCII[]>.Default.GetHashCode(_charString);
+            // Hashes the array contents structurally, so two equal strings give the same hash code.
+            return 741430867 + StructuralComparisons.StructuralEqualityComparer.GetHashCode(_charString);
         }
 
         /// <summary>
@@ -239,9 +238,9 @@ namespace CalvoMex.DataTypes.String
         /// </returns>
         public static bool operator ==(NullTerminatedStringASCII lhs, NullTerminatedStringASCII rhs)
         {
-            // Dereferences both sides, so a null operand throws NullReferenceException rather than
-            // returning false.
-            return lhs._charString.SequenceEqual(rhs._charString);
+            // Two nulls are equal; a single null operand is unequal to any instance.
+            return ReferenceEquals(lhs, rhs) ||
+                   (!(lhs is null) && !(rhs is null) && lhs._charString.SequenceEqual(rhs._charString));
         }
 
         /// <summary>
@@ -255,7 +254,7 @@ namespace CalvoMex.DataTypes.String
         /// </returns>
         public static bool operator !=(NullTerminatedStringASCII lhs, NullTerminatedStringASCII rhs)
         {
-            return !lhs._charString.SequenceEqual(rhs._charString);
+            return !(lhs == rhs);
         }
 
         /// <summary>
