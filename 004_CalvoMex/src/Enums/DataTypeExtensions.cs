@@ -89,7 +89,7 @@ namespace CalvoMex.Enums
         /// <param name="dataType">Converted to.</param>
         public static bool TryToDataType(this TypeCode typeCode, out DataType dataType) {
             dataType = (DataType)typeCode;
-            return Enum.IsDefined(typeof(TypeCode), (TypeCode)dataType);
+            return Enum.IsDefined(typeof(DataType), dataType);
         }
  
         /// <summary>
