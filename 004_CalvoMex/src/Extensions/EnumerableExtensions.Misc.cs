@@ -272,7 +272,10 @@ namespace CalvoMex.Extensions
             {
                 while(enumerator.MoveNext())
                     if(predicate(item, enumerator.Current))
+                    {
                         yield return resultSelector(item, enumerator.Current);
+                        break;
+                    }
                     else continue;
             }
         }
