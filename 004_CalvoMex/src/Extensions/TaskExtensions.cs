@@ -25,9 +25,9 @@ namespace CalvoMex.Extensions
                             tcs.SetResult(VoidTaskResult.Default);
                             break;
                         case TaskStatus.Faulted:
-                            // Passes the whole AggregateException, so the proxy's exception wraps
-                            // the original aggregate.
-                            tcs.SetException(antecedent.Exception);
+                            // Passes the inner exceptions, so the proxy faults with the original
+                            // exceptions.
+                            tcs.SetException(antecedent.Exception.InnerExceptions);
                             break;
                         case TaskStatus.Canceled:
                             tcs.SetCanceled();
@@ -75,7 +75,7 @@ namespace CalvoMex.Extensions
                         case TaskStatus.RanToCompletion:
                             return source.TrySetResult(antecedent.Result);
                         case TaskStatus.Faulted:
-                            return source.TrySetException(antecedent.Exception);
+                            return source.TrySetException(antecedent.Exception.InnerExceptions);
                         case TaskStatus.Canceled:
                             return source.TrySetCanceled();
                         default:
