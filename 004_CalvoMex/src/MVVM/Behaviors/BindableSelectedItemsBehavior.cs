@@ -30,12 +30,12 @@ namespace CalvoMex.MVVM.Behaviors
 
         #region Methods
         /// <summary>
-        /// The property may only be assigned while it is null; any later assignment throws.
+        /// The property may only be assigned while it is null, or cleared to null; any other later assignment throws.
         /// </summary>
         private static void SelectedItems_PropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // Forbid Setting this property outside the class.
-            if (e.OldValue != null)
+            if (e.OldValue != null && e.NewValue != null)
                 throw new InvalidOperationException("SelectedItems DependencyProperty is read-only!");
         }
 
