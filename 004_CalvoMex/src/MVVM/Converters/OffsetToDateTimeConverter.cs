@@ -51,7 +51,7 @@ namespace CalvoMex.MVVM.Converters
                 return new DateTimeOffset(dt);
             }
             // Handle conversion back into null-ables.
-            else if (targetType.IsValueType)
+            else if (targetType.IsValueType && Nullable.GetUnderlyingType(targetType) == null)
             {
                 return Binding.DoNothing;
             }
