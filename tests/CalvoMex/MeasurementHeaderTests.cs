@@ -46,5 +46,12 @@ namespace Tests.CalvoMex
                 Assert.Equal(new DateTime(2024, 3, 7), sheet.Cell(2, 3).GetValue<DateTime>());
             }
         }
+
+        [Fact]
+        public void ADateFormatKeepsItsColons()
+        {
+            var template = Template.ReadFromStream(new MemoryStream(Encoding.UTF8.GetBytes("Start: %D{HH:mm:ss}\n")));
+            Assert.Equal("HH:mm:ss", template.DateTimeDefinition.Single().DateTimeFormat);
+        }
     }
 }

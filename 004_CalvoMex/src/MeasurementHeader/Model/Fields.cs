@@ -379,7 +379,7 @@ namespace CalvoMex.MeasurementHeader.Model
                     
                 }
 
-                List<string> item = new List<string>(inputSeparated[0].Split(new[] { ChoicesToken[0] }));
+                List<string> item = new List<string>(inputSeparated[0].Split(new[] { ChoicesToken[0] }, 2));
 
                 if (item.Count <= 1)
                 {
