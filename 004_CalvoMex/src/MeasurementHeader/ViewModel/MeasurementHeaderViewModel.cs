@@ -266,7 +266,7 @@ namespace CalvoMex.MeasurementHeader.ViewModel
                                         return;
                                     default:
                                         OnCloseRequested();
-                                        break;
+                                        return;
                                 }
 
                             }
@@ -295,7 +295,7 @@ namespace CalvoMex.MeasurementHeader.ViewModel
                                         return;
                                     default:
                                         OnCloseRequested();
-                                        break;
+                                        return;
                                 }
 
                             }
