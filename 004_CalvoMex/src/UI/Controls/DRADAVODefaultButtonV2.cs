@@ -304,9 +304,9 @@ namespace CalvoMex.UI.Controls
 
             ButtonTransformGroup.Children.Add(BounceButton);
             partButton.RenderTransform = BounceButton;
-            // Click and the command fire on PreviewMouseUp for any mouse button released over the
-            // button, not on the Button's own Click, so a press begun elsewhere still triggers
-            // them.
+            // Click and the command fire on PreviewMouseUp, not on the Button's own Click, and only
+            // when the left button is released while the Button is still pressed.
+            if (e.ChangedButton != MouseButton.Left || !partButton.IsPressed) return;
             RaiseClickEvent();
 
             ICommand buttonCommand = DRADAVOButtonV2.Command;
