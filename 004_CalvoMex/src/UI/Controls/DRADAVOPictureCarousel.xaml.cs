@@ -34,10 +34,11 @@ namespace CalvoMex.UI.Controls
             // Setting this runs PictureCollectionPropertyChanged while the list is still empty, so
             // no image is picked yet.
             PictureContents = new ObservableCollection<DRADAVOCarouselImage>();
-            PictureContents.CollectionChanged += ContentsChanged;
-            // The XAML binds to CurrentImage with no explicit source, so the control is its own
-            // DataContext.
-            this.DataContext = this;
+            // The XAML binds to CurrentImage with no explicit source, so the control's root element
+            // uses the control as its DataContext.
+            FrameworkElement localRoot = this.Content as FrameworkElement;
+            if (localRoot != null)
+                localRoot.DataContext = this;
         }
 
         private void ContentsChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -60,6 +61,12 @@ namespace CalvoMex.UI.Controls
         private static void PictureCollectionPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             DRADAVOPictureCarousel localSelf = (DRADAVOPictureCarousel)sender;
+            ObservableCollection<DRADAVOCarouselImage> localOld = e.OldValue as ObservableCollection<DRADAVOCarouselImage>;
+            if (localOld != null)
+                localOld.CollectionChanged -= localSelf.ContentsChanged;
+            ObservableCollection<DRADAVOCarouselImage> localNew = e.NewValue as ObservableCollection<DRADAVOCarouselImage>;
+            if (localNew != null)
+                localNew.CollectionChanged += localSelf.ContentsChanged;
             localSelf.RefreshCarouselImages();
         }
 
@@ -73,7 +80,7 @@ namespace CalvoMex.UI.Controls
                 return;
 
             int localIndex = PictureContents.IndexOf(CurrentImage);
-            if (localIndex == 0)
+            if (localIndex <= 0)
             {
                 CurrentImage = PictureContents.Last();
             }
