@@ -86,6 +86,8 @@ namespace CalvoMex.UI.Controls
             // IdleImage may be set before the template exists, when the change callback had no
             // image to update, so it is copied across here.
             partTabImage.Source = IdleImage;
+            partTabButton.IsEnabled = ButtonEnabled;
+            SetDisabledBorder(ButtonEnabled, this);
         }
         private static void ButtonIdleImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -98,8 +100,8 @@ namespace CalvoMex.UI.Controls
         public static void ButtonEnabledPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             DRADAVOTabDropDownV2 control = (DRADAVOTabDropDownV2)sender;
-            // A change before the template is applied is skipped, and OnApplyTemplate does not
-            // reapply it, so the button and cover keep their template state.
+            // A change before the template is applied is skipped here; OnApplyTemplate applies
+            // the current value once the parts exist.
             if (control.partTabButton == null) return;
             control.partTabButton.IsEnabled = (bool)e.NewValue;
             SetDisabledBorder((bool)e.NewValue, control);
