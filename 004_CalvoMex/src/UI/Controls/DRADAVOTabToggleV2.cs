@@ -137,11 +137,13 @@ namespace CalvoMex.UI.Controls
 
         private void Button_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e) { }
         /// <summary>
-        /// Click is raised from PreviewMouseUp on the inner button, so it fires for any mouse
-        /// button. It does not toggle Toggled itself; handlers decide the new state.
+        /// Click is raised from PreviewMouseUp on the inner button, only when the left button is
+        /// released while the button is still pressed. It does not toggle Toggled itself; handlers
+        /// decide the new state.
         /// </summary>
         private void buttonItem_MouseUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
+            if (e.ChangedButton != MouseButton.Left || !partButton.IsPressed) return;
             RaiseClickEvent();
         }
         private void Button_MouseEnter(object sender, MouseEventArgs e)
@@ -233,6 +235,8 @@ namespace CalvoMex.UI.Controls
             partButton.PreviewMouseDown += Button_MouseDown;
             partButton.PreviewMouseUp += buttonItem_MouseUp;
             partButton.Loaded += ButtonLoaded;
+            partButton.IsEnabled = ButtonEnabled;
+            SetDisabledBorder(ButtonEnabled, this);
 
             // Starts on the hover-off image until Loaded calls UpdateToggleImage and picks the
             // image for the real state.
