@@ -292,8 +292,8 @@ namespace Audit
             }
             ezSpeedChart.UpdateData();
             UpdateSpeedChartLines();
-            ((Axis2D)((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
-            ((Axis2D)((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
+            ((Axis2D)((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
+            ((Axis2D)((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
         }
 
         private void CurrentEnergyGraphData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
