@@ -47,56 +47,70 @@ namespace Audit
         {
             if (q == "Left Front Door")
             {
-             // GetHbitmap creates a GDI bitmap handle on every call, and this method never
-             // releases it.
-             return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+             return CreateBitmapSourceAndRelease(Properties.Resources.FrontLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Left Rear Door")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.RearLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Right Front Door")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.FrontRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Right Rear Door")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.RearRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Trunk/Decklid" || q == "Trunk")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.Trunk.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.Trunk.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Hood")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.Hood.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.Hood.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Left Front Window")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.FrontLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Left Rear Window")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.RearLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Right Front Window")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.FrontRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.FrontRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Right Rear Window")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.RearRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.RearRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else if (q == "Default Door")
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.carbutton.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.carbutton.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
             else
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.NoDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return CreateBitmapSourceAndRelease(Properties.Resources.NoDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             }
         }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        // GetHbitmap creates a GDI bitmap handle on every call; it is deleted once the
+        // BitmapSource holds a copy.
+        private static System.Windows.Media.Imaging.BitmapSource CreateBitmapSourceAndRelease(IntPtr hBitmap, IntPtr palette, System.Windows.Int32Rect sourceRect, System.Windows.Media.Imaging.BitmapSizeOptions sizeOptions)
+        {
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, palette, sourceRect, sizeOptions);
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
+        }
 
         private void LoadLayout()
         {
