@@ -87,7 +87,7 @@ namespace Audit
                             }
 
                         }
-                        else if (devices.Last().Type == DeviceType.EZPressure && (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve))
+                        else if (devices.Last().Type == DeviceType.EZPressure && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count() > 0 && (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve))
                         {
                             if (devices.Where(m => m.Type == DeviceType.EZPressure && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Pressure)
                             {
