@@ -89,6 +89,62 @@ namespace Tests.PeldaTia {
 
 			Assert.Equal(new[] { past }, alerted);
 		}
+		// An End change that an AppointmentChanging handler cancels leaves the old end, also where
+		// the appointment takes another's start and end at once.
+		[Fact]
+		public void CancelledEndChangeKeepsTheOldEnd() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			DateTime day = new DateTime(2026, 3, 2);
+			Appointment audit = storage.CreateAppointment(AppointmentType.Normal, day.AddHours(9), day.AddHours(10), "Door gap audit");
+			storage.Appointments.Add(audit);
+			storage.AppointmentChanging += (s, e) => e.Cancel = ((AdvPersistentObjectCancelEventArgs)e).PropertyName == "End";
+
+			audit.Assign(storage.CreateAppointment(AppointmentType.Normal, day.AddHours(8), day.AddHours(11), "Door gap audit"));
+
+			Assert.Equal(day.AddHours(8), audit.Start);
+			Assert.Equal(day.AddHours(10), audit.End);
+		}
+		// Reminders an appointment takes from another (as an edit form hands its copy back) are
+		// written to its row.
+		[Fact]
+		public void AssignedRemindersAreWrittenToTheBoundRow() {
+			DataTable table = CreateAppointmentTable();
+			table.Columns.Add("ReminderInfo", typeof(string));
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			storage.Appointments.Mappings.AppointmentId = "Id";
+			storage.Appointments.Mappings.Start = "Start";
+			storage.Appointments.Mappings.End = "End";
+			storage.Appointments.Mappings.ReminderInfo = "ReminderInfo";
+			storage.Appointments.DataSource = table;
+			Appointment audit = storage.Appointments.Items.Single(x => Equals(x.Id, 1));
+			Appointment copy = storage.CreateAppointment(AppointmentType.Normal, audit.Start, audit.End, audit.Subject);
+			copy.HasReminder = true;
+			copy.Reminder.TimeBeforeStart = TimeSpan.FromMinutes(30);
+
+			audit.Assign(copy);
+
+			Assert.Contains("00:30:00", table.Rows[0]["ReminderInfo"].ToString());
+		}
+		// A reminder the FilterReminderAlert handler turns away leaves the appointment's other
+		// reminders to alert.
+		[Fact]
+		public void FilteredOutReminderLeavesTheOtherRemindersOfItsAppointment() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment past = storage.CreateAppointment(AppointmentType.Normal, DateTime.Now.AddHours(-2), TimeSpan.FromHours(1), "Calibration overdue");
+			foreach (int minutes in new[] { 30, 15 }) {
+				Reminder reminder = past.CreateNewReminder();
+				reminder.TimeBeforeStart = TimeSpan.FromMinutes(minutes);
+				past.Reminders.Add(reminder);
+			}
+			storage.FilterReminderAlert += (s, e) => e.Cancel = e.Reminder.TimeBeforeStart == TimeSpan.FromMinutes(30);
+			storage.Appointments.Add(past);
+			List<TimeSpan> alerted = new List<TimeSpan>();
+			storage.ReminderAlert += (s, e) => alerted.AddRange(e.AlertNotifications.Select(x => x.Reminder.TimeBeforeStart));
+
+			storage.TriggerAlerts();
+
+			Assert.Equal(new[] { TimeSpan.FromMinutes(15) }, alerted);
+		}
 	}
 	public class TimeIntervalTests {
 		[Fact]
