@@ -92,9 +92,9 @@ namespace CalvoMex.EZAnything
                                                            .ToTask();
 
                         EZSimpleDevice device = null;
-                        // Registers the device record for this address without connecting; the
-                        // Ready/Error subscriptions are created first, but they only attach when
-                        // connectTask is awaited, so they don't listen until then.
+                        // Registers the device record for this address and starts connecting
+                        // (connect: false only leaves out configuring on Initialize); ToTask has
+                        // already attached the Ready/Error subscriptions, so they listen from here.
                         connect.CreateAndConnectToUnknownDevice(address, connectionType, connect: false);
                         switch (connectionType)
                         {
