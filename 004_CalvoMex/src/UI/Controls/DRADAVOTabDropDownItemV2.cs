@@ -68,8 +68,10 @@ namespace CalvoMex.UI.Controls
             partTabButton.MouseLeave += Button_MouseLeave;
             partTabButton.PreviewMouseDown += Button_MouseDown;
             partTabButton.PreviewMouseUp += Button_MouseUp;
-            // Copies an IdleImage set before the template existed.
+            // Copies an IdleImage and a ButtonEnabled set before the template existed.
             partTabImage.Source = IdleImage;
+            partTabImage.IsEnabled = ButtonEnabled;
+            if (!ButtonEnabled) SetDisabledBorder(false, this);
         }
 
         private void Button_MouseDown(object sender, MouseButtonEventArgs e)
@@ -82,8 +84,9 @@ namespace CalvoMex.UI.Controls
             transform.Children.Add(translateTransform);
             transform.Children.Add(scaleTransform);
             partTabImage.RenderTransform = transform;
-            // Click fires on press, before release, so handlers run while the shrink is showing.
-            RaiseClickEvent();
+            // Click fires on a left-button press, before release, so handlers run while the
+            // shrink is showing.
+            if (e.ChangedButton == MouseButton.Left) RaiseClickEvent();
         }
         private void Button_MouseUp(object Sender, MouseButtonEventArgs e)
         {
