@@ -182,8 +182,9 @@ namespace CalvoMex.UI.Controls
             myTransformGroup.Children.Add(myScaleTransform);
             ButtonImage.RenderTransform = myTransformGroup;
 
-            // Click is raised before the command runs, so handlers see the press before the
-            // command's side effects.
+            // Only a left-button press clicks. Click is raised before the command runs, so
+            // handlers see the press before the command's side effects.
+            if (e.ChangedButton != MouseButton.Left) return;
             Click?.Invoke(this, new RoutedEventArgs(ClickEvent, this));
 
             var command = parentControl.Command;
