@@ -77,7 +77,7 @@ namespace CalvoMex.UI.Controls
 
         /// <summary>
         /// Hooked to PreviewMouseDown, which tunnels, so it still runs even though Button handles
-        /// the bubbling press. It fires for any mouse button.
+        /// the bubbling press. Only the left button clicks.
         /// </summary>
         private void Button_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -94,9 +94,9 @@ namespace CalvoMex.UI.Controls
 
             ButtonImage.RenderTransform = transformGroup;
 
-            // Raised on press, not release, and only to handlers of the CLR Click event; it is not
-            // routed up the tree.
-            Click?.Invoke(this, new RoutedEventArgs(ClickEvent, this));
+            // Raised on a left-button press, not release, and only to handlers of the CLR Click
+            // event; it is not routed up the tree.
+            if (e.ChangedButton == MouseButton.Left) Click?.Invoke(this, new RoutedEventArgs(ClickEvent, this));
 
         }
 
