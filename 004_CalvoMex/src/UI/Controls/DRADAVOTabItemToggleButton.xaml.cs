@@ -148,6 +148,7 @@ namespace CalvoMex.UI.Controls
         /// </summary>
         private void buttonItem_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            if (e.ChangedButton != MouseButton.Left || !buttonItem.IsPressed) return;
             Click?.Invoke(this, new RoutedEventArgs(ClickEvent, this));
             Toggled = !Toggled; //// Flip The Toggle Bool
             // This call is skipped while the post-click delay is active, because the toggle change
