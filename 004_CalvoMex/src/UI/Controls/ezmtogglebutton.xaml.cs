@@ -52,13 +52,13 @@ namespace CalvoMex.UI.Controls
         }
 
         /// <summary>
-        /// Flips on PreviewMouseDown for any mouse button, before the inner button's own click
+        /// Flips on PreviewMouseDown of the left mouse button, before the inner button's own click
         /// handling. The ButtonEnabled check also covers presses that still reach the tunnel while
         /// disabled.
         /// </summary>
         private void Button_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            if (!ButtonEnabled) return;
+            if (!ButtonEnabled || e.ChangedButton != System.Windows.Input.MouseButton.Left) return;
             Toggled = !Toggled; 
         }
 
