@@ -47,70 +47,54 @@ namespace Audit
         {
             if (q == "Left Front Door")
             {
-             return CreateBitmapSourceAndRelease(Properties.Resources.FrontLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+             return Utility.CreateDoorBitmapSource(Properties.Resources.FrontLeftDoor);
             }
             else if (q == "Left Rear Door")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.RearLeftDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.RearLeftDoor);
             }
             else if (q == "Right Front Door")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.FrontRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.FrontRightDoor);
             }
             else if (q == "Right Rear Door")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.RearRightDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.RearRightDoor);
             }
             else if (q == "Trunk/Decklid" || q == "Trunk")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.Trunk.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.Trunk);
             }
             else if (q == "Hood")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.Hood.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.Hood);
             }
             else if (q == "Left Front Window")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.FrontLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.FrontLeftWindow);
             }
             else if (q == "Left Rear Window")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.RearLeftWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.RearLeftWindow);
             }
             else if (q == "Right Front Window")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.FrontRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.FrontRightWindow);
             }
             else if (q == "Right Rear Window")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.RearRightWindow.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.RearRightWindow);
             }
             else if (q == "Default Door")
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.carbutton.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.carbutton);
             }
             else
             {
-                return CreateBitmapSourceAndRelease(Properties.Resources.NoDoor.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return Utility.CreateDoorBitmapSource(Properties.Resources.NoDoor);
             }
         }
 
-        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
-        // GetHbitmap creates a GDI bitmap handle on every call; it is deleted once the
-        // BitmapSource holds a copy.
-        private static System.Windows.Media.Imaging.BitmapSource CreateBitmapSourceAndRelease(IntPtr hBitmap, IntPtr palette, System.Windows.Int32Rect sourceRect, System.Windows.Media.Imaging.BitmapSizeOptions sizeOptions)
-        {
-            try
-            {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, palette, sourceRect, sizeOptions);
-            }
-            finally
-            {
-                DeleteObject(hBitmap);
-            }
-        }
 
         private void LoadLayout()
         {

@@ -338,7 +338,11 @@ namespace Audit
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool DeleteObject(IntPtr hObject);
 
-        private static BitmapSource CreateDoorBitmapSource(System.Drawing.Bitmap bitmap)
+        /// <summary>
+        /// The picture as a BitmapSource; the GDI bitmap handle GetHbitmap makes and the
+        /// picture itself are released once the BitmapSource holds a copy.
+        /// </summary>
+        internal static BitmapSource CreateDoorBitmapSource(System.Drawing.Bitmap bitmap)
         {
             using (bitmap)
             {
