@@ -168,7 +168,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                     }
                     else if (i.Group != null)
                     {
-                        if (map[i.Setting.UniqueKey].Device != null)
+                        if (i.Device is null && map[i.Setting.UniqueKey].Device != null)
                             continue;
                     }
                     else if (map[i.Setting.UniqueKey].Group != null && map[i.Setting.UniqueKey].Device != null)
