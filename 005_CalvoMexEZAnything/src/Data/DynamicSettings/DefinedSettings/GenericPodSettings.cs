@@ -196,9 +196,10 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
             {
                 DefinedDynamicSettings.Register((DefinedSet)GeneralBase, DynamicSettingGroup.GeneralSettings, null, null);
                 DefinedDynamicSettings.Register((DefinedSet)FactoryBase, DynamicSettingGroup.FactorySettings, null, null);
-                // GeneralChangesV14 and all profile sets are built above but are never registered
+                // All profile sets are built above but are never registered
                 // here.
                 DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV5, DynamicSettingGroup.GeneralSettings, null, 5);                
+                DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV14, DynamicSettingGroup.GeneralSettings, null, 14);
                 DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV18, DynamicSettingGroup.GeneralSettings, null, 18);
                 DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV19, DynamicSettingGroup.GeneralSettings, null, 19);
                 DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV21, DynamicSettingGroup.GeneralSettings, null, 21);
