@@ -179,9 +179,9 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
       {
          public void RegisterDefinedSets()
          {
-            // Both the base and the V25 change set are registered at 19U, the same version value.
+            // The base set is registered at 19U and the V25 change set at 25U.
             DefinedDynamicSettings.Register((DefinedSet)GeneralBase, DynamicSettingGroup.GeneralSettings, DeviceType.SensorPod, 19U);
-            DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV25, DynamicSettingGroup.GeneralSettings, DeviceType.SensorPod, 19U);
+            DefinedDynamicSettings.Register((DefinedSet)GeneralChangesV25, DynamicSettingGroup.GeneralSettings, DeviceType.SensorPod, 25U);
          }
       }
     }
