@@ -301,8 +301,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
                 Setting = null;
             }
 
-            protected override void AddEventHandler(EventHandler<ValueChangedEventArgs> eventHandler) => Setting.ValueChanged += eventHandler;
-            protected override void RemoveEventHandler(EventHandler<ValueChangedEventArgs> eventHandler) => Setting.ValueChanged -= eventHandler;
+            protected override void AddEventHandler(EventHandler<ValueChangedEventArgs> eventHandler) { if (Setting != null) Setting.ValueChanged += eventHandler; }
+            protected override void RemoveEventHandler(EventHandler<ValueChangedEventArgs> eventHandler) { if (Setting != null) Setting.ValueChanged -= eventHandler; }
 
             public static implicit operator Property<TValue>(TValue value) => new Property<TValue>(value);
         }
