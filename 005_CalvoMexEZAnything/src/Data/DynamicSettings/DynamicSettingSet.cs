@@ -78,6 +78,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
                 foreach (var preserveInfo in preserved)
                     if (DynamicSettingInfo.AreCompatible(preserveInfo, affect[preserveInfo.UniqueKey]))
                         affect.Dictionary[preserveInfo.UniqueKey] = new DynamicSettingInfo(preserveInfo.UniqueKey, new DataTypeValue(preserveInfo.DataType, preserveInfo.Default), DynamicSettingInfo.IsMissingName(preserveInfo) ? affect[preserveInfo.UniqueKey].Name : preserveInfo.Name);
+                    else
+                        affect.Dictionary[preserveInfo.UniqueKey] = preserveInfo;
             }
             else
             {
