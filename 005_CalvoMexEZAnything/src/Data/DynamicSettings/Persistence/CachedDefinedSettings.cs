@@ -162,6 +162,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
             }
 
             // Goes past the Cache start tag so the loop starts at the first Group child.
+            bool isEmptyCache = reader.IsEmptyElement;
             reader.ReadStartElement();
             List<(EZDevice.DynamicSettingGroup, CacheSetting)> tempSettings = new List<(EZDevice.DynamicSettingGroup, CacheSetting)>();
             while (reader.IsStartElement(ELEMENT_GROUP))
@@ -197,8 +198,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
             // first appear.
             Settings = tempSettings.ToLookup(tuple => tuple.Item1, tuple => tuple.Item2);
 
-            // Closes the Cache element unless the reader is on an empty element.
-            if (!reader.IsEmptyElement) reader.ReadEndElement();
+            // Closes the Cache element unless it was an empty element.
+            if (!isEmptyCache) reader.ReadEndElement();
         }
 
         #endregion
@@ -217,7 +218,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
         public bool Equals(CachedDefinedSettings other) 
         { 
             return Device == other.Device && Firmware == other.Firmware &&
-                Settings.SequenceEqual(other.Settings);
+                Settings.SelectMany(g => g.Select(s => (g.Key, s))).SequenceEqual(other.Settings.SelectMany(g => g.Select(s => (g.Key, s))));
         }
 
         public override int GetHashCode()
@@ -225,9 +226,9 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
             var hashCode = -2012925609;
             hashCode = (hashCode * -1521134295) + Device.GetHashCode();
             hashCode = (hashCode * -1521134295) + Firmware.GetHashCode();
-            // The lookup hashes by reference, so two equal caches with separately built lookups
-            // can hash differently.
-            hashCode = (hashCode * -1521134295) + EqualityComparer<ILookup<EZDevice.DynamicSettingGroup, CacheSetting>>.Default.GetHashCode(Settings);
+            // Only the group count of the lookup is hashed, so equal caches with separately built
+            // lookups hash alike.
+            hashCode = (hashCode * -1521134295) + Settings.Count.GetHashCode();
             return hashCode;
         }
 

@@ -264,7 +264,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
         public bool Equals(CachedDynamicSettings other)
         {
             return this.SerialNumber == other.SerialNumber &&
-                   this.Settings.SequenceEqual(other.Settings);
+                   this.Settings.SelectMany(g => g.Select(s => (g.Key, s))).SequenceEqual(other.Settings.SelectMany(g => g.Select(s => (g.Key, s))));
         }
 
         public override int GetHashCode()
@@ -273,7 +273,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
             {
                 var hashCode = -2012925609;
                 hashCode = hashCode * -1521134295 + SerialNumber.GetHashCode();
-                hashCode = hashCode * -1521134295 + EqualityComparer<ILookup<DynamicSettingGroup, CacheSetting>>.Default.GetHashCode(Settings);
+                hashCode = hashCode * -1521134295 + Settings.Count.GetHashCode();
                 return hashCode;
             }
         }
