@@ -206,6 +206,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
                 ?? throw GetBadAttribXmlException(ATTRIBUTE_SERIALNUM, "empty.", null);
             // The attribute is read before this call because ReadStartElement moves past the Cache
             // element and its attributes.
+            bool isEmptyCache = reader.IsEmptyElement;
             reader.ReadStartElement();
             var settings = new List<(DynamicSettingGroup Group, CacheSetting Setting)>();
 
@@ -245,7 +246,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
             // under one key.
             Settings = settings.ToLookup(tuple => tuple.Group, tuple => tuple.Setting);
             // The closing Cache tag is consumed only when the element has content.
-            if (!(reader.IsEmptyElement))
+            if (!isEmptyCache)
             {
                 reader.ReadEndElement();
             }
