@@ -230,10 +230,10 @@ namespace CalvoMex.EZAnything.Data.Errors.CommonErrors
             public sealed override Kind Kind => Kind.NotEnoughMemory;
 
             /// <summary>
-            /// Always Initial, even when Info is Unsupported with another version. CreatePayload
-            /// still emits the stored bytes, so the reported version and the payload can disagree.
+            /// Taken from Info, so an Unsupported detail keeps its original version alongside the
+            /// stored bytes that CreatePayload emits.
             /// </summary>
-            public sealed override Version Version => Version.Initial;
+            public sealed override Version Version => Info.Version;
 
             public Info Info { get; }
             #endregion
