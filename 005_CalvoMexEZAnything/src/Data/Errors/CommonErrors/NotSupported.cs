@@ -28,7 +28,7 @@ namespace CalvoMex.EZAnything.Data.Errors.CommonErrors {
         // Stop users from creating this.
       }
 
-      public override string ToString() => "requires more memory than is available";
+      public override string ToString() => "operation is not supported";
 
       public sealed class DeviceCodes : Info {
         public override Abstract.Error.Version Version
@@ -226,9 +226,9 @@ namespace CalvoMex.EZAnything.Data.Errors.CommonErrors {
     }
 
     public sealed class Error : NotSupported {
-      public sealed override Kind Kind => Kind.NotEnoughMemory;
+      public sealed override Kind Kind => Kind.NotSupported;
 
-      public sealed override Abstract.Error.Version Version => Abstract.Error.Version.Initial;
+      public sealed override Abstract.Error.Version Version => this.Info.Version;
 
       public Info Info { get; }
 
