@@ -154,9 +154,10 @@ namespace CalvoMex.EZAnything.Data
 				int hashCode = -127033910;
 				hashCode = hashCode * -1521134295 + Checksums.GetHashCode();
 				hashCode = hashCode * -1521134295 + ActiveProfile.GetHashCode();
-				// The default comparer hashes the list by reference, so two equal summaries with
-				// separately built profile lists usually hash differently.
-				hashCode = hashCode * -1521134295 + EqualityComparer<IEnumerable<MultiChecksumMessage.ProfileChecksum>>.Default.GetHashCode(Profiles);
+				// The profile list is hashed by content, so equal summaries with separately built
+				// profile lists hash alike.
+				hashCode = hashCode * -1521134295 + (Profiles ?? Enumerable.Empty<MultiChecksumMessage.ProfileChecksum>())
+					.Aggregate(0, (h, p) => h * -1521134295 + EqualityComparer<MultiChecksumMessage.ProfileChecksum>.Default.GetHashCode(p));
 				return hashCode;
 			}
 
