@@ -65,8 +65,8 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
         }
 
         /// <summary>
-        /// Hashes the full DateTaken although Equals matches only to the second, so two equal
-        /// readings can hash differently.
+        /// Hashes DateTaken only to the whole second, as Equals matches it, so equal readings
+        /// hash alike.
         /// </summary>
         public override int GetHashCode()
         {
@@ -75,7 +75,7 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
             hashCode = hashCode * -1521134295 + G_Wave.GetHashCode();
             hashCode = hashCode * -1521134295 + A_Wave.GetHashCode();
             hashCode = hashCode * -1521134295 + V_Wave.GetHashCode();
-            hashCode = hashCode * -1521134295 + DateTaken.GetHashCode();
+            hashCode = hashCode * -1521134295 + (DateTaken.UtcDateTime.Ticks / TimeSpan.TicksPerSecond).GetHashCode();
             return hashCode;
         }
 
