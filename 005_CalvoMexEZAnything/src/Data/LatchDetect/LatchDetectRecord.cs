@@ -90,7 +90,7 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
                 systemOutput = (LatchState)Enum.Parse(typeof(LatchState), split[5]);
                 dateTaken = DateTimeOffset.Parse(split[6], CultureInfo.InvariantCulture);
             }
-            catch (Exception exception) when (exception is OverflowException || exception is FormatException || exception is IndexOutOfRangeException)
+            catch (Exception exception) when (exception is OverflowException || exception is FormatException || exception is IndexOutOfRangeException || exception is ArgumentException)
             {
                 throw new FormatException("LatchDetectRecord CSV line is not formatted correctly.", exception);
             }
