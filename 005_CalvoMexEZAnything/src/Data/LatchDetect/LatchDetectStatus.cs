@@ -261,7 +261,16 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
                     _eZDevice.LatchTable.Changed += RefreshRecordsAndSettings;
                     // Fills OptimalSettings and RecordReport at construction so they are never
                     // null while the device is usable.
-                    RefreshRecordsAndSettings();
+                    try
+                    {
+                        RefreshRecordsAndSettings();
+                    }
+                    catch
+                    {
+                        _eZDevice.Disconnected -= _eZDevice_Disconnected;
+                        _eZDevice.LatchTable.Changed -= RefreshRecordsAndSettings;
+                        throw;
+                    }
                     break;
 
                 case DeviceType.Blackbird:
@@ -302,7 +311,7 @@ namespace CalvoMex.EZAnything.Data.LatchDetect
                 Console.WriteLine("Restoring the measurements from OptimalSettings...");
                 // Writes back the records of the last good settings. This assignment can raise
                 // LatchTable.Changed again, which re-enters this method with valid data. On the
-                // first refresh OptimalSettings is still null, so this line throws.
+                // first refresh OptimalSettings is still the default, so an empty table is written.
                 _eZDevice.LatchTable = RecordsToLatchTable(OptimalSettings.SourceMeasurements ?? new LatchDetectRecord[0]);
             }
             catch (ArgumentException ex) when (ex.TargetSite == GetType().GetMethod(nameof(LatchTableToRecords), System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
