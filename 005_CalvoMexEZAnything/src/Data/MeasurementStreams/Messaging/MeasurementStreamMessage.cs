@@ -156,7 +156,7 @@ namespace CalvoMex.EZAnything.Data.MeasurementStreams.Messaging
     internal sealed class StartStreamResponseMessage : StreamHeaderMessage
     {
         public StartStreamResponseMessage(Stream.Description.Payload payload)
-            : base(MessageCommand.StopStream, MessageType.Response, payload)
+            : base(MessageCommand.StartStream, MessageType.Response, payload)
         {
             // nothing for now
         }
