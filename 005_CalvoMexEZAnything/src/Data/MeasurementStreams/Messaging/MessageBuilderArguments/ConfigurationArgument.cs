@@ -33,9 +33,9 @@ namespace CalvoMex.EZAnything.Data.MeasurementStreams.Messaging.MessageBuilderAr
             if (this.Command == MeasurementStreamMessage.MessageCommand.StartStream)
             {
                 // The payload is built from the Specifier of each dimension whose configuration
-                // has IsExcluded set. The specifiers keep the configuration's order.
+                // does not have IsExcluded set. The specifiers keep the configuration's order.
                 message = new StartStreamCommandMessage(this.Configuration.Dimensions
-                                                            .Where(specific => specific.Configuration.IsExcluded)
+                                                            .Where(specific => !specific.Configuration.IsExcluded)
                                                             .Select(specific => specific.Specifier)
                                                             .Select(Dimension.Specifier.ToPayload)
                                                             .ToSequencePayload());
