@@ -776,7 +776,7 @@ namespace CalvoMex.EZAnything.Data.MeasurementStreams
                 // DefaultIfEmpty lets ToTask complete when no values arrive. The connected stream
                 // is replayed from the point of subscription, so if it has already completed this
                 // subscription completes at once.
-                await Values.IgnoreElements().DefaultIfEmpty().ToTask();
+                await Values.IgnoreElements().DefaultIfEmpty().ToTask().ConfigureAwait(false);
             }
             catch (Exception e) when (e is Error.Exception || e is TimeoutException || e is ConnectionLostException)
             {
