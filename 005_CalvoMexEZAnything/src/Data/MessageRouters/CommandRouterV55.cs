@@ -467,13 +467,13 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
 
 			device.Leds = LedState.None;
 
-			if (vSeries)
+			if (vSeries && message.DataBytes.Length != 28 + 4 + 4 + 4)
 			{
-				// The verdict byte follows whatever comes last in the packet. A packet of 40 bytes
-				// or more has the three extra averages at 28, 32 and 36, and its verdict is read
+				// The verdict byte follows whatever comes last in the packet. A packet of more than
+				// 40 bytes has the three extra averages at 28, 32 and 36, and its verdict is read
 				// at offset 40. A shorter packet has its verdict at offset 28. A packet of exactly
-				// 40 bytes passes the length check, but offset 40 lies one past its end.
-				switch (message.DataBytes.Length >= 28 + 4 + 4 + 4 ? message.DataBytes[28 + 4 + 4 + 4] : message.DataBytes[28])
+				// 40 bytes carries no verdict byte and keeps the defaults.
+				switch (message.DataBytes.Length > 28 + 4 + 4 + 4 ? message.DataBytes[28 + 4 + 4 + 4] : message.DataBytes[28])
 				{
 					case 0: device.Leds = LedState.Red; verdict = Verdict.Failed; evaluation = Evaluation.Complete; break;
 					case 1: device.Leds = LedState.Yellow; verdict = Verdict.Passed; evaluation = Evaluation.Complete; break;
