@@ -149,6 +149,10 @@ namespace CalvoMex.EZAnything.Data.Models
                 return;
             }
 
+            bool canSend = (Type == DeviceType.EZSealScan || Type == DeviceType.SealScan)
+                && ConnectionStatus == ConnectionStatuses.Connected
+                && messagingService?.NetworkChannel != null;
+
             if (isLaserEnabled)
                 EnableLaser(progressHandler);
             else
@@ -156,8 +160,9 @@ namespace CalvoMex.EZAnything.Data.Models
 
             // The flag is updated after the enable or disable call returns, so a timeout or error
             // rethrown there leaves IsLaserEnabled unchanged. A guard that only raises OnError and
-            // returns does not throw, so the flag is still set even though no message was sent.
-            IsLaserEnabled = isLaserEnabled;
+            // returns does not throw, so the flag is only set when the guards allowed a send.
+            if (canSend)
+                IsLaserEnabled = isLaserEnabled;
         }
 
         /// <summary>
