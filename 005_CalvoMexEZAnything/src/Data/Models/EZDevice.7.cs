@@ -466,7 +466,7 @@ namespace CalvoMex.EZAnything.Data.Models
         sealed partial class DeviceSynchronizedSettingProfileCollection : ConcreteLazyAwareSettingProfileCollection
         {
             public DeviceSynchronizedSettingProfileCollection(EZDevice device, IEnumerable<SettingProfile> profiles = null)
-                : base(device, profiles.DistinctBy(p => p.UniqueID))
+                : base(device, profiles?.DistinctBy(p => p.UniqueID))
             {
 
             }
