@@ -116,14 +116,16 @@ namespace CalvoMex.EZAnything.Data.Models
                     (cachedGeneralSet, cachedFactorySet) = (CheckForGeneralSettingsCache(), CheckForFactorySettingsCache());
                 }
 
-                // A cached set always wins. Without one, a group still at its defaults needs only
-                // the settings on the default pathway, while a changed group needs every setting
-                // fetched in pages.
-                var newGeneralSettings = cachedGeneralSet ?? (summary.Checksums.General.Default == summary.Checksums.General.Current
+                // A cached set wins when its checksum matches the device. Without one, a group still
+                // at its defaults needs only the settings on the default pathway, while a changed
+                // group needs every setting fetched in pages.
+                var newGeneralSettings = (cachedGeneralSet != null && cachedGeneralSet.Checksum == summary.Checksums.General.Current ? cachedGeneralSet : null)
+                                         ?? (summary.Checksums.General.Default == summary.Checksums.General.Current
                                             ? RetrieveNecessarySettingsOnTheDefaultSettingsPathway(DynamicSettingGroup.GeneralSettings)
                                             : RetrieveEveryDynamicSettingInPages(DynamicSettingGroup.GeneralSettings));
 
-                var newFactorySettings = cachedFactorySet ?? (summary.Checksums.Factory.Default == summary.Checksums.Factory.Current
+                var newFactorySettings = (cachedFactorySet != null && cachedFactorySet.Checksum == summary.Checksums.Factory.Current ? cachedFactorySet : null)
+                                         ?? (summary.Checksums.Factory.Default == summary.Checksums.Factory.Current
                                             ? RetrieveNecessarySettingsOnTheDefaultSettingsPathway(DynamicSettingGroup.FactorySettings)
                                             : RetrieveEveryDynamicSettingInPages(DynamicSettingGroup.FactorySettings));
 
