@@ -118,7 +118,7 @@ namespace CalvoMex.EZAnything.Data.Models
                 // for this group and command. An empty key list sends nothing.
                 while (requested.Any())
                 {
-                    var m = new SelectSettingArgument(MessageCommand.SetDefaults, uniqueKeys);
+                    var m = new SelectSettingArgument(MessageCommand.SetDefaults, requested);
                     var k = (MessageType)group;
                     // The group is cast to MessageType and compared as int, as in the other
                     // requests.
@@ -216,7 +216,7 @@ namespace CalvoMex.EZAnything.Data.Models
                 // An empty settings collection sends nothing.
                 while (requested.Any())
                 {
-                    var m = new SetSettingArgument(MessageCommand.SetValues, settings);
+                    var m = new SetSettingArgument(MessageCommand.SetValues, requested);
                     var k = (MessageType)group;
 
                     // The wait accepts a response of this group and command that echoes at least
@@ -242,6 +242,15 @@ namespace CalvoMex.EZAnything.Data.Models
                         if (requested.Contains(response))
                         {
                             requested.Remove(response);
+                        }
+                        else if (response.Key == Key.ApplyActiveSettingProfile)
+                        {
+                            // ApplyActiveSettingProfile matches by key alone, as in the wait.
+                            var index = requested.FindIndex(v => v.Key == Key.ApplyActiveSettingProfile);
+                            if (index >= 0)
+                            {
+                                requested.RemoveAt(index);
+                            }
                         }
                     }
                 }
