@@ -349,14 +349,17 @@ namespace CalvoMex.EZAnything.Data.Models
         return;
       }
 
+      bool canSend = CanEnableUART && this.ConnectionStatus == ConnectionStatuses.Connected && messagingService?.NetworkChannel != null;
+
       if (isUARTEnabled)
         EnableUART(progressHandler);
       else
         DisableUART(progressHandler);
 
-      // The flag changes only when the enable or disable call returns without throwing. A rethrown
-      // send failure or timeout leaves the previous value in place.
-      IsUARTEnabled = isUARTEnabled;
+      // The flag changes only when the enable or disable call returns without throwing and its
+      // preconditions held. A rethrown send failure or timeout leaves the previous value in place.
+      if (canSend)
+        IsUARTEnabled = isUARTEnabled;
     }
 
     /// <summary>
@@ -366,8 +369,8 @@ namespace CalvoMex.EZAnything.Data.Models
 
     private void EnableUART(IProgress<ProgressEventArgs> progressHandler = null)
     {
-      // Precondition failures return without throwing. SetUARTEnabled then still records the
-      // requested state, because no exception reaches it.
+      // Precondition failures return without throwing. SetUARTEnabled checks the same conditions
+      // before recording the requested state.
       if (!CanEnableUART)
       {
         OnError(this, new ErrorEventArgs($"This EZDevice does not support enabling UART!", "UART Error - Not Supported", "EnableUART",
@@ -587,6 +590,7 @@ namespace CalvoMex.EZAnything.Data.Models
         OnError(this, eargs);
         throw e;
       }
+      progress?.ReportProgress(ProgressEventArgs.ProgressState.Done, 1ul);
     }
 
     #endregion // SYSTEM IP ADDRESS
