@@ -296,7 +296,15 @@ namespace CalvoMex.EZAnything.Data.Payloads
             this.List == other.List || this.SequenceEqual(other);
 
         /// <inheritdoc/>
-        public override Int32 GetHashCode() => (892647533, List).GetHashCode();
+        public override Int32 GetHashCode()
+        {
+            var hash = 892647533;
+            foreach (var item in List)
+            {
+                hash = unchecked(hash * 31 + EqualityComparer<TPayload>.Default.GetHashCode(item));
+            }
+            return hash;
+        }
 
         /// <inheritdoc/>
         public static Boolean operator ==(ArrayPayload<TPayload> left, ArrayPayload<TPayload> right) => left.Equals(right);
