@@ -20,10 +20,10 @@ namespace CalvoMex.EZAnything.Data.Payloads
         /// Returns the byte equivalent of the <see cref="char"/> value.
         /// </summary>
         /// <returns>
-        /// <see cref="Byte"/>[x], where x is the size, in bytes, of <see cref="char"/>.
+        /// <see cref="Byte"/>[1], holding the ASCII byte of the <see cref="char"/>.
         /// </returns>
         public System.Collections.Generic.IEnumerable<Byte> GetPayloadBytes()
-            => BitConverter.GetBytes((Char)(DataTypes.Char.CharASCII)Value);
+            => new Byte[] { (Byte)(Char)(DataTypes.Char.CharASCII)Value };
 
         /// <summary>
         /// Coerces the specified <see cref="Byte"/>[] into an 
