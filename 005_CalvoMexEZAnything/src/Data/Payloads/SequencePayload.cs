@@ -180,9 +180,13 @@ namespace CalvoMex.EZAnything.Data.Payloads
 
         public override int GetHashCode()
         {
-            // Hashes the list by reference, so two equal sequences held in different lists can get
-            // different hash codes.
-            return EqualityComparer<IImmutableList<TPayload>>.Default.GetHashCode(List);
+            // Combines the item hashes in list order, so equal sequences get equal hash codes.
+            var hash = 17;
+            foreach (var item in List)
+            {
+                hash = unchecked(hash * 31 + EqualityComparer<TPayload>.Default.GetHashCode(item));
+            }
+            return hash;
         }
 
 
