@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using CalvoMex.EZAnything.Data.Payloads.Interfaces;
 
 namespace CalvoMex.EZAnything.Data.Payloads
 {
     /// <summary>
-    /// Text field sent as UTF-8 bytes and ended by a zero byte when parsed.
+    /// Text field sent as UTF-8 bytes ended by a zero byte.
     /// </summary>
     public struct StringUTF8Payload : ISizedPayload, IEquatable<StringUTF8Payload>
     {
@@ -28,9 +29,9 @@ namespace CalvoMex.EZAnything.Data.Payloads
 
         public IEnumerable<byte> GetPayloadBytes()
         {
-            // Emits no terminating zero byte, though ParsePayloadBytes needs one; a terminator
-            // must come from elsewhere for this output to parse back.
-            return System.Text.Encoding.UTF8.GetBytes(this.Value);
+            // Emits the terminating zero byte that ParsePayloadBytes needs, so this output
+            // parses back on its own.
+            return System.Text.Encoding.UTF8.GetBytes(this.Value).Concat(new byte[] { 0 });
         }
 
         public void ParsePayloadBytes(byte[] payload, ref int index)
