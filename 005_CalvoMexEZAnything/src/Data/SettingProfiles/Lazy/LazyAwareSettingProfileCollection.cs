@@ -39,7 +39,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Lazy
         public override void Add(SettingProfile profile)
         {
             // A profile whose name is pending is registered under a null name and tracked. The
-            // base Add then runs for every profile.
+            // base Add runs for every other profile.
             if(!HandleIfInitialized(profile, out LazySettingProfile lazyProfile))
             {
                 if (Contains(lazyProfile.UniqueID))
@@ -48,6 +48,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Lazy
                 }
                 AddProfile(lazyProfile.UniqueID, lazyProfile.Checksum, null, lazyProfile);
                 NeedsNameDict[lazyProfile.UniqueID] = lazyProfile;
+                return;
             }
             base.Add(profile);
         }
@@ -181,7 +182,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Lazy
         {
             // A change of identity on a tracked profile that has its name loaded ends its tracking
             // before the base handles the event.
-            if (profile is LazySettingProfile lProfile && NeedsNameInitialized(lProfile))
+            if (profile is LazySettingProfile lProfile && lProfile.IsNameCreated && NeedsNameInitialized(lProfile))
             {
                 OnNameInitialized(lProfile);
             }
