@@ -18,7 +18,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging
 	/// </summary>
 	public class DeleteProfilesResponseMessage : MultiIdentificationMessage
 	{
-		public DeleteProfilesResponseMessage(SequencePayload<UIntPayload> uniqueIDs) : base(MessageCommand.DeleteProfiles, MessageType.Command, uniqueIDs)
+		public DeleteProfilesResponseMessage(SequencePayload<UIntPayload> uniqueIDs) : base(MessageCommand.DeleteProfiles, MessageType.Response, uniqueIDs)
 		{
 		}
 	}
