@@ -15,7 +15,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging
 
 	public class DownloadProfileResponseMessage : ProfileMessage
 	{
-		public DownloadProfileResponseMessage(ProfileDefinitionPayload profile) : base(MessageCommand.DownloadProfile, MessageType.Command, profile)
+		public DownloadProfileResponseMessage(ProfileDefinitionPayload profile) : base(MessageCommand.DownloadProfile, MessageType.Response, profile)
 		{
 		}
 	}
