@@ -18,7 +18,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging
 	/// </summary>
 	public class GetProfileChecksumsResponseMessage : MultiChecksumMessage
 	{
-		public GetProfileChecksumsResponseMessage(SequencePayload<ProfileChecksumPayload> checksums) : base(MessageCommand.GetProfileChecksums, MessageType.Command, checksums)
+		public GetProfileChecksumsResponseMessage(SequencePayload<ProfileChecksumPayload> checksums) : base(MessageCommand.GetProfileChecksums, MessageType.Response, checksums)
 		{
 		}
 	}
