@@ -18,7 +18,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging
 	/// </summary>
 	public class GetProfileNamesResponseMessage : MultiNameMessage
 	{
-		public GetProfileNamesResponseMessage(SequencePayload<ProfileNamePayload> names) : base(MessageCommand.GetProfileNames, MessageType.Command, names)
+		public GetProfileNamesResponseMessage(SequencePayload<ProfileNamePayload> names) : base(MessageCommand.GetProfileNames, MessageType.Response, names)
 		{
 		}
 	}
