@@ -18,7 +18,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging
 	/// </summary>
 	public class SetProfileNamesResponseMessage : MultiNameMessage
 	{
-		public SetProfileNamesResponseMessage(SequencePayload<ProfileNamePayload> names) : base(MessageCommand.SetProfileNames, MessageType.Command, names)
+		public SetProfileNamesResponseMessage(SequencePayload<ProfileNamePayload> names) : base(MessageCommand.SetProfileNames, MessageType.Response, names)
 		{
 		}
 	}
