@@ -60,7 +60,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Messaging
 									 MessageType type,
 									 IPayload payload)
 			: base(command, type, payload)
-		{ }
+		{ Command = command; }
 
 		#region Protocol message parsing
 		/// <summary>
