@@ -591,7 +591,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Persistence
             /// The stored text carries no offset, so dates read back carry the local offset of the
             /// reading machine.
             /// </summary>
-            private const string FORMAT_DATE = "yyyy-MMM-ddThh:mm:ss";
+            private const string FORMAT_DATE = "yyyy-MMM-ddTHH:mm:ss";
 
 
             public string Name { get; private set; }
