@@ -183,9 +183,9 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Persistence
 		#region Creation
 
 		/// <summary>
-		/// Always under the default profiles path, even for a manager built with another path.
+		/// Under this manager's profile directory.
 		/// </summary>
-		private static string GetPath(DeviceType deviceType) => Path.Combine(PATH_PROFILES, deviceType.ToString());
+		private string GetPath(DeviceType deviceType) => Path.Combine(ProfileDirectory.FullName, deviceType.ToString());
 		private static DeviceType GetDeviceType(string directoryName) => (DeviceType)Enum.Parse(typeof(DeviceType), directoryName);
 
 		/// <summary>
