@@ -129,9 +129,14 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles
             hashCode = hashCode * -1521134295 + UniqueID.GetHashCode();
             hashCode = hashCode * -1521134295 + Date.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Name);
-            // This hashes the reference of the settings sequence, not its contents. Two
-            // definitions that compare equal can therefore produce different hash codes.
-            hashCode = hashCode * -1521134295 + EqualityComparer<IEnumerable<DynamicSettingValue>>.Default.GetHashCode(Settings);
+            // This hashes the settings contents in order, matching the comparison made in Equals.
+            if (Settings != null)
+            {
+                foreach (var setting in Settings)
+                {
+                    hashCode = hashCode * -1521134295 + EqualityComparer<DynamicSettingValue>.Default.GetHashCode(setting);
+                }
+            }
             return hashCode;
         }
 
