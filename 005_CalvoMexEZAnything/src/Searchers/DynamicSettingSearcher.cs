@@ -33,12 +33,16 @@ namespace CalvoMex.EZAnything.Searchers
 
 		public override IEnumerable<DynamicSetting> Search(DynamicSettingLookup lookup)
 		{
-			// With no key, only a data type filter can select settings; with neither set, nothing
-			// matches.
+			// With no key, only a data type filter can select settings; with neither set, every
+			// setting matches.
 			if(uniqueKey == 0)
 			{
 				if(dataType == DataType.None)
 				{
+					foreach(var setting in lookup)
+					{
+						yield return setting;
+					}
 					yield break;
 				}
 				foreach(var setting in lookup)
@@ -59,8 +63,11 @@ namespace CalvoMex.EZAnything.Searchers
 
 		public override bool Any(DynamicSettingLookup lookup)
 		{
-			// Looks up by key even when the key is zero, so the result can differ from Search in
-			// that case.
+			// With no key, any setting of the targeted type counts, matching Search.
+			if(uniqueKey == 0)
+			{
+				return lookup.Any(IsTargetedDataType);
+			}
 			return lookup.TryGetValue((DynamicSettingInfo.Key)uniqueKey, out var r) && IsTargetedDataType(r);
 		}
 
