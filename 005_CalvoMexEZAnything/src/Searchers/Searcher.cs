@@ -48,17 +48,17 @@ namespace CalvoMex.EZAnything.Searchers
         }
 
         /// <summary>
-        /// Emits the search result at subscription, then the same result again on every change
+        /// Emits the search result at subscription, then a fresh search result on every change
         /// signal.
         /// </summary>
         public static IObservable<IEnumerable<TTarget>> Watch<TSource, TTarget>(this ISearcher<TSource, TTarget> searcher, TSource source)
         {
-            // The search runs once here, and a lazy sequence is re-enumerated by each consumer, so
-            // deferred searches reflect the lookup at enumeration time.
+            // The first search runs here and each change signal searches again; a lazy sequence is
+            // re-enumerated by each consumer, so deferred searches reflect the lookup at enumeration time.
             var result = searcher.Search(source);
             return searcher
                 .Changed(source)
-                .Select(_ => result)
+                .Select(_ => searcher.Search(source))
                 .Prepend(result);
         }
 
