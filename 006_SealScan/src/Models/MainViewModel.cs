@@ -799,7 +799,7 @@ namespace SealScan.Models
                     DateTime.TryParseExact(e.Trim(), "yyMMdd_HHmm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out spreadSheetDate);
                     string displayDate = spreadSheetDate.ToShortDateString() + " " + spreadSheetDate.ToShortTimeString();
 
-                    TCPServer.QCADClient.Send("^Measurement$" + "CD" + "#" + displayDate);
+                    TCPServer.QCADClient.Send("^Measurement$" + "CD" + "#" + displayDate + "~");
                 }
 
             }
@@ -978,7 +978,7 @@ namespace SealScan.Models
                             {
                                 break;
                             }
-                            TCPServer.QCADClient.Send("^SavePath$Selected");
+                            TCPServer.QCADClient.Send("^SavePath$Selected~");
                             break;
                     }
                     break;
