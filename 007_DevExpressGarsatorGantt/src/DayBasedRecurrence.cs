@@ -91,10 +91,11 @@ namespace DevExpress.Garsator.Gantt {
                 // Each selected weekday is its own daily series starting at its first date on or
                 // after Start, with a step of ActualInterval days.
                 int skippedDay = ActualStart + MathHelper.Mod(dayOfWeek - ActualStartDayOfWeekIndex, 7);
+                if(skippedDay >= visibleRange.End) continue;
                 int actualIntergerPart = (Math.Max(visibleRange.Start, skippedDay) - skippedDay + (ActualInterval - 1)) / ActualInterval;
-                // Leaves all weekdays once one weekday's series has used up Count before the
+                // Skips this weekday once its series has used up Count before the
                 // range.
-                if(0 < ActualCount && ActualCount <= actualIntergerPart) break;
+                if(0 < ActualCount && ActualCount <= actualIntergerPart) continue;
                 int actualLastDay = (visibleRange.End - 1 - skippedDay) / ActualInterval + 1;
                 if(0 < ActualCount) actualLastDay = Math.Min(actualLastDay, ActualCount);
                 int startDay = skippedDay + actualIntergerPart * ActualInterval;
@@ -170,6 +171,7 @@ namespace DevExpress.Garsator.Gantt {
                 // Resolves the day in each month separately, because month lengths differ.
                 int absoluteDayOfMonth = ActualDayOfMonth <= 0 ? Math.Max(1, dayInMonth + ActualDayOfMonth) : Math.Min(dayInMonth, ActualDayOfMonth);
                 var result = new DateTime(year, month, absoluteDayOfMonth).DaysFloor();
+                if(result < visibleRange.Start || result >= visibleRange.End) continue;
                 Debug.Assert(visibleRange.Start <= result && result < visibleRange.End);
                 yield return result;
             }
