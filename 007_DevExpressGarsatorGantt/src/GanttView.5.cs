@@ -52,7 +52,7 @@ namespace DevExpress.Garsator.Gantt {
 			ItemsAttachedBehaviorCore<GanttView, StripLineBase>.OnItemsSourcePropertyChanged(d, e, StripLinesAttachedBehaviorProperty, StripLineTemplateProperty, StripLineTemplateSelectorProperty, null, x => x.StripLines, _ => new StripLine(), null, null, null as ISupportInitialize, null, true, true, null, false);
 		}
 		static void StripLineTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-			ItemsAttachedBehaviorCore<GanttView, WorkdayRule>.OnItemsGeneratorTemplatePropertyChanged(d, e, StripLinesAttachedBehaviorProperty);
+			ItemsAttachedBehaviorCore<GanttView, StripLineBase>.OnItemsGeneratorTemplatePropertyChanged(d, e, StripLinesAttachedBehaviorProperty);
 		}
 
 		static void RulesCollectionChanged<TCollectionItem>(DependencyObject d, DependencyPropertyChangedEventArgs e) where TCollectionItem : Freezable {
