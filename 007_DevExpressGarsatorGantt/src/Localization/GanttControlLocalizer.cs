@@ -8,15 +8,15 @@ namespace DevExpress.Garsator.Gantt.Localization {
     /// </summary>
     public class GanttControlLocalizer : DalratraLocalizer<GanttControlStringId> {
         void AddStrings() {
-            // The timescale entries are .NET DateTime format strings. In them, a quoted apostrophe
-            // is a literal, so "MMM 'yy" prints the month name, an apostrophe and a two-digit
-            // year.
+            // The timescale entries are .NET DateTime format strings. In them, a backslash-escaped
+            // apostrophe is a literal, so "MMM \'yy" prints the month name, an apostrophe and a
+            // two-digit year.
             AddString(GanttControlStringId.TimescaleYearFormat, "yyyy");
             AddString(GanttControlStringId.TimescaleQuarterFormat, "MMMM yy");
             AddString(GanttControlStringId.TimescaleMonthLongFormat, "MMMM yyyy");
-            AddString(GanttControlStringId.TimescaleMonthFormat, "MMM 'yy");
+            AddString(GanttControlStringId.TimescaleMonthFormat, "MMM \\'yy");
             AddString(GanttControlStringId.TimescaleMonthShortFormat, @"MMM");
-            AddString(GanttControlStringId.TimescaleWeekFormat, "MMM d 'yy");
+            AddString(GanttControlStringId.TimescaleWeekFormat, "MMM d \\'yy");
             AddString(GanttControlStringId.TimescaleWeekLongFormat, "MMMM d, yyyy");
             AddString(GanttControlStringId.TimescaleDayFormat, "dd");
             AddString(GanttControlStringId.TimescaleWeekDayFormat, "ddd");
