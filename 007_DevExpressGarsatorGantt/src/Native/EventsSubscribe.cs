@@ -44,7 +44,10 @@ namespace DevExpress.Garsator.Gantt.Native {
             // This list records move and enter/leave events that eventsTarget already got
             // directly, so forwarding skips one matching occurrence instead of raising it twice.
             List<RoutedEvent> originalSourceEvents = new List<RoutedEvent>(alreadyReceivedEvents);
-            RegisterEventsHandler(eventsTarget, new MouseEventHandler((source, e) => originalSourceEvents.Add(e.RoutedEvent)),
+            RegisterEventsHandler(eventsTarget, new MouseEventHandler((source, e) => {
+                if (!(e is GanttForUserOnlyEnterLeaveEventArgs) && !(e.OriginalSource is EventsTarget))
+                    originalSourceEvents.Add(e.RoutedEvent);
+            }),
               UIElement.PreviewMouseMoveEvent, UIElement.MouseMoveEvent, UIElement.MouseEnterEvent, UIElement.MouseLeaveEvent);
             eventsSource.AddHandler(EventsTarget.InternalMouseEnterLeaveEvent, new GanttInternalMouseEventHandler((source, e) => {
                 // Enter and leave come through the overlay's internal event and are raised on the
