@@ -93,7 +93,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				case RowPosition.LastOnPage:
 					return new Thickness(0, 0, 0, PageLastRowBottomBorderThickness);
 				case RowPosition.Siblings:
-					return new Thickness(0, topBorderThickness, 0, PageLastRowBottomBorderThickness);
+					return new Thickness(0, 0, 0, bottomBorderThickness);
 				default:
 					// Any other row position is not supported here.
 					throw new ArgumentOutOfRangeException();
