@@ -71,7 +71,7 @@ namespace DevExpress.Garsator.Gantt.Native {
             // Re-adding uses the index recorded at removal so each link returns to its former
             // position in the source.
             rollbackConnectorsSanitizing = () => {
-                foreach (Tuple<DataSourceHandler<GanttConnectorData>, int, object> item in deletedDeniedConnectors)
+                foreach (Tuple<DataSourceHandler<GanttConnectorData>, int, object> item in Enumerable.Reverse(deletedDeniedConnectors))
                     item.Item1.Add(item.Item2, item.Item3);
             };
             
