@@ -115,7 +115,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 			}
 		}
 		void IMappingData<TMappingChange>.UpdateOnUseSourceChanged(bool? useDefaultMappings, bool useSource) => 
-			actualMapping = useSource ? getMapping() ?? (useDefaultMappings == true ? null : null) : null;
+			actualMapping = useSource ? getMapping() ?? (useDefaultMappings == true && !string.IsNullOrEmpty(defaultMappingName) ? defaultMappingName.ToFrozenMapping() : null) : null;
 
 		public TItemChange UpdateItem(TItemData item, bool force, string propertyName) {
 			// Reacts only when forced or when the changed property is the mapped path; otherwise
