@@ -23,11 +23,11 @@ namespace DevExpress.Garsator.Gantt.Native {
 			ExecuteAction(() => this.timerTickAction = timerTickAction);
 		}
 		public void Destroy() {
-			// The flag is set first, so the Stop call below is skipped and the timer keeps running
-			// with no action and no handler.
+			// The flag is set first, so the timer is stopped directly rather than through the
+			// guarded Stop call.
 			isDestroyed = true;
 			timerTickAction = null;
-			Stop();
+			timer.Stop();
 			timer.Tick -= TimerTick;
 		}
 		public void Start() {
