@@ -110,7 +110,7 @@ namespace DevExpress.Garsator.Gantt {
     }
     public abstract class RecurrenceExtension : DXMarkupExtensionBase {
         public DateTime Start { get; set; }
-        public DateTime Until { get; set; }
+        public DateTime Until { get; set; } = DateTime.MaxValue.Date;
         public int Interval { get; set; }
         #region internal
         internal abstract Recurrence ProvideValueOverride();
