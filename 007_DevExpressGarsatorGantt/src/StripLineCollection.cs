@@ -29,6 +29,11 @@ namespace DevExpress.Garsator.Gantt {
 			((DataViewBase)View).RemoveChild(item);
 			base.RemoveItem(index);
 		}
+		protected override void ClearItems() {
+			foreach(StripLineBase item in this)
+				((DataViewBase)View).RemoveChild(item);
+			base.ClearItems();
+		}
 	}
 	[ContentProperty("Recurrence")]
 	public sealed class StripLineRule : StripLineBase {
