@@ -29,12 +29,13 @@ namespace DevExpress.DalratraReports.Design.Tool.Services
         readonly private ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
-        /// Entries are only ever added, so an id stays valid for the process lifetime; each schema
-        /// or data call below adds another entry.
+        /// Entries are only ever added, so an id stays valid for the process lifetime; the first schema
+        /// or data call for an id adds one more entry.
         /// </summary>
         List<IDbConnection> connections = new List<IDbConnection>();
         List<ConnectionProviderSql> connectionProviders = new List<ConnectionProviderSql>();
         List<ConnectonDetailsInfo> connectionDetails = new List<ConnectonDetailsInfo>();
+        Dictionary<int, int> schemaConnectionIds = new Dictionary<int, int>();
         /// <summary>
         /// Objects handed back by provider factories; they are released only in Dispose.
         /// </summary>
@@ -244,15 +245,20 @@ namespace DevExpress.DalratraReports.Design.Tool.Services
             return res.ToArray();
         }
         /// <summary>
-        /// Builds a new provider from the stored details on every call, so each call appends a new
-        /// id and the caller's own connection is never used or changed.
+        /// Builds a new provider from the stored details on the first call for an id and reuses it
+        /// afterwards, so the caller's own connection is never used or changed.
         /// </summary>
         SqlDataConnection GetSqlDataConnection(int connectionId)
         {
             ConnectonDetailsInfo connectionDetails = GetConnectonDetailsInfo(connectionId);
             if (connectionDetails == null)
                 throw new InvalidOperationException("ConnectonDetails does not found!");
-            int connectionId2 = CreateConnectionCore(connectionDetails.ProviderKey, connectionDetails.ConnectionString, connectionDetails.Parameters, connectionDetails.AutoCreateOption);
+            int connectionId2;
+            if (!schemaConnectionIds.TryGetValue(connectionId, out connectionId2))
+            {
+                connectionId2 = CreateConnectionCore(connectionDetails.ProviderKey, connectionDetails.ConnectionString, connectionDetails.Parameters, connectionDetails.AutoCreateOption);
+                schemaConnectionIds[connectionId] = connectionId2;
+            }
             ConnectionProviderSql provider = GetConnectionProviderSql(connectionId2);
             SqlDataConnection patchedDataConnection = new SqlDataConnection(provider);
             // Keeps the connection open after each operation on this SqlDataConnection.
@@ -292,8 +298,7 @@ namespace DevExpress.DalratraReports.Design.Tool.Services
         }
 
         /// <summary>
-        /// schemaLoadingMode is not consulted; tables, views and procedures are always all loaded,
-        /// each over its own new connection.
+        /// schemaLoadingMode is not consulted; tables, views and procedures are always all loaded.
         /// </summary>
         public DBSchema GetSchema(int connectionId, SchemaLoadingMode schemaLoadingMode)
         {
