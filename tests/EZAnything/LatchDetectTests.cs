@@ -51,5 +51,26 @@ namespace Tests.EZAnything
                 Assert.False(session.CanProcessRecords);
             }
         }
+
+        [Fact]
+        public async Task ExportedRecordsImportBackWithoutDuplicatesAndABadLineFailsTheImport()
+        {
+            var device = await _connect.ConnectToAddressAsync(_simulator.Address, ConnectionType.Wifi);
+            await _connect.ConfigureDeviceAsync(device);
+            var file = System.IO.Path.GetTempFileName();
+
+            using (var manager = new LatchDetectManager(_connect, device))
+            {
+                var taken = new DateTimeOffset(2026, 12, 14, 6, 30, 15, 500, TimeSpan.Zero);
+                manager.AddRecord(new LatchDetectRecord(new LatchDetectMeasurement(1200f, 3.5f, 7.25f, 0.5f, taken), LatchState.Latched, LatchState.Latched));
+                var count = manager.Records.Count;
+                manager.ExportMeasurements(file);
+                manager.ImportMeasurements(file);
+                Assert.Equal(count, manager.Records.Count);
+
+                System.IO.File.WriteAllText(file, "1200,7.25,3.5,0.5,Maybe,Latched,12/14/2026 06:30:15 +00:00");
+                Assert.Throws<System.IO.FileFormatException>(() => manager.ImportMeasurements(file));
+            }
+        }
     }
 }
