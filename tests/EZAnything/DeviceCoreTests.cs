@@ -175,6 +175,26 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task ConfiguredStreamAsksForTheDimensionsNotExcluded()
+        {
+            var device = await ConnectAsync();
+            var (full, implied) = await _connect.StreamMeasurementsAsync(device);
+            await full.Values.Take(1).ToTask().TimeoutAfter(TimeSpan.FromSeconds(5));
+            full.Dispose();
+            await Task.WhenAny(implied, Task.Delay(TimeSpan.FromSeconds(10)));
+
+            var configuration = new global::CalvoMex.EZAnything.Data.MeasurementStreams.Stream.Configuration(full.Capability);
+            configuration = configuration.ExcludeDimension(configuration.Dimensions.Single(d => d.Specifier.Dimension.Index == 1).Specifier);
+            var (configured, ended) = await _connect.StreamMeasurementsAsync(device, configuration);
+            await configured.Values.Take(1).ToTask().TimeoutAfter(TimeSpan.FromSeconds(5));
+            configured.Dispose();
+            await Task.WhenAny(ended, Task.Delay(TimeSpan.FromSeconds(10)));
+
+            var start = _simulator.Received.Last(f => f.Command == "MS" && f.Data[0] == 'S');
+            Assert.Equal(new byte[] { 0, 0 }, start.Data.Skip(start.Data.Length - 2));
+        }
+
+        [Fact]
         public async Task MaintenanceCommandsReachTheDevice()
         {
             var device = await ConnectAsync();

@@ -92,6 +92,17 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public void PodPressurePacketWithItsAveragesButNoVerdictIsRecorded()
+        {
+            var pod = Gauge(DeviceType.PressurePod, DeviceMode.Pressure);
+            var payload = new[] { 9f, 1f, 2f, 3f, 4f, 5f, 6f, 7f, 8f }.SelectMany(BitConverter.GetBytes).ToArray();
+            Receive(pod, "PM", Encoding.ASCII.GetBytes("PF").Concat(BitConverter.GetBytes((ushort)payload.Length)).Concat(payload).ToArray());
+
+            var pressure = Assert.Single(pod.Measurements);
+            Assert.Equal((MeasurementType.Pressure, 9.0, 8.0, Verdict.None), (pressure.Type, pressure.RawValue, pressure.Details["PeakLeverage"], pressure.Verdict));
+        }
+
+        [Fact]
         public void ManualRecordingIsOfferedForStorageAndEndsTheSession()
         {
             var energy = Gauge(DeviceType.EZEnergy, DeviceMode.Manual);
