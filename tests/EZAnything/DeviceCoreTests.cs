@@ -158,6 +158,30 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task SettingsChangedOnTheDeviceSinceTheLastRunAreFetchedAgain()
+        {
+            var setting = _simulator.GeneralSettings.First(s => s.DataType == global::CalvoMex.Enums.DataType.Single);
+            setting.Value = (float)setting.Default + 1f;
+            var device = await ConnectAsync();
+            await _connect.ConfigureDeviceAsync(device);
+            _connect.Select(device).DisconnectFromDevice(true);
+            setting.Value = (float)setting.Default + 3f;
+
+            var again = new Connect();
+            var reconnected = await again.ConnectToAddressAsync(_simulator.Address, ConnectionType.Wifi);
+            try
+            {
+                await again.ConfigureDeviceAsync(reconnected);
+
+                Assert.Equal((float)setting.Default + 3f, reconnected.GeneralSettings[setting.UniqueKey].Value);
+            }
+            finally
+            {
+                again.Select(reconnected).DisconnectFromDevice(true);
+            }
+        }
+
+        [Fact]
         public async Task StreamedSamplesArriveWithTheirDimensions()
         {
             var device = await ConnectAsync();
@@ -211,6 +235,20 @@ namespace Tests.EZAnything
 
             await _connect.RebootDeviceAsync(device);
             Assert.Equal(1, _simulator.Reboots);
+        }
+
+        [Fact]
+        public async Task UartAskedForWhileDisconnectedIsSentOnceConnected()
+        {
+            var device = await ConnectAsync();
+            await _connect.DisconnectAsync(device);
+            _connect.GetEZDevice(device).SetUARTEnabled(true);
+
+            await _connect.ConnectToDeviceAsync(device, ConnectionType.Wifi, _simulator.Address);
+            _connect.Select(device).ConfigureUART(true, out var uart);
+            await Task.WhenAll(uart);
+
+            Assert.True(_simulator.UartEnabled);
         }
 
         [Fact]
