@@ -225,6 +225,26 @@ namespace DemoProject {
         }
 
         [Fact]
+        public void ToolKeepsOneServerConnectionForRepeatedWizardCalls() {
+            using(var db = new MariaDb()) {
+                db.Sql("CREATE DATABASE Shop; CREATE USER designer@'%' IDENTIFIED BY 'Pw-22'; GRANT ALL ON Shop.* TO designer@'%';");
+                var pipeName = "rdt-" + Guid.NewGuid().ToString("N");
+                using(var pipe = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
+                using(var tool = StartTool(db.Folder, "-p " + pipeName + " -l \"" + Path.Combine(db.Folder, "tool.log") + "\"")) {
+                    Assert.True(pipe.WaitForConnectionAsync().Wait(30000), "the tool did not connect");
+                    using(var channel = new PipeChannel(pipe, new Host(), typeof(IDesignerClient))) {
+                        int id = Call<int>(channel, "CreateConnection", "MySql", "Server=127.0.0.1;Port=" + db.Port + ";Database=Shop;User ID=designer;Password=Pw-22", AutoCreateOption.SchemaAlreadyExists);
+                        for(int i = 0; i < 3; i++)
+                            Call<DBTable[]>(channel, "GetTables", id, new string[0]);
+                        var query = new Query("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE USER = 'designer'");
+                        Assert.Equal(1, Convert.ToInt32(Call<ColumnarData>(channel, "SelectData", id, query, null, null).Values.Single().Single()));
+                    }
+                    Assert.True(tool.WaitForExit(30000), "the tool did not end");
+                }
+            }
+        }
+
+        [Fact]
         public void ToolWithoutPipeArgumentLogsTheErrorAndEnds() {
             var work = NewFolder();
             var log = Path.Combine(work, "tool.log");
