@@ -258,6 +258,12 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
             // contents compare equal.
             return StructuralComparisons.StructuralEqualityComparer.Equals(value, other);
         }
+        /// <summary>
+        /// The hash that goes with <see cref="EqualsByValue(object, object)"/>: arrays hash by shape
+        /// only, so equal values held in distinct arrays hash alike.
+        /// </summary>
+        public static int GetHashCodeByValue(object value) =>
+            value is Array array ? array.Length * 31 + array.Rank : EqualityComparer<object>.Default.GetHashCode(value);
         public static bool EqualsByValue(DataTypeValue typedValue, DataTypeValue other) =>
             typedValue.DataType == other.DataType &&
             EqualsByValue(typedValue.Value, other.Value);

@@ -165,11 +165,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
             var hashCode = 884369323;
             hashCode = hashCode * -1521134295 + Key.GetHashCode();
             hashCode = hashCode * -1521134295 + DataType.GetHashCode();
-            // Arrays hash by shape only, so equal snapshots holding distinct but equal arrays
-            // hash alike.
-            hashCode = hashCode * -1521134295 + (Value is Array array
-                ? array.Length * 31 + array.Rank
-                : EqualityComparer<object>.Default.GetHashCode(Value));
+            hashCode = hashCode * -1521134295 + DynamicSetting.GetHashCodeByValue(Value);
             return hashCode;
         }
 

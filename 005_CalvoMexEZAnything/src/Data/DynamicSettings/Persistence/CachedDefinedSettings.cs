@@ -312,7 +312,7 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.Persistence
                 var hashCode = -1938878420;
                 hashCode = (hashCode * -1521134295) + UniqueKey.GetHashCode();
                 hashCode = (hashCode * -1521134295) + DataType.GetHashCode();
-                hashCode = (hashCode * -1521134295) + (Default is Array array ? array.Length * 31 + array.Rank : EqualityComparer<object>.Default.GetHashCode(Default));
+                hashCode = (hashCode * -1521134295) + DynamicSetting.GetHashCodeByValue(Default);
                 return hashCode;
             }
             #endregion

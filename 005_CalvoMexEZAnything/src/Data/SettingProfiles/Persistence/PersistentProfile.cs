@@ -562,7 +562,7 @@ namespace CalvoMex.EZAnything.Data.SettingProfiles.Persistence
                 int hashCode = -1938878420;
                 hashCode = hashCode * -1521134295 + this.UniqueKey.GetHashCode();
                 hashCode = hashCode * -1521134295 + this.DataType.GetHashCode();
-                hashCode = hashCode * -1521134295 + (this.Value is Array array ? array.Length * 31 + array.Rank : EqualityComparer<object>.Default.GetHashCode(this.Value));
+                hashCode = hashCode * -1521134295 + DynamicSetting.GetHashCodeByValue(this.Value);
                 return hashCode;
             }
 
