@@ -149,26 +149,21 @@ namespace CalvoMex.EZAnything.Data.Models
                 return;
             }
 
-            bool canSend = (Type == DeviceType.EZSealScan || Type == DeviceType.SealScan)
-                && ConnectionStatus == ConnectionStatuses.Connected
-                && messagingService?.NetworkChannel != null;
-
-            if (isLaserEnabled)
-                EnableLaser(progressHandler);
-            else
-                DisableLaser(progressHandler);
+            bool sent = isLaserEnabled
+                ? EnableLaser(progressHandler)
+                : DisableLaser(progressHandler);
 
             // The flag is updated after the enable or disable call returns, so a timeout or error
-            // rethrown there leaves IsLaserEnabled unchanged. A guard that only raises OnError and
-            // returns does not throw, so the flag is only set when the guards allowed a send.
-            if (canSend)
+            // rethrown there leaves IsLaserEnabled unchanged. A guard that only raises OnError
+            // returns false, so the flag is only set when a request was sent.
+            if (sent)
                 IsLaserEnabled = isLaserEnabled;
         }
 
         /// <summary>
         /// Enables the devices alignment laser that allows the user to visual inspect the target of the device.
         /// </summary>
-        private void EnableLaser(IProgress<ProgressEventArgs> progressHandler = null)
+        private bool EnableLaser(IProgress<ProgressEventArgs> progressHandler = null)
         {
             if (Type != DeviceType.EZSealScan && Type != DeviceType.SealScan)
             {
@@ -179,7 +174,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     new System.Exception("Device Not Supported"),
                     new EZSimpleDevice(this)
                 ));
-                return;
+                return false;
             }
 
             if (ConnectionStatus != ConnectionStatuses.Connected)
@@ -191,7 +186,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     new System.Exception("Device Not Connected"),
                     new EZSimpleDevice(this)
                 ));
-                return;
+                return false;
             }
 
             if (messagingService?.NetworkChannel == null)
@@ -203,7 +198,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     new System.Exception("No Network Channel"),
                     new EZSimpleDevice(this)
                 ));
-                return;
+                return false;
             }
 
             var reporter = progressHandler?.GetProgressReporter(new ProgressEventArgs()
@@ -254,13 +249,14 @@ namespace CalvoMex.EZAnything.Data.Models
             }
 
             reporter?.ReportProgress(ProgressEventArgs.ProgressState.Done, progress: 1);
+            return true;
         }
 
 
         /// <summary>
         /// Disables the devices alignment laser.
         /// </summary>
-        private void DisableLaser(IProgress<ProgressEventArgs> progressHandler = null)
+        private bool DisableLaser(IProgress<ProgressEventArgs> progressHandler = null)
         {
             if (Type != DeviceType.EZSealScan && Type != DeviceType.SealScan)
             {
@@ -271,7 +267,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     new System.Exception("Device Not Supported"),
                     new EZSimpleDevice(this)
                 ));
-                return;
+                return false;
             }
 
             if (ConnectionStatus != ConnectionStatuses.Connected)
@@ -283,7 +279,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     new System.Exception("Device Not Connected"),
                     new EZSimpleDevice(this)
                 ));
-                return;
+                return false;
             }
 
             if (messagingService?.NetworkChannel == null)
@@ -295,7 +291,7 @@ namespace CalvoMex.EZAnything.Data.Models
                     new System.Exception("No Network Channel"),
                     new EZSimpleDevice(this)
                 ));
-                return;
+                return false;
             }
 
             var reporter = progressHandler?.GetProgressReporter(new ProgressEventArgs()
@@ -345,6 +341,7 @@ namespace CalvoMex.EZAnything.Data.Models
             }
 
             reporter?.ReportProgress(ProgressEventArgs.ProgressState.Done, progress: 1);
+            return true;
         }
 
         public event EventHandler<LaserReceivedEventArgs> LaserReceived;

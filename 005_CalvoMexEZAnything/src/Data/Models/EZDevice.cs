@@ -349,16 +349,13 @@ namespace CalvoMex.EZAnything.Data.Models
         return;
       }
 
-      bool canSend = CanEnableUART && this.ConnectionStatus == ConnectionStatuses.Connected && messagingService?.NetworkChannel != null;
+      bool sent = isUARTEnabled
+        ? EnableUART(progressHandler)
+        : DisableUART(progressHandler);
 
-      if (isUARTEnabled)
-        EnableUART(progressHandler);
-      else
-        DisableUART(progressHandler);
-
-      // The flag changes only when the enable or disable call returns without throwing and its
-      // preconditions held. A rethrown send failure or timeout leaves the previous value in place.
-      if (canSend)
+      // The flag changes only when the enable or disable call sent the request and returned
+      // without throwing. A rethrown send failure or timeout leaves the previous value in place.
+      if (sent)
         IsUARTEnabled = isUARTEnabled;
     }
 
@@ -367,27 +364,27 @@ namespace CalvoMex.EZAnything.Data.Models
     /// </summary>
     public bool CanEnableUART => IsPod;
 
-    private void EnableUART(IProgress<ProgressEventArgs> progressHandler = null)
+    private bool EnableUART(IProgress<ProgressEventArgs> progressHandler = null)
     {
-      // Precondition failures return without throwing. SetUARTEnabled checks the same conditions
-      // before recording the requested state.
+      // Precondition failures return false without throwing, so SetUARTEnabled does not record
+      // the requested state.
       if (!CanEnableUART)
       {
         OnError(this, new ErrorEventArgs($"This EZDevice does not support enabling UART!", "UART Error - Not Supported", "EnableUART",
           new Exception("Device Not Supported"), (IErrorSource)new EZSimpleDevice(this)));
-        return;
+        return false;
       }
       if (this.ConnectionStatus != ConnectionStatuses.Connected)
       {
         OnError(this, new ErrorEventArgs($"EZDevice must be connected to enable UART!", "UART Error - Not Connected", "EnableUART",
           new Exception("Device Not Connected"), (IErrorSource)new EZSimpleDevice(this)));
-        return;
+        return false;
       }
       if (messagingService?.NetworkChannel == null)
       {
         OnError(this, new ErrorEventArgs($"EZDevice does not have a set Network Channel!", "UART Error - No Network Channel", "EnableUART",
           new Exception("No Network Channel"), (IErrorSource)new EZSimpleDevice(this)));
-        return;
+        return false;
       }
 
       // Progress is a single step with a known total of 1. The sequence is NotStarted, then
@@ -430,28 +427,29 @@ namespace CalvoMex.EZAnything.Data.Models
         throw e;
       }
       progress?.ReportProgress(ProgressEventArgs.ProgressState.Done, 1ul);
+      return true;
     }
 
-    private void DisableUART(IProgress<ProgressEventArgs> progressHandler = null)
+    private bool DisableUART(IProgress<ProgressEventArgs> progressHandler = null)
     {
       // Disabling is gated by the same capability as enabling, so both directions require IsPod.
       if (!CanEnableUART)
       {
         OnError(this, new ErrorEventArgs($"This EZDevice does not support disabling UART!", "UART Error - Not Supported", "DisableUART",
           new Exception("Device Not Supported"), (IErrorSource)new EZSimpleDevice(this)));
-        return;
+        return false;
       }
       if (this.ConnectionStatus != ConnectionStatuses.Connected)
       {
         OnError(this, new ErrorEventArgs($"EZDevice must be connected to disable UART!", "UART Error - Not Connected", "DisableUART",
           new Exception("Device Not Connected"), (IErrorSource)new EZSimpleDevice(this)));
-        return;
+        return false;
       }
       if (messagingService?.NetworkChannel == null)
       {
         OnError(this, new ErrorEventArgs($"EZDevice does not have a set Network Channel!", "UART Error - No Network Channel", "DisableUART",
           new Exception("No Network Channel"), (IErrorSource)new EZSimpleDevice(this)));
-        return;
+        return false;
       }
 
       var progress = progressHandler?.GetProgressReporter(new ProgressEventArgs
@@ -491,6 +489,7 @@ namespace CalvoMex.EZAnything.Data.Models
         throw e;
       }
       progress?.ReportProgress(ProgressEventArgs.ProgressState.Done, 1ul);
+      return true;
     }
 
     public event EventHandler<UARTReceivedEventArgs> UARTReceived;
