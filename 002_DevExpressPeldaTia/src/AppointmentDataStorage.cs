@@ -505,7 +505,7 @@ namespace DevExpress.PeldaTia {
 		#endregion
 		#region ISupportsCalculatorData Members
 		public object GetObjectRow(Appointment obj) {
-			return ((IPersistentObject)obj).RowHandle;
+			return obj.RowHandle;
 		}
 		public StringCollection GetColumnNames() {
 			StringCollection list = new StringCollection();

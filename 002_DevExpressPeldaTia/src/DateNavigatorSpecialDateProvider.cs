@@ -19,7 +19,7 @@ namespace DevExpress.PeldaTia {
 		/// </summary>
 		public bool IsSpecialDate(DateTime date, DevExpress.DalratraEditors.Controls.DateEditCalendarViewType view) {
 			return dateNavigator.SchedulerControl != null && dateNavigator.BoldAppointmentDates && 
-				((DevExpress.PeldaTia.Native.DateNavigatorControllerBase) dateNavigator.Controller).AppointmentDatesMap.ContainsKey(date);
+				dateNavigator.Controller.AppointmentDatesMap.ContainsKey(date);
 		}
 		#endregion
 	}

@@ -23,7 +23,7 @@ namespace DevExpress.PeldaTia {
 			SkinPaddingEdges padding = Painter.ContentPadding;
 			if (drawArgs.AllowHtmlText) {
 				StringInfoBase stringInfo = StringPainter.Default.Calculate(cache, drawArgs.SubjectAppearance, drawArgs.Subject, this.Bounds.Width - padding.Width);
-				minHeight = ((StringInfoBase)stringInfo).Bounds.Height;
+				minHeight = stringInfo.Bounds.Height;
 			}
 			else {
 				// The plain-text width also subtracts the status strip, but the HTML path does

@@ -335,7 +335,7 @@ namespace DevExpress.PeldaTia.Xml {
 		public static object ReadId(string xml) {
 			string id = Parse(xml).GetAttribute("Id");
 			Guid guid;
-			return Guid.TryParse(id, out guid) ? (object)guid : id;
+			return Guid.TryParse(id, out guid) ? guid : id;
 		}
 		public static void FromXml(IRecurrenceInfo recurrenceInfo, string xml) {
 			XmlElement e = Parse(xml);

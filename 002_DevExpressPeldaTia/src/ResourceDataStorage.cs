@@ -609,7 +609,7 @@ namespace DevExpress.PeldaTia {
 			// removals dispose the removed item. Callers must not use a resource after removing it
 			// from this storage.
 			Items.ForEach(delegate(Resource res) {
-				((IDisposable)res).Dispose();
+				res.Dispose();
 			});
 		}
 		void OnItemsAfterRemove(object sender, ItemListChangedEventArgs e) {

@@ -51,7 +51,7 @@ namespace DevExpress.PeldaTia {
 		protected internal virtual void RaiseCustomDrawNavigationButton(CustomDrawObjectEventArgs e) { Raise(CustomDrawNavigationButton, e); }
 		/// <summary>The storage's label of the key; null where it has none.</summary>
 		protected internal AppointmentLabel GetLabel(object labelKey) {
-			return (AppointmentLabel)DataStorage.Appointments.Labels.GetById(labelKey);
+			return DataStorage.Appointments.Labels.GetById(labelKey);
 		}
 	}
 	#endregion

@@ -179,7 +179,7 @@ namespace DevExpress.PeldaTia {
 				else {
 					Scheduler.AppointmentChangeHelper.CancelChanges();
 				}
-				SchedulerDataStorage storage = Scheduler.DataStorage as SchedulerDataStorage;
+				SchedulerDataStorage storage = Scheduler.DataStorage;
 				if (storage != null) {
 					storage.ActionQueue.ForceRunAllQueuedActions();
 				}

@@ -137,7 +137,7 @@ namespace DevExpress.PeldaTia {
 		}
 		void UpdatePaintStyle() {
 			if(this.Panel != null)
-				((DevExpress.LookAndFeel.UserLookAndFeel)this.Panel.LookAndFeel).ParentLookAndFeel = SchedulerControl.PaintStyle.UserLookAndFeel;
+				this.Panel.LookAndFeel.ParentLookAndFeel = SchedulerControl.PaintStyle.UserLookAndFeel;
 		}
 		void AttachToOwner() {
 			if(this.Panel == null)

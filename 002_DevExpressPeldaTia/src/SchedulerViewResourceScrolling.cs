@@ -269,7 +269,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		internal int GetIndexByContainer(SchedulerViewCellContainer container) {
 			List<ResourceCategory> categories = View.FilteredResourceCategories;
 			if (categories.Count > 0)
-				return categories.IndexOf(container.ResourceCategory as ResourceCategory);
+				return categories.IndexOf(container.ResourceCategory);
 			return View.FilteredResources.IndexOf(container.Resource);
 		}
 		internal DevExpress.Utils.Drawing.GraphicsCache UICache { get { return MeasureCache; } }

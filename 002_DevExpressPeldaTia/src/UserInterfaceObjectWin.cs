@@ -38,7 +38,7 @@ namespace DevExpress.PeldaTia {
 			if (result != 0)
 				return result;
 
-			result = Comparer.Default.Compare(((IPersistentObject)apt1).RowHandle, ((IPersistentObject)apt2).RowHandle);
+			result = Comparer.Default.Compare(apt1.RowHandle, apt2.RowHandle);
 			if (result != 0)
 				return result;
 
@@ -49,7 +49,7 @@ namespace DevExpress.PeldaTia {
 			if (apt2 == null)
 				return -1;
 
-			return Comparer.Default.Compare(((IPersistentObject)apt1).RowHandle, ((IPersistentObject)apt2).RowHandle);
+			return Comparer.Default.Compare(apt1.RowHandle, apt2.RowHandle);
 		}
 		#endregion
 		protected internal virtual int SeveralDaysAppointmentCore(Appointment apt) {

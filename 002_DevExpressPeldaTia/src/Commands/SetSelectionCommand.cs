@@ -64,7 +64,7 @@ namespace DevExpress.PeldaTia.Commands {
 			if (view == null)
 				return;
 			SchedulerControl.RefreshLayout();
-			DayViewInfo viewInfo = (DayViewInfo)view.ViewInfo;
+			DayViewInfo viewInfo = view.ViewInfo;
 			TimeSpan start = interval.Start.TimeOfDay;
 			TimeSpan end = start + interval.Duration;
 			if (start < viewInfo.FirstVisibleTime)

@@ -139,7 +139,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			// the Time width.
 			if(!GridControl.IsLoaded)
 				GridControl.ForceInitialize();
-			GridViewInfo gridViewInfo = ((BaseView)gridView).GetViewInfo() as GridViewInfo;
+			GridViewInfo gridViewInfo = gridView.GetViewInfo() as GridViewInfo;
 			int timeColumnWidth2 = CalculateTimeWidth((AgendaViewAppointmentDisplayOptions)this.AppointmentDisplayOptions, gridViewInfo != null ? gridViewInfo.CellPadding.Horizontal : 0);
 			GridControl.Bounds = Bounds;
 			GridColumn column = gridView.Columns["Time"];
@@ -477,7 +477,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			SchedulerGridView grid = sender as SchedulerGridView;
 			if (grid == null)
 				return;
-			GridViewInfo viewInfo = ((GridView)grid).GetViewInfo() as GridViewInfo;
+			GridViewInfo viewInfo = grid.GetViewInfo() as GridViewInfo;
 			int imageRectangleWidth = AppointmentImageIndent;
 			AgendaAppointmentViewInfo gridViewInfo = GetViewInfoByRowHandle(grid, e.RowHandle);
 			GraphicsInfo gInfo = new GraphicsInfo();

@@ -76,13 +76,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		public object Images { get; set; }
 		[Description("Provides access to the collection of images used to draw an appointment. Intended for internal use.")]
 		public object InnerImages {
-			get { return Images != null ? (object)Images : ImageProvider.DefaultAppointmentImages; }
+			get { return Images != null ? Images : ImageProvider.DefaultAppointmentImages; }
 		}
 		protected internal override void SetImage(AppointmentImageType type, AppointmentImageInfo info) {
-			info.Image = ((AppointmentImageProvider)ImageProvider).GetAppointmentImage(type);
+			info.Image = ImageProvider.GetAppointmentImage(type);
 			// The vector image is used only when the provider has no raster image for this type.
 			if (info.Image == null)
-				info.SvgImage = ((AppointmentImageProvider)ImageProvider).GetAppointmentSvgImage(type);
+				info.SvgImage = ImageProvider.GetAppointmentSvgImage(type);
 		}
 	}
 	public class AppointmentViewInfoClockImageItem : ViewInfoImageItem {

@@ -126,7 +126,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The appointments of the containers given, unselected ones first.</summary>
 		protected internal virtual void DrawAppointments(GraphicsCache cache, SchedulerViewInfoBase viewInfo, SchedulerViewCellContainerCollection containers) {
-			ISupportCustomDraw customDrawProvider = viewInfo.View.Control as ISupportCustomDraw;
+			ISupportCustomDraw customDrawProvider = viewInfo.View.Control;
 			foreach (ProcessAppointmentType selection in new ProcessAppointmentType[] { ProcessAppointmentType.NotSelected, ProcessAppointmentType.Selected })
 				foreach (SchedulerViewCellContainer container in containers) {
 					lock (container.AppointmentViewInfos)
@@ -135,7 +135,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		/// <summary>The appointments of each of the view's cell containers that match the selection kind.</summary>
 		protected internal virtual void DrawAppointments(GraphicsCache cache, SchedulerViewInfoBase viewInfo, ProcessAppointmentType selection) {
-			ISupportCustomDraw customDrawProvider = viewInfo.View.Control as ISupportCustomDraw;
+			ISupportCustomDraw customDrawProvider = viewInfo.View.Control;
 			foreach (SchedulerViewCellContainer container in viewInfo.CellContainers) {
 				lock (container.AppointmentViewInfos)
 					DrawAppointmentsWithoutScrolling(cache, FilterBySelection(container.AppointmentViewInfos, selection), customDrawProvider);

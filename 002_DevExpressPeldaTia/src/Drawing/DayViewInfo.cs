@@ -490,7 +490,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// more buttons and, over or under the appointments as the options say, the time indicator.
 		/// </summary>
 		public override void Paint(GraphicsCache cache) {
-			DayViewPainter painter = Painter as DayViewPainter;
+			DayViewPainter painter = Painter;
 			if (painter != null) {
 				painter.Draw(cache, this);
 				return;

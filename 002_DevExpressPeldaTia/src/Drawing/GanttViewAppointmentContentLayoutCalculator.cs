@@ -18,7 +18,7 @@ namespace DevExpress.PeldaTia.Drawing {
             Rectangle aptBounds = aptViewInfo.Bounds;
             // Bar width is the completed share of the appointment width, rounded; for example 40
             // percent of 153 pixels gives 61.2, drawn as 61.
-            int w = (int)System.Math.Round((double)((float)percent / 100 * (float)aptBounds.Width));
+            int w = (int)System.Math.Round((double)((float)percent / 100 * aptBounds.Width));
             aptViewInfo.PercentCompleteBounds = new Rectangle(aptBounds.X, aptBounds.Y, w, aptBounds.Height);
         }
         /// <summary>

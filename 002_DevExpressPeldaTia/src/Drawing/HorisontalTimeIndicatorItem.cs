@@ -24,7 +24,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (cache != null) {
 				// With no active skin name, the default look-and-feel skin is used instead of the
 				// cache.
-				ISkinProvider provider = string.IsNullOrEmpty(cache.ActiveSkinName) ? UserLookAndFeel.Default : (ISkinProvider)cache;
+				ISkinProvider provider = string.IsNullOrEmpty(cache.ActiveSkinName) ? UserLookAndFeel.Default : cache;
 				SkinElement element = SchedulerSkins.GetSkin(provider)[SkinElementName];
 				// The skin's minimum height is used only when the element exists and its minimum
 				// size is not exactly 10x10. Otherwise the constructor height is used.

@@ -69,7 +69,7 @@ namespace DevExpress.PeldaTia.Drawing {
 						for (int i = viewInfo.FirstCellIndex; i <= viewInfo.LastCellIndex; i++) {
 							// Recorded before the overflow check, so a cell also remembers rows
 							// that did not fit.
-							MaxIndexPositionByCells[i] = Math.Max(MaxIndexPositionByCells[i], (double)viewInfo.FirstIndexPosition);
+							MaxIndexPositionByCells[i] = Math.Max(MaxIndexPositionByCells[i], viewInfo.FirstIndexPosition);
 						}
 					}
 					// A row above maxIndex does not fit. With canBreak and Always snapping, the

@@ -23,7 +23,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 		}
 		/// <summary>What raises the custom draw events: the control.</summary>
-		public ISupportCustomDraw CustomDrawProvider { get { return View.Control as ISupportCustomDraw; } }
+		public ISupportCustomDraw CustomDrawProvider { get { return View.Control; } }
 		/// <summary>The containers whose content scrolls (each draws its appointments within its own bounds): the cell containers.</summary>
 		public SchedulerViewCellContainerCollection GetScrollContainers() {
 			return CellContainers;

@@ -117,7 +117,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		public List<IntervalObject> IntervalResources {
 			get {
 				if (intervalResources.Count == 0)
-					intervalResources.Add(ResourceCategory != null ? (IntervalObject)new IntervalCategory(Interval, ResourceCategory) : new IntervalResource(Interval, Resource));
+					intervalResources.Add(ResourceCategory != null ? new IntervalCategory(Interval, ResourceCategory) : new IntervalResource(Interval, Resource));
 				return intervalResources;
 			}
 		}

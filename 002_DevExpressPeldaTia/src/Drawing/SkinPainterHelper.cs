@@ -265,7 +265,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		internal static Skins.SkinPaddingEdges GetSkinRoundScaledPaddingsProperty(DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel, string name, Skins.SkinPaddingEdges defaultValue, DevExpress.Utils.DPI.ScaleHelper scaleDPI) {
 			// Clone gives each caller its own edges, so changes to the result leave the stored
 			// value untouched.
-			return (Skins.SkinPaddingEdges)SchedulerSkinManager.GetOrLoadSkinValue(lookAndFeel, name, skin =>
+			return SchedulerSkinManager.GetOrLoadSkinValue(lookAndFeel, name, skin =>
 				new Skins.SkinPaddingEdges(DevExpress.Utils.ScaleUtils.ScalePadding(skin.Properties.GetPadding(name, defaultValue).ToPadding(), scaleDPI?.ScaleFactorHorz ?? DevExpress.Utils.ScaleUtils.Round(skin.DpiScaleFactor)))
 			).Clone();
 		}

@@ -124,7 +124,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				pen.DashPattern = MinorLinePatter;
 				// The pen width equals the band height, so the line is drawn at the band's center.
 				// Example: Top 40 and Height 3 give center 41.
-				int center = bounds.Top + (int)(((float)bounds.Height) / 2.0f);
+				int center = bounds.Top + (int)(bounds.Height / 2.0f);
 				cache.DrawLine(pen, new Point(bounds.Left, center), new Point(bounds.Right, center));
 				// The pen comes from the cache, so its dash style is reset to solid so that later
 				// users of the same pen are not affected.

@@ -44,7 +44,7 @@ namespace DevExpress.PeldaTia.Drawing {
 				if (i + 1 < Cells.Count && Cells[i + 1].Interval.Start == Cells[i].Interval.End)
 					continue;
 				TimeInterval run = new TimeInterval(runStart, Cells[i].Interval.End);
-				runs.Add(ResourceCategory != null ? (IntervalObject)new DevExpress.PeldaTia.Internal.IntervalCategory(run, ResourceCategory) : new DevExpress.PeldaTia.Internal.IntervalResource(run, Resource));
+				runs.Add(ResourceCategory != null ? new DevExpress.PeldaTia.Internal.IntervalCategory(run, ResourceCategory) : new DevExpress.PeldaTia.Internal.IntervalResource(run, Resource));
 				if (i + 1 < Cells.Count)
 					runStart = Cells[i + 1].Interval.Start;
 			}

@@ -210,7 +210,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			WeekViewGroupHeadersLayoutCalculator headersCalculator = groupByResource
 				? new WeekViewGroupByResourceHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
 				: groupByDate ? new WeekViewGroupByDateHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: (WeekViewGroupHeadersLayoutCalculator)new WeekViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+				: new WeekViewGroupByNoneHeadersLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			headersCalculator.CalculatePreliminaryLayout();
 			headersCalculator.CalcLayout(new Rectangle(bounds.Left, bounds.Top, width, bounds.Height));
 			int top = bounds.Top + (groupByResource || groupByDate ? HeaderHeight : 0);
@@ -218,7 +218,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			WeekViewGroupCellsLayoutCalculator cellsCalculator = groupByResource
 				? new WeekViewGroupByResourceCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
 				: groupByDate ? new WeekViewGroupByDateCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter)
-				: (WeekViewGroupCellsLayoutCalculator)new WeekViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
+				: new WeekViewGroupByNoneCellsLayoutCalculator(MeasureCache, this, cellsLayoutPainter);
 			cellsCalculator.CalculatePreliminaryLayout();
 			cellsCalculator.CalcLayout(Rectangle.FromLTRB(bounds.Left, top, bounds.Left + width, top + height));
 			AppointmentBaseCollection appointments = View.Control.InnerControl.GetAppointments(View.InnerView.GetVisibleInterval());

@@ -11,7 +11,7 @@ namespace DevExpress.PeldaTia.Internal {
         }
         protected override void SubscribeObjectEvents(Appointment obj) {
             base.SubscribeObjectEvents(obj);
-            INotifyPropertyChanged item = obj as INotifyPropertyChanged;
+            INotifyPropertyChanged item = obj;
             if (item != null)
                 item.PropertyChanged += new PropertyChangedEventHandler(OnPropertyChanged);
         }
@@ -21,7 +21,7 @@ namespace DevExpress.PeldaTia.Internal {
         /// </summary>
         protected override void UnsubscribeObjectEvents(Appointment obj) {
             base.UnsubscribeObjectEvents(obj);
-            INotifyPropertyChanged item = obj as INotifyPropertyChanged;
+            INotifyPropertyChanged item = obj;
             if (item != null)
                 item.PropertyChanged -= new PropertyChangedEventHandler(OnPropertyChanged);
         }

@@ -252,7 +252,7 @@ namespace DevExpress.PeldaTia.Internal {
 		protected virtual void CalculateViewInfoProperties(DevExpress.PeldaTia.Drawing.AppointmentViewInfo appViewInfo) {
 			if (!ColorizeUnlabeledAppointments)
 				return;
-			DevExpress.PeldaTia.AppointmentLabel label = (DevExpress.PeldaTia.AppointmentLabel)ViewInfo.View.Control.DataStorage.Appointments.Labels.GetById(appViewInfo.Appointment.LabelKey);
+			DevExpress.PeldaTia.AppointmentLabel label = ViewInfo.View.Control.DataStorage.Appointments.Labels.GetById(appViewInfo.Appointment.LabelKey);
 			// Only appointments whose label is NoneLabel take their resource's colour; labelled
 			// appointments keep their own.
 			if (label.ColorId == SchedulerColorId.NoneLabel)
@@ -392,7 +392,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return false;
 			if (!DevExpress.PeldaTia.Drawing.SkinPainterHelper.GetSkinBooleanProperty(ViewInfo.View.Control.LookAndFeel, DevExpress.Skins.SchedulerSkins.OptUseAppointmentColorization))
 				return false;
-			AppointmentLabel emptyLabel = (AppointmentLabel)ViewInfo.View.Control.DataStorage.Appointments.Labels.FirstOrDefault(l => ((AppointmentLabel)l).ColorId == SchedulerColorId.NoneLabel);
+			AppointmentLabel emptyLabel = ViewInfo.View.Control.DataStorage.Appointments.Labels.FirstOrDefault(l => l.ColorId == SchedulerColorId.NoneLabel);
 			if (emptyLabel == null)
 				return false;
 			return true;

@@ -101,7 +101,7 @@ namespace DevExpress.PeldaTia.Internal {
 			// A zero-length or empty cell would divide by zero.
 			if (duration == 0L)
 				return 0.0;
-			double result = (double)(dateTime.Ticks - cellInterval.Start.Ticks) / (double)duration;
+			double result = (dateTime.Ticks - cellInterval.Start.Ticks) / (double)duration;
 			return Math.Max(0.0, result);
 		}
 		internal int AppointmentMinSize { get; set; }

@@ -10,7 +10,7 @@ namespace DevExpress.PeldaTia.Internal {
 	internal class GanttViewAppointmentAutoHeightFinalLayoutCalculator : TimelineViewAppointmentAutoHeightFinalLayoutCalculator {
 		public GanttViewAppointmentAutoHeightFinalLayoutCalculator(SchedulerViewInfoBase viewInfo, GraphicsCache cache) : base(viewInfo, cache) {
 		}
-		protected override int AppointmentVerticalInterspacing { get { return ((AppointmentDisplayOptions)GanttView.AppointmentDisplayOptions).InnerAppointmentVerticalInterspacing; } }
+		protected override int AppointmentVerticalInterspacing { get { return GanttView.AppointmentDisplayOptions.InnerAppointmentVerticalInterspacing; } }
 		protected override int AppointmentMinHeight { get { return GanttView.AppointmentDisplayOptions.AppointmentMinHeight; } }
 		protected override int AppointmentMaxHeight { get { return GanttView.AppointmentDisplayOptions.AppointmentMaxHeight; } }
 		GanttView GanttView { get { return ViewInfo.View as GanttView; } }

@@ -14,7 +14,7 @@ namespace DevExpress.PeldaTia.Internal {
 		}
 		protected override bool StretchAppointments { get { return GanttView.AppointmentDisplayOptions.StretchAppointments; } }
 		protected override StretchAppointmentsMode StretchAppointmentsMode { get { return GanttView.AppointmentDisplayOptions.StretchAppointmentsMode; } }
-		protected override int AppointmentVerticalInterspacing { get { return ((AppointmentDisplayOptions)GanttView.AppointmentDisplayOptions).InnerAppointmentVerticalInterspacing; } }
+		protected override int AppointmentVerticalInterspacing { get { return GanttView.AppointmentDisplayOptions.InnerAppointmentVerticalInterspacing; } }
 		GanttView GanttView { get { return ViewInfo.View as GanttView; } }
 		/// <summary>
 		/// Same order as the auto-height calculator: scroll bars, then the base step, then

@@ -26,7 +26,7 @@ namespace DevExpress.PeldaTia.Internal {
             SchedulerStorage storage = LayoutContext.Control.DataStorage as SchedulerStorage;
             if (storage != null)
                 return storage.GetAppointmentsForLayoutContext(serverInterval, LayoutContext.Control, appointmentResourcesFilter, comparer);
-            SchedulerDataStorage dataStorage = LayoutContext.Control.DataStorage as SchedulerDataStorage;
+            SchedulerDataStorage dataStorage = LayoutContext.Control.DataStorage;
             if (dataStorage != null)
                 return dataStorage.GetAppointmentsForLayoutContext(serverInterval, LayoutContext.Control, appointmentResourcesFilter, comparer, token);
             return new AppointmentBaseCollection();
@@ -44,7 +44,7 @@ namespace DevExpress.PeldaTia.Internal {
             SchedulerStorage storage = LayoutContext.Control.DataStorage as SchedulerStorage;
             if (storage != null)
                 return storage.GetAppointmentsForLayoutContext(serverInterval, LayoutContext.Control, appointmentResourcesFilter, comparer);
-            SchedulerDataStorage dataStorage = LayoutContext.Control.DataStorage as SchedulerDataStorage;
+            SchedulerDataStorage dataStorage = LayoutContext.Control.DataStorage;
             if (dataStorage != null)
                 return dataStorage.GetAppointmentsForLayoutContext(serverInterval, LayoutContext.Control, appointmentResourcesFilter, comparer, new CancellationToken());
             return new AppointmentBaseCollection();
@@ -60,7 +60,7 @@ namespace DevExpress.PeldaTia.Internal {
         public virtual void ClearOccurrenceCache() {
             // Only storages implementing the internal interface keep an occurrence cache; others
             // are left as is.
-            IInternalSchedulerStorage storage = LayoutContext.Control.DataStorage as IInternalSchedulerStorage;
+            IInternalSchedulerStorage storage = LayoutContext.Control.DataStorage;
             if (storage == null)
                 return;
             storage.ClearOccurrenceCache();

@@ -191,7 +191,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return result;
 			AppointmentLayoutInfoCalculator layoutCalculator = CreateAppointmentLayoutInfoCalculator(containerLayoutInfo);
 			IntervalObject filterInterval = containerLayoutInfo.ResourceCategory != null ?
-				(IntervalObject)new IntervalCategory(containerLayoutInfo.Interval, containerLayoutInfo.ResourceCategory) :
+				new IntervalCategory(containerLayoutInfo.Interval, containerLayoutInfo.ResourceCategory) :
 				new IntervalResource(containerLayoutInfo.Interval, containerLayoutInfo.Resource);
 			AppointmentLayoutInfoCollection layoutInfoCollection = layoutCalculator.CreateAppointmentLayoutInfoCollection(GetAppointments(filterInterval, ViewInfo.CancellationToken.Token), DateTime.MinValue);
 			result.AddRange(layoutInfoCollection);
@@ -335,7 +335,7 @@ namespace DevExpress.PeldaTia.Internal {
 		bool ShouldShowBorders(AppointmentViewInfo viewInfo) {
 			// Borders are always shown for appointments that are not same-day. Same-day ones show
 			// them only if the option allows.
-			return !viewInfo.Appointment.SameDay || ((WeekViewAppointmentDisplayOptions)((MonthView)ViewInfo.View).AppointmentDisplayOptions).ShowBordersForSameDayAppointments;
+			return !viewInfo.Appointment.SameDay || ((MonthView)ViewInfo.View).AppointmentDisplayOptions.ShowBordersForSameDayAppointments;
 		}
 	}
 	internal class MonthViewMoreButtonsCalculator : MoreButtonsCalculator {

@@ -27,7 +27,7 @@ namespace DevExpress.PeldaTia.Internal {
 					return appointmentCanEdit;
 				hasAnyEditable = true;
 			}
-			return hasAnyEditable ? (bool?)true : null;
+			return hasAnyEditable ? true : null;
 		}
 		public bool? CanEdit(Appointment apt) {
 			if (TimeRegions.Count <= 0)

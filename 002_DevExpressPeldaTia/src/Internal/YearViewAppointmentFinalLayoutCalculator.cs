@@ -100,7 +100,7 @@ namespace DevExpress.PeldaTia.Internal {
 					// Only as many rows as fit in the cell share the height, so fewer appointments
 					// get taller rows.
 					int actualAppointmentCount = CalculateAppointmentMaxIndex(startCellBounds.Height) + 1;
-					maxAppointmentHeight = (double)cellContainerBounds.Height / (double)Math.Min(cellContainerLayoutInfo.MaxAppointmentPosition, actualAppointmentCount);
+					maxAppointmentHeight = cellContainerBounds.Height / (double)Math.Min(cellContainerLayoutInfo.MaxAppointmentPosition, actualAppointmentCount);
 					// An appointment ending within 0.99 of the last visible row is stretched to
 					// reach it, so rounding leaves no gap at the bottom.
 					if (actualAppointmentCount - (double)appointmentLayoutInfo.Position - appointmentSpan < 0.99)

@@ -12,7 +12,7 @@ namespace DevExpress.PeldaTia.Native {
 		#region PrepareControlForDrag
 		protected override void PrepareControlForDrag() {
 			base.PrepareControlForDrag();
-			IViewAsyncSupport asyncView = WinControl.ActiveView as IViewAsyncSupport;
+			IViewAsyncSupport asyncView = WinControl.ActiveView;
 			if (asyncView == null)
 				return;
 			// Views that support async mode are forced into synchronous mode for the whole
@@ -23,7 +23,7 @@ namespace DevExpress.PeldaTia.Native {
 		#region PrepareControlAfterDrag
 		protected override void PrepareControlAfterDrag() {
 			base.PrepareControlAfterDrag();
-			IViewAsyncSupport asyncView = WinControl.ActiveView as IViewAsyncSupport;
+			IViewAsyncSupport asyncView = WinControl.ActiveView;
 			if (asyncView == null)
 				return;
 			// Undoes the forcing applied in PrepareControlForDrag once the drag ends.

@@ -42,7 +42,7 @@ namespace DevExpress.PeldaTia.Native {
 			// queued actions throw.
 			try {
 				AppointmentChangeHelper.CommitDrag(doDragResult, externalDrop, dataObject);
-				SchedulerDataStorage s = WinControl.DataStorage as SchedulerDataStorage;
+				SchedulerDataStorage s = WinControl.DataStorage;
 				// Only a SchedulerDataStorage has an action queue; other storages skip the flush.
 				if (s != null)
 					s.ActionQueue.ForceRunAllQueuedActions();

@@ -16,7 +16,7 @@ namespace DevExpress.PeldaTia.Native {
 		protected DayView View { get { return (DayView)ViewBase; } }
 		protected override ScrollDeltaInfo CalculateVerticalDelta(int physicalOffset) {
 			ScrollDeltaInfo info = new ScrollDeltaInfo();
-			int rowHeight = ((DayViewInfo)View.ViewInfo).RowHeight;
+			int rowHeight = View.ViewInfo.RowHeight;
 			info.LogicalDelta = -physicalOffset / rowHeight;
 			info.PhysicalDelta = info.LogicalDelta * rowHeight;
 			return info;

@@ -326,7 +326,7 @@ namespace DevExpress.PeldaTia.Native {
 			SolidBrush brush = GetProperty((AppointmentStatus)obj) as SolidBrush;
 			if (brush == null)
 				return null;
-			return BrushSavingType == BrushSavingType.ColorString ? (object)WinColorToStringSerializer.ColorToString(brush.Color) : brush.Color.ToArgb();
+			return BrushSavingType == BrushSavingType.ColorString ? WinColorToStringSerializer.ColorToString(brush.Color) : brush.Color.ToArgb();
 		}
 		protected override Brush ConvertValue(object value) {
 			Brush brush = value as Brush;

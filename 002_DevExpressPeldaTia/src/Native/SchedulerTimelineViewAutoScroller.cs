@@ -264,7 +264,7 @@ namespace DevExpress.PeldaTia.Native
 		}
 		protected override void Execute()
 		{
-			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler;
 			mouseHandler.ScrollResourceBackward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
 	}
@@ -301,7 +301,7 @@ namespace DevExpress.PeldaTia.Native
 		}
 		protected override void Execute()
 		{
-			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler;
 			mouseHandler.ScrollResourceForward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
 	}

@@ -47,7 +47,7 @@ namespace DevExpress.PeldaTia.Native
 
 		protected override void Execute()
 		{
-			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler;
 			mouseHandler.ScrollResourceForward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
 	}

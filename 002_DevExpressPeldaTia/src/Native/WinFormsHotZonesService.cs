@@ -26,7 +26,7 @@ namespace DevExpress.PeldaTia.Native {
 		/// on the right scrolls resources backward.
 		/// </summary>
 		protected override void Execute() {
-			WinFormsSchedulerMouseHandler p = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler p = MouseHandler;
 			p.ScrollResourceBackward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
 	}
@@ -53,7 +53,7 @@ namespace DevExpress.PeldaTia.Native {
 		/// forward.
 		/// </summary>
 		protected override void Execute() {
-			WinFormsSchedulerMouseHandler p = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler p = MouseHandler;
 			p.ScrollResourceForward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
 	}
@@ -112,7 +112,7 @@ namespace DevExpress.PeldaTia.Native {
 		}
 		#endregion
 		protected override void Execute() {
-			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler;
 			// This zone sits on the right, so it scrolls backward, like the day view.
 			mouseHandler.ScrollResourceBackward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
@@ -145,7 +145,7 @@ namespace DevExpress.PeldaTia.Native {
 			return mousePosition.X <= Bounds.Right;
 		}
 		protected override void Execute() {
-			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler as WinFormsSchedulerMouseHandler;
+			WinFormsSchedulerMouseHandler mouseHandler = MouseHandler;
 			mouseHandler.ScrollResourceForward(new DevExpress.Portable.Input.PortableMouseEventArgs(DevExpress.Portable.Input.PortableMouseButtons.None, 0, 0, 0, 0));
 		}
 	}

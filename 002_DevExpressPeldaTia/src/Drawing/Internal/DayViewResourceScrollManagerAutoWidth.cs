@@ -130,7 +130,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             // The partly scrolled column alone overflows the viewport, so the page size is just
             // the share of that column that fits.
             if (curScrollViewportSize < curVisibleHeaderWidth) {
-                largeChange = (int)Math.Round((double)curScrollViewportSize / (double)curCellWidth * LogicalDefaultItemWidth);
+                largeChange = (int)Math.Round(curScrollViewportSize / (double)curCellWidth * LogicalDefaultItemWidth);
                 curScrollViewportSize = 0;
             }
             else {
@@ -191,7 +191,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             DayViewInfo viewInfo = GetViewInfo();
             // A zero offset column that has no container yet means there is nothing laid out to
             // shift.
-            int singleResourceIndex = (int)(ResourceScrollOffset / LogicalDefaultItemWidth);
+            int singleResourceIndex = ResourceScrollOffset / LogicalDefaultItemWidth;
             if (GetContainerByIndex(singleResourceIndex) == null)
                 return 0;
             var firstVisibleContainer = ResourceScrollOffset / LogicalDefaultItemWidth;
