@@ -43,9 +43,9 @@ namespace DevExpress.PeldaTia {
 		protected override void RemoveItem(int index) {
 			// The item is read before removal, because after RemoveItem the index points at
 			// another item.
-			DateRange inkDate = this[index];
+			DateRange item = this[index];
 			base.RemoveItem(index);
-			ModifyCollectionHash(inkDate);
+			ModifyCollectionHash(item);
 		}
 		protected override void SetItem(int index, DateRange item) {
 			// The old item's hash is XORed out first. XOR undoes itself, so this removes its share
