@@ -68,7 +68,7 @@ namespace DevExpress.PeldaTia {
 			EnableTimeZones = true;
 			// Reminders are checked every 15000 ms by default, which is 15 seconds. This matches
 			// the DefaultValue on RemindersCheckInterval.
-			RemindersCheckInterval = 15000;
+			RemindersCheckInterval = RemindersController.DefaultCheckInterval;
 		}
 		public SchedulerDataStorage(IContainer components)
 			: this() {
@@ -501,7 +501,7 @@ namespace DevExpress.PeldaTia {
 		public bool FetchOnVisibleResourcesChanged { get; set; }
 		[
 		Category("Behavior"),
-		DefaultValue(15000),
+		DefaultValue(RemindersController.DefaultCheckInterval),
 		Description("Gets or sets the time interval a reminder’s alert time should be checked (in milliseconds).")
 		]
 		public int RemindersCheckInterval { get { return RemindersController.CheckInterval; } set { RemindersController.CheckInterval = value; } }
