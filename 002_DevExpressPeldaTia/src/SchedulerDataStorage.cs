@@ -1081,8 +1081,7 @@ namespace DevExpress.PeldaTia {
 			return GetAppointmentsCore(interval, callerObject);
 		}
 		ICollection IFilteredComponentsProvider.GetFilteredComponents() {
-			List<IFilteredComponent> filteredComponents = new List<IFilteredComponent>();
-		   return filteredComponents;
+			return new List<IFilteredComponent>();
 		}
 		AppointmentDependencyBaseCollection IInternalSchedulerStorageBase.GetFilteredDependencies(TimeInterval interval, object callerObject) {
 			throw new NotSupportedException();

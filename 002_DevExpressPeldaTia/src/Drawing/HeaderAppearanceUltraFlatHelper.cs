@@ -77,12 +77,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public static AppearanceDefaultInfo CreateHeaderSelectionAppearance(HorzAlignment hAlign) {
 			// Has no values of its own and is linked to "Selection"; hAlign is not used.
-			AppearanceDefaultInfo result = new ShadowAppearanceDefaultInfo("HeaderSelection", "Selection");
-			return result;
+			return new ShadowAppearanceDefaultInfo("HeaderSelection", "Selection");
 		}
 		public static AppearanceDefaultInfo CreateHeaderAlternateSelectionAppearance(HorzAlignment hAlign) {
-			AppearanceDefaultInfo result = new ShadowAppearanceDefaultInfo("HeaderAlternateSelection", "Selection");
-			return result;
+			return new ShadowAppearanceDefaultInfo("HeaderAlternateSelection", "Selection");
 		}
 	}
 	#endregion

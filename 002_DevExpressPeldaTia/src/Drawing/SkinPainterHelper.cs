@@ -127,8 +127,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		public static Skins.SkinElementInfo UpdateObjectInfoArgs(DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel, string skinElementName, Rectangle bounds) {
 			Skins.SkinElement element = GetSkinElement(lookAndFeel, skinElementName);
-			Skins.SkinElementInfo info = new Skins.SkinElementInfo(element, bounds);
-			return info;
+			return new Skins.SkinElementInfo(element, bounds);
 		}
 		/// <summary>
 		/// The color matrix recolors the element from its skin base color to the requested color.

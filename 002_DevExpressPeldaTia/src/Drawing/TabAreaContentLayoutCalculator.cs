@@ -346,8 +346,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		Rectangle[] CalculateInitialHeadersEqualRectangles(Rectangle bounds, IList<int> visibleHeaderIndeces, int groupSeparatorWidth) {
 			SchedulerCoordConverter converter = TabAreaPreliminaryResult.TabPainter.CoordConverter;
 			Rectangle rect = converter.Transform(bounds, RectUtils.ExpandToRight(bounds, groupSeparatorWidth));
-			Rectangle[] rectangles = RectUtils.SplitHorizontally(rect, visibleHeaderIndeces.Count, TabAreaPreliminaryResult.TabPainter.IsRightToLeft);
-			return rectangles;
+			return RectUtils.SplitHorizontally(rect, visibleHeaderIndeces.Count, TabAreaPreliminaryResult.TabPainter.IsRightToLeft);
 		}
 	}
 	public class TabAreaPreliminaryLayoutResult : SchedulerHeaderPreliminaryLayoutResult {

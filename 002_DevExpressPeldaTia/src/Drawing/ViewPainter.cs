@@ -159,8 +159,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if(dayView != null)
 				return dayView.TimeIndicatorDisplayOptions.ShowOverAppointment;
 			TimelineView timelineView = view as TimelineView;
-			bool value = timelineView != null && timelineView.TimeIndicatorDisplayOptions.ShowOverAppointment;
-			return value;
+			return timelineView != null && timelineView.TimeIndicatorDisplayOptions.ShowOverAppointment;
 		}
 		void DrawTimeIndicatorUnderAppointments(GraphicsCache cache, SchedulerViewInfoBase viewInfo) {
 			DrawTimeIndicator(cache, viewInfo);

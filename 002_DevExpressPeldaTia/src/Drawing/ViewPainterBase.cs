@@ -87,8 +87,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			return elementInfo;
 		}
 		protected internal SkinElement GetSkinElement(UserLookAndFeel lookAndFeel, string skinElementName) {
-			SkinElement skinElement = SkinPainterHelper.GetSkinElement(lookAndFeel, skinElementName);
-			return skinElement;
+			return SkinPainterHelper.GetSkinElement(lookAndFeel, skinElementName);
 		}
 		protected SkinElementInfo GetSkinElementInfo(SkinElement skinElement, Rectangle bounds) {
 			SkinElementInfo result = new SkinElementInfo(skinElement, bounds);

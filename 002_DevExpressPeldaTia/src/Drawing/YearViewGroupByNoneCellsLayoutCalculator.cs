@@ -26,8 +26,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			// The bounds are split into as many pieces as there are preliminary containers.
 			// monthNumber must be below that count.
 			Rectangle[] monthAnchorBounds = RectUtils.SplitVertically(bounds, ViewInfo.PreliminaryLayoutResult.CellContainers.Count);
-			Rectangle anchorBounds = monthAnchorBounds[monthNumber];
-			return anchorBounds;
+			return monthAnchorBounds[monthNumber];
 		}
 		protected override SchedulerHeaderCollection GetHeadersByMonthNumber(int monthNumber) {
 			// Every month shares the week-day headers.

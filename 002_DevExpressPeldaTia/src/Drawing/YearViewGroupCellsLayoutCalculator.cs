@@ -432,8 +432,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (headerToolTipService == null)
 				headerToolTipService = new DevExpress.PeldaTia.Services.Implementation.HeaderToolTipService();
 			DevExpress.PeldaTia.Services.Internal.HeaderCaptionFormatProviderBase regularFormatProvider = new DevExpress.PeldaTia.Services.Internal.HeaderCaptionFormatProvider(headerCaptionService);
-			MonthHeaderFixedFormatCaptionCalculator calculator = new MonthHeaderFixedFormatCaptionCalculator(regularFormatProvider, headerToolTipService);
-			return calculator;
+			return new MonthHeaderFixedFormatCaptionCalculator(regularFormatProvider, headerToolTipService);
 		}
 		YearBasedViewHeaderCaptionCalculator CreateDayOfWeekHeaderCaptionCalculator() {
 			IHeaderCaptionService headerCaptionService = (IHeaderCaptionService)View.Control.GetService(typeof(IHeaderCaptionService));
@@ -443,8 +442,7 @@ namespace DevExpress.PeldaTia.Drawing {
 			if (headerToolTipService == null)
 				headerToolTipService = new DevExpress.PeldaTia.Services.Implementation.HeaderToolTipService();
 			DevExpress.PeldaTia.Services.Internal.HeaderCaptionFormatProviderBase regularFormatProvider = new DevExpress.PeldaTia.Services.Internal.HeaderCaptionFormatProvider(headerCaptionService);
-			DayOfWeekHeaderFixedFormatCaptionCalculator calculator = new DayOfWeekHeaderFixedFormatCaptionCalculator(regularFormatProvider, headerToolTipService);
-			return calculator;
+			return new DayOfWeekHeaderFixedFormatCaptionCalculator(regularFormatProvider, headerToolTipService);
 		}
 	}
 	#endregion

@@ -290,8 +290,7 @@ namespace DevExpress.PeldaTia.Internal {
 				return AppointmentHeightFromSkin;
 			int contentHeight = CalculateViewInfoContentHeight();
 			int frameHeight = CalculateViewInfoFrameHeight();
-			int result = contentHeight + frameHeight;
-			return result;
+			return contentHeight + frameHeight;
 		}
 		int CalculateViewInfoContentHeight() {
 			DevExpress.PeldaTia.Drawing.ISupportAppointments vi = ViewInfo;
@@ -317,8 +316,7 @@ namespace DevExpress.PeldaTia.Internal {
 					int topBorder = Math.Max(Painter.GetTopBorderWidth(longViewInfo), Painter.GetTopBorderWidth(viewInfo));
 					int frameSize = bottomBorder + topBorder;
 					// A status drawn vertically takes no height, so it adds nothing here.
-					int result = frameSize + topPadding + bottomPadding + (ShowAppointmentStatusVertically ? 0 : CalculateAppointmentStatusSize());
-					return result;
+					return frameSize + topPadding + bottomPadding + (ShowAppointmentStatusVertically ? 0 : CalculateAppointmentStatusSize());
 				}
 			}
 		}
@@ -341,8 +339,7 @@ namespace DevExpress.PeldaTia.Internal {
 			int borderSize = bottomBorder + topBorder;
 			// This is the per-instance form of the frame height above, measured on the actual view
 			// info instead of the probe pair.
-			int result = topPadding + bottomPadding + borderSize + (ShowAppointmentStatusVertically ? 0 : ContentCalculator.CalculateAppointmentStatusSize(viewInfo));
-			return result;
+			return topPadding + bottomPadding + borderSize + (ShowAppointmentStatusVertically ? 0 : ContentCalculator.CalculateAppointmentStatusSize(viewInfo));
 		}
 		protected abstract DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection CalculateFinalLayoutForCellInfo(AppointmentLayoutInfoCollection intermediateViewInfos, DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer);
 		internal abstract DevExpress.PeldaTia.Drawing.MoreButtonCollection CreateMoreButtons(DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection appointmentViewInfos, AppointmentLayoutInfoCollection intermediateViewInfos, DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer);

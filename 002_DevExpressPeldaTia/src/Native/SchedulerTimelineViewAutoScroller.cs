@@ -32,9 +32,7 @@ namespace DevExpress.PeldaTia.Native
 
 		public override bool Initialize(System.Drawing.Point mousePosition)
 		{
-			bool result = base.Initialize(mousePosition);
-
-			return result;
+			return base.Initialize(mousePosition);
 		}
 
 		/// <summary>

@@ -105,8 +105,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
 			ViewPortBounds = GetViewInfo().CalculateResourceScrollAreaBounds();
 		}
 		public ScrollContainerModifier ApplyScrollModifier(GraphicsCache cache) {
-			ScrollContainerModifier modifier = new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
-			return modifier;
+			return new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
 		}
 		public void EndResourceScroll() {
 			Clipper?.Dispose();

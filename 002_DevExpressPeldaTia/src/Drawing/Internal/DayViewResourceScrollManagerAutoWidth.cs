@@ -81,8 +81,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
         public int CalcExactlyMaxResourceScrollOffset() {
             var totalCount = GetTotalItemCount();
             var scrollVisibleWidth = CalculateScrollViewportWidthAtRight();
-            var result = LogicalDefaultItemWidth * totalCount - scrollVisibleWidth;
-            return result;
+            return LogicalDefaultItemWidth * totalCount - scrollVisibleWidth;
         }
         public void UpdateVisibleResourceIndices(Action<int> setFirstVisibleResourceIndex) {
             Valid = false;
@@ -230,8 +229,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             ViewPortBounds = GetViewInfo().CalculateResourceScrollAreaBounds();
         }
         public ScrollContainerModifier ApplyScrollModifier(GraphicsCache cache) {
-            var result = new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
-            return result;
+            return new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
         }
         /// <summary>
         /// Matrix and clipper live only between BeginResourceScroll and this call.

@@ -195,8 +195,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
             ViewPortBounds = GetViewInfo().CalculateResourceScrollAreaBounds();
         }
         public ScrollContainerModifier ApplyScrollModifier(GraphicsCache cache) {
-            ScrollContainerModifier result = new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
-            return result;
+            return new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
         }
         public void EndResourceScroll() {
             Clipper?.Dispose();

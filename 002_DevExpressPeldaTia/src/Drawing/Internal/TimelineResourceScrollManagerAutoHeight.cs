@@ -90,8 +90,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
 		public int CalcExactlyMaxResourceScrollOffset() {
 			int count = GetTotalItemCount();
 			int viewPortHeight = CalculateScrollViewportHeightAtBottom();
-			int resultOffset = LogicalDefaultItemHeight * count - viewPortHeight;
-			return resultOffset;
+			return LogicalDefaultItemHeight * count - viewPortHeight;
 		}
 		#endregion
 		public void UpdateVisibleResourceIndices(Action<int> setFirstVisibleResourceIndex) {
@@ -279,8 +278,7 @@ namespace DevExpress.PeldaTia.Drawing.Internal {
 			ViewPortBounds = GetViewInfo().CalculateResourceScrollAreaBounds();
 		}
 		public ScrollContainerModifier ApplyScrollModifier(DevExpress.Utils.Drawing.GraphicsCache cache) {
-			ScrollContainerModifier modifier = new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
-			return modifier;
+			return new ScrollContainerModifier(cache, ScrollMatrix, ViewPortBounds);
 		}
 		/// <summary>
 		/// Releases what BeginResourceScroll created; must follow each Begin so the matrix is not

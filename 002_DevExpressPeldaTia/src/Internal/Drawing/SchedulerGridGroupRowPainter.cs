@@ -39,8 +39,7 @@ namespace DevExpress.PeldaTia.Internal.Drawing {
 		/// </summary>
 		SchedulerHeaderPainter CreateHeaderPainter() {
 			SchedulerGridView schedulerGridView = ElementsPainter.View as SchedulerGridView;
-			SchedulerHeaderPainter result = schedulerGridView.Scheduler.ActiveView.ViewInfo.Painter.CreateHorizontalHeaderPainter();
-			return result;
+			return schedulerGridView.Scheduler.ActiveView.ViewInfo.Painter.CreateHorizontalHeaderPainter();
 		}
 	}
 	#endregion
@@ -92,8 +91,7 @@ namespace DevExpress.PeldaTia.Internal.Drawing {
 		}
 		SchedulerHeaderPainter CreateHeaderPainter() {
 			SchedulerGridView schedulerGridView = ElementsPainter.View as SchedulerGridView;
-			SchedulerHeaderPainter result = schedulerGridView.Scheduler.ActiveView.ViewInfo.Painter.CreateHorizontalHeaderPainter();
-			return result;
+			return schedulerGridView.Scheduler.ActiveView.ViewInfo.Painter.CreateHorizontalHeaderPainter();
 		}
 	}
 	#endregion
