@@ -356,7 +356,7 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// <summary>
 		/// The all-day area's cells (one per resource and day) in its container, with the interval of
 		/// each run of cells the area lays appointments across (a resource's days; each cell alone
-		/// when grouped by resource); the first commit's all-day preliminary calculator places the
+		/// when grouped by resource); the all-day preliminary layout calculator places the
 		/// appointments of a day or longer in lines over their cells, fetched through the view's
 		/// layout context. Returns the area's height: its lines and one empty line.
 		/// </summary>
