@@ -203,9 +203,7 @@ namespace BRAVOVEX.TCP
                         //Gets the length of the message and passes back event if complete.
                         AccumulateMessage(data);//handle the messaging..sometimes it gets chopped up (see comments re Qcad message data structure - 1024 bytes/read..messeage chopping
 
-                        // The buffer length is hard-coded as 1024, matching
-                        // StateObject.BufferSize.
-                        s.BeginReceive(so.buffer, 0, 1024, SocketFlags.None, OnReceive, so);//Gets next message
+                        s.BeginReceive(so.buffer, 0, StateObject.BufferSize, SocketFlags.None, OnReceive, so);//Gets next message
                     }
                     else 
                     {
