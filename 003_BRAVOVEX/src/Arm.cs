@@ -735,7 +735,7 @@ namespace BRAVOVEX
             {
                 // The bands meet at 75 and 85. 75 falls into the middle band and 85 also falls
                 // into the middle band.
-                case double gesture when (gesture < 75) && (gesture >= 63):
+                case double laserValue when (laserValue < 75) && (laserValue >= 63):
 
                 LaserRangeBits = "01000";
                     // BitConverter.GetBytes(int) returns 4 little-endian bytes, not the 1-byte
@@ -743,13 +743,13 @@ namespace BRAVOVEX
                     temp = BitConverter.GetBytes(8);
                     break;
 
-                case double gesture when (gesture >= 75) && (gesture <= 85):
+                case double laserValue when (laserValue >= 75) && (laserValue <= 85):
 
                 LaserRangeBits = "00100";
                    temp = BitConverter.GetBytes(4);
                     break;
                 
-                case double gesture when (gesture > 85) && (gesture <= 97):
+                case double laserValue when (laserValue > 85) && (laserValue <= 97):
 
                 LaserRangeBits = "00010";
                     temp = BitConverter.GetBytes(2);
@@ -757,7 +757,7 @@ namespace BRAVOVEX
 
                 // With no reading, the last band decides which edge the laser left from: 16 for
                 // the low side, 1 for the high side, and 17 when no band can be told.
-                case double gesture when lasVal == -9999:
+                case double laserValue when lasVal == -9999:
                 switch (prevValue) 
                 {
                     case double g when (g < 75) && (g >= 63):
