@@ -2797,13 +2797,13 @@ namespace BRAVOVEX
         private void Calibrate()
         {
             bool noError = true;
-            Application.Current.Dispatcher.Invoke((Action)(() => { FirstRun = false; }));
+            Application.Current.Dispatcher.Invoke(() => { FirstRun = false; });
             AllCircleAfterCalibration.Clear();
             AllLinesAfterCalibration.Clear();
             CalibCircErrorList.Clear();
             CalibLocErrorList.Clear();
             CalibRadErrorList.Clear();
-            Application.Current.Dispatcher.Invoke((Action)(() => { CalibrationDone = false; }));
+            Application.Current.Dispatcher.Invoke(() => { CalibrationDone = false; });
             try
             {
                 // Rebuilds the sample lists in one order: all circles first, then all lines.
@@ -2856,24 +2856,24 @@ namespace BRAVOVEX
                     if (CalibCircErrorList.Count > 2 && CalibCircErrorList.Last() - TotalCircError < 0.00001 && CalibRadErrorList.Last() - TotalRadError < 0.00001 && CalibLocErrorList.Last() - TotalLocError < 0.00001)
                     {
                         MessageBoxResult result = MessageBoxResult.No;
-                        Application.Current.Dispatcher.Invoke((Action)(() => { result = DXMessageBox.Show(" Succesful iteration. Accept ?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning); }));
+                        Application.Current.Dispatcher.Invoke(() => { result = DXMessageBox.Show(" Succesful iteration. Accept ?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning); });
 
                         if (result == MessageBoxResult.Yes) proper_courseOfAction = false;
                     }
                     else if (CalibCircErrorList.Count() == 99)
                     {
                         MessageBoxResult result = MessageBoxResult.No;
-                        Application.Current.Dispatcher.Invoke((Action)(() => { result = DXMessageBox.Show(" " +"No solution yet after 100 iterations. " +"Recommend reviewing calibration data ?", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning); }));
+                        Application.Current.Dispatcher.Invoke(() => { result = DXMessageBox.Show(" " +"No solution yet after 100 iterations. " +"Recommend reviewing calibration data ?", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning); });
                     }
                     TrackCalibError();
                     count++;
                 }
-                Application.Current.Dispatcher.Invoke((Action)(() => { CalibrationDone = true; }));
+                Application.Current.Dispatcher.Invoke(() => { CalibrationDone = true; });
             }
             catch (Exception ex)
             {
                 OnError("Calibration Error", ex.Message);
-                Application.Current.Dispatcher.Invoke((Action)(() => { CalibrationDone = true; }));
+                Application.Current.Dispatcher.Invoke(() => { CalibrationDone = true; });
                 // Compacts the large object heap once after a failure. The sample lists
                 // preallocate 50,000 entries and the least-squares matrices grow with the point
                 // count.
