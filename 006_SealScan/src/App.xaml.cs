@@ -94,12 +94,12 @@ namespace SealScan
 			Console.WriteLine(((Exception)e.ExceptionObject).ToString());
 			// This handler can run on a non-UI thread, so the message box is marshalled to the
 			// dispatcher.
-			Application.Current.Dispatcher.Invoke((Action)(() =>
+			Application.Current.Dispatcher.Invoke(() =>
 			{
 				DXMessageBox.Show(Application.Current.MainWindow,
 					e.ExceptionObject.ToString(), "SealScan Application Error", 
 					MessageBoxButton.OK, MessageBoxImage.Error);
-			}));
+			});
 		}
 	}
 }
