@@ -69,17 +69,17 @@ namespace SealScan
 			AppProductChecker.StartContinuousCheck();
 
 			// Clear the contents of the following log files
-			string[] filesToDelete =
+			string[] filesToClear =
 			{
 				@"\Logging\DevicePrint.txt",
 				@"\Logging\EZAnythingConsole.txt",
 				@"\Logging\CommunicationLog.txt"
 			};
 
-			for (int i = 0; i < filesToDelete.Length; i++)
+			for (int i = 0; i < filesToClear.Length; i++)
 			{
 				// Each entry starts with a backslash, so AppFullPath must not end with one.
-				string FileName = Settings.AppFullPath + filesToDelete[i];
+				string FileName = Settings.AppFullPath + filesToClear[i];
 				if (File.Exists(FileName))
 				{
 					// Files are emptied, not deleted; files that do not exist are left uncreated.
