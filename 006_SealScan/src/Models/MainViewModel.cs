@@ -1136,16 +1136,16 @@ namespace SealScan.Models
                     }
                     break;
                 case "Measurement":
-                    var _Tno = value.Split('#');
-                    var _Val = (_Tno.Length > 1) ? _Tno[1] : "";
-                    switch (_Tno[0])
+                    var measurementTkns = value.Split('#');
+                    var measurementVal = (measurementTkns.Length > 1) ? measurementTkns[1] : "";
+                    switch (measurementTkns[0])
                     {
                         case "Raw":
                             var rawPoints = new List<FilteringPoint>();
                             // The expected value is "x,y|x,y". Entries that are empty or do not
                             // have two parsable numbers are dropped. FilterPoints is called even
                             // when the resulting list is empty.
-                            var raws = _Val.Split('|');
+                            var raws = measurementVal.Split('|');
                             for (int i = 0; i < raws.Length; i++)
                             {
                                 var raw = raws[i];
@@ -1172,9 +1172,9 @@ namespace SealScan.Models
                         
                     }
 
-                    if (_Tno[0] == "Raw")
+                    if (measurementTkns[0] == "Raw")
                     {
-                        Console.WriteLine("Raw Points " + _Tno.Length);
+                        Console.WriteLine("Raw Points " + measurementTkns.Length);
                     }
                     break;
 
