@@ -1387,8 +1387,8 @@ namespace SealScan.Models
 
                         if (File.Exists(ScanFilePath))
                         {
-                            var measure = DevExpress.Garsator.Core.DXMessageBox.Show("Replace " + ArmCalculations.CircleName + " scan ?", "Session Error", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
-                            if(measure == MessageBoxResult.No)
+                            var result = DevExpress.Garsator.Core.DXMessageBox.Show("Replace " + ArmCalculations.CircleName + " scan ?", "Session Error", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
+                            if(result == MessageBoxResult.No)
                             {
                                 sucess = false;
                             }
@@ -1460,8 +1460,8 @@ namespace SealScan.Models
 
                     if (File.Exists(ScanFilePath))
                     {
-                        var measure = DevExpress.Garsator.Core.DXMessageBox.Show("Replace " + ArmCalculations.LineName + " scan ?", "Session Error", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
-                        if (measure == MessageBoxResult.No)
+                        var result = DevExpress.Garsator.Core.DXMessageBox.Show("Replace " + ArmCalculations.LineName + " scan ?", "Session Error", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
+                        if (result == MessageBoxResult.No)
                         {
                             sucess = false;
                         }
