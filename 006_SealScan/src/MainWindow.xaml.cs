@@ -44,15 +44,15 @@ namespace SealScan
     public partial class MainWindow : DXWindow
     {
         public static string PublicDocsPath = @"C:\Users\Public\Documents\CalvoMex\SealScan";
-        private string CircleFilePath = Path.Combine(PublicDocsPath, "CircleData.txt");
-        private string LineFilePath = Path.Combine(PublicDocsPath, "LineData.txt");
+        private string CircleFilePath = Path.Combine(PublicDocsPath, CircleFileName);
+        private string LineFilePath = Path.Combine(PublicDocsPath, LineFileName);
 
         internal object writeLock = new object();
 
         private MainViewModel viewModel;
 
-        private const string File1 = "CircleData.txt";
-        private const string File2 = "LineData.txt";
+        private const string CircleFileName = "CircleData.txt";
+        private const string LineFileName = "LineData.txt";
 
         public MainWindow()
         {
