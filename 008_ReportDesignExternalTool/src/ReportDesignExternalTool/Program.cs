@@ -25,8 +25,8 @@ namespace ReportDesignExternalTool {
         public static string DXLibsPath
         {
             get{
-                string ddd = SystemHelper.GetDevExpressRootDirectory();
-                return Path.Combine(ddd, "Bin", "Standard");
+                string devExpressRootDirectory = SystemHelper.GetDevExpressRootDirectory();
+                return Path.Combine(devExpressRootDirectory, "Bin", "Standard");
             }
         }
 
