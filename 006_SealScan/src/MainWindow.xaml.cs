@@ -436,8 +436,8 @@ namespace SealScan
             bool isLoaded = false;
             bool defaultCalib = false;
 
-            var listBox = sender as ComboBox;
-            var selectedItem = listBox.SelectedItem as string;
+            var comboBox = sender as ComboBox;
+            var selectedItem = comboBox.SelectedItem as string;
 
             if (selectedItem != null)
             {
@@ -668,8 +668,8 @@ namespace SealScan
 
         private void cbCircleSelection_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var listBox = sender as ComboBox;
-            var selectedItem = listBox.SelectedItem as string;
+            var comboBox = sender as ComboBox;
+            var selectedItem = comboBox.SelectedItem as string;
 
             if (selectedItem == null)
             {
@@ -921,8 +921,8 @@ namespace SealScan
 
         private void cbLineSelection_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var listBox = sender as ComboBox;
-            var selectedItem = listBox.SelectedItem as string;
+            var comboBox = sender as ComboBox;
+            var selectedItem = comboBox.SelectedItem as string;
             if (selectedItem == null)
             {
                 tbLineX.Text = "0";
