@@ -715,7 +715,7 @@ namespace SealScan
                     // The trimmed name is compared with the untrimmed first column. An existing
                     // record is replaced only after the user confirms, and the search stops at the
                     // first match.
-                    string[] lines = File.ReadAllLines(CircleFilePath).ToArray();
+                    string[] lines = File.ReadAllLines(CircleFilePath);
                     int line_index = 0;
                     foreach (var line in lines)
                     {
@@ -963,7 +963,7 @@ namespace SealScan
                     // The trimmed name is compared with the untrimmed first column. An existing
                     // record is replaced only after the user confirms, and the search stops at the
                     // first match.
-                    string[] lines = File.ReadAllLines(LineFilePath).ToArray();
+                    string[] lines = File.ReadAllLines(LineFilePath);
                     int line_index = 0;
                     foreach (var line in lines)
                     {
