@@ -65,8 +65,7 @@ namespace ReportDesignExternalTool.Services {
             }
         }
         List<DesignerTypeInfo> CollectTypeInfos(ISolutionTypesProvider solutionTypesProvider) {
-            var result = solutionTypesProvider.ActiveProjectTypes.SelectMany(CollectTypeInfos).ToList();
-            return result;
+            return solutionTypesProvider.ActiveProjectTypes.SelectMany(CollectTypeInfos).ToList();
         }
 
         IEnumerable<DesignerTypeInfo> CollectTypeInfos(IDXAssemblyInfo info) {
