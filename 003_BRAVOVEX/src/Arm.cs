@@ -509,7 +509,7 @@ namespace BRAVOVEX
                 using (fullStream)
                 {
                     // Subscribe to the values of the stream.
-                    MeasurementStreams.Dimension.Set.Key[] keys = ((MeasurementStreams.Measurement.Definition)fullStream.Measurements.Definitions.Single()).Dimensions.Keys.ToArray();
+                    MeasurementStreams.Dimension.Set.Key[] keys = fullStream.Measurements.Definitions.Single().Dimensions.Keys.ToArray();
                     // Every sample overwrites the last one, so only the final sample received in
                     // the window is kept.
                     using (fullStream.Values.Subscribe(v =>
@@ -561,7 +561,7 @@ namespace BRAVOVEX
                 SessionEnabled = true;
                 ChangeSettingsEnabled = false;
                 // Subscribe to the values of the stream.
-                MeasurementStreams.Dimension.Set.Key[] keys = ((MeasurementStreams.Measurement.Definition)fullStream.Measurements.Definitions.Single()).Dimensions.Keys.ToArray();
+                MeasurementStreams.Dimension.Set.Key[] keys = fullStream.Measurements.Definitions.Single().Dimensions.Keys.ToArray();
                 // The base is captured once when streaming starts. A later base change does not
                 // alter the base id of the measurements in this session.
                 double baseID = (status == SealScanBaseStatus.SecondaryBase) ? 1 : 0;
