@@ -2839,11 +2839,11 @@ namespace BRAVOVEX
                     }
                 }
                 int count = 0;
-                bool proper_courseOfAction = true;
+                bool keepIterating = true;
 
                 // Runs at most 100 passes, one error entry per pass, or stops earlier when the
                 // user accepts a converged pass.
-                while (!(CalibCircErrorList.Count == 100) & proper_courseOfAction)
+                while (!(CalibCircErrorList.Count == 100) & keepIterating)
                 {
                     DoRunO();
                     DoRunD();
@@ -2858,7 +2858,7 @@ namespace BRAVOVEX
                         MessageBoxResult result = MessageBoxResult.No;
                         Application.Current.Dispatcher.Invoke(() => { result = DXMessageBox.Show(" Succesful iteration. Accept ?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning); });
 
-                        if (result == MessageBoxResult.Yes) proper_courseOfAction = false;
+                        if (result == MessageBoxResult.Yes) keepIterating = false;
                     }
                     else if (CalibCircErrorList.Count() == 99)
                     {
