@@ -103,8 +103,8 @@ namespace CalvoMex.MeasurementHeader.Model
         }
 
         /// <summary>
-        /// One column per field, starting at column 1: labels go in row 1 and values in row 2. rowv
-        /// serves as the column number, so the first field fills A1/A2 and the second B1/B2.
+        /// One column per field, starting at column 1: labels go in row 1 and values in row 2, so
+        /// the first field fills A1/A2 and the second B1/B2.
         /// </summary>
         public void WriteToXlsxWorksheet(ref ClosedXML.Excel.IXLWorksheet worksheet)
         {
@@ -124,15 +124,15 @@ namespace CalvoMex.MeasurementHeader.Model
 
             values.Sort((lhs, rhs) => { return lhs.i.CompareTo(rhs.i); });
 
-            int rowl = 1;
-            int rowv = 1;
+            int labelRow = 1;
+            int column = 1;
 
             foreach ((int i, string l, string value) in values)
             {
                 //transposed
-                worksheet.Row(rowl).Cell(rowv).Value = l;
-                worksheet.Row(rowl + 1).Cell(rowv).Value = value;
-                rowv++;
+                worksheet.Row(labelRow).Cell(column).Value = l;
+                worksheet.Row(labelRow + 1).Cell(column).Value = value;
+                column++;
                 
 
             }
