@@ -111,14 +111,12 @@ namespace CalvoMex.MeasurementHeader.Model
             List<(int i, string l, string value)> values = new List<(int, string, string)>();
             foreach (StringFieldValue stringValue in StringValues)
             {
-                (int iString, string lString, string String) = (stringValue.Header.Index, stringValue.Header.Label, stringValue.String);
-                values.Add((iString, lString, String));
+                values.Add((stringValue.Header.Index, stringValue.Header.Label, stringValue.String));
 
             }
             foreach (DateTimeFieldValue dateTimeValue in DateTimeValues)
             {
-                (int iDateTime, string lDateTime, string valueDateTime) = (dateTimeValue.Header.Index, dateTimeValue.Header.Label, dateTimeValue.DateTime.ToString(dateTimeValue.DateTimeFormat));
-                values.Add((iDateTime, lDateTime, valueDateTime));
+                values.Add((dateTimeValue.Header.Index, dateTimeValue.Header.Label, dateTimeValue.DateTime.ToString(dateTimeValue.DateTimeFormat)));
 
             }
 
@@ -146,14 +144,12 @@ namespace CalvoMex.MeasurementHeader.Model
             List<(int i, string l, string value)> values = new List<(int, string, string)>();
             foreach (StringFieldValue stringValue in StringValues)
             {
-                (int iString, string lString, string String) = (stringValue.Header.Index, stringValue.Header.Label, stringValue.String);
-                values.Add((iString, lString, String));
+                values.Add((stringValue.Header.Index, stringValue.Header.Label, stringValue.String));
 
             }
             foreach (DateTimeFieldValue dateTimeValue in DateTimeValues)
             {
-                (int iDateTime, string lDateTime, string valueDateTime) = (dateTimeValue.Header.Index, dateTimeValue.Header.Label, dateTimeValue.DateTime.ToString(dateTimeValue.DateTimeFormat));
-                values.Add((iDateTime, lDateTime, valueDateTime));
+                values.Add((dateTimeValue.Header.Index, dateTimeValue.Header.Label, dateTimeValue.DateTime.ToString(dateTimeValue.DateTimeFormat)));
 
             }
 
