@@ -303,7 +303,7 @@ namespace CalvoMex.MeasurementHeader.Model
     public class Template
     {
         public const string FILENAME_TEMPLATE = "HeaderTemplate.txt";
-        public static readonly string FILEPATH_TEMPLATE = System.IO.Path.Combine(Data.Settings.CalvoMexFullPath, "HeaderTemplate.txt");
+        public static readonly string FILEPATH_TEMPLATE = System.IO.Path.Combine(Data.Settings.CalvoMexFullPath, FILENAME_TEMPLATE);
    
 
         public IReadOnlyList<ChoiceOfStringFieldDefinition> ChoiceOfStringDefinition
