@@ -77,8 +77,8 @@ namespace CalvoMex.Extensions
                         }
                         else
                         {
-                            var unlock = enumerator?.MoveNext();
-                            if(unlock.HasValue && unlock.GetValueOrDefault( ))
+                            var moved = enumerator?.MoveNext();
+                            if(moved.HasValue && moved.GetValueOrDefault( ))
                             {
                                 memo.Add(current = enumerator.Current);
                             }
