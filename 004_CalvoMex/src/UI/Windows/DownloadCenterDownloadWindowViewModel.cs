@@ -66,8 +66,8 @@ namespace CalvoMex.UI.Windows
             if (e.BytesReceived > 0)
             {
                 var timeElapsed = (DateTime.Now - _startTime).TotalSeconds;
-                var unknown = timeElapsed * e.TotalBytesToReceive / e.BytesReceived;
-                var timeRemaining = unknown - timeElapsed;
+                var estimatedTotalTime = timeElapsed * e.TotalBytesToReceive / e.BytesReceived;
+                var timeRemaining = estimatedTotalTime - timeElapsed;
                 TimeSpan t = TimeSpan.FromSeconds(timeRemaining);
                 TimeRemaining = string.Format("Time Remaining: {0} Minutes, {1} Seconds",
                                     t.Minutes,
