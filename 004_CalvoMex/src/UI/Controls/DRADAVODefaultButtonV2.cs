@@ -263,7 +263,6 @@ namespace CalvoMex.UI.Controls
         /// <param name="e"></param>
         private void Button_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            var DRADAVOButtonV2 = this;
             if (ReturnIfDisabled()) return;
 
             TransformGroup ButtonTransformGroup = new TransformGroup();
@@ -287,7 +286,6 @@ namespace CalvoMex.UI.Controls
         /// <param name="e"></param>
         private void Button_MouseUp(object Sender, MouseButtonEventArgs e)
         {
-            var DRADAVOButtonV2 = this;
             if (ReturnIfDisabled()) return;
 
             partImage.UseLayoutRounding = true;
@@ -309,7 +307,7 @@ namespace CalvoMex.UI.Controls
             if (e.ChangedButton != MouseButton.Left || !partButton.IsPressed) return;
             RaiseClickEvent();
 
-            ICommand buttonCommand = DRADAVOButtonV2.Command;
+            ICommand buttonCommand = Command;
 
             if (buttonCommand != null)
             {
