@@ -23,14 +23,11 @@ namespace CalvoMex.UI.Windows
         /// </summary>
         public static MessageBoxResult Show(string message, string label = "", MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxImage image = MessageBoxImage.None)
         {
-            MessageBoxResult result = MessageBoxResult.None;
-
             DRADAVODialogView dialog = new DRADAVODialogView(message, label, buttons, image);
             // ShowDialog is modal and returns only after Close, so Result is final by the time it
             // is read.
             dialog.ShowDialog();
-            result = dialog.Result;
-            return result;
+            return dialog.Result;
         }
 
         public DRADAVODialogView(string message, string label, MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxImage image = MessageBoxImage.None)
