@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -47,7 +46,7 @@ namespace CalvoMex.BarcodeInput.Scanner
         {
             // Cast to TEnum needs the enum's underlying type to match TEnum, otherwise enumeration
             // throws InvalidCastException.
-            return ((IEnumerable)Enum.GetValues(value.GetType())).OfType<Enum>().Where(value.HasFlag).Cast<TEnum>();
+            return Enum.GetValues(value.GetType()).OfType<Enum>().Where(value.HasFlag).Cast<TEnum>();
         }
 
         /// <summary>
