@@ -6,7 +6,8 @@ using System.Windows.Threading;
 namespace CalvoMex.EZAnything.Data.MessageRouters
 {
     /// <summary>
-    /// What the legacy measurement parsers (CommandRouterV55.cs/.2/.3) share.
+    /// What the legacy measurement parsers (CommandRouterV55.cs, .ClosingMeasurements,
+    /// .JouleAngleWindowCurves) share.
     /// </summary>
     public partial class CommandRouterV55
     {

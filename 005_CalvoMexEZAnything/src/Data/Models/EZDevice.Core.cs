@@ -21,7 +21,8 @@ namespace CalvoMex.EZAnything.Data.Models
     /// <summary>
     /// The core of a device: identity, connection, sending, receiving and errors. The other
     /// EZDevice pieces build their commands on these members. The legacy gauge state that only the
-    /// gauge parsers (CommandRouterV55.cs/.2/.3) read and write is theirs.
+    /// gauge parsers (CommandRouterV55.cs, .ClosingMeasurements, .JouleAngleWindowCurves) read
+    /// and write is theirs.
     /// </summary>
     public partial class EZDevice
     {

@@ -4,9 +4,9 @@ using System.Collections.ObjectModel;
 namespace CalvoMex.EZAnything.Data.Models
 {
     /// <summary>
-    /// The gauge state the legacy measurement parsers (CommandRouterV55.cs/.2/.3) keep on the
-    /// device: the session's measurements, the latest values shown, the LEDs and curve data, and
-    /// the events that hand them to Connect.
+    /// The gauge state the legacy measurement parsers (CommandRouterV55.cs, .ClosingMeasurements,
+    /// .JouleAngleWindowCurves) keep on the device: the session's measurements, the latest values
+    /// shown, the LEDs and curve data, and the events that hand them to Connect.
     /// </summary>
     public partial class EZDevice
     {
