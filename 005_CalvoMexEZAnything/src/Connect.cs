@@ -170,12 +170,12 @@ namespace CalvoMex.EZAnything
         /// The awaited stream is cast to Full, so a stream of any other kind throws
         /// InvalidCastException when awaited.
         /// </summary>
-        internal static async Task<Stream.Full> tk(Task<Stream> task) => (Stream.Full)await task;
+        internal static async Task<Stream.Full> AsFullStream(Task<Stream> task) => (Stream.Full)await task;
 
         /// <summary>
         /// The awaited stream is cast to Configured; any other kind throws InvalidCastException.
         /// </summary>
-        internal static async Task<Stream.Configured> tl(Task<Stream> task) => (Stream.Configured)await task;
+        internal static async Task<Stream.Configured> AsConfiguredStream(Task<Stream> task) => (Stream.Configured)await task;
   
         #endregion
     }
