@@ -220,7 +220,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
             return BitConverter.ToSingle(BitConverter.GetBytes(Convert.ToInt32(s, 16)), 0);
         }
 
-        public override void ProcessCommand(string merp)
+        public override void ProcessCommand(string command)
         {
         }
 
