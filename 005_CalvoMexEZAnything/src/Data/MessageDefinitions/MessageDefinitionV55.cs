@@ -489,40 +489,40 @@ namespace CalvoMex.EZAnything.Data.MessageDefinitions
             var result = "";
             // MessageDefinition throws for a command pair not in the table; that exception reaches
             // the general catch in DecodeMessageToString.
-            var dt = new MessageDefinitionV55();
-            var pp = dt.MessageDefinition(Message[3], Message[4]);
-            if (pp == "SD")
+            var definitions = new MessageDefinitionV55();
+            var command = definitions.MessageDefinition(Message[3], Message[4]);
+            if (command == "SD")
             {
                 // Shows byte 5 in decimal and also as its low six bits in binary, e.g. 5 becomes
                 // [5(000101)].
-                var uu = Convert.ToString(Message[5], 2);
+                var bits = Convert.ToString(Message[5], 2);
                 result = result + "[" + Message[5];
-                result = result + "(" + uu.PadLeft(8, '0').Substring(2) + ")]";
+                result = result + "(" + bits.PadLeft(8, '0').Substring(2) + ")]";
                 result = result + "[" + Message[6] + "]";
 
             }
-            else if (pp == "AD")
+            else if (command == "AD")
             {
-                var uu = Convert.ToString(Message[5], 2);
+                var bits = Convert.ToString(Message[5], 2);
                 result = result + "[" + Message[5];
-                result = result + "(" + uu.PadLeft(8, '0').Substring(2) + ")]";
+                result = result + "(" + bits.PadLeft(8, '0').Substring(2) + ")]";
 
                 // The second part reuses the binary of byte 5, not byte 6.
                 result = result + "[" + Message[6];
-                result = result + "(" + uu.PadLeft(8, '0').Substring(2) + ")]";
+                result = result + "(" + bits.PadLeft(8, '0').Substring(2) + ")]";
             }
-            else if (pp == "CU")
+            else if (command == "CU")
             {
                 result = result + "[" + Message[5] + "]";
                 result = result + "[" + Message[6] + "]";
             }
-            else if (pp == "UT" || pp == "UW" || pp == "LW" || pp == "LT" || pp == "GT" || pp == "MA" || pp == "AS" || pp == "CR")
+            else if (command == "UT" || command == "UW" || command == "LW" || command == "LT" || command == "GT" || command == "MA" || command == "AS" || command == "CR")
             {
                 // Bytes 5 and 6 are read as an unsigned little-endian value from 0 to 65535, e.g.
                 // 0x10,0x27 gives 10000.
                 result = result + "[" + DecodeInterger(new[] { Message[5], Message[6] }, "Int") + "]";
             }
-            else if (pp == "BF")
+            else if (command == "BF")
             {
                 if (Message.Length == 8)
                 {
@@ -554,16 +554,16 @@ namespace CalvoMex.EZAnything.Data.MessageDefinitions
         private static int DecodeInterger(byte[] Message, string IntergerType)
         {
 
-            var tt = BitConverter.ToString(Message);
-            var ut = tt.Split('-');
+            var hex = BitConverter.ToString(Message);
+            var hexBytes = hex.Split('-');
             var result = 0;
             if (IntergerType == "Int")
             {
-                result = Convert.ToInt32(ut[1] + ut[0], 16);
+                result = Convert.ToInt32(hexBytes[1] + hexBytes[0], 16);
             }
             else if (IntergerType == "uint16")
             {
-                result = Convert.ToUInt16(ut[1] + ut[0], 16);
+                result = Convert.ToUInt16(hexBytes[1] + hexBytes[0], 16);
             }
             return result;
         }
