@@ -74,9 +74,8 @@ namespace CalvoMex.EZAnything
             // and the invoke cannot cause a null call.
             var handlerCopy = COMPortChanged;
             Console.WriteLine("Comport changed by device " + e.Device.Name);
-            EventHandler<ComPortChangedEventArgs> handler = handlerCopy;
-            if (handler != null)
-                Application.Current.Dispatcher.InvokeOrBegin(() => { handler.Invoke(this, e); });
+            if (handlerCopy != null)
+                Application.Current.Dispatcher.InvokeOrBegin(() => { handlerCopy.Invoke(this, e); });
         }
 
         /// <summary>
@@ -89,8 +88,7 @@ namespace CalvoMex.EZAnything
             var handlerCopy = CurrentlySendingAndReceivingChanged;
             if (handlerCopy == null)
                 throw new Exception("No Handler for CurrentlySendingAndReceivingChanged please += Event Subscriber");
-            EventHandler<CurrentlySendingAndReceivingChangedArgs> handler = handlerCopy;
-            Application.Current.Dispatcher.InvokeOrBegin(() => { handler?.Invoke(this, e); });
+            Application.Current.Dispatcher.InvokeOrBegin(() => { handlerCopy?.Invoke(this, e); });
         }
 
         /// <summary>
@@ -115,7 +113,6 @@ namespace CalvoMex.EZAnything
         /// </summary>
         private void Listener_ForceUninitialize(object sender, EventArgs e)
         {
-            var device = (EZDevice) sender;
             DisconnectFromDevice(true);
         }
 
@@ -128,8 +125,7 @@ namespace CalvoMex.EZAnything
             var handlerCopy = DataDownloadedReady;
             if (handlerCopy == null)
                 throw new Exception("No Handler for DownloadDataReady please += Event Subscriber");
-            EventHandler<DownloadDataReadyArgs> handler = handlerCopy;
-            Application.Current.Dispatcher.InvokeOrBegin(() => { handler?.Invoke(this, e); });
+            Application.Current.Dispatcher.InvokeOrBegin(() => { handlerCopy?.Invoke(this, e); });
         }
 
         private void Listener_DataDownloadedZero(object sender, DownloadDataZeroEventArgs e)
@@ -137,8 +133,7 @@ namespace CalvoMex.EZAnything
             var handlerCopy = DataDownloadedZero;
             if (handlerCopy == null)
                 throw new Exception("No Handler for DataDownloadedZero please += Event Subscriber");
-            EventHandler<DownloadDataZeroEventArgs> handler = handlerCopy;
-            Application.Current.Dispatcher.InvokeOrBegin(() => { handler?.Invoke(this, e); });
+            Application.Current.Dispatcher.InvokeOrBegin(() => { handlerCopy?.Invoke(this, e); });
         }
 
         private void Listener_DataDownloadedErorr(object sender, DownloadDataErrorEventArgs e)
@@ -146,8 +141,7 @@ namespace CalvoMex.EZAnything
             var handlerCopy = DataDownloadedError;
             if (handlerCopy == null)
                 throw new Exception("No Handler for DownloadDataReady please += Event Subscriber");
-            EventHandler<DownloadDataErrorEventArgs> handler = handlerCopy;
-            Application.Current.Dispatcher.InvokeOrBegin(() => { handler?.Invoke(this, e); });
+            Application.Current.Dispatcher.InvokeOrBegin(() => { handlerCopy?.Invoke(this, e); });
         }
 
         /// <summary>
@@ -158,8 +152,7 @@ namespace CalvoMex.EZAnything
             var handlerCopy = _liveView;
             if (handlerCopy == null)
                 return;
-            EventHandler<LiveEventArgs> handler = handlerCopy;
-            Application.Current.Dispatcher.InvokeOrBegin(() => { handler?.Invoke(this, e); });
+            Application.Current.Dispatcher.InvokeOrBegin(() => { handlerCopy?.Invoke(this, e); });
         }
 
         #endregion

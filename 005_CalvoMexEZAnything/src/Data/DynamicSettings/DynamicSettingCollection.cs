@@ -520,9 +520,8 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
 			{
 				// A batch report such as the one Reset builds is split per key and merged into the
 				// pending changes like single calls.
-				foreach (var settingChange in e.SettingChanges.Values)
+				foreach (var uniqueChange in e.SettingChanges.Values)
 				{
-					var uniqueChange = settingChange;
 					switch (uniqueChange.Kind)
 					{
 						case SettingsChangedEventArgs.SettingChange.ChangeKind.Add:

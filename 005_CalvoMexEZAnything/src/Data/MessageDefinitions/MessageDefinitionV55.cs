@@ -432,8 +432,7 @@ namespace CalvoMex.EZAnything.Data.MessageDefinitions
                                         // Fallback for any other length: 'A'-'Z', '*' and '~'
                                         // appear as chars and every other byte as its decimal
                                         // value, with no separator.
-                                        byte[] array = MessageBytes;
-                                        foreach (byte b2 in array)
+                                        foreach (byte b2 in MessageBytes)
                                         {
                                             if ((b2 >= 65 && b2 <= 90) || b2 == 42 || b2 == 126)
                                             {
