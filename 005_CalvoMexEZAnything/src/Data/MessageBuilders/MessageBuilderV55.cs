@@ -964,7 +964,7 @@ namespace CalvoMex.EZAnything.Data.MessageBuilders
                         // All four little-endian bytes of the offset are sent. For example, offset
                         // 0x00012000 goes out as 00 20 01 00 in bytes 5 to 8, which makes this a
                         // 10-byte frame.
-                        var vv = BitConverter.GetBytes(blockOffset);
+                        var offsetBytes = BitConverter.GetBytes(blockOffset);
 
                         message1[0] = device.MessageDefinition.MessageStartChar;
                         message1[1] = (serial[0]);
@@ -972,10 +972,10 @@ namespace CalvoMex.EZAnything.Data.MessageBuilders
                         msg = device.MessageDefinition.MessageDefinition("FU");
                         message1[3] = (msg[0]);
                         message1[4] = (msg[1]);
-                        message1[5] = (vv[0]);
-                        message1[6] = (vv[1]);
-                        message1[7] = (vv[2]);
-                        message1[8] = (vv[3]);
+                        message1[5] = (offsetBytes[0]);
+                        message1[6] = (offsetBytes[1]);
+                        message1[7] = (offsetBytes[2]);
+                        message1[8] = (offsetBytes[3]);
                         message1[9] = device.MessageDefinition.MessageEndChar;
                         return message1;
                     }
