@@ -578,7 +578,7 @@ namespace CalvoMex.EZAnything.Data.MessageBuilders
                             // DisplayVin frames use their own layout. After the start marker come
                             // a single command byte, five packed bytes from the helper, and the
                             // alternate end marker. No serial bytes are included.
-                            var ze = new DisplayVinHelper();
+                            var vinHelper = new DisplayVinHelper();
                             //send EraseVin protocol before sending a new VIN if the VIN being sent does not 
                             //equal to the most recent sent VIN size and the device is legacy
                             if (parameter.ToString().Count() != device.MessageDefinition.LastVinSentSize && device.IsLegacy)
@@ -622,11 +622,11 @@ namespace CalvoMex.EZAnything.Data.MessageBuilders
                                 vinPart[0] = device.MessageDefinition.MessageStartChar;
                                 msg = device.MessageDefinition.MessageDefinition("DV");
                                 vinPart[1] = (msg[0]);
-                                vinPart[2] = (ze.byteMe_4Int_4First(c, VIN[0]));
-                                vinPart[3] = (ze.byteMe_2Last_6First(VIN[0], VIN[1]));
-                                vinPart[4] = (ze.byteMe_6first_2Last(VIN[2], VIN[3]));
-                                vinPart[5] = (ze.byteMe_4Last_4First(VIN[3], ('Z')));
-                                vinPart[6] = (ze.byteMe_2Last_6First('Z', 'Z'));
+                                vinPart[2] = (vinHelper.byteMe_4Int_4First(c, VIN[0]));
+                                vinPart[3] = (vinHelper.byteMe_2Last_6First(VIN[0], VIN[1]));
+                                vinPart[4] = (vinHelper.byteMe_6first_2Last(VIN[2], VIN[3]));
+                                vinPart[5] = (vinHelper.byteMe_4Last_4First(VIN[3], ('Z')));
+                                vinPart[6] = (vinHelper.byteMe_2Last_6First('Z', 'Z'));
                                 vinPart[7] = device.MessageDefinition.MessageEndCharAlt;
                                 return vinPart;
                             }
@@ -640,11 +640,11 @@ namespace CalvoMex.EZAnything.Data.MessageBuilders
                                 vinPart[0] = device.MessageDefinition.MessageStartChar;
                                 msg = device.MessageDefinition.MessageDefinition("DV");
                                 vinPart[1] = (msg[0]);
-                                vinPart[2] = (ze.byteMe_4Int_4First(c, VIN[0]));
-                                vinPart[3] = (ze.byteMe_2Last_6First(VIN[0], VIN[1]));
-                                vinPart[4] = (ze.byteMe_6first_2Last(VIN[2], VIN[3]));
-                                vinPart[5] = (ze.byteMe_4Last_4First(VIN[3],VIN[4]));
-                                vinPart[6] = (ze.byteMe_2Last_6First(VIN[4],'Z'));
+                                vinPart[2] = (vinHelper.byteMe_4Int_4First(c, VIN[0]));
+                                vinPart[3] = (vinHelper.byteMe_2Last_6First(VIN[0], VIN[1]));
+                                vinPart[4] = (vinHelper.byteMe_6first_2Last(VIN[2], VIN[3]));
+                                vinPart[5] = (vinHelper.byteMe_4Last_4First(VIN[3],VIN[4]));
+                                vinPart[6] = (vinHelper.byteMe_2Last_6First(VIN[4],'Z'));
                                 vinPart[7] = device.MessageDefinition.MessageEndCharAlt;
                                 return vinPart;
                             }
@@ -659,11 +659,11 @@ namespace CalvoMex.EZAnything.Data.MessageBuilders
                                 vinPart[0] = device.MessageDefinition.MessageStartChar;
                                 msg = device.MessageDefinition.MessageDefinition("DV");
                                 vinPart[1] = (msg[0]);
-                                vinPart[2] = (ze.byteMe_4Int_4First(c, VIN[0]));
-                                vinPart[3] = (ze.byteMe_2Last_6First(VIN[0], VIN[1]));
-                                vinPart[4] = (ze.byteMe_6first_2Last(VIN[2], VIN[3]));
-                                vinPart[5] = (ze.byteMe_4Last_4First(VIN[3], VIN[4]));
-                                vinPart[6] = (ze.byteMe_2Last_6First(VIN[4], VIN[5]));
+                                vinPart[2] = (vinHelper.byteMe_4Int_4First(c, VIN[0]));
+                                vinPart[3] = (vinHelper.byteMe_2Last_6First(VIN[0], VIN[1]));
+                                vinPart[4] = (vinHelper.byteMe_6first_2Last(VIN[2], VIN[3]));
+                                vinPart[5] = (vinHelper.byteMe_4Last_4First(VIN[3], VIN[4]));
+                                vinPart[6] = (vinHelper.byteMe_2Last_6First(VIN[4], VIN[5]));
                                 vinPart[7] = device.MessageDefinition.MessageEndCharAlt;
                                 return vinPart;
                             }
