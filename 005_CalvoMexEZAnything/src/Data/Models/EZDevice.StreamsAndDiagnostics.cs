@@ -449,11 +449,11 @@ namespace CalvoMex.EZAnything.Data.Models
             {
                 // Sends the host's local time from DateTime.Now. It is captured once, so the
                 // logged time is the one that was sent.
-                var utcNow = DateTime.Now;
+                var now = DateTime.Now;
                 // Only events with IsReply set end the wait.
-                SendMessageThenWaitForResponseEvent<SetRtcClockReceivedEventArgs>(MessageType.SetRtcClock, SetRtcClockReceivedRef, 5000, rbe => rbe.IsReply, utcNow);
+                SendMessageThenWaitForResponseEvent<SetRtcClockReceivedEventArgs>(MessageType.SetRtcClock, SetRtcClockReceivedRef, 5000, rbe => rbe.IsReply, now);
 
-                Console.WriteLine($"RTC CLOCK COMMAND SENT (FT). Time: {utcNow}\n");
+                Console.WriteLine($"RTC CLOCK COMMAND SENT (FT). Time: {now}\n");
             }
             catch (EZErrorException exception)
             {
