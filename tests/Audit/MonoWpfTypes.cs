@@ -49,9 +49,9 @@ namespace Tests.Audit
                 foreach (var i in t.GetInterfaces()) Need(i);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) Need(f.FieldType);
             }
-            var user0 = Assembly.ReflectionOnlyLoadFrom(user.Location);
+            var reflectionOnlyUser = Assembly.ReflectionOnlyLoadFrom(user.Location);
             Type[] types;
-            try { types = user0.GetTypes(); }
+            try { types = reflectionOnlyUser.GetTypes(); }
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
             foreach (var t in types) Need(t);
             // The WPF members Audit's code calls (resolved when a method is compiled): same signatures, bodies that throw.
@@ -59,7 +59,7 @@ namespace Tests.Audit
             for (int row = 1; ; row++)
             {
                 MemberInfo member;
-                try { member = user0.ManifestModule.ResolveMember(0x0A000000 | row); }
+                try { member = reflectionOnlyUser.ManifestModule.ResolveMember(0x0A000000 | row); }
                 catch (ArgumentOutOfRangeException) { break; }
                 catch (Exception) { continue; }
                 var owner = member?.DeclaringType;
