@@ -122,9 +122,11 @@ namespace Tests.SealScan
                 }
 
                 Assert.Equal((byte)SaveToFlashOption.SaveAll, simulator.SavedToFlash);
-                object Stored(ushort key) => simulator.FactorySettings[(DynamicSettingInfo.Key)key].Value;
+                object Stored(ushort key) => simulator.FactorySettings[key].Value;
                 Assert.Equal(new object[] { 81.5f, 301.25f, 249.5f, 2.5f, 79.75f, 0.5f, 80.25f, -0.75f, 0.125f },
-                             new ushort[] { 1507, 1508, 1509, 1510, 1511, 1512, 1513, 1515, 1518 }.Select(Stored));
+                             new[] { DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D0, DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D1, DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D2,
+                                     DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DL1, DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DL2, DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DT1,
+                                     DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DT2, DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O2, DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_B0 }.Select(Stored));
             }
         }
 
@@ -142,10 +144,10 @@ namespace Tests.SealScan
         {
             using (var simulator = new SimulatedEZDevice('C', 1357, 23))
             {
-                simulator.FactorySettings[(DynamicSettingInfo.Key)(ushort)1507].Value = 81.5f;
-                simulator.FactorySettings[(DynamicSettingInfo.Key)(ushort)1519].Value = (ushort)300;
-                simulator.FactorySettings[(DynamicSettingInfo.Key)(ushort)1520].Value = 0.25f;
-                simulator.GeneralSettings[(DynamicSettingInfo.Key)(ushort)505].Value = (byte)2;
+                simulator.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D0].Value = 81.5f;
+                simulator.FactorySettings[DynamicSettingKeys.SEALSCAN_ENCODER_TIMEOUT].Value = (ushort)300;
+                simulator.FactorySettings[DynamicSettingKeys.SEALSCAN_ENCODER_TIMEOUT_SAMPLE_PERCENTAGE].Value = 0.25f;
+                simulator.GeneralSettings[DynamicSettingKeys.SEALSCAN_FREQUENCY].Value = (byte)2;
                 var vm = ViewModel();
                 vm.TCPServer = new TCPServer();
                 var watchdog = new System.Timers.Timer();
