@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Tests.PeldaTia {
 	public class AgendaLayoutContextTests {
-		// A layout context with one interval per day the view shows, for any resource (the agenda
-		// and day views' contexts are still out, so the test lays the base out by itself).
+		// A layout context with one interval per day the view shows, for any resource, so that the
+		// test lays the base out by itself.
 		class DaysLayoutContext : LayoutContextBase {
 			public DaysLayoutContext(SchedulerViewBase view) : base(view) { }
 			IEnumerable<TimeInterval> Days { get { return View.GetVisibleIntervals().Cast<TimeInterval>().ToList(); } }

@@ -88,7 +88,7 @@ namespace Tests.PeldaTia {
 				Assert.False(scheduler.Controls.Contains(viewInfo.GridControl));
 			}
 		}
-		// The agenda's grid draws its rows through the first commit's painters, which the grid view's
+		// The agenda's grid draws its rows through the scheduler's own painters, which the grid view's
 		// registrator hands it: an appointment row raises the custom draw events (a handler that sets
 		// Handled draws the row itself), and otherwise gets its cells, the status line at its leading
 		// edge and the label mark left of the subject; the day rows are drawn as scheduler headers.
