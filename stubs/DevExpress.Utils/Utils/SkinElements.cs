@@ -196,8 +196,7 @@ namespace DevExpress.Skins {
 		}
 		public static SkinElementInfo PaintElementWithColor(SkinElementInfo info, Color color) {
 			if (info == null) return null;
-			SkinElementInfo result = new SkinElementInfo(PaintElementWithColor(info.Element, color), info.Bounds) { ImageIndex = info.ImageIndex, RightToLeft = info.RightToLeft };
-			return result;
+			return new SkinElementInfo(PaintElementWithColor(info.Element, color), info.Bounds) { ImageIndex = info.ImageIndex, RightToLeft = info.RightToLeft };
 		}
 		public static SkinElement PaintElementWithColorMatrix(SkinElement element, ColorMatrix matrix) {
 			if (element == null) return null;
