@@ -224,7 +224,7 @@ namespace Tests.EZAnything
             var device = await ConnectAsync();
 
             await _connect.SaveToFlashAsync(device, SaveToFlashOption.General);
-            Assert.Equal((byte)1, _simulator.SavedToFlash);
+            Assert.Equal((byte)SaveToFlashOption.General, _simulator.SavedToFlash);
 
             _connect.Select(device).ConfigureUART(true, out var uart);
             await Task.WhenAll(uart);
@@ -276,7 +276,7 @@ namespace Tests.EZAnything
                 // The run type is sent without awaiting a reply (the device's unsolicited status
                 // frames tell the host later), so give the simulator a moment to take it.
                 await Eventually(() => bay.CalibratorRunType != null);
-                Assert.Equal((byte)3, bay.CalibratorRunType);
+                Assert.Equal((byte)VerificationTest._50DPS, bay.CalibratorRunType);
             }
         }
 
