@@ -83,7 +83,7 @@ namespace Tests.BRAVOVEX
 
         private static async Task OutOfBaseAsync()
         {
-            using (var simulator = new SimulatedEZDevice('C', 1357, 20) { BaseStatus = 0 })
+            using (var simulator = new SimulatedEZDevice('C', 1357, 20) { BaseStatus = (byte)SealScanBaseStatus.OutOfBase })
             {
                 var arm = await ConnectedArm(simulator);
                 var errors = new List<string>();

@@ -226,7 +226,7 @@ namespace Tests.EZAnything
                 simulator.Encoders[0] = 0.25f;
                 simulator.Encoders[2] = -1.5f;
                 simulator.Laser = 88.5f;
-                simulator.BaseStatus = 1;
+                simulator.BaseStatus = (byte)SealScanBaseStatus.PrimaryBase;
                 simulator.Battery = 64;
                 var (connect, device) = await Connected(simulator);
                 Measurement encoders = null;
