@@ -191,7 +191,7 @@ namespace EZDeviceSimulator
                 case DynamicSettingMessage.MessageCommand.SetValues:
                     var values = ValueMessage.ParseValuePayloads(payload).ToList();
                     foreach (var value in values)
-                        settings[(DynamicSettingInfo.Key)value.Key.Value].Value = ((DataTypeValue)value.TypedValue).Value;
+                        settings[value.Key.Value].Value = ((DataTypeValue)value.TypedValue).Value;
                     answer = new SetValuesResponseMessage(values.ToSequencePayload());
                     break;
                 case DynamicSettingMessage.MessageCommand.SetDefaults:
