@@ -108,7 +108,7 @@ namespace DevExpress.Garsator.Gantt {
             set { SetValue(AllowValidatePredecessorLinksProperty, value); }
         }
         /// <summary>
-        /// Recalculation of related tasks depends on this flag. It works together with the PowerFx
+        /// Recalculation of related tasks depends on this flag. It works together with the critical path
         /// update path above, which is skipped while updates are locked.
         /// </summary>
         [Description("Gets or sets whether the GanttControl should recalculate task properties once a related task’s start date, progress, or duration has been modified. This is a dependency property.")]
@@ -407,23 +407,23 @@ namespace DevExpress.Garsator.Gantt {
         /// Deletes and then reschedules in a single action. The fixed true argument is passed on
         /// every call from this path.
         /// </summary>
-        void Boundary_Delete(DeleteAndScheduleActionData x) { GanttViewEditingActions.DeleteAndSchedule(this, x, true); }
+        void DeleteAndSchedule(DeleteAndScheduleActionData x) { GanttViewEditingActions.DeleteAndSchedule(this, x, true); }
         /// <summary>
         /// Reports true while the tasks controller holds an update lock. Callers use this to hold
         /// back the update below until the lock is released, so the critical path is not recomputed
         /// on half-applied changes.
         /// </summary>
-        bool PowerFx_BlockForUpdating() { return this.TasksController().IsUpdateLocked; }
+        bool CriticalPath_BlockForUpdating() { return this.TasksController().IsUpdateLocked; }
         /// <summary>
         /// Recomputes the critical path. This should only run when the block check above returns
         /// false.
         /// </summary>
-        void PowerFx_Update() { UpdateCriticalPath(); }
+        void CriticalPath_Update() { UpdateCriticalPath(); }
         /// <summary>
         /// Returns this view's Dispatcher, so any work routed through it runs on the view's UI
         /// thread.
         /// </summary>
-        Dispatcher InitGanttView() { return Dispatcher; }
+        Dispatcher Dispatcher_Getter() { return Dispatcher; }
         /// <summary>
         /// Each Assign*Condition returns the current mapping for its field, which may be null if
         /// nothing is mapped. Changing a mapping property changes what these return on the next
@@ -438,8 +438,8 @@ namespace DevExpress.Garsator.Gantt {
         /// Exposes ChildNodesPath and ChildNodesSelector as they are, with no fallback, so a null
         /// value reaches the caller.
         /// </summary>
-        string hChildNodesPath_Getter() { return ChildNodesPath; }
-        DevExpress.Garsator.Grid.IChildNodesSelector hChildNodesSelector_Getter() { return ChildNodesSelector; }
+        string ChildNodesPath_Getter() { return ChildNodesPath; }
+        DevExpress.Garsator.Grid.IChildNodesSelector ChildNodesSelector_Getter() { return ChildNodesSelector; }
         /// <summary>
         /// The loop check applies to every derivation mode except ChildNodesSelector. With a
         /// selector, children come from the selector instead of key/parent fields, so there is no
@@ -457,7 +457,7 @@ namespace DevExpress.Garsator.Gantt {
         /// other non-self-reference mode, so this is not simply the negation of the condition
         /// above.
         /// </summary>
-        bool NodeValidatorHelper_DerivationModel2_Getter() { return TreeDerivationMode != TreeDerivationMode.Selfreference; }
+        bool NodeValidatorHelper_TreeListViewIsNotSelfReference_Getter() { return TreeDerivationMode != TreeDerivationMode.Selfreference; }
         string PredecessorLinksProcessor_PredecessorLinksPath_Getter() { return PredecessorLinksPath; }
         IPredecessorLinksSelector PredecessorLinksProcessor_PredecessorLinksSelector_Getter() { return PredecessorLinksSelector; }
         /// <summary>

@@ -43,10 +43,10 @@ namespace DevExpress.Garsator.Gantt {
                 nameof(GanttTask.BaselineFinishDate), "BaselineFinishDate", UnboundColumnType.DateTime, accessor, () => BaselineFinishDateMapping, _ => null, (x, v) => x.BaselineFinishDate = v, x => x.ToDateTime());
             TaskBaselineDurationMappingData = TaskMapping<TimeSpan>(GanttColumnBindingSource.BaselineDuration, TaskMappingsChange.BaselineDuration, GanttNode.Changes.BaselineDuration,
                 null, "BaselineDuration", UnboundColumnType.Object, accessor, () => BaselineDurationMapping, _ => TimeSpan.Zero, (x, v) => x.BaselineDuration = v, x => x.ToTimeSpan() ?? TimeSpan.Zero);
-            TaskKeyFieldNameData = new FieldNameData<TaskMappingsChange>(TaskMappingsChange.Key, NodeValidatorHelper_TreeListViewKeyFieldName_Getter, () => nameof(GanttTask.Id), NodeValidatorHelper_DerivationModel2_Getter);
-            TaskParentFieldNameData = new FieldNameData<TaskMappingsChange>(TaskMappingsChange.Parent, NodeValidatorHelper_TreeListViewParentFieldName_Getter, () => nameof(GanttTask.ParentId), NodeValidatorHelper_DerivationModel2_Getter);
+            TaskKeyFieldNameData = new FieldNameData<TaskMappingsChange>(TaskMappingsChange.Key, NodeValidatorHelper_TreeListViewKeyFieldName_Getter, () => nameof(GanttTask.Id), NodeValidatorHelper_TreeListViewIsNotSelfReference_Getter);
+            TaskParentFieldNameData = new FieldNameData<TaskMappingsChange>(TaskMappingsChange.Parent, NodeValidatorHelper_TreeListViewParentFieldName_Getter, () => nameof(GanttTask.ParentId), NodeValidatorHelper_TreeListViewIsNotSelfReference_Getter);
             TaskChildNodesSelectorData = new SelectorData<TaskMappingsChange, IChildNodesSelector>(TaskMappingsChange.ChildNodes, null, accessor,
-                hChildNodesPath_Getter, hChildNodesSelector_Getter, (selector, item) => selector.SelectChildren(item),
+                ChildNodesPath_Getter, ChildNodesSelector_Getter, (selector, item) => selector.SelectChildren(item),
                 () => Either<string, IChildNodesSelector>.Right(null), NodeValidatorHelper_TreeListViewHasLoopCondition, _ => { }, _ => null, (node, value) => { });
             TaskPredecessorLinksSelectorData = new SelectorData<TaskMappingsChange, IPredecessorLinksSelector>(TaskMappingsChange.PredecessorLinks, "DX$GanttPredecessorLinks", accessor,
                 PredecessorLinksProcessor_PredecessorLinksPath_Getter, PredecessorLinksProcessor_PredecessorLinksSelector_Getter, (selector, item) => selector.SelectLinks(item),
