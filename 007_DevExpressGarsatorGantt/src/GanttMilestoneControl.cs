@@ -12,7 +12,7 @@ namespace DevExpress.Garsator.Gantt {
     /// </summary>
     public class GanttMilestoneControl : GanttItemControlBase {
         static GanttMilestoneControl() {
-            var dProp = DependencyPropertyRegistrator<GanttMilestoneControl>.New()
+            DependencyPropertyRegistrator<GanttMilestoneControl>.New()
                 .OverrideMetadata(GridViewHitInfoBase.HitTestAcceptorProperty, new GanttTaskHitTestAcceptor())
                 .OverrideDefaultStyleKey()
                 ;

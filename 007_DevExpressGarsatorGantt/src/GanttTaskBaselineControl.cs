@@ -12,7 +12,7 @@ namespace DevExpress.Garsator.Gantt {
     /// </summary>
     public abstract class GanttTaskBaselineControlBase : GanttItemControlBase, IBaselineControl {
         static GanttTaskBaselineControlBase() {
-            var dProp = DependencyPropertyRegistrator<GanttTaskBaselineControlBase>.New()
+            DependencyPropertyRegistrator<GanttTaskBaselineControlBase>.New()
                 .OverrideMetadata(GridViewHitInfoBase.HitTestAcceptorProperty, new GanttBaselineHitTestAcceptor())
                 ;
         }
@@ -20,7 +20,7 @@ namespace DevExpress.Garsator.Gantt {
 
     public class GanttTaskBaselineControl : GanttTaskBaselineControlBase {
         static GanttTaskBaselineControl() {
-            var dProp = DependencyPropertyRegistrator<GanttTaskBaselineControl>.New()
+            DependencyPropertyRegistrator<GanttTaskBaselineControl>.New()
                 .OverrideDefaultStyleKey()
                 ;
         }
@@ -28,7 +28,7 @@ namespace DevExpress.Garsator.Gantt {
 
     public class GanttSummaryTaskBaselineControl : GanttTaskBaselineControlBase {
         static GanttSummaryTaskBaselineControl() {
-            var dProp = DependencyPropertyRegistrator<GanttSummaryTaskBaselineControl>.New()
+            DependencyPropertyRegistrator<GanttSummaryTaskBaselineControl>.New()
                 .OverrideDefaultStyleKey()
                 ;
         }
@@ -40,7 +40,7 @@ namespace DevExpress.Garsator.Gantt {
     /// </summary>
     public class GanttMilestoneBaselineControl : GanttMilestoneControl, IBaselineControl {
         static GanttMilestoneBaselineControl() {
-            var dProp = DependencyPropertyRegistrator<GanttMilestoneBaselineControl>.New()
+            DependencyPropertyRegistrator<GanttMilestoneBaselineControl>.New()
                 .OverrideMetadata(GridViewHitInfoBase.HitTestAcceptorProperty, new GanttBaselineHitTestAcceptor())
                 .OverrideDefaultStyleKey()
                 ;

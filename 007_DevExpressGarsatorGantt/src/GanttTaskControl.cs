@@ -9,7 +9,7 @@ namespace DevExpress.Garsator.Gantt {
     /// </summary>
     public class GanttTaskControl : GanttTaskControlBase {
         static GanttTaskControl() {
-            var dProp = DependencyPropertyRegistrator<GanttTaskControl>.New()
+            DependencyPropertyRegistrator<GanttTaskControl>.New()
                 .OverrideDefaultStyleKey()
                 ;
         }

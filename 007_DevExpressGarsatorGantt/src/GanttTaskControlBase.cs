@@ -32,7 +32,7 @@ namespace DevExpress.Garsator.Gantt {
         /// parameters assign the static fields.
         /// </summary>
         static GanttTaskControlBase() {
-            var dProp = DependencyPropertyRegistrator<GanttTaskControlBase>.New()
+            DependencyPropertyRegistrator<GanttTaskControlBase>.New()
                 .Register(x => x.ProgressBackground, out ProgressBackgroundProperty, (Brush)null)
                 .Register(x => x.CornerRadius, out CornerRadiusProperty)
                 .OverrideMetadata(GridViewHitInfoBase.HitTestAcceptorProperty, new GanttTaskHitTestAcceptor())
@@ -71,7 +71,7 @@ namespace DevExpress.Garsator.Gantt {
         /// acceptor from the base class.
         /// </summary>
         static GanttSummaryTaskControl() {
-            var dProp = DependencyPropertyRegistrator<GanttSummaryTaskControl>.New()
+            DependencyPropertyRegistrator<GanttSummaryTaskControl>.New()
                 .Register(x => x.BracketBrush, out BracketBrushProperty, (Brush)null)
                 .Register(x => x.BracketThickness, out BracketThicknessProperty)
                 .Register(x => x.BracketHeight, out BracketHeightProperty)

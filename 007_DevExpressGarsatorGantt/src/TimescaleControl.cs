@@ -45,7 +45,7 @@ namespace DevExpress.Garsator.Gantt {
         /// Hit tests over the timescale go through a separate acceptor, not the task one.
         /// </summary>
         static TimescaleControl() {
-            var dProp = DependencyPropertyRegistrator<TimescaleControl>.New()
+            DependencyPropertyRegistrator<TimescaleControl>.New()
                 .Register(nameof(Timescales), out TimescalesProperty, (TimescaleRulerCollection)null)
                 .Register(x => x.StartDate, out StartDateProperty)
                 .Register(x => x.TimescaleRulerStyle, out TimescaleRulerStyleProperty, (Style)null)
