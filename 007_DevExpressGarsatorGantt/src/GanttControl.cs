@@ -104,7 +104,7 @@ namespace DevExpress.Garsator.Gantt {
                     Select(x => (GanttColumnBindingSource?)x.Mapping).FirstOrDefault();
             // Internal field names starting with "DX$Gantt" that match no calculated, unbound or
             // source mapping are dropped rather than shown as plain columns.
-            if (!bindingSource.HasValue && fieldName.StartsWith("DX$Gantt")) return false;
+            if (!bindingSource.HasValue && fieldName.StartsWith(GanttView.GanttServiceColumnPrefix)) return false;
             column.BindTo = bindingSource;
             return base.RaiseAutoGeneratingColumn(columnBase);
         }

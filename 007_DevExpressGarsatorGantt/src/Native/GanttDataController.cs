@@ -139,7 +139,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 			if(base.NeedUpdateTotalSummary(summaryItem, changedPropertyName)) return true;
 			// Apart from the base check, only the range summary needs recomputing, and only when a
 			// date or duration field it depends on changed.
-			if (summaryItem.FieldName != "DX$GanttRange") return false;
+			if (summaryItem.FieldName != GanttView.DateRangeFieldName) return false;
 			var view = DataProvider.View;
 			return view.GetMappingData(GanttColumnBindingSource.StartDate).Path == changedPropertyName
 				|| view.GetMappingData(GanttColumnBindingSource.FinishDate).Path == changedPropertyName

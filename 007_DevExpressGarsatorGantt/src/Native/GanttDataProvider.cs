@@ -50,7 +50,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				columns.Add(new DevExpress.Data.UnboundColumnInfo(data.CalculatedColumnFieldName, data.UnboundColumnType, false));
 			// The range column is read-only and read back in GetCustomUnboundData, and the
 			// "DX$GanttRange" total summary feeds the chart's overall date range.
-			columns.Add(new DevExpress.Data.UnboundColumnInfo("DX$GanttRange", DevExpress.Data.UnboundColumnType.Object, true));
+			columns.Add(new DevExpress.Data.UnboundColumnInfo(GanttView.DateRangeFieldName, DevExpress.Data.UnboundColumnType.Object, true));
 			return columns;
 		}
 		#endregion
@@ -59,7 +59,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 			var node = (GanttNode)nodeBase;
 			// The range is answered before any mapping lookup so it never depends on a binding
 			// source.
-			if(propertyName == "DX$GanttRange") return node.Range;
+			if(propertyName == GanttView.DateRangeFieldName) return node.Range;
 			if(GanttNode.GetCalculatedData(propertyName, node, ref value)) return value;
 			var bindingSource = GanttView.GetMappingByUnboundColumnFieldName(propertyName);
 			if(bindingSource == null)

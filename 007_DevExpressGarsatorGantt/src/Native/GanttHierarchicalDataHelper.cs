@@ -52,7 +52,7 @@ sealed class GanttSelfReferenceDataHelper : TreeListSelfReferenceDataHelper {
     /// A pseudo field name that resolves to the data item itself, letting callers bind to the whole
     /// row through the ordinary field lookup.
     /// </summary>
-    const string SelfColumnFieldName = "DX$GanttSelfColumn";
+    const string SelfColumnFieldName = GanttView.SelfKeyFieldName;
     public GanttSelfReferenceDataHelper(GanttDataController controller, object dataSource) : base(controller, dataSource) { }
     /// <summary>
     /// The pseudo field has no column, so it must be accepted here or field validation would reject

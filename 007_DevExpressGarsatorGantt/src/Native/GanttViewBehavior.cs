@@ -31,7 +31,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 				summaries = new Dictionary<ServiceSummaryItemKey, ServiceSummaryItem>(initialSummaries);
 				DateRangeSummaryItem = new ServiceSummaryItem(false) {
 					CustomServiceSummaryItemType = CustomServiceSummaryItemType.DateRange,
-					FieldName = "DX$GanttRange",
+					FieldName = GanttView.DateRangeFieldName,
 					SummaryType = DevExpress.Data.SummaryItemType.Custom
 				};
 				// Keyed the same way as the other service items, so a base entry with an equal key
