@@ -111,7 +111,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 		static DateTimeRange GetTimeRangeForUnitLessThanDay(GanttView view, long ticksPerUnit, int count, DateTime dateTime) {
 			// One day unit is 24 hours when non-working time is counted, otherwise the view's
 			// workday length.
-			TimeSpan durationNotice = view.TimescaleController.DurationKind.HasFlag(DurationKind.WithNonWorkingTime) ? TimeSpan.FromDays(1) : view.ActualWorkdayDurationCache;
+			TimeSpan durationNotice = view.TimescaleController.DurationKind.HasFlag(DurationKind.WithNonWorkingTime) ? TimeSpanExtensions.OneDay : view.ActualWorkdayDurationCache;
 			// The least common multiple of the segment length and the day length gives the
 			// smallest span of whole days that segments tile exactly. Example: 5-hour segments
 			// over 8-hour workdays give 40 hours, i.e. 5 days.
