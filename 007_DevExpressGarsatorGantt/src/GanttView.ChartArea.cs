@@ -296,7 +296,7 @@ namespace DevExpress.Garsator.Gantt {
 			return GanttViewHitInfo.CalcGanttHitInfo(hitTestPoint, this);
 		}
 		internal override IDataViewHitInfo CalcHitInfoCore(DependencyObject source) {
-			return CalcHitInfo((DependencyObject)source);
+			return CalcHitInfo(source);
 		}
 		internal override TreeListViewHitInfo CalcTreeListHitInfo(DependencyObject source) {
 			return CalcHitInfo(source);

@@ -103,7 +103,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 			DateTime date = dateTime.Date;
 			DateTime startOfYear = new DateTime(date.Year, 1, 1);
 			int days = GanttViewDurationCalculatorActions.Duration(view, startOfYear, date, durationKind).Ticks.TicksToDaysFloor();
-			int periodStartDay = (int)days - ((int)days % count);
+			int periodStartDay = days - (days % count);
 			DateTime periodStart = GanttViewDurationCalculatorActions.AddDuration(view, startOfYear, periodStartDay.DaysToTimeSpan(), true, durationKind);
 			yearEnd = startOfYear.AddYearsSafe(1);
 			return periodStart;
