@@ -91,7 +91,7 @@ namespace DevExpress.Garsator.Gantt {
         }
         #endregion
 
-        #region ResourceManagerModeMappings
+        #region Resources
         [Flags]
         internal enum ResourceMappingsChange {
             None,

@@ -111,12 +111,12 @@ namespace DevExpress.Garsator.Gantt.Native {
 		static DateTimeRange GetTimeRangeForUnitLessThanDay(GanttView view, long ticksPerUnit, int count, DateTime dateTime) {
 			// One day unit is 24 hours when non-working time is counted, otherwise the view's
 			// workday length.
-			TimeSpan durationNotice = view.TimescaleController.DurationKind.HasFlag(DurationKind.WithNonWorkingTime) ? TimeSpanExtensions.OneDay : view.ActualWorkdayDurationCache;
+			TimeSpan dayDuration = view.TimescaleController.DurationKind.HasFlag(DurationKind.WithNonWorkingTime) ? TimeSpanExtensions.OneDay : view.ActualWorkdayDurationCache;
 			// The least common multiple of the segment length and the day length gives the
 			// smallest span of whole days that segments tile exactly. Example: 5-hour segments
 			// over 8-hour workdays give 40 hours, i.e. 5 days.
-			var lcm = MathHelper.Lcm(count * ticksPerUnit, durationNotice.Ticks);
-			int daysCount = (int)(lcm / durationNotice.Ticks);
+			var lcm = MathHelper.Lcm(count * ticksPerUnit, dayDuration.Ticks);
+			int daysCount = (int)(lcm / dayDuration.Ticks);
 			DateTime dayBoundary;
 			var dayStart = GetDaysPeriodStart(view, daysCount, dateTime, out dayBoundary);
 			// Whole units elapsed since that day-period start, rounded down to a multiple of count
