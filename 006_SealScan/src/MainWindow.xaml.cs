@@ -1420,8 +1420,8 @@ namespace SealScan
                 if (arm.ConnectionStatus == ConnectionStatuses.Connected && !arm.IsStreaming && !arm.IsScanningOnce)
                 {
                     // Set encoder timeout (EncoderTimeoutMax) and encoder timeout sample percentage (EncoderTimeoutSamplePercentage) factory setting values in Arm.SimpleDevice's dictionary
-                    arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1519].Value = arm.SimpleDevice.EncoderTimeout;
-                    arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1520].Value = arm.SimpleDevice.EncoderTimeoutSamplePercentage;
+                    arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_ENCODER_TIMEOUT].Value = arm.SimpleDevice.EncoderTimeout;
+                    arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_ENCODER_TIMEOUT_SAMPLE_PERCENTAGE].Value = arm.SimpleDevice.EncoderTimeoutSamplePercentage;
 
                     // Save the encoder timeout settings to the device
                     await arm.ScanConnect.SaveToFlashAsync(arm.SimpleDevice, SaveToFlashOption.SaveAll);

@@ -501,62 +501,62 @@ namespace SealScan.Models
                 // The stored Unix time is converted to local time and formatted as yyMMdd_HHmm.
                 // For example, 14:05 on the 3rd day of month 7 of year 24 becomes "240703_1405".
                 // ArmCalculations_CalibDate parses this same format.
-                UnixTime32 unixTimeValue = (UnixTime32)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1506].Value;
+                UnixTime32 unixTimeValue = (UnixTime32)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATE].Value;
                 DateTimeOffset calibrationDate = unixTimeValue;
                 ArmCalculations.CalibrationDate = calibrationDate.LocalDateTime.ToString("yyMMdd_HHmm");
 
-                ArmCalculations.D0_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1507].Value;
-                ArmCalculations.D1_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1508].Value;
-                ArmCalculations.D2_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1509].Value;
+                ArmCalculations.D0_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D0].Value;
+                ArmCalculations.D1_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D1].Value;
+                ArmCalculations.D2_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D2].Value;
 
-                ArmCalculations.DL1_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1510].Value;
-                ArmCalculations.DL2_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1511].Value;
+                ArmCalculations.DL1_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DL1].Value;
+                ArmCalculations.DL2_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DL2].Value;
 
-                ArmCalculations.DT1_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1512].Value;
-                ArmCalculations.DT2_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1513].Value;
+                ArmCalculations.DT1_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DT1].Value;
+                ArmCalculations.DT2_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DT2].Value;
 
-                ArmCalculations.O1Deg_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1514].Value;
+                ArmCalculations.O1Deg_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O1].Value;
                 // The degree value is stored alongside its radian form. For example, 90 × (π/180)
                 // ≈ 1.5708 rad. Only the degree values are written back in
                 // SaveCalibrationDataToDevice, so the radians are always derived here.
-                ArmCalculations.O1Rad_arm = ((float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1514].Value * RadPerDegree);
+                ArmCalculations.O1Rad_arm = ((float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O1].Value * RadPerDegree);
 
-                ArmCalculations.O2Deg_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1515].Value;
-                ArmCalculations.O2Rad_arm = ((float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1515].Value * RadPerDegree);
+                ArmCalculations.O2Deg_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O2].Value;
+                ArmCalculations.O2Rad_arm = ((float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O2].Value * RadPerDegree);
 
-                ArmCalculations.O3Deg_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1516].Value;
-                ArmCalculations.O3Rad_arm = ((float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1516].Value * RadPerDegree);
+                ArmCalculations.O3Deg_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O3].Value;
+                ArmCalculations.O3Rad_arm = ((float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O3].Value * RadPerDegree);
 
-                ArmCalculations.O3Deg_T_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1517].Value;
-                ArmCalculations.O3Rad_T_arm = ((float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1517].Value * RadPerDegree);
+                ArmCalculations.O3Deg_T_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O3T].Value;
+                ArmCalculations.O3Rad_T_arm = ((float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O3T].Value * RadPerDegree);
 
-                ArmCalculations.B0_arm = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1518].Value;
+                ArmCalculations.B0_arm = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_B0].Value;
                 // TakeArmValues is called only after every *_arm field above has been assigned.
                 ArmCalculations.TakeArmValues();
 
                 // Convert.ToInt32 accepts whatever numeric type the setting holds. The percentage
                 // is cast directly and must already be a float.
-                Arm.EncoderTimeout = Convert.ToInt32(Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1519].Value);
-                Arm.EncoderTimeoutSamplePercentage = (float)Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1520].Value;
+                Arm.EncoderTimeout = Convert.ToInt32(Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_ENCODER_TIMEOUT].Value);
+                Arm.EncoderTimeoutSamplePercentage = (float)Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_ENCODER_TIMEOUT_SAMPLE_PERCENTAGE].Value;
 
                 // Settings get
                 //(read the scanner setting values when connecting)
-                UEnum8 enumValueSurf = (UEnum8)Arm.SimpleDevice.GeneralSettings[(DynamicSettingInfo.Key)502].Value;
+                UEnum8 enumValueSurf = (UEnum8)Arm.SimpleDevice.GeneralSettings[DynamicSettingKeys.SEALSCAN_MEASUREMENT_OBJECT_TYPE].Value;
                 // Each UEnum8 setting is treated as an index into the matching option list. An
                 // out-of-range index falls back to the enum's zero member through
                 // DetermineComboBoxItem.
                 int surfaceTypeSetting = (int)enumValueSurf;
                 SelectedSurfaceType = DetermineComboBoxItem(SurfaceTypes, surfaceTypeSetting);
 
-                UEnum8 enumValueAvg = (UEnum8)Arm.SimpleDevice.GeneralSettings[(DynamicSettingInfo.Key)504].Value;
+                UEnum8 enumValueAvg = (UEnum8)Arm.SimpleDevice.GeneralSettings[DynamicSettingKeys.SEALSCAN_LASER_AVERAGING].Value;
                 int averagingSetting = (int)enumValueAvg;
                 SelectedAveraging = DetermineComboBoxItem(AveragingOptions, averagingSetting);
 
-                UEnum8 enumValueSR = (UEnum8)Arm.SimpleDevice.GeneralSettings[(DynamicSettingInfo.Key)505].Value;
+                UEnum8 enumValueSR = (UEnum8)Arm.SimpleDevice.GeneralSettings[DynamicSettingKeys.SEALSCAN_FREQUENCY].Value;
                 int sampleRateSetting = (int)enumValueSR;
                 SelectedSampleRate = DetermineComboBoxItem(SampleRateOptions, sampleRateSetting);
 
-                UEnum8 enumValueMS = (UEnum8)Arm.SimpleDevice.GeneralSettings[(DynamicSettingInfo.Key)506].Value;
+                UEnum8 enumValueMS = (UEnum8)Arm.SimpleDevice.GeneralSettings[DynamicSettingKeys.SEALSCAN_MAX_SPEED].Value;
                 int maxSpeedSetting = (int)enumValueMS;
                 SelectedMaxSpeed = DetermineComboBoxItem(MaxSpeedOptions, maxSpeedSetting);
 
@@ -1538,22 +1538,22 @@ namespace SealScan.Models
             UnixTime32 currentDateTime = (UnixTime32)currentTime;
 
             // Date 
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1506].Value = currentDateTime;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATE].Value = currentDateTime;
 
             // Calculated Values
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1507].Value = ArmCalculations.D0;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1508].Value = ArmCalculations.D1;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1509].Value = ArmCalculations.D2;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1510].Value = ArmCalculations.DL1;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1511].Value = ArmCalculations.DL2;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1512].Value = ArmCalculations.DT1;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1513].Value = ArmCalculations.DT2;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1514].Value = ArmCalculations.O1Deg;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1515].Value = ArmCalculations.O2Deg;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1516].Value = ArmCalculations.O3Deg;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D0].Value = ArmCalculations.D0;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D1].Value = ArmCalculations.D1;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_D2].Value = ArmCalculations.D2;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DL1].Value = ArmCalculations.DL1;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DL2].Value = ArmCalculations.DL2;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DT1].Value = ArmCalculations.DT1;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_DT2].Value = ArmCalculations.DT2;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O1].Value = ArmCalculations.O1Deg;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O2].Value = ArmCalculations.O2Deg;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O3].Value = ArmCalculations.O3Deg;
 
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1517].Value = ArmCalculations.O3Deg_T;
-            Arm.SimpleDevice.FactorySettings[(DynamicSettingInfo.Key)1518].Value = ArmCalculations.B0;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_O3T].Value = ArmCalculations.O3Deg_T;
+            Arm.SimpleDevice.FactorySettings[DynamicSettingKeys.SEALSCAN_CALIBRATION_DATA_B0].Value = ArmCalculations.B0;
 
             // True only means the values were assigned on the device object. Nothing here waits
             // for or checks a device acknowledgement.
