@@ -1649,7 +1649,7 @@ namespace Audit.Data.ViewModels
                 // sum carries from one into the next.
                 thetaVal += rawValue;
 
-                denominator = (double)(completeMeasurementRadiusPairs[cd.CompleteMeasurementId] * 1000f);
+                denominator = completeMeasurementRadiusPairs[cd.CompleteMeasurementId] * 1000f;
                 arcLength = thetaVal * deltaTime;
                 curveVal = arcLength;
                 curveVal = curveVal / denominator * (degreeRatio / pi);

@@ -18,7 +18,7 @@ namespace Audit.Data.ImportHolders.Abstract
         #region IImportHolder Implementation
 
         IEnumerable<string> IImportHolder.GetAllFieldNames() => GetType().GetFields().Select((FieldInfo fi) => fi.Name);
-        object IImportHolder.GetFieldValue(string fieldName) => GetType().GetField(fieldName).GetValue((object)this);
+        object IImportHolder.GetFieldValue(string fieldName) => GetType().GetField(fieldName).GetValue(this);
 
         ImportValue IImportHolder.this[string header]
         {
