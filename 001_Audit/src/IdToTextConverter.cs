@@ -133,12 +133,10 @@ namespace Audit
                     switch (selectedTypeLabel)
                     {
                         case 0: //Vehicle
-                            var vTitle = ((MainWindow)System.Windows.Application.Current.MainWindow).MVMCopy.LocationViewModel.SelectedLocation.Vehicle.Name.ToString();
-                            return vTitle;
+                            return ((MainWindow)System.Windows.Application.Current.MainWindow).MVMCopy.LocationViewModel.SelectedLocation.Vehicle.Name.ToString();
 
                         case 1: //Location
-                            var lTitle = ((MainWindow)System.Windows.Application.Current.MainWindow).MVMCopy.LocationViewModel.SelectedLocation.Name.ToString();
-                            return lTitle;
+                            return ((MainWindow)System.Windows.Application.Current.MainWindow).MVMCopy.LocationViewModel.SelectedLocation.Name.ToString();
                     }
                 }
             }
