@@ -579,8 +579,8 @@ namespace Audit.Data.ViewModels
             {
                 if (location.IsViewed)
                 {
-                    List<CompleteMeasurement> filteredmearugmena = completeMeasurements.Where(m => m.Measurements.Any() && location.Id == m.Measurements.FirstOrDefault().Location.Id).ToList();
-                    foreach (CompleteMeasurement c in filteredmearugmena)
+                    List<CompleteMeasurement> locationMeasurements = completeMeasurements.Where(m => m.Measurements.Any() && location.Id == m.Measurements.FirstOrDefault().Location.Id).ToList();
+                    foreach (CompleteMeasurement c in locationMeasurements)
                     {
                         // With a comma decimal separator, the invariant culture is tried first,
                         // then the current one.
@@ -603,7 +603,7 @@ namespace Audit.Data.ViewModels
                     }
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        FilteredMeasurements.AddRange(filteredmearugmena);
+                        FilteredMeasurements.AddRange(locationMeasurements);
                     });
                 }
             }
@@ -629,8 +629,8 @@ namespace Audit.Data.ViewModels
                             if (!filtering)
                             {
                                 filtering = true;
-                                List<CompleteMeasurement> filteredmearugmena = completeMeasurements.Where(m => m.Measurements.Any() && location.Id == m.Measurements.FirstOrDefault().Location.Id).ToList();
-                                foreach (CompleteMeasurement c in filteredmearugmena)
+                                List<CompleteMeasurement> locationMeasurements = completeMeasurements.Where(m => m.Measurements.Any() && location.Id == m.Measurements.FirstOrDefault().Location.Id).ToList();
+                                foreach (CompleteMeasurement c in locationMeasurements)
                                 {
                                     if (EUStandard)
                                     {
@@ -682,7 +682,7 @@ namespace Audit.Data.ViewModels
                                 }
                                 // Contains check keeps a measurement from being listed twice when
                                 // a location is filtered again.
-                                foreach (CompleteMeasurement c in filteredmearugmena)
+                                foreach (CompleteMeasurement c in locationMeasurements)
                                 {
                                     if (!FilteredMeasurements.Contains(c))
                                         FilteredMeasurements.Add(c);
@@ -887,9 +887,9 @@ namespace Audit.Data.ViewModels
         /// Holds readings in manual mode until one per connected device has arrived or the wait
         /// runs out.
         /// </summary>
-        public CompleteMeasurement IKnowAWay = new CompleteMeasurement();
+        public CompleteMeasurement pendingManualCompleteMeasurement = new CompleteMeasurement();
         /// <summary>
-        /// Fires when the manual-mode wait runs out; whatever readings IKnowAWay holds become the
+        /// Fires when the manual-mode wait runs out; whatever readings pendingManualCompleteMeasurement holds become the
         /// current complete measurement, and a fresh holder is made for the next set.
         /// </summary>
         private void duodownloadtimer_elapsed(object sender, ElapsedEventArgs e)
@@ -902,7 +902,7 @@ namespace Audit.Data.ViewModels
                 Console.WriteLine("m added");
                 // Each reading gets the set's id before being added; exceptions are swallowed, so
                 // a failure still resets the holder and stops the timer.
-                foreach (Measurement m in IKnowAWay.Measurements)
+                foreach (Measurement m in pendingManualCompleteMeasurement.Measurements)
                 {
                     m.CompleteMeasurementId = currentCompleteMeasurement.Id;
                     currentCompleteMeasurement.Measurements.Add(m);
@@ -913,7 +913,7 @@ namespace Audit.Data.ViewModels
             catch (Exception exception)
             {
             }
-            IKnowAWay = new CompleteMeasurement();
+            pendingManualCompleteMeasurement = new CompleteMeasurement();
             duodownloadtimerdone = false;
             // Stopped at the end although AutoReset is true, so the handler runs once per start.
             duodownloadtimer.Stop();
@@ -967,7 +967,7 @@ namespace Audit.Data.ViewModels
 
                         // With no manual devices, readings are grouped live and closed by count,
                         // duplicate or timeout. With any manual device, readings collect in
-                        // IKnowAWay until one per connected device has arrived.
+                        // pendingManualCompleteMeasurement until one per connected device has arrived.
                         if (!connectedDevices.Any(x => x.Mode == DeviceMode.Manual))
                         {
                             // A second reading from a device already in the current measurement
@@ -1079,15 +1079,15 @@ namespace Audit.Data.ViewModels
                             // CurrentlyConnectedDevices.Count, so that list must be filled before
                             // readings arrive. Example: three connected devices, so the third
                             // reading hands the set over.
-                            IKnowAWay.Measurements.Add(measurement);
-                            if (IKnowAWay.Measurements.Count == CurrentlyConnectedDevices.Count)
+                            pendingManualCompleteMeasurement.Measurements.Add(measurement);
+                            if (pendingManualCompleteMeasurement.Measurements.Count == CurrentlyConnectedDevices.Count)
                             {
-                                currentCompleteMeasurement = IKnowAWay;
+                                currentCompleteMeasurement = pendingManualCompleteMeasurement;
                                 currentCompleteMeasurement.TimeStamp = DateTime.Now.ToString();
 
                                 Console.WriteLine("m added");
                                 measurement.CompleteMeasurementId = currentCompleteMeasurement.Id;
-                                IKnowAWay = new CompleteMeasurement();
+                                pendingManualCompleteMeasurement = new CompleteMeasurement();
                                 duodownloadtimerdone = false;
                                 duodownloadtimer.Stop();
                                 // The measurement timer, not this method, saves the manual set, so
@@ -1524,7 +1524,7 @@ namespace Audit.Data.ViewModels
             {
 
                 CompleteMeasurement selected = CompleteMeasurements.FirstOrDefault(m => m.Id == id);
-                List<CurveData> curveDatass = new List<CurveData>();
+                List<CurveData> measurementCurveData = new List<CurveData>();
                 if (selected != null)
                 {
                     // Curves already loaded in the curve-data set are used first; the
@@ -1532,16 +1532,16 @@ namespace Audit.Data.ViewModels
                     // for this id.
                     if (curveData.Any(cd => cd.CompleteMeasurementId == id))
                     {
-                        curveDatass = curveData.Where(cd => cd.CompleteMeasurementId == id).ToList();
+                        measurementCurveData = curveData.Where(cd => cd.CompleteMeasurementId == id).ToList();
                     }
                     else if (selected.CurveData != null)
                     {
-                        curveDatass = selected.CurveData.ToList();
+                        measurementCurveData = selected.CurveData.ToList();
                     }
-                    if (curveDatass.Count > 0)
+                    if (measurementCurveData.Count > 0)
                     {
                         Console.WriteLine("graphing");
-                        if (curveDatass.Any(cd => cd.Type == CurveType.EZPressure))
+                        if (measurementCurveData.Any(cd => cd.Type == CurveType.EZPressure))
                         {
                             if (flag == false)
                             {
@@ -1549,7 +1549,7 @@ namespace Audit.Data.ViewModels
                             }
                             else
                             {
-                                CurrentEZPressureGraphData.AddRange(curveDatass.Where(d => d.Type == CurveType.EZPressure));
+                                CurrentEZPressureGraphData.AddRange(measurementCurveData.Where(d => d.Type == CurveType.EZPressure));
                             }
                         }
 
@@ -1565,8 +1565,8 @@ namespace Audit.Data.ViewModels
                             }
                             else
                             {
-                                CurrentForceAndSpeedGraphData.AddRange(curveDatass.Where(d => d.Type == CurveType.Force || d.Type == CurveType.Speed));
-                                GraphAngleCurvesFrom(curveDatass.Where(d => d.Type == CurveType.Force || d.Type == CurveType.Speed));
+                                CurrentForceAndSpeedGraphData.AddRange(measurementCurveData.Where(d => d.Type == CurveType.Force || d.Type == CurveType.Speed));
+                                GraphAngleCurvesFrom(measurementCurveData.Where(d => d.Type == CurveType.Force || d.Type == CurveType.Speed));
                             }
 
                             CalcEnergyAverageCurve(id, flag);
@@ -1581,7 +1581,7 @@ namespace Audit.Data.ViewModels
                             }
                             else
                             {
-                                CurrentNextGenGraphData.AddRange(curveDatass.Where(d => d.Type == CurveType.PID1Position
+                                CurrentNextGenGraphData.AddRange(measurementCurveData.Where(d => d.Type == CurveType.PID1Position
                                                                                      || d.Type == CurveType.PID1PositionError
                                                                                      || d.Type == CurveType.PID1Velocity
                                                                                      || d.Type == CurveType.PID1Torque
@@ -1598,7 +1598,7 @@ namespace Audit.Data.ViewModels
                             }
                             else
                             {
-                                CurrentEZPinchGraphData.AddRange(curveDatass.Where(d => (d.Type == CurveType.PinchRawX || d.Type == CurveType.PinchRawY || d.Type == CurveType.PinchRawZ)));
+                                CurrentEZPinchGraphData.AddRange(measurementCurveData.Where(d => (d.Type == CurveType.PinchRawX || d.Type == CurveType.PinchRawY || d.Type == CurveType.PinchRawZ)));
                             }
                             // The magnitude is computed before the averages, because the pinch
                             // average also smooths the magnitude list.

@@ -1029,8 +1029,8 @@ namespace Audit.Data.ViewModels {
 
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                var have_this = ((ComboBoxEdit)Application.Current.MainWindow.FindName("ezspeedUnitsCombobox"));
-                have_this.SelectedIndex = selectIndex;
+                var unitsComboBox = ((ComboBoxEdit)Application.Current.MainWindow.FindName("ezspeedUnitsCombobox"));
+                unitsComboBox.SelectedIndex = selectIndex;
             }));
         }
 
@@ -2105,13 +2105,13 @@ namespace Audit.Data.ViewModels {
 
                                     for (int curWrite = 0; curWrite < sAvgg.Count || curWrite < fAvgg.Count; curWrite++)
                                     {
-                                        var ftleggAvg = fAvgg[curWrite].GraphValue;
-                                        var stleggAvg = sAvgg[curWrite].GraphValue;
+                                        var forceAvg = fAvgg[curWrite].GraphValue;
+                                        var speedAvg = sAvgg[curWrite].GraphValue;
                                         var time = timeAngleAvgg[curWrite].Time;
 
 
 
-                                        w.WriteLine("{0},{1},{2},{3}", device, ftleggAvg, stleggAvg, time);
+                                        w.WriteLine("{0},{1},{2},{3}", device, forceAvg, speedAvg, time);
                                     }
                                 }
 
@@ -2175,13 +2175,13 @@ namespace Audit.Data.ViewModels {
 
                                         for (int curWrite = 0; curWrite < fAvgg.Count || curWrite < fAvgg.Count; curWrite++)
                                         {
-                                            var ftleggAvg = fAvgg[curWrite].GraphValue;
-                                            var stleggAvg = sAvgg[curWrite].GraphValue;
+                                            var forceAvg = fAvgg[curWrite].GraphValue;
+                                            var speedAvg = sAvgg[curWrite].GraphValue;
                                             var timeAngleValue = timeAngleAvgg[curWrite].Time;
 
                                             workbook.Cells["a" + iterator.ToString()].Value = devicename;
-                                            workbook.Cells["b" + iterator.ToString()].Value = ftleggAvg;
-                                            workbook.Cells["c" + iterator.ToString()].Value = stleggAvg;
+                                            workbook.Cells["b" + iterator.ToString()].Value = forceAvg;
+                                            workbook.Cells["c" + iterator.ToString()].Value = speedAvg;
                                             workbook.Cells["d" + iterator.ToString()].Value = timeAngleValue;
                                             iterator++;
 
