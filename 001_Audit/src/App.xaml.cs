@@ -49,7 +49,7 @@ namespace Audit
 
             // The event can be raised on any thread, so the message box is marshalled to the UI
             // thread; Invoke blocks the failing thread until the box is closed.
-            Current.Dispatcher.Invoke((System.Action)(() =>
+            Current.Dispatcher.Invoke(() =>
             {
                 try
                 {
@@ -59,7 +59,7 @@ namespace Audit
                     DXMessageBox.Show(Current.MainWindow, e.ExceptionObject.ToString(), "Audit Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
                 catch (Exception) { }
-            }));
+            });
         }
         private void ExceptionLog(Exception exception)
         {

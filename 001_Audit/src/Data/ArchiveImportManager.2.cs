@@ -269,7 +269,7 @@ namespace Audit.Data
           {
             foreach (string CsvLine in csvLines.Skip(firstlineindex + 1))
             {
-              ImportHolder.IImportHolder csvHolder = factory.Invoke() as ImportHolder.IImportHolder;
+              ImportHolder.IImportHolder csvHolder = factory.Invoke();
               string[] bodyraw = CsvLine.Split(Separator);
               // Rows shorter than the header add only their own cells. Cells past the header width
               // are added with a null column name, so holders must accept null names.

@@ -57,7 +57,7 @@ namespace Audit.Data.ImportHolders.Abstract
                         Type convertedType = Nullable.GetUnderlyingType(field.FieldType);
                         if (convertedType != null)
                         {
-                            changed = string.IsNullOrWhiteSpace(importValue.Value) ? (object)null : System.Convert.ChangeType(importValue.Value, convertedType);
+                            changed = string.IsNullOrWhiteSpace(importValue.Value) ? null : System.Convert.ChangeType(importValue.Value, convertedType);
                         }
                         else
                             changed = System.Convert.ChangeType(importValue.Value, field.FieldType);
