@@ -423,11 +423,6 @@ namespace Audit.Data.ViewModels
             {
                 name = "New Vehicle";
             }
-            List<string> namesofoccurance = new List<string>();
-            List<string> vinsofoccurance = new List<string>();
-
-            int c = 1;
-            int vi = 1;
             bool vehicleFound;
 
             if (barcodeScanned) vehicleFound = Vehicles.Any(v => v.Vin == vin);
@@ -539,7 +534,6 @@ namespace Audit.Data.ViewModels
             }
             Application.Current.Dispatcher.Invoke(() =>
             {
-                ExpLocation expLoc = null;
                 this.SelectedLocation = null;
             });
             
