@@ -89,7 +89,7 @@ namespace Audit
         ///     Once the window is created, move it to the bottom right of the screen
         ///     Then animate it and its consecutive windows to rise off the bottom of the screen
         /// </summary>
-        private void DXWindow_Activated(object now, EventArgs e)
+        private void DXWindow_Activated(object sender, EventArgs e)
         {
             var screen = new Rect(0, 0, SystemParameters.PrimaryScreenWidth, SystemParameters.PrimaryScreenHeight);
             // This is the full bounds minus the working area, e.g. 1080 - 1040 = 40. A taskbar
