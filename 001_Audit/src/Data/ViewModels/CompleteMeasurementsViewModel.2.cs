@@ -1639,7 +1639,7 @@ namespace Audit.Data.ViewModels
             foreach (CurveData cd in angularSpeeds.DistinctBy(d => d.CompleteMeasurementId))
             {
                 // A measurement with no reading that carries a radius uses radius 1.
-                completeMeasurementRadiusPairs.Add(cd.CompleteMeasurementId, Measurements.FirstOrDefault(m => m.CompleteMeasurementId == cd.CompleteMeasurementId && m.Radius != null)?.Radius ?? 1d);
+                completeMeasurementRadiusPairs.Add(cd.CompleteMeasurementId, Measurements.FirstOrDefault(m => m.CompleteMeasurementId == cd.CompleteMeasurementId && m.Radius != null)?.Radius ?? Audit.Constants.DEFAULT_RADIUS_OF_CURVATURE);
             }
 
             foreach (CurveData cd in angularSpeeds)
