@@ -38,12 +38,10 @@ namespace Audit.CustomDialogs
         {
             ComboBox c = (ComboBox)sender;
             String theme = c.SelectedItem.ToString();
-            Window window = Window.GetWindow(this);
             switch (theme)
             {
                 case "DRADAVO":
-                    var t1 = new DevExpress.Garsator.Core.Theme("DRADAVODark", "DevExpress.Garsator.Themes.DRADAVODark.v21.1", "Custom Themes");
-                            ViewModel.SelectedUserTheme =t1;
+                    ViewModel.SelectedUserTheme = new DevExpress.Garsator.Core.Theme("DRADAVODark", "DevExpress.Garsator.Themes.DRADAVODark.v21.1", "Custom Themes");
                     break;
                 case "DeepBlue":
                     ViewModel.SelectedUserTheme = Theme.DeepBlue;

@@ -56,8 +56,7 @@ namespace Audit.CustomDialogs
 
             foreach (var vehicle in tempvehicles)
             {
-                VehicleClassShort compmeas = new VehicleClassShort(vehicle);    
-                VehicleList.Add(compmeas);
+                VehicleList.Add(new VehicleClassShort(vehicle));
             }
 
             cmbVehicleAll.ItemsSource = VehicleList;
