@@ -257,8 +257,8 @@ namespace Audit.CustomDialogs
 
             // Each reading type adds one 120-wide label after the six fixed columns. A row with
             // several readings of one type shows several labels for it.
-            var measarray1 = item.Measurements.Where(x => (x.Type == MeasurementType.EnergyDensity)&&(x.EZDevice_Type == DeviceType.EOLForceDevice));
-            foreach (var measurement in measarray1)
+            var energyDensities = item.Measurements.Where(x => (x.Type == MeasurementType.EnergyDensity)&&(x.EZDevice_Type == DeviceType.EOLForceDevice));
+            foreach (var measurement in energyDensities)
             {
                 unit = Utility.GetUnitAbbrevation(measurement.ForceUnit);
 
@@ -273,8 +273,8 @@ namespace Audit.CustomDialogs
                 newStackPanel.Children.Add(energydensity);
             }
 
-            var measarray2 = item.Measurements.Where(x => (x.Type == MeasurementType.Speed) && (x.EZDevice_Type == DeviceType.EOLForceDevice));
-            foreach (var measurement in measarray2)
+            var speeds = item.Measurements.Where(x => (x.Type == MeasurementType.Speed) && (x.EZDevice_Type == DeviceType.EOLForceDevice));
+            foreach (var measurement in speeds)
             {
                 // Speed always uses the CraftsManshipUnit abbreviation, whatever unit the reading
                 // carries.
@@ -293,8 +293,8 @@ namespace Audit.CustomDialogs
 
             // The filter only admits Position readings, so these always show the Degrees
             // abbreviation.
-            var measarray3 = item.Measurements.Where(x => (x.Type == MeasurementType.Position) && (x.EZDevice_Type == DeviceType.EOLForceDevice));
-            foreach (var measurement in measarray3)
+            var positions = item.Measurements.Where(x => (x.Type == MeasurementType.Position) && (x.EZDevice_Type == DeviceType.EOLForceDevice));
+            foreach (var measurement in positions)
             {
                 if (measurement.Type == MeasurementType.Position) unit = Utility.GetUnitAbbrevation(UnitsOfMeasurement_Legacy.Degrees);
                 else unit = Utility.GetUnitAbbrevation(measurement.Unit);
@@ -310,8 +310,8 @@ namespace Audit.CustomDialogs
                 newStackPanel.Children.Add(positionlabel);
             }
 
-            var measarray4 = item.Measurements.Where(x => (x.Type == MeasurementType.Energy) && (x.EZDevice_Type == DeviceType.EOLForceDevice));
-            foreach (var measurement in measarray4)
+            var energies = item.Measurements.Where(x => (x.Type == MeasurementType.Energy) && (x.EZDevice_Type == DeviceType.EOLForceDevice));
+            foreach (var measurement in energies)
             {
                 unit = Utility.GetUnitAbbrevation(UnitsOfMeasurement_Legacy.Joules);
 
@@ -328,8 +328,8 @@ namespace Audit.CustomDialogs
 
             // Force is matched on type alone, with no device filter, and shows each reading's own
             // unit.
-            var measarray5 = item.Measurements.Where(x => (x.Type == MeasurementType.Force));
-            foreach (var measurement in measarray5)
+            var forces = item.Measurements.Where(x => (x.Type == MeasurementType.Force));
+            foreach (var measurement in forces)
             {
                 unit = Utility.GetUnitAbbrevation(measurement.Unit);
 
@@ -344,8 +344,8 @@ namespace Audit.CustomDialogs
                 newStackPanel.Children.Add(newtonabel);
             }
 
-            var measarray8 = item.Measurements.Where(x => (x.EZDevice_Type == DeviceType.EOLPressureDevice));
-            foreach (var measurement in measarray8)
+            var pressures = item.Measurements.Where(x => (x.EZDevice_Type == DeviceType.EOLPressureDevice));
+            foreach (var measurement in pressures)
             {
                 // Pressure values pass through ConvertEZPressureUnits and are labelled with the
                 // session's pressure unit, so the text follows the current settings, not the
