@@ -104,8 +104,7 @@ namespace Audit
             }
             else
             {
-                var errorColor = Brushes.Red;
-                SetPopup(errorColor, "Please fill in at least one field.");
+                SetPopup(Brushes.Red, "Please fill in at least one field.");
                 // Moves focus from the location box to the Name field so the user can type a
                 // value.
                 if (NewVehicleLocation.IsFocused)

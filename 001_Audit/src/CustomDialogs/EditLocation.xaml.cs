@@ -124,8 +124,7 @@ namespace Audit.CustomDialogs
         {
             // GetWindow returns null when the control is not hosted in a window, and Close would
             // then throw.
-            Window environmentswindow = Window.GetWindow(this);
-            environmentswindow.Close();
+            Window.GetWindow(this).Close();
         }
     }
 }

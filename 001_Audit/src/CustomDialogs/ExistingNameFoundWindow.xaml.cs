@@ -25,15 +25,13 @@ namespace Audit.CustomDialogs
             Result = "New";
             // Result is assigned before closing so the caller can read it after ShowDialog
             // returns.
-            Window environmentswindow = Window.GetWindow(this);
-            environmentswindow.Close();
+            Window.GetWindow(this).Close();
         }
 
         private void btnUseExisting_Clicked(object sender, RoutedEventArgs e)
         {
             Result = "Existing";
-            Window environmentswindow = Window.GetWindow(this);
-            environmentswindow.Close();
+            Window.GetWindow(this).Close();
         }
     }
 }
