@@ -1910,10 +1910,8 @@ namespace Audit.Data.ViewModels {
                             {
                                 // The CSV puts the force unit on its own first line, above the
                                 // column header.
-                                var line9 = "Force (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
-                                w.WriteLine(line9);
-                                var line = "Device,FX,FY,FZ,Time (Second)";
-                                w.WriteLine(line);
+                                w.WriteLine("Force (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")");
+                                w.WriteLine("Device,FX,FY,FZ,Time (Second)");
                                 foreach (var device in listItem)
                                 {
                                     var sxAvgg = XAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
@@ -2092,9 +2090,7 @@ namespace Audit.Data.ViewModels {
                             using (var w = new StreamWriter(new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.Read)))
                             {
 
-                                var line123 = "Device,Force (" + Utility.GetUnitFull(App.SessionSettings.EnergyForceUnits) + "),Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")," + timeAngle;
-
-                                w.WriteLine(line123);
+                                w.WriteLine("Device,Force (" + Utility.GetUnitFull(App.SessionSettings.EnergyForceUnits) + "),Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")," + timeAngle);
                                 foreach (var device in listItem)
                                 {
 
