@@ -196,17 +196,13 @@ namespace Audit.Data {
         /// </summary>
         public void CreateCSV(string csvPath, ImportHolders.Abstract.ImportHolder template, IEnumerable<ImportHolders.Abstract.ImportHolder> holders) {
             List<string> csvElements = new List<string>();
-            var csv = csvPath;
             List<string> FieldNames = ((ImportHolders.Abstract.ImportHolder.IImportHolder)template).GetAllFieldNames().ToList();
 
             // "Sep=;" tells Excel which separator the file uses, so the semicolon-split columns
             // open correctly there. Any reader of these files must skip this first line before the
             // header row.
-            var line1 = "Sep=;";
-            var line2 = string.Join(";", FieldNames);
-
-            csvElements.Add(line1);
-            csvElements.Add(line2);
+            csvElements.Add("Sep=;");
+            csvElements.Add(string.Join(";", FieldNames));
 
             foreach (ImportHolders.Abstract.ImportHolder.IImportHolder export in holders) {
                 // Null holders are skipped rather than written as blank rows, so only holders that
@@ -220,18 +216,17 @@ namespace Audit.Data {
             }
 
             // This appends to any existing file, which is why the old CSVs must be deleted first.
-            File.AppendAllLines(csv, csvElements);
+            File.AppendAllLines(csvPath, csvElements);
         }
 
         private void CreateDBMigrationHistory() {
-            var csv = DatabaseHistoryPath;
             // Each migration id is written in its scrambled form, one per line, and in the order
             // the ids are returned.
             var csvElements = Migrations.MigrationUtilities.GetMigrationIds()
                                                             .Select(id => Migrations.MigrationUtilities.ScrambleMigrationId(id))
                                                             .ToList();
 
-            File.WriteAllLines(csv, csvElements);
+            File.WriteAllLines(DatabaseHistoryPath, csvElements);
         }
         /// <summary>
         /// This method is the placeholder for the data population
