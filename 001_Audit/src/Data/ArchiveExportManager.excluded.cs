@@ -711,10 +711,9 @@ namespace Audit.Data {
                 foreach (CalvoMex.EZAnything.Data.Models.Vehicle veh in mainViewModel.LocationViewModel.Vehicles) {
                     var dbvehid = veh.Id.ToString();
                     if (dbvehid == vehid) {
-                        var tempveh = veh;
                         // Contains relies on the Vehicle type's equality. Order follows the first
                         // location that refers to each vehicle.
-                        if (!vehlist.Contains(tempveh)) vehlist.Add(tempveh);
+                        if (!vehlist.Contains(veh)) vehlist.Add(veh);
                     }
                 }
 

@@ -319,8 +319,7 @@ namespace Audit.Data
                     totalrows++;
                 }
             }
-            int eof = totalrows;
-            for (int i = 2; i < eof; i++)
+            for (int i = 2; i < totalrows; i++)
             {
                 // Columns are read by fixed position, so the sheet layout must match this order
                 // exactly.
@@ -365,8 +364,7 @@ namespace Audit.Data
                     totalrows++;
                 }
             }
-            int eof = totalrows;
-            for (int i = 2; i < eof; i++)
+            for (int i = 2; i < totalrows; i++)
             {
                 string id = worksheet.Row(i).Cell(1).RichText.ToString();
                 string name = worksheet.Row(i).Cell(2).RichText.ToString();
@@ -403,8 +401,7 @@ namespace Audit.Data
                 }
             }
 
-            int eof = totalrows;
-            for (int i = 2; i < eof; i++)
+            for (int i = 2; i < totalrows; i++)
             {
                 string id = worksheet.Row(i).Cell(1).RichText.ToString();
                 string completeid = worksheet.Row(i).Cell(2).RichText.ToString();
@@ -453,8 +450,7 @@ namespace Audit.Data
                 }
             }
 
-            int eof = totalrows;
-            for (int i = 2; i < eof; i++)
+            for (int i = 2; i < totalrows; i++)
             {
                 string id = worksheet.Row(i).Cell(1).RichText.ToString();
                 string timestamp = worksheet.Row(i).Cell(2).RichText.ToString();
@@ -492,8 +488,7 @@ namespace Audit.Data
                 }
             }
 
-            int eof = totalrows;
-            for (int i = 2; i < eof; i++)
+            for (int i = 2; i < totalrows; i++)
             {
                 string id = worksheet.Row(i).Cell(1).RichText.ToString();
                 string completeid = worksheet.Row(i).Cell(2).RichText.ToString();

@@ -702,7 +702,6 @@ namespace Audit.Data.ViewModels
 
                     else if (!location.IsViewed)
                     {
-                        DbSet<CompleteMeasurement> cm = completeMeasurements;
                         List<CompleteMeasurement> completeMeasurementList = completeMeasurements.Where(m => m.Measurements.Any() && location.Id == m.Measurements.FirstOrDefault().Location.Id).ToList();
                         foreach (CompleteMeasurement c in completeMeasurementList)
                         {

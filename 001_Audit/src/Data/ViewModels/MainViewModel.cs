@@ -2162,9 +2162,8 @@ namespace Audit.Data.ViewModels {
                                     workbook.Cells["c1"].Value = "Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")";
                                     workbook.Cells["d1"].Value = timeAngle;
 
-                                    foreach (var d in listItem)
+                                    foreach (var devicename in listItem)
                                     {
-                                        var devicename = d;
                                         var sAvgg = speedAverageGraphData.Where(dd => dd.DeviceName == devicename).OrderBy(p => p.Time).ToList();
                                         var fAvgg = forceAverageGraphData.Where(dd => dd.DeviceName == devicename).OrderBy(p => p.Time).ToList();
                                         var timeAngleAvgg = avgToUse.Where(dd => dd.DeviceName == devicename).OrderBy(p => p.Time).ToList();
