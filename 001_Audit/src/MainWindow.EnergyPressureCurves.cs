@@ -28,55 +28,55 @@ namespace Audit
 		    ConstantLineCollection constantLines = ((Axis2D)pressureDiagram.AxisY).ConstantLinesInFront;
 			// DistinctBy keeps the first entry per pair of measurement and device, so each
 			// pressure device of a measurement gives one pair of marker lines.
-			List<CurveData> list = (from d in mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
+			List<CurveData> pressureCurves = (from d in mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
                 where d.DeviceName.Contains("Pressure")
                 select d).ToList();
             // This is true when no device name repeats across measurements. Then the device name
             // alone identifies a line and the timestamp is left out. For example, two measurements
             // from the same pressure device make it false, so both titles get their timestamp.
-            bool flag = list.Count == list.DistinctBy(d => d.DeviceName).Count();
+            bool deviceNamesUnique = pressureCurves.Count == pressureCurves.DistinctBy(d => d.DeviceName).Count();
             // Old lines are removed first so that reloading never stacks duplicate markers.
             constantLines.Clear();
-            foreach (CurveData pressure in list)
+            foreach (CurveData pressure in pressureCurves)
             {
-                ConstantLine constantLine = new ConstantLine(0.0, "PeakLine");
-                ConstantLine constantLine2 = new ConstantLine(0.0, "VacuumLine");
-                string text = (!flag) ? (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == pressure.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
+                ConstantLine peakLine = new ConstantLine(0.0, "PeakLine");
+                ConstantLine vacuumLine = new ConstantLine(0.0, "VacuumLine");
+                string timeStamp = (!deviceNamesUnique) ? (mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == pressure.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
                 // MoreLINQ MaxBy yields every element that ties for the maximum, and First picks
                 // one of them. The sequence is not empty, because the measurement id was taken
                 // from this same data.
-                double graphValue = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId && d.DeviceName == pressure.DeviceName).MaxBy((CurveData d) => d.GraphValue).First()
+                double peakValue = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId && d.DeviceName == pressure.DeviceName).MaxBy((CurveData d) => d.GraphValue).First()
                     .GraphValue;
                 // Same as above for the minimum, which becomes the vacuum line.
-                double graphValue2 = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId && d.DeviceName == pressure.DeviceName).MinBy((CurveData d) => d.GraphValue).First()
+                double vacuumValue = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.Where((CurveData d) => d.CompleteMeasurementId == pressure.CompleteMeasurementId && d.DeviceName == pressure.DeviceName).MinBy((CurveData d) => d.GraphValue).First()
                     .GraphValue;
-                constantLine.Value = graphValue;
-                constantLine2.Value = graphValue2;
+                peakLine.Value = peakValue;
+                vacuumLine.Value = vacuumValue;
                 // Decimals depend on the unit: n0 for maxG, n1 for square inch, n2 for the rest.
                 // For example, 12.345 shows as "12", "12.3" or "12.35", with separators set by the
                 // current culture.
                 if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_maxG)
                 {
-                    ((TitleBase)constantLine.Title).Content = pressure.DeviceName + " " + text + " Peak Pressure: " + $"{graphValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
-                    ((TitleBase)constantLine2.Title).Content = pressure.DeviceName + " " + text + " Vacuum Pressure: " + $"{graphValue2:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)peakLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)vacuumLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
 
                 }
                 else if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_sq_inch)
                 {
-                    ((TitleBase)constantLine.Title).Content = pressure.DeviceName + " " + text + " Peak Pressure: " + $"{graphValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
-                    ((TitleBase)constantLine2.Title).Content = pressure.DeviceName + " " + text + " Vacuum Pressure: " + $"{graphValue2:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)peakLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)vacuumLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
 
                 }
                 else
                 {
-                    ((TitleBase)constantLine.Title).Content = pressure.DeviceName + " " + text + " Peak Pressure: " + $"{graphValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
-                    ((TitleBase)constantLine2.Title).Content = pressure.DeviceName + " " + text + " Vacuum Pressure: " + $"{graphValue2:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)peakLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    ((TitleBase)vacuumLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
 
                 }
                 // Peak is added before vacuum for each measurement, so the collection alternates
                 // peak and vacuum lines.
-                constantLines.Add(constantLine);
-                constantLines.Add(constantLine2);
+                constantLines.Add(peakLine);
+                constantLines.Add(vacuumLine);
             }
 
             // The new lines are created visible, so the stored choice is applied again here to
@@ -163,38 +163,38 @@ namespace Audit
 			List<CurveData> speedAngleAverageDataSource = mainViewModel.CompleteMeasurementsViewModel.CurrentSpeedAngleAverageGraphData;
 			// This gives one entry per pair of measurement and device. The key joins the id and
 			// the name as strings.
-			List<CurveData> list = (from d in forceAndSpeedDataSource.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
+			List<CurveData> energyCurves = (from d in forceAndSpeedDataSource.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
                 where d.DeviceName.Contains("Energy")
                 select d).ToList();
 			SeriesCollection series = ezenergyEnergyForceChart.Diagram.Series;
 			// Any selection other than the first switches to the angle data sources. The argument
 			// member stays "Time" either way.
 			bool useAngleDatasource = cmbcurvetime.SelectedIndex != 0;
-			int num = list.DistinctBy((CurveData d) => d.DeviceName).Count();
+			int deviceCount = energyCurves.DistinctBy((CurveData d) => d.DeviceName).Count();
 			// With at most one energy device, the device name is left out of the series names.
-			bool flag = num <= 1;
-			int num2 = list.Count;
+			bool singleDevice = deviceCount <= 1;
+			int entryCount = energyCurves.Count;
 			// When the number of entries equals the number of devices, each device has one
 			// measurement, so the timestamp is left out.
-			bool flag2 = num == num2;
+			bool oneMeasurementPerDevice = deviceCount == entryCount;
 			series.Clear();
-			foreach (CurveData energy in list)
+			foreach (CurveData energy in energyCurves)
 			{
 				
-				string str = (!flag) ? (energy.DeviceName ?? string.Empty) : string.Empty;
-				string str2 = (!flag2) ? (completeMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == energy.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
-				string text = str + " " + str2;
+				string deviceName = (!singleDevice) ? (energy.DeviceName ?? string.Empty) : string.Empty;
+				string timeStamp = (!oneMeasurementPerDevice) ? (completeMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == energy.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
+				string namePrefix = deviceName + " " + timeStamp;
 				// With both parts empty, the text is the single space, so the prefix becomes
 				// empty. Otherwise it is trimmed and followed by " - ", for example "Energy A -
 				// Force".
-				text = (string.IsNullOrWhiteSpace(text) ? string.Empty : (text.Trim() + " - "));
-				List<LineSeries2D> list2 = new List<LineSeries2D>();
+				namePrefix = (string.IsNullOrWhiteSpace(namePrefix) ? string.Empty : (namePrefix.Trim() + " - "));
+				List<LineSeries2D> deviceSeries = new List<LineSeries2D>();
 				// This tests the whole data source, not this device, so a Force series is added
 				// whenever any force data exists.
 				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Force))
 				{
 					LineSeries2D lineSeries2D = new LineSeries2D();
-					lineSeries2D.DisplayName = text + "Force";
+					lineSeries2D.DisplayName = namePrefix + "Force";
 					lineSeries2D.ArgumentScaleType = ScaleType.Numerical;
 					lineSeries2D.ArgumentDataMember = "Time";
 					lineSeries2D.ValueDataMember = "GraphValue";
@@ -205,12 +205,12 @@ namespace Audit
 					lineSeries2D.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
 					LineSeries2D item2 = lineSeries2D;
 					item2.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
-					list2.Add(item2);
+					deviceSeries.Add(item2);
 				}
 				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
 				{
 					LineSeries2D lineSeries2D2 = new LineSeries2D();
-					lineSeries2D2.DisplayName = text + "Speed";
+					lineSeries2D2.DisplayName = namePrefix + "Speed";
 					lineSeries2D2.ArgumentScaleType = ScaleType.Numerical;
 					lineSeries2D2.ArgumentDataMember = "Time";
 					lineSeries2D2.ValueDataMember = "GraphValue";
@@ -221,12 +221,12 @@ namespace Audit
 					lineSeries2D3.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
 					// Speed is plotted on its own Y axis, since its scale differs from force.
 					XYDiagram2D.SetSeriesAxisY(lineSeries2D3, speedAxis);
-					list2.Add(lineSeries2D3);
+					deviceSeries.Add(lineSeries2D3);
 				}
 				if (forceAverageDataSource.Any((CurveData d) => d.Type == CurveType.Force))
 				{
 					LineSeries2D lineSeries2D4 = new LineSeries2D();
-					lineSeries2D4.DisplayName = text + "Averaged Force";
+					lineSeries2D4.DisplayName = namePrefix + "Averaged Force";
 					lineSeries2D4.ArgumentScaleType = ScaleType.Numerical;
 					lineSeries2D4.ArgumentDataMember = "Time";
 					lineSeries2D4.ValueDataMember = "GraphValue";
@@ -235,12 +235,12 @@ namespace Audit
 					lineSeries2D4.DataSource = (useAngleDatasource ? forceAngleAverageDataSource : forceAverageDataSource);
 					LineSeries2D item = lineSeries2D4;
 					item.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
-					list2.Add(item);
+					deviceSeries.Add(item);
 				}
 				if (speedAverageDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
 				{
 					LineSeries2D lineSeries2D5 = new LineSeries2D();
-					lineSeries2D5.DisplayName = text + "Averaged Speed";
+					lineSeries2D5.DisplayName = namePrefix + "Averaged Speed";
 					lineSeries2D5.ArgumentScaleType = ScaleType.Numerical;
 					lineSeries2D5.ArgumentDataMember = "Time";
 					lineSeries2D5.ValueDataMember = "GraphValue";
@@ -251,15 +251,15 @@ namespace Audit
 					lineSeries2D6.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
 					// Averaged speed shares the speed axis with the raw speed curve.
 					XYDiagram2D.SetSeriesAxisY(lineSeries2D6, speedAxis);
-					list2.Add(lineSeries2D6);
+					deviceSeries.Add(lineSeries2D6);
 				}
 
-				foreach (LineSeries2D item3 in list2)
+				foreach (LineSeries2D lineSeries in deviceSeries)
 				{
 					string crosshairLabelPattern = "{S}: {V}";
 					// The test matches "Force" anywhere in the display name, so it covers both raw
 					// and averaged force.
-					if (item3.DisplayName.Contains("Force"))
+					if (lineSeries.DisplayName.Contains("Force"))
 					{
 						
 						switch (App.SessionSettings.EnergyForceUnits)
@@ -275,7 +275,7 @@ namespace Audit
 						}
 						crosshairLabelPattern += Utility.GetUnitAbbrevation(App.SessionSettings.EnergyForceUnits);
 					}
-					else if (item3.DisplayName.Contains("Speed"))
+					else if (lineSeries.DisplayName.Contains("Speed"))
 					{
 						switch (App.SessionSettings.EnergySpeedUnits)
 						{
@@ -293,15 +293,15 @@ namespace Audit
 						}
 						crosshairLabelPattern += Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits);
 					}
-					item3.CrosshairLabelPattern = crosshairLabelPattern;
+					lineSeries.CrosshairLabelPattern = crosshairLabelPattern;
 					// Without these two filters, every series would draw the points of all devices
 					// and measurements from the shared source.
-					item3.DataFilters.Add(new DataFilter("DeviceName", "System.String", DataFilterCondition.Equal, energy.DeviceName));
-					item3.DataFilters.Add(new DataFilter("CompleteMeasurementId", "System.Guid", DataFilterCondition.Equal, energy.CompleteMeasurementId));
+					lineSeries.DataFilters.Add(new DataFilter("DeviceName", "System.String", DataFilterCondition.Equal, energy.DeviceName));
+					lineSeries.DataFilters.Add(new DataFilter("CompleteMeasurementId", "System.Guid", DataFilterCondition.Equal, energy.CompleteMeasurementId));
 				}
 				// All series for one device and measurement are added together, so their colour
 				// indices are consecutive.
-				series.AddRange(list2);
+				series.AddRange(deviceSeries);
 			}
 
             // Invoke runs synchronously on the UI thread, so the layout is updated before this
@@ -317,24 +317,24 @@ namespace Audit
 	        ObservableCollection<CompleteMeasurement> completeMeasurements = mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements;
 			List<CurveData> source = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData;
 			// This gives one series per pair of device and measurement, as for the marker lines.
-			List<CurveData> list = (from d in source.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
+			List<CurveData> pressureCurves = (from d in source.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
                 where d.DeviceName.Contains("Pressure")
                 select d).ToList();
 			SeriesCollection series = ezPressureChart.Diagram.Series;
 			// This is the same rule as for the marker lines: the timestamp is added only when a
 			// device name repeats.
-			bool flag = list.Count == list.DistinctBy((CurveData d) => d.DeviceName).Count();
+			bool deviceNamesUnique = pressureCurves.Count == pressureCurves.DistinctBy((CurveData d) => d.DeviceName).Count();
 			series.Clear();
-			foreach (CurveData pressure in list)
+			foreach (CurveData pressure in pressureCurves)
 			{
 				//Get ready the comleteMeasurementInfo such as DeviceName and comleteMeasurements.TimeStamp of the current pressure
-				string text = (!flag) ? (completeMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == pressure.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
+				string timeStamp = (!deviceNamesUnique) ? (completeMeasurements.FirstOrDefault((CompleteMeasurement c) => c.Id == pressure.CompleteMeasurementId)?.TimeStamp ?? string.Empty) : string.Empty;
 				LineSeries2D lineSeries2D = new LineSeries2D();
 				lineSeries2D.ArgumentScaleType = ScaleType.Numerical;
 				lineSeries2D.ArgumentDataMember = "Time";
 				lineSeries2D.ValueDataMember = "GraphValue";
 				lineSeries2D.MarkerSize = 5;
-				lineSeries2D.DisplayName = pressure.DeviceName + " " + text;
+				lineSeries2D.DisplayName = pressure.DeviceName + " " + timeStamp;
 				lineSeries2D.Visible = true;
 				lineSeries2D.ShowInLegend = true;
 				LineSeries2D lineSeries2D2 = lineSeries2D;
