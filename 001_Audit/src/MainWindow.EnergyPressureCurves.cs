@@ -173,10 +173,9 @@ namespace Audit
 			int deviceCount = energyCurves.DistinctBy((CurveData d) => d.DeviceName).Count();
 			// With at most one energy device, the device name is left out of the series names.
 			bool singleDevice = deviceCount <= 1;
-			int entryCount = energyCurves.Count;
 			// When the number of entries equals the number of devices, each device has one
 			// measurement, so the timestamp is left out.
-			bool oneMeasurementPerDevice = deviceCount == entryCount;
+			bool oneMeasurementPerDevice = deviceCount == energyCurves.Count;
 			series.Clear();
 			foreach (CurveData energy in energyCurves)
 			{
@@ -203,9 +202,8 @@ namespace Audit
 					// Each series shares the full list. The filters added below narrow it to one
 					// curve type, one device and one measurement.
 					lineSeries2D.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
-					LineSeries2D item2 = lineSeries2D;
-					item2.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
-					deviceSeries.Add(item2);
+					lineSeries2D.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
+					deviceSeries.Add(lineSeries2D);
 				}
 				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
 				{
@@ -217,11 +215,10 @@ namespace Audit
 					lineSeries2D2.MarkerSize = 5;
 					lineSeries2D2.Visible = true;
 					lineSeries2D2.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
-					LineSeries2D lineSeries2D3 = lineSeries2D2;
-					lineSeries2D3.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
+					lineSeries2D2.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
 					// Speed is plotted on its own Y axis, since its scale differs from force.
-					XYDiagram2D.SetSeriesAxisY(lineSeries2D3, speedAxis);
-					deviceSeries.Add(lineSeries2D3);
+					XYDiagram2D.SetSeriesAxisY(lineSeries2D2, speedAxis);
+					deviceSeries.Add(lineSeries2D2);
 				}
 				if (forceAverageDataSource.Any((CurveData d) => d.Type == CurveType.Force))
 				{
@@ -233,9 +230,8 @@ namespace Audit
 					lineSeries2D4.MarkerSize = 5;
 					lineSeries2D4.Visible = true;
 					lineSeries2D4.DataSource = (useAngleDatasource ? forceAngleAverageDataSource : forceAverageDataSource);
-					LineSeries2D item = lineSeries2D4;
-					item.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
-					deviceSeries.Add(item);
+					lineSeries2D4.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
+					deviceSeries.Add(lineSeries2D4);
 				}
 				if (speedAverageDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
 				{
@@ -247,11 +243,10 @@ namespace Audit
 					lineSeries2D5.MarkerSize = 5;
 					lineSeries2D5.Visible = true;
 					lineSeries2D5.DataSource = (useAngleDatasource ? speedAngleAverageDataSource : speedAverageDataSource);
-					LineSeries2D lineSeries2D6 = lineSeries2D5;
-					lineSeries2D6.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
+					lineSeries2D5.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
 					// Averaged speed shares the speed axis with the raw speed curve.
-					XYDiagram2D.SetSeriesAxisY(lineSeries2D6, speedAxis);
-					deviceSeries.Add(lineSeries2D6);
+					XYDiagram2D.SetSeriesAxisY(lineSeries2D5, speedAxis);
+					deviceSeries.Add(lineSeries2D5);
 				}
 
 				foreach (LineSeries2D lineSeries in deviceSeries)
@@ -337,27 +332,26 @@ namespace Audit
 				lineSeries2D.DisplayName = pressure.DeviceName + " " + timeStamp;
 				lineSeries2D.Visible = true;
 				lineSeries2D.ShowInLegend = true;
-				LineSeries2D lineSeries2D2 = lineSeries2D;
-                lineSeries2D2.DataFilters.Clear();
+                lineSeries2D.DataFilters.Clear();
 				// The data source is assigned elsewhere. These filters pick one device's curve for
 				// one measurement from it.
-				lineSeries2D2.DataFilters.Add(new DataFilter("DeviceName", "System.String", DataFilterCondition.Equal, pressure.DeviceName));
-				lineSeries2D2.DataFilters.Add(new DataFilter("CompleteMeasurementId", "System.Guid", DataFilterCondition.Equal, pressure.CompleteMeasurementId));
+				lineSeries2D.DataFilters.Add(new DataFilter("DeviceName", "System.String", DataFilterCondition.Equal, pressure.DeviceName));
+				lineSeries2D.DataFilters.Add(new DataFilter("CompleteMeasurementId", "System.Guid", DataFilterCondition.Equal, pressure.CompleteMeasurementId));
                 if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_maxG)
                 {
                     // "{V:}" uses the default number format for maxG. The other units use fixed
                     // decimals, and time always has two.
-                    lineSeries2D2.CrosshairLabelPattern = "{S}: Pressure = {V:} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
+                    lineSeries2D.CrosshairLabelPattern = "{S}: Pressure = {V:} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
                 }
                 else if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_sq_inch)
                 {
-                    lineSeries2D2.CrosshairLabelPattern = "{S}: Pressure = {V:#.0} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
+                    lineSeries2D.CrosshairLabelPattern = "{S}: Pressure = {V:#.0} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
                 }
                 else
                 {
-                    lineSeries2D2.CrosshairLabelPattern = "{S}: Pressure = {V:#.00} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
+                    lineSeries2D.CrosshairLabelPattern = "{S}: Pressure = {V:#.00} " + Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits) + " - Time: {A:#.00} sec";
                 }
-				series.Add(lineSeries2D2);
+				series.Add(lineSeries2D);
 			}
 
             Application.Current.Dispatcher.Invoke(() =>
