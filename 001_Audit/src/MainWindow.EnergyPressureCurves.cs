@@ -25,7 +25,7 @@ namespace Audit
 	{
 		private void UpdatePressureLineValues()
 		{
-		    ConstantLineCollection constantLines = ((Axis2D)pressureDiagram.AxisY).ConstantLinesInFront;
+		    ConstantLineCollection constantLines = pressureDiagram.AxisY.ConstantLinesInFront;
 			// DistinctBy keeps the first entry per pair of measurement and device, so each
 			// pressure device of a measurement gives one pair of marker lines.
 			List<CurveData> pressureCurves = (from d in mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData.DistinctBy((CurveData d) => d.CompleteMeasurementId.ToString() + d.DeviceName)
@@ -57,20 +57,20 @@ namespace Audit
                 // current culture.
                 if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_maxG)
                 {
-                    ((TitleBase)peakLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
-                    ((TitleBase)vacuumLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    peakLine.Title.Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    vacuumLine.Title.Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n0} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
 
                 }
                 else if (App.SessionSettings.PressureUnits == UnitsOfMeasurement_Legacy.pressure_sq_inch)
                 {
-                    ((TitleBase)peakLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
-                    ((TitleBase)vacuumLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    peakLine.Title.Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    vacuumLine.Title.Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n1} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
 
                 }
                 else
                 {
-                    ((TitleBase)peakLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
-                    ((TitleBase)vacuumLine.Title).Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    peakLine.Title.Content = pressure.DeviceName + " " + timeStamp + " Peak Pressure: " + $"{peakValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
+                    vacuumLine.Title.Content = pressure.DeviceName + " " + timeStamp + " Vacuum Pressure: " + $"{vacuumValue:n2} {Utility.GetUnitAbbrevation(App.SessionSettings.PressureUnits)}";
 
                 }
                 // Peak is added before vacuum for each measurement, so the collection alternates
@@ -86,7 +86,7 @@ namespace Audit
         private void TogglePressureLines(bool show)
         {
 
-            ConstantLineCollection constantLineCollection = ((Axis2D)pressureDiagram.AxisY).ConstantLinesInFront;
+            ConstantLineCollection constantLineCollection = pressureDiagram.AxisY.ConstantLinesInFront;
 
             foreach (ConstantLine line in constantLineCollection)
             {

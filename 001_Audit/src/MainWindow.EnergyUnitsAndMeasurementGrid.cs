@@ -267,15 +267,15 @@ namespace Audit
 
         private void CurrentEZEnergySpeedGraphData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
             ezEnergySpeedChart.UpdateData();
-            ((Axis2D)((XYDiagram2D)ezEnergySpeedChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
-            ((Axis2D)((XYDiagram2D)ezEnergySpeedChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezEnergySpeedChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezEnergySpeedChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
         }
 
         private void CurrentEZEnergyForceGraphData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
             ezEnergyForceChart.UpdateData();
             UpdateEnergyChartLines();
-            ((Axis2D)((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
-            ((Axis2D)((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezEnergyForceChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
         }
 
         private void CurrentEZSpeedGraphData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
@@ -292,8 +292,8 @@ namespace Audit
             }
             ezSpeedChart.UpdateData();
             UpdateSpeedChartLines();
-            ((Axis2D)((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
-            ((Axis2D)((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
         }
 
         private void CurrentEnergyGraphData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
@@ -306,8 +306,8 @@ namespace Audit
             }
             ezenergyEnergyChart.UpdateData();
             UpdateEnergyChartLines();
-            ((Axis2D)((XYDiagram2D)ezenergyEnergyChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
-            ((Axis2D)((XYDiagram2D)ezenergyEnergyChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezenergyEnergyChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezenergyEnergyChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
         }
 
         private void CurrentEZPinchForceGraphData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
@@ -316,8 +316,8 @@ namespace Audit
             if(_deleting) return;
             ezpinchPinchChart.UpdateData();
             UpdatePinchChartLines();
-            ((Axis2D)((XYDiagram2D)ezpinchPinchChart.Diagram).ActualAxisX).ActualVisualRange.SetAuto();
-            ((Axis2D)((XYDiagram2D)ezpinchPinchChart.Diagram).ActualAxisY).ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezpinchPinchChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
+            ((XYDiagram2D)ezpinchPinchChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
         }
 
         #endregion
