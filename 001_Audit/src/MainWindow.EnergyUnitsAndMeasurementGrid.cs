@@ -491,7 +491,7 @@ namespace Audit
             foreach(var measItem in chartData) {
                 // A missing Radius is treated as 1, so conversion still runs for measurements
                 // without one.
-                measItem.ConvertedValue = UnitConverters.ConvertEZEnergySpeedUnits(measItem.RawValue, measItem.Radius ?? 1);
+                measItem.ConvertedValue = UnitConverters.ConvertEZEnergySpeedUnits(measItem.RawValue, measItem.Radius ?? Constants.DEFAULT_RADIUS_OF_CURVATURE);
             }
             // The data source is reassigned and the chart updated so the converted values are
             // redrawn.

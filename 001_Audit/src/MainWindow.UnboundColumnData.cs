@@ -145,7 +145,7 @@ namespace Audit
                                 if (pressurePeakMeasure is not null)
                                 {
                                     // A missing Radius defaults to 1 before the speed conversion.
-                                    var temp = pressurePeakMeasure.Radius.HasValue ? pressurePeakMeasure.Radius.Value : 1;
+                                    var temp = pressurePeakMeasure.Radius.HasValue ? pressurePeakMeasure.Radius.Value : Constants.DEFAULT_RADIUS_OF_CURVATURE;
                                     value = UnitConverters.ConvertEZEnergySpeedUnits(pressurePeakMeasure.RawValue, temp);
                                 }
                             }

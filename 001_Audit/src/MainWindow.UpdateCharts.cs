@@ -288,7 +288,7 @@ namespace Audit
             var deviceNameSplitted = deviceName.Split(' ');
             if (deviceNameSplitted.Length < 3)
             {
-                return 1d;
+                return Constants.DEFAULT_RADIUS_OF_CURVATURE;
             }
 
             var deviceType = Utility.DeviceTypeFromString(deviceNameSplitted[1]);
@@ -307,7 +307,7 @@ namespace Audit
                 // The key rebuilds the device-name format parsed above. A type whose text is
                 // "EZTool" with serial "42" gives "EZ Tool 42". A missing radius is stored as 1,
                 // the same default returned below.
-                radiusDict[(completeMeasId, "EZ " + m.EZDevice_Type.ToString().Replace("EZ", "") + " " + m.EZDevice_Serial)] = m.Radius ?? 1;
+                radiusDict[(completeMeasId, "EZ " + m.EZDevice_Type.ToString().Replace("EZ", "") + " " + m.EZDevice_Serial)] = m.Radius ?? Constants.DEFAULT_RADIUS_OF_CURVATURE;
             }
             unsearchedCMs.Remove(completeMeasurement);
 
@@ -318,7 +318,7 @@ namespace Audit
             }
 
             // Return the default radius.
-            return 1d;
+            return Constants.DEFAULT_RADIUS_OF_CURVATURE;
         }
     }
 }
