@@ -165,7 +165,7 @@ namespace Audit
 
                 foreach (LineSeries2D ls in curveSeries)
                 {
-                    string EzforceCheckboxPattern = "{S}: {V}";
+                    string crosshairLabelPattern = "{S}: {V}";
                     // Every series built above has "Force" in its name, so each one gets the
                     // unit-aware pattern. The plain "{S}: {V}" pattern is used only if a name
                     // without "Force" is ever added.
@@ -178,18 +178,18 @@ namespace Audit
                         switch (App.SessionSettings.EnergyForceUnits)
                         {
                             case UnitsOfMeasurement_Legacy.Newtons0:
-                                EzforceCheckboxPattern = "{S}: {V:F0} ";
+                                crosshairLabelPattern = "{S}: {V:F0} ";
                                 break;
                             case UnitsOfMeasurement_Legacy.Newtons1:
-                                EzforceCheckboxPattern = "{S}: {V:F2} ";
+                                crosshairLabelPattern = "{S}: {V:F2} ";
                                 break;
                             default:
-                                EzforceCheckboxPattern = "{S}: {V:F3} ";
+                                crosshairLabelPattern = "{S}: {V:F3} ";
                                 break;
                         }
-                        EzforceCheckboxPattern = EzforceCheckboxPattern + Utility.GetUnitAbbrevation(App.SessionSettings.PinchForceUnits);
+                        crosshairLabelPattern = crosshairLabelPattern + Utility.GetUnitAbbrevation(App.SessionSettings.PinchForceUnits);
                     }
-                    ls.CrosshairLabelPattern = EzforceCheckboxPattern;
+                    ls.CrosshairLabelPattern = crosshairLabelPattern;
                     // The curve lists hold points for every device and measurement. These two
                     // filters, added on top of the Type filter, narrow each series to the single
                     // device and measurement of the current group. Without them every group would
