@@ -535,9 +535,9 @@ namespace Audit
             dockManager.ShowingMenu += GridContextMenuShowing;
             // Hiding a dock item and closing one are handled separately, so the view toggle
             // buttons have to handle both a hidden panel and a closed one.
-            dockManager.DockItemHidden += Trythishandler;
+            dockManager.DockItemHidden += dockManager_DockItemHidden;
             dockManager.DockItemClosed += dockManager_DockItemClosed;
-            // Trythishandler knows the devices panel by its caption.
+            // dockManager_DockItemHidden knows the devices panel by its caption.
             ezDevicesDock.Caption = "Devices";
             ezDevicesDock.Content = devicesTabControl;
             graphDock.Content = graphTabControl;

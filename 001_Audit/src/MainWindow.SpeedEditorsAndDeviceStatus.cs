@@ -659,7 +659,7 @@ namespace Audit
             }
         }
 
-        private void Trythishandler(object sender, ItemEventArgs e)
+        private void dockManager_DockItemHidden(object sender, ItemEventArgs e)
         {
             // A placeholder is added only when no dock location is recorded, so the Devices panel
             // can return to its parent when restored.
