@@ -195,7 +195,7 @@ namespace Audit
         #endregion
 
         #region Dragging overrides
-        IInputElement Temp;
+        IInputElement lastRefocusedElement;
 
         /// <summary>
         /// Once bound to WPF views, these collections may only be changed on the UI thread unless

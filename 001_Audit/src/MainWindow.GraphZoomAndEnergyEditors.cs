@@ -495,11 +495,11 @@ namespace Audit
 
             // Only re-focuses when the tab's focused element differs from the one focused last
             // time. This avoids repeated Focus calls on the same element.
-            if (Temp != b)
+            if (lastRefocusedElement != b)
             {
                 if (b != null)
                 {
-                    Temp = b;
+                    lastRefocusedElement = b;
                     b.Focus();
                 }
             }
