@@ -39,7 +39,7 @@ namespace Audit
                             string targetDeviceName = e.Column.Tag?.ToString() ?? string.Empty;
 
                             //pressure peak
-                            Measurement pressurePeakMeasure = null;
+                            Measurement columnMeasurement = null;
                             // Branch order matters because several tests use Contains. A field
                             // name that has both "Peak" and "Vacuum" is handled only as Peak, and
                             // "EZ Energy" columns are checked in the order Meas, Force, Speed,
@@ -52,27 +52,27 @@ namespace Audit
                                 // characters. A null serial throws on ToString(). Only the first
                                 // match is used, so if several measurements match, the rest are
                                 // ignored.
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Gap).FirstOrDefault();
-                                if (pressurePeakMeasure is not null) value = UnitConverters.ConvertEZPressureUnits(pressurePeakMeasure.RawValue);
+                                columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Gap).FirstOrDefault();
+                                if (columnMeasurement is not null) value = UnitConverters.ConvertEZPressureUnits(columnMeasurement.RawValue);
                             }
                             //pressure vacuum
                             else if (e.Column.FieldName.Contains("EZ Pressure") && e.Column.FieldName.Contains("Vacuum") && currentRow is not null)
                             {
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Gap).FirstOrDefault();
-                                if (pressurePeakMeasure is not null) value = UnitConverters.ConvertEZPressureUnits(pressurePeakMeasure.RawHighestUnclosedValue);
+                                columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Gap).FirstOrDefault();
+                                if (columnMeasurement is not null) value = UnitConverters.ConvertEZPressureUnits(columnMeasurement.RawHighestUnclosedValue);
                             }
                             //Pressure time
                             else if (e.Column.FieldName.Contains("EZ Pressure") && e.Column.FieldName.Contains("Time") && currentRow is not null)
                             {
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Gap).FirstOrDefault();
-                                if (pressurePeakMeasure is not null) value = pressurePeakMeasure.LowestClosedValue;
+                                columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Gap).FirstOrDefault();
+                                if (columnMeasurement is not null) value = columnMeasurement.LowestClosedValue;
                             }
                             //Energy Meas
                             else if (e.Column.FieldName.Contains("EZ Energy") && e.Column.FieldName.Contains("EnergyMeas") && currentRow is not null)
                             {
                                 try
                                 {
-                                    pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Force).FirstOrDefault();
+                                    columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Force).FirstOrDefault();
                                 }
                                 catch (NullReferenceException)
                                 {
@@ -87,14 +87,14 @@ namespace Audit
                                         temp1IngersollRand1 = currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Type + " " + currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Serial;
                                     string temp2IngersollRand1 = "EZ" + targetDeviceName.Substring(3);
                                     if (temp1IngersollRand1 == temp2IngersollRand1)
-                                        pressurePeakMeasure = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Force).FirstOrDefault();
+                                        columnMeasurement = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Force).FirstOrDefault();
                                 }
 
-                                if (pressurePeakMeasure is not null)
+                                if (columnMeasurement is not null)
                                 {
-                                    if (pressurePeakMeasure.Type == MeasurementType.EZ_Force)
+                                    if (columnMeasurement.Type == MeasurementType.EZ_Force)
                                     {
-                                        value = pressurePeakMeasure.RawValue;
+                                        value = columnMeasurement.RawValue;
                                     }
                                 }
                             }
@@ -103,7 +103,7 @@ namespace Audit
                             {
                                 try
                                 {
-                                    pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Energy).FirstOrDefault();
+                                    columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Energy).FirstOrDefault();
                                 }
                                 catch (NullReferenceException)
                                 {
@@ -112,16 +112,16 @@ namespace Audit
                                         temp1IngersollRand1 = currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Type + " " + currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Serial;
                                     string temp2IngersollRand1 = "EZ" + targetDeviceName.Substring(3);
                                     if (temp1IngersollRand1 == temp2IngersollRand1)
-                                        pressurePeakMeasure = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Energy).FirstOrDefault();
+                                        columnMeasurement = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Energy).FirstOrDefault();
                                 }
-                                if (pressurePeakMeasure is not null)
+                                if (columnMeasurement is not null)
                                 {
                                     // The value is taken only when the measurement is EZ_Energy
                                     // and the device is SE. Any other device type leaves the cell
                                     // blank.
-                                    if (pressurePeakMeasure.Type == MeasurementType.EZ_Energy && pressurePeakMeasure.EZDevice_Type == DeviceType.SE)
+                                    if (columnMeasurement.Type == MeasurementType.EZ_Energy && columnMeasurement.EZDevice_Type == DeviceType.SE)
                                     {
-                                        value = UnitConverters.ConvertEZEnergyForceUnits(pressurePeakMeasure.RawValue);
+                                        value = UnitConverters.ConvertEZEnergyForceUnits(columnMeasurement.RawValue);
 
                                     }
                                 }
@@ -131,7 +131,7 @@ namespace Audit
                             {
                                 try
                                 {
-                                    pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Speed).FirstOrDefault();
+                                    columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Speed).FirstOrDefault();
                                 }
                                 catch (NullReferenceException)
                                 {
@@ -140,13 +140,13 @@ namespace Audit
                                         temp1IngersollRand1 = currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Type + " " + currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Serial;
                                     string temp2IngersollRand1 = "EZ" + targetDeviceName.Substring(3);
                                     if (temp1IngersollRand1 == temp2IngersollRand1)
-                                        pressurePeakMeasure = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Speed).FirstOrDefault();
+                                        columnMeasurement = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Speed).FirstOrDefault();
                                 }
-                                if (pressurePeakMeasure is not null)
+                                if (columnMeasurement is not null)
                                 {
                                     // A missing Radius defaults to 1 before the speed conversion.
-                                    var temp = pressurePeakMeasure.Radius.HasValue ? pressurePeakMeasure.Radius.Value : Constants.DEFAULT_RADIUS_OF_CURVATURE;
-                                    value = UnitConverters.ConvertEZEnergySpeedUnits(pressurePeakMeasure.RawValue, temp);
+                                    var temp = columnMeasurement.Radius.HasValue ? columnMeasurement.Radius.Value : Constants.DEFAULT_RADIUS_OF_CURVATURE;
+                                    value = UnitConverters.ConvertEZEnergySpeedUnits(columnMeasurement.RawValue, temp);
                                 }
                             }
                             //Energy Angle
@@ -154,7 +154,7 @@ namespace Audit
                             {
                                 try
                                 {
-                                    pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Angle).FirstOrDefault();
+                                    columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName && m.Type == MeasurementType.EZ_Angle).FirstOrDefault();
                                 }
                                 catch (NullReferenceException)
                                 {
@@ -163,24 +163,24 @@ namespace Audit
                                         temp1IngersollRand1 = currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Type + " " + currentRow.Measurements.Where(m => m.EZDevice_Type == DeviceType.SE && m.EZDevice_Serial == targetDeviceName.Substring(10)).FirstOrDefault().EZDevice_Serial;
                                     string temp2IngersollRand1 = "EZ" + targetDeviceName.Substring(3);
                                     if (temp1IngersollRand1 == temp2IngersollRand1)
-                                        pressurePeakMeasure = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Angle).FirstOrDefault();
+                                        columnMeasurement = currentRow.Measurements.Where(m => m.EZDevice_Serial == targetDeviceName.Substring(10) && m.Type == MeasurementType.EZ_Angle).FirstOrDefault();
                                 }
-                                if (pressurePeakMeasure is not null)
+                                if (columnMeasurement is not null)
                                 {
-                                    if (pressurePeakMeasure.Type == MeasurementType.EZ_Angle)
+                                    if (columnMeasurement.Type == MeasurementType.EZ_Angle)
                                     {
-                                        value = pressurePeakMeasure.RawValue;
+                                        value = columnMeasurement.RawValue;
                                     }
                                 }
                             }
                             else if (e.Column.FieldName.Contains("EZ Energy") && e.Column.FieldName.Contains("Gap") && currentRow is not null)
                             {
                                 //StanleyEnergy
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName) && m.EZDevice_Type == DeviceType.SE && m.GetIsGapMeasurement(App.SessionSettings.EnergyForceUnits)).FirstOrDefault();
+                                columnMeasurement = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName) && m.EZDevice_Type == DeviceType.SE && m.GetIsGapMeasurement(App.SessionSettings.EnergyForceUnits)).FirstOrDefault();
 
-                                if (pressurePeakMeasure is not null)
-                                    if (pressurePeakMeasure.RawValue != pressurePeakMeasure.GetAverageValue(App.SessionSettings.EnergyForceUnits))
-                                        value = pressurePeakMeasure.GetAverageValue(UnitsOfMeasurement_Legacy.Gap_Inch);
+                                if (columnMeasurement is not null)
+                                    if (columnMeasurement.RawValue != columnMeasurement.GetAverageValue(App.SessionSettings.EnergyForceUnits))
+                                        value = columnMeasurement.GetAverageValue(UnitsOfMeasurement_Legacy.Gap_Inch);
                             }
                             //EZ Kinetic
                             else if (e.Column.FieldName.Contains("EZ Kinetic") && currentRow is not null)
@@ -188,49 +188,49 @@ namespace Audit
                                 // Kinetic columns match on Device.Name rather than the built "EZ
                                 // type serial" string. A measurement with a null Device throws
                                 // here, and the outer catch leaves the cell blank.
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => m.Device.Name == targetDeviceName).FirstOrDefault();
+                                columnMeasurement = currentRow.Measurements.Where(m => m.Device.Name == targetDeviceName).FirstOrDefault();
 
-                                if (pressurePeakMeasure is not null)
-                                    value = pressurePeakMeasure.RawValue;
+                                if (columnMeasurement is not null)
+                                    value = columnMeasurement.RawValue;
                             }
                             //EZ Speed
                             else if (e.Column.FieldName.Contains("EZ Speed") && e.Column.FieldName.Contains("Gap") && currentRow is not null)
                             {
                                 //IR Gap
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName) && m.EZDevice_Type == DeviceType.IR).FirstOrDefault();
+                                columnMeasurement = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName) && m.EZDevice_Type == DeviceType.IR).FirstOrDefault();
 
                                 // The average is used only when the measurement counts as a gap
                                 // under the session's speed units. Otherwise value stays 0 and the
                                 // cell is blank.
-                                if (pressurePeakMeasure is not null && pressurePeakMeasure.GetIsGapMeasurement(App.SessionSettings.SpeedUnits))
-                                    value = pressurePeakMeasure.GetAverageValue(App.SessionSettings.SpeedUnits);
+                                if (columnMeasurement is not null && columnMeasurement.GetIsGapMeasurement(App.SessionSettings.SpeedUnits))
+                                    value = columnMeasurement.GetAverageValue(App.SessionSettings.SpeedUnits);
                             }
                             else if (e.Column.FieldName.Contains("EZ Speed") && currentRow is not null)
                             {
                                 // This lookup has no device-type or measurement-type filter, so
                                 // the first measurement whose name matches is converted.
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName).FirstOrDefault();
+                                columnMeasurement = currentRow.Measurements.Where(m => "EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName).FirstOrDefault();
 
-                                if (pressurePeakMeasure is not null)
+                                if (columnMeasurement is not null)
                                 {
-                                    value = UnitConverters.ConvertEZSpeedUnits(pressurePeakMeasure.RawValue);
+                                    value = UnitConverters.ConvertEZSpeedUnits(columnMeasurement.RawValue);
                                 }
                             }
                             //Next Gen
                             else if (e.Column.FieldName.Contains("Next Gen") && currentRow is not null)
                             {
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName)).FirstOrDefault();
+                                columnMeasurement = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName)).FirstOrDefault();
 
-                                if (pressurePeakMeasure is not null)
-                                    value = pressurePeakMeasure.RawValue;
+                                if (columnMeasurement is not null)
+                                    value = columnMeasurement.RawValue;
                             }
                             //Pinch
                             else if (e.Column.FieldName.Contains("EZ Pinch") && currentRow is not null)
                             {
-                                pressurePeakMeasure = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName)).FirstOrDefault();
+                                columnMeasurement = currentRow.Measurements.Where(m => ("EZ " + m.EZDevice_Type.ToString().Substring(2) + " " + m.EZDevice_Serial.ToString() == targetDeviceName)).FirstOrDefault();
 
-                                if (pressurePeakMeasure is not null)
-                                    value = UnitConverters.ConvertEZPinchForceUnits(pressurePeakMeasure.RawValue);
+                                if (columnMeasurement is not null)
+                                    value = UnitConverters.ConvertEZPinchForceUnits(columnMeasurement.RawValue);
                             }
 
                             // A value of exactly zero leaves e.Value unset, so the cell stays
