@@ -356,8 +356,7 @@ namespace Audit
             // Every secondary Y axis is reset as well, so no extra NextGen series stays zoomed.
             foreach (var val in this.nextGenDiagram.SecondaryAxesY)
             {
-                Axis2D nextGenDiagram_SY = val;
-                nextGenDiagram_SY.ActualVisualRange.SetAuto();
+                val.ActualVisualRange.SetAuto();
             }
             ZoomOutInGraphs();
         }

@@ -239,8 +239,7 @@ namespace Audit
                     // Treats the second non-null cell of each row as a boolean. Convert.ToBoolean
                     // throws if that text is not "True" or "False", or if the row has fewer than
                     // two values.
-                    var val4 = Convert.ToBoolean(val[1]);
-                    listValues.Add(val4);
+                    listValues.Add(Convert.ToBoolean(val[1]));
                     index++;
                 }
                 var containsUnassignedVeh = false;
