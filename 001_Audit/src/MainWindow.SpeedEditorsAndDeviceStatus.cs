@@ -55,7 +55,7 @@ namespace Audit
                 newVal = 99.99;
                 // The decimal with mantissa 9999 and scale 2 is 99.99, so the editor shows the
                 // same value the setting is clamped to.
-                this.ezenergyGapToleranceEditor.Value = new decimal(9999, 0, 0, false, (byte)2);
+                this.ezenergyGapToleranceEditor.Value = new decimal(9999, 0, 0, false, 2);
                 App.SessionSettings.EzEnergyGtBase = newVal;
             }
            else if (newVal < 0)
