@@ -43,49 +43,49 @@ namespace Audit
 
     public partial class MainWindow : DXRibbonWindow
     {
-        private ImageSource FindRightImage(string q)
+        private ImageSource FindRightImage(string locationName)
         {
-            if (q == "Left Front Door")
+            if (locationName == "Left Front Door")
             {
              return Utility.CreateDoorBitmapSource(Properties.Resources.FrontLeftDoor);
             }
-            else if (q == "Left Rear Door")
+            else if (locationName == "Left Rear Door")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.RearLeftDoor);
             }
-            else if (q == "Right Front Door")
+            else if (locationName == "Right Front Door")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.FrontRightDoor);
             }
-            else if (q == "Right Rear Door")
+            else if (locationName == "Right Rear Door")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.RearRightDoor);
             }
-            else if (q == "Trunk/Decklid" || q == "Trunk")
+            else if (locationName == "Trunk/Decklid" || locationName == "Trunk")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.Trunk);
             }
-            else if (q == "Hood")
+            else if (locationName == "Hood")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.Hood);
             }
-            else if (q == "Left Front Window")
+            else if (locationName == "Left Front Window")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.FrontLeftWindow);
             }
-            else if (q == "Left Rear Window")
+            else if (locationName == "Left Rear Window")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.RearLeftWindow);
             }
-            else if (q == "Right Front Window")
+            else if (locationName == "Right Front Window")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.FrontRightWindow);
             }
-            else if (q == "Right Rear Window")
+            else if (locationName == "Right Rear Window")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.RearRightWindow);
             }
-            else if (q == "Default Door")
+            else if (locationName == "Default Door")
             {
                 return Utility.CreateDoorBitmapSource(Properties.Resources.carbutton);
             }
