@@ -356,9 +356,9 @@ namespace Audit
                     var activeloc = mainViewModel.LocationViewModel.Locations.First(l => l.IsActive == true);
                     if (active.Count() > 1)
                     {
-                        foreach (var activvv in mainViewModel.LocationViewModel.Locations)
+                        foreach (var location in mainViewModel.LocationViewModel.Locations)
                         {
-                            activvv.IsActive = false;
+                            location.IsActive = false;
                         }
                         activeloc.IsActive = true;
                         activeloc.Vehicle.IsActive = true;
