@@ -144,7 +144,7 @@ namespace Audit
         private bool populating = false;
 
         private bool StaticColumns;
-        private string c;
+        private string viewMode;
         /// <summary>
         /// This is read once from application settings when the window is constructed. If the
         /// setting changes later, this field does not change.

@@ -24,7 +24,7 @@ namespace Audit
     {
         /// <summary>
         /// Deletes the door selected in locationsGrid after a Yes/No prompt, refused while any
-        /// device has an active session. Afterwards it re-applies the current view mode held in c,
+        /// device has an active session. Afterwards it re-applies the current view mode held in viewMode,
         /// which only the view buttons set, and re-pushes the active door to calibrated devices.
         /// </summary>
         private async void ExecutedDeleteLocationCommand(object sender, ExecutedRoutedEventArgs e)
@@ -102,11 +102,11 @@ namespace Audit
                                     mainViewModel.LocationViewModel.Locations.FirstOrDefault().Vehicle.IsActive = true;
                                 }
 
-                                // Re-applies the last view mode; c stays unset until one of the
+                                // Re-applies the last view mode; viewMode stays unset until one of the
                                 // view buttons has run, in which case no branch matches.
-                                if (c == "all") viewAllButton_Click(sender, e);
-                                else if (c == "none") viewNoneButton_Click(sender, e);
-                                else if (c == "active")
+                                if (viewMode == "all") viewAllButton_Click(sender, e);
+                                else if (viewMode == "none") viewNoneButton_Click(sender, e);
+                                else if (viewMode == "active")
                                 {
                                     if (mainViewModel.LocationViewModel.Locations.Count() > 0)
                                     {
@@ -216,7 +216,7 @@ namespace Audit
             viewAllButton.IsEnabled = true;
             viewNoneButton.IsEnabled = true;
             locationsGrid.ShowLoadingPanel = false;
-            c = "none";
+            viewMode = "none";
             HideorShowGraphFromMeasurements(false);
         }
 
@@ -258,7 +258,7 @@ namespace Audit
             viewAllButton.IsEnabled = true;
             viewNoneButton.IsEnabled = true;
             locationsGrid.ShowLoadingPanel = false;
-            c = "active";
+            viewMode = "active";
             mainViewModel.SaveDatabase();
             HideorShowGraphFromMeasurements(false);
             if (!StaticColumns) ShowWantedColumns();
@@ -370,7 +370,7 @@ namespace Audit
             viewAllButton.IsEnabled = true;
             viewNoneButton.IsEnabled = true;
             locationsGrid.ShowLoadingPanel = false;
-            c = "all";
+            viewMode = "all";
             // Saving here persists the IsViewed flags just set on every location.
             mainViewModel.SaveDatabase();
             HideorShowGraphFromMeasurements(false);

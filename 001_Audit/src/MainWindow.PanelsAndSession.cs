@@ -458,11 +458,11 @@ namespace Audit
                 ActiveDoorVehicle.Text = mainViewModel.LocationViewModel.Locations.Where(m => m.IsActive).FirstOrDefault().Vehicle.Name.ToString();
                 ActiveDoorLocation.Text = mainViewModel.LocationViewModel.Locations.Where(m => m.IsActive).FirstOrDefault().Name.ToString();
                 ActiveDoorImage.Source = FindRightImage(ActiveDoorLocation.Text);
-                // The field c holds the last chosen graph view ("none", "all" or "active"), and
+                // The field viewMode holds the last chosen graph view ("none", "all" or "active"), and
                 // the matching view is applied again after the door changes.
-                if (c == "none") viewNoneButton_Click(sender, e);
-                else if (c == "all") viewAllButton_Click(sender, e);
-                else if (c == "active") viewActiveButton_Click(sender, e);
+                if (viewMode == "none") viewNoneButton_Click(sender, e);
+                else if (viewMode == "all") viewAllButton_Click(sender, e);
+                else if (viewMode == "active") viewActiveButton_Click(sender, e);
                 CheckActiveDoorLocation();
 
             }

@@ -89,15 +89,15 @@ namespace Audit
 
                     // Picks the grid view mode to restore after the new door becomes active; "" is
                     // handled the same as "active", and any other value leaves the view as it was.
-                    if (c == "none")
+                    if (viewMode == "none")
                     {
                         viewNoneButton_Click(sender, e);
                     }
-                    else if (c == "all")
+                    else if (viewMode == "all")
                     {
                         viewAllButton_Click(sender, e);
                     }
-                    else if(c =="active" || c == "")
+                    else if(viewMode =="active" || viewMode == "")
                     {
                         viewActiveButton_Click(sender, e);
                     }
@@ -378,15 +378,15 @@ namespace Audit
 
                         }
 
-                        if (this.c == "all")
+                        if (this.viewMode == "all")
                         {
                             viewAllButton_Click(new object(), new RoutedEventArgs());
                         }
-                        else if (this.c == "none")
+                        else if (this.viewMode == "none")
                         {
                             viewNoneButton_Click(new object(), new RoutedEventArgs());
                         }
-                        else if (this.c == "active")
+                        else if (this.viewMode == "active")
                         {
                             if (mainViewModel.LocationViewModel.Locations.Any())
                             {
@@ -435,15 +435,15 @@ namespace Audit
                                 d.Location = mainViewModel.LocationViewModel.Locations.Where(m => m.IsActive == true).FirstOrDefault();
                             }
                         }
-                        if (this.c == "all")
+                        if (this.viewMode == "all")
                         {
                             viewAllButton_Click(new object(), new RoutedEventArgs());
                         }
-                        else if (this.c == "none")
+                        else if (this.viewMode == "none")
                         {
                             viewNoneButton_Click(new object(), new RoutedEventArgs());
                         }
-                        else if (this.c == "active")
+                        else if (this.viewMode == "active")
                         {
                             if (mainViewModel.LocationViewModel.Locations.Any())
                             {
