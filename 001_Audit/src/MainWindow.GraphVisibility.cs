@@ -33,15 +33,15 @@ namespace Audit
                 // The series are read before the null checks on mainViewModel below. If
                 // mainViewModel or CompleteMeasurementsViewModel is null, these lines throw before
                 // those checks run.
-                BulkObservableCollection<Measurement> energyDepth = mainViewModel.CompleteMeasurementsViewModel.CurrentEZSpeedGraphData;
+                BulkObservableCollection<Measurement> speedPoints = mainViewModel.CompleteMeasurementsViewModel.CurrentEZSpeedGraphData;
                 BulkObservableCollection<Measurement> energy = mainViewModel.CompleteMeasurementsViewModel.CurrentEnergyGraphData;
                 List<CurveData> curveEnergy = mainViewModel.CompleteMeasurementsViewModel.CurrentForceAndSpeedGraphData;
-                List<CurveData> pressureAngle = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData;
-                BulkObservableCollection<Measurement> energyDepthEZEnergy = mainViewModel.CompleteMeasurementsViewModel.CurrentEZEnergySpeedGraphData;
-                BulkObservableCollection<Measurement> energyForceEZEnergy = mainViewModel.CompleteMeasurementsViewModel.CurrentEZEnergyForceGraphData;
-                BulkObservableCollection<Measurement> pinchForceEZEnergy = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPinchForceGraphData;
-                List<CurveData> pinchForceDisplacementEZEnergy = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPinchGraphData;
-                List<CurveData> SRNPWRChartLine = mainViewModel.CompleteMeasurementsViewModel.CurrentNextGenGraphData;
+                List<CurveData> pressureCurves = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPressureGraphData;
+                BulkObservableCollection<Measurement> energySpeedPoints = mainViewModel.CompleteMeasurementsViewModel.CurrentEZEnergySpeedGraphData;
+                BulkObservableCollection<Measurement> energyForcePoints = mainViewModel.CompleteMeasurementsViewModel.CurrentEZEnergyForceGraphData;
+                BulkObservableCollection<Measurement> pinchForcePoints = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPinchForceGraphData;
+                List<CurveData> pinchCurves = mainViewModel.CompleteMeasurementsViewModel.CurrentEZPinchGraphData;
+                List<CurveData> nextGenCurves = mainViewModel.CompleteMeasurementsViewModel.CurrentNextGenGraphData;
 
                 // This first pass sets the energy curve tab from data alone. The block at 129
                 // overwrites it with the stricter rule that also needs a measurement with
@@ -70,7 +70,7 @@ namespace Audit
                                     // filtered measurement with ShowCurve set. For example, 12
                                     // curve points with ShowCurve false everywhere keeps the tab
                                     // collapsed.
-                                    if (pressureAngle.Count == 0)
+                                    if (pressureCurves.Count == 0)
                                     {
                                         pressureCurveGraphTab.Visibility = Visibility.Collapsed;
 
@@ -105,7 +105,7 @@ namespace Audit
                     }
                 }
 
-                if (energyDepth.Count == 0)
+                if (speedPoints.Count == 0)
                 {
                     speedPointsGraphTab.Visibility = Visibility.Collapsed;
                 }
@@ -151,11 +151,11 @@ namespace Audit
                                     // are non-empty. With an empty series they keep whatever
                                     // visibility they had from an earlier call, unless one of the
                                     // fallback branches below collapses them.
-                                    if (pinchForceDisplacementEZEnergy.Count > 0)
+                                    if (pinchCurves.Count > 0)
                                     {
                                         if (cmL.Last() != null)
                                         {
-                                            if (pinchForceDisplacementEZEnergy.Count > 0 && cmL.Any(x => x.ShowCurve))
+                                            if (pinchCurves.Count > 0 && cmL.Any(x => x.ShowCurve))
                                             {
                                                 pinchgraphtab.Visibility = Visibility.Visible;
                                             }
@@ -166,11 +166,11 @@ namespace Audit
                                         }
                                     }
 
-                                    if (SRNPWRChartLine.Count > 0)
+                                    if (nextGenCurves.Count > 0)
                                     {
                                         if (cmL.Last() != null)
                                         {
-                                            if (SRNPWRChartLine.Count > 0 && cmL.Any(x => x.ShowCurve))
+                                            if (nextGenCurves.Count > 0 && cmL.Any(x => x.ShowCurve))
                                             {
                                                 nextGenGraphTab.Visibility = Visibility.Visible;
                                             }
@@ -213,7 +213,7 @@ namespace Audit
                     nextGenGraphTab.Visibility = Visibility.Collapsed;
                 }
 
-                if (energyDepthEZEnergy.Count() == 0)
+                if (energySpeedPoints.Count() == 0)
                 {
                     energyspeedgraphtab.Visibility = Visibility.Collapsed;
                 }
@@ -222,7 +222,7 @@ namespace Audit
                     energyspeedgraphtab.Visibility = Visibility.Visible;
                 }
 
-                if (energyForceEZEnergy.Count() == 0)
+                if (energyForcePoints.Count() == 0)
                 {
                     energyforcegraphtab.Visibility = Visibility.Collapsed;
                 }
