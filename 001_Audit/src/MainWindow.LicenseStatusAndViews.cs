@@ -343,7 +343,7 @@ namespace Audit
                 await Task.Delay(100);//The UI Thread must update it spinnny gif
                 activecount++;
                 Console.WriteLine("Active Selected" + activecount.ToString());
-                Location r = (Location)RowData.GetRowData(sender as DependencyObject).Row;
+                Location location = (Location)RowData.GetRowData(sender as DependencyObject).Row;
                 var index = RowData.GetRowData(sender as DependencyObject).RowHandle.Value;
 
                 // The measurement filter runs off the UI thread, while graph collections are only
@@ -359,7 +359,7 @@ namespace Audit
                     mainViewModel.CompleteMeasurementsViewModel.UpdatedMeasurements = null;
 
                     // Get all Active Measurements
-                    await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(r);
+                    await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(location);
 
                     await Dispatcher?.Invoke(async () => 
                     {
@@ -434,19 +434,19 @@ namespace Audit
 
         private async void IsViewed_Clicked(object sender, RoutedEventArgs e)
         {
-            Location r = (Location)RowData.GetRowData(sender as DependencyObject).Row;
+            Location location = (Location)RowData.GetRowData(sender as DependencyObject).Row;
             var index = RowData.GetRowData(sender as DependencyObject).RowHandle.Value;
-            r.IsViewed = !r.IsViewed;
+            location.IsViewed = !location.IsViewed;
             EnableSpinnyGif(true);
 
 
             // This handler toggles IsViewed first, then waits 1.5 seconds before filtering by the
             // location bound to the clicked row.
             await Task.Delay(1500);
-            await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(r);
+            await mainViewModel.CompleteMeasurementsViewModel.FilterMeasurementsByLocation(location);
             // Curve series are rebuilt only when the location has just been switched to not
             // viewed.
-            if (!r.IsViewed) UpdateAllCurveSeries();
+            if (!location.IsViewed) UpdateAllCurveSeries();
 
             ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisX.ActualVisualRange.SetAuto();
             ((XYDiagram2D)ezSpeedChart.Diagram).ActualAxisY.ActualVisualRange.SetAuto();
