@@ -490,17 +490,17 @@ namespace Audit
 
         void SetFocusedElement()
         {
-            var b = FocusManager.GetFocusedElement(this.devicesSettingsTab);
+            var focusedElement = FocusManager.GetFocusedElement(this.devicesSettingsTab);
            
 
             // Only re-focuses when the tab's focused element differs from the one focused last
             // time. This avoids repeated Focus calls on the same element.
-            if (lastRefocusedElement != b)
+            if (lastRefocusedElement != focusedElement)
             {
-                if (b != null)
+                if (focusedElement != null)
                 {
-                    lastRefocusedElement = b;
-                    b.Focus();
+                    lastRefocusedElement = focusedElement;
+                    focusedElement.Focus();
                 }
             }
         }
