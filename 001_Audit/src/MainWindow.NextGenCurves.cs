@@ -77,9 +77,9 @@ namespace Audit
                 string deviceName = omitDeviceName ? string.Empty : nextGen.DeviceName ?? string.Empty;
                 // A missing measurement or a null timestamp falls back to an empty string rather
                 // than failing.
-                string age = omitDateTime ? string.Empty : CompleteMeasurements.FirstOrDefault(c => c.Id == nextGen.CompleteMeasurementId)?.TimeStamp ?? string.Empty;
+                string timeStamp = omitDateTime ? string.Empty : CompleteMeasurements.FirstOrDefault(c => c.Id == nextGen.CompleteMeasurementId)?.TimeStamp ?? string.Empty;
 
-                string measurementString = $"{deviceName} {age}";
+                string measurementString = $"{deviceName} {timeStamp}";
                 // When both parts are empty the label would be a lone space, so no prefix is
                 // added; otherwise the result reads like "SpeedPod1 - " before the axis name.
                 measurementString = string.IsNullOrWhiteSpace(measurementString) ? string.Empty : measurementString.Trim() + " - ";

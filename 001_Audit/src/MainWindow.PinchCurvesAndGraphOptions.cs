@@ -54,8 +54,8 @@ namespace Audit
                 string CurveDevice = showTool ? pinch.DeviceName ?? string.Empty : string.Empty;
                 // If no measurement matches the Id, or the timestamp is null, the title part falls
                 // back to empty.
-                string CurveSpecificity = showIdentifier ? Measurements.FirstOrDefault(c => c.Id == pinch.CompleteMeasurementId)?.TimeStamp ?? string.Empty : string.Empty;
-                string title = CurveDevice + " " + CurveSpecificity;
+                string timeStamp = showIdentifier ? Measurements.FirstOrDefault(c => c.Id == pinch.CompleteMeasurementId)?.TimeStamp ?? string.Empty : string.Empty;
+                string title = CurveDevice + " " + timeStamp;
                 // If both parts are empty the title becomes empty, so no stray " - " appears.
                 // Otherwise "Dev A 10:00" becomes "Dev A 10:00 - ".
                 title = string.IsNullOrWhiteSpace(title) ? string.Empty : title.Trim() + " - ";
