@@ -243,21 +243,21 @@ namespace Audit
                 // automatically turn the door on.
                 if (listLicTypes.Contains(AuditFeature.Door))
                 {
-                    DoorLocation c = DoorLocation.Undefined;
+                    DoorLocation door = DoorLocation.Undefined;
 
                     // With no active location the name is null and the result is whatever
                     // ConvertStringToLocation returns for null.
-                    c = mainViewModel.LocationViewModel.ConvertStringToLocation(newActiveLoc?.Name);
+                    door = mainViewModel.LocationViewModel.ConvertStringToLocation(newActiveLoc?.Name);
 
 
                     // Start the displaying of devices
                     foreach (var d in mainViewModel.Connect.Devices.Where(d => d.Status == InitializationStatus.Ok))
                     {
                         // Displays the doors
-                        await Task.Run(() => mainViewModel.Connect.Select(d).DisplayDoors(c));
+                        await Task.Run(() => mainViewModel.Connect.Select(d).DisplayDoors(door));
 
                         // Activates door
-                        await Task.Run(() => mainViewModel.Connect.Select(d).ActivateDoor(c));
+                        await Task.Run(() => mainViewModel.Connect.Select(d).ActivateDoor(door));
 
                         // Each device is tied to the location that is now active, or to null if
                         // there is none.
