@@ -110,9 +110,9 @@ namespace Audit
             await Application.Current.Dispatcher.Invoke(async () =>
             {
 
-                MessageBoxResult keep = DevExpress.Garsator.Core.DXMessageBox.Show("Are you sure you want to cancel the import?", "Cancel Import", MessageBoxButton.YesNo, MessageBoxImage.Question);
+                MessageBoxResult result = DevExpress.Garsator.Core.DXMessageBox.Show("Are you sure you want to cancel the import?", "Cancel Import", MessageBoxButton.YesNo, MessageBoxImage.Question);
           
-                if (keep == MessageBoxResult.Yes)
+                if (result == MessageBoxResult.Yes)
                 {
                     mainViewModel.CancelImport = true;
                     this.btnCancelImport.IsEnabled = false;
