@@ -472,9 +472,9 @@ namespace Audit
                             {
                                 // The header cursor records the folded state, swapping between
                                 // UpArrow and Hand on each click.
-                                var bord = (TextBlock)((Border)item).Child;
-                                if (bord.Cursor == Cursors.UpArrow) bord.Cursor = Cursors.Hand;
-                                else bord.Cursor = Cursors.UpArrow;
+                                var headerText = (TextBlock)((Border)item).Child;
+                                if (headerText.Cursor == Cursors.UpArrow) headerText.Cursor = Cursors.Hand;
+                                else headerText.Cursor = Cursors.UpArrow;
                             }
                         }catch(Exception er)
                         {
