@@ -407,15 +407,15 @@ namespace Audit
             }
             else if (e.Column.FieldName == "LowestClosedEnergySpeed")
             {
-                Location a = (Location)e.Row;
+                Location location = (Location)e.Row;
                 // Energy speed is converted using the smallest beam-array radius among this
                 // location's energy-speed measurements that match the cell value. If there is
                 // none, or the row or its measurements are null, 1 is used.
-                var temp = a?.Measurements?.Where(m => m.RawValue == (double)e.Value && m.Radius != null && m.Type == MeasurementType.Energy_Speed && m.EZDevice_Type == DeviceType.EZ_BeamArray).Min(m => m.Radius) ?? 1;
+                var radius = location?.Measurements?.Where(m => m.RawValue == (double)e.Value && m.Radius != null && m.Type == MeasurementType.Energy_Speed && m.EZDevice_Type == DeviceType.EZ_BeamArray).Min(m => m.Radius) ?? 1;
 
                 if (App.SessionSettings.EnergySpeedUnits == UnitsOfMeasurement_Legacy.Millimeters_SEC)
                 {
-                    e.DisplayText = string.Format("{0:n0} {1}", Audit.Converters.UnitConverters.ConvertEZEnergySpeedUnits((double)e.Value, temp),Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits));
+                    e.DisplayText = string.Format("{0:n0} {1}", Audit.Converters.UnitConverters.ConvertEZEnergySpeedUnits((double)e.Value, radius),Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits));
                 }
                 else if(App.SessionSettings.EnergySpeedUnits == UnitsOfMeasurement_Legacy.Centimeters_SEC)
                 {
@@ -425,7 +425,7 @@ namespace Audit
                 }
                 else
                 {
-                    e.DisplayText = string.Format("{0:n3} {1}", Audit.Converters.UnitConverters.ConvertEZEnergySpeedUnits((double)e.Value, temp), Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits));
+                    e.DisplayText = string.Format("{0:n3} {1}", Audit.Converters.UnitConverters.ConvertEZEnergySpeedUnits((double)e.Value, radius), Utility.GetUnitAbbrevation(App.SessionSettings.EnergySpeedUnits));
                 }
             }
             else if(e.Column.FieldName == "EZKineticGapEnergy")

@@ -145,8 +145,8 @@ namespace Audit
                                 if (columnMeasurement is not null)
                                 {
                                     // A missing Radius defaults to 1 before the speed conversion.
-                                    var temp = columnMeasurement.Radius.HasValue ? columnMeasurement.Radius.Value : Constants.DEFAULT_RADIUS_OF_CURVATURE;
-                                    value = UnitConverters.ConvertEZEnergySpeedUnits(columnMeasurement.RawValue, temp);
+                                    var radius = columnMeasurement.Radius.HasValue ? columnMeasurement.Radius.Value : Constants.DEFAULT_RADIUS_OF_CURVATURE;
+                                    value = UnitConverters.ConvertEZEnergySpeedUnits(columnMeasurement.RawValue, radius);
                                 }
                             }
                             //Energy Angle
