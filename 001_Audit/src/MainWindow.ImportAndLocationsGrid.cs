@@ -411,7 +411,7 @@ namespace Audit
                 // Energy speed is converted using the smallest beam-array radius among this
                 // location's energy-speed measurements that match the cell value. If there is
                 // none, or the row or its measurements are null, 1 is used.
-                var radius = location?.Measurements?.Where(m => m.RawValue == (double)e.Value && m.Radius != null && m.Type == MeasurementType.Energy_Speed && m.EZDevice_Type == DeviceType.EZ_BeamArray).Min(m => m.Radius) ?? 1;
+                var radius = location?.Measurements?.Where(m => m.RawValue == (double)e.Value && m.Radius != null && m.Type == MeasurementType.Energy_Speed && m.EZDevice_Type == DeviceType.EZ_BeamArray).Min(m => m.Radius) ?? Constants.DEFAULT_RADIUS_OF_CURVATURE;
 
                 if (App.SessionSettings.EnergySpeedUnits == UnitsOfMeasurement_Legacy.Millimeters_SEC)
                 {
