@@ -354,9 +354,9 @@ namespace Audit
             nextGenDiagram_Y.ActualVisualRange.SetAuto();
 
             // Every secondary Y axis is reset as well, so no extra NextGen series stays zoomed.
-            foreach (var val in this.nextGenDiagram.SecondaryAxesY)
+            foreach (var secondaryAxis in this.nextGenDiagram.SecondaryAxesY)
             {
-                val.ActualVisualRange.SetAuto();
+                secondaryAxis.ActualVisualRange.SetAuto();
             }
             ZoomOutInGraphs();
         }
