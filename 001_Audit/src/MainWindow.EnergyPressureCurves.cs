@@ -192,61 +192,61 @@ namespace Audit
 				// whenever any force data exists.
 				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Force))
 				{
-					LineSeries2D lineSeries2D = new LineSeries2D();
-					lineSeries2D.DisplayName = namePrefix + "Force";
-					lineSeries2D.ArgumentScaleType = ScaleType.Numerical;
-					lineSeries2D.ArgumentDataMember = "Time";
-					lineSeries2D.ValueDataMember = "GraphValue";
-					lineSeries2D.MarkerSize = 5;
-					lineSeries2D.Visible = true;
+					LineSeries2D forceCurve = new LineSeries2D();
+					forceCurve.DisplayName = namePrefix + "Force";
+					forceCurve.ArgumentScaleType = ScaleType.Numerical;
+					forceCurve.ArgumentDataMember = "Time";
+					forceCurve.ValueDataMember = "GraphValue";
+					forceCurve.MarkerSize = 5;
+					forceCurve.Visible = true;
 					// Each series shares the full list. The filters added below narrow it to one
 					// curve type, one device and one measurement.
-					lineSeries2D.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
-					lineSeries2D.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
-					deviceSeries.Add(lineSeries2D);
+					forceCurve.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
+					forceCurve.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
+					deviceSeries.Add(forceCurve);
 				}
 				if (forceAndSpeedDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
 				{
-					LineSeries2D lineSeries2D2 = new LineSeries2D();
-					lineSeries2D2.DisplayName = namePrefix + "Speed";
-					lineSeries2D2.ArgumentScaleType = ScaleType.Numerical;
-					lineSeries2D2.ArgumentDataMember = "Time";
-					lineSeries2D2.ValueDataMember = "GraphValue";
-					lineSeries2D2.MarkerSize = 5;
-					lineSeries2D2.Visible = true;
-					lineSeries2D2.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
-					lineSeries2D2.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
+					LineSeries2D speedCurve = new LineSeries2D();
+					speedCurve.DisplayName = namePrefix + "Speed";
+					speedCurve.ArgumentScaleType = ScaleType.Numerical;
+					speedCurve.ArgumentDataMember = "Time";
+					speedCurve.ValueDataMember = "GraphValue";
+					speedCurve.MarkerSize = 5;
+					speedCurve.Visible = true;
+					speedCurve.DataSource = (useAngleDatasource ? angleDataSource : forceAndSpeedDataSource);
+					speedCurve.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
 					// Speed is plotted on its own Y axis, since its scale differs from force.
-					XYDiagram2D.SetSeriesAxisY(lineSeries2D2, speedAxis);
-					deviceSeries.Add(lineSeries2D2);
+					XYDiagram2D.SetSeriesAxisY(speedCurve, speedAxis);
+					deviceSeries.Add(speedCurve);
 				}
 				if (forceAverageDataSource.Any((CurveData d) => d.Type == CurveType.Force))
 				{
-					LineSeries2D lineSeries2D4 = new LineSeries2D();
-					lineSeries2D4.DisplayName = namePrefix + "Averaged Force";
-					lineSeries2D4.ArgumentScaleType = ScaleType.Numerical;
-					lineSeries2D4.ArgumentDataMember = "Time";
-					lineSeries2D4.ValueDataMember = "GraphValue";
-					lineSeries2D4.MarkerSize = 5;
-					lineSeries2D4.Visible = true;
-					lineSeries2D4.DataSource = (useAngleDatasource ? forceAngleAverageDataSource : forceAverageDataSource);
-					lineSeries2D4.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
-					deviceSeries.Add(lineSeries2D4);
+					LineSeries2D averagedForceCurve = new LineSeries2D();
+					averagedForceCurve.DisplayName = namePrefix + "Averaged Force";
+					averagedForceCurve.ArgumentScaleType = ScaleType.Numerical;
+					averagedForceCurve.ArgumentDataMember = "Time";
+					averagedForceCurve.ValueDataMember = "GraphValue";
+					averagedForceCurve.MarkerSize = 5;
+					averagedForceCurve.Visible = true;
+					averagedForceCurve.DataSource = (useAngleDatasource ? forceAngleAverageDataSource : forceAverageDataSource);
+					averagedForceCurve.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Force));
+					deviceSeries.Add(averagedForceCurve);
 				}
 				if (speedAverageDataSource.Any((CurveData d) => d.Type == CurveType.Speed))
 				{
-					LineSeries2D lineSeries2D5 = new LineSeries2D();
-					lineSeries2D5.DisplayName = namePrefix + "Averaged Speed";
-					lineSeries2D5.ArgumentScaleType = ScaleType.Numerical;
-					lineSeries2D5.ArgumentDataMember = "Time";
-					lineSeries2D5.ValueDataMember = "GraphValue";
-					lineSeries2D5.MarkerSize = 5;
-					lineSeries2D5.Visible = true;
-					lineSeries2D5.DataSource = (useAngleDatasource ? speedAngleAverageDataSource : speedAverageDataSource);
-					lineSeries2D5.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
+					LineSeries2D averagedSpeedCurve = new LineSeries2D();
+					averagedSpeedCurve.DisplayName = namePrefix + "Averaged Speed";
+					averagedSpeedCurve.ArgumentScaleType = ScaleType.Numerical;
+					averagedSpeedCurve.ArgumentDataMember = "Time";
+					averagedSpeedCurve.ValueDataMember = "GraphValue";
+					averagedSpeedCurve.MarkerSize = 5;
+					averagedSpeedCurve.Visible = true;
+					averagedSpeedCurve.DataSource = (useAngleDatasource ? speedAngleAverageDataSource : speedAverageDataSource);
+					averagedSpeedCurve.DataFilters.Add(new DataFilter("Type", "CurveType", DataFilterCondition.Equal, CurveType.Speed));
 					// Averaged speed shares the speed axis with the raw speed curve.
-					XYDiagram2D.SetSeriesAxisY(lineSeries2D5, speedAxis);
-					deviceSeries.Add(lineSeries2D5);
+					XYDiagram2D.SetSeriesAxisY(averagedSpeedCurve, speedAxis);
+					deviceSeries.Add(averagedSpeedCurve);
 				}
 
 				foreach (LineSeries2D lineSeries in deviceSeries)
