@@ -95,15 +95,15 @@ namespace Audit
         private async void ezspeedUpperToleranceEditor_LostFocus(object sender, RoutedEventArgs e)
         {
             {
-                var newval2 = this.ezspeedUpperToleranceEditor.Text;
+                var newValText = this.ezspeedUpperToleranceEditor.Text;
                 //replacing "." with "," if the current spot requires
                 if (Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
                 {
-                    if (newval2.Contains('.')) newval2 = newval2.Replace('.', ',');
+                    if (newValText.Contains('.')) newValText = newValText.Replace('.', ',');
                 }
                 else
                 {
-                    if (newval2.Contains(",")) newval2 = newval2.Replace(',', '.');
+                    if (newValText.Contains(",")) newValText = newValText.Replace(',', '.');
                 }
 
                 double newVal = 0;
@@ -111,7 +111,7 @@ namespace Audit
                 // entered.
                 try
                 {
-                    newVal = Convert.ToDouble(newval2);
+                    newVal = Convert.ToDouble(newValText);
                 }
                 catch (Exception exce) { }
               
@@ -160,21 +160,21 @@ namespace Audit
         private async void ezspeedUpperWarningEditor_LostFocus(object sender, RoutedEventArgs e)
         {
             {
-                var newval2 = this.ezspeedUpperWarningToleranceEditor.Text;
+                var newValText = this.ezspeedUpperWarningToleranceEditor.Text;
                 //replacing "." with "," if the current spot requires
                 if (Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
                 {
-                    if (newval2.Contains('.')) newval2 = newval2.Replace('.', ',');
+                    if (newValText.Contains('.')) newValText = newValText.Replace('.', ',');
                 }
                 else
                 {
-                    if (newval2.Contains(",")) newval2 = newval2.Replace(',', '.');
+                    if (newValText.Contains(",")) newValText = newValText.Replace(',', '.');
                 }
 
                 double newVal = 0;
                 try
                 {
-                    newVal = Convert.ToDouble(newval2);
+                    newVal = Convert.ToDouble(newValText);
                 }
                 catch (Exception exce) { }
                 // Negative warnings are raised to 0 before the handler sees them.
@@ -221,21 +221,21 @@ namespace Audit
         private async void ezspeedLowerWarningEditor_LostFocus(object sender, RoutedEventArgs e)
         {
             {
-                var newval2 = this.ezspeedLowerWarningToleranceEditor.Text;
+                var newValText = this.ezspeedLowerWarningToleranceEditor.Text;
                 //replacing "." with "," if the current spot requires
                 if (Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
                 {
-                    if (newval2.Contains('.')) newval2 = newval2.Replace('.', ',');
+                    if (newValText.Contains('.')) newValText = newValText.Replace('.', ',');
                 }
                 else
                 {
-                    if (newval2.Contains(",")) newval2 = newval2.Replace(',', '.');
+                    if (newValText.Contains(",")) newValText = newValText.Replace(',', '.');
                 }
 
                 double newVal = 0;
                 try
                 {
-                    newVal = Convert.ToDouble(newval2);
+                    newVal = Convert.ToDouble(newValText);
                 }
                 catch (Exception exce) { }
                 if (newVal < 0)
@@ -326,21 +326,21 @@ namespace Audit
         private async void ezspeedLowerToleranceEditor_LostFocus(object sender, RoutedEventArgs e)
         {
             {
-                var newval2 = this.ezspeedLowerToleranceEditor.Text;
+                var newValText = this.ezspeedLowerToleranceEditor.Text;
                 //replacing "." with "," if the current spot requires
                 if (Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
                 {
-                    if (newval2.Contains('.')) newval2 = newval2.Replace('.', ',');
+                    if (newValText.Contains('.')) newValText = newValText.Replace('.', ',');
                 }
                 else
                 {
-                    if (newval2.Contains(",")) newval2 = newval2.Replace(',', '.');
+                    if (newValText.Contains(",")) newValText = newValText.Replace(',', '.');
                 }
 
                 double newVal = 0;
                 try
                 {
-                    newVal = Convert.ToDouble(newval2);
+                    newVal = Convert.ToDouble(newValText);
                 }
                 catch (Exception exce) { }
 
@@ -389,21 +389,21 @@ namespace Audit
         private async void ezspeedGapToleranceEditor_LostFocus(object sender, RoutedEventArgs e)
         {
             {
-                var newval2 = this.ezspeedGapToleranceEditor.Text;
+                var newValText = this.ezspeedGapToleranceEditor.Text;
                 //replacing "." with "," if the current spot requires
                 if (Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
                 {
-                    if (newval2.Contains('.')) newval2 = newval2.Replace('.', ',');
+                    if (newValText.Contains('.')) newValText = newValText.Replace('.', ',');
                 }
                 else
                 {
-                    if (newval2.Contains(",")) newval2 = newval2.Replace(',', '.');
+                    if (newValText.Contains(",")) newValText = newValText.Replace(',', '.');
                 }
 
                 double newVal = 0;
                 try
                 {
-                    newVal = Convert.ToDouble(newval2);
+                    newVal = Convert.ToDouble(newValText);
                 }
                 catch (Exception exce) { }
 
