@@ -411,7 +411,7 @@ namespace Audit
         /// graphTabControl into a temporary window, captured with a report-friendly theme, and then
         /// put back at the same index.
         /// </summary>
-        private async void ExportChartPNG(int tabindex, ChartControl SelectedChartTab)
+        private async void ExportChartPNG(int tabindex, ChartControl chart)
         {
             DXTabItem tab = graphTabControl.GetTabItem(tabindex);
             // A WPF element can have only one logical parent, so the tab must leave
@@ -433,7 +433,6 @@ namespace Audit
             {
                 using (Stream s = new MemoryStream())
                 {
-                    ChartControl chart = SelectedChartTab;
                     // The capture uses the "Office 2013" theme and turns axis navigation off. Both are
                     // restored to "DRADAVO" and navigation on once the image is taken.
                     ThemeManager.SetThemeName(chart, "Office 2013");
