@@ -309,14 +309,13 @@ namespace Audit
                 Axis2D energyForceDiagram_Y = energyForceDiagram.ActualAxisY;
                 Axis2D pressureDiagram_X = pressureDiagram.ActualAxisX;
                 Axis2D pressureDiagram_Y = pressureDiagram.ActualAxisY;
-                Axis2D speedAxis_Y = speedAxis;
                 energyForceDiagram_X.ActualVisualRange.SetAuto();
                 energyForceDiagram_Y.ActualVisualRange.SetAuto();
                 pressureDiagram_X.ActualVisualRange.SetAuto();
                 pressureDiagram_Y.ActualVisualRange.SetAuto();
                 // speedAxis resets its VisualRange, while the other axes reset their
                 // ActualVisualRange.
-                speedAxis_Y.VisualRange.SetAuto();
+                speedAxis.VisualRange.SetAuto();
             });
         }
 
