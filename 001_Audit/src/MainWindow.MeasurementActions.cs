@@ -199,7 +199,6 @@ namespace Audit
         private void editLocations_closed(object sender, EventArgs e)
         {
             mainViewModel.SaveDatabaseAsync();
-            var noclosedialog = (DXWindow)sender;
             ResetIsSelected();
         }
         private void editmeasurement_Closed(object sender, EventArgs e)
