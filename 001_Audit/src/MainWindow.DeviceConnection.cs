@@ -261,7 +261,7 @@ namespace Audit
 
             // Flips the saved "previously connected only" flag on every search, so consecutive
             // searches alternate between the two lists.
-            var showPrevious = App.SessionSettings.ShowOnlyPreviouslyConnectDevices = !App.SessionSettings.ShowOnlyPreviouslyConnectDevices;
+            App.SessionSettings.ShowOnlyPreviouslyConnectDevices = !App.SessionSettings.ShowOnlyPreviouslyConnectDevices;
 
             try
             {

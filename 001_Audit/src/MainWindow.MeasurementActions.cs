@@ -29,7 +29,6 @@ namespace Audit
         private async void ShowData_Click(object sender, RoutedEventArgs e)
         {
             EnableSpinnyGif(true);
-            var tabItem = graphTabControl.SelectedItem;
             // Only the first selected row is used. Its row handle is mapped to a list index so it
             // can address FilteredMeasurements directly, which relies on the grid being bound to
             // that list.
@@ -80,7 +79,6 @@ namespace Audit
                     Title = "ReAssign Measurements To Another Vehicle",
                     Content = new EditMeasurement(mainViewModel),
                 };
-                var owner = Window.GetWindow(this);
                 Theme theme = new Theme("DRADAVO", "DevExpress.Garsator.Themes.DRADAVODark.v21.1", "Custom Themes");
                 ThemeManager.SetTheme(noclosedialog, theme);
 
@@ -176,7 +174,6 @@ namespace Audit
                     Height = 300,
                     Width = 500,
                 };
-                var owner = Window.GetWindow(this);
                 Theme theme = new Theme("DRADAVO", "DevExpress.Garsator.Themes.DRADAVODark.v21.1", "Custom Themes");
                 ThemeManager.SetTheme(noclosedialog, theme);
 
