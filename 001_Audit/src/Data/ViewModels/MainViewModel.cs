@@ -1807,17 +1807,17 @@ namespace Audit.Data.ViewModels {
                             {
                                 using (ExcelPackage package = new ExcelPackage(file))
                                 {
-                                    ExcelWorksheet workbook = package.Workbook.Worksheets.Add("Data");
+                                    ExcelWorksheet worksheet = package.Workbook.Worksheets.Add("Data");
                                     int iterator = 2;
 
-                                    workbook.Cells["a1"].Value = "Device";
-                                    workbook.Cells["b1"].Value = "Gyro-X (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
-                                    workbook.Cells["c1"].Value = "Gyro-Y (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
-                                    workbook.Cells["d1"].Value = "Gyro-Z (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
-                                    workbook.Cells["e1"].Value = "Accel-X (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
-                                    workbook.Cells["f1"].Value = "Accel-Y (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
-                                    workbook.Cells["g1"].Value = "Accel-Z (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
-                                    workbook.Cells["h1"].Value = "Time (Second)";
+                                    worksheet.Cells["a1"].Value = "Device";
+                                    worksheet.Cells["b1"].Value = "Gyro-X (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
+                                    worksheet.Cells["c1"].Value = "Gyro-Y (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
+                                    worksheet.Cells["d1"].Value = "Gyro-Z (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
+                                    worksheet.Cells["e1"].Value = "Accel-X (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
+                                    worksheet.Cells["f1"].Value = "Accel-Y (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
+                                    worksheet.Cells["g1"].Value = "Accel-Z (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
+                                    worksheet.Cells["h1"].Value = "Time (Second)";
 
                                     foreach (var device in listItem)
                                     {
@@ -1838,18 +1838,18 @@ namespace Audit.Data.ViewModels {
                                             var az = AzAvgg[curWrite].GraphValue;
                                             var time = GxAvgg[curWrite].Time;
 
-                                            workbook.Cells["a" + iterator.ToString()].Value = device;
-                                            workbook.Cells["b" + iterator.ToString()].Value = gx;
-                                            workbook.Cells["c" + iterator.ToString()].Value = gy;
-                                            workbook.Cells["d" + iterator.ToString()].Value = gz;
-                                            workbook.Cells["e" + iterator.ToString()].Value = ax;
-                                            workbook.Cells["f" + iterator.ToString()].Value = ay;
-                                            workbook.Cells["g" + iterator.ToString()].Value = az;
-                                            workbook.Cells["h" + iterator.ToString()].Value = time;
+                                            worksheet.Cells["a" + iterator.ToString()].Value = device;
+                                            worksheet.Cells["b" + iterator.ToString()].Value = gx;
+                                            worksheet.Cells["c" + iterator.ToString()].Value = gy;
+                                            worksheet.Cells["d" + iterator.ToString()].Value = gz;
+                                            worksheet.Cells["e" + iterator.ToString()].Value = ax;
+                                            worksheet.Cells["f" + iterator.ToString()].Value = ay;
+                                            worksheet.Cells["g" + iterator.ToString()].Value = az;
+                                            worksheet.Cells["h" + iterator.ToString()].Value = time;
                                             iterator++;
                                         }
                                     }
-                                    workbook.Cells[workbook.Dimension.Address].AutoFitColumns();
+                                    worksheet.Cells[worksheet.Dimension.Address].AutoFitColumns();
                                     package.Save();
                                 }
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -1977,14 +1977,14 @@ namespace Audit.Data.ViewModels {
                             {
                                 using (ExcelPackage package = new ExcelPackage(file))
                                 {
-                                    ExcelWorksheet workbook = package.Workbook.Worksheets.Add("Data");
+                                    ExcelWorksheet worksheet = package.Workbook.Worksheets.Add("Data");
                                     int iterator = 2;
 
-                                    workbook.Cells["a1"].Value = "Device";
-                                    workbook.Cells["b1"].Value = "X (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
-                                    workbook.Cells["c1"].Value = "Y (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
-                                    workbook.Cells["d1"].Value = "Z (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
-                                    workbook.Cells["e1"].Value = "Time (Second)";
+                                    worksheet.Cells["a1"].Value = "Device";
+                                    worksheet.Cells["b1"].Value = "X (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
+                                    worksheet.Cells["c1"].Value = "Y (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
+                                    worksheet.Cells["d1"].Value = "Z (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
+                                    worksheet.Cells["e1"].Value = "Time (Second)";
 
                                     foreach (var device in listItem)
                                     {
@@ -2003,17 +2003,17 @@ namespace Audit.Data.ViewModels {
 
 
 
-                                            workbook.Cells["a" + iterator.ToString()].Value = device;
-                                            workbook.Cells["b" + iterator.ToString()].Value = sx;
-                                            workbook.Cells["c" + iterator.ToString()].Value = sy;
-                                            workbook.Cells["d" + iterator.ToString()].Value = sz;
+                                            worksheet.Cells["a" + iterator.ToString()].Value = device;
+                                            worksheet.Cells["b" + iterator.ToString()].Value = sx;
+                                            worksheet.Cells["c" + iterator.ToString()].Value = sy;
+                                            worksheet.Cells["d" + iterator.ToString()].Value = sz;
 
 
-                                            workbook.Cells["e" + iterator.ToString()].Value = time;
+                                            worksheet.Cells["e" + iterator.ToString()].Value = time;
                                             iterator++;
                                         }
                                     }
-                                    workbook.Cells[workbook.Dimension.Address].AutoFitColumns();
+                                    worksheet.Cells[worksheet.Dimension.Address].AutoFitColumns();
                                     package.Save();
                                 }
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -2154,13 +2154,13 @@ namespace Audit.Data.ViewModels {
                             {
                                 using (ExcelPackage package = new ExcelPackage(file))
                                 {
-                                    ExcelWorksheet workbook = package.Workbook.Worksheets.Add("Data");
+                                    ExcelWorksheet worksheet = package.Workbook.Worksheets.Add("Data");
                                     int iterator = 2;
 
-                                    workbook.Cells["a1"].Value = "Device";
-                                    workbook.Cells["b1"].Value = "Force (" + Utility.GetUnitFull(App.SessionSettings.EnergyForceUnits) + ")";
-                                    workbook.Cells["c1"].Value = "Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")";
-                                    workbook.Cells["d1"].Value = timeAngle;
+                                    worksheet.Cells["a1"].Value = "Device";
+                                    worksheet.Cells["b1"].Value = "Force (" + Utility.GetUnitFull(App.SessionSettings.EnergyForceUnits) + ")";
+                                    worksheet.Cells["c1"].Value = "Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")";
+                                    worksheet.Cells["d1"].Value = timeAngle;
 
                                     foreach (var devicename in listItem)
                                     {
@@ -2174,15 +2174,15 @@ namespace Audit.Data.ViewModels {
                                             var speedAvg = sAvgg[curWrite].GraphValue;
                                             var timeAngleValue = timeAngleAvgg[curWrite].Time;
 
-                                            workbook.Cells["a" + iterator.ToString()].Value = devicename;
-                                            workbook.Cells["b" + iterator.ToString()].Value = forceAvg;
-                                            workbook.Cells["c" + iterator.ToString()].Value = speedAvg;
-                                            workbook.Cells["d" + iterator.ToString()].Value = timeAngleValue;
+                                            worksheet.Cells["a" + iterator.ToString()].Value = devicename;
+                                            worksheet.Cells["b" + iterator.ToString()].Value = forceAvg;
+                                            worksheet.Cells["c" + iterator.ToString()].Value = speedAvg;
+                                            worksheet.Cells["d" + iterator.ToString()].Value = timeAngleValue;
                                             iterator++;
 
                                         }
                                     }
-                                    workbook.Cells[workbook.Dimension.Address].AutoFitColumns();
+                                    worksheet.Cells[worksheet.Dimension.Address].AutoFitColumns();
                                     package.Save();
                                 }
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
