@@ -45,7 +45,7 @@ namespace Audit.Data
             SharedContext = mvm.DataContext;
             con = connection;
             con.Open();
-            string MeasSqlCommand = "Select * from CompleteMeasurements";
+            string CompMeasSqlCommand = "Select * from CompleteMeasurements";
             string MeasureSqlCommand = "Select * from Measurements";
             string CDSqlCommand = "Select * from CurveDatas";
             string LocSqlCommand = "Select * from Locations";
@@ -53,7 +53,7 @@ namespace Audit.Data
             OnImportProgressChanged(this, new ImportChangedEvent("Beginning To Save To DataBase"));
             CreateVehicles(VehSqlCommand);
             CreateLocations(LocSqlCommand);
-            CreateCompMeases(MeasSqlCommand);
+            CreateCompMeases(CompMeasSqlCommand);
             CreateMeasurements(MeasureSqlCommand);
             CreateCurveDatas(CDSqlCommand);
         }
@@ -214,12 +214,12 @@ namespace Audit.Data
         }
         void CreateCompMeases(string sql)
         {
-            List<CompleteMeasurementHolder> ImportedMeasurementHolder = new List<CompleteMeasurementHolder>();
+            List<CompleteMeasurementHolder> ImportedCMHolder = new List<CompleteMeasurementHolder>();
             ImportedCM.Clear();
-            CreateSqlCompMeas(sql, con, ref ImportedMeasurementHolder);
-            ConvertToCM(ImportedMeasurementHolder);
+            CreateSqlCompMeas(sql, con, ref ImportedCMHolder);
+            ConvertToCM(ImportedCMHolder);
             int count = 0;
-            int totalcount = ImportedMeasurementHolder.Distinct().Count();
+            int totalcount = ImportedCMHolder.Distinct().Count();
             List<CompleteMeasurement> cmList = new List<CompleteMeasurement>();
             cmList.AddRange(DataContext.CompleteMeasurements);
             foreach (CompleteMeasurement cm in ImportedCM)
