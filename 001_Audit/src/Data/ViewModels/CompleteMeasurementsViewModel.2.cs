@@ -1357,11 +1357,11 @@ namespace Audit.Data.ViewModels
             }
             else
             {
-                int average = App.SessionSettings.MovingAveragePinch;
+                int movingAveragePinch = App.SessionSettings.MovingAveragePinch;
                 List<CurveData> curveDataRawX = CurrentEZPinchGraphData.Where(c => c.Type == CurveType.PinchRawX).OrderBy(c => c.Time).ToList();
                 List<CurveData> curveDataRawY = CurrentEZPinchGraphData.Where(c => c.Type == CurveType.PinchRawY).OrderBy(c => c.Time).ToList();
                 List<CurveData> curveDataRawZ = CurrentEZPinchGraphData.Where(c => c.Type == CurveType.PinchRawZ).OrderBy(c => c.Time).ToList();
-                List<CurveData> curveDataRawAngle = CurrentEZPinchMagnitudeGraphData.OrderBy(c => c.Time).ToList();
+                List<CurveData> curveDataMagnitude = CurrentEZPinchMagnitudeGraphData.OrderBy(c => c.Time).ToList();
                 IEnumerable<CurveData> curveData = CurrentEZPinchGraphData.DistinctBy(c => c.CompleteMeasurementId.ToString() + c.DeviceName);
 
                 if (id != Guid.Empty)
@@ -1377,7 +1377,7 @@ namespace Audit.Data.ViewModels
                         {
                             List<double> avgTemp = new List<double>();
 
-                            for (int incr = 0; incr < average; incr++)
+                            for (int incr = 0; incr < movingAveragePinch; incr++)
                             {
                                 if (index + incr < sourceList.Count())
                                 {
@@ -1390,7 +1390,7 @@ namespace Audit.Data.ViewModels
                                 }
                             }
 
-                            for (int i = 0; i < average; i++)
+                            for (int i = 0; i < movingAveragePinch; i++)
                             {
                                 if (index - i >= 0)
                                 {
@@ -1408,7 +1408,7 @@ namespace Audit.Data.ViewModels
                     calcavg(CurrentEZPinchAverageGraphData, curveDataRawX.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList());
                     calcavg(CurrentEZPinchAverageGraphData, curveDataRawY.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList());
                     calcavg(CurrentEZPinchAverageGraphData, curveDataRawZ.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList());
-                    calcavg(CurrentEZPinchMagnitudeAverageGraphData, curveDataRawAngle.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList());
+                    calcavg(CurrentEZPinchMagnitudeAverageGraphData, curveDataMagnitude.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList());
 
                 }
             }
