@@ -1144,16 +1144,16 @@ namespace Audit.Data.ViewModels
                 }
                 foreach (CurveData curve in curveData)
                 {
-                    List<CurveData> subForceCurves = forceAngleCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
-                    for (int i = 0; i < subForceCurves.Count; i++)
+                    List<CurveData> subCurves = forceAngleCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
+                    for (int i = 0; i < subCurves.Count; i++)
                     {
                         List<double> average = new List<double>();
                         // With N = 0 the list stays empty and Average throws.
                         for (int j = 0; j < App.SessionSettings.MovingAverageForceSpeed; j++)
                         {
-                            if (i + j < subForceCurves.Count)
+                            if (i + j < subCurves.Count)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i + j);
+                                CurveData c = subCurves.ElementAtOrDefault(i + j);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1167,7 +1167,7 @@ namespace Audit.Data.ViewModels
                         {
                             if (i - k >= 0)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i - k);
+                                CurveData c = subCurves.ElementAtOrDefault(i - k);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1176,21 +1176,21 @@ namespace Audit.Data.ViewModels
                             }
 
                         }
-                        CurrentForceAngleAverageGraphData.Add(new CurveData(subForceCurves[i].CompleteMeasurementId, average.Average(), subForceCurves[i].Time, subForceCurves[i].DeviceName, subForceCurves[i].Type));
+                        CurrentForceAngleAverageGraphData.Add(new CurveData(subCurves[i].CompleteMeasurementId, average.Average(), subCurves[i].Time, subCurves[i].DeviceName, subCurves[i].Type));
 
                     }
 
-                    subForceCurves = speedAngleCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
+                    subCurves = speedAngleCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
 
-                    for (int i = 0; i < subForceCurves.Count; i++)
+                    for (int i = 0; i < subCurves.Count; i++)
                     {
                         List<double> average = new List<double>();
 
                         for (int j = 0; j < App.SessionSettings.MovingAverageForceSpeed; j++)
                         {
-                            if (i + j < subForceCurves.Count)
+                            if (i + j < subCurves.Count)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i + j);
+                                CurveData c = subCurves.ElementAtOrDefault(i + j);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1205,7 +1205,7 @@ namespace Audit.Data.ViewModels
                         {
                             if (i - k >= 0)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i - k);
+                                CurveData c = subCurves.ElementAtOrDefault(i - k);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1215,7 +1215,7 @@ namespace Audit.Data.ViewModels
 
                         }
 
-                        CurrentSpeedAngleAverageGraphData.Add(new CurveData(subForceCurves[i].CompleteMeasurementId, average.Average(), subForceCurves[i].Time, subForceCurves[i].DeviceName, subForceCurves[i].Type));
+                        CurrentSpeedAngleAverageGraphData.Add(new CurveData(subCurves[i].CompleteMeasurementId, average.Average(), subCurves[i].Time, subCurves[i].DeviceName, subCurves[i].Type));
                     }
                 }
             }
@@ -1258,15 +1258,15 @@ namespace Audit.Data.ViewModels
                 }
                 foreach (CurveData curve in curveData)
                 {
-                    List<CurveData> subForceCurves = forceCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
-                    for (int i = 0; i < subForceCurves.Count; i++)
+                    List<CurveData> subCurves = forceCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
+                    for (int i = 0; i < subCurves.Count; i++)
                     {
                         List<double> average = new List<double>();
                         for (int j = 0; j < App.SessionSettings.MovingAverageForceSpeed; j++)
                         {
-                            if (i + j < subForceCurves.Count)
+                            if (i + j < subCurves.Count)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i + j);
+                                CurveData c = subCurves.ElementAtOrDefault(i + j);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1280,7 +1280,7 @@ namespace Audit.Data.ViewModels
                         {
                             if (i - k >= 0)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i - k);
+                                CurveData c = subCurves.ElementAtOrDefault(i - k);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1289,21 +1289,21 @@ namespace Audit.Data.ViewModels
                             }
 
                         }
-                        CurrentForceAverageGraphData.Add(new CurveData(subForceCurves[i].CompleteMeasurementId, average.Average(), subForceCurves[i].Time, subForceCurves[i].DeviceName, subForceCurves[i].Type));
+                        CurrentForceAverageGraphData.Add(new CurveData(subCurves[i].CompleteMeasurementId, average.Average(), subCurves[i].Time, subCurves[i].DeviceName, subCurves[i].Type));
 
                     }
 
-                    subForceCurves = speedCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
+                    subCurves = speedCurves.Where(c => c.CompleteMeasurementId == curve.CompleteMeasurementId && c.DeviceName == curve.DeviceName).ToList();
 
-                    for (int i = 0; i < subForceCurves.Count; i++)
+                    for (int i = 0; i < subCurves.Count; i++)
                     {
                         List<double> average = new List<double>();
 
                         for (int j = 0; j < App.SessionSettings.MovingAverageForceSpeed; j++)
                         {
-                            if (i + j < subForceCurves.Count)
+                            if (i + j < subCurves.Count)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i + j);
+                                CurveData c = subCurves.ElementAtOrDefault(i + j);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1318,7 +1318,7 @@ namespace Audit.Data.ViewModels
                         {
                             if (i - k >= 0)
                             {
-                                CurveData c = subForceCurves.ElementAtOrDefault(i - k);
+                                CurveData c = subCurves.ElementAtOrDefault(i - k);
                                 if (c != null)
                                 {
                                     average.Add(c.RawValue);
@@ -1328,7 +1328,7 @@ namespace Audit.Data.ViewModels
 
                         }
 
-                        CurrentSpeedAverageGraphData.Add(new CurveData(subForceCurves[i].CompleteMeasurementId, average.Average(), subForceCurves[i].Time, subForceCurves[i].DeviceName, subForceCurves[i].Type));
+                        CurrentSpeedAverageGraphData.Add(new CurveData(subCurves[i].CompleteMeasurementId, average.Average(), subCurves[i].Time, subCurves[i].DeviceName, subCurves[i].Type));
                     }
                 }
             }
