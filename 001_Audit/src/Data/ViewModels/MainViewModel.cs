@@ -1373,16 +1373,16 @@ namespace Audit.Data.ViewModels {
 
 
                         // The vehicle itself is removed only when no remaining location uses it.
-                        var dummyveh = location.Vehicle;
-                        var targetExp = this.LocationViewModel.ExpVehicles.First(v => v.Name == dummyveh.Name && v.Vin == dummyveh.Vin);
+                        var vehicle = location.Vehicle;
+                        var targetExp = this.LocationViewModel.ExpVehicles.First(v => v.Name == vehicle.Name && v.Vin == vehicle.Vin);
 
                         location.Measurements.Clear();
                         this.LocationViewModel.Locations.Remove(location);
                         this.LocationViewModel.ExpLocations.Remove(expLocation);
 
-                        if (!this.LocationViewModel.Locations.Any(l => l.Vehicle == dummyveh))
+                        if (!this.LocationViewModel.Locations.Any(l => l.Vehicle == vehicle))
                         {
-                            this.LocationViewModel.Vehicles.Remove(dummyveh);
+                            this.LocationViewModel.Vehicles.Remove(vehicle);
                             this.LocationViewModel.ExpVehicles.Remove(targetExp);
                         }
                     }
