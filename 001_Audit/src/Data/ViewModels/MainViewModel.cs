@@ -214,11 +214,11 @@ namespace Audit.Data.ViewModels {
                         // or view updates through the old handlers.
                         UnhookListeners();
                         var directory = new DirectoryInfo(Path.Combine(Settings.AppFullPath, "DBArchive"));
-                        var myFile = (from f in directory.GetFiles()
+                        var archiveFiles = (from f in directory.GetFiles()
                                       orderby f.CreationTime
                                       select f).ToList();
                         // Files are sorted by creation time, so Last is the newest archive.
-                        string backupFileName = myFile.Last().FullName;
+                        string backupFileName = archiveFiles.Last().FullName;
 
                         bool restoreStarted = OpenConnection(backupFileName, "");
                         if (!restoreStarted) throw new InvalidOperationException("Database conversion did not complete.");
@@ -273,11 +273,11 @@ namespace Audit.Data.ViewModels {
                 while (numFiles > 5)
                 {
                     var directory = new DirectoryInfo(Path.Combine(Settings.AppFullPath, "DBArchive"));
-                    var myFile = (from f in directory.GetFiles()
+                    var oldestArchive = (from f in directory.GetFiles()
                                   orderby f.CreationTime
                                   select f).First();
 
-                    File.Delete(myFile.FullName);
+                    File.Delete(oldestArchive.FullName);
                     numFiles--;
                 }
             }
