@@ -281,32 +281,32 @@ namespace Audit.Data {
             Excel.IXLWorksheet locworksheet = workbook.AddWorksheet("Locations");
             // Row 1 holds the headers. The counter is incremented before each record is written,
             // so data starts at row 2 and stays in the same order as the list.
-            int header_row = 1;
-            locworksheet.Row(header_row).Cell(1).Value = "ID";
-            locworksheet.Row(header_row).Cell(2).Value = "Name";
-            locworksheet.Row(header_row).Cell(3).Value = "IsViewed";
-            locworksheet.Row(header_row).Cell(4).Value = "IsActive";
-            locworksheet.Row(header_row).Cell(5).Value = "Lowest Closed Speed";
-            locworksheet.Row(header_row).Cell(6).Value = "Lowest Closed Energy";
-            locworksheet.Row(header_row).Cell(7).Value = "Door";
-            locworksheet.Row(header_row).Cell(8).Value = "KineticgapEnergy";
-            locworksheet.Row(header_row).Cell(9).Value = "Vehicle_Id";
+            int row = 1;
+            locworksheet.Row(row).Cell(1).Value = "ID";
+            locworksheet.Row(row).Cell(2).Value = "Name";
+            locworksheet.Row(row).Cell(3).Value = "IsViewed";
+            locworksheet.Row(row).Cell(4).Value = "IsActive";
+            locworksheet.Row(row).Cell(5).Value = "Lowest Closed Speed";
+            locworksheet.Row(row).Cell(6).Value = "Lowest Closed Energy";
+            locworksheet.Row(row).Cell(7).Value = "Door";
+            locworksheet.Row(row).Cell(8).Value = "KineticgapEnergy";
+            locworksheet.Row(row).Cell(9).Value = "Vehicle_Id";
 
             foreach (CalvoMex.EZAnything.Data.Models.Location loc in AllSelectedLocations) {
 
                 //Start putting data under headers.
-                header_row++;
-                locworksheet.Row(header_row).Cell(1).Value = loc.Id.ToString();
-                locworksheet.Row(header_row).Cell(2).Value = loc.Name.ToString();
-                locworksheet.Row(header_row).Cell(3).Value = loc.IsViewed.ToString();
-                locworksheet.Row(header_row).Cell(4).Value = loc.IsActive.ToString();
-                locworksheet.Row(header_row).Cell(5).Value = loc.LowestClosedSpeed.ToString();
-                locworksheet.Row(header_row).Cell(6).Value = loc.LowestClosedEnergy.ToString();
-                locworksheet.Row(header_row).Cell(7).Value = loc.Door.ToString();
-                locworksheet.Row(header_row).Cell(8).Value = loc.KineticGapEnergy.ToString();
+                row++;
+                locworksheet.Row(row).Cell(1).Value = loc.Id.ToString();
+                locworksheet.Row(row).Cell(2).Value = loc.Name.ToString();
+                locworksheet.Row(row).Cell(3).Value = loc.IsViewed.ToString();
+                locworksheet.Row(row).Cell(4).Value = loc.IsActive.ToString();
+                locworksheet.Row(row).Cell(5).Value = loc.LowestClosedSpeed.ToString();
+                locworksheet.Row(row).Cell(6).Value = loc.LowestClosedEnergy.ToString();
+                locworksheet.Row(row).Cell(7).Value = loc.Door.ToString();
+                locworksheet.Row(row).Cell(8).Value = loc.KineticGapEnergy.ToString();
                 // The vehicle id is taken through the navigation property, so a location without a
                 // loaded Vehicle throws here.
-                locworksheet.Row(header_row).Cell(9).Value = loc.Vehicle.Id.ToString();
+                locworksheet.Row(row).Cell(9).Value = loc.Vehicle.Id.ToString();
 
             }
 
@@ -337,27 +337,27 @@ namespace Audit.Data {
         /// </summary>
         public void CreateVehiclesTab(Excel.XLWorkbook workbook) {
 
-            int header_row = 1;
+            int row = 1;
             Excel.IXLWorksheet vehworksheet = workbook.AddWorksheet("Vehicles");
-            vehworksheet.Row(header_row).Cell(1).Value = "ID";
-            vehworksheet.Row(header_row).Cell(2).Value = "Name";
-            vehworksheet.Row(header_row).Cell(3).Value = "Vin";
-            vehworksheet.Row(header_row).Cell(4).Value = "Description";
-            vehworksheet.Row(header_row).Cell(5).Value = "IsActive";
-            vehworksheet.Row(header_row).Cell(6).Value = "DateCreated";
-            vehworksheet.Row(header_row).Cell(7).Value = "Age";
+            vehworksheet.Row(row).Cell(1).Value = "ID";
+            vehworksheet.Row(row).Cell(2).Value = "Name";
+            vehworksheet.Row(row).Cell(3).Value = "Vin";
+            vehworksheet.Row(row).Cell(4).Value = "Description";
+            vehworksheet.Row(row).Cell(5).Value = "IsActive";
+            vehworksheet.Row(row).Cell(6).Value = "DateCreated";
+            vehworksheet.Row(row).Cell(7).Value = "Age";
 
             foreach (CalvoMex.EZAnything.Data.Models.Vehicle veh in AllSelectedVehicles) {
 
 
-                header_row++;
-                vehworksheet.Row(header_row).Cell(1).Value = veh.Id.ToString();
-                vehworksheet.Row(header_row).Cell(2).Value = veh.Name.ToString();
-                vehworksheet.Row(header_row).Cell(3).Value = veh.Vin.ToString();
-                vehworksheet.Row(header_row).Cell(4).Value = veh.Description.ToString();
-                vehworksheet.Row(header_row).Cell(5).Value = veh.IsActive.ToString();
-                vehworksheet.Row(header_row).Cell(6).Value = veh.DateCreated.ToString();
-                vehworksheet.Row(header_row).Cell(7).Value = veh.Age.ToString();
+                row++;
+                vehworksheet.Row(row).Cell(1).Value = veh.Id.ToString();
+                vehworksheet.Row(row).Cell(2).Value = veh.Name.ToString();
+                vehworksheet.Row(row).Cell(3).Value = veh.Vin.ToString();
+                vehworksheet.Row(row).Cell(4).Value = veh.Description.ToString();
+                vehworksheet.Row(row).Cell(5).Value = veh.IsActive.ToString();
+                vehworksheet.Row(row).Cell(6).Value = veh.DateCreated.ToString();
+                vehworksheet.Row(row).Cell(7).Value = veh.Age.ToString();
 
             }
 
@@ -381,52 +381,52 @@ namespace Audit.Data {
         /// </summary>
         public void CreateMeasurementsTab(Excel.XLWorkbook workbook) {
 
-            int header_row = 1;
+            int row = 1;
             Excel.IXLWorksheet msrworksheet = workbook.AddWorksheet("Measurements");
-            msrworksheet.Row(header_row).Cell(1).Value = "Id";
-            msrworksheet.Row(header_row).Cell(2).Value = "CompleteMeasurementId";
-            msrworksheet.Row(header_row).Cell(3).Value = "TimeStamp";
-            msrworksheet.Row(header_row).Cell(4).Value = "RawValue";
-            msrworksheet.Row(header_row).Cell(5).Value = "RawAverageValue";
-            msrworksheet.Row(header_row).Cell(6).Value = "Eval";
-            msrworksheet.Row(header_row).Cell(7).Value = "Type";
-            msrworksheet.Row(header_row).Cell(8).Value = "IsClosed";
-            msrworksheet.Row(header_row).Cell(9).Value = "IsLowestClosed";
-            msrworksheet.Row(header_row).Cell(10).Value = "IsAssumedClosed";
-            msrworksheet.Row(header_row).Cell(11).Value = "EZDevice_Serial";
-            msrworksheet.Row(header_row).Cell(12).Value = "EZDevice_Type";
-            msrworksheet.Row(header_row).Cell(13).Value = "RawHighestUnclosedValue";
-            msrworksheet.Row(header_row).Cell(14).Value = "RawLowestUnclosedValue";
-            msrworksheet.Row(header_row).Cell(15).Value = "Location_Id";
-            msrworksheet.Row(header_row).Cell(16).Value = "Model_Id";
-            msrworksheet.Row(header_row).Cell(17).Value = "ToleranceGroup_Id";
-            msrworksheet.Row(header_row).Cell(18).Value = "Radius";
+            msrworksheet.Row(row).Cell(1).Value = "Id";
+            msrworksheet.Row(row).Cell(2).Value = "CompleteMeasurementId";
+            msrworksheet.Row(row).Cell(3).Value = "TimeStamp";
+            msrworksheet.Row(row).Cell(4).Value = "RawValue";
+            msrworksheet.Row(row).Cell(5).Value = "RawAverageValue";
+            msrworksheet.Row(row).Cell(6).Value = "Eval";
+            msrworksheet.Row(row).Cell(7).Value = "Type";
+            msrworksheet.Row(row).Cell(8).Value = "IsClosed";
+            msrworksheet.Row(row).Cell(9).Value = "IsLowestClosed";
+            msrworksheet.Row(row).Cell(10).Value = "IsAssumedClosed";
+            msrworksheet.Row(row).Cell(11).Value = "EZDevice_Serial";
+            msrworksheet.Row(row).Cell(12).Value = "EZDevice_Type";
+            msrworksheet.Row(row).Cell(13).Value = "RawHighestUnclosedValue";
+            msrworksheet.Row(row).Cell(14).Value = "RawLowestUnclosedValue";
+            msrworksheet.Row(row).Cell(15).Value = "Location_Id";
+            msrworksheet.Row(row).Cell(16).Value = "Model_Id";
+            msrworksheet.Row(row).Cell(17).Value = "ToleranceGroup_Id";
+            msrworksheet.Row(row).Cell(18).Value = "Radius";
 
             foreach (CalvoMex.EZAnything.Data.Models.Measurement mes in AllSelectedMeasurements) {
 
 
-                header_row++;
+                row++;
 
-                msrworksheet.Row(header_row).Cell(1).Value = mes.Id.ToString();
-                msrworksheet.Row(header_row).Cell(2).Value = mes.CompleteMeasurementId.ToString();
-                msrworksheet.Row(header_row).Cell(3).Value = mes.TimeStamp.ToString();
-                msrworksheet.Row(header_row).Cell(4).Value = mes.RawValue.ToString();
-                msrworksheet.Row(header_row).Cell(5).Value = mes.RawAverageValue.ToString();
-                msrworksheet.Row(header_row).Cell(6).Value = mes.Eval.ToString();
-                msrworksheet.Row(header_row).Cell(7).Value = mes.Type.ToString();
-                msrworksheet.Row(header_row).Cell(8).Value = mes.IsClosed.ToString();
-                msrworksheet.Row(header_row).Cell(9).Value = mes.IsLowestClosed.ToString();
-                msrworksheet.Row(header_row).Cell(10).Value = mes.IsAssumedClosed.ToString();
-                msrworksheet.Row(header_row).Cell(11).Value = mes.EZDevice_Serial.ToString();
-                msrworksheet.Row(header_row).Cell(12).Value = mes.EZDevice_Type.ToString();
-                msrworksheet.Row(header_row).Cell(13).Value = mes.RawHighestUnclosedValue.ToString();
-                msrworksheet.Row(header_row).Cell(14).Value = mes.RawLowestClosedValue.ToString();
-                msrworksheet.Row(header_row).Cell(15).Value = mes.Location.Id.ToString();
+                msrworksheet.Row(row).Cell(1).Value = mes.Id.ToString();
+                msrworksheet.Row(row).Cell(2).Value = mes.CompleteMeasurementId.ToString();
+                msrworksheet.Row(row).Cell(3).Value = mes.TimeStamp.ToString();
+                msrworksheet.Row(row).Cell(4).Value = mes.RawValue.ToString();
+                msrworksheet.Row(row).Cell(5).Value = mes.RawAverageValue.ToString();
+                msrworksheet.Row(row).Cell(6).Value = mes.Eval.ToString();
+                msrworksheet.Row(row).Cell(7).Value = mes.Type.ToString();
+                msrworksheet.Row(row).Cell(8).Value = mes.IsClosed.ToString();
+                msrworksheet.Row(row).Cell(9).Value = mes.IsLowestClosed.ToString();
+                msrworksheet.Row(row).Cell(10).Value = mes.IsAssumedClosed.ToString();
+                msrworksheet.Row(row).Cell(11).Value = mes.EZDevice_Serial.ToString();
+                msrworksheet.Row(row).Cell(12).Value = mes.EZDevice_Type.ToString();
+                msrworksheet.Row(row).Cell(13).Value = mes.RawHighestUnclosedValue.ToString();
+                msrworksheet.Row(row).Cell(14).Value = mes.RawLowestClosedValue.ToString();
+                msrworksheet.Row(row).Cell(15).Value = mes.Location.Id.ToString();
                 // In the workbook the Model and ToleranceGroup columns are always left empty,
                 // while the CSV fills them in when they are present.
-                msrworksheet.Row(header_row).Cell(16).Value = "";
-                msrworksheet.Row(header_row).Cell(17).Value = "";
-                msrworksheet.Row(header_row).Cell(18).Value = mes.Radius.ToString();
+                msrworksheet.Row(row).Cell(16).Value = "";
+                msrworksheet.Row(row).Cell(17).Value = "";
+                msrworksheet.Row(row).Cell(18).Value = mes.Radius.ToString();
             }
 
         }
@@ -483,32 +483,32 @@ namespace Audit.Data {
         /// </summary>
         public void CreateCompleteMeasurementsTab(Excel.XLWorkbook workbook) {
 
-            int header_row = 1;
+            int row = 1;
             Excel.IXLWorksheet creworksheet = workbook.AddWorksheet("CompleteMeasurements");
 
-            creworksheet.Row(header_row).Cell(1).Value = "Id";
-            creworksheet.Row(header_row).Cell(2).Value = "HasCurveData";
-            creworksheet.Row(header_row).Cell(3).Value = "ShowCurve";
-            creworksheet.Row(header_row).Cell(4).Value = "Vin";
-            creworksheet.Row(header_row).Cell(5).Value = "Description";
-            creworksheet.Row(header_row).Cell(6).Value = "Location";
-            creworksheet.Row(header_row).Cell(7).Value = "Vehicle";
-            creworksheet.Row(header_row).Cell(8).Value = "TimeStamp";
+            creworksheet.Row(row).Cell(1).Value = "Id";
+            creworksheet.Row(row).Cell(2).Value = "HasCurveData";
+            creworksheet.Row(row).Cell(3).Value = "ShowCurve";
+            creworksheet.Row(row).Cell(4).Value = "Vin";
+            creworksheet.Row(row).Cell(5).Value = "Description";
+            creworksheet.Row(row).Cell(6).Value = "Location";
+            creworksheet.Row(row).Cell(7).Value = "Vehicle";
+            creworksheet.Row(row).Cell(8).Value = "TimeStamp";
 
 
             foreach (CalvoMex.EZAnything.Data.Models.CompleteMeasurement cm in AllSelectedCompleteMeasurments) {
 
-                header_row++;
-                creworksheet.Row(header_row).Cell(1).Value = cm.Id.ToString();
-                creworksheet.Row(header_row).Cell(2).Value = cm.HasCurveData.ToString();
-                creworksheet.Row(header_row).Cell(3).Value = cm.ShowCurve.ToString();
-                creworksheet.Row(header_row).Cell(4).Value = cm.Vin.ToString();
-                creworksheet.Row(header_row).Cell(5).Value = cm.Description.ToString();
+                row++;
+                creworksheet.Row(row).Cell(1).Value = cm.Id.ToString();
+                creworksheet.Row(row).Cell(2).Value = cm.HasCurveData.ToString();
+                creworksheet.Row(row).Cell(3).Value = cm.ShowCurve.ToString();
+                creworksheet.Row(row).Cell(4).Value = cm.Vin.ToString();
+                creworksheet.Row(row).Cell(5).Value = cm.Description.ToString();
                 // Location and Vehicle are written with their ToString output, so what appears
                 // here depends on how those members format themselves, not on an id column.
-                creworksheet.Row(header_row).Cell(6).Value = cm.Location.ToString();
-                creworksheet.Row(header_row).Cell(7).Value = cm.Vehicle.ToString();
-                creworksheet.Row(header_row).Cell(8).Value = cm.TimeStamp.ToString();
+                creworksheet.Row(row).Cell(6).Value = cm.Location.ToString();
+                creworksheet.Row(row).Cell(7).Value = cm.Vehicle.ToString();
+                creworksheet.Row(row).Cell(8).Value = cm.TimeStamp.ToString();
 
 
 
@@ -533,25 +533,25 @@ namespace Audit.Data {
         /// This method creates the Curve Data tab
         /// </summary>
         public void CreateCurveDataTab(Excel.XLWorkbook workbook) {
-            int header_row = 1;
+            int row = 1;
             Excel.IXLWorksheet crdworksheet = workbook.AddWorksheet("Curve Data");
 
-            crdworksheet.Row(header_row).Cell(1).Value = "Id";
-            crdworksheet.Row(header_row).Cell(2).Value = "CompleteMeasurementId";
-            crdworksheet.Row(header_row).Cell(3).Value = "RawValue";
-            crdworksheet.Row(header_row).Cell(4).Value = "Time";
-            crdworksheet.Row(header_row).Cell(5).Value = "DeviceName";
-            crdworksheet.Row(header_row).Cell(6).Value = "Type";
+            crdworksheet.Row(row).Cell(1).Value = "Id";
+            crdworksheet.Row(row).Cell(2).Value = "CompleteMeasurementId";
+            crdworksheet.Row(row).Cell(3).Value = "RawValue";
+            crdworksheet.Row(row).Cell(4).Value = "Time";
+            crdworksheet.Row(row).Cell(5).Value = "DeviceName";
+            crdworksheet.Row(row).Cell(6).Value = "Type";
 
             foreach (CalvoMex.EZAnything.Data.Models.CurveData cd in AllSelectedCurveData) {
 
-                header_row++;
-                crdworksheet.Row(header_row).Cell(1).Value = cd.Id.ToString();
-                crdworksheet.Row(header_row).Cell(2).Value = cd.CompleteMeasurementId.ToString();
-                crdworksheet.Row(header_row).Cell(3).Value = cd.RawValue.ToString();
-                crdworksheet.Row(header_row).Cell(4).Value = cd.Time.ToString();
-                crdworksheet.Row(header_row).Cell(5).Value = cd.DeviceName.ToString();
-                crdworksheet.Row(header_row).Cell(6).Value = cd.Type.ToString();
+                row++;
+                crdworksheet.Row(row).Cell(1).Value = cd.Id.ToString();
+                crdworksheet.Row(row).Cell(2).Value = cd.CompleteMeasurementId.ToString();
+                crdworksheet.Row(row).Cell(3).Value = cd.RawValue.ToString();
+                crdworksheet.Row(row).Cell(4).Value = cd.Time.ToString();
+                crdworksheet.Row(row).Cell(5).Value = cd.DeviceName.ToString();
+                crdworksheet.Row(row).Cell(6).Value = cd.Type.ToString();
 
             }
 
