@@ -234,7 +234,7 @@ namespace Audit.Data
         {
       try
       {
-        int numericfixer = 0;
+        int seplineindex = 0;
         int firstlineindex = 0;
         // A missing file, or an empty one (csvLines[0] is out of range), is caught below and
         // returns false. A file holding only a header returns true with no rows added.
@@ -245,7 +245,7 @@ namespace Audit.Data
         // ;" also matches). When found, that character is tried first and the header moves to the
         // second line. For example, "Sep=," turns the try order ";,." into ",;.", and "Sep=|"
         // gives "|;,.".
-        string wholeline = string.Join(string.Empty, csvLines[numericfixer].Split(' '));
+        string wholeline = string.Join(string.Empty, csvLines[seplineindex].Split(' '));
         Match MatchSep = Regex.Match(wholeline, SEP_PATTERN);
         if (MatchSep.Success)
         {
