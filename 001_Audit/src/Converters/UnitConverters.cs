@@ -103,18 +103,18 @@ namespace Audit.Converters
             return valueAsMDPS;
         }
 
-        public static double ConvertAccelUnits(double valueAsMDPS, UnitsOfMeasurement_Legacy d)
+        public static double ConvertAccelUnits(double valueAsMG, UnitsOfMeasurement_Legacy d)
         {
             // Only MMpS2 and MG are handled; any other unit returns the input unchanged.
             switch (d)
             {
                 case (UnitsOfMeasurement_Legacy.MMpS2):
-                    return valueAsMDPS;
+                    return valueAsMG;
                 case (UnitsOfMeasurement_Legacy.MG):
                     // Divides by 1000 when MG is selected, e.g. 2000 becomes 2.
-                    return valueAsMDPS / 1000;
+                    return valueAsMG / 1000;
             }
-            return valueAsMDPS;
+            return valueAsMG;
         }
         #endregion Gyro and Accel
         /// <summary>
