@@ -21,18 +21,16 @@ namespace Audit.Data
         {
             // Every entry goes under the fixed public documents folder, so all users of the
             // machine share one log location.
-            string basepath = basePath;
-
             // The date pattern puts day before month with no padding on the month, so 5 March
             // gives "2024-05-3.log"; files therefore do not sort by date, and one file is written
             // per calendar day.
-            string filePath = Path.Combine(basepath + "Logging\\" + DateTime.Now.ToString("yyyy-dd-M") + ".log");
+            string filePath = Path.Combine(basePath + "Logging\\" + DateTime.Now.ToString("yyyy-dd-M") + ".log");
 
             // The Logging folder is created on first use so the append below does not fail on a
             // fresh machine.
-            if (!Directory.Exists(basepath + "Logging\\"))
+            if (!Directory.Exists(basePath + "Logging\\"))
             {
-                Directory.CreateDirectory(basepath + "Logging\\");
+                Directory.CreateDirectory(basePath + "Logging\\");
             }
 
             // Placeholders are out of order on purpose to match the argument list below: 0 is the
