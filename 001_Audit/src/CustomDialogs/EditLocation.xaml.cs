@@ -84,10 +84,6 @@ namespace Audit.CustomDialogs
                     List<CompleteMeasurement> complete_measurements_to_remove = new List<CompleteMeasurement>();
                     List<CurveData> curve_data_to_remove = new List<CurveData>();
 
-                    IQueryable<Measurement> speed_test_locations = ViewModel.CompleteMeasurementsViewModel.Measurements.Where(m => m.Location.Id == location.Id && m.Type == MeasurementType.Speed);
-
-                    IQueryable<Measurement> curve_test_locations = ViewModel.CompleteMeasurementsViewModel.Measurements.Where(m => m.Location.Id == location.Id && m.Type == MeasurementType.Curve);
-
                     try
                     {
                         // Every complete measurement whose location matches is collected.
