@@ -1034,7 +1034,7 @@ namespace Audit.Data.ViewModels
                             measurement.CompleteMeasurementId = currentCompleteMeasurement.Id;
                             currentCompleteMeasurement.Measurements.Add(measurement);
 
-                            double doorEnergyMeterCount = 0;
+                            double expectedMeasurementCount = 0;
                             // Expected reading count per complete measurement: each connected
                             // device gives one reading, except a CombEnergyMeter in SpinUp mode,
                             // which gives three. Example: two speed devices plus one SpinUp energy
@@ -1042,15 +1042,15 @@ namespace Audit.Data.ViewModels
                             foreach (EZSimpleDevice ed in latestConnectedDevices)
                             {
                                 if (ed.Type == DeviceType.EZEnergy && ed.Mode == DeviceMode.SpinUp)
-                                    doorEnergyMeterCount += 3;
+                                    expectedMeasurementCount += 3;
                                 else
-                                    doorEnergyMeterCount++;
+                                    expectedMeasurementCount++;
                             }
                             // The sum of pressure, energy, force, speed, angular-speed and angle
                             // readings must exactly equal the expected count; a reading of any
                             // other type never counts, so it cannot close the measurement here and
                             // only the timeout closes it.
-                            if (currentCompleteMeasurement.GetNumberOfPressureMeasurements() + currentCompleteMeasurement.GetNumberOfEnergyMeasurements() + currentCompleteMeasurement.GetNumberOfForceMeasurements() + currentCompleteMeasurement.GetNumberOfSpeedMeasurements() + currentCompleteMeasurement.GetNumberOfAngularSpeedMeasurements() + currentCompleteMeasurement.GetNumberOfAngleMeasurements() == doorEnergyMeterCount)
+                            if (currentCompleteMeasurement.GetNumberOfPressureMeasurements() + currentCompleteMeasurement.GetNumberOfEnergyMeasurements() + currentCompleteMeasurement.GetNumberOfForceMeasurements() + currentCompleteMeasurement.GetNumberOfSpeedMeasurements() + currentCompleteMeasurement.GetNumberOfAngularSpeedMeasurements() + currentCompleteMeasurement.GetNumberOfAngleMeasurements() == expectedMeasurementCount)
                             {
                                 measurementTimer.Stop();
                                 currentCompleteMeasurement.Location = currentCompleteMeasurement.Measurements.FirstOrDefault().Location.Name;
