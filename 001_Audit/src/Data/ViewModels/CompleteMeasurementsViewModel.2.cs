@@ -394,19 +394,19 @@ namespace Audit.Data.ViewModels
         /// </summary>
         public void AddMeasurementIfViewed(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            List<CompleteMeasurement> cm = new List<CompleteMeasurement>();
+            List<CompleteMeasurement> viewedMeasurements = new List<CompleteMeasurement>();
             foreach (CompleteMeasurement measurement in e.NewItems.Cast<CompleteMeasurement>())
             {
                 Location cmLocation = measurement.GetLocation();
                 if (cmLocation != null)
                 {
                     if (cmLocation.IsViewed)
-                        cm.Add(measurement);
+                        viewedMeasurements.Add(measurement);
                 }
             }
             Application.Current.Dispatcher.Invoke(() =>
             {
-                FilteredMeasurements.AddRange(cm);
+                FilteredMeasurements.AddRange(viewedMeasurements);
             });
         }
         /// <summary>
