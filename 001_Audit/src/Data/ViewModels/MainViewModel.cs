@@ -709,17 +709,17 @@ namespace Audit.Data.ViewModels {
                                 // The poll interval grows with the number of manual devices. For
                                 // example, 3 devices give 2000 × 3 = 6000 ms between checks. It is
                                 // zero only when the list is empty, and then the wait stops.
-                                int timer = 2000 * this.CurrentDevicesToDownloadManual.Count();
+                                int pollInterval = 2000 * this.CurrentDevicesToDownloadManual.Count();
 
 
-                                if (timer == 0) this.stopdownload = true;
+                                if (pollInterval == 0) this.stopdownload = true;
 
 
                                 // With no devices connected, a reply can never arrive, so waiting
                                 // stops.
                                 if (Connect.DevicesConnected.Count() == 0) this.stopdownload = true;
 
-                                await Task.Delay(timer);
+                                await Task.Delay(pollInterval);
                             }
 
                             if (this.stopdownload && !this.isdownloaded)
