@@ -1718,7 +1718,7 @@ namespace Audit.Data.ViewModels {
                 // from the graph collections, not from that record.
                 if (DataContext.CompleteMeasurements.FirstOrDefault(cm => cm.Id == id) != null)
                 {
-                    IEnumerable<String> listItem = GyroXAvgGraphData.Select(u => u.DeviceName).Distinct();
+                    IEnumerable<String> deviceNames = GyroXAvgGraphData.Select(u => u.DeviceName).Distinct();
                     if (isCsv)
                     {
                         try
@@ -1737,7 +1737,7 @@ namespace Audit.Data.ViewModels {
 
                                 w.WriteLine(header);
 
-                                foreach (var device in listItem)
+                                foreach (var device in deviceNames)
                                 {
                                     var GxAvgg = GyroXAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
                                     var GyAvgg = GyroYAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
@@ -1819,7 +1819,7 @@ namespace Audit.Data.ViewModels {
                                     worksheet.Cells["g1"].Value = "Accel-Z (" + Utility.GetUnitFull(App.SessionSettings.NextGenGyroUnits) + ")";
                                     worksheet.Cells["h1"].Value = "Time (Second)";
 
-                                    foreach (var device in listItem)
+                                    foreach (var device in deviceNames)
                                     {
                                         var GxAvgg = GyroXAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
                                         var GyAvgg = GyroYAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
@@ -1900,7 +1900,7 @@ namespace Audit.Data.ViewModels {
 
                 if (DataContext.CompleteMeasurements.FirstOrDefault(cm => cm.Id == id) != null)
                 {
-                    IEnumerable<String> listItem = XAvgGraphData.Select(u => u.DeviceName).Distinct();
+                    IEnumerable<String> deviceNames = XAvgGraphData.Select(u => u.DeviceName).Distinct();
                     if (isCsv)
                     {
                         try
@@ -1912,7 +1912,7 @@ namespace Audit.Data.ViewModels {
                                 // column header.
                                 w.WriteLine("Force (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")");
                                 w.WriteLine("Device,FX,FY,FZ,Time (Second)");
-                                foreach (var device in listItem)
+                                foreach (var device in deviceNames)
                                 {
                                     var sxAvgg = XAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
                                     var syAvgg = YAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
@@ -1986,7 +1986,7 @@ namespace Audit.Data.ViewModels {
                                     worksheet.Cells["d1"].Value = "Z (" + Utility.GetUnitFull(App.SessionSettings.PinchForceUnits) + ")";
                                     worksheet.Cells["e1"].Value = "Time (Second)";
 
-                                    foreach (var device in listItem)
+                                    foreach (var device in deviceNames)
                                     {
                                         var sxAvgg = XAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
                                         var syAvgg = YAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
@@ -2081,7 +2081,7 @@ namespace Audit.Data.ViewModels {
 
                 if (DataContext.CompleteMeasurements.FirstOrDefault(cm => cm.Id == id) != null)
                 {
-                    IEnumerable<String> listItem = forceAverageGraphData.Select(u => u.DeviceName).Distinct();
+                    IEnumerable<String> deviceNames = forceAverageGraphData.Select(u => u.DeviceName).Distinct();
                     if (isCsv)
                     {
                         try
@@ -2091,7 +2091,7 @@ namespace Audit.Data.ViewModels {
                             {
 
                                 w.WriteLine("Device,Force (" + Utility.GetUnitFull(App.SessionSettings.EnergyForceUnits) + "),Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")," + timeAngle);
-                                foreach (var device in listItem)
+                                foreach (var device in deviceNames)
                                 {
 
                                     var sAvgg = speedAverageGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
@@ -2162,7 +2162,7 @@ namespace Audit.Data.ViewModels {
                                     worksheet.Cells["c1"].Value = "Speed (" + Utility.GetUnitFull(App.SessionSettings.EnergySpeedUnits) + ")";
                                     worksheet.Cells["d1"].Value = timeAngle;
 
-                                    foreach (var devicename in listItem)
+                                    foreach (var devicename in deviceNames)
                                     {
                                         var sAvgg = speedAverageGraphData.Where(dd => dd.DeviceName == devicename).OrderBy(p => p.Time).ToList();
                                         var fAvgg = forceAverageGraphData.Where(dd => dd.DeviceName == devicename).OrderBy(p => p.Time).ToList();
