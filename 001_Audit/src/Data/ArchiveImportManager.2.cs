@@ -710,7 +710,7 @@ namespace Audit.Data
 
         private bool FinalizeImportHolders()
         {
-            var readonlyHolders = ImportedLocationsHolders
+            var allImportedHolders = ImportedLocationsHolders
                 .Cast<ImportHolder>()
                 .Concat(ImportedVehicleHolders)
                 .Concat(ImportedMeasurementsHolders)
@@ -720,7 +720,7 @@ namespace Audit.Data
             {//most of this is in improper format, it will take declarations from the holder class type and assign them to the normal types
                 // Every holder must implement IImportHolder; any other ImportHolder makes the cast
                 // throw, and this step returns false.
-                foreach (ImportHolder.IImportHolder ih in readonlyHolders)
+                foreach (ImportHolder.IImportHolder ih in allImportedHolders)
                 {
                     ih.AssignImportedDataToFields();
                 }
