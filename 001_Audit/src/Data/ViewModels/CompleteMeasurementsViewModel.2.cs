@@ -663,15 +663,15 @@ namespace Audit.Data.ViewModels
                                                 // Fallback splits "a.b.c h:m:s" by position and
                                                 // builds the date as year c, month b, day a. The
                                                 // time parts are split but not used.
-                                                string month = c.TimeStamp.Substring(0, c.TimeStamp.IndexOf('.'));
-                                                string day = c.TimeStamp.Substring(c.TimeStamp.IndexOf('.') + 1, c.TimeStamp.LastIndexOf('.') - 1 - c.TimeStamp.IndexOf('.'));
+                                                string day = c.TimeStamp.Substring(0, c.TimeStamp.IndexOf('.'));
+                                                string month = c.TimeStamp.Substring(c.TimeStamp.IndexOf('.') + 1, c.TimeStamp.LastIndexOf('.') - 1 - c.TimeStamp.IndexOf('.'));
                                                 string year = c.TimeStamp.Substring(c.TimeStamp.LastIndexOf('.') + 1, c.TimeStamp.IndexOf(" ") - c.TimeStamp.LastIndexOf('.') - 1);
 
                                                 string hour = c.TimeStamp.Substring(c.TimeStamp.IndexOf(' ') + 1, c.TimeStamp.IndexOf(':') - c.TimeStamp.IndexOf(' ') - 1);
                                                 string minute = c.TimeStamp.Substring(c.TimeStamp.IndexOf(':') + 1, c.TimeStamp.LastIndexOf(':') - c.TimeStamp.IndexOf(':') - 1);
                                                 string second = c.TimeStamp.Substring(c.TimeStamp.LastIndexOf(':') + 1, c.TimeStamp.Length - c.TimeStamp.LastIndexOf(':') - 1);
 
-                                                DateTime date = new DateTime(Convert.ToInt32(year), Convert.ToInt32(day), Convert.ToInt32(month));
+                                                DateTime date = new DateTime(Convert.ToInt32(year), Convert.ToInt32(month), Convert.ToInt32(day));
 
                                                 c.Date = date.Date.ToShortDateString();
                                             }
