@@ -1622,8 +1622,8 @@ namespace Audit.Data.ViewModels
         /// </summary>
         private void GraphAngleCurvesFrom(IEnumerable<CurveData> curveData)
         {
-            List<CurveData> angularSpeeds = curveData.Where(x => x.Type == CurveType.Speed).OrderBy(cd => cd.Time).ToList();
-            List<CurveData> linearSpeeds = curveData.Where(x => x.Type == CurveType.Force).OrderBy(cd => cd.Time).ToList();
+            List<CurveData> speedCurves = curveData.Where(x => x.Type == CurveType.Speed).OrderBy(cd => cd.Time).ToList();
+            List<CurveData> forceCurves = curveData.Where(x => x.Type == CurveType.Force).OrderBy(cd => cd.Time).ToList();
 
             double thetaVal = 0f;
             double deltaTime = 2.5 / 1000f;
@@ -1635,13 +1635,13 @@ namespace Audit.Data.ViewModels
             List<CurveData> curveList = new List<CurveData>();
 
             Dictionary<Guid, double> completeMeasurementRadiusPairs = new Dictionary<Guid, double>();
-            foreach (CurveData cd in angularSpeeds.DistinctBy(d => d.CompleteMeasurementId))
+            foreach (CurveData cd in speedCurves.DistinctBy(d => d.CompleteMeasurementId))
             {
                 // A measurement with no reading that carries a radius uses radius 1.
                 completeMeasurementRadiusPairs.Add(cd.CompleteMeasurementId, Measurements.FirstOrDefault(m => m.CompleteMeasurementId == cd.CompleteMeasurementId && m.Radius != null)?.Radius ?? Audit.Constants.DEFAULT_RADIUS_OF_CURVATURE);
             }
 
-            foreach (CurveData cd in angularSpeeds)
+            foreach (CurveData cd in speedCurves)
             {
                 double rawValue = cd.RawValue;
                 // thetaVal is never reset, so when several measurements are passed in, the running
@@ -1658,13 +1658,13 @@ namespace Audit.Data.ViewModels
 
             curveList = curveList.OrderBy(cd => cd.Time).ToList();
 
-            if (angularSpeeds.Count() > 0)
+            if (speedCurves.Count() > 0)
             {
-                for (int i = 0; i < angularSpeeds.Count(); i++)
+                for (int i = 0; i < speedCurves.Count(); i++)
                 {
                     // Each angle point uses the speed value as its value and the computed angle as
                     // its time, so the angle graph's x axis is degrees.
-                    CurrentAngleGraphData.Add(new CurveData(angularSpeeds[i].CompleteMeasurementId, angularSpeeds[i].RawValue, curveList[i].RawValue, angularSpeeds[i].DeviceName, angularSpeeds[i].Type));
+                    CurrentAngleGraphData.Add(new CurveData(speedCurves[i].CompleteMeasurementId, speedCurves[i].RawValue, curveList[i].RawValue, speedCurves[i].DeviceName, speedCurves[i].Type));
                 }
 
             }
@@ -1672,9 +1672,9 @@ namespace Audit.Data.ViewModels
             {
                 // Force samples are paired with angles by index, so there must be no more force
                 // samples than speed samples or curveList[i] throws.
-                for (int i = 0; i < linearSpeeds.Count(); i++)
+                for (int i = 0; i < forceCurves.Count(); i++)
                 {
-                    CurrentAngleGraphData.Add(new CurveData(linearSpeeds[i].CompleteMeasurementId, linearSpeeds[i].RawValue, curveList[i].RawValue, linearSpeeds[i].DeviceName, linearSpeeds[i].Type));
+                    CurrentAngleGraphData.Add(new CurveData(forceCurves[i].CompleteMeasurementId, forceCurves[i].RawValue, curveList[i].RawValue, forceCurves[i].DeviceName, forceCurves[i].Type));
                 }
 
             }
