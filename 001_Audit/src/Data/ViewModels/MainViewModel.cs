@@ -1707,18 +1707,18 @@ namespace Audit.Data.ViewModels {
         {
             return Task.Run(() =>
             {
-                IEnumerable<CurveData> GyroXAvgGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.GyroRawX);
-                IEnumerable<CurveData> GyroYAvgGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.GyroRawY);
-                IEnumerable<CurveData> GyroZAvgGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.GyroRawZ);
-                IEnumerable<CurveData> AccelXAvgGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.AccelRawX);
-                IEnumerable<CurveData> AccelYAvgGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.AccelRawY);
-                IEnumerable<CurveData> AccelZAvgGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.AccelRawZ);
+                IEnumerable<CurveData> GyroXGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.GyroRawX);
+                IEnumerable<CurveData> GyroYGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.GyroRawY);
+                IEnumerable<CurveData> GyroZGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.GyroRawZ);
+                IEnumerable<CurveData> AccelXGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.AccelRawX);
+                IEnumerable<CurveData> AccelYGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.AccelRawY);
+                IEnumerable<CurveData> AccelZGraphData = this.CompleteMeasurementsViewModel.CurrentNextGenGraphData.Where(cd => cd.Type == CurveType.AccelRawZ);
 
                 // Exports only if the given id still exists in the database. The data itself comes
                 // from the graph collections, not from that record.
                 if (DataContext.CompleteMeasurements.FirstOrDefault(cm => cm.Id == id) != null)
                 {
-                    IEnumerable<String> deviceNames = GyroXAvgGraphData.Select(u => u.DeviceName).Distinct();
+                    IEnumerable<String> deviceNames = GyroXGraphData.Select(u => u.DeviceName).Distinct();
                     if (isCsv)
                     {
                         try
@@ -1739,24 +1739,24 @@ namespace Audit.Data.ViewModels {
 
                                 foreach (var device in deviceNames)
                                 {
-                                    var GxAvgg = GyroXAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var GyAvgg = GyroYAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var GzAvgg = GyroZAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var AxAvgg = AccelXAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var AyAvgg = AccelYAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var AzAvgg = AccelZAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var GxCurve = GyroXGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var GyCurve = GyroYGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var GzCurve = GyroZGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var AxCurve = AccelXGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var AyCurve = AccelYGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var AzCurve = AccelZGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
 
                                     // Rows stop at the shortest of the six curves, so each row has
                                     // all six values. Time is taken from Gyro-X.
-                                    for (int curWrite = 0; curWrite < new[] { GxAvgg.Count, GyAvgg.Count, GzAvgg.Count, AxAvgg.Count, AyAvgg.Count, AzAvgg.Count }.Min(); curWrite++)
+                                    for (int curWrite = 0; curWrite < new[] { GxCurve.Count, GyCurve.Count, GzCurve.Count, AxCurve.Count, AyCurve.Count, AzCurve.Count }.Min(); curWrite++)
                                     {
-                                        var gx = GxAvgg[curWrite].GraphValue;
-                                        var gy = GyAvgg[curWrite].GraphValue;
-                                        var gz = GzAvgg[curWrite].GraphValue;
-                                        var ax = AxAvgg[curWrite].GraphValue;
-                                        var ay = AyAvgg[curWrite].GraphValue;
-                                        var az = AzAvgg[curWrite].GraphValue;
-                                        var time = GxAvgg[curWrite].Time;
+                                        var gx = GxCurve[curWrite].GraphValue;
+                                        var gy = GyCurve[curWrite].GraphValue;
+                                        var gz = GzCurve[curWrite].GraphValue;
+                                        var ax = AxCurve[curWrite].GraphValue;
+                                        var ay = AyCurve[curWrite].GraphValue;
+                                        var az = AzCurve[curWrite].GraphValue;
+                                        var time = GxCurve[curWrite].Time;
 
 
 
@@ -1821,22 +1821,22 @@ namespace Audit.Data.ViewModels {
 
                                     foreach (var device in deviceNames)
                                     {
-                                        var GxAvgg = GyroXAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var GyAvgg = GyroYAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var GzAvgg = GyroZAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var AxAvgg = AccelXAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var AyAvgg = AccelYAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var AzAvgg = AccelZAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var GxCurve = GyroXGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var GyCurve = GyroYGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var GzCurve = GyroZGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var AxCurve = AccelXGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var AyCurve = AccelYGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var AzCurve = AccelZGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
 
-                                        for (int curWrite = 0; curWrite < new[] { GxAvgg.Count, GyAvgg.Count, GzAvgg.Count, AxAvgg.Count, AyAvgg.Count, AzAvgg.Count }.Min(); curWrite++)
+                                        for (int curWrite = 0; curWrite < new[] { GxCurve.Count, GyCurve.Count, GzCurve.Count, AxCurve.Count, AyCurve.Count, AzCurve.Count }.Min(); curWrite++)
                                         {
-                                            var gx = GxAvgg[curWrite].GraphValue;
-                                            var gy = GyAvgg[curWrite].GraphValue;
-                                            var gz = GzAvgg[curWrite].GraphValue;
-                                            var ax = AxAvgg[curWrite].GraphValue;
-                                            var ay = AyAvgg[curWrite].GraphValue;
-                                            var az = AzAvgg[curWrite].GraphValue;
-                                            var time = GxAvgg[curWrite].Time;
+                                            var gx = GxCurve[curWrite].GraphValue;
+                                            var gy = GyCurve[curWrite].GraphValue;
+                                            var gz = GzCurve[curWrite].GraphValue;
+                                            var ax = AxCurve[curWrite].GraphValue;
+                                            var ay = AyCurve[curWrite].GraphValue;
+                                            var az = AzCurve[curWrite].GraphValue;
+                                            var time = GxCurve[curWrite].Time;
 
                                             worksheet.Cells["a" + iterator.ToString()].Value = device;
                                             worksheet.Cells["b" + iterator.ToString()].Value = gx;
@@ -1894,13 +1894,13 @@ namespace Audit.Data.ViewModels {
         {
             return Task.Run(() =>
             {
-                IEnumerable<CurveData> XAvgGraphData = this.CompleteMeasurementsViewModel.CurrentEZPinchGraphData.Where(cd => cd.Type == CurveType.ForceRawX);
-                IEnumerable<CurveData> YAvgGraphData = this.CompleteMeasurementsViewModel.CurrentEZPinchGraphData.Where(cd => cd.Type == CurveType.ForceRawY);
-                IEnumerable<CurveData> ZAvgGraphData = this.CompleteMeasurementsViewModel.CurrentEZPinchGraphData.Where(cd => cd.Type == CurveType.ForceRawZ);
+                IEnumerable<CurveData> XGraphData = this.CompleteMeasurementsViewModel.CurrentEZPinchGraphData.Where(cd => cd.Type == CurveType.ForceRawX);
+                IEnumerable<CurveData> YGraphData = this.CompleteMeasurementsViewModel.CurrentEZPinchGraphData.Where(cd => cd.Type == CurveType.ForceRawY);
+                IEnumerable<CurveData> ZGraphData = this.CompleteMeasurementsViewModel.CurrentEZPinchGraphData.Where(cd => cd.Type == CurveType.ForceRawZ);
 
                 if (DataContext.CompleteMeasurements.FirstOrDefault(cm => cm.Id == id) != null)
                 {
-                    IEnumerable<String> deviceNames = XAvgGraphData.Select(u => u.DeviceName).Distinct();
+                    IEnumerable<String> deviceNames = XGraphData.Select(u => u.DeviceName).Distinct();
                     if (isCsv)
                     {
                         try
@@ -1914,19 +1914,19 @@ namespace Audit.Data.ViewModels {
                                 w.WriteLine("Device,FX,FY,FZ,Time (Second)");
                                 foreach (var device in deviceNames)
                                 {
-                                    var sxAvgg = XAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var syAvgg = YAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                    var szAvgg = ZAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var sxCurve = XGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var syCurve = YGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                    var szCurve = ZGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
 
 
-                                    for (int curWrite = 0; curWrite < sxAvgg.Count || curWrite < syAvgg.Count || curWrite < szAvgg.Count; curWrite++)
+                                    for (int curWrite = 0; curWrite < sxCurve.Count || curWrite < syCurve.Count || curWrite < szCurve.Count; curWrite++)
                                     {
-                                        var sx = sxAvgg[curWrite].GraphValue;
-                                        var sy = syAvgg[curWrite].GraphValue;
-                                        var sz = szAvgg[curWrite].GraphValue;
+                                        var sx = sxCurve[curWrite].GraphValue;
+                                        var sy = syCurve[curWrite].GraphValue;
+                                        var sz = szCurve[curWrite].GraphValue;
 
 
-                                        var time = sxAvgg[curWrite].Time;
+                                        var time = sxCurve[curWrite].Time;
 
 
 
@@ -1988,18 +1988,18 @@ namespace Audit.Data.ViewModels {
 
                                     foreach (var device in deviceNames)
                                     {
-                                        var sxAvgg = XAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var syAvgg = YAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
-                                        var szAvgg = ZAvgGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var sxCurve = XGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var syCurve = YGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
+                                        var szCurve = ZGraphData.Where(d => d.DeviceName == device).OrderBy(p => p.Time).ToList();
 
-                                        for (int curWrite = 0; curWrite < sxAvgg.Count || curWrite < syAvgg.Count || curWrite < szAvgg.Count; curWrite++)
+                                        for (int curWrite = 0; curWrite < sxCurve.Count || curWrite < syCurve.Count || curWrite < szCurve.Count; curWrite++)
                                         {
-                                            var sx = sxAvgg[curWrite].GraphValue;
-                                            var sy = syAvgg[curWrite].GraphValue;
-                                            var sz = szAvgg[curWrite].GraphValue;
+                                            var sx = sxCurve[curWrite].GraphValue;
+                                            var sy = syCurve[curWrite].GraphValue;
+                                            var sz = szCurve[curWrite].GraphValue;
 
 
-                                            var time = sxAvgg[curWrite].Time;
+                                            var time = sxCurve[curWrite].Time;
 
 
 
