@@ -51,11 +51,11 @@ namespace CalvoMex.EZAnything.Utils
                             // Win32_DeviceChangeEvent. Any device change raises the event, not
                             // only serial ports, so handlers should list the ports again rather
                             // than expect a port to differ.
-                            var window = new WqlEventQuery("Select * FROM Win32_DeviceChangeEvent WHERE EventType = 2");
-                            var winDow = new WqlEventQuery("Select * From Win32_DeviceChangeEvent WHERE EventType = 3");
+                            var arrivalQuery = new WqlEventQuery("Select * FROM Win32_DeviceChangeEvent WHERE EventType = 2");
+                            var removalQuery = new WqlEventQuery("Select * From Win32_DeviceChangeEvent WHERE EventType = 3");
 
-                            arrival = new ManagementEventWatcher(window);
-                            removal = new ManagementEventWatcher(winDow);
+                            arrival = new ManagementEventWatcher(arrivalQuery);
+                            removal = new ManagementEventWatcher(removalQuery);
 
                             arrival.EventArrived += (s, e) => OnPortsChanged();
                             removal.EventArrived += (s, e) => OnPortsChanged();
