@@ -50,17 +50,17 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings.DefinedSettings
                 throw new ArgumentNullException(nameof(setBase));
             if (setChanges is null)
                 throw new ArgumentNullException(nameof(setChanges));
-            var counter = setBase;
-            foreach (var i in setChanges)
+            var patched = setBase;
+            foreach (var setChange in setChanges)
             {
                 DynamicSettingSet tempSet = null;
-                DynamicSettingSet.Meld(ref tempSet, i, counter);
-                counter = tempSet;
+                DynamicSettingSet.Meld(ref tempSet, setChange, patched);
+                patched = tempSet;
             }
             var ret = new DefinedSet();
-            foreach (var i in counter)
+            foreach (var info in patched)
             {
-                var (key, (type, val), name) = i;
+                var (key, (type, val), name) = info;
                 ret.Add((ushort)key, type, val, name);
             }
             return ret;
