@@ -197,11 +197,11 @@ namespace CalvoMex.EZAnything.Data.DynamicSettings
             if (other == null)
                 throw new ArgumentNullException(nameof(other));
 
-            var akin = GetHashSet(other);
+            var newEntries = GetHashSet(other);
             // Existing keys keep their current entries, and only new keys from other are added.
-            akin.ExceptWith(this);
+            newEntries.ExceptWith(this);
 
-            foreach (var item in akin)
+            foreach (var item in newEntries)
                 Dictionary.Add(item.UniqueKey, item);
         }
 
