@@ -64,14 +64,14 @@ namespace CalvoMex.EZAnything.Data.Models
                 // result without sending anything.
                 while (requested.Any())
                 {
-                    var m = new SelectSettingArgument(MessageCommand.GetDefaults, requested);
-                    var k = (MessageType) group;
+                    var parameter = new SelectSettingArgument(MessageCommand.GetDefaults, requested);
+                    var messageType = (MessageType) group;
                     // The wait accepts only a ReceivedSettingsEventArgs of this group and command
                     // that names at least one outstanding key, so responses to other requests are
                     // ignored. DynamicSettingGroup is cast to MessageType and compared as int, so
                     // both enums must share numeric values.
-                    foreach (var resp in ((ReceivedSettingsEventArgs)SendMessageThenWaitForResponseEvent(k, ReceivedDynamicSettingsRef, 5000
-                        , e => e is ReceivedSettingsEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.GetDefaults && re.Settings.Any(s => requested.Contains(s.Key)), m)).Settings)
+                    foreach (var resp in ((ReceivedSettingsEventArgs)SendMessageThenWaitForResponseEvent(messageType, ReceivedDynamicSettingsRef, 5000
+                        , e => e is ReceivedSettingsEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.GetDefaults && re.Settings.Any(s => requested.Contains(s.Key)), parameter)).Settings)
                     {
                         if (requested.Contains(resp.Key))
                         {
@@ -118,14 +118,14 @@ namespace CalvoMex.EZAnything.Data.Models
                 // for this group and command. An empty key list sends nothing.
                 while (requested.Any())
                 {
-                    var m = new SelectSettingArgument(MessageCommand.SetDefaults, requested);
-                    var k = (MessageType)group;
+                    var parameter = new SelectSettingArgument(MessageCommand.SetDefaults, requested);
+                    var messageType = (MessageType)group;
                     // The group is cast to MessageType and compared as int, as in the other
                     // requests.
-                    var r = (ReceivedKeysEventArgs)SendMessageThenWaitForResponseEvent(k, ReceivedDynamicSettingsRef, 5000
-                        , e => e is ReceivedKeysEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.SetDefaults && re.Keys.Any(s => requested.Contains(s)), m);
+                    var received = (ReceivedKeysEventArgs)SendMessageThenWaitForResponseEvent(messageType, ReceivedDynamicSettingsRef, 5000
+                        , e => e is ReceivedKeysEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.SetDefaults && re.Keys.Any(s => requested.Contains(s)), parameter);
 
-                    foreach (var key in r.Keys)
+                    foreach (var key in received.Keys)
                     {
                         if (requested.Contains(key))
                         {
@@ -170,10 +170,10 @@ namespace CalvoMex.EZAnything.Data.Models
                 // asked again, and an empty list returns an empty result without a request.
                 while (requested.Any())
                 {
-                    var m = new SelectSettingArgument(MessageCommand.GetValues, requested);
-                    var k = (MessageType)group;
-                    foreach (var resp in ((ReceivedSettingsEventArgs)SendMessageThenWaitForResponseEvent(k, ReceivedDynamicSettingsRef, 5000
-                       , e => e is ReceivedSettingsEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.GetValues && re.Settings.Any(s => requested.Contains(s.Key)), m)).Settings)
+                    var parameter = new SelectSettingArgument(MessageCommand.GetValues, requested);
+                    var messageType = (MessageType)group;
+                    foreach (var resp in ((ReceivedSettingsEventArgs)SendMessageThenWaitForResponseEvent(messageType, ReceivedDynamicSettingsRef, 5000
+                       , e => e is ReceivedSettingsEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.GetValues && re.Settings.Any(s => requested.Contains(s.Key)), parameter)).Settings)
                     {
                         if (requested.Contains(resp.Key))
                         {
@@ -216,16 +216,16 @@ namespace CalvoMex.EZAnything.Data.Models
                 // An empty settings collection sends nothing.
                 while (requested.Any())
                 {
-                    var m = new SetSettingArgument(MessageCommand.SetValues, requested);
-                    var k = (MessageType)group;
+                    var parameter = new SetSettingArgument(MessageCommand.SetValues, requested);
+                    var messageType = (MessageType)group;
 
                     // The wait accepts a response of this group and command that echoes at least
                     // one outstanding setting. A setting must equal a requested value, except
                     // ApplyActiveSettingProfile, which matches by key alone. Only failed
                     // allocations controlled by ApplyActiveSettingProfile are collected into
                     // errors.
-                    var received = (ReceivedSettingsEventArgs)SendMessageThenWaitForResponseEvent<IDynamicSettingEventArgs, AnyCommonError>(k, ReceivedDynamicSettingsRef, 5000,
-                                                                                                  out var errors,  m, e => e is ReceivedSettingsEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.SetValues && re.Settings.Any(s => requested.Any(v => (v.Key == s.Key && v.Key == Key.ApplyActiveSettingProfile) || v == s)), 
+                    var received = (ReceivedSettingsEventArgs)SendMessageThenWaitForResponseEvent<IDynamicSettingEventArgs, AnyCommonError>(messageType, ReceivedDynamicSettingsRef, 5000,
+                                                                                                  out var errors,  parameter, e => e is ReceivedSettingsEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.SetValues && re.Settings.Any(s => requested.Any(v => (v.Key == s.Key && v.Key == Key.ApplyActiveSettingProfile) || v == s)), 
                                                                                                   e => e.Underlying is FailedAllocation.Error fae && fae.Info is SettingControlled setctrl && setctrl.Setting.Key == Key.ApplyActiveSettingProfile);
 
                     // After such an error the loop stops waiting for ApplyActiveSettingProfile.
@@ -290,10 +290,10 @@ namespace CalvoMex.EZAnything.Data.Models
                 // and an empty list returns an empty result without a request.
                 while (requested.Any())
                 {
-                    var m = new SelectSettingArgument(MessageCommand.GetNames, requested);
-                    var k = (MessageType)group;
-                    foreach (var resp in ((ReceivedNamesEventArgs)SendMessageThenWaitForResponseEvent(k, ReceivedDynamicSettingsRef, 5000
-                       , e => e is ReceivedNamesEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.GetNames && re.Names.Any(kn => requested.Contains(kn.Key)), m)).Names)
+                    var parameter = new SelectSettingArgument(MessageCommand.GetNames, requested);
+                    var messageType = (MessageType)group;
+                    foreach (var resp in ((ReceivedNamesEventArgs)SendMessageThenWaitForResponseEvent(messageType, ReceivedDynamicSettingsRef, 5000
+                       , e => e is ReceivedNamesEventArgs re && (int)re.MessageType == (int)group && re.Command == MessageCommand.GetNames && re.Names.Any(kn => requested.Contains(kn.Key)), parameter)).Names)
                     {
                         if (requested.Contains(resp.Key))
                         {
