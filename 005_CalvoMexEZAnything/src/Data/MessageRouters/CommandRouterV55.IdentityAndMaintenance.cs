@@ -140,13 +140,13 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                 return;
             double value = BitConverter.ToInt16(message.DataBytes, 0);
             bool energy = device.Type == DeviceType.EZEnergy || device.Type == DeviceType.EZKinetic;
-            double limits = (device.Type == DeviceType.EZEnergy && device.Mode != DeviceMode.Speed) || device.Type == DeviceType.EZKinetic ? 100.0 : 1.0;
+            double limitScale = (device.Type == DeviceType.EZEnergy && device.Mode != DeviceMode.Speed) || device.Type == DeviceType.EZKinetic ? 100.0 : 1.0;
             switch (message.Command)
             {
-                case "UT": device.UpperTolerance = value / limits; break;
-                case "UW": device.UpperWarning = value / limits; break;
-                case "LT": device.LowerTolerance = value / limits; break;
-                case "LW": device.LowerWarning = value / limits; break;
+                case "UT": device.UpperTolerance = value / limitScale; break;
+                case "UW": device.UpperWarning = value / limitScale; break;
+                case "LT": device.LowerTolerance = value / limitScale; break;
+                case "LW": device.LowerWarning = value / limitScale; break;
                 case "GT": device.GapTolerance = energy ? value / 100.0 : value; break;
                 case "CR": device.RadiusofCurvature = energy ? value / 100.0 : value; break;
                 case "AS": device.AngleForSpeed = device.Type == DeviceType.EZEnergy ? value / 100.0 : value; break;
