@@ -32,17 +32,17 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerHeaderComplexContentLayoutCalculatorLeftImageAlign(SchedulerHeader header, SchedulerHeaderPreliminaryLayoutResult preliminaryResult) : base(header, preliminaryResult) {
 		}
 		protected internal override void AlignImageAndTextHorizontally() {
-			int isSpace = Header.ContentBounds.Width - ImageWidth;
-			if (isSpace < 0) {
+			int spareWidth = Header.ContentBounds.Width - ImageWidth;
+			if (spareWidth < 0) {
 				if (PreliminaryResult.ImageSizeMode == HeaderImageSizeMode.UseImageSize)
-					ImageX = ImageX + isSpace / 2;
+					ImageX = ImageX + spareWidth / 2;
 			} else {
 				int summaryWidth = ImageWidth + PreliminaryResult.ImageTextGapSize + TextWidth;
-				isSpace = Header.ContentBounds.Width - summaryWidth;
+				spareWidth = Header.ContentBounds.Width - summaryWidth;
 				// Shifts ImageX from its current value by half the spare width. With no spare
 				// width it is left unchanged.
-				if (isSpace > 0)
-					ImageX = ImageX + isSpace / 2;
+				if (spareWidth > 0)
+					ImageX = ImageX + spareWidth / 2;
 			}
 			TextX = ImageX + ImageWidth + PreliminaryResult.ImageTextGapSize;
 		}
@@ -51,17 +51,17 @@ namespace DevExpress.PeldaTia.Drawing {
 		public SchedulerHeaderComplexContentLayoutCalculatorRightImageAlign(SchedulerHeader header, SchedulerHeaderPreliminaryLayoutResult preliminaryResult) : base(header, preliminaryResult) {
 		}
 		protected internal override void AlignImageAndTextHorizontally() {
-			int isSpace = Header.ContentBounds.Width - ImageWidth;
-			if (isSpace < 0) {
+			int spareWidth = Header.ContentBounds.Width - ImageWidth;
+			if (spareWidth < 0) {
 				if (PreliminaryResult.ImageSizeMode == HeaderImageSizeMode.UseImageSize)
-					ImageX = ImageX + isSpace / 2;
+					ImageX = ImageX + spareWidth / 2;
 			} else {
 				int summaryWidth = ImageWidth + PreliminaryResult.ImageTextGapSize + TextWidth;
-				isSpace = Header.ContentBounds.Width - summaryWidth;
+				spareWidth = Header.ContentBounds.Width - summaryWidth;
 				// When the pair does not fit, the image stays pinned to the right edge and the
 				// text extends left of it.
-				if (isSpace > 0)
-					ImageX = Header.ContentBounds.Right - isSpace / 2 - ImageWidth;
+				if (spareWidth > 0)
+					ImageX = Header.ContentBounds.Right - spareWidth / 2 - ImageWidth;
 				else 
 					ImageX = Header.ContentBounds.Right - ImageWidth;
 			}
