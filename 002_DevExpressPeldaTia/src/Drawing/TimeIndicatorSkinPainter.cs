@@ -46,8 +46,8 @@ namespace DevExpress.PeldaTia.Drawing {
 			}
 			// The image is centered on the item's location. For example, a 10x10 image at (100,
 			// 50) gets bounds (95, 45, 10, 10), so ScrollBounds gives only the point.
-			Size currentBounds = image.GetImageBounds(0).Size;
-			info.Bounds = new Rectangle(new Point(itemRect.X - (currentBounds.Width / 2), itemRect.Y - (currentBounds.Height / 2)), currentBounds);
+			Size imageSize = image.GetImageBounds(0).Size;
+			info.Bounds = new Rectangle(new Point(itemRect.X - (imageSize.Width / 2), itemRect.Y - (imageSize.Height / 2)), imageSize);
 			ObjectPainter.DrawObject(cache, SkinElementPainter.Default, info);
 		}
 	}
