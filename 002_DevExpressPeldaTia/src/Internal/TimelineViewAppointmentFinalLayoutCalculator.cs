@@ -185,10 +185,10 @@ namespace DevExpress.PeldaTia.Internal {
 					// the fixed height is kept.
 					if(cellMaxAppointmentsPerHeight >= maxPosition)
 						appointmentHeight = (barBounds.Height / (double)maxPosition);
-					var summand = (cellMaxAppointmentsPerHeight - layoutInfo.Position - appointmentSpan);
+					var rowsLeftBelow = (cellMaxAppointmentsPerHeight - layoutInfo.Position - appointmentSpan);
 					// If the bar would reach past the last row that fits, its span is cut to end
 					// at that row, e.g. 4 rows fit, position 2, span 3 gives span 2.
-					if(summand < 0.99) {
+					if(rowsLeftBelow < 0.99) {
 						appointmentSpan = cellMaxAppointmentsPerHeight - layoutInfo.Position;
 					}
 				}
