@@ -103,7 +103,7 @@ namespace DevExpress.PeldaTia.Design {
         public Size CalcBestSize() {
             int width = 0;
             int maxButtonHeight = 0;
-            int minButtonHeight = 0;
+            int firstButtonHeight = 0;
             bool recalculateWidth = false;
             foreach (Control control in Controls) {
                 BaseControl item = control as BaseControl;
@@ -117,10 +117,10 @@ namespace DevExpress.PeldaTia.Design {
                             size.Height : maxButtonHeight;
                         SchedulerSimpleCommandButton _button = control as SchedulerSimpleCommandButton;
                         if (_button != null) {
-                            if (minButtonHeight == 0)
-                                minButtonHeight = size.Height;
+                            if (firstButtonHeight == 0)
+                                firstButtonHeight = size.Height;
                             if (!recalculateWidth)
-                                recalculateWidth = minButtonHeight != size.Height;
+                                recalculateWidth = firstButtonHeight != size.Height;
                         }
                     }
                 }
