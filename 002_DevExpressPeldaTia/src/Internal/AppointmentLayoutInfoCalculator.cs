@@ -251,12 +251,12 @@ namespace DevExpress.PeldaTia.Internal {
         /// a run the run's largest column count. This lets all of them scale to the same width.
         /// </summary>
         public void CalculateTimeGroup() {
-            int index = PositionCollection.Count();
+            int sliceCount = PositionCollection.Count();
             int groupIndex = -1;
             int maxPosition = 0;
 
             IList<int> maxGrPosCoolection = new List<int>();
-            for (int i = 0; i < index; i++) {
+            for (int i = 0; i < sliceCount; i++) {
                 DevExpress.PeldaTia.Drawing.BusyPositionsCollection bpColl = PositionCollection[i];
 
                 if (bpColl.IsGroupBoundary && bpColl.MaxPosition > 0) {
