@@ -22,13 +22,13 @@ namespace DevExpress.PeldaTia.Drawing {
 		/// bounds' bottom, and is then passed through AdjustWeekVerticallyUp. The index must be
 		/// valid in ResourceHeaders.
 		/// </summary>
-		protected override Rectangle CalcMonthBounds(Rectangle bounds, int weekNumber) {
-			SchedulerHeader header = ViewInfo.ResourceHeaders[weekNumber];
+		protected override Rectangle CalcMonthBounds(Rectangle bounds, int monthNumber) {
+			SchedulerHeader header = ViewInfo.ResourceHeaders[monthNumber];
 			Rectangle headerBounds = header.Bounds;
 			return AdjustWeekVerticallyUp(headerBounds.Left, headerBounds.Bottom, headerBounds.Right, bounds.Bottom);
 		}
-		protected override SchedulerHeaderCollection GetHeadersByMonthNumber(int weekNumber) {
-			SchedulerHeader header = ViewInfo.ResourceHeaders[weekNumber];
+		protected override SchedulerHeaderCollection GetHeadersByMonthNumber(int monthNumber) {
+			SchedulerHeader header = ViewInfo.ResourceHeaders[monthNumber];
 			// Week-day headers belong to the resource of the matching header.
 			return ViewInfo.GetResourceWeekDaysHeaders(header.Resource);
 		}
