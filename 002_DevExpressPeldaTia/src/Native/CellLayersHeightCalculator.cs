@@ -8,11 +8,11 @@ namespace DevExpress.PeldaTia.Native {
 	}
 	#endregion
 	public class TileCellLayersHeightCalculator : CellLayersHeightCalculator {
-		public override void CalculateLayersHeight(CellsLayerInfos containers, bool canShrink, bool canGrow, int height) {
+		public override void CalculateLayersHeight(CellsLayerInfos layers, bool canShrink, bool canGrow, int height) {
 			// Each layer is sized on its own against the same height.
-			for (int i = 0; i < containers.Count; i++) {
-				CellsLayerInfoBase containerInfo = containers[i];
-				containerInfo.ActualHeight = CalculateCore(containerInfo.ContentHeight, canShrink, canGrow, height);
+			for (int i = 0; i < layers.Count; i++) {
+				CellsLayerInfoBase layerInfo = layers[i];
+				layerInfo.ActualHeight = CalculateCore(layerInfo.ContentHeight, canShrink, canGrow, height);
 			}
 		}
 		/// <summary>
