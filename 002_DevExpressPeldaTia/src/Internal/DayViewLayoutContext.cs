@@ -52,8 +52,8 @@ namespace DevExpress.PeldaTia.Internal {
 			return GetViewBasedIntervalResources().Where(ir => !VisibleAppointmentsCache.ContainsKey(ir)).ToList();
 		}
 
-		protected override void PutIntervalResourcesToCache(List<IntervalObject> intervalObject) {
-			foreach(IntervalObject intervalResource in intervalObject)
+		protected override void PutIntervalResourcesToCache(List<IntervalObject> intervalResources) {
+			foreach(IntervalObject intervalResource in intervalResources)
 				VisibleAppointmentsCache.GetOrAdd(intervalResource, new AsyncAppointmentsContainer(intervalResource));
 		}
 
