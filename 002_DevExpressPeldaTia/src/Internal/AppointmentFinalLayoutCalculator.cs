@@ -344,7 +344,7 @@ namespace DevExpress.PeldaTia.Internal {
 		protected abstract DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection CalculateFinalLayoutForCellInfo(AppointmentLayoutInfoCollection intermediateViewInfos, DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer);
 		internal abstract DevExpress.PeldaTia.Drawing.MoreButtonCollection CreateMoreButtons(DevExpress.PeldaTia.Drawing.AppointmentViewInfoCollection appointmentViewInfos, AppointmentLayoutInfoCollection intermediateViewInfos, DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer);
 		protected abstract DevExpress.PeldaTia.Drawing.AppointmentViewInfo CreateAppointmentViewInfo(DevExpress.PeldaTia.Appointment appointment, TimeZoneHelper timeZoneHelper);
-		protected abstract Rectangle CalculateViewInfoBounds(AppointmentLayoutInfo appointment, CellContainerLayoutInfo cellContainerLayoutInfo);
+		protected abstract Rectangle CalculateViewInfoBounds(AppointmentLayoutInfo appointmentLayoutInfo, CellContainerLayoutInfo cellContainerLayoutInfo);
 		internal void CalculatedMaxAppointmentPositionByCells(DevExpress.PeldaTia.Drawing.SchedulerViewCellContainer cellContainer, AppointmentLayoutInfo viewInfo, double position) {
 			if (!ShowMoreButtons)
 				return;
