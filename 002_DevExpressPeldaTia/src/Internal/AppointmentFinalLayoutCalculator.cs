@@ -247,7 +247,7 @@ namespace DevExpress.PeldaTia.Internal {
 			ContentCalculator.CalculatePreliminaryContentLayout(actualCache, appViewInfo); 
 			ContentCalculator.CalculateFinalContentLayout(actualCache, appViewInfo);
 		}
-		protected virtual void CalculateViewInfoAdditionalBounds(AppointmentLayoutInfo appointment, CellContainerLayoutInfo cellContainerLayoutInfo, DevExpress.PeldaTia.Drawing.AppointmentViewInfo appViewInfo) {
+		protected virtual void CalculateViewInfoAdditionalBounds(AppointmentLayoutInfo appointmentLayoutInfo, CellContainerLayoutInfo cellContainerLayoutInfo, DevExpress.PeldaTia.Drawing.AppointmentViewInfo appViewInfo) {
 		}
 		protected virtual void CalculateViewInfoProperties(DevExpress.PeldaTia.Drawing.AppointmentViewInfo appViewInfo) {
 			if (!ColorizeUnlabeledAppointments)
