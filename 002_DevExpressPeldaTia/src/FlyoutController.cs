@@ -61,8 +61,8 @@ namespace DevExpress.PeldaTia {
 		public virtual void CloseFlyout(IAppointmentView aptView) {
 			CloseAllFlyouts(false);
 		}
-		public virtual void CloseAllFlyouts(bool allowRecurrence) {
-			if (allowRecurrence)
+		public virtual void CloseAllFlyouts(bool resetActiveAppointment) {
+			if (resetActiveAppointment)
 				ResetActiveAppointment();
 			CloseAll(false);
 		}
