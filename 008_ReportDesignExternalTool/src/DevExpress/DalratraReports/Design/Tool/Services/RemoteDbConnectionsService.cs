@@ -81,9 +81,9 @@ namespace DevExpress.DalratraReports.Design.Tool.Services
                         connectionDetails.Count));
                 return null;
             }
-            ConnectonDetailsInfo connectionProviderSql = connectionDetails[connectionId];
-            log.Info(String.Format("GetConnectonDetailsInfo: connectionId={0}, return '{1}'", connectionId, connectionProviderSql?.ToString() ?? "NULL!!!"));
-            return connectionProviderSql;
+            ConnectonDetailsInfo connectionDetailsInfo = connectionDetails[connectionId];
+            log.Info(String.Format("GetConnectonDetailsInfo: connectionId={0}, return '{1}'", connectionId, connectionDetailsInfo?.ToString() ?? "NULL!!!"));
+            return connectionDetailsInfo;
         }
 
         public int CreateConnection(string providerKey, string connectionString, AutoCreateOption autoCreateOption)
