@@ -150,9 +150,9 @@ namespace DevExpress.DalratraReports.Design.Tool.Services {
 				throw new System.InvalidOperationException("Client does not found!");
 			log.Info($"CreateDatabase: connectionId='{connectionId}', databaseName='{databaseName}'");
 			try {
-				var connection = client.GetDatabase(databaseName);
-				databases.Add(connection);
-				log.Info($"CreateDatabase: connection type = '{connection?.GetType().FullName ?? "NULL"}'");
+				var database = client.GetDatabase(databaseName);
+				databases.Add(database);
+				log.Info($"CreateDatabase: connection type = '{database?.GetType().FullName ?? "NULL"}'");
 				// The database is recorded under its client so CloseMongoDBClient can release it.
 				if(databasesForClient.ContainsKey(connectionId))
 					databasesForClient[connectionId].Add(databases.Count - 1);
