@@ -172,11 +172,11 @@ namespace DevExpress.DalratraReports.Design.Tool.Services {
 			return database.ListCollectionNames();
 		}
 
-		public string MongoDBDatabaseGetCollectionElementType(int databaseId, string databaseName) {
+		public string MongoDBDatabaseGetCollectionElementType(int databaseId, string collectionName) {
 			var database = GetDatabaseObject(databaseId);
 			if(database == null)
 				throw new System.InvalidOperationException("Client does not found!");
-			var element = database.GetCollectionElementType(databaseName, System.Threading.CancellationToken.None);
+			var element = database.GetCollectionElementType(collectionName, System.Threading.CancellationToken.None);
 			string result = null;
 			// The element type is returned as serialized XML text.
 			using(var stringWriter = new System.IO.StringWriter()) {
