@@ -707,7 +707,7 @@ namespace SealScan
         {
             if (NominalCircle_valid())
             {
-                Boolean exist = true;
+                Boolean isNew = true;
                 string selectedItem = cbCircleSelection.Text;
 
                 if (!string.IsNullOrWhiteSpace(selectedItem))
@@ -722,7 +722,7 @@ namespace SealScan
                         string[] column = line.Split(',');
                         if (selectedItem.Trim() == column[0])
                         {
-                            exist = false;
+                            isNew = false;
                             MessageBoxResult result = DXMessageBox.Show("Replace " + cbCircleSelection.Text + " ?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning);
                             if (result == MessageBoxResult.Yes)
                             {
@@ -734,7 +734,7 @@ namespace SealScan
                         }
                         line_index += 1;
                     }
-                    if (exist)
+                    if (isNew)
                     {
                         cbCircleSelection.Items.Add(selectedItem);
                         // Change ComboBox Selection
@@ -955,7 +955,7 @@ namespace SealScan
         {
             if (NominalLine_valid())
             {
-                Boolean exist = true;
+                Boolean isNew = true;
                 string selectedItem = cbLineSelection.Text;
 
                 if (!string.IsNullOrWhiteSpace(selectedItem))
@@ -970,7 +970,7 @@ namespace SealScan
                         string[] column = line.Split(',');
                         if (selectedItem.Trim() == column[0])
                         {
-                            exist = false;
+                            isNew = false;
                             MessageBoxResult result = DXMessageBox.Show("Replace " + cbLineSelection.Text + " ?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning);
                             if (result == MessageBoxResult.Yes)
                             {
@@ -982,7 +982,7 @@ namespace SealScan
                         }
                         line_index += 1;
                     }
-                    if (exist)
+                    if (isNew)
                     {
                         cbLineSelection.Items.Add(selectedItem);
                         // Change ComboBox Selection
