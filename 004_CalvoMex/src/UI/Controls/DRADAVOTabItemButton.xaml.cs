@@ -145,8 +145,8 @@ namespace CalvoMex.UI.Controls
 
         public static void ButtonTextPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            var txt = (DRADAVOTabItemButton)sender;
-            txt.ButtonTextLabel.Text = (string)e.NewValue;
+            var bt = (DRADAVOTabItemButton)sender;
+            bt.ButtonTextLabel.Text = (string)e.NewValue;
         }
 
         #endregion

@@ -120,8 +120,8 @@ namespace CalvoMex.UI.Controls
         {
             // Only the idle-off image is pushed on change; the other images are read when the
             // state or hover changes.
-            var txt = (DRADAVOTabItemToggleButton)sender;
-            txt.ButtonTextLabel.Text = (string)e.NewValue;
+            var bt = (DRADAVOTabItemToggleButton)sender;
+            bt.ButtonTextLabel.Text = (string)e.NewValue;
         }
 
         public static void ButtonToggleStateChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
