@@ -111,7 +111,7 @@ namespace CalvoMex.UI.Controls
         
         private static void ButtonIdleImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOTabToggleV2 ctrl = (DRADAVOTabToggleV2)((object)sender);
+            DRADAVOTabToggleV2 ctrl = (DRADAVOTabToggleV2)sender;
             // Changes that arrive before OnApplyTemplate are ignored. ButtonLoaded shows the right
             // image later.
             if (ctrl.partImage == null) return;
@@ -119,7 +119,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void ToggledPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOTabToggleV2 ctrl = (DRADAVOTabToggleV2)((object)sender);
+            DRADAVOTabToggleV2 ctrl = (DRADAVOTabToggleV2)sender;
             // Before the template exists there is no image to update. The state is read again when
             // the button loads.
             if (ctrl.partButton == null) return;
@@ -127,7 +127,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void ButtonEnabledPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOTabToggleV2 ctrl = (DRADAVOTabToggleV2)((object)sender);
+            DRADAVOTabToggleV2 ctrl = (DRADAVOTabToggleV2)sender;
             if (ctrl.partButton == null) return;
             ctrl.partButton.IsEnabled = (bool)e.NewValue;
             // The overlay border is shown when disabled and collapsed when enabled, in step with

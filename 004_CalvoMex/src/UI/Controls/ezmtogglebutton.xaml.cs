@@ -99,7 +99,7 @@ namespace CalvoMex.UI.Controls
         // static property call backs
         public static void ButtonToggleStateChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)((object)sender);
+            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)sender;
             // Runs on every change, including changes from bindings, so an external toggle also
             // gets the two-second hold.
             ctrl.UpdateAfterBoolFlip();
@@ -113,7 +113,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void ButtonEnabledPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)((object)sender);
+            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)sender;
             // BtnDisabledBorder and buttonItem come from InitializeComponent, so this callback
             // assumes it runs after construction. That holds for the default value, which raises
             // no change.
@@ -130,7 +130,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void IdleOffImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)((object)sender);
+            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)sender;
             // Each image callback redraws at once unless a post-flip hold is active.
             ctrl.UpdateToggleImage();
         }
@@ -143,7 +143,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void IdleOnImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)((object)sender);
+            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)sender;
             ctrl.UpdateToggleImage();
         }
         public static readonly DependencyProperty HooverImageOffProperty = DependencyProperty.Register("HooverImageOff", typeof(ImageSource), typeof(DRADAVOToggleButton), 
@@ -155,7 +155,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void HooverOffImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)((object)sender);
+            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)sender;
             ctrl.UpdateToggleImage();
         }
         public static readonly DependencyProperty HooverImageOnProperty = DependencyProperty.Register("HooverImageOn", typeof(ImageSource), typeof(DRADAVOToggleButton), 
@@ -167,7 +167,7 @@ namespace CalvoMex.UI.Controls
         }
         public static void HooverOnImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)((object)sender);
+            DRADAVOToggleButton ctrl = (DRADAVOToggleButton)sender;
             ctrl.UpdateToggleImage();
         }
 
