@@ -4746,16 +4746,16 @@ namespace BRAVOVEX
         /// </summary>
         public string GetFilteredPointsMessage()
         {
-            string addOns = "^Measurement$" + "FilteredPoints" + "#" ;
+            string message = "^Measurement$" + "FilteredPoints" + "#" ;
 
             for (int i = 0; i < ContourPoints.Count; i++)
             {
-                addOns += ContourPoints[i].X.ToString() + "," + ContourPoints[i].Y.ToString() + ",Yellow|";
+                message += ContourPoints[i].X.ToString() + "," + ContourPoints[i].Y.ToString() + ",Yellow|";
             }
-            addOns.TrimEnd('|');
-            addOns += "~";
+            message.TrimEnd('|');
+            message += "~";
 
-            return addOns;
+            return message;
         }
         #endregion
     }
