@@ -11,7 +11,7 @@ public class ARGBToEmptyConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
-        var brush = (Color)value;
+        var color = (Color)value;
         return " ";
     }
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
