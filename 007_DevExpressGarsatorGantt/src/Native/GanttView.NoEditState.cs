@@ -28,11 +28,11 @@ namespace DevExpress.Garsator.Gantt.Native {
         internal NoEditState(GanttView view)
             : base(view) {
         }
-        GanttViewEditState GoToState(Func<GanttViewEditState> junction) {
+        GanttViewEditState GoToState(Func<GanttViewEditState> transition) {
             // Stays in this state while a cell editor holds an error or the view refuses the UI
-            // update, so no drag or delete starts over an invalid edit; the junction runs only
+            // update, so no drag or delete starts over an invalid edit; the transition runs only
             // when both checks pass.
-            return View.HasCellEditorError || !View.RequestUIUpdate() ? this : junction();
+            return View.HasCellEditorError || !View.RequestUIUpdate() ? this : transition();
         }
         internal override GanttViewEditState ProcessOutputConnectorDragThumbMouseDown(OutputConnectorDragThumb thumb) {
             // A thumb that belongs to an existing link only marks that link and stays here; the
@@ -194,17 +194,17 @@ namespace DevExpress.Garsator.Gantt.Native {
         public static Tuple<ConnectionState, ConnectionState> MatchWith(this ConnectionState from, ConnectionState to) {
             return new Tuple<ConnectionState, ConnectionState>(from, to);
         }
-        public static Tuple<ConnectionState, ConnectionState> Match(this Tuple<ConnectionState, ConnectionState> junction, ConnectionState matchFrom, ConnectionState matchTo, Action action) {
-            if(junction == null)
+        public static Tuple<ConnectionState, ConnectionState> Match(this Tuple<ConnectionState, ConnectionState> transition, ConnectionState matchFrom, ConnectionState matchTo, Action action) {
+            if(transition == null)
                 return null;
-            if(junction.Item1 == matchFrom && junction.Item2 == matchTo) {
+            if(transition.Item1 == matchFrom && transition.Item2 == matchTo) {
                 action();
                 return null;
             }
-            return junction;
+            return transition;
         }
-        public static Tuple<ConnectionState, ConnectionState> MatchDefault(this Tuple<ConnectionState, ConnectionState> junction, Action action) {
-            if(junction != null)
+        public static Tuple<ConnectionState, ConnectionState> MatchDefault(this Tuple<ConnectionState, ConnectionState> transition, Action action) {
+            if(transition != null)
                 action();
             return null;
         }
