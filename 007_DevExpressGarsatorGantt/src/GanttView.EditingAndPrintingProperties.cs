@@ -425,15 +425,15 @@ namespace DevExpress.Garsator.Gantt {
         /// </summary>
         Dispatcher Dispatcher_Getter() { return Dispatcher; }
         /// <summary>
-        /// Each Assign*Condition returns the current mapping for its field, which may be null if
+        /// Each Get*Mapping returns the current mapping for its field, which may be null if
         /// nothing is mapped. Changing a mapping property changes what these return on the next
         /// call.
         /// </summary>
-        Mapping AssignStartDateCondition() { return StartDateMapping; }
-        Mapping AssignFinishDateCondition() { return FinishDateMapping; }
-        Mapping AssignDurationCondition() { return DurationMapping; }
-        Mapping AssignPercentCompleteCondition() { return ProgressMapping; }
-        Mapping AssignTitleCondition() { return NameMapping; }
+        Mapping GetStartDateMapping() { return StartDateMapping; }
+        Mapping GetFinishDateMapping() { return FinishDateMapping; }
+        Mapping GetDurationMapping() { return DurationMapping; }
+        Mapping GetProgressMapping() { return ProgressMapping; }
+        Mapping GetNameMapping() { return NameMapping; }
         /// <summary>
         /// Exposes ChildNodesPath and ChildNodesSelector as they are, with no fallback, so a null
         /// value reaches the caller.

@@ -28,15 +28,15 @@ namespace DevExpress.Garsator.Gantt {
         void InitializeTaskMappings() {
             var accessor = DataAccessor.CreateNodeAccessor(this);
             TaskStartDateMappingData = TaskMapping<DateTime?>(GanttColumnBindingSource.StartDate, TaskMappingsChange.StartDate, GanttNode.Changes.StartDate,
-                nameof(GanttTask.StartDate), "StartDate", UnboundColumnType.DateTime, accessor, AssignStartDateCondition, _ => null, (x, v) => x.StartDate = v, x => x.ToDateTime());
+                nameof(GanttTask.StartDate), "StartDate", UnboundColumnType.DateTime, accessor, GetStartDateMapping, _ => null, (x, v) => x.StartDate = v, x => x.ToDateTime());
             TaskFinishDateMappingData = TaskMapping<DateTime?>(GanttColumnBindingSource.FinishDate, TaskMappingsChange.FinishDate, GanttNode.Changes.FinishDate,
-                nameof(GanttTask.FinishDate), "FinishDate", UnboundColumnType.DateTime, accessor, AssignFinishDateCondition, _ => null, (x, v) => x.FinishDate = v, x => x.ToDateTime());
+                nameof(GanttTask.FinishDate), "FinishDate", UnboundColumnType.DateTime, accessor, GetFinishDateMapping, _ => null, (x, v) => x.FinishDate = v, x => x.ToDateTime());
             TaskDurationMappingData = TaskMapping<TimeSpan>(GanttColumnBindingSource.Duration, TaskMappingsChange.Duration, GanttNode.Changes.Duration,
-                null, "Duration", UnboundColumnType.Object, accessor, AssignDurationCondition, _ => TimeSpan.Zero, (x, v) => x.Duration = v, x => x.ToTimeSpan() ?? TimeSpan.Zero);
+                null, "Duration", UnboundColumnType.Object, accessor, GetDurationMapping, _ => TimeSpan.Zero, (x, v) => x.Duration = v, x => x.ToTimeSpan() ?? TimeSpan.Zero);
             TaskProgressMappingData = TaskMapping<double>(GanttColumnBindingSource.Progress, TaskMappingsChange.Progress, GanttNode.Changes.Progress,
-                nameof(GanttTask.Progress), "Progress", UnboundColumnType.Decimal, accessor, AssignPercentCompleteCondition, _ => 0d, (x, v) => x.Progress = v, x => GanttConvert.ToProgress(x) ?? 0d);
+                nameof(GanttTask.Progress), "Progress", UnboundColumnType.Decimal, accessor, GetProgressMapping, _ => 0d, (x, v) => x.Progress = v, x => GanttConvert.ToProgress(x) ?? 0d);
             TaskNameMappingData = TaskMapping<string>(GanttColumnBindingSource.Name, TaskMappingsChange.Name, GanttNode.Changes.Name,
-                nameof(GanttTask.Name), "Name", UnboundColumnType.String, accessor, AssignTitleCondition, _ => null, (x, v) => x.Name = v, x => x?.ToString());
+                nameof(GanttTask.Name), "Name", UnboundColumnType.String, accessor, GetNameMapping, _ => null, (x, v) => x.Name = v, x => x?.ToString());
             TaskBaselineStartDateMappingData = TaskMapping<DateTime?>(GanttColumnBindingSource.BaselineStartDate, TaskMappingsChange.BaselineStartDate, GanttNode.Changes.BaselineStartDate,
                 nameof(GanttTask.BaselineStartDate), "BaselineStartDate", UnboundColumnType.DateTime, accessor, () => BaselineStartDateMapping, _ => null, (x, v) => x.BaselineStartDate = v, x => x.ToDateTime());
             TaskBaselineFinishDateMappingData = TaskMapping<DateTime?>(GanttColumnBindingSource.BaselineFinishDate, TaskMappingsChange.BaselineFinishDate, GanttNode.Changes.BaselineFinishDate,
