@@ -441,11 +441,11 @@ namespace DevExpress.Garsator.Gantt {
         string ChildNodesPath_Getter() { return ChildNodesPath; }
         DevExpress.Garsator.Grid.IChildNodesSelector ChildNodesSelector_Getter() { return ChildNodesSelector; }
         /// <summary>
-        /// The loop check applies to every derivation mode except ChildNodesSelector. With a
-        /// selector, children come from the selector instead of key/parent fields, so there is no
-        /// key/parent chain to check.
+        /// The child nodes selector mapping is incompatible (left unmapped) in every derivation
+        /// mode except ChildNodesSelector, the only mode in which children come from the selector
+        /// instead of key/parent fields.
         /// </summary>
-        bool NodeValidatorHelper_TreeListViewHasLoopCondition() { return TreeDerivationMode != TreeDerivationMode.ChildNodesSelector; }
+        bool NodeValidatorHelper_TreeListViewIsNotChildNodesSelector_Getter() { return TreeDerivationMode != TreeDerivationMode.ChildNodesSelector; }
         /// <summary>
         /// Returns the KeyFieldName and ParentFieldName that the node validator reads for
         /// self-reference trees. A null or empty value is passed on unchanged.

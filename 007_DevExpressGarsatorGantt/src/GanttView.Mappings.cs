@@ -47,7 +47,7 @@ namespace DevExpress.Garsator.Gantt {
             TaskParentFieldNameData = new FieldNameData<TaskMappingsChange>(TaskMappingsChange.Parent, NodeValidatorHelper_TreeListViewParentFieldName_Getter, () => nameof(GanttTask.ParentId), NodeValidatorHelper_TreeListViewIsNotSelfReference_Getter);
             TaskChildNodesSelectorData = new SelectorData<TaskMappingsChange, IChildNodesSelector>(TaskMappingsChange.ChildNodes, null, accessor,
                 ChildNodesPath_Getter, ChildNodesSelector_Getter, (selector, item) => selector.SelectChildren(item),
-                () => Either<string, IChildNodesSelector>.Right(null), NodeValidatorHelper_TreeListViewHasLoopCondition, _ => { }, _ => null, (node, value) => { });
+                () => Either<string, IChildNodesSelector>.Right(null), NodeValidatorHelper_TreeListViewIsNotChildNodesSelector_Getter, _ => { }, _ => null, (node, value) => { });
             TaskPredecessorLinksSelectorData = new SelectorData<TaskMappingsChange, IPredecessorLinksSelector>(TaskMappingsChange.PredecessorLinks, "DX$GanttPredecessorLinks", accessor,
                 PredecessorLinksProcessor_PredecessorLinksPath_Getter, PredecessorLinksProcessor_PredecessorLinksSelector_Getter, (selector, item) => selector.SelectLinks(item),
                 () => Either<string, IPredecessorLinksSelector>.Left(nameof(GanttTask.PredecessorLinks)), () => false,
