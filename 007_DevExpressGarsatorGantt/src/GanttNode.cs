@@ -62,28 +62,28 @@ namespace DevExpress.Garsator.Gantt {
 			GanttDataFlows.InitializeNodeKey(Controller.DataProvider.View, this);
 		}
 		protected override void UninitializeController(TreeListDataControllerBase oldController) {
-			GanttDataController key = (GanttDataController)oldController;
-			GanttView value = key.DataProvider.View;
+			GanttDataController controller = (GanttDataController)oldController;
+			GanttView view = controller.DataProvider.View;
 			// Detaching must come before the parent's task kind is refreshed, since the parent's
 			// kind can depend on this node being one of its children.
 			if(IsAttached) {
-				GanttNode gantt = GanttNodeExtensions.ParentNode(this);
-				if(gantt != null && gantt.IsAttached) {
+				GanttNode parent = GanttNodeExtensions.ParentNode(this);
+				if(parent != null && parent.IsAttached) {
 					// While updates are locked the parent is only flagged, and its task kind is
 					// recomputed later instead of inside the batch.
-					if(key.IsUpdateLocked)
-						gantt.TaskKindInvalidated = true;
+					if(controller.IsUpdateLocked)
+						parent.TaskKindInvalidated = true;
 					else
-						GanttDataFlows.UpdateTaskKind(gantt, value, false, true);
+						GanttDataFlows.UpdateTaskKind(parent, view, false, true);
 				}
-				GanttDataFlows.DetachNode(value, this);
+				GanttDataFlows.DetachNode(view, this);
 			}
 			// Each teardown step runs only for state that was actually set up. A node removed
 			// before initialization, or before it got a key, skips those steps.
 			if(IsInitialized)
-				GanttDataFlows.UninitializeNode(value, this);
+				GanttDataFlows.UninitializeNode(view, this);
 			if(Key != null)
-				GanttDataFlows.UninitializeNodeKey(value, this);
+				GanttDataFlows.UninitializeNodeKey(view, this);
 			// The base call comes last, because the steps above still need the old controller's
 			// view.
 			base.UninitializeController(oldController);
