@@ -14,10 +14,10 @@ namespace DevExpress.Garsator.Gantt.Native {
 			return DateTimeExtensions.Max(DateTimeExtensions.Min(editInfo.DragDate(), editInfo.FinishDate()), editInfo.StartDate());
 		}
 		double CalculateProgress(EditInfo editInfo, DateTime dragDate, double taskLength) {
-			var controlBounds = editInfo.DistanceToStart(dragDate);
+			var screenOffset = editInfo.DistanceToStart(dragDate);
 			// Ratio of distance from start to task length, clamped to 0..1 and rounded; e.g. 3 of
 			// 8 units gives 0.375, stored as 0.38.
-			return Math.Round(Math.Max(0, Math.Min(1, controlBounds / taskLength)), 2);
+			return Math.Round(Math.Max(0, Math.Min(1, screenOffset / taskLength)), 2);
 		}
 		protected override TaskEditViewInfo CalculateViewInfo(EditInfo editInfo) {
 			var taskLength = editInfo.TaskLength();
