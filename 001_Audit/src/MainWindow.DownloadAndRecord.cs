@@ -103,7 +103,7 @@ namespace Audit
 
                         }
 
-                        else if (devices.Last().Type == DeviceType.ForcePod && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
+                        else if (devices.Last().Type == DeviceType.ForcePod && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count() > 0 && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
                         {
                             if (devices.Where(m => m.Type == DeviceType.ForcePod && m.SessionActive).FirstOrDefault().Mode == DeviceMode.PinchTool)
                             {
@@ -119,7 +119,7 @@ namespace Audit
 
                         }
 
-                        else if (devices.Last().Type == DeviceType.Energy2 && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
+                        else if (devices.Last().Type == DeviceType.Energy2 && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements != null && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Count() > 0 && mainViewModel.CompleteMeasurementsViewModel.CompleteMeasurements.Last().Id != mainViewModel.LastDownloadedCurve)
                         {
 
                             if (devices.Where(m => m.Type == DeviceType.Energy2 && m.SessionActive).FirstOrDefault().Mode == DeviceMode.Energy2)
@@ -137,8 +137,8 @@ namespace Audit
                         else
                         {
                             // This branch is reached when the most recent device's curve was
-                            // already downloaded. It is also reached when, in the Energy branch,
-                            // CompleteMeasurements is null or empty.
+                            // already downloaded. It is also reached when CompleteMeasurements is
+                            // null or empty.
                             AlertQueue.Enqueue(new MainWindow.AlertInfo() { Title = "Attention", Caption = "Graphs for this measurement have already been downloaded", ButtonOptions = MessageBoxButton.OK });
                         }
                     }
