@@ -228,7 +228,7 @@ namespace Audit
             {
                 return "p";
             }
-            if (door == DoorLocation.RightRearDoor)
+            if (door == DoorLocation.LeftRearDoor)
             {
                 return "h";
             }
@@ -236,7 +236,7 @@ namespace Audit
             {
                 return "d";
             }
-            if (door == DoorLocation.LeftRearDoor)
+            if (door == DoorLocation.RightRearDoor)
             {
                 return "b";
             }
@@ -263,11 +263,11 @@ namespace Audit
             }
             if (door == "Left Rear Door" || door == "Left Rear Window")
             {
-                return DoorLocation.RightRearDoor;
+                return DoorLocation.LeftRearDoor;
             }
             if (door == "Right Rear Door" || door == "Right Rear Window")
             {
-                return DoorLocation.LeftRearDoor;
+                return DoorLocation.RightRearDoor;
             }
             if (door == "Trunk" || door == "Trunk/Decklid")
             {

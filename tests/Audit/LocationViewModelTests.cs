@@ -21,6 +21,8 @@ namespace Tests.Audit
             Assert.Equal(DoorLocation.LEFT_FRONT, model.ConvertStringToLocation("Left Front Window"));
             Assert.Equal(DoorLocation.REAR_TRUNK, model.ConvertStringToLocation("Trunk"));
             Assert.Equal(DoorLocation.None, model.ConvertStringToLocation("Roof"));
+            Assert.Equal(DoorLocation.LeftRear, global::Audit.Utility.ParseDoorLocation("Left Rear Window"));
+            Assert.Equal("b", global::Audit.Utility.DoorByteFromEnum(DoorLocation.RightRear));
 
             Assert.Equal("Sedan", model.formatname("Sedan(001)"));
             Assert.Equal("Sedan(", model.formatname("Sedan(001"));
