@@ -224,8 +224,8 @@ namespace Audit
 
                     Action<Task> triggerStopTask;
                     // The stop order only changes when EZTorque is one of several devices.
-                    // SendStopIfMultiDevice stops only the EZMeasure devices. Every other device
-                    // is left in manual mode here and is not sent a stop by this path.
+                    // SendStopIfMultiDevice stops the other devices first and the EZMeasure and
+                    // EZTorque devices last.
                     if (devices.Count() > 1 && devices.Any(d => d.Type == DeviceType.EZTorque))
                     {
                         // If there is more than one device, the EZTorque or EZMeasure needs to receive the manual stop last
@@ -294,9 +294,9 @@ namespace Audit
 
         private void SendStopIfMultiDevice()
         {
-            // Only EZMeasure devices receive the manual stop here.
-            var energies = devices.Where(d => d.Type == DeviceType.EZMeasure);
-            foreach(var e in energies)
+            // Every device receives the manual stop, the EZMeasure and EZTorque devices last.
+            var ordered = devices.OrderBy(d => d.Type == DeviceType.EZMeasure || d.Type == DeviceType.EZTorque);
+            foreach(var e in ordered)
             {
                 mainViewModel.Connect.Select(e).TriggerManualMode(false);
             }
