@@ -106,7 +106,7 @@ public partial class MainWindow : DXRibbonWindow
         // shown.
         if (App.SessionSettings.ShowActiveDoorOnlyInPinchGraph == false)
         {
-            mainViewModel.CompleteMeasurementsViewModel.CurrentEZPinchForceGraphData.CollectionChanged += CurrentEnergyGraphData_CollectionChanged;
+            mainViewModel.CompleteMeasurementsViewModel.CurrentEZPinchForceGraphData.CollectionChanged += CurrentEZPinchForceGraphData_CollectionChanged;
         }
 
         // These pinch series are bound directly without the closed-state filters used on the chart
