@@ -218,22 +218,22 @@ namespace Audit
             }
         }
         /// <summary>
-        /// Converts a raw pressure into App.SessionSettings.PressureUnits. Psi returns the input
-        /// unchanged.
+        /// Converts a raw pressure in millibar into App.SessionSettings.PressureUnits. Millibar
+        /// returns the input unchanged.
         /// </summary>
         private double convert(double rawpressure)
         {
             switch (App.SessionSettings.PressureUnits)
             {
-                case UnitsOfMeasurement.Psi:
+                case UnitsOfMeasurement.Millibar:
                     return rawpressure;
-                case UnitsOfMeasurement.KiloPascal:
+                case UnitsOfMeasurement.Pascal:
                     // Not rounded, so the result keeps every decimal of the input times 100.
                     return rawpressure * 100;
-                case UnitsOfMeasurement.KilogramPerSquareCentimeter:
+                case UnitsOfMeasurement.MillimeterOfMercury:
                     // Rounded to 2 decimals. Example: 10 gives 7.50.
                     return Math.Round(rawpressure * 0.75006157584566, 2);
-                case UnitsOfMeasurement.Millibar:
+                case UnitsOfMeasurement.MillimeterOfWater:
                     // Rounded to 1 decimal. Example: 10 gives 102.0.
                     return Math.Round(rawpressure * 10.197162129779, 1);
                 default:
