@@ -617,7 +617,7 @@ namespace Audit
                     break;
                 case 1:
                     pressureTitle.Content = "Pressure (Pascal)";
-                    App.SessionSettings.PressureUnits = UnitsOfMeasurement_Legacy.Pascal;
+                    App.SessionSettings.PressureUnits = UnitsOfMeasurement_Legacy.Pascals;
                     break;
                 case 2:
                     pressureTitle.Content = "Pressure (mmHg)";
