@@ -31,6 +31,7 @@ namespace DevExpress.PeldaTia.Commands {
 			// its value.
 			if (grid == null)
 				return;
+			grid.Initialize(StartPoint);
 			ScrolledOffset = grid.ScrollHorizontal(PhysicalOffset);
 		}
 	}
