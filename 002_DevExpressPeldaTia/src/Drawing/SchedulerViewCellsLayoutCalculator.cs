@@ -38,9 +38,10 @@ namespace DevExpress.PeldaTia.Drawing {
 		}
 		#endregion
 		protected int GetVerticalOvertlap() {
-			// The cast goes through object so it compiles. It throws at run time if Painter is not
-			// a SchedulerHeaderPainter.
-			return ((SchedulerHeaderPainter)(object)Painter).VerticalOverlap;
+			// The week and timeline views lay their cells out with a header painter; the year view
+			// lays them out with its month painter, whose header painter gives the overlap.
+			SingleMonthPainter monthPainter = Painter as SingleMonthPainter;
+			return (monthPainter != null ? monthPainter.HeaderPainter : (SchedulerHeaderPainter)Painter).VerticalOverlap;
 		}
 		/// <summary>
 		/// Only the top edge moves. With overlap 1 and top 20, top becomes 19 and the height grows
