@@ -23,7 +23,7 @@ namespace DevExpress.PeldaTia.Internal {
 			// are removed afterwards.
 			ViewInfo.View.Control.SubscribeAppointmentContentLayoutCalculatorEvents(ContentCalculator);
 			SchedulerViewCellContainerCollection cellContainers = GetCellContainers();
-			if (ViewInfo.UseAsyncMode != SchedulerAsyncMode.Asynchronously)
+			if (ViewInfo.UseAsyncMode != SchedulerAsyncMode.Sync)
 				RunParallelAppointmentMaxPositionCalculation(ViewInfo, cellContainers);
 			else
 				RunSequentialAppointmentMaxPositionCalculation(ViewInfo, cellContainers);
