@@ -26,5 +26,26 @@ namespace Tests.PeldaTia {
 				Assert.All(threads, id => Assert.Equal(Thread.CurrentThread.ManagedThreadId, id));
 			}
 		}
+		// The timeline's resource hot zone scrolls on every third call, forcing the query only
+		// while it scrolls: the flag has its old value again afterwards.
+		[Fact]
+		public void TimelineResourceHotZoneGivesTheForcedQueryItsOldValueBack() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			for (int i = 0; i < 10; i++)
+				storage.Resources.Add(i, "Gauge " + i);
+			using (Form form = new Form { ClientSize = new Size(840, 600) }) {
+				SchedulerControl scheduler = new SchedulerControl { Dock = DockStyle.Fill, DataStorage = storage, Start = Day, GroupType = SchedulerGroupType.Resource };
+				scheduler.ActiveViewType = SchedulerViewType.Timeline;
+				scheduler.TimelineView.ResourcesPerPage = 3;
+				form.Controls.Add(scheduler);
+				form.Show();
+				Application.DoEvents();
+				SchedulerTimelineViewScrollResourceForwardHotZone zone = new SchedulerTimelineViewScrollResourceForwardHotZone(scheduler.MouseHandler);
+				for (int i = 0; i < 3; i++)
+					zone.PerformAutoScroll();
+				Assert.Equal(1, scheduler.TimelineView.FirstVisibleResourceIndex);
+				Assert.False(scheduler.InnerControl.ForceQueryAppointments);
+			}
+		}
 	}
 }

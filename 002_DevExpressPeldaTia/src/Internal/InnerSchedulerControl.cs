@@ -178,7 +178,7 @@ namespace DevExpress.PeldaTia {
 		public InnerSchedulerViewBase ActiveView { get { return views.FirstOrDefault(v => v.Type == activeViewType); } }
 		/// <summary>The cells selected: their interval and resource.</summary>
 		public SchedulerViewSelection Selection { get; } = new SchedulerViewSelection();
-		/// <summary>Set after an auto-scroll step: the appointments are to be queried from the storage again for the interval scrolled to.</summary>
+		/// <summary>Set by an auto-scroll step: the appointments are to be queried from the storage again for the interval scrolled to.</summary>
 		public bool ForceQueryAppointments { get; set; }
 		public SchedulerGroupType GroupType {
 			get { return groupType; }

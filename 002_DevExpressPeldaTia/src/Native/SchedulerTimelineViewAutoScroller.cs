@@ -216,15 +216,15 @@ namespace DevExpress.PeldaTia.Native
 				return;
 			idleCounter = 0;
 			bool oldForceQueryAppointments = ViewInfo.View.Control.InnerControl.ForceQueryAppointments;
-			ViewInfo.View.Control.InnerControl.ForceQueryAppointments = oldForceQueryAppointments;
+			ViewInfo.View.Control.InnerControl.ForceQueryAppointments = true;
 			try
 			{
 				Execute();
 			}
 			finally
 			{
-				// ForceQueryAppointments is left true after Execute, even when Execute throws.
-				ViewInfo.View.Control.InnerControl.ForceQueryAppointments = true;
+				// ForceQueryAppointments gets its old value back after Execute, even when Execute throws.
+				ViewInfo.View.Control.InnerControl.ForceQueryAppointments = oldForceQueryAppointments;
 			}
 		}
 		protected abstract void Execute();

@@ -63,8 +63,8 @@ namespace DevExpress.PeldaTia.Native
 		protected int HotZoneHeight { get { return hotZoneHeight; } }
 
 		/// <summary>
-		/// Called by the scroller; Execute runs on every third call. ForceQueryAppointments is left
-		/// true afterwards, even on an exception.
+		/// Called by the scroller; Execute runs on every third call, with ForceQueryAppointments
+		/// true; it gets its old value back afterwards, even on an exception.
 		/// </summary>
 		public sealed override void PerformAutoScroll()
 		{
@@ -73,14 +73,14 @@ namespace DevExpress.PeldaTia.Native
 				return;
 			idleCounter = 0;
 			bool oldValue = ViewInfo.View.Control.InnerControl.ForceQueryAppointments;
-			ViewInfo.View.Control.InnerControl.ForceQueryAppointments = oldValue;
+			ViewInfo.View.Control.InnerControl.ForceQueryAppointments = true;
 			try
 			{
 				Execute();
 			}
 			finally
 			{
-				ViewInfo.View.Control.InnerControl.ForceQueryAppointments = true;
+				ViewInfo.View.Control.InnerControl.ForceQueryAppointments = oldValue;
 			}
 		}
 		protected abstract void Execute();
