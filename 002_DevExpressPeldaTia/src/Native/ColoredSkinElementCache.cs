@@ -105,6 +105,9 @@ namespace DevExpress.PeldaTia.Native
             if (!elements.TryGetValue(skinElementName, out element))
             {
                 element = SchedulerSkinManager.GetOrLoadSkinValue<DevExpress.Skins.SkinElement>(lookAndFeel, skinElementName, skin => skin[skinElementName]);
+                // The brushed image goes on a copy (the element in its own colour), so the shared
+                // skin element and the other brushes' entries keep their images.
+                element = DevExpress.Skins.SkinElementColorer.PaintElementWithColor(element, element.Color.BackColor);
                 System.Drawing.Image sourceImage = element.Info.GetActualImage();
                 // Without a skin image, a blank bitmap the size of the first requested bounds is
                 // used. It is filled with baseColor before the brush so that transparent parts of
