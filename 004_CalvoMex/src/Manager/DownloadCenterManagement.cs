@@ -102,7 +102,7 @@ namespace CalvoMex.Manager
         {
             WebClient wc = new WebClient();
 
-            Uri fileToDownload = new Uri(@"http://updates.example/intdocs/SoftwareUpdates/LatestDLC/LatestDLC.exe");
+            Uri fileToDownload = new Uri(@"https://updates.example/intdocs/SoftwareUpdates/LatestDLC/LatestDLC.exe");
 
             System.IO.Directory.CreateDirectory(BASE_DOWNLOAD_PATH);
             try

@@ -41,7 +41,7 @@ namespace CalvoMex.UI.Windows
         public void Download()
         {
             WebClient wc = new WebClient();
-            Uri UpdateLink = new Uri("http://www.vendor.example/intdocs/SoftwareUpdates/DownloadCenter/DownloadCenter-2.0.0.0.exe");
+            Uri UpdateLink = new Uri("https://www.vendor.example/intdocs/SoftwareUpdates/DownloadCenter/DownloadCenter-2.0.0.0.exe");
             string path = @"C:\Users\Public\Documents\CalvoMex\DownloadCenter";
             Directory.CreateDirectory(path);
             String fileLocation = path + "\\DownloadCenter-2.0.0.0.exe";
