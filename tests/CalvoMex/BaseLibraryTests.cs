@@ -1,11 +1,15 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Collections.Specialized;
 using System.Security.Cryptography;
 using CalvoMex.Collections;
 using CalvoMex.Data;
 using CalvoMex.Debugging;
+using CalvoMex.Net;
 using CalvoMex.Utils;
 using Xunit;
 
@@ -71,6 +75,27 @@ namespace Tests.CalvoMex
             Assert.NotEqual(encrypted, Crypto.EncryptStringAES("12345:7", "secret"));
             Assert.Equal("12345:7", Crypto.DecryptStringAES(encrypted, "secret"));
             Assert.ThrowsAny<CryptographicException>(() => Crypto.DecryptStringAES(encrypted, "other"));
+        }
+
+        [Fact]
+        public void ServerOnAPortInUseReportsListeningFailed()
+        {
+            var taken = TcpListener.Create(0);
+            taken.Start();
+            var failed = new TaskCompletionSource<System.Exception>();
+            try
+            {
+                using (var server = new TcpHelper((endPoint, stream, cancel) => Task.CompletedTask, ((IPEndPoint)taken.LocalEndpoint).Port))
+                {
+                    server.ListeningFailed += e => failed.TrySetResult(e);
+                    Assert.True(failed.Task.Wait(5000));
+                    Assert.IsType<SocketException>(failed.Task.Result);
+                }
+            }
+            finally
+            {
+                taken.Stop();
+            }
         }
     }
 }

@@ -74,10 +74,11 @@ public class TcpHelper : IDisposable
             {
                 // Create the server listener, and start.
                 var tcp =TcpListener.Create(port);
-                tcp.Start();
 
                 try
                 {
+                    tcp.Start();
+
                     // Notify listen events.
                     Listening?.Invoke(port);
 
