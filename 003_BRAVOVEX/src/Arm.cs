@@ -957,9 +957,12 @@ namespace BRAVOVEX
                     if (SimpleDevice != null)
                     {
                         // Waits until the library has fully torn down the device before clearing
-                        // state. A null SimpleDevice never equals Disconnected.
-                        while (SimpleDevice?.ConnectionStatus != ConnectionStatuses.Disconnected)
+                        // state. A device cleared meanwhile (disconnected by this class) ends the
+                        // wait and, as the check above, skips the clean-up.
+                        while (SimpleDevice != null && SimpleDevice.ConnectionStatus != ConnectionStatuses.Disconnected)
                             await Task.Delay(200);
+                        if (SimpleDevice == null)
+                            break;
                         // Clean up the session/scanning state.
                         if (SessionEnabled)
                         {
