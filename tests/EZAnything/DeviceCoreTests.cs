@@ -281,6 +281,22 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task CalibratorDoorStatusArrivesAsDoorStatus()
+        {
+            using (var bay = new SimulatedEZDevice('H', 2468, 20))
+            {
+                var device = _connect.GetEZDevice(await _connect.ConnectToAddressAsync(bay.Address, ConnectionType.Wifi));
+                var received = new TaskCompletionSource<global::CalvoMex.EZAnything.Data.Calibration.Messaging.Interfaces.ICalibratorMessageEventArgs>();
+                device.ReceivedCalibratorResponse += (sender, e) => received.TrySetResult(e);
+
+                bay.Send("SB", (byte)'D', (byte)'C');
+
+                var e = await received.Task.TimeoutAfter(TimeSpan.FromSeconds(5));
+                Assert.Equal(global::CalvoMex.EZAnything.Data.Calibration.Messaging.CalibratorCommand.DoorStatus, e.Command);
+            }
+        }
+
+        [Fact]
         public async Task DeviceErrorFrameFailsTheCommandWithItsTypedError()
         {
             var device = await ConnectAsync();

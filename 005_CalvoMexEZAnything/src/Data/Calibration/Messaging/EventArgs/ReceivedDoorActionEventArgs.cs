@@ -7,10 +7,10 @@ using CalvoMex.EZAnything.Data.Models;
 namespace CalvoMex.EZAnything.Data.Calibration.Messaging.EventArgs {
     public class ReceivedDoorActionEventArgs : System.EventArgs, ICalibratorMessageEventArgs {
         /// <summary>
-        /// Door actions are reported under the Start command through the interface only; the public
+        /// Door actions are reported under the DoorStatus command through the interface only; the public
         /// surface exposes the door status instead.
         /// </summary>
-        CalibratorCommand ICalibratorMessageEventArgs.Command => CalibratorCommand.Start;
+        CalibratorCommand ICalibratorMessageEventArgs.Command => CalibratorCommand.DoorStatus;
 
         public EZSimpleDevice Device { get; }
         public CalibratorDoorStatus DoorStatus { get; }
