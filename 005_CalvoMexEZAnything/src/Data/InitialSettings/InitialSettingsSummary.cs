@@ -13,9 +13,6 @@ namespace CalvoMex.EZAnything.Data.InitialSettings
     /// </summary>
     public struct InitialSettingsSummary : IEquatable<InitialSettingsSummary>
     {
-        /// <summary>
-        /// No constructor sets these get-only properties, so every instance keeps default values.
-        /// </summary>
         public InitialSettingsSummary(GroupChecksums groupChecksums, SettingProfile.ID activeProfile, IEnumerable<SettingProfileChecksum> profiles)
         {
             Checksums = groupChecksums;
