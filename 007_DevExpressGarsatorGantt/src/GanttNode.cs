@@ -64,8 +64,8 @@ namespace DevExpress.Garsator.Gantt {
 		protected override void UninitializeController(TreeListDataControllerBase oldController) {
 			GanttDataController controller = (GanttDataController)oldController;
 			GanttView view = controller.DataProvider.View;
-			// Detaching must come before the parent's task kind is refreshed, since the parent's
-			// kind can depend on this node being one of its children.
+			// The parent's task kind is refreshed before detaching, while this node is still one of
+			// its children: oneChildIsDead counts it as gone.
 			if(IsAttached) {
 				GanttNode parent = GanttNodeExtensions.ParentNode(this);
 				if(parent != null && parent.IsAttached) {
