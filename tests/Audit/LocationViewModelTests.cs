@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using Audit.Data.ViewModels;
 using CalvoMex.EZAnything.Data;
 using CalvoMex.EZAnything.Data.Models;
@@ -23,6 +24,9 @@ namespace Tests.Audit
             Assert.Equal(DoorLocation.None, model.ConvertStringToLocation("Roof"));
             Assert.Equal(DoorLocation.LeftRear, global::Audit.Utility.ParseDoorLocation("Left Rear Window"));
             Assert.Equal("b", global::Audit.Utility.DoorByteFromEnum(DoorLocation.RightRear));
+            var doors = new PlsViewModel();
+            doors.MeasurementAddedFromDevice(null, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new Measurement { Location = new Location { Name = "Left Rear Door" } }));
+            Assert.Single(doors.LeftRearFMeasurements);
 
             Assert.Equal("Sedan", model.formatname("Sedan(001)"));
             Assert.Equal("Sedan(", model.formatname("Sedan(001"));
