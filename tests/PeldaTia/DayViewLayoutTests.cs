@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
 using Xunit;
@@ -81,6 +83,22 @@ namespace Tests.PeldaTia {
 			Bitmap bitmap = new Bitmap(scheduler.Width, scheduler.Height);
 			scheduler.DrawToBitmap(bitmap, new Rectangle(Point.Empty, scheduler.Size));
 			return bitmap;
+		}
+		// The control lays out synchronously, so measuring the all-day area's heights raises the
+		// layout event on the control's own thread, not on pool threads.
+		[Fact]
+		public void AllDayAutoHeightRaisesTheLayoutEventOnTheControlsThread() {
+			SchedulerDataStorage storage = SchedulerDataStorage.CreateWithoutTimers();
+			Appointment trip = Add(storage, "Seal week", 0, 48);
+			trip.AllDay = true;
+			using (SchedulerControl scheduler = new SchedulerControl { Size = new Size(700, 900), DataStorage = storage, Start = Day }) {
+				List<int> threads = new List<int>();
+				scheduler.CustomAppointmentLayout += (sender, e) => { lock (threads) threads.Add(Thread.CurrentThread.ManagedThreadId); };
+				scheduler.DayView.AppointmentDisplayOptions.AppointmentAutoHeight = true;
+				scheduler.RefreshLayout();
+				Assert.NotEmpty(threads);
+				Assert.All(threads, id => Assert.Equal(Thread.CurrentThread.ManagedThreadId, id));
+			}
 		}
 	}
 }

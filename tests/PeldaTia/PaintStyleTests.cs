@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.Skins;
 using DevExpress.Utils.Drawing;
 using Xunit;
 
@@ -32,6 +34,23 @@ namespace Tests.PeldaTia {
 					Assert.NotEqual(Color.White.ToArgb(), bitmap.GetPixel(header.Left + 3, header.Top + 3).ToArgb());
 				}
 				Assert.IsType<YearViewPainterUltraFlat>(scheduler.PaintStyle.CreateYearViewPainter(false));
+			}
+		}
+		// Each brush gets its own brushed copy of a skin element: the skin's element and the
+		// entries of other brushes keep their own images.
+		[Fact]
+		public void BrushedSkinElementsAreCopiesOfTheSkinsElement() {
+			using (SchedulerControl scheduler = new SchedulerControl())
+			using (Brush red = new SolidBrush(Color.Red))
+			using (Brush blue = new SolidBrush(Color.Blue)) {
+				Type cacheType = typeof(SchedulerControl).Assembly.GetType("DevExpress.PeldaTia.Native.ColoredSkinElementCache");
+				object cache = Activator.CreateInstance(cacheType, true);
+				MethodInfo get = cacheType.GetMethod("GetBrushedSkinElementInfo");
+				Func<Brush, SkinElementInfo> brushed = brush => (SkinElementInfo)get.Invoke(cache, new object[] { SchedulerSkins.SkinLabelCircle, brush, Color.White, scheduler.LookAndFeel, new Rectangle(0, 0, 8, 8) });
+				SkinElementInfo redInfo = brushed(red);
+				brushed(blue);
+				Assert.Equal(Color.Red.ToArgb(), ((Bitmap)redInfo.GetActualImage()).GetPixel(4, 4).ToArgb());
+				Assert.Null(Skin.Default[SchedulerSkins.SkinLabelCircle].GetActualImage());
 			}
 		}
 	}

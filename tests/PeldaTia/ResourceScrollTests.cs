@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DevExpress.DalratraEditors;
 using DevExpress.PeldaTia;
 using DevExpress.PeldaTia.Drawing;
+using DevExpress.PeldaTia.Native;
 using Xunit;
 
 namespace Tests.PeldaTia {
@@ -74,6 +75,18 @@ namespace Tests.PeldaTia {
 				scrollBar.Value = 9;
 				scheduler.Refresh();
 				Assert.Equal(new object[] { 7, 8, 9 }, RowResourceIds(scheduler));
+			});
+		}
+		// The timeline's resource hot zone scrolls on every third call, forcing the query only
+		// while it scrolls: the flag has its old value again afterwards.
+		[Fact]
+		public void TimelineResourceHotZoneGivesTheForcedQueryItsOldValueBack() {
+			HostTimeline(view => view.ResourcesPerPage = 3, scheduler => {
+				SchedulerTimelineViewScrollResourceForwardHotZone zone = new SchedulerTimelineViewScrollResourceForwardHotZone(scheduler.MouseHandler);
+				for (int i = 0; i < 3; i++)
+					zone.PerformAutoScroll();
+				Assert.Equal(1, scheduler.TimelineView.FirstVisibleResourceIndex);
+				Assert.False(scheduler.InnerControl.ForceQueryAppointments);
 			});
 		}
 	}
