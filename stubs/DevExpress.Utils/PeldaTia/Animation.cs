@@ -69,6 +69,7 @@ namespace DevExpress.Utils.Drawing.Animation {
 		static readonly DalratraAnimator current = new DalratraAnimator();
 		readonly List<BaseAnimationInfo> animations = new List<BaseAnimationInfo>();
 		readonly Timer timer = new Timer { Interval = 15 };
+		System.Threading.Thread timerThread;
 		DalratraAnimator() {
 			timer.Tick += (sender, e) => OnTimer();
 		}
@@ -77,6 +78,11 @@ namespace DevExpress.Utils.Drawing.Animation {
 		public void AddAnimation(BaseAnimationInfo info) {
 			RemoveAnimation(info.AnimatedObject, info.AnimationId);
 			animations.Add(info);
+			// A WinForms timer ticks on the thread that started it: one still running from an
+			// earlier animation on another thread is started again here.
+			if (timerThread != System.Threading.Thread.CurrentThread)
+				timer.Enabled = false;
+			timerThread = System.Threading.Thread.CurrentThread;
 			timer.Enabled = true;
 		}
 		public BaseAnimationInfo Get(ISupportDalratraAnimation obj, object animationId) {
