@@ -29,6 +29,7 @@ namespace CalvoMex.EZAnything.IO
         private System.IO.Stream _stream;
         private CancellationTokenSource _reading;
         private Task _reader;
+        private Thread _readerThread;
 
         public NetworkChannelStatus Status
         {
@@ -67,9 +68,10 @@ namespace CalvoMex.EZAnything.IO
         protected abstract System.IO.Stream OpenStream();
 
         /// <summary>
-        /// True where a read wakes up at a timeout (a serial port's): closing lets the reader stop
-        /// first, since under Mono a read still waiting on a closed port reads whatever is opened
-        /// next under the port's number (another port, a socket).
+        /// True where a read wakes up at a timeout (a serial port's): closing waits for the reader
+        /// to stop first, however long that takes under load, since under Mono a read still
+        /// waiting on a closed port reads whatever is opened next under the port's number
+        /// (another port, a socket).
         /// </summary>
         protected virtual bool ReadsTimeOut => false;
 
@@ -96,6 +98,7 @@ namespace CalvoMex.EZAnything.IO
 
         private void ReadLoop(System.IO.Stream stream, CancellationToken token)
         {
+            _readerThread = Thread.CurrentThread;
             var buffer = new byte[4096];
             try
             {
@@ -124,8 +127,9 @@ namespace CalvoMex.EZAnything.IO
             if (Status == NetworkChannelStatus.Closed || Status == NetworkChannelStatus.Closing) return;
             Status = NetworkChannelStatus.Closing;
             _reading?.Cancel();
-            if (ReadsTimeOut && _reader != null && Task.CurrentId != _reader.Id)
-                Task.WaitAny(new[] { _reader }, TimeSpan.FromSeconds(1));
+            // Not on the reader's thread (a handler it runs may close), which would wait for itself.
+            if (ReadsTimeOut && _reader != null && Thread.CurrentThread != _readerThread)
+                Task.WaitAny(_reader);
             try
             {
                 _stream?.Dispose();
