@@ -1383,10 +1383,10 @@ namespace Audit.Data
                     {
                         // Swaps in the location instance this context loaded when one has the same
                         // Id, so the measurement attaches to that row. Otherwise the parsed
-                        // location object stays. meas.Location must be non-null here; if it is
-                        // null, the exception is caught below and the method returns false.
+                        // location object stays, and a measurement with no location is saved
+                        // without one.
                         Location templocation =
-                            DBCollection.Any(l => l.Id == meas.Location.Id) ?
+                            (meas.Location != null && DBCollection.Any(l => l.Id == meas.Location.Id)) ?
                             DBCollection.First(l => l.Id == meas.Location.Id) 
                             :null;
                         if(templocation!=null)
