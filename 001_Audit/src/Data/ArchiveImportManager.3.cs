@@ -1142,9 +1142,9 @@ namespace Audit.Data
                     {
                         // The tracked location from this context replaces the parsed one, so the
                         // existing row is referenced instead of added again; with no match the
-                        // parsed location is kept. A measurement whose Location is null throws
-                        // here, which ends this step with false.
-                        var location = dbloc.Any(l => l.Id == meas.Location.Id) ? dbloc.First(l => l.Id == meas.Location.Id) : null;
+                        // parsed location is kept. A measurement whose Location is null is saved
+                        // without one.
+                        var location = (meas.Location != null && dbloc.Any(l => l.Id == meas.Location.Id)) ? dbloc.First(l => l.Id == meas.Location.Id) : null;
                         if (location != null) meas.Location = location;
                         dbcontext.Measurements.Add(meas);
                     }
