@@ -27,9 +27,8 @@ namespace Audit.Data.importholders
         public LocationHolder() { }
 
         /// <summary>
-        /// Any failed parse ends the constructor silently, leaving that field and every later one
-        /// at its default. For example, a bad lowestclosedenergy also leaves Door,
-        /// KinecticGapEnergy and Vehicle_id unset.
+        /// The first failed parse stops the rest and its exception is passed on to the caller, so
+        /// no holder is built.
         /// </summary>
         public LocationHolder(string id, string name, string isviewd, string isactive, string lowestclosedspeed, string lowestclosedenergy, string door, string kineectedgapenergy, string vehicleid)
         {
@@ -45,7 +44,7 @@ namespace Audit.Data.importholders
                 KinecticGapEnergy = Convert.ToDouble(kineectedgapenergy);
                 Vehicle_id = new Guid(vehicleid);
             }
-            catch { }
+            catch { throw; }
         }
 
         /// <summary>
