@@ -871,8 +871,10 @@ namespace BRAVOVEX
                     // The device is ready, so the connection timeout no longer applies.
                     ConnectionTimerStop();
                     UpdateDevice(this, new RoutedEventArgs());
-                    // Throws when SimpleDevice is null, even though the log line above checks for
-                    // it.
+                    // With no device selected there is no status to report, nor settings for
+                    // SealScan to read on DeviceReady.
+                    if (SimpleDevice == null)
+                        break;
                     MessagetoQCAD(new QCADMessageEventArgs("^Connection$ARM#" + SimpleDevice.ConnectionStatus.ToString() + "~"));
                     Console.WriteLine("ARM: " + SimpleDevice.ConnectionStatus.ToString());
                     OnPropertyChanged(nameof(ScanConnect.DeviceReady)); 
