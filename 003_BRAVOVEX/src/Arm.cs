@@ -368,9 +368,10 @@ namespace BRAVOVEX
                 {
                     // Set SimpleDevice to be the previously stored device
                     SimpleDevice = previouslyconnected;
-                    // A matching remembered device is connected here and again in the else branch
-                    // below, so GetReadyToConnect runs twice.
+                    // A matching remembered device is toggled here only: a second toggle below
+                    // would undo this one.
                     GetReadyToConnect(SimpleDevice);
+                    return;
                 }
             }
 
