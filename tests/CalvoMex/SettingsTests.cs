@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using CalvoMex.Data;
 using Xunit;
 
@@ -29,6 +31,28 @@ namespace Tests.CalvoMex
             }
             finally
             {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ADoubleListIsSavedAndReadBackInACommaDecimalLocale()
+        {
+            var name = "Settings" + Guid.NewGuid().ToString("N");
+            var path = Path.Combine(Settings.AppFullPath, name + ".data");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var settings = new Settings(new List<string>(), name);
+                settings.SetSettingList("Offsets", new List<double> { 1.5, -2.25 });
+
+                var reread = new Settings(new List<string>(), name);
+                Assert.Equal(new List<double> { 1.5, -2.25 }, reread.GetSettingList("Offsets", new List<double>()));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
                 File.Delete(path);
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -367,7 +368,7 @@ namespace CalvoMex.Data
             var setting = _savedSettings.FirstOrDefault(k => k.Name == settingName);
             if (setting == null || setting.Name != settingName)
             {
-                _savedSettings.Add(new Setting(settingName, string.Join(",", defaultVal)));
+                _savedSettings.Add(new Setting(settingName, string.Join(",", defaultVal.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))));
                 SaveSettings();
                 return defaultVal;
             }
@@ -392,7 +393,7 @@ namespace CalvoMex.Data
                 }
                 else if (type == typeof(double))
                 {
-                    return setting.Value.Split(',').Select(double.Parse).Cast<T>().ToList();
+                    return setting.Value.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).Cast<T>().ToList();
                 }
                 else if (type == typeof(int))
                 {
@@ -460,12 +461,12 @@ namespace CalvoMex.Data
                 }
                 else
                 {
-                    _savedSettings.Single(k => k.Name == settingName).Value = string.Join(",", value);
+                    _savedSettings.Single(k => k.Name == settingName).Value = string.Join(",", value.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)));
                 }
             }
             else
             {
-                _savedSettings.Add(new Setting(settingName, string.Join(",", value)));
+                _savedSettings.Add(new Setting(settingName, string.Join(",", value.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))));
             }
             SaveSettings();
         }
