@@ -311,6 +311,16 @@ namespace Tests.EZAnything
         }
 
         [Fact]
+        public async Task ErrorLogFrameIsTakenInAndAcknowledged()
+        {
+            await ConnectAsync();
+
+            _simulator.Send("ER", 0, 0);
+
+            await Eventually(() => { lock (_simulator.Received) return _simulator.Received.Any(f => f.Command == "ER" && f.IsReply); });
+        }
+
+        [Fact]
         public async Task LostLinkRaisesDisconnected()
         {
             var device = await ConnectAsync();

@@ -60,7 +60,7 @@ namespace CalvoMex.EZAnything.Data.MessageDefinitions
             new MessageDefinitions(new byte[]{0x54, 0x53}	, "TS", MessageType.TestCommunication	       , new List<int>()	    {0x08}, null                              , false, false),
             new MessageDefinitions(new byte[]{0x4C, 0x53}	, "LS", MessageType.TriggerLaserON		       , new List<int>()	    {0x08}, router.ParseTriggerLaserOn        , false, false),
             new MessageDefinitions(new byte[]{0x4C, 0x52}	, "LR", MessageType.LaserRange			       , new List<int>()	    {0x08}, null                              , false, false),
-            new MessageDefinitions(new byte[]{0x45, 0x4D}	, "ER", MessageType.ReadErrorLogs		       , new List<int>()	    {0x08}, null                              , true , false),
+            new MessageDefinitions(new byte[]{0x45, 0x52}	, "ER", MessageType.ReadErrorLogs		       , new List<int>()	    {0x08}, null                              , true , false),
 	        new MessageDefinitions(new byte[]{0x47, 0x53}	, "GS", MessageType.GeneralSettings		       , new List<int>()	    {}, router.ParseGeneralSettings           , false, false),
             new MessageDefinitions(new byte[]{0x46, 0x53}	, "FS", MessageType.FactorySettings		       , new List<int>()	    {}, router.ParseFactorySettings           , false, false),
             new MessageDefinitions(new byte[]{0x41, 0x47}	, "AG", MessageType.LatchDetect			       , new List<int>()	    {0x21}, router.ParseLatchDetect           , false, false),
