@@ -218,6 +218,24 @@ namespace Tests.EZAnything
             }
         }
 
+        [Theory]
+        [InlineData('N', DeviceMode.Force, "FV")]
+        [InlineData('P', DeviceMode.Pressure, "PV")]
+        public async Task ClosedDoorPacketBeforeAnyReadingIsAcknowledged(char code, DeviceMode mode, string command)
+        {
+            using (var simulator = new SimulatedEZDevice(code, (ushort)(5400 + code), 47))
+            {
+                var (connect, device) = await Connected(simulator);
+                connect.Select(device).SetMode(mode).ChangeMode();
+                WaitFor(() => simulator.Mode == (byte)mode);
+
+                simulator.Send(command, Reading(0, 30, 40, 35));
+
+                WaitFor(() => { lock (simulator.Received) return simulator.Received.Any(f => f.Command == command && f.IsReply); });
+                Assert.Empty(device.Measurements);
+            }
+        }
+
         [Fact]
         public async Task ArmEncodersBaseStatusAndBatteryAreRead()
         {

@@ -480,14 +480,15 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                         Device.Measurements.Add(post);
                         Device.lastSpeedMeasurementId = post.Id;
                     }
-                    // Last throws if no stored measurement has this id, for example when a
-                    // closed-door packet arrives before any reading packet and calibration mode is
-                    // off.
-                    Measurement meas = Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
+                    // No stored measurement has this id when a closed-door packet arrives before
+                    // any reading packet and calibration mode is off; there is none to close then.
+                    Measurement meas = Device.Measurements.LastOrDefault(m => m.Id == Device.lastSpeedMeasurementId);
                     // Dispatcher.Invoke blocks until the UI thread has applied the raw values and
                     // raised "DoorClosed", so DoorClosed is set to true before the reset below.
                     OnUiThread(new Action(() =>
                     {
+                        if (meas == null)
+                            return;
                         meas.RawAverageValue = averageGapValue;
                         meas.RawHighestUnclosedValue = closedSpeedValueHighest;
                         meas.RawLowestClosedValue = lowestClosedValue;
@@ -645,15 +646,16 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                         Device.Measurements.Add(post);
                         Device.lastSpeedMeasurementId = post.Id;
                     }
-                    // Last throws if no stored measurement has this id, for example when a
-                    // closed-door packet arrives before any reading packet and calibration mode is
-                    // off.
-                    Measurement meas = Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
+                    // No stored measurement has this id when a closed-door packet arrives before
+                    // any reading packet and calibration mode is off; there is none to close then.
+                    Measurement meas = Device.Measurements.LastOrDefault(m => m.Id == Device.lastSpeedMeasurementId);
                     // Dispatcher.Invoke blocks this thread until the UI thread has run the update,
                     // so DoorClosed is true while listeners handle the "DoorClosed" event and only
                     // then reset below.
                     OnUiThread(() =>
                     {
+                        if (meas == null)
+                            return;
                         meas.RawAverageValue = averageGapValue;
                         meas.RawHighestUnclosedValue = closedSpeedValueHighest;
                         meas.RawLowestClosedValue = lowestClosedValue;
@@ -662,7 +664,7 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                         Device.OnMeasurement(this, new MeasurementEventArgs(meas, "DoorClosed", new EZSimpleDevice(ref Device)));
                         Device.DoorClosed = true;
                     });
-                    if (Device.Mode == DeviceMode.Manual)
+                    if (meas != null && Device.Mode == DeviceMode.Manual)
                     {
                         Device.OnDownloadDataReady(this, new DownloadDataReadyArgs(meas, true, new EZSimpleDevice(ref Device)));
                     }
