@@ -221,6 +221,8 @@ namespace Tests.EZAnything
         [Theory]
         [InlineData('N', DeviceMode.Force, "FV")]
         [InlineData('P', DeviceMode.Pressure, "PV")]
+        [InlineData('E', DeviceMode.Energy, "JV")]
+        [InlineData('E', DeviceMode.Angle, "AV")]
         public async Task ClosedDoorPacketBeforeAnyReadingIsAcknowledged(char code, DeviceMode mode, string command)
         {
             using (var simulator = new SimulatedEZDevice(code, (ushort)(5400 + code), 47))

@@ -125,11 +125,13 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                 else
                 {
                     //Door has closed, take the last measurement and update it
-                    Measurement meas = (Measurement)Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
+                    Measurement meas = (Measurement)Device.Measurements.LastOrDefault(m => m.Id == Device.lastSpeedMeasurementId);
                     // The fields are updated on the UI thread, probably because listeners are
                     // bound to them. This runs outside measurementLock.
                     OnUiThread(delegate
                     {
+                        if (meas == null)
+                            return;
                         meas.RawAverageValue = AGValue;
 
                         meas.RawHighestUnclosedValue = HGValue;
@@ -271,9 +273,11 @@ namespace CalvoMex.EZAnything.Data.MessageRouters
                 else
                 {
                     //Door has closed, take the last measurement and update it
-                    Measurement meas = (Measurement)Device.Measurements.Last(m => m.Id == Device.lastSpeedMeasurementId);
+                    Measurement meas = (Measurement)Device.Measurements.LastOrDefault(m => m.Id == Device.lastSpeedMeasurementId);
                     OnUiThread(delegate
                     {
+                        if (meas == null)
+                            return;
                         meas.RawAverageValue = AverageGapValue;
 
                         meas.RawHighestUnclosedValue = HighestUnclosed;
