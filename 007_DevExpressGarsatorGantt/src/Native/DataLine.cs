@@ -52,8 +52,8 @@ namespace DevExpress.Garsator.Gantt.Native {
 			hangerStartComparer = new HangerStartComparer(this.comparer);
 		}
 		/// <summary>
-		/// Keys become boundaries: each key's value holds until the next key, and the first value
-		/// also becomes the default. An empty dictionary throws on First().
+		/// Keys become boundaries: each key's value holds from the key before it up to that key, and the
+		/// first value is the default, also from the last key on. An empty dictionary throws on First().
 		/// </summary>
 		public DataLine(SortedDictionary<TRange, TData> dictionary) 
 			: this(dictionary.First().Value, dictionary.Comparer, dictionary.Count) {
