@@ -7,7 +7,7 @@ using System.Collections.ObjectModel;
 namespace DevExpress.Garsator.Gantt.Native {
 	static class ConnectorPointTypeDataFlowsExtensions {
 		/// <summary>
-		/// The Start end of a link belongs to the predecessor task; the End end to the dependent
+		/// The Begin end of a link belongs to the predecessor task; the End end to the dependent
 		/// task.
 		/// </summary>
 		public static object Task(this ConnectorPointType pointType, GanttConnectorData connectorData) {
@@ -24,7 +24,7 @@ namespace DevExpress.Garsator.Gantt.Native {
 			}
 		}
 		public static IList<GanttConnectorData> NodeConnectors(this ConnectorPointType pointType, GanttNode node) {
-			// A link starts at its predecessor, so the Start end reads outgoing links and the End
+			// A link starts at its predecessor, so the Begin end reads outgoing links and the End
 			// end incoming ones.
 			return pointType == ConnectorPointType.Begin ? node.OutgoingConnectors : node.IncomingConnectors;
 		}
