@@ -306,7 +306,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    speedList = Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.EnergySpeed || m.Type == MeasurementType.EnergySpeed)).ToList();
+                    speedList = Measurements.Local.Where(m => m.Location.IsActive && m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed)).ToList();
 
                 }
                 catch (Exception ex)
@@ -318,7 +318,7 @@ namespace Audit.Data.ViewModels
             {
                 try
                 {
-                    speedList = Measurements.Local.Where(m => m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.EnergySpeed || m.Type == MeasurementType.EnergySpeed)).ToList();
+                    speedList = Measurements.Local.Where(m => m.Location.IsViewed && m.EZDevice_Type == DeviceType.EZEnergy && (m.Type == MeasurementType.Speed || m.Type == MeasurementType.EnergySpeed)).ToList();
                 }
                 catch (Exception ex)
                 {
