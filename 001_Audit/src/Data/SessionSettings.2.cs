@@ -648,7 +648,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezKineticUpperTolerance"), 12.0)));
+                    return Convert.ToDouble(settings.GetSetting("ezKineticUpperTolerance", "12,0").Replace('.', ','), nfi);
                 }
             }
             set => settings.SetSetting("ezKineticUpperTolerance", value);
@@ -664,7 +664,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "EZKineticUpperWarningBase"), 11.5)));
+                    return Convert.ToDouble(settings.GetSetting("EZKineticUpperWarningBase", "11,5").Replace('.', ','), nfi);
                 }
             }
             set => settings.SetSetting("EZKineticUpperWarningBase", value);
@@ -679,7 +679,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "EZKineticLowerWarningBase"), 4.5)));
+                    return Convert.ToDouble(settings.GetSetting("EZKineticLowerWarningBase", "4,5").Replace('.', ','), nfi);
                 }
             }
             set => settings.SetSetting("EZKineticLowerWarningBase", value);
@@ -694,7 +694,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezKineticLowerTolerance"), 4.0)));
+                    return Convert.ToDouble(settings.GetSetting("ezKineticLowerTolerance", "4,0").Replace('.', ','), nfi);
                 }
             }
             set => settings.SetSetting("ezKineticLowerTolerance", value);
@@ -710,7 +710,7 @@ namespace Audit.Data
                 }
                 catch //old version
                 {
-                    return Convert.ToDouble(Convert.ToString(settings.GetSetting(string.Format(nfi, "{0:0},-", "ezKineticGapTolerance"), 1.0)));
+                    return Convert.ToDouble(settings.GetSetting("ezKineticGapTolerance", "1,0").Replace('.', ','), nfi);
                 }
             }
             set => settings.SetSetting("ezKineticGapTolerance", value);

@@ -1101,7 +1101,7 @@ namespace Audit.Data
                     Convert.ToDouble(
                         Convert.ToString(
                             settings.GetSetting(
-                                string.Format(nfi, "{0:0},-", "ezKineticUpperTolerance"), 12.0)));
+                                "ezKineticUpperTolerance", "12,0").Replace('.', ',')), nfi);
                 }
             }
             set
@@ -1129,7 +1129,7 @@ namespace Audit.Data
                     Convert.ToDouble(
                         Convert.ToString(
                             settings.GetSetting(
-                                string.Format(nfi, "{0:0},-", "EZKineticUpperWarningBase"), 11.5)));
+                                "EZKineticUpperWarningBase", "11,5").Replace('.', ',')), nfi);
                 }
             }
             set
@@ -1157,7 +1157,7 @@ namespace Audit.Data
                     Convert.ToDouble(
                         Convert.ToString(
                             settings.GetSetting(
-                                string.Format(nfi, "{0:0},-", "EZKineticLowerWarningBase"), 4.5)));
+                                "EZKineticLowerWarningBase", "4,5").Replace('.', ',')), nfi);
                 }
             }
             set
@@ -1185,7 +1185,7 @@ namespace Audit.Data
                     Convert.ToDouble(
                         Convert.ToString(
                             settings.GetSetting(
-                                string.Format(nfi, "{0:0},-", "ezKineticLowerTolerance"), 4.0)));
+                                "ezKineticLowerTolerance", "4,0").Replace('.', ',')), nfi);
                 }
             }
             set
@@ -1213,7 +1213,7 @@ namespace Audit.Data
                     Convert.ToDouble(
                         Convert.ToString(
                             settings.GetSetting(
-                                string.Format(nfi, "{0:0},-", "ezKineticGapTolerance"), 1.0)));
+                                "ezKineticGapTolerance", "1,0").Replace('.', ',')), nfi);
                 }
             }
             set
