@@ -359,7 +359,7 @@ namespace Audit
                 bool imported = false;
                 archivemanager = new ArchiveImportManager();
                 // Change handlers are detached before the background import replaces the data.
-                // This method never reattaches them.
+                // PostImportReset reattaches them.
                 mainViewModel.LocationViewModel.PropertyChanged -= LocationViewModel_PropertyChanged;
            
                 UnhookAllListeners();
@@ -388,6 +388,7 @@ namespace Audit
                             // handler does the reset instead.
                             if (!mainViewModel.CancelImport)
                             {
+                                PostImportReset();
                                 PermaSplashScreen = false;
                                 EnableSpinnyGifWithText(false, "");
                                 MessageBox.Show("Invalid ZIP file. Data importing cancelled. ", "Invalid ZIP file", MessageBoxButton.OK, MessageBoxImage.Exclamation);
